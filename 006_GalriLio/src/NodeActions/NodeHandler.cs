@@ -1,0 +1,9 @@
+using Nodes;
+
+namespace NodeActions
+{
+    /// <summary>
+    /// Callback taking the node to act on.
+    /// </summary>
+    internal delegate void NodeHandler(FigureObject node);
+}

@@ -1,0 +1,177 @@
+using Grand;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+namespace PillarProject
+{
+	public class SolidPlines : SolidBase
+	{
+		public int dataCount;
+
+		private List<Point3d[]> faces;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void GetFaceList(Loop loop, List<Face> faces)
+		{
+			bool flag = false;
+			for (int i = 0; i < faces.Count; i++)
+			{
+				flag = faces[i].AddLoop(loop);
+				if (flag)
+				{
+					break;
+				}
+			}
+			if (!flag)
+			{
+				faces.Add(new Face(new Loop[]
+				{
+					loop
+				}));
+			}
+		}
+
+		/// <summary>
+		/// Rebuilt on every read, so each access regroups all loops and returns new Face objects.
+		/// </summary>
+		public List<Face> mFaces
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				List<Face> list = new List<Face>();
+				for (int i = 0; i < this.Count; i++)
+				{
+					this.GetFaceList(this[i], list);
+				}
+				return list;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SolidPlines(IntPtr pl)
+		{
+			this.faces = new List<Point3d[]>();
+			this.mPtr = pl;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SolidPlines(List<SolidData> datas)
+		{
+			this.faces = new List<Point3d[]>();
+			this.dataCount = datas.Count;
+			if (datas.Count == 1)
+			{
+				Point3d[] tops = datas[0].GetTops();
+				Point3d[] bots = datas[0].GetBots();
+				for (int i = 0; i < tops.Length; i++)
+				{
+					Point3d[] array = new Point3d[4];
+					// Wraps the last side back to vertex 0; with 4 outline points, side 3 joins
+					// points 3 and 0.
+					int num = (i == tops.Length - 1) ? 0 : (i + 1);
+					array[0] = bots[i];
+					array[1] = bots[num];
+					array[2] = tops[num];
+					array[3] = tops[i];
+					this.faces.Add(array);
+				}
+				this.faces.Add(tops);
+				// Reversed so the bottom loop runs the opposite way to the top and its normal
+				// points the other way.
+				Array.Reverse(bots);
+				this.faces.Add(bots);
+				return;
+			}
+			Point3d[] array2 = datas[0].GetTops();
+			Point3d[] array3 = datas[0].GetBots();
+			IntPtr intPtr = AddSolid2.CreateSolidA(array2, array3, array2.Length);
+			IntPtr intPtr2 = intPtr;
+			for (int j = 1; j < datas.Count; j++)
+			{
+				IntPtr solid = IntPtr.Zero;
+				Point3d[] tops2 = datas[j].GetTops();
+				Point3d[] bots2 = datas[j].GetBots();
+				IntPtr s = AddSolid2.CreateSolidA(tops2, bots2, tops2.Length);
+				// Opr 1 maps to engine operation 0 and Opr 2 to 1; any other value leaves solid as
+				// IntPtr.Zero.
+				if (datas[j].Opr == 1)
+				{
+					solid = AddSolid2.BooleanOperation(intPtr2, s, 0);
+				}
+				else if (datas[j].Opr == 2)
+				{
+					solid = AddSolid2.BooleanOperation(intPtr2, s, 1);
+				}
+				// On the last item the result handle becomes mPtr and the first created solid is
+				// released.
+				if (j == datas.Count - 1)
+				{
+					AddSolid2.ReleaseSolid(intPtr);
+					this.mPtr = solid;
+					return;
+				}
+				// The combined result is rebuilt as a solid for the next step, after which the
+				// intermediate pieces are freed.
+				intPtr2 = AddSolid2.CreateSolid(solid);
+				AddSolid2.ReleaseSolid(s);
+				AddSolid2.ReleasePlines(solid);
+			}
+		}
+
+		public override int Count
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				// With a single item the count comes from the managed face list, because mPtr
+				// stays zero.
+				if (this.dataCount == 1)
+				{
+					return this.faces.Count;
+				}
+				if (this.mPtr == IntPtr.Zero)
+				{
+					return 0;
+				}
+				return SolidBase.GetPlineCount(this.mPtr);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private Vector3d GetFaceNormal(Point3d[] pts)
+		{
+			// Cross product of the first two edges; this needs at least three points, with the
+			// first three not on one line.
+			Vector3d left = pts[1] - pts[0];
+			Vector3d right = pts[2] - pts[1];
+			return (left % right).Normal();
+		}
+
+		public Loop this[int index]
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				if (this.dataCount == 1)
+				{
+					return new Loop(this.faces[index], this.GetFaceNormal(this.faces[index]));
+				}
+				// Each vertex is fetched by its shared index, and the normal comes from the engine
+				// rather than being computed.
+				int plinePointCount = SolidBase.GetPlinePointCount(this.mPtr, index);
+				Point3d[] array = new Point3d[plinePointCount];
+				for (int i = 0; i < plinePointCount; i++)
+				{
+					int plinePoint = SolidBase.GetPlinePoint(this.mPtr, index, i);
+					SolidBase.GetPlinesPoint(this.mPtr, plinePoint, ref array[i].X, ref array[i].Y, ref array[i].Z);
+				}
+				Vector3d normal = default(Vector3d);
+				SolidBase.GetPlineNormal(this.mPtr, index, ref normal.X, ref normal.Y, ref normal.Z);
+				return new Loop(array, normal);
+			}
+		}
+	}
+}

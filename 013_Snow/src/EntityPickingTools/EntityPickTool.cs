@@ -1,0 +1,81 @@
+namespace EntityPickingTools
+{
+	using System;
+	using System.Collections.Generic;
+	using System.Windows.Forms;
+	using System.Drawing;
+	using PointPickingTools;
+	using Snow;
+	using Geometry.Bounds;
+	/// <summary>
+	/// Tool that picks one entity with a single click.
+	/// </summary>
+	internal class EntityPickTool : Snow.ToolBase
+	{
+		internal Func<Snow.Entity, bool> entityFilter;
+
+		internal Snow.PromptEntityResult entityResult;
+
+		internal string prompt;
+
+		public EntityPickTool(Snow.PromptEntityResult result, string prompt, Func<Snow.Entity, bool> filter)
+		{
+			this.entityResult = result;
+			this.entityFilter = filter;
+			this.prompt = prompt;
+		}
+
+		public override bool Initialization()
+		{
+			// A leading marker character is stripped before the prompt is shown, and it sets a
+			// command-state flag.
+			if (this.prompt.StartsWith(StringTable.StringLookup.kKFohySiAA(4754)))
+			{
+				this.prompt = this.prompt.Substring(1);
+				CommandState.x62WxjgSVH(true);
+			}
+			this.Doc.SetMouseString3(this.prompt);
+			this.Doc.vfaWUXl72F(2);
+			return true;
+		}
+
+		public override void LMouseDown(System.Drawing.Point location)
+		{
+			// The hit box is a square reaching WycTYDByWm pixels from the click on each side. For
+			// example, a click at (50,50) with 3 gives a box from (47,47) to (53,53).
+			System.Drawing.Point corner1 = new System.Drawing.Point(location.X - this.Doc.WycTYDByWm, location.Y - this.Doc.WycTYDByWm);
+			System.Drawing.Point corner2 = new System.Drawing.Point(location.X + this.Doc.WycTYDByWm, location.Y + this.Doc.WycTYDByWm);
+			List<Snow.Entity> list = this.Doc.qjRWqsusV8(false, true, new IntRectangle(corner1, corner2), this.entityFilter, false);
+			// A click that hits nothing keeps the prompt open, and only the first hit is returned.
+			if (list.Count > 0)
+			{
+				this.Doc.AddSelection(list, false);
+				this.entityResult.U0mQyXIA7c = location;
+				this.entityResult.HkyQrZeWOB = this.Doc.GetPoint(location);
+				this.entityResult.gohQMnJBEW = list[0];
+				this.entityResult.NGEQTfg8eb = Snow.PromptStatus.OK;
+				this.Doc.duJWjOnSQT(null);
+			}
+		}
+
+		public override void RMouseDown(System.Drawing.Point location)
+		{
+			this.Doc.duJWjOnSQT(null);
+		}
+
+		public override void LoseFocus()
+		{
+			this.entityResult.UKJQWnI280();
+		}
+
+		public override void InputString(string text)
+		{
+			if (!string.IsNullOrWhiteSpace(text))
+			{
+				this.entityResult.NGEQTfg8eb = Snow.PromptStatus.Keyword;
+				this.entityResult.hTmQoNRrhT = text;
+			}
+			this.Doc.duJWjOnSQT(null);
+		}
+	}
+}

@@ -1,0 +1,129 @@
+using System;
+using Snow;
+using Grand;
+using System.Windows.Forms;
+using System.Drawing;
+
+namespace MoveTools
+{
+    class MoveEntityTool : ToolBase
+    {
+        /// <summary>
+        /// Move,rotate,scale,mirror,
+        /// </summary>
+        Matrax3d transform;
+        /// <summary>
+        ///  jig data
+        /// </summary>
+        Double jigData = 1;
+        /// <summary>
+        /// move tool
+        /// </summary>
+        /// <param name="moveda"></param>
+        /// <param name="jigda"></param>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public MoveEntityTool(Matrax3d moveda, double jigda)
+        {
+            transform = moveda;
+            jigData = jigda;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public override bool Initialization()
+        {
+            Doc.vfaWUXl72F(1);
+            // Records the grip's current point and whether the grip accepts typed input; both are
+            // read before any mouse moves.
+            Doc.vU3TpPgkwf = Doc.FS7T2GR1Fh.Point;
+            Doc.j3lTkoCuEl = Doc.FS7T2GR1Fh.InputString != null;
+            return true;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public override void LMouseDown(Point pt)
+        {
+            Point3d pd = Doc.FindPoint();
+            Decompose(pd);
+            // The value of OPLTDC3Vch is switched only around duJWjOnSQT, then set back to
+            // 0xFFFFFFFF.
+            Doc.OPLTDC3Vch = 0xFFFFFFFC;
+            Doc.duJWjOnSQT(null);
+            Doc.OPLTDC3Vch = 0xFFFFFFFF;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public override void RMouseDown(Point pt)
+        {
+            Doc.duJWjOnSQT(null);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public override void MouseUp(MouseButtons bt, System.Drawing.Point pt)
+        {
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public override void MouseMove(Point pt)
+        {
+            if (Doc.FS7T2GR1Fh == null)
+                return;
+            // Drags the grip live without recording an undo step; the committing step happens in
+            // Decompose.
+            Vector3d v = Doc.FindPoint() - Doc.FS7T2GR1Fh.Point;
+            Doc.FS7T2GR1Fh.VJOdoHmEVm(v, false);
+            Doc.XcnWbfaQby();
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public override void MouseDoubleClick(MouseEventArgs e)
+        {
+            base.MouseDoubleClick(e);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal override void OnStateChanged(Int32 a)
+        {
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public override void LoseFocus()
+        {
+            Doc.vfaWUXl72F(3);
+            Doc.UpdateGrips();
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void Decompose(Point3d pt)
+        {
+            if (Doc.FS7T2GR1Fh == null)
+                return;
+            Vector3d v = (pt - Doc.FS7T2GR1Fh.Point);
+            // Moves of 2 units or less on both axes count as a click, and nothing is committed.
+            if (Math.Abs(v.X) > 2 || Math.Abs(v.Y) > 2)
+            {
+                // The undo snapshot is taken before the grip moves the entity, so undo brings back
+                // the earlier shape.
+                RevokeModify rm = new RevokeModify(Doc.FS7T2GR1Fh.entity);
+                Doc.FS7T2GR1Fh.VJOdoHmEVm(v, true);
+                if (!Doc.FS7T2GR1Fh.PKfd3brTN9)
+                {
+                    Doc.StartRecord();
+                    Doc.AddRecord(rm);
+                    Doc.EndRecord();
+                    Doc.FS7T2GR1Fh.entity.Created();
+                }
+            }
+            // The active grip is always cleared, whether or not a change was committed.
+            Doc.FS7T2GR1Fh = null;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public override void InputString(String s)
+        {
+            // This dereferences FS7T2GR1Fh without a null check, unlike MouseMove and Decompose.
+            if (Doc.FS7T2GR1Fh.InputString == null)
+                return;
+            Point3d pd = Doc.FindPoint();
+            RevokeModify rm = new RevokeModify(Doc.FS7T2GR1Fh.entity);
+            if (Doc.FS7T2GR1Fh.InputString(Doc.FS7T2GR1Fh.entity, Doc.FS7T2GR1Fh, s, pd))
+            {
+                Doc.StartRecord();
+                Doc.AddRecord(rm);
+                Doc.EndRecord();
+                Doc.FS7T2GR1Fh.entity.Created();
+            }
+            Doc.m03W8wuFXn();
+            Doc.duJWjOnSQT(null);
+        }
+    }
+}

@@ -1,0 +1,146 @@
+namespace PointPickingTools
+{
+	using System;
+	using Grand;
+	using System.Windows.Forms;
+	using Snow;
+	using System.Drawing;
+	/// <summary>
+	/// Tool that collects one point for a command, optionally drawing a rubber line, a jig or a
+	/// custom preview while the cursor moves.
+	/// </summary>
+	internal class PointPickTool : Snow.ToolBase
+	{
+		internal Snow.PromptPointResult PointResult;
+
+		private string prompt;
+
+		private Snow.Entity entity;
+
+		private Action<Snow.Entity, Grand.Point3d> entityAction;
+
+		private Action<Snow.SnowDraw, Grand.Point3d> drawAction;
+
+		private System.Drawing.Point lastMousePosition = new System.Drawing.Point(0, 0);
+
+		/// <summary>
+		/// With a start point, a rubber line is drawn from it; without one, no jig is set.
+		/// </summary>
+		public PointPickTool(Snow.PromptPointResult result, string prompt, Point3d? pt)
+		{
+			this.PointResult = result;
+			this.prompt = prompt;
+			if (pt.HasValue)
+			{
+				this.kvmQV1IbI3 = new Snow.RubberLineJig(pt, pt.Value);
+			}
+		}
+
+		public PointPickTool(Snow.PromptPointResult result, string prompt, Snow.DrawJig jig)
+		{
+			this.PointResult = result;
+			this.prompt = prompt;
+			this.kvmQV1IbI3 = jig;
+		}
+
+		/// <summary>
+		/// basePoint is not stored; only drawAction is kept.
+		/// </summary>
+		public PointPickTool(Snow.PromptPointResult result, string prompt, Point3d basePoint, Action<Snow.SnowDraw, Point3d> drawAction)
+		{
+			this.PointResult = result;
+			this.prompt = prompt;
+			this.drawAction = drawAction;
+		}
+
+		public PointPickTool(Snow.PromptPointResult result, string prompt, Snow.Entity entity, Action<Snow.Entity, Point3d> entityAction)
+		{
+			this.PointResult = result;
+			this.prompt = prompt;
+			this.entity = entity;
+			this.entityAction = entityAction;
+		}
+
+		public PointPickTool(Snow.PromptPointResult result, string prompt)
+		{
+			this.PointResult = result;
+			this.prompt = prompt;
+			this.entity = null;
+			this.entityAction = null;
+		}
+
+		/// <summary>
+		/// With no jig, the document's base point is cleared so no earlier one carries over.
+		/// </summary>
+		public override bool Initialization()
+		{
+			this.Doc.vfaWUXl72F(1);
+			if (this.kvmQV1IbI3 != null)
+			{
+				this.Doc.vU3TpPgkwf = this.kvmQV1IbI3.Bukt5ARqwb;
+			}
+			else
+			{
+				this.Doc.vU3TpPgkwf = null;
+			}
+			this.Doc.SetMouseString3(this.prompt);
+			this.Doc.j3lTkoCuEl = true;
+			return true;
+		}
+
+		internal override void OnKeyDown(Keys key)
+		{
+			this.PointResult.XVNQecit48 = key;
+			// Escape cancels; any other key is handed back as a keyword with the key stored.
+			this.PointResult.NGEQTfg8eb = ((key != Keys.Escape) ? Snow.PromptStatus.Keyword : Snow.PromptStatus.Cancel);
+			this.Doc.duJWjOnSQT(null);
+		}
+
+		public override void LMouseDown(System.Drawing.Point location)
+		{
+			// The result's point comes from FindPoint, not from the raw click location.
+			this.PointResult.dGVQxGEvgA = this.Doc.FindPoint();
+			this.PointResult.PqOQPME3hO = location;
+			// The picked point is given to the document as the new base point.
+			this.Doc.vU3TpPgkwf = this.PointResult.dGVQxGEvgA;
+			this.PointResult.NGEQTfg8eb = Snow.PromptStatus.OK;
+			this.Doc.duJWjOnSQT(null);
+		}
+
+		/// <summary>
+		/// Right click ends the prompt without setting a status, after clearing the base point.
+		/// </summary>
+		public override void RMouseDown(System.Drawing.Point location)
+		{
+			this.Doc.vU3TpPgkwf = null;
+			this.Doc.duJWjOnSQT(null);
+		}
+
+		public override void MouseMove(System.Drawing.Point location)
+		{
+			// The point updates on every move, but a redraw only happens after a move of more than
+			// 5 pixels on either axis since the last redraw. For example, from (100,100) to
+			// (104,103) gives no redraw, and to (106,100) gives one.
+			this.PointResult.dGVQxGEvgA = this.Doc.FindPoint();
+			if (System.Math.Abs(this.lastMousePosition.X - location.X) > 5 || System.Math.Abs(this.lastMousePosition.Y - location.Y) > 5)
+			{
+				this.lastMousePosition = location;
+				this.Doc.XcnWbfaQby();
+			}
+		}
+
+		public override void LoseFocus()
+		{
+			this.PointResult.UKJQWnI280();
+		}
+
+		public override void InputString(string text)
+		{
+			// Typed text has no click location, so the current cursor position is used instead.
+			this.PointResult.PqOQPME3hO = this.Doc.PointToClient(Control.MousePosition);
+			this.PointResult.NGEQTfg8eb = Snow.PromptStatus.Keyword;
+			this.PointResult.hTmQoNRrhT = text;
+			this.Doc.duJWjOnSQT(null);
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace L2fqhWlZiRrutslv4Wi
+{
+	/// <summary>
+	/// Callback carrying one name string; invoking with no subscribers throws
+	/// NullReferenceException.
+	/// </summary>
+	internal delegate void NameHandler(string Name);
+}
