@@ -1,7 +1,7 @@
 using Grand;
 using System.Collections.Generic;
 using System;
-using Geometry;
+using PolylineGeometry;
 using Points;
 using Persistence;
 using App.Geometry.Extensions;

@@ -1,7 +1,7 @@
 using Grand;
 using System.Collections.Generic;
 
-namespace Geometry
+namespace PolylineGeometry
 {
     /// <summary>
     /// Start and end points swap when Reverse is called.

@@ -12,8 +12,8 @@ namespace Points
     /// </summary>
     internal abstract class OffsetPointSolver
     {
-        protected Geometry.IPolyline Edge;
-        protected Geometry.IPolyline[] Lines;
+        protected PolylineGeometry.IPolyline Edge;
+        protected PolylineGeometry.IPolyline[] Lines;
         protected float Ratio;
 
         internal bool IsDetached()
@@ -55,7 +55,7 @@ namespace Points
         /// Only one or two lines are used. Empty, null or any other count leaves the solver
         /// unchanged.
         /// </summary>
-        internal void SetLines(List<Geometry.IPolyline> lines)
+        internal void SetLines(List<PolylineGeometry.IPolyline> lines)
         {
             if (lines == null || lines.Count == 0)
                 return;
@@ -65,7 +65,7 @@ namespace Points
                 this.Lines = lines.ToArray();
         }
 
-        void SetEdge(Geometry.IPolyline edge)
+        void SetEdge(PolylineGeometry.IPolyline edge)
         {
             this.Edge = edge;
             // Ratio is the target's projection along the edge divided by the edge length. Example:

@@ -16,7 +16,7 @@ namespace StraightSkeleton
         /// Direction for the ray cast is Normal2, set once at construction; GetDirection recomputes
         /// from the current vertex positions.
         /// </summary>
-        class WavefrontEdge : Geometry.IPolyline
+        class WavefrontEdge : PolylineGeometry.IPolyline
         {
             public SkeletonBuilder.SourceVertex StartVertex;
             public SkeletonBuilder.SourceVertex EndVertex;
@@ -258,9 +258,9 @@ namespace StraightSkeleton
             return hit;
         }
 
-        internal Geometry.IPolyline[] CollectSkeletonEdges()
+        internal PolylineGeometry.IPolyline[] CollectSkeletonEdges()
         {
-            Geometry.IPolyline[] array;
+            PolylineGeometry.IPolyline[] array;
             for (int i = 0; i < reflexEdges.Count; i++)
             {
                 WavefrontEdge edge = reflexEdges[i];

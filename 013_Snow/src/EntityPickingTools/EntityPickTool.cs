@@ -6,7 +6,7 @@ namespace EntityPickingTools
 	using System.Drawing;
 	using PointPickingTools;
 	using Snow;
-	using Geometry.Bounds;
+	using Snow.Bounds;
 	/// <summary>
 	/// Tool that picks one entity with a single click.
 	/// </summary>

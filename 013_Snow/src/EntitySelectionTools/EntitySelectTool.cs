@@ -6,7 +6,7 @@ namespace EntitySelectionTools
 	using System.Windows.Forms;
 	using PointPickingTools;
 	using Snow;
-	using Geometry.Bounds;
+	using Snow.Bounds;
 	/// <summary>
 	/// Tool that gathers several entities by clicking them or dragging a box, and finishes on a
 	/// right click.

@@ -1,7 +1,7 @@
 using Snow;
 using System;
 using System.Collections.Generic;
-using Geometry.Bounds;
+using Snow.Bounds;
 
 namespace TextTools
 {

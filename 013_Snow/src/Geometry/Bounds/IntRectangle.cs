@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Drawing;
 
-namespace Geometry.Bounds
+namespace Snow.Bounds
 {
     /// <summary>
     /// Integer bounds with inclusive edges: a single point has width 0 and is still contained.
