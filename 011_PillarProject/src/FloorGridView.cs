@@ -1,5 +1,4 @@
 using Grand;
-using PillarHelper;
 using PillarOper;
 using PillarOper.ShapeWare;
 using Snow;

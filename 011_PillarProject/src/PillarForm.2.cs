@@ -9,7 +9,6 @@ using Snow;
 using System.IO;
 using Enchor;
 using Grand;
-using StickEnts;
 using PillarOper;
 using Etable;
 using System.Xml.Schema;

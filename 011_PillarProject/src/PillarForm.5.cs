@@ -6,7 +6,6 @@ using Snow;
 using System.Runtime.CompilerServices;
 using System.Xml.Linq;
 using Grand;
-using EditTable;
 namespace PillarProject
 {
     public partial class PillarForm : Form

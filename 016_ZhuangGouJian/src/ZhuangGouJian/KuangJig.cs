@@ -1,7 +1,6 @@
 using Forming;
 using Grand;
 using System.Runtime.CompilerServices;
-using ZhuangGouJian.GeoTools;
 
 namespace ZhuangGouJian
 {

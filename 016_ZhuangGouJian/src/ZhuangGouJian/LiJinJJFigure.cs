@@ -7,16 +7,6 @@ using DrawingDefaults;
 
 namespace ZhuangGouJian
 {
-    using VS;
-    using 文本分析;
-    using 文本输出;
-    using 系统;
-    using 框架;
-    using 截面;
-    using 匹配;
-    using 图形;
-    using 文件导入;
-    using 文档打印;
 
     public class LiJinJJFigure : Figure, IFileObject
     {
