@@ -21,6 +21,8 @@ namespace Grand
 
         public Point3d To3d() { return new Point3d(X, Y, 0); }
 
+        public Pointf ToPointf() { return new Pointf(X, Y); }
+
         public Point2d Mid(Point2d p) { return new Point2d((X + p.X) / 2, (Y + p.Y) / 2); }
 
         /// <summary>The point moved by m (z taken as 0).</summary>
