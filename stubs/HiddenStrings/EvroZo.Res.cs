@@ -1,0 +1,14 @@
+// Stand-in for the hidden-string lookup class EvroZo.Res (obfuscated string table, not in the project).
+// Its text is not recovered: each method returns a token made from its id (see HiddenText).
+using HiddenStrings;
+
+namespace EvroZo
+{
+    public static class Res
+    {
+        public static string ResString(int id)
+        {
+            return HiddenText.Token(id);
+        }
+    }
+}
