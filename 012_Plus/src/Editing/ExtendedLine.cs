@@ -67,6 +67,15 @@ namespace Editing
       xData[6] = new TypedValue(1010, point);
     }
 
+    /// <summary>
+    /// Sets the stored extension point at the line's end (slot 6), as the split bar's end
+    /// meets the new piece there; the drawing gets it with WriteXData.
+    /// </summary>
+    internal void BlendVertexExtension(Point3d point)
+    {
+      SetEndPoint3d(point);
+    }
+
     internal void OpenForWrite()
     {
       line.UpgradeOpen();

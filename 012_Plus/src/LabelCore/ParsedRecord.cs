@@ -225,6 +225,11 @@ namespace LabelCore
             }
         }
 
+        internal int GetMajor() { return Major; }
+        internal void SetMajor(int value) { Major = value; }
+        internal float GetMajorFraction() { return MajorFraction; }
+        internal int GetTrailingCount() { return TrailingCount; }
+
         internal int TrailingCount
         {
             get { return _trailingCount; }

@@ -15,7 +15,7 @@ namespace LateBinding
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected object GetProperty(string name, object[] args = null)
+		protected object GetValue(string name, object[] args = null)
 		{
 			object result;
 			try

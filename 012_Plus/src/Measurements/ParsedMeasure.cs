@@ -25,6 +25,11 @@ namespace Measurements
                 _pointSize = (UInt16)value; }
         }  
 
+        /// <summary>The number part (the bar size), as read by the label and anchorage code.</summary>
+        public Plus.Level Level { get { return Numbers; } }
+        public Plus.Level Diameter { get { return Numbers; } }
+        public int GetAmount() { return Amount; }
+
         public ParsedMeasure(Plus.ColumnLetter letters, Plus.Level numbers, int pntSz)
         {
             Primary = letters;

@@ -36,7 +36,7 @@ public static class Baseplate
               var mi = new LineEntry(openMode, xdata);
               // Only entries whose Label2 is 1 are gathered, and each must align with the first
               // accepted entry, not with its neighbour.
-              if (mi.Label2 == 1 && (first == null || first.TryAlignWith(mi)))
+              if (mi.Label2() == 1 && (first == null || first.TryAlignWith(mi)))
               {
                 list1.Add(mi);
                 if (first == null)
@@ -106,7 +106,7 @@ public static class Baseplate
         // The middle entry survives and carries the count; for four lines index 2 is kept and the
         // other three are erased.
         var index = js.Count / 2;
-        js[index].Label = js.Count;
+        js[index].Label(js.Count);
         for (int i = 0; i < js.Count; ++i)
         {
           // Every line is upgraded, including the ones about to be erased, because both writing
@@ -145,7 +145,7 @@ public static class Baseplate
     
       internal bool TryAlignWith(LineEntry other)
       {
-        if (Label != other.Label)
+        if (Label() != other.Label())
           return false;
         // Endpoints must match in either direction, so a reversed partner still aligns.
         if ((FirstPoint != other.FirstPoint ||
@@ -153,14 +153,14 @@ public static class Baseplate
             (FirstPoint != other.SecondPoint ||
              SecondPoint != other.FirstPoint))
           return false;
-        var v = EndPoint - StartPoint;
+        var v = EndPoint() - StartPoint();
         var normal =
           v.GetNormal();
         var vector2D2 = normal.Perpendicular();
-        double num1 = vector2D2.DotProduct(other.StartPoint -
-                                            StartPoint);
-        double num2 = vector2D2.DotProduct(other.EndPoint -
-                                            StartPoint);
+        double num1 = vector2D2.DotProduct(other.StartPoint() -
+                                            StartPoint());
+        double num2 = vector2D2.DotProduct(other.EndPoint() -
+                                            StartPoint());
         // Both ends of the other line must lie at nearly the same perpendicular offset (within
         // 10), meaning the lines run parallel.
         if (Math.Abs(num1 - num2) > 10.0)

@@ -145,7 +145,7 @@ namespace Plus
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static Bounds2d? PickPolylinePoints(string message)
+        internal static BoundingBox2d? PickPolylinePoints(string message)
         {
             // GetWindowVisibleBoundary is found by reflection, so this still runs when Editor has
             // no such method. In that case it returns null instead of throwing.
@@ -155,8 +155,8 @@ namespace Plus
             var crossingWindowVisibleBoundaryDBObjectCollection = getWindowVisibleBoundaryMethod.Invoke(Editor, new object[] { Extend.ToPoint3d(pt.Value), true }) as DBObjectCollection;
             // If no boundary is found, this returns Empty rather than null. Null then means
             // "unsupported or cancelled", and Empty means "nothing found".
-            if (crossingWindowVisibleBoundaryDBObjectCollection == null || crossingWindowVisibleBoundaryDBObjectCollection.Count == 0) return new Bounds2d?(Bounds2d.Empty);
-            Bounds2d em = Bounds2d.Empty;
+            if (crossingWindowVisibleBoundaryDBObjectCollection == null || crossingWindowVisibleBoundaryDBObjectCollection.Count == 0) return new BoundingBox2d?(BoundingBox2d.Empty);
+            BoundingBox2d em = BoundingBox2d.Empty;
             foreach (var dBObject in crossingWindowVisibleBoundaryDBObjectCollection)
             {
                 var ddd = dBObject as DBObject;
@@ -172,7 +172,7 @@ namespace Plus
                     }
                 }
             }
-            return new Bounds2d?(em);
+            return new BoundingBox2d?(em);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -184,7 +184,7 @@ namespace Plus
                 if (!textStyleTable.Has("CHANZ"))
                 {
                     TextStyleTableRecord textStyleTableRecord = new TextStyleTableRecord();
-                    textStyleTableRecord.Name = "小档宋";
+                    textStyleTableRecord.Name = "CHANZ";
                     textStyleTableRecord.TextSize = 200.0;
                     textStyleTableRecord.FileName = "hztxt.shx";
                     textStyleTableRecord.BigFontFileName = "gbcbig.shx";

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
+using OpenMode = Autodesk.AutoCAD.DatabaseServices.OpenMode;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
@@ -1059,10 +1060,10 @@ namespace Plus
 			List<Span> Xout = new List<Span>();
 			List<Span> Yout = new List<Span>();
 			int rslt = -1;
-			Bounds2 currentExtents = Bounds2.Empty;
+			Bounds2.BoundingBox2d currentExtents = Bounds2.BoundingBox2d.Empty;
 			while (true)
 			{
-				Bounds2? extents = Desk.PickPolylinePoints(global::Resources.StringTable.Get(3520));
+				Bounds2.BoundingBox2d? extents = Desk.PickPolylinePoints(global::Resources.StringTable.Get(3520));
 				if (extents == null)
 				{
 					// Cancelling the prompt ends the loop. It returns true only if at least one
@@ -1164,7 +1165,7 @@ namespace Plus
 			}
 			return 0;
 		}
-		private static int AnalyzeWindow(Bounds2 a, List<Span> Xout, List<Span> Yout, List<ObjectId> dels, ref int num)
+		private static int AnalyzeWindow(Bounds2.BoundingBox2d a, List<Span> Xout, List<Span> Yout, List<ObjectId> dels, ref int num)
 		{
 			TypedValue[] typedVals = new TypedValue[4]
 	{
@@ -1364,7 +1365,7 @@ namespace Plus
 				cb = (int)(Xout[1].Start - Xout[0].End);
 				spec = GetSpec(Yout[0].Tag, num);
 				evaluator.SetVariable(global::Resources.StringTable.Get(3680), spec.Level.ToInt32());
-				cb += (int)evaluator.Evaluate() * 2;
+				cb += (int)evaluator.GetValue() * 2;
 				// GetSL receives the length of the support that the bars run along, from which it
 				// works out the bar count.
 				l = ColumnLetter.GetSL((int)(Yout[0].End - Yout[0].Start), spec.GetAmount(), StartD, Num);
@@ -1373,21 +1374,21 @@ namespace Plus
 				cb = (int)(Xout[1].Start - Xout[0].End);
 				spec = GetSpec(Yout[1].Tag, num);
 				evaluator.SetVariable(global::Resources.StringTable.Get(3686), spec.Level.ToInt32());
-				cb += (int)evaluator.Evaluate() * 2;
+				cb += (int)evaluator.GetValue() * 2;
 				l = ColumnLetter.GetSL((int)(Yout[1].End - Yout[1].Start), spec.GetAmount(), StartD, Num);
 				collect(spec, l, cb, 0);
 
 				cb = (int)(Yout[1].Start - Yout[0].End);
 				spec = GetSpec(Xout[0].Tag, num);
 				evaluator.SetVariable(global::Resources.StringTable.Get(3692), spec.Level.ToInt32());
-				cb += (int)evaluator.Evaluate() * 2;
+				cb += (int)evaluator.GetValue() * 2;
 				l = ColumnLetter.GetSL((int)(Xout[0].End - Xout[0].Start), spec.GetAmount(), StartD, Num);
 				collect(spec, l, cb, 0);
 
 				cb = (int)(Yout[1].Start - Yout[0].End);
 				spec = GetSpec(Xout[1].Tag, num);
 				evaluator.SetVariable(global::Resources.StringTable.Get(3698), spec.Level.ToInt32());
-				cb += (int)evaluator.Evaluate() * 2;
+				cb += (int)evaluator.GetValue() * 2;
 				l = ColumnLetter.GetSL((int)(Xout[1].End - Xout[1].Start), spec.GetAmount(), StartD, Num);
 				collect(spec, l, cb, 0);
 				// The second-direction bars are only added for a full panel whose smaller side is
@@ -1398,7 +1399,7 @@ namespace Plus
 					int g = Name2 != "" ? 1 : 0;
 					spec = GetSpec2(num);
 					evaluator.SetVariable(global::Resources.StringTable.Get(3704), spec.Level.ToInt32());
-					cb = (int)evaluator.Evaluate() * 2;
+					cb = (int)evaluator.GetValue() * 2;
 					int b = (int)(Xout[1].Start - Xout[0].End) + cb;
 					l = ColumnLetter.GetSL((int)(Yout[1].Start - Yout[0].End), spec.GetAmount(), 0, Num);
 					collect(spec, l - 2, b, g);
@@ -1412,7 +1413,7 @@ namespace Plus
 				cb = (int)(Xout[1].Start - Xout[0].End);
 				spec = GetSpec(Yout[0].Tag, num);
 				evaluator.SetVariable(global::Resources.StringTable.Get(3710), spec.Level.ToInt32());
-				cb += (int)evaluator.Evaluate() * 2;
+				cb += (int)evaluator.GetValue() * 2;
 				// In single-support cases StartD is doubled, so the start offset is taken from
 				// both ends.
 				l = ColumnLetter.GetSL((int)(Yout[0].End - Yout[0].Start), spec.GetAmount(), StartD * 2, Num);
@@ -1423,7 +1424,7 @@ namespace Plus
 				cb = (int)(Yout[1].Start - Yout[0].End);
 				spec = GetSpec(Xout[0].Tag, num);
 				evaluator.SetVariable(global::Resources.StringTable.Get(3716), spec.Level.ToInt32());
-				cb += (int)evaluator.Evaluate() * 2;
+				cb += (int)evaluator.GetValue() * 2;
 				l = ColumnLetter.GetSL((int)(Xout[0].End - Xout[0].Start), spec.GetAmount(), StartD * 2, Num);
 				collect(spec, l, cb, 0);
 			}
@@ -1449,14 +1450,14 @@ namespace Plus
 			dbt.Layer = jin.Kind == 0 ? "JK-PW-PLUS CJ-文字" : "JK-PW-PLUS CJ-文字（装饰）";
 			return dbt;
 		}
-		private static void DrawExtents(Bounds2 a)
+		private static void DrawExtents(Bounds2.BoundingBox2d a)
 		{
 			Desk.Editor.DrawVector(new Point3d(a.MinX, a.MinY, 0.0), new Point3d(a.MaxX, a.MinY, 0.0), 5, true);
 			Desk.Editor.DrawVector(new Point3d(a.MaxX, a.MinY, 0.0), new Point3d(a.MaxX, a.MaxY, 0.0), 5, true);
 			Desk.Editor.DrawVector(new Point3d(a.MaxX, a.MaxY, 0.0), new Point3d(a.MinX, a.MaxY, 0.0), 5, true);
 			Desk.Editor.DrawVector(new Point3d(a.MinX, a.MaxY, 0.0), new Point3d(a.MinX, a.MinY, 0.0), 5, true);
 		}
-		private static void DrawInner(Bounds2 a, int num, List<Span> Xout, List<Span> Yout)
+		private static void DrawInner(Bounds2.BoundingBox2d a, int num, List<Span> Xout, List<Span> Yout)
 		{
 			if (num == 1)
 			{
@@ -1569,7 +1570,7 @@ namespace Plus
 			window.Add(Extend.ToPoint3d(ptlst[1]));
 			window.Add(Extend.ToPoint3d(ptlst[2]));
 			window.Add(Extend.ToPoint3d(ptlst[3]));
-			Bounds2 currentExtents = new Bounds2(ptlst);
+			Bounds2.BoundingBox2d currentExtents = new Bounds2.BoundingBox2d(ptlst);
 			TypedValue[] typedVals1 = new TypedValue[4]
 	{
 	new TypedValue((int)DxfCode.Operator, global::Resources.StringTable.Get(3952)),
@@ -1838,7 +1839,7 @@ namespace Plus
 		}
 		private static bool CheckBoundaries(Point2d[] ptlst, Point2d centre, Vector2d dir, Vector2d nextdir, List<Span> Xout, List<Span> Yout, double di, double next, List<ObjectId> dels, ref int cnt)
 		{
-			Bounds2 currentExtents = new Bounds2(ptlst);
+			Bounds2.BoundingBox2d currentExtents = new Bounds2.BoundingBox2d(ptlst);
 			Point3dCollection pc = new Point3dCollection();
 			pc.Add(Extend.ToPoint3d(ptlst[0]));
 			pc.Add(Extend.ToPoint3d(ptlst[1]));

@@ -40,8 +40,8 @@ namespace Plus
 			}
 			else
 			{
-				Point2d right = jig.EndPoint();
-				Bounds2.rtIois3G7tbxCHMBZD bounds = new Bounds2.rtIois3G7tbxCHMBZD(value, right);
+				Point2d right = jig.EndPoint;
+				Bounds2.BoundingBox2d bounds = new Bounds2.BoundingBox2d(value, right);
 				TypedValue[] filter = new TypedValue[]
 				{
 					new TypedValue(0, Resources.StringTable.hsQUYfKccX(7764)),

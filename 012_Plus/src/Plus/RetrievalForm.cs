@@ -74,7 +74,7 @@ namespace Plus
                         Entity entity = (Entity)trans.GetObject(myListBoxItem.Id, OpenMode.ForRead);
                         if (entity != null)
                         {
-                            Bounds2.BoundingBox extents = new Bounds2.BoundingBox(entity.GeometricExtents);
+                            Bounds2.BoundingBox2d extents = new Bounds2.BoundingBox2d(entity.GeometricExtents);
                             View.SetCenterPoint(extents.Center());
 
                             // The commit only runs after the view has moved. On other paths the

@@ -7,6 +7,7 @@ using System.Windows;
 using Controls;
 
 [assembly: CommandClass(typeof(Plus.Tool))]
+[assembly: CommandClass(typeof(Plus.Utils1))]
 namespace Plus
 {
 	/// <summary>

@@ -17,8 +17,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Linq;
-using BAq2bpmNA7jr3LDfXJ;
-using UBlbCNCci1jmMLG8ZL;
 using PolylineHatch;
 using Bounds;
 using Plus;

@@ -34,7 +34,7 @@ namespace Plus
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetView(Point2d pt1, Point2d pt2)
         {
-            var newExt = new Rect2d(pt1, pt2);
+            var newExt = new BoundingBox2d(pt1, pt2);
             // Views under 100 drawing units in both width and height are ignored, so a tiny or
             // zero-size rectangle leaves the current view unchanged.
             if (newExt.Width < 100 && newExt.Height < 100)
@@ -58,9 +58,9 @@ namespace Plus
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static Rect2d ClampViewToRect(Point2d corner1, Point2d corner2)
+        internal static BoundingBox2d ClampViewToRect(Point2d corner1, Point2d corner2)
         {
-            var ext = new Rect2d(corner1, corner2);
+            var ext = new BoundingBox2d(corner1, corner2);
             var w2 = ext.Width;
             var h2 = ext.Height;
             using var tr = Desk.Transaction();
@@ -93,14 +93,14 @@ namespace Plus
                 }
                 // The returned rectangle is the window that was visible before any change, not the
                 // rectangle passed in.
-                ext = new Rect2d(winMin, winMax);
+                ext = new BoundingBox2d(winMin, winMax);
             }
             tr.Commit();
             return ext;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void ApplyViewBounds(Rect2d bounds)
+        internal static void ApplyViewBounds(BoundingBox2d bounds)
         {
             using var tr = Desk.Transaction();
             using (var view = Desk.Editor.GetCurrentView())
@@ -253,7 +253,7 @@ namespace Plus
             
             var pt1 = new Point3d(pMin.X, pMin.Y, 0);
             var pt2 = new Point3d(pMax.X, pMax.Y, 0);
-            var ext = new Rect2d(pMin, pMax).Center();
+            var ext = new BoundingBox2d(pMin, pMax).Center();
             var pt0 = Extend.ToPoint3d(ext);
             // The larger ratio makes sure both sides of the rectangle fit; e.g. a 50x20 rectangle
             // in a 100x100 view gives a factor of 0.5.

@@ -118,9 +118,9 @@ namespace PolylineHatch
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public Bounds2.Rect GetExtents()
+			public Bounds2.BoundingBox2d GetExtents()
 			{
-				var pls = Bounds2.Rect.Empty;
+				var pls = Bounds2.BoundingBox2d.Empty;
 
 				for (int i = 0; i < Count; i++)
 				{

@@ -42,7 +42,7 @@ namespace RectangleDrawing
         /// </summary>
         protected override bool WorldDraw(WorldDraw draw)
         {
-            Bounds2.BoundingBox extent = new Bounds2.BoundingBox(PointTwo, motienPoint);
+            Bounds2.BoundingBox2d extent = new Bounds2.BoundingBox2d(PointTwo, motienPoint);
             // With a flat box, such as when the cursor is still at the first corner, nothing is
             // drawn and the call still reports success.
             if (extent.IsFlat()) return true;

@@ -1,0 +1,155 @@
+// Stand-in for AutoCAD's overrule, grip, attribute and text-style classes (acdbmgd) that 005_CADDraw derives from or
+// builds: the base calls do what AutoCAD's default does (draw the object, give its standard grips, move them, clone).
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.GraphicsInterface;
+
+namespace Autodesk.AutoCAD.DatabaseServices
+{
+    public enum GetGripPointsFlags { GripPointsOnly = 1, CheckSubentPaths = 2, DisableRubberBanding = 4, DisableModeKeywords = 8 }
+    public enum MoveGripPointsFlags { Polar = 1, Osnapped = 2, PolarTracking = 4, OTracking = 8, DimensionData = 16 }
+
+    public class GripData
+    {
+        public virtual Point3d GripPoint { get; set; }
+        /// <summary>Which standard point of the entity this grip is (-1 for the plug-in's own grips).</summary>
+        internal int StandardIndex = -1;
+    }
+
+    public class GripDataCollection : List<GripData> { }
+
+    public abstract class Overrule : Autodesk.AutoCAD.Runtime.RXObject { }
+
+    public class DrawableOverrule : Overrule
+    {
+        /// <summary>Default: the object draws itself.</summary>
+        public virtual bool WorldDraw(Drawable drawable, WorldDraw wd) => wd.Geometry.Draw(drawable);
+    }
+
+    public class GripOverrule : Overrule
+    {
+        /// <summary>Default: the entity's standard grips (line ends and middle, vertices, centres, insertion points).</summary>
+        public virtual void GetGripPoints(Entity entity, GripDataCollection grips, double curViewUnitSize, int gripSize, Vector3d curViewDir, GetGripPointsFlags bitFlags)
+        {
+            var pts = StandardGrips(entity);
+            for (int i = 0; i < pts.Count; i++) grips.Add(new GripData { GripPoint = pts[i], StandardIndex = i });
+        }
+
+        /// <summary>Default: moves the standard points whose grips are in the collection by offset.</summary>
+        public virtual void MoveGripPointsAt(Entity entity, GripDataCollection grips, Vector3d offset, MoveGripPointsFlags bitFlags)
+        {
+            foreach (GripData g in grips.Where(x => x.StandardIndex >= 0))
+            {
+                int i = g.StandardIndex;
+                switch (entity)
+                {
+                    case Line l when i == 1: l.TransformBy(Matrix3d.Displacement(offset)); break;
+                    case Line l: if (i == 0) l.StartPoint += offset; else l.EndPoint += offset; break;
+                    case Polyline p: var q = p.GetPoint2dAt(i); p.SetPointAt(i, new Point2d(q.X + offset.X, q.Y + offset.Y)); break;
+                    case Circle c: c.Center += offset; break;
+                    case Arc a: a.Center += offset; break;
+                    case DBText t: t.Position += offset; t.AlignmentPoint += offset; break;
+                    case BlockReference b: b.Position += offset; break;
+                }
+                g.GripPoint += offset;
+            }
+        }
+
+        private static List<Point3d> StandardGrips(Entity e)
+        {
+            switch (e)
+            {
+                case Line l: return new List<Point3d> { l.StartPoint, l.StartPoint + (l.EndPoint - l.StartPoint) * 0.5, l.EndPoint };
+                case Polyline p: return Enumerable.Range(0, p.NumberOfVertices).Select(p.GetPoint3dAt).ToList();
+                case Circle c: return new List<Point3d> { c.Center };
+                case Arc a: return new List<Point3d> { a.Center };
+                case DBText t: return new List<Point3d> { t.Position };
+                case BlockReference b: return new List<Point3d> { b.Position };
+                default: return new List<Point3d>();
+            }
+        }
+    }
+
+    public class ObjectOverrule : Overrule
+    {
+        /// <summary>Default: a copy of the object appended to the owner block (when it is one), recorded in the mapping.</summary>
+        public virtual DBObject DeepClone(DBObject dbObject, DBObject ownerObject, IdMapping idMap, bool isPrimary)
+        {
+            var copy = (DBObject)dbObject.Clone();
+            if (ownerObject is BlockTableRecord btr && copy is Entity e) idMap.Map[dbObject.ObjectId] = btr.AppendEntity(e);
+            return copy;
+        }
+    }
+
+    /// <summary>An attribute template of a block: a text with a tag and a prompt.</summary>
+    public class AttributeDefinition : DBText
+    {
+        internal override string DxfName => "ATTDEF";
+        public AttributeDefinition() { }
+        public AttributeDefinition(Point3d position, string text, string tag, string prompt, ObjectId style)
+        {
+            Position = position; TextString = text; Tag = tag; Prompt = prompt; TextStyleId = style;
+        }
+        public string Tag { get; set; } = "";
+        public string Prompt { get; set; } = "";
+        public bool Invisible { get; set; }
+        public bool Constant { get; set; }
+    }
+
+    public class AttributeReference : DBText
+    {
+        internal override string DxfName => "ATTRIB";
+        public string Tag { get; set; } = "";
+        public bool Invisible { get; set; }
+    }
+
+    /// <summary>The attributes of a block reference, as ids.</summary>
+    public class AttributeCollection : System.Collections.IEnumerable
+    {
+        private readonly BlockReference owner;
+        internal AttributeCollection(BlockReference owner) { this.owner = owner; }
+        public int Count => owner.attributes.Count(id => !id.IsErased);
+        public ObjectId AppendAttribute(AttributeReference a)
+        {
+            ObjectId id = owner.Database.Add(a, owner.ObjectId);
+            owner.attributes.Add(id);
+            return id;
+        }
+        public System.Collections.IEnumerator GetEnumerator() => owner.attributes.Where(id => !id.IsErased).ToList().GetEnumerator();
+    }
+
+    public partial class BlockReference
+    {
+        internal List<ObjectId> attributes = new List<ObjectId>();
+        public AttributeCollection AttributeCollection => new AttributeCollection(this);
+    }
+}
+
+namespace Autodesk.AutoCAD.GraphicsInterface
+{
+    /// <summary>A text style for drawing text in WorldDraw.</summary>
+    public class TextStyle
+    {
+        public string FileName { get; set; } = "txt.shx";
+        public string BigFontFileName { get; set; } = "";
+        public double XScale { get; set; } = 1;
+        public double TextSize { get; set; } = 1;
+    }
+}
+
+namespace Autodesk.AutoCAD.ApplicationServices
+{
+    /// <summary>The COM document of a document (late-bound AcadDocument); SendCommand queues typed input.</summary>
+    public sealed class AcadDocumentObject
+    {
+        private readonly Document doc;
+        internal AcadDocumentObject(Document doc) { this.doc = doc; }
+        public void SendCommand(string input) => doc.SendStringToExecute(input, true, false, false);
+    }
+
+    public static class DocumentExtension
+    {
+        public static object GetAcadDocument(this Document doc) => new AcadDocumentObject(doc);
+    }
+}
