@@ -5,7 +5,7 @@ using System.Xml;
 using System.ComponentModel;
 using System.Reflection;
 
-namespace Plus
+namespace Grand
 {
     /// <summary>
     /// 값이 변경되면 실행됨
@@ -22,11 +22,11 @@ namespace Plus
                 throw new ArithmeticException("ConfigKeeper is already created");
             }
 
-            // The file lives beside the module of the executing assembly, not in the working
-            // directory.
+            // A relative name lives beside the module of the executing assembly, not in the
+            // working directory; a rooted path (callers pass Application.StartupPath + name) is used as is.
             var modules = System.Reflection.Assembly.GetExecutingAssembly().GetModules();
             string exe = Path.GetDirectoryName(modules[0].FullyQualifiedName);
-            m_Keeper = new XmlConfigStore(exe + "\\" + fileName);
+            m_Keeper = new XmlConfigStore(Path.Combine(exe, fileName));
         }
 
         public static void Save()
@@ -141,11 +141,8 @@ namespace Plus
                 XmlNode node = m_Root.SelectSingleNode(key);
                 if (node == null)
                 {
-                    // A missing key must have at least two segments; a single name such as "width"
-                    // that does not already exist throws here and is never created.
+                    // A single name such as "width" is created directly under the root.
                     string[] keys = key.Split('/');
-                    if (keys.Length < 2)
-                        throw new ArithmeticException("invalid node");
 
                     XmlNode child = null;
                     child = m_Root.SelectSingleNode(keys[0]);
@@ -154,6 +151,7 @@ namespace Plus
                         child = m_Document.CreateElement(keys[0]);
                         m_Root.AppendChild(child);
                     }
+                    node = child;
                     // Each missing segment is created under the previous one, so
                     // "window/size/width" builds three nested elements under the root and returns
                     // the innermost.
