@@ -42,7 +42,7 @@ namespace Forming
 			foreach(Figure fi in Result.my_Entity) 
 			{
 				// Clears only the Select bit; other mode bits are kept.
-				fi.m_mode &= ~(Int32)emObject.Select;
+				fi.m_mode &= unchecked((byte)~(Int32)emObject.Select);
 				fi.InitiationSelectStateChange();
 			}
 		}

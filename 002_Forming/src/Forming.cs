@@ -10,7 +10,6 @@ using System.Windows.Forms;
 
 using Grand;
 using Forming.SHX;
-using Forming.Cursors;
 
 namespace Forming
 {
@@ -644,7 +643,7 @@ namespace Forming
         {
             // The old bitmap is released before the reference is replaced.
             if (Bitmap_1 != null) Bitmap_1.Dispose();
-            Bitmap_1 = (t == null || t == "") ? null : Grand.MathUtil.GetBitmap(t);
+            Bitmap_1 = (t == null || t == "") ? null : MathUtil.GetBitmap(t);
         }
         #endregion
 
@@ -659,7 +658,7 @@ namespace Forming
             // An empty array makes TrimStart remove leading whitespace, so a buffer of spaces
             // shows no label.
             string s = InPut_String.ToString().TrimStart(new char[] { });
-            Bitmap_2 = (s == "") ? null : Grand.MathUtil.GetBitmap(s);
+            Bitmap_2 = (s == "") ? null : MathUtil.GetBitmap(s);
 
         }
         /// <summary>
@@ -914,7 +913,7 @@ namespace Forming
         //来命令删除对象
         private static void __DeleteEntity(object ed)
         {
-            Grand.Editor e = (Grand.Editor)ed;
+            Editor e = (Editor)ed;
             Figure[] es = e.SelectionSet;
             if (es.Length > 0)
             {
