@@ -1,16 +1,18 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Text;
-using Grand;
-using Snow;
 
-namespace EvroZo
+namespace Grand
 {
     /// <summary>
     /// JB_2ZJ_JJ構造体を定義します。
     /// </summary>
+    [System.ComponentModel.TypeConverter(typeof(JB_2ZJ_JJConverter))]
     public struct JB_2ZJ_JJ
     {
+        // Rebuilt from the callers (groups JB, ZJ, JB2, ZJ2, JJ read below; "C8/10@200" in the help texts; the comma
+        // form ToString used to print): the original pattern (SumataPrint.RegJB_2ZJ_JJ) is not in the repo.
+        const string Reg = "(?<JB>" + Grand.JB.Exp + ")(?<ZJ>" + Grand.ZJ.Exp + ")([/,](?<JB2>" + Grand.JB.Exp + ")?(?<ZJ2>" + Grand.ZJ.Exp + "))?[@,](?<JJ>\\d+)";
         /// <summary>
         /// JBデータ(2レーン方式)を格納します。最初のJBデータが格納されています。JB(2つのJBデータを格納した変数のペア)
         /// </summary>
@@ -22,7 +24,7 @@ namespace EvroZo
         /// <summary>
         /// JJ番号(ユニットデータベースの番号です)
         /// </summary>
-        public uint JJ;
+        public int JJ;
 
         /// <summary>
         /// JBデータとZJデータを指定して新しいインスタンスを初期化します。
@@ -37,8 +39,11 @@ namespace EvroZo
             jb2 = j2;
             zj1 = z1;
             zj2 = z2;
-            JJ = (uint)jj;
+            JJ = jj;
         }
+
+        /// <summary>One grade and diameter (no second pair).</summary>
+        public JB_2ZJ_JJ(JB j1, ZJ z1, int jj) : this(j1, z1, j1, 0, jj) { }
 
         /// <summary>
         /// 文字列を指定して新しいインスタンスを初期化します。
@@ -54,9 +59,8 @@ namespace EvroZo
             JJ = 0;
             if (string.IsNullOrEmpty(v)) return;
 
-            // The pattern must define the groups JB, ZJ and JJ. A missing group reads as "", and
-            // float.Parse or Convert.ToInt16 then throws.
-            string s = SumataPrint.RegJB_2ZJ_JJ;
+            // The pattern defines the groups JB, ZJ and JJ; JB2 and ZJ2 are optional.
+            string s = Reg;
             if (System.Text.RegularExpressions.Regex.IsMatch(v, s))
             {
                 System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(v, s);
@@ -64,16 +68,12 @@ namespace EvroZo
                 // first lane for both pairs; ToString and RepString leave jb2 out when it equals
                 // jb1, so this keeps the printed text and the parsed value in step.
                 jb1 = jb2 = (JB)m.Groups["JB"].Value;
-                // float.Parse without a culture uses the current culture, so the decimal separator
-                // it accepts follows the machine's settings.
-                zj1 = (ZJ)(float)float.Parse(m.Groups["ZJ"].Value);
+                zj1 = SpecMatch.Float(m.Groups["ZJ"]);
                 // An empty group means that optional part is absent, and the default set above is
                 // kept; zj2 stays 0, which marks the single-pair form.
                 if (m.Groups["JB2"].Value != "") jb2 = (JB)m.Groups["JB2"].Value;
-                if (m.Groups["ZJ2"].Value != "") zj2 = (ZJ)(float)float.Parse(m.Groups["ZJ2"].Value);
-                // Convert.ToInt16 throws OverflowException for numbers outside -32768 to 32767, so
-                // JJ from text never goes past 32767.
-                JJ = (uint)System.Convert.ToInt16(m.Groups["JJ"].Value);
+                if (m.Groups["ZJ2"].Value != "") zj2 = SpecMatch.Float(m.Groups["ZJ2"]);
+                JJ = SpecMatch.Int(m.Groups["JJ"]);
             }
         }
 
@@ -87,7 +87,7 @@ namespace EvroZo
         {
             if (string.IsNullOrEmpty(v)) return null;
 
-            string s = SumataPrint.RegJB_2ZJ_JJ;
+            string s = Reg;
             if (System.Text.RegularExpressions.Regex.IsMatch(v, s))
             {
                 System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(v, s);
@@ -95,10 +95,10 @@ namespace EvroZo
                 // group is present.
                 var vec = new JB_2ZJ_JJ();
                 vec.jb1 = vec.jb2 = (JB)m.Groups["JB"].Value;
-                vec.zj1 = (ZJ)(float)float.Parse(m.Groups["ZJ"].Value);
+                vec.zj1 = SpecMatch.Float(m.Groups["ZJ"]);
                 if (m.Groups["JB2"].Value != "") vec.jb2 = (JB)m.Groups["JB2"].Value;
-                if (m.Groups["ZJ2"].Value != "") vec.zj2 = (ZJ)(float)float.Parse(m.Groups["ZJ2"].Value);
-                vec.JJ = (uint)System.Convert.ToInt16(m.Groups["JJ"].Value);
+                if (m.Groups["ZJ2"].Value != "") vec.zj2 = SpecMatch.Float(m.Groups["ZJ2"]);
+                vec.JJ = SpecMatch.Int(m.Groups["JJ"]);
                 // Replace with a count of 1 removes only the first match, which is the same match
                 // read above, so the rest of the line is kept.
                 if (del) v = new System.Text.RegularExpressions.Regex(s).Replace(v, "", 1);
@@ -116,7 +116,7 @@ namespace EvroZo
         public static bool isJB_2ZJ_JJ(string v)
         {
             if (string.IsNullOrEmpty(v)) return false;
-            string s = SumataPrint.RegJB_2ZJ_JJ;
+            string s = Reg;
             return System.Text.RegularExpressions.Regex.IsMatch(v, s);
         }
 
@@ -131,18 +131,18 @@ namespace EvroZo
             if (!isMethod) return "";
             string s = jb1.ToString() + zj1.ToString();
             // A zero zj2 marks the single-pair form, so the second pair is printed only when zj2
-            // is nonzero. For example, jb1 equal to jb2 prints jb1, zj1, a comma, zj2, a comma and
-            // JJ, with no second lane text.
+            // is nonzero. For example, jb1 equal to jb2 prints jb1, zj1, "/", zj2, "@" and JJ,
+            // with no second lane text ("C8/10@200"); Reg reads it back.
             if (zj2!=0)
             {
-                s += ",";
+                s += "/";
                 if (jb1!=jb2)
                 {
                     s += jb2.ToString();
                 }
                 s += zj2.ToString();
             }
-            s += "," + JJ.ToString();
+            s += "@" + JJ.ToString();
             return s;
         }
 
@@ -153,14 +153,14 @@ namespace EvroZo
             string s = jb1.RepString + zj1.ToString();
             if (zj2 != 0)
             {
-                s += ",";
+                s += "/";
                 if (jb1 != jb2)
                 {
                     s += jb2.RepString;
                 }
                 s += zj2.ToString();
             }
-            s += "," + JJ.ToString();
+            s += "@" + JJ.ToString();
             return s;
         } }
 
@@ -201,10 +201,12 @@ namespace EvroZo
             }
         }
 
-        public int JB1 { [MethodImpl(MethodImplOptions.NoInlining)] get { return jb1.ToByte(); } [MethodImpl(MethodImplOptions.NoInlining)] set { jb1 = (JB)value; } }
-        public int JB2 { [MethodImpl(MethodImplOptions.NoInlining)] get { return jb2.ToByte(); } [MethodImpl(MethodImplOptions.NoInlining)] set { jb2 = (JB)value; } }
-        public float ZJ1 { [MethodImpl(MethodImplOptions.NoInlining)] get { return (int)zj1; } [MethodImpl(MethodImplOptions.NoInlining)] set { zj1 = (ZJ)value; } }
-        public float ZJ2 { [MethodImpl(MethodImplOptions.NoInlining)] get { return (int)zj2; } [MethodImpl(MethodImplOptions.NoInlining)] set { zj2 = (ZJ)value; } }
+        public JB JB1 { [MethodImpl(MethodImplOptions.NoInlining)] get { return jb1; } [MethodImpl(MethodImplOptions.NoInlining)] set { jb1 = value; } }
+        public JB JB2 { [MethodImpl(MethodImplOptions.NoInlining)] get { return jb2; } [MethodImpl(MethodImplOptions.NoInlining)] set { jb2 = value; } }
+        public ZJ ZJ1 { [MethodImpl(MethodImplOptions.NoInlining)] get { return zj1; } [MethodImpl(MethodImplOptions.NoInlining)] set { zj1 = value; } }
+        public ZJ ZJ2 { [MethodImpl(MethodImplOptions.NoInlining)] get { return zj2; } [MethodImpl(MethodImplOptions.NoInlining)] set { zj2 = value; } }
+        /// <summary>The first grade (JB1).</summary>
+        public JB JB { get { return jb1; } }
         
         /// <summary>
         /// ZJ1とJJ番号が0以外かどうかを検査します。
@@ -227,7 +229,7 @@ namespace EvroZo
             get
             {
                 if (i < 1) return new JB_ZJ(jb1, zj1);
-                return new JB_ZJ(jb1, zj1);
+                return JBZJ2;
             }
         }
 
@@ -236,7 +238,7 @@ namespace EvroZo
         /// </summary>
         /// <param name="f">ファイルストリーム</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Write(SnowFile f)
+        public void Write(IWriteObject f)
         {
             // Read takes the fields back in this order: jb1, zj1, jb2, zj2, then four bytes for
             // JJ. Changing the order here or there breaks files written by the other.
@@ -244,10 +246,7 @@ namespace EvroZo
             zj1.Write(f);
             jb2.Write(f);
             zj2.Write(f);
-            // BitConverter.GetBytes on a uint gives four bytes in machine byte order, which Read
-            // turns back with BitConverter.ToInt32. A JJ above int.MaxValue comes back negative,
-            // and the unchecked cast to uint in the constructor restores the same bits.
-            f.Write(BitConverter.GetBytes(JJ));
+            f.WriteInt32((int)JJ);
         }
 
         /// <summary>
@@ -256,15 +255,13 @@ namespace EvroZo
         /// <param name="f">ファイルストリーム</param>
         /// <returns>読み込んだJB_2ZJ_JJ構造体</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static JB_2ZJ_JJ Read(SnowFile f)
+        public static JB_2ZJ_JJ Read(IReadObject f)
         {
             JB jb = f.ReadObject<JB>();
             ZJ z = f.ReadObject<ZJ>();
             JB jb2 = f.ReadObject<JB>();
             ZJ z2 = f.ReadObject<ZJ>();
-            byte[] b = new byte[4];
-            f.Read(b, 4);
-            int i = BitConverter.ToInt32(b, 0);
+            int i = f.ReadInt32();
             return new JB_2ZJ_JJ(jb, z, jb2, z2, i);
         }
 
@@ -273,13 +270,26 @@ namespace EvroZo
         /// </summary>
         public JB_2ZJ JB2ZJ
         { [MethodImpl(MethodImplOptions.NoInlining)] get { return new JB_2ZJ(jb1, zj1, jb2, zj2); } }
+
+        /// <summary>C16@200, 011's default wall bars (the names carry the value).</summary>
+        public static readonly JB_2ZJ_JJ C16PX200 = new JB_2ZJ_JJ(3, 16, 200);
+        public static readonly JB_2ZJ_JJ C16ZX200 = new JB_2ZJ_JJ(3, 16, 200);
+
+        public static explicit operator JB_2ZJ(JB_2ZJ_JJ v) { return v.JB2ZJ; }
+        public static bool operator ==(JB_2ZJ_JJ a, JB_2ZJ_JJ b) { return a.jb1 == b.jb1 && a.zj1 == b.zj1 && a.jb2 == b.jb2 && a.zj2 == b.zj2 && a.JJ == b.JJ; }
+        public static bool operator !=(JB_2ZJ_JJ a, JB_2ZJ_JJ b) { return !(a == b); }
+        public override bool Equals(object obj) { return obj is JB_2ZJ_JJ && this == (JB_2ZJ_JJ)obj; }
+        public override int GetHashCode() { return (zj1.GetHashCode() * 397 ^ zj2.GetHashCode()) * 397 ^ JJ; }
     }
 
     /// <summary>
     /// JB_ZJ_JJ構造体を定義します。
     /// </summary>
-    public struct JB_ZJ_JJ
+    public struct JB_ZJ_JJ : IFileObject
     {
+        // Rebuilt from the callers (groups JB, ZJ, JJ read below; "C12@150", "C10@200" in 014): the original pattern
+        // (SumataPrint.RegJB_ZJ_JJ) is not in the repo.
+        const string Reg = "(?<JB>" + Grand.JB.Exp + ")(?<ZJ>" + Grand.ZJ.Exp + ")[@,](?<JJ>\\d+)";
         /// <summary>
         /// JBデータを格納します。
         /// </summary>
@@ -291,7 +301,7 @@ namespace EvroZo
         /// <summary>
         /// JJ番号(ユニットデータベースの番号です)
         /// </summary>
-        public uint JJ;
+        public int JJ;
 
         /// <summary>
         /// JBデータとZJデータを指定して新しいインスタンスを初期化します。
@@ -304,7 +314,7 @@ namespace EvroZo
         {
             jb = j1;
             zj = z1;
-            JJ = (uint)jj;
+            JJ = jj;
         }
 
         /// <summary>
@@ -321,13 +331,13 @@ namespace EvroZo
             JJ = 0;
             if (string.IsNullOrEmpty(v)) return;
 
-            string s = SumataPrint.RegJB_ZJ_JJ;
+            string s = Reg;
             if (System.Text.RegularExpressions.Regex.IsMatch(v, s))
             {
                 System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(v, s);
                 jb = (JB)m.Groups["JB"].Value;
-                zj = (ZJ)(float)float.Parse(m.Groups["ZJ"].Value);
-                JJ = (uint)System.Convert.ToInt16(m.Groups["JJ"].Value);
+                zj = SpecMatch.Float(m.Groups["ZJ"]);
+                JJ = SpecMatch.Int(m.Groups["JJ"]);
             }
         }
 
@@ -341,14 +351,14 @@ namespace EvroZo
         {
             if (string.IsNullOrEmpty(v)) return null;
 
-            string s = SumataPrint.RegJB_ZJ_JJ;
+            string s = Reg;
             if (System.Text.RegularExpressions.Regex.IsMatch(v, s))
             {
                 System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(v, s);
                 var vec = new JB_ZJ_JJ();
                 vec.jb = (JB)m.Groups["JB"].Value;
-                vec.zj = (ZJ)(float)float.Parse(m.Groups["ZJ"].Value);
-                vec.JJ = (uint)System.Convert.ToInt16(m.Groups["JJ"].Value);
+                vec.zj = SpecMatch.Float(m.Groups["ZJ"]);
+                vec.JJ = SpecMatch.Int(m.Groups["JJ"]);
                 // Only the first match is removed, the same one parsed above.
                 if (del) v = new System.Text.RegularExpressions.Regex(s).Replace(v, "", 1);
                 return vec;
@@ -365,7 +375,7 @@ namespace EvroZo
         public static bool isJB_ZJ_JJ(string v)
         {
             if (string.IsNullOrEmpty(v)) return false;
-            string s = SumataPrint.RegJB_ZJ_JJ;
+            string s = Reg;
             return System.Text.RegularExpressions.Regex.IsMatch(v, s);
         }
 
@@ -376,16 +386,16 @@ namespace EvroZo
         public override string ToString()
         {
             // Prints nothing unless both zj and JJ are nonzero. Otherwise it gives the lane, the
-            // amount, a comma and JJ.
+            // amount, "@" and JJ ("C12@150"), the form Reg reads back.
             if (!isMethod) return "";
-            string s = jb.ToString() + zj.ToString() + "," + JJ.ToString();
+            string s = jb.ToString() + zj.ToString() + "@" + JJ.ToString();
             return s;
         }
 
         public string RepString { [MethodImpl(MethodImplOptions.NoInlining)] get
         {
             if (!isMethod) return "";
-            string s = jb.RepString + zj.ToString() + "," + JJ.ToString();
+            string s = jb.RepString + zj.ToString() + "@" + JJ.ToString();
             return s;
         } }
 
@@ -414,11 +424,11 @@ namespace EvroZo
         /// <summary>
         /// このJB_ZJ_JJ構造体に格納されているJBデータを取得または設定します。
         /// </summary>
-        public int JB { [MethodImpl(MethodImplOptions.NoInlining)] get { return jb.ToByte(); } [MethodImpl(MethodImplOptions.NoInlining)] set { jb = (JB)value; } }
+        public JB JB { [MethodImpl(MethodImplOptions.NoInlining)] get { return jb; } [MethodImpl(MethodImplOptions.NoInlining)] set { jb = value; } }
         /// <summary>
         /// このJB_ZJ_JJ構造体に格納されているZJデータを取得または設定します。
         /// </summary>
-        public float ZJ { [MethodImpl(MethodImplOptions.NoInlining)] get { return (int)zj; } [MethodImpl(MethodImplOptions.NoInlining)] set { zj = (ZJ)value; } }
+        public ZJ ZJ { [MethodImpl(MethodImplOptions.NoInlining)] get { return zj; } [MethodImpl(MethodImplOptions.NoInlining)] set { zj = value; } }
 
         /// <summary>
         /// ZJとJJ番号が0以外かどうかを検査します。
@@ -431,10 +441,9 @@ namespace EvroZo
         /// </summary>
         /// <param name="f">ファイルストリーム</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Write(SnowFile f)
+        public void Write(IWriteObject f)
         {
-            // Read expects jb, zj, then four bytes that it decodes with BitConverter.ToInt32, so
-            // this order must stay.
+            // Read expects jb, zj, then JJ, so this order must stay.
             jb.Write(f);
             zj.Write(f);
             f.WriteInt32((int)JJ);
@@ -446,14 +455,22 @@ namespace EvroZo
         /// <param name="f">ファイルストリーム</param>
         /// <returns>読み込んだJB_ZJ_JJ構造体</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static JB_ZJ_JJ Read(SnowFile f)
+        public static JB_ZJ_JJ Read(IReadObject f)
         {
             JB jb = f.ReadObject<JB>();
             ZJ z = f.ReadObject<ZJ>();
-            byte[] b = new byte[4];
-            f.Read(b, 4);
-            int i = BitConverter.ToInt32(b, 0);
+            int i = f.ReadInt32();
             return new JB_ZJ_JJ(jb, z, i);
         }
+
+        void IFileObject.Write(IWriteObject f) { Write(f); }
+        void IFileObject.Read(IReadObject f) { this = Read(f); }
+
+        public static explicit operator JB_ZJ(JB_ZJ_JJ v) { return v.JBZJ; }
+        public static explicit operator JB_2ZJ_JJ(JB_ZJ_JJ v) { return new JB_2ZJ_JJ(v.jb, v.zj, v.JJ); }
+        public static bool operator ==(JB_ZJ_JJ a, JB_ZJ_JJ b) { return a.jb == b.jb && a.zj == b.zj && a.JJ == b.JJ; }
+        public static bool operator !=(JB_ZJ_JJ a, JB_ZJ_JJ b) { return !(a == b); }
+        public override bool Equals(object obj) { return obj is JB_ZJ_JJ && this == (JB_ZJ_JJ)obj; }
+        public override int GetHashCode() { return zj.GetHashCode() * 397 ^ JJ; }
     }
 }
