@@ -85,8 +85,9 @@ namespace Forming
             // With Opaque set, the background is not erased before painting, so Draw has to fill
             // the whole client area every time.
             this.SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.Opaque, true);
-            // The input context is kept so WndProc can associate it with the control again.
-            hIMC = MathUtil.ImmGetContext(this.Handle);
+            // The input context is kept so WndProc can associate it with the control again
+            // (Imm32 exists only on Windows).
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT) hIMC = MathUtil.ImmGetContext(this.Handle);
             Target = new GMonitor();
             mEntitys = new FigureSet();
 
@@ -628,7 +629,7 @@ namespace Forming
             if (m.Msg == 641)
             {
                 //禁用输入法
-                if (m.WParam.ToInt32() == 1)
+                if (m.WParam.ToInt32() == 1 && Environment.OSVersion.Platform == PlatformID.Win32NT)
                     MathUtil.ImmAssociateContext(this.Handle, hIMC);
             }
             if (EditTextBox != null)
