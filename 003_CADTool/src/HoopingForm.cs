@@ -658,7 +658,7 @@ namespace CADTool
 		public void DimensionLineSize(float bzzg)
 		{
 			Common.VoicePlayback("请框选要标注的对象");
-			SelectionSet selectionSet = Common.mySelectionSets("标注钢筋尺寸", "");
+			SelectionSet selectionSet = Common.mySelectionSets("LINE,LWPOLYLINE", "");
 			int i = 0;
 			while (i < selectionSet.Count)
 			{
