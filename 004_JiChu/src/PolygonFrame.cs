@@ -6,7 +6,6 @@ using System.Drawing.Imaging;
 using Snow;
 using Grand;
 using System.Windows.Forms;
-using Grand.SnowFaceToDraw;
 
 namespace JiChu
 {

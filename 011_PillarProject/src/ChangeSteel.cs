@@ -29,7 +29,7 @@ namespace PillarProject
                 // ChangeSteel.
                 if (PillarForm.CreateVersion == 0)
                 {
-                    jietou = Snowe.JieTouType.GetInitJieTou(type);
+                    jietou = JieTouType.GetInitJieTou(type);
                 }
                 else
                 {

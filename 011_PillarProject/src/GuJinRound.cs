@@ -4,7 +4,6 @@ using Snowe;
 using System.Windows.Forms;
 using System.Xml.XPath;
 using Etable;
-using Dimension = Snowe.Dimension;
 using PillarOper;
 
 namespace PillarProject

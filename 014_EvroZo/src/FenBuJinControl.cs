@@ -8,7 +8,6 @@ using System.Drawing;
 using EControls;
 
 using Snow;
-using Snow.Util;
 using System.Text.RegularExpressions;
 using Grand;
 

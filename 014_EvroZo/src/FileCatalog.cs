@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using EControls;
 using Snow;
 using Snow.Forms;
-using Snow.GeometryEntities;
 using EvroZo;
 using Grand;
 namespace EvroZo{

@@ -1,6 +1,5 @@
 using Grand;
 using Snow;
-using Snow.Internal;
 using System;
 using System.Collections.Generic;
 using System.Linq;

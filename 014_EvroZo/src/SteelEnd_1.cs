@@ -4,7 +4,6 @@ using System.Linq;
 using Grand;
 using Snow;
 using System.Windows.Forms;
-using Snow.Draw;
 namespace EvroZo
 {
     /// <summary>

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Text;
 using Grand;
 using System.Drawing;
-using Grand.Snowe;
-using Grand.Snowe.Serialize;
 using System.IO;
 using System.Windows.Forms;
 using Forming;

@@ -103,7 +103,7 @@ namespace Recording
 
             for (int i = 0; i < len; ++i)
             {
-                ll[i] = Rain.TextStyle.uo22WqPSWu.O3l2DEfDMw(text[i]);
+                ll[i] = GlyphTable.GetGlyphOutline(text[i]);
                 // Each glyph's advance depends on height a and on c; their sum is the width of the
                 // one-line string.
                 plist[i] = ll[i].T2Vbd37g3r(a, c);
@@ -176,7 +176,7 @@ namespace Recording
 
             for (int i = 0; i < len; ++i)
             {
-                ll[i] = Rain.TextStyle.uo22WqPSWu.O3l2DEfDMw(text[i]);
+                ll[i] = GlyphTable.GetGlyphOutline(text[i]);
                 plist[i] = ll[i].T2Vbd37g3r(a, c);
 
                 // A newline closes the current line: its width is kept for the widest-line measure

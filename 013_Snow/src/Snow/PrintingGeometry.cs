@@ -4,8 +4,6 @@ using System.Linq;
 using System.Drawing;
 using Ector;
 using Grand;
-using Snow.Properties;
-using Rain.TextStyle;
 
 namespace Snow
 {

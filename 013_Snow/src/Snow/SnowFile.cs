@@ -38,6 +38,11 @@ namespace Snow
             SnowFile file = new SnowFile(bs);
             return file;
         }
+        /// <summary>The whole content as Base64, the form StringData reads back.</summary>
+        public string DataString()
+        {
+            return Convert.ToBase64String(ToArray());
+        }
         public static SnowFile NewFile(string dt)
         {
             if (dt == null || dt == "")

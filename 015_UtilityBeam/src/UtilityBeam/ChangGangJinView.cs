@@ -8,7 +8,6 @@ using Grand;
 using Grand.Constraint;
 using System.Text.RegularExpressions;
 using System.Drawing;
-using Snow.Foundation;
 using BeamSettings;
 
 namespace UtilityBeam

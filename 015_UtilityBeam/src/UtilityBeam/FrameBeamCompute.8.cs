@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 
 using Snowe;
-using Snowe.Revit;
 
 using Grand;
 

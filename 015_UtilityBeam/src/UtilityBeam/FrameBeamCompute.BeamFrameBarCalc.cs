@@ -7,22 +7,6 @@ namespace UtilityBeam
     using Mydity;
     using Grand;
     using Snowe;
-    using Snowe.Extensions;
-    using Snowe.Strings;
-    using Snowe.Codings;
-    using Snowe.Maths;
-    using Snowe.Verifys;
-    using Snowe.Linqs;
-    using Snowe.Windows;
-    using Snowe.WindowInteros;
-    using Snowe.WindowLogs;
-    using Snowe.Serials;
-    using Snowe.Messages;
-    using Snowe.UndoRedos;
-    using Snowe.Datas;
-    using Snowe.Worlds;
-    using Snowe.Threads;
-    using Snowe.ThreadSections;
     using Etable;
 
     /// <summary> 框架梁 </summary>

@@ -7,8 +7,6 @@ using Grand;
 using Snow;
 using UtilityBeam.UI;
 using UtilityBeam.A常规梁;
-using Snow.Mathematics;
-using Snow.Const;
 using CadDimensionTools;
 using BeamSettings;
 using BeamRebarLayout2;

@@ -6,7 +6,6 @@ using Snow;
 using BeamRebarDrafting;
 using UserSettings = BeamSettings.GeometryHelpers.UserSettings;
 using static BeamSettings.GeometryHelpers.UserSettings;
-using Snow.Utility;
 namespace UtilityBeam
 {
     public partial class GarvoriaFrom

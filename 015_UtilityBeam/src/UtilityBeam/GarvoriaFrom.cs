@@ -10,7 +10,6 @@ using Grand;
 using Grand.Graphics;
 using Etable;
 using Snowe;
-using Snowe.TwoDimensional;
 using Snow;
 
 namespace UtilityBeam

@@ -1,7 +1,6 @@
 using EOP.Etable;
 using Grand;
 using Snow;
-using Snow2d;
 using System;
 using System.Collections.Generic;
 using System.Linq;

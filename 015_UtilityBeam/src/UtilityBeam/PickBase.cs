@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using Annotation;
-using Snow = Snowe.Snow;
 
 namespace UtilityBeam;
 

@@ -9,7 +9,6 @@ namespace UtilityBeam
 
     using Snow;
 
-    using Snowe.UteBeam.DATEBASE;
 
     public class RooFocusEntity3D : BaseFocusEntity3D
     {

@@ -4,10 +4,8 @@ using System.Windows.Forms;
 using System.Linq;
 using System.Drawing;
 using Snow;
-using Snow.Diagrams;
 using Grand;
 using Snow.Forms;
-using Snow.EditTools;
 using Grand.CompMath;
 
 namespace UtilityBeam

@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using Grand;
+
+namespace Snow
+{
+    /// <summary>
+    /// A closed outline given by its vertices; the edge from the last vertex back to the first is
+    /// implied. A counter-clockwise outline has a positive Area.
+    /// </summary>
+    public class Polygon : List<Point2d>
+    {
+        public Polygon(IList<Point2d> pts) : base(pts) { }
+
+        /// <summary>
+        /// The outline of pts without repeated vertices (a last vertex equal to the first
+        /// included), or null when fewer than 3 vertices are left or they enclose no area.
+        /// </summary>
+        public static Polygon Create(IList<Point2d> pts)
+        {
+            List<Point2d> list = new List<Point2d>();
+            foreach (Point2d p in pts)
+                if (list.Count == 0 || list[list.Count - 1] != p) list.Add(p);
+            if (list.Count > 1 && list[0] == list[list.Count - 1]) list.RemoveAt(list.Count - 1);
+            Polygon pg = new Polygon(list);
+            return list.Count < 3 || pg.Area() == 0 ? null : pg;
+        }
+
+        /// <summary>The bounding box of the vertices (Bound2d.Infinity when there are none).</summary>
+        public Bound2d Bound { get { return new Bound2d(this); } }
+
+        /// <summary>Signed area (shoelace): positive counter-clockwise, negative clockwise.</summary>
+        public double Area()
+        {
+            double s = 0;
+            for (int i = 0, j = Count - 1; i < Count; j = i++)
+                s += this[j].X * this[i].Y - this[i].X * this[j].Y;
+            return s / 2;
+        }
+
+        /// <summary>
+        /// 0 when pt is outside, 1 inside, 2 on an edge (within 1e-9 of the edge's length).
+        /// </summary>
+        public int PointInPolygon(Point2d pt)
+        {
+            bool inside = false;
+            for (int i = 0, j = Count - 1; i < Count; j = i++)
+            {
+                Point2d a = this[j], b = this[i];
+                Vector2d ab = b - a, ap = pt - a;
+                if (Math.Abs(ab % ap) <= 1e-9 * ab.Length() && ab * ap >= 0 && ab * ap <= ab * ab)
+                    return 2;
+                // Even-odd rule on a ray towards +X; an edge counts when it spans pt.Y half-open.
+                if ((a.Y > pt.Y) != (b.Y > pt.Y) && pt.X < a.X + (pt.Y - a.Y) * (b.X - a.X) / (b.Y - a.Y))
+                    inside = !inside;
+            }
+            return inside ? 1 : 0;
+        }
+    }
+
+    /// <summary>Several outlines, for example the pieces of a clipped polygon.</summary>
+    public class PolygonList : List<Polygon>
+    {
+        /// <summary>The box around all the outlines.</summary>
+        public Bound2d Bound
+        {
+            get
+            {
+                Bound2d b = Bound2d.Infinity;
+                foreach (Polygon p in this) b.Merge(p.Bound);
+                return b;
+            }
+        }
+    }
+}

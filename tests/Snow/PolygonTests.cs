@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using System.Linq;
+using Grand;
+using Snow;
+using Xunit;
+
+namespace Tests.Snow
+{
+    public class PolygonTests
+    {
+        static Polygon Square()
+        {
+            return new Polygon(new[] { new Point2d(0, 0), new Point2d(10, 0), new Point2d(10, 10), new Point2d(0, 10) });
+        }
+
+        [Fact]
+        public void AreaSignGivesOrientation()
+        {
+            Polygon p = Square();
+            Assert.Equal(100, p.Area());
+            p.Reverse();
+            Assert.Equal(-100, p.Area());
+        }
+
+        [Fact]
+        public void PointInPolygonTellsOutsideInsideAndEdge()
+        {
+            // An L shape, so the ray from (2, 8) crosses edges on both sides of the notch.
+            Polygon l = new Polygon(new[] { new Point2d(0, 0), new Point2d(10, 0), new Point2d(10, 5),
+                new Point2d(5, 5), new Point2d(5, 10), new Point2d(0, 10) });
+            Assert.Equal(1, l.PointInPolygon(new Point2d(2, 8)));
+            Assert.Equal(0, l.PointInPolygon(new Point2d(8, 8)));
+            Assert.Equal(2, l.PointInPolygon(new Point2d(7, 5)));
+        }
+
+        [Fact]
+        public void CreateDropsRepeatsAndRefusesFlatOutlines()
+        {
+            Polygon p = Polygon.Create(new List<Point2d> { new Point2d(0, 0), new Point2d(0, 0), new Point2d(4, 0),
+                new Point2d(4, 3), new Point2d(0, 0) });
+            Assert.Equal(3, p.Count);
+            Assert.Null(Polygon.Create(new List<Point2d> { new Point2d(0, 0), new Point2d(1, 1), new Point2d(2, 2) }));
+        }
+
+        [Fact]
+        public void OffsetPolylineMitresCornersToTheLeft()
+        {
+            Point2d[] r = new List<Point2d> { new Point2d(0, 0), new Point2d(10, 0), new Point2d(10, 0), new Point2d(10, 10) }
+                .OffsetPolyline(1);
+            Assert.Equal(new[] { new Point2d(0, 1), new Point2d(9, 1), new Point2d(9, 10) }, r);
+        }
+
+        [Fact]
+        public void SnowFileRoundTripsAPolygonList()
+        {
+            PolygonList list = new PolygonList { Square(), new Polygon(new[] { new Point2d(1.5, -2), new Point2d(3, 4), new Point2d(-1, 0) }) };
+            SnowFile w = new SnowFile();
+            w.WritePolygonList(list);
+            w.WritePolygon(new Polygon(new Point2d[0]));
+            SnowFile r = new SnowFile(w.ToArray());
+            PolygonList back = r.ReadPolygonList();
+            Assert.Equal(list.Select(p => p.ToArray()), back.Select(p => p.ToArray()));
+            Assert.Null(r.ReadPolygon());
+        }
+    }
+}
