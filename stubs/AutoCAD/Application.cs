@@ -77,6 +77,8 @@ namespace Autodesk.AutoCAD.ApplicationServices
             }
         }
         public int Count => docs.Count;
+        /// <summary>False while a command runs (the host holds the active document's lock then), true otherwise.</summary>
+        public bool IsApplicationContext => active == null || !active.IsLocked;
         /// <summary>A new empty drawing, made the active document.</summary>
         public Document Add(string name)
         {

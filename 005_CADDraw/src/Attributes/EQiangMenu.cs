@@ -1,4 +1,3 @@
-using NPOI.SS.Formula.Functions;
 using System.Collections.Generic;
 using System.ComponentModel;
 

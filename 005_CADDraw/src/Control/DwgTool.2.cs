@@ -12,6 +12,11 @@ namespace CADDraw.Control
 {
     public partial class DwgTool : UserControl
     {
+        // The handlers these buttons were wired to are lost (no DwgTool command matches their captions), so they are left unwired.
+        private System.ComponentModel.IContainer qGYlt7DTxw;
+        private ToolTip Ucto6f4PBT;
+        private Button hFhlm1UGnS, cKZlDfgLu9, xXnlz1jaC5, vy0o1Id9U4, Ak3oZ6vq8K, sK3oOymXkM, v8loixVISm, wO6oAvrPxN, AlTopIL7Bu, PWto82UJDJ, RYmo3JxQ47, QOooqMQYV9, R46o5tpZI1, aOpobr4ole, alwoSxoYpr, cZ2oJacYu8, TbioI93jGb, aINowUWo4g, gKRof5hWbf, AEIolsL4ls, aRDo4wmPZO, Ls7o9tJ37V, oJfoEQ7MIJ, c42o0MXK9P, TlyorkdNtp, ub6ojRMtwT, rYCoklMbgu;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeComponent()
         {
@@ -51,7 +56,6 @@ namespace CADDraw.Control
             this.hFhlm1UGnS.TabIndex = 81;
             this.hFhlm1UGnS.Text = "移位行名";
             this.hFhlm1UGnS.UseVisualStyleBackColor = true;
-            this.hFhlm1UGnS.MouseDown += new System.Windows.Forms.MouseEventHandler(this.YUKl9nHDyw);
             this.cKZlDfgLu9.Location = new System.Drawing.Point(86, 195);
             this.cKZlDfgLu9.Name = "isSbKt2Off";
             this.cKZlDfgLu9.Size = new System.Drawing.Size(78, 25);
@@ -59,7 +63,6 @@ namespace CADDraw.Control
             this.cKZlDfgLu9.Text = "全体删除";
             this.Ucto6f4PBT.SetToolTip(this.cKZlDfgLu9, "全体删除");
             this.cKZlDfgLu9.UseVisualStyleBackColor = true;
-            this.cKZlDfgLu9.Click += new System.EventHandler(this.urQl4Nlhyi);
             this.xXnlz1jaC5.Location = new System.Drawing.Point(86, 164);
             this.xXnlz1jaC5.Name = "wM8bEdiaXT";
             this.xXnlz1jaC5.Size = new System.Drawing.Size(78, 25);
@@ -67,7 +70,6 @@ namespace CADDraw.Control
             this.xXnlz1jaC5.Text = "共线校正";
             this.Ucto6f4PBT.SetToolTip(this.xXnlz1jaC5, "共线校正");
             this.xXnlz1jaC5.UseVisualStyleBackColor = true;
-            this.xXnlz1jaC5.Click += new System.EventHandler(this.wHql0PPPkZ);
             this.vy0o1Id9U4.BackColor = System.Drawing.Color.FromArgb(192, 192, 255);
             this.vy0o1Id9U4.Location = new System.Drawing.Point(86, 71);
             this.vy0o1Id9U4.Name = "tX2bKqZh7a";
@@ -76,21 +78,18 @@ namespace CADDraw.Control
             this.vy0o1Id9U4.Text = "到闭点均";
             this.Ucto6f4PBT.SetToolTip(this.vy0o1Id9U4, "到闭点均");
             this.vy0o1Id9U4.UseVisualStyleBackColor = false;
-            this.vy0o1Id9U4.Click += new System.EventHandler(this.mG6lK9SWYf);
             this.Ak3oZ6vq8K.Location = new System.Drawing.Point(86, 40);
             this.Ak3oZ6vq8K.Name = "FxbbcwENok";
             this.Ak3oZ6vq8K.Size = new System.Drawing.Size(78, 25);
             this.Ak3oZ6vq8K.TabIndex = 77;
             this.Ak3oZ6vq8K.Text = "坐标定位";
             this.Ak3oZ6vq8K.UseVisualStyleBackColor = true;
-            this.Ak3oZ6vq8K.Click += new System.EventHandler(this.GDGljmuOEq);
             this.sK3oOymXkM.Location = new System.Drawing.Point(87, 133);
             this.sK3oOymXkM.Name = "r9SbfMMv7v";
             this.sK3oOymXkM.Size = new System.Drawing.Size(78, 25);
             this.sK3oOymXkM.TabIndex = 76;
             this.sK3oOymXkM.Text = "字串分割";
             this.sK3oOymXkM.UseVisualStyleBackColor = true;
-            this.sK3oOymXkM.Click += new System.EventHandler(this.aKslwgvNgw);
             this.v8loixVISm.Location = new System.Drawing.Point(87, 226);
             this.v8loixVISm.Name = "wBlb1PX5AW";
             this.v8loixVISm.Size = new System.Drawing.Size(78, 25);
@@ -98,7 +97,6 @@ namespace CADDraw.Control
             this.v8loixVISm.Text = "夹点编辑";
             this.Ucto6f4PBT.SetToolTip(this.v8loixVISm, "夹点编辑");
             this.v8loixVISm.UseVisualStyleBackColor = true;
-            this.v8loixVISm.Click += new System.EventHandler(this.OCBlImS3Kf);
             this.wO6oAvrPxN.BackColor = System.Drawing.Color.FromArgb(255, 192, 255);
             this.wO6oAvrPxN.Location = new System.Drawing.Point(86, 9);
             this.wO6oAvrPxN.Name = "hCcbJBnyDQ";
@@ -106,7 +104,6 @@ namespace CADDraw.Control
             this.wO6oAvrPxN.TabIndex = 74;
             this.wO6oAvrPxN.Text = "本色显示";
             this.wO6oAvrPxN.UseVisualStyleBackColor = false;
-            this.wO6oAvrPxN.Click += new System.EventHandler(this.Gdyl6pkpoG);
             this.AlTopIL7Bu.Location = new System.Drawing.Point(3, 164);
             this.AlTopIL7Bu.Name = "bx7bfTqKst";
             this.AlTopIL7Bu.Size = new System.Drawing.Size(78, 25);
@@ -114,7 +111,6 @@ namespace CADDraw.Control
             this.AlTopIL7Bu.Text = "连线转弧";
             this.Ucto6f4PBT.SetToolTip(this.AlTopIL7Bu, "连线转弧");
             this.AlTopIL7Bu.UseVisualStyleBackColor = true;
-            this.AlTopIL7Bu.Click += new System.EventHandler(this.ciSlbrBtli);
             this.PWto82UJDJ.BackColor = System.Drawing.Color.FromArgb(192, 192, 255);
             this.PWto82UJDJ.Location = new System.Drawing.Point(3, 71);
             this.PWto82UJDJ.Name = "bpSbZIoVyY";
@@ -123,7 +119,6 @@ namespace CADDraw.Control
             this.PWto82UJDJ.Text = "到开点均";
             this.Ucto6f4PBT.SetToolTip(this.PWto82UJDJ, "到开点均");
             this.PWto82UJDJ.UseVisualStyleBackColor = false;
-            this.PWto82UJDJ.Click += new System.EventHandler(this.PD8llj7W2J);
             this.RYmo3JxQ47.Location = new System.Drawing.Point(3, 40);
             this.RYmo3JxQ47.Name = "sHabXHNWCa";
             this.RYmo3JxQ47.Size = new System.Drawing.Size(78, 25);
@@ -131,7 +126,6 @@ namespace CADDraw.Control
             this.RYmo3JxQ47.Text = "增量定位";
             this.Ucto6f4PBT.SetToolTip(this.RYmo3JxQ47, "增量定位");
             this.RYmo3JxQ47.UseVisualStyleBackColor = true;
-            this.RYmo3JxQ47.Click += new System.EventHandler(this.mxbl5vOOgw);
             this.QOooqMQYV9.BackColor = System.Drawing.Color.FromArgb(255, 192, 255);
             this.QOooqMQYV9.Location = new System.Drawing.Point(3, 9);
             this.QOooqMQYV9.Name = "gTpbH4XZUp";
@@ -140,7 +134,6 @@ namespace CADDraw.Control
             this.QOooqMQYV9.Text = "特色显示";
             this.Ucto6f4PBT.SetToolTip(this.QOooqMQYV9, "特色显示");
             this.QOooqMQYV9.UseVisualStyleBackColor = false;
-            this.QOooqMQYV9.Click += new System.EventHandler(this.Ywwlq1kCFa);
             this.R46o5tpZI1.Location = new System.Drawing.Point(3, 133);
             this.R46o5tpZI1.Name = "jO5bIsPNYL";
             this.R46o5tpZI1.Size = new System.Drawing.Size(78, 25);
@@ -148,7 +141,6 @@ namespace CADDraw.Control
             this.R46o5tpZI1.Text = "关高程点";
             this.Ucto6f4PBT.SetToolTip(this.R46o5tpZI1, "关高程点");
             this.R46o5tpZI1.UseVisualStyleBackColor = true;
-            this.R46o5tpZI1.Click += new System.EventHandler(this.o5ulJeXD5H);
             this.aOpobr4ole.Location = new System.Drawing.Point(86, 102);
             this.aOpobr4ole.Name = "gQnbmxHyto";
             this.aOpobr4ole.Size = new System.Drawing.Size(78, 25);
@@ -156,7 +148,6 @@ namespace CADDraw.Control
             this.aOpobr4ole.Text = "实地长宽";
             this.Ucto6f4PBT.SetToolTip(this.aOpobr4ole, "工具箱另加了此窗口所有数值自动换点面积周长软件界面最小化到工具栏快捷键p");
             this.aOpobr4ole.UseVisualStyleBackColor = true;
-            this.aOpobr4ole.Click += new System.EventHandler(this.gpVlS5YU7D);
             this.alwoSxoYpr.Location = new System.Drawing.Point(86, 257);
             this.alwoSxoYpr.Name = "VT5bxykoTh";
             this.alwoSxoYpr.Size = new System.Drawing.Size(78, 25);
@@ -164,7 +155,6 @@ namespace CADDraw.Control
             this.alwoSxoYpr.Text = "图纸倾斜";
             this.Ucto6f4PBT.SetToolTip(this.alwoSxoYpr, "图纸倾斜");
             this.alwoSxoYpr.UseVisualStyleBackColor = true;
-            this.alwoSxoYpr.Click += new System.EventHandler(this.QZMlEMWtUY);
             this.cZ2oJacYu8.Location = new System.Drawing.Point(3, 195);
             this.cZ2oJacYu8.Name = "bz5bvFU65S";
             this.cZ2oJacYu8.Size = new System.Drawing.Size(78, 25);
@@ -172,7 +162,6 @@ namespace CADDraw.Control
             this.cZ2oJacYu8.Text = "集成面板";
             this.Ucto6f4PBT.SetToolTip(this.cZ2oJacYu8, "集成面板");
             this.cZ2oJacYu8.UseVisualStyleBackColor = true;
-            this.cZ2oJacYu8.Click += new System.EventHandler(this.shHlfm0Skx);
             this.TbioI93jGb.Location = new System.Drawing.Point(3, 102);
             this.TbioI93jGb.Name = "ASXb5prVe9";
             this.TbioI93jGb.Size = new System.Drawing.Size(78, 25);
@@ -180,7 +169,6 @@ namespace CADDraw.Control
             this.TbioI93jGb.Text = "集多多段";
             this.Ucto6f4PBT.SetToolTip(this.TbioI93jGb, "集多多段");
             this.TbioI93jGb.UseVisualStyleBackColor = true;
-            this.TbioI93jGb.Click += new System.EventHandler(this.rwolkFXVi0);
             this.aINowUWo4g.Location = new System.Drawing.Point(86, 288);
             this.aINowUWo4g.Name = "NtjbcqgGpb";
             this.aINowUWo4g.Size = new System.Drawing.Size(78, 25);
@@ -188,7 +176,6 @@ namespace CADDraw.Control
             this.aINowUWo4g.Text = "比例校正";
             this.Ucto6f4PBT.SetToolTip(this.aINowUWo4g, "比例校正");
             this.aINowUWo4g.UseVisualStyleBackColor = true;
-            this.aINowUWo4g.MouseDown += new System.Windows.Forms.MouseEventHandler(this.SCJlxH1S1I);
             this.gKRof5hWbf.Location = new System.Drawing.Point(86, 319);
             this.gKRof5hWbf.Name = "XLCbPsqVS2";
             this.gKRof5hWbf.Size = new System.Drawing.Size(78, 25);
@@ -196,7 +183,6 @@ namespace CADDraw.Control
             this.gKRof5hWbf.Text = "插点校正";
             this.Ucto6f4PBT.SetToolTip(this.gKRof5hWbf, "插点校正");
             this.gKRof5hWbf.UseVisualStyleBackColor = true;
-            this.gKRof5hWbf.MouseDown += new System.Windows.Forms.MouseEventHandler(this.XaTlYLq7Uf);
             this.AEIolsL4ls.Location = new System.Drawing.Point(85, 350);
             this.AEIolsL4ls.Name = "iQsbdQkKGX";
             this.AEIolsL4ls.Size = new System.Drawing.Size(78, 25);
@@ -204,7 +190,6 @@ namespace CADDraw.Control
             this.AEIolsL4ls.Text = "点分布图";
             this.Ucto6f4PBT.SetToolTip(this.AEIolsL4ls, "点分布图");
             this.AEIolsL4ls.UseVisualStyleBackColor = true;
-            this.AEIolsL4ls.Click += new System.EventHandler(this.zhplNIa3lf);
             this.aRDo4wmPZO.BackColor = System.Drawing.Color.FromArgb(192, 255, 255);
             this.aRDo4wmPZO.Location = new System.Drawing.Point(58, 405);
             this.aRDo4wmPZO.Name = "TI5bLiC0HY";
@@ -212,14 +197,12 @@ namespace CADDraw.Control
             this.aRDo4wmPZO.TabIndex = 86;
             this.aRDo4wmPZO.Text = "TINLIN";
             this.aRDo4wmPZO.UseVisualStyleBackColor = false;
-            this.aRDo4wmPZO.Click += new System.EventHandler(this.yJEleGsuQJ);
             this.Ls7o9tJ37V.Location = new System.Drawing.Point(111, 405);
             this.Ls7o9tJ37V.Name = "b1bbUCOgnQ";
             this.Ls7o9tJ37V.Size = new System.Drawing.Size(48, 25);
             this.Ls7o9tJ37V.TabIndex = 85;
             this.Ls7o9tJ37V.Text = "插点";
             this.Ls7o9tJ37V.UseVisualStyleBackColor = true;
-            this.Ls7o9tJ37V.Click += new System.EventHandler(this.UpolsrXoJP);
             this.oJfoEQ7MIJ.BackColor = System.Drawing.Color.FromArgb(192, 255, 255);
             this.oJfoEQ7MIJ.Location = new System.Drawing.Point(4, 405);
             this.oJfoEQ7MIJ.Name = "GCIbvyhtqI";
@@ -227,35 +210,30 @@ namespace CADDraw.Control
             this.oJfoEQ7MIJ.TabIndex = 84;
             this.oJfoEQ7MIJ.Text = "MANTIN";
             this.oJfoEQ7MIJ.UseVisualStyleBackColor = false;
-            this.oJfoEQ7MIJ.Click += new System.EventHandler(this.LEXlQXuyOQ);
             this.c42o0MXK9P.Location = new System.Drawing.Point(3, 226);
             this.c42o0MXK9P.Name = "s43bDsfMSr";
             this.c42o0MXK9P.Size = new System.Drawing.Size(78, 25);
             this.c42o0MXK9P.TabIndex = 87;
             this.c42o0MXK9P.Text = "附合导线";
             this.c42o0MXK9P.UseVisualStyleBackColor = true;
-            this.c42o0MXK9P.Click += new System.EventHandler(this.s4ilWJymoi);
             this.TlyorkdNtp.Location = new System.Drawing.Point(3, 350);
             this.TlyorkdNtp.Name = "XJGboNGMF7";
             this.TlyorkdNtp.Size = new System.Drawing.Size(78, 25);
             this.TlyorkdNtp.TabIndex = 88;
             this.TlyorkdNtp.Text = "实点生成";
             this.TlyorkdNtp.UseVisualStyleBackColor = true;
-            this.TlyorkdNtp.Click += new System.EventHandler(this.WVEl7dC5aK);
             this.ub6ojRMtwT.Location = new System.Drawing.Point(3, 288);
             this.ub6ojRMtwT.Name = "H7kb3pPqE7";
             this.ub6ojRMtwT.Size = new System.Drawing.Size(78, 25);
             this.ub6ojRMtwT.TabIndex = 91;
             this.ub6ojRMtwT.Text = "求交求差";
             this.ub6ojRMtwT.UseVisualStyleBackColor = true;
-            this.ub6ojRMtwT.Click += new System.EventHandler(this.RE7ldRegRS);
             this.rYCoklMbgu.Location = new System.Drawing.Point(3, 319);
             this.rYCoklMbgu.Name = "eTHb41Akrb";
             this.rYCoklMbgu.Size = new System.Drawing.Size(78, 25);
             this.rYCoklMbgu.TabIndex = 93;
             this.rYCoklMbgu.Text = "节点添加";
             this.rYCoklMbgu.UseVisualStyleBackColor = true;
-            this.rYCoklMbgu.MouseDown += new System.Windows.Forms.MouseEventHandler(this.eNilVU0A68);
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.Controls.Add(this.AEIolsL4ls);

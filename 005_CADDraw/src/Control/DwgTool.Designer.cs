@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.EditorInput;
 using System.Windows.Forms;
-using static AutoDraw;
 using Autodesk.AutoCAD.Geometry;
 using System.ComponentModel;
 using System.Drawing;
@@ -25,15 +24,6 @@ namespace CADDraw.Control
 
 	public partial class DwgTool : UserControl
 	{
-		public static int dfs = 0;
-		private static double textScale;
-		private static Dictionary<string, List<string[]>> replaceDictionary;
-		public static string Key_str;
-		public static List<string> QingLayer;
-		public static List<string> ZhuLayer;
-		public static string Option;
-		public static int option_join;
-		public static int option_area;
 		private IContainer components;
 		private Button button1;
 		private Button button2;

@@ -294,10 +294,10 @@ namespace CADDraw.Control
             }
             // The last factor entered is shown as the default and kept for the next run; accepting
             // with no entry keeps it unchanged.
-            PromptDoubleResult ppp = Tools.WorkingEditor.GetDouble("比例大小<" + PFblLtS11n.ToString() + ">");
+            PromptDoubleResult ppp = Tools.WorkingEditor.GetDouble("比例大小<" + DefaultRatio.ToString() + ">");
             if (ppp.Status == PromptStatus.OK)
             {
-                PFblLtS11n = ppp.Value;
+                DefaultRatio = ppp.Value;
             }
             if (ppp.Status == PromptStatus.Cancel)
             {
@@ -318,7 +318,7 @@ namespace CADDraw.Control
                         ents.Add(entity);
                     }
                 }
-                Matrix3d mtx = Matrix3d.Scaling(PFblLtS11n, Tools.Centre(ext));
+                Matrix3d mtx = Matrix3d.Scaling(DefaultRatio, Tools.Centre(ext));
                 foreach (Entity entity2 in ents)
                 {
                     entity2.TransformBy(mtx);
