@@ -33,6 +33,9 @@ namespace GrandTests
             book.JSL = 3;
             book.BeiZhu = "全跨";
             book.End();
+            book.Start();
+            book.SLJBZJ = "4C12";
+            book.AddLength(2620.4);
             book.InsertImage(Square(), pos);
 
             string path = Path.GetTempFileName();
@@ -42,6 +45,7 @@ namespace GrandTests
 
             Assert.Contains("<h1>柱表</h1>", html);
             Assert.Contains("<td>1</td><td>C20</td><td></td><td>锚 300 3000~3600 &lt;90&gt; 150</td><td>2</td><td>3</td><td>6</td><td>全跨</td>", html);
+            Assert.Contains("<td></td><td>C12</td><td></td><td>2620</td><td>4</td><td>1</td><td>4</td>", html);
             int img = html.IndexOf("data:image/png;base64,");
             Assert.True(img > 0 && img < html.IndexOf("KZ1*2共"), "the inserted picture comes before the group it was taken for");
         }

@@ -91,8 +91,10 @@ namespace Grand
         public int JSL { set { Row.JSL = value; } }
         public string BeiZhu { set { Row.BeiZhu = value ?? ""; } }
         public string TypeString { set { Row.TypeString = value ?? ""; } }
-        /// <summary>Bar grade and diameter, as text (e.g. "C20").</summary>
-        public string JBZJ { set { Row.JBZJ = value ?? ""; } }
+        /// <summary>Bar grade and diameter, one or two sizes ("C20", "C8/10"); text is read as the spec.</summary>
+        public JB_2ZJ JBZJ { set { Row.JBZJ = value.ToString(); } }
+        /// <summary>Count, grade and diameter at once ("4C12"): fills SL and JBZJ.</summary>
+        public SL_JB_ZJ SLJBZJ { set { SL = value.SL; JBZJ = (JB_ZJ)value; } }
 
         public void AddBH(string bh) { Row.BH = bh ?? ""; }
 
@@ -103,6 +105,12 @@ namespace Grand
         }
 
         public void AddLength(int len) { AddLength(len, 0); }
+
+        /// <summary>A straight piece of a length or range (shown "min~max").</summary>
+        public void AddLength(SLength len) { Row.Pieces.Add(len.ToString()); }
+
+        /// <summary>A measured length, rounded to the mm.</summary>
+        public void AddLength(double len) { AddLength((SLength)len); }
 
         /// <summary>The bend between two pieces: its text (an angle), with a non-zero count shown as "×n".</summary>
         public void AddJentou(string text, int n = 0)
@@ -222,6 +230,9 @@ namespace Grand
         public void SetLwg(int count, string lens) { SetLwg(count > 1 ? count + "×" + lens : lens); }
 
         public void SetRwg(int count, string lens) { SetRwg(count > 1 ? count + "×" + lens : lens); }
+
+        /// <summary>Grade (a JB or its number) and diameter of the row.</summary>
+        public void SetJBZJ(JB jb, ZJ zj) { JBZJ = new JB_ZJ(jb, zj); }
 
         /// <summary>Each bar row as a string[] of the table's cells; Name groups as a one-cell string[].</summary>
         public List<object> ToList() { return Rows(); }

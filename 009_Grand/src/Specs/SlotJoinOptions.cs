@@ -20,6 +20,7 @@ namespace Grand
         public override string ToString() { return new SL_JB_ZJ(SL, JB, ZJ).ToString(); }
 
         public static implicit operator SlotJoinOptions(string text) { SL_JB_ZJ v = text; return new SlotJoinOptions(v.SL, v.JB, v.ZJ); }
+        public static implicit operator SL_JB_ZJ(SlotJoinOptions v) { return new SL_JB_ZJ(v.SL, v.JB, v.ZJ); }
 
         public void Write(IWriteObject f) { new SL_JB_ZJ(SL, JB, ZJ).Write(f); }
         public void Read(IReadObject f) { SL_JB_ZJ v = new SL_JB_ZJ(); v.Read(f); this = new SlotJoinOptions(v.SL, v.JB, v.ZJ); }
