@@ -14,6 +14,12 @@ namespace Grand
         {
         }
 
+        /// <summary>Text can be typed in (PropertyGrid) and read back from settings (ConfigKeeper).</summary>
+        public override bool CanConvertFrom(ITypeDescriptorContext context, System.Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
         {
             string text;

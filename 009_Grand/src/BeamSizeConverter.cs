@@ -10,6 +10,12 @@ namespace Grand
         {
         }
 
+        /// <summary>Text can be typed in (PropertyGrid) and read back from settings (ConfigKeeper).</summary>
+        public override bool CanConvertFrom(ITypeDescriptorContext context, System.Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
         /// <summary>
         /// Non-string input and unreadable text both return default(BeamSize), never throwing.
         /// </summary>

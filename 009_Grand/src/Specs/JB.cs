@@ -18,6 +18,17 @@ namespace Grand
         public const string Exp = "[A-F]";
         public static readonly JB UNKNOW = new JB();
         public static readonly JB JB_na = new JB();
+        /// <summary>Grade code 18 (015 RooFingSetup's count-only SL_JB_ZJ; the name carries the value).</summary>
+        public static readonly JB J_18 = 18;
+        /// <summary>Stirrup presets by diameter (016 GuJinMiddle defaults): grade C at 200, like 011's C16PX200.</summary>
+        public static readonly JB_ZJ_JJ[] JZJJ = PresetsByDiameter();
+
+        static JB_ZJ_JJ[] PresetsByDiameter()
+        {
+            JB_ZJ_JJ[] t = new JB_ZJ_JJ[41];
+            for (int d = 0; d < t.Length; d++) t[d] = new JB_ZJ_JJ(3, d, 200);
+            return t;
+        }
 
         byte grade;
 
@@ -52,6 +63,7 @@ namespace Grand
         }
 
         public static implicit operator JB(int grade) { return new JB((byte)grade); }
+        public static explicit operator int(JB jb) { return jb.grade; }
 
         /// <summary>A grade letter or glyph; anything else gives no grade.</summary>
         public static implicit operator JB(string text)

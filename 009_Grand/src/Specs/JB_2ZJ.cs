@@ -19,6 +19,9 @@ namespace Grand
 
         public JB_2ZJ(JB jb1, ZJ zj1, JB jb2, ZJ zj2) { JB1 = jb1; ZJ1 = zj1; JB2 = jb2; ZJ2 = zj2; }
 
+        /// <summary>One grade and diameter (no second pair).</summary>
+        public JB_2ZJ(JB jb, ZJ zj) : this(jb, zj, jb, 0) { }
+
         public JB_2ZJ(JB_ZJ a, JB_ZJ b) : this(a.JB, a.ZJ, b.JB, b.ZJ) { }
 
         /// <summary>The first "C8" or "C8/10" in the text, or null; replaceIt cuts it out of the text.</summary>

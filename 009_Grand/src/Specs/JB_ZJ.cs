@@ -13,9 +13,15 @@ namespace Grand
         public JB JB;
         public ZJ ZJ;
 
+        /// <summary>Grade code 25, diameter 14 (015 GangDIYPlate's "no second bar" value; the name carries the values).</summary>
+        public static readonly JB_ZJ _25_14 = new JB_ZJ(25, 14);
+
         public JB_ZJ(JB jb, ZJ zj) { JB = jb; ZJ = zj; }
 
         public JB_ZJ(string text) { this = From(text); }
+
+        /// <summary>The diameter (015's name for it, from LayerKey).</summary>
+        public ZJ SectionId { get { return ZJ; } }
 
         /// <summary>The first grade+diameter in the text, or null; replaceIt cuts it out of the text.</summary>
         public static JB_ZJ? Extract(ref string text, bool replaceIt = false)
@@ -46,6 +52,8 @@ namespace Grand
         public static JB_ZJ To(byte[] b) { return new JB_ZJ(b[0], BitConverter.ToSingle(b, 1)); }
 
         public static implicit operator JB_ZJ(string text) { return From(text); }
+        /// <summary>A count before the spec gives the count+spec text, "4" + C25 = "4C25".</summary>
+        public static string operator +(int count, JB_ZJ v) { return count + v.ToString(); }
         public static bool operator ==(JB_ZJ a, JB_ZJ b) { return a.JB == b.JB && a.ZJ == b.ZJ; }
         public static bool operator !=(JB_ZJ a, JB_ZJ b) { return !(a == b); }
         public bool Equals(JB_ZJ other) { return this == other; }

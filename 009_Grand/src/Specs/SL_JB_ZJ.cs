@@ -15,6 +15,12 @@ namespace Grand
 
         public SL_JB_ZJ(int sl, JB jb, ZJ zj) { SL = sl; JB = jb; ZJ = zj; }
 
+        public SL_JB_ZJ(string text)
+        {
+            SL_JB_ZJ? v = Extract(ref text, false);
+            this = v.HasValue ? v.Value : default(SL_JB_ZJ);
+        }
+
         /// <summary>The first count+grade+diameter in the text, or null; replaceIt cuts it out of the text.</summary>
         public static SL_JB_ZJ? Extract(ref string text, bool replaceIt = false)
         {
@@ -32,6 +38,8 @@ namespace Grand
             return v.HasValue ? v.Value : default(SL_JB_ZJ);
         }
         public static implicit operator JB_ZJ(SL_JB_ZJ v) { return new JB_ZJ(v.JB, v.ZJ); }
+        /// <summary>The count.</summary>
+        public static explicit operator int(SL_JB_ZJ v) { return v.SL; }
         /// <summary>One bar of that size.</summary>
         public static explicit operator SL_JB_ZJ(JB_ZJ v) { return new SL_JB_ZJ(1, v.JB, v.ZJ); }
         /// <summary>The same bars, n more of them.</summary>

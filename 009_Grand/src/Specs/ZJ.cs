@@ -11,6 +11,14 @@ namespace Grand
         public static readonly ZJ Z0 = new ZJ();
         public static readonly ZJ UNKNOW = new ZJ();
         public static readonly ZJ ZJ_na = new ZJ();
+        /// <summary>Diameter 16 (015 LayoutTable; the name carries the value).</summary>
+        public static readonly ZJ _16 = 16;
+
+        /// <summary>
+        /// A number, integer or decimal, no groups: 015 wraps it in its own groups for diameters and counts
+        /// (BeamLayer, MarkedText); rebuilt from those callers, the original is not in the repo.
+        /// </summary>
+        public const string Exp2 = @"\d+(?:\.\d+)?";
 
         // Bend deduction per diameter at 30, 45, 60, 90, 135 and 180 degrees.
         static readonly int[] BendAngles = { 0, 30, 45, 60, 90, 135, 180 };

@@ -32,7 +32,7 @@ namespace Annotation
             Content = "";
             Status = 0;
 
-            Content = Grand.Junction.Replace(text.Text, true);
+            Content = Grand.JB.Replace(text.Text, true);
         }
 
         internal bool TryApplyStatus(
@@ -44,7 +44,7 @@ namespace Annotation
             if (Grand.BeamRachel.Extract(ref Content, false) != null) return false;
             if (Grand.BeamTwist.Extract(ref Content, false) != null) return false;
             if (Grand.BeamRing.Extract(ref Content, false) != null) return false;
-            if (Grand.BeamSpec.Extract(ref Content, false) == null) return false;
+            if (Grand.SL_JB_ZJ.Extract(ref Content, false) == null) return false;
 
             Status = status;
             return true;

@@ -86,7 +86,7 @@ namespace BeamGrips
             UtilityBeam.ChangGangJinView view = (UtilityBeam.ChangGangJinView)entity;
 
             // Direction picks which end's spec feeds the evaluation.
-            Grand.RebarSpec spec = this.Direction == -1 ?
+            Grand.JB_ZJ spec = this.Direction == -1 ?
                 view.GetLeftSpec() :
                 view.GetRightSpec();
 

@@ -11,7 +11,7 @@ namespace BeamModels
     internal class BeamSegment
     {
         internal int Number;
-        internal RebarSpec Spec;
+        internal JB_ZJ Spec;
         internal byte StartTier;
         internal byte EndTier;
         internal object StartOwner;

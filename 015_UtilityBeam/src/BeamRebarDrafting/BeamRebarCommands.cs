@@ -90,7 +90,7 @@ namespace BeamRebarDrafting {
                     int specIndex = -1;
                     // specIndex comes back by ref and is passed to InsertJoint together with the
                     // spec it belongs to.
-                    RebarSpec spec = rebar.GetSpecAt(GeometryHelpers.RoundToTenth(selection.Point.X), ref specIndex);
+                    JB_ZJ spec = rebar.GetSpecAt(GeometryHelpers.RoundToTenth(selection.Point.X), ref specIndex);
 
                     // Mode 6 asks Setup for the default joint of this rebar type and diameter. Any
                     // other mode is used directly as the joint.
@@ -149,7 +149,7 @@ namespace BeamRebarDrafting {
                 GangJinFuShi fuShi = (GangJinFuShi)selection.Value;
                 if (fuShi.GetRebarKind() == BeamGangJinType.未知) continue;
                 int specIndex = -1;
-                RebarSpec spec = fuShi.GetSpecAtPosition(GeometryHelpers.RoundToTenth(selection.Point.X), ref specIndex);
+                JB_ZJ spec = fuShi.GetSpecAtPosition(GeometryHelpers.RoundToTenth(selection.Point.X), ref specIndex);
 
                 if (jointMode == 6) joint = GeometryHelpers.Setup.GetDefaultJoint(fuShi.GetRebarKind(), spec.ZJ.ToInt32());
                 else joint = (BeamJieTouEnum)jointMode;
@@ -557,7 +557,7 @@ namespace BeamRebarDrafting {
                 ChangGangJinView fushi = (ChangGangJinView)gangJin.Copy();
                 if (pillar != null) {
                     int[] start_end = pillar.GetSpanRange();
-                    RebarSpec jb_ZJ = gangJin.Spec;
+                    JB_ZJ jb_ZJ = gangJin.Spec;
                     // On a variable section the spec is read at the pillar start instead of using
                     // the rebar's single spec.
                     if (gangJin.VariableSectionCount > 0) { //梁为变截面取 标注位置
@@ -911,7 +911,7 @@ namespace BeamRebarDrafting {
                 // The end nearer to the pick is the one changed. An exact tie goes to the end
                 // point.
                 bool IsStart = (Math.Abs(pickPoint.X - rebar.StartPoint.X) < Math.Abs(pickPoint.X - rebar.EndPoint.X));//是不是在起始处判断
-                RebarSpec size = new RebarSpec();
+                JB_ZJ size = new JB_ZJ();
                 bool hasHook = rebar.HasHook(IsStart, ref size);
                 // && binds tighter than ||. So the reset path runs either when "r" was typed, or
                 // when no explicit value is given and this end has no hook yet.
@@ -1103,7 +1103,7 @@ namespace BeamRebarDrafting {
                 GangJinFuShi gangFuJ = (GangJinFuShi)selected;
                 bool IsStart = (Math.Abs(pickPoint.X - gangFuJ.FirstPoint().X)
                     < Math.Abs(pickPoint.X - gangFuJ.LastPoint().X));//是不是在起始处判断
-                RebarSpec size = new RebarSpec();
+                JB_ZJ size = new JB_ZJ();
                 bool hasHook = gangFuJ.HasHook(IsStart, ref size);
                 // Same precedence as the ChangGangJinView variant: reset runs when "r" was typed,
                 // or when there is no value and no hook at this end.
@@ -1250,7 +1250,7 @@ namespace BeamRebarDrafting {
                     var youzuo = fuShi.GetPositionZone(selection.Point);
                     if (youzuo == ToolWeiZhiEnum.中间) continue;
                     bool isStartX = (youzuo == ToolWeiZhiEnum.开始);
-                    RebarSpec spec = isStartX ? fuShi.GetSpecWithConnector() : fuShi.GetBaseSpec();
+                    JB_ZJ spec = isStartX ? fuShi.GetSpecWithConnector() : fuShi.GetBaseSpec();
                     int ChongTu = 0;
                     // With no typed value, the trim is derived from where the end lies. Otherwise
                     // the typed expression decides it.
@@ -1496,7 +1496,7 @@ namespace BeamRebarDrafting {
                 var youzuo = rebar.GetPositionZone(selection.Point);
                 if (youzuo == ToolWeiZhiEnum.中间) continue;
                 bool isStartX = (youzuo == ToolWeiZhiEnum.开始);
-                RebarSpec spec = isStartX ? rebar.GetStartSpec() : rebar.GetEndSpec();
+                JB_ZJ spec = isStartX ? rebar.GetStartSpec() : rebar.GetEndSpec();
                 int ChongTu = 0;
                 if (oldJG == "") {
                     var fsType = rebar.GetRebarType();
@@ -1678,7 +1678,7 @@ namespace BeamRebarDrafting {
                 // asked for again.
                 var p = editor.GetPoint("位置点(按Enter输入标注):" + GeometryHelpers.Setup.Main_SL_JB_ZJ.ToString() + ":");
                 if (p.Status == Snow.PromptStatus.StringResult) {
-                    GeometryHelpers.Setup.Main_SL_JB_ZJ = (BeamSpec)p.StringResult;
+                    GeometryHelpers.Setup.Main_SL_JB_ZJ = (SL_JB_ZJ)p.StringResult;
                     GeometryHelpers.Setup.Save();//保持后面的代数 并重新保存
                     continue;
                 }
@@ -1783,7 +1783,7 @@ namespace BeamRebarDrafting {
                 RingJinStruct? existinSt = RingJinView.FindRingStruct(existinglist
                     , GeometryHelpers.RoundToTenth(selection.Point.X));
                 BeamKou beamKou = new BeamKou();
-                beamKou.RingSpec = (BeamSpec)GeometryHelpers.Setup.DJ_PeiZhi;
+                beamKou.RingSpec = (SL_JB_ZJ)GeometryHelpers.Setup.DJ_PeiZhi;
                 // This command adds a dense hanger. EditRingSpacing adds a non-dense one for
                 // ridges.
                 beamKou.SetDense(true);
@@ -1793,9 +1793,9 @@ namespace BeamRebarDrafting {
                 // own spacing.
                 int HH = Math.Max(Ring_Data.JJ1, Ring_Data.JJ2);
                 if (existinSt.HasValue) HH = existinSt.Value.Spacing;
-                BeamSpec jbzj = GeometryHelpers.Setup.GetRingSpec(HH);
+                SL_JB_ZJ jbzj = GeometryHelpers.Setup.GetRingSpec(HH);
                 beamKou.SetCount(jbzj.SL);
-                beamKou.Spec = new RebarSpec(jbzj.JB, jbzj.ZJ);
+                beamKou.Spec = new JB_ZJ(jbzj.JB, jbzj.ZJ);
 
                 // The opening is 100 wider than the stored width, so 200 gives 300.
                 beamKou.Width = (ushort)(GeometryHelpers.Setup.Main_GarvoriaKouWidth + 100);
@@ -1838,9 +1838,9 @@ namespace BeamRebarDrafting {
                     GuJinData Ring_Data = ridgeView.ridge.Ring;
                     int HH = Math.Max(Ring_Data.JJ1, Ring_Data.JJ2);
                     if (existinSt.HasValue) HH = existinSt.Value.Spacing;
-                    BeamSpec jbzj = GeometryHelpers.Setup.GetRingSpec(HH);
+                    SL_JB_ZJ jbzj = GeometryHelpers.Setup.GetRingSpec(HH);
                     beamKou.SetCount(jbzj.SL);
-                    beamKou.Spec = new RebarSpec(jbzj.JB, jbzj.ZJ);
+                    beamKou.Spec = new JB_ZJ(jbzj.JB, jbzj.ZJ);
                     beamKou.Width = (ushort)(GeometryHelpers.Setup.Main_GarvoriaKouWidth + 100);
                     ridgeView.AddHanger(beamKou, selection.Point);
                     editor.FinishRecord();
@@ -2083,7 +2083,7 @@ namespace BeamRebarDrafting {
                 // Only modes 1 to 8 build a note. Mode 0 enters this block but matches no case and
                 // keeps the default text.
                 if (HookTextMode <= 8) {
-                    RebarSpec size = isStartX ? gangJin.GetStartSpec() : gangJin.GetEndSpec();
+                    JB_ZJ size = isStartX ? gangJin.GetStartSpec() : gangJin.GetEndSpec();
                     Ridge ridgef = FindNearestRidge(ridgeViews.ToList(), gangJin.StartPoint.X, gangJin.EndPoint.X, isStartX);
                     BeamSize beam = ridgef != null ? ridgef.JieMian : new BeamSize();
                     // Top bars get no prefix and all others get "1".
@@ -2275,7 +2275,7 @@ namespace BeamRebarDrafting {
                 editor.StartRecord();
                 editor.AddRecord(new Snow.RevokeModify(gangJin));
                 if (HookTextMode <= 8) {
-                    RebarSpec size = isStartX ? gangJin.GetStartSpec() : gangJin.GetEndSpec();
+                    JB_ZJ size = isStartX ? gangJin.GetStartSpec() : gangJin.GetEndSpec();
                     Ridge ridgef = FindNearestRidge(ridgeViews.ToList(), gangJin.StartPoint.X, gangJin.EndPoint.X, isStartX);
                     BeamSize beam = ridgef != null ? ridgef.JieMian : new BeamSize();
                     string mohu = type == BeamGangJinType.上部筋 ? "" : "1";

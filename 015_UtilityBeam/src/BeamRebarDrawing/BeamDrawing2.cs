@@ -1194,7 +1194,7 @@ namespace BeamRebarDrawing
             }
 			// With no top bars the tie table is skipped entirely, bottom bars included.
 			int num3 = list2.Max((BaseGangJinView F) => F.Pai) + 1;
-			RebarSpec jb_ZJ = (RebarSpec)StringResources.StringTable.GetString2(39944);
+			JB_ZJ jb_ZJ = (JB_ZJ)StringResources.StringTable.GetString2(39944);
 			string qt_DianTie_GuiGe = GeometryHelpers.Setup.QT_DianTie_GuiGe;
 			if (qt_DianTie_GuiGe != "按主筋自动计算")
 			{
@@ -1202,7 +1202,7 @@ namespace BeamRebarDrawing
 				// string-table default set above stays in effect.
 				if (qt_DianTie_GuiGe.Length > 1)
                 {
-					jb_ZJ = (RebarSpec)qt_DianTie_GuiGe;
+					jb_ZJ = (JB_ZJ)qt_DianTie_GuiGe;
                 }
 			}
 			else
@@ -1215,7 +1215,7 @@ namespace BeamRebarDrawing
                 {
 					zj = 25;
                 }
-				jb_ZJ = new RebarSpec((Junction)jb, (PatternSyntax)zj);
+				jb_ZJ = new JB_ZJ((JB)jb, (ZJ)zj);
 			}
 			List<double[]> list3 = new List<double[]>();
 			for (int i = 0; i < 2; i++)
@@ -1417,7 +1417,7 @@ namespace BeamRebarDrawing
 				a.Start();
 				a.JSL = this.BeamView.GarvoriaSL;
 				double[] array4 = list3[n];
-				a.SLJBZJ = new BeamSpec((int)array4[1], jb_ZJ.JB, jb_ZJ.ZJ);
+				a.SLJBZJ = new SL_JB_ZJ((int)array4[1], jb_ZJ.JB, jb_ZJ.ZJ);
 				a.BeiZhu = "拉筋";
 				a.AddBH("辅助筋");
 				a.AddLength(GeometryHelpers.RoundToTenth(array4[0]), 0);

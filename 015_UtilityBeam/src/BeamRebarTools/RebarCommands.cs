@@ -107,7 +107,7 @@ namespace BeamRebarTools
 							}
 							if (roo2 != null)
 							{
-								RebarSpec zj = default(RebarSpec);
+								JB_ZJ zj = default(JB_ZJ);
 								// The start end of a bar is checked against the pillar's right
 								// ridge, and the end against its left ridge.
 								bool yes = tool == ToolWeiZhiEnum.开始;
@@ -358,7 +358,7 @@ namespace BeamRebarTools
 							a.AddRecord(new RevokeModify(roo));
 							if (ActiveSizeIndex <= 8)
 							{
-								RebarSpec jb_ZJ = flag ? roo.GetStartSize() : roo.GetSize();
+								JB_ZJ jb_ZJ = flag ? roo.GetStartSize() : roo.GetSize();
 								RooRidgeView roo2 = BeamRebarDrawing.BeamDrawing2.FindRooRidgeAt(a, point2d);
 								BeamSize beamSize = (roo2 == null) ? utilityViewBase.Size : roo2.beamData.JieMian;
 								// Top bars get the "(1/" prefix in every computed preset. Preset 1

@@ -103,7 +103,7 @@ namespace BeamRouting
         /// <param name="j">配筋搭接方式</param>
         /// <param name="yin">是否施加锚固</param>
         /// <param name="pt">偏移量</param>
-        internal void ApplyWallOffsets(RebarSpec j, bool yin, int pt)
+        internal void ApplyWallOffsets(JB_ZJ j, bool yin, int pt)
         {
             if (Beams == null || Beams.Length == 0) return;
             foreach (var v in Beams)
@@ -316,7 +316,7 @@ namespace BeamRouting
         /// <param name="RooDatas">轮廓数据</param>
         /// <param name="j">配筋搭接方式</param>
         /// <param name="yin">转折方向标志</param>
-        internal void ResolveCornerBends(List<Tuple<RooArea3D, List<SegmentLine2d>>> RooDatas, RebarSpec j, bool yin)
+        internal void ResolveCornerBends(List<Tuple<RooArea3D, List<SegmentLine2d>>> RooDatas, JB_ZJ j, bool yin)
         {
             if (Beams == null || Beams.Length == 0) return;
             //处理后的钢筋

@@ -24,7 +24,7 @@ namespace BeamRouting2
         /// <summary>
         /// 梁板信息
         /// </summary>
-        internal RebarSpec Profile;
+        internal JB_ZJ Profile;
 
         /// <summary>
         /// 起始位置

@@ -98,7 +98,7 @@ internal class BookLayoutWriter
             }
 
             output.Start();
-            output.SLJBZJ = new Grand.BeamSpec(item.Quantity, item.Grade.JB, item.Grade.ZJ);
+            output.SLJBZJ = new Grand.SL_JB_ZJ(item.Quantity, item.Grade.JB, item.Grade.ZJ);
             output.JSL = item.Length;
             output.AddBH(item.Kind);
             output.AddLength(item.Size.Width, 0);
@@ -144,7 +144,7 @@ internal class BookLayoutWriter
             }
 
             output.Start();
-            output.SLJBZJ = new Grand.BeamSpec(item.Quantity, item.Grade.JB, item.Grade.ZJ);
+            output.SLJBZJ = new Grand.SL_JB_ZJ(item.Quantity, item.Grade.JB, item.Grade.ZJ);
             output.JSL = item.Length;
             output.BeiZhu = item.Note + item.Remark;
             output.AddBH(item.Kind);
@@ -197,7 +197,7 @@ internal class BookLayoutWriter
     private void WriteItem(Grand.BookOutput output, CuttingModel.CutItem item)
     {
         output.Start();
-        output.SLJBZJ = new Grand.BeamSpec(item.Quantity, item.Grade.JB, item.Grade.ZJ);
+        output.SLJBZJ = new Grand.SL_JB_ZJ(item.Quantity, item.Grade.JB, item.Grade.ZJ);
         output.JSL = item.Length;
         output.BeiZhu = item.Name + item.Note + item.Remark;
         output.AddBH(item.Kind);
@@ -355,7 +355,7 @@ internal class BookLayoutWriter
             }
 
             output.Start();
-            output.SLJBZJ = new Grand.BeamSpec(item.Quantity, item.Grade.JB, item.Grade.ZJ);
+            output.SLJBZJ = new Grand.SL_JB_ZJ(item.Quantity, item.Grade.JB, item.Grade.ZJ);
             output.JSL = item.Length;
             output.BeiZhu = item.Note;
             output.AddBH(item.Kind);

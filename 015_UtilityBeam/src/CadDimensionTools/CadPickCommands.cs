@@ -281,7 +281,7 @@ namespace CadDimensionTools {
                         var xx = UtilityBeam.PickBase.ExtractTextInfo(ss[i]);
                         if(xx != null)
                         {
-                            var uu = Grand.BeamSpec.Extract(ref xx.Content, false);
+                            var uu = Grand.SL_JB_ZJ.Extract(ref xx.Content, false);
                             if (uu != null)
                             {
                                 bz = uu.Value.ToString();
@@ -694,7 +694,7 @@ namespace CadDimensionTools {
                     // A selected entity that is not single-line text ends the whole extraction
                     // without showing the dialog.
                     if (qq.ObjectName != "AcDbText") return;
-                    var rr = new TextSnapping.TextSegment(Grand.Junction.Replace(qq.TextString));
+                    var rr = new TextSnapping.TextSegment(Grand.JB.Replace(qq.TextString));
                     if (!string.IsNullOrEmpty(rr.BmY445L9OjR)) {
                         anli.Add(rr);
                         rr.Height = qq.Height;
@@ -704,7 +704,7 @@ namespace CadDimensionTools {
                         // The anchor is the middle point of the text's bounding box.
                         rr.Anchor = qq.GetBoundingBox().MPoint;
                     } else {
-                        var label = new Annotation.Label2() { Content = Grand.Junction.Replace(qq.TextString, true) };
+                        var label = new Annotation.Label2() { Content = Grand.JB.Replace(qq.TextString, true) };
                         label.Height = qq.Height;
                         label.Angle = qq.Angle;
                         label.Direction = new Vector2d(Math.Cos(label.Angle), Math.Sin(label.Angle));
@@ -799,7 +799,7 @@ namespace CadDimensionTools {
                 for (int i = 0; i < li.Count; i++) {
                     var qq = li[i];
                     if (qq.ObjectName == "AcDbText") {
-                        var bb = Grand.Junction.Replace(qq.TextString, true);
+                        var bb = Grand.JB.Replace(qq.TextString, true);
                         bb = bb.Replace("XX", "-XX");
                         bb = bb.Replace("IIII", "-IIII");
                         var ll = qq.GetBoundingBox();
@@ -841,7 +841,7 @@ namespace CadDimensionTools {
             foreach (var qq in ptEs.Value) {
                 if (qq is Snow.IText) {
                     var qq1 = (Snow.IText)qq;
-                    var bb = Grand.Junction.Replace(qq1.Text, true);
+                    var bb = Grand.JB.Replace(qq1.Text, true);
                     bb = bb.Replace("XX", "-XX");
                     bb = bb.Replace("IIII", "-IIII");
                     var ll = qq1.MidPoint();

@@ -7,7 +7,7 @@ internal string Name;
 internal string Kind;
 internal int SecondWidth;
 internal Grand.BeamSize Size;
-internal Grand.RebarSpec Grade;
+internal Grand.JB_ZJ Grade;
 internal string Remark;
 internal int Quantity;
 internal int Length;

@@ -69,7 +69,7 @@ namespace ElevationProfile
         /// <returns></returns>
         private double GetValueOrMax(string text)
         {
-            text = Junction.Replace(text, true);
+            text = JB.Replace(text, true);
 
             List<double> zs = Grand.Text.ToDoubleS(text);
 

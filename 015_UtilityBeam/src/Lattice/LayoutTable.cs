@@ -273,7 +273,7 @@ namespace Lattice
             List<int> result;
             string spec;
             BeamLayer layer;
-            RebarSpec target;
+            JB_ZJ target;
 
             // The fixed table is consulted only when not reversed. A reversed request always
             // builds and parses the spec.
@@ -318,7 +318,7 @@ namespace Lattice
             spec = spec.TrimStart(new char[] { '+' });
 
             layer = new BeamLayer(spec, 0);
-            target = new RebarSpec((Junction)StringResources.StringTable.GetString2(45882), PatternSyntax._16);
+            target = new JB_ZJ((JB)StringResources.StringTable.GetString2(45882), ZJ._16);
             // The result is the zero-based indices of the parsed bars whose JBT.JBZJ equals
             // target. It is empty if none match.
             for (int i = 0; i < layer.Count; i++)

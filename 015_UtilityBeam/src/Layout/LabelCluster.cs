@@ -43,7 +43,7 @@ namespace Layout
                 // focus is only assigned in ArrangeLabels, so HasTwist, HasRing and HasSize only
                 // work after that call has reached it.
                 Grand.BeamTwist twist = focus.Twist;
-                Grand.RebarSpec spec = twist.JZ;
+                Grand.JB_ZJ spec = twist.JZ;
                 return spec.ZJ.ToInt32() > 0;
             }
         }

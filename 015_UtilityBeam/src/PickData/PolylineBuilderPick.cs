@@ -57,7 +57,7 @@ namespace PickData
 
                         // The first entity in a group whose text yields a beam spec wins, and the
                         // rest of the group is not read.
-                        BeamSpec? s = BeamSpec.Extract(ref b.Content, false);
+                        SL_JB_ZJ? s = SL_JB_ZJ.Extract(ref b.Content, false);
 
                         if (s.HasValue)
                         {

@@ -400,7 +400,7 @@ namespace RebarEditing
                 {
                     // The start hook uses the bar's first size and the end hook uses its last
                     // size.
-                    RebarSpec spec = atStart ? bar.GetFirstSize() : bar.GetSize();
+                    JB_ZJ spec = atStart ? bar.GetFirstSize() : bar.GetSize();
                     ZheRidgeView zheRidge = BeamDrawing2.FindZheRidgeAt(editor, localPoint);
                     // The section of the bent ridge under the pick is used when there is one,
                     // otherwise the focus beam's section.

@@ -139,7 +139,7 @@ namespace RebarSchedule
                 // For single-length groups the quantity is the sum of SL over the merged pieces,
                 // e.g. 4 and 6 give 10. Grade and diameter come from the first piece.
                 if (!data.IsMultiLength())
-                    book.SLJBZJ = new Grand.BeamSpec(data.pieces.Sum(F => F.SpecSummary.SL), data.steelInfo.JB, data.steelInfo.ZJ);
+                    book.SLJBZJ = new Grand.SL_JB_ZJ(data.pieces.Sum(F => F.SpecSummary.SL), data.steelInfo.JB, data.steelInfo.ZJ);
                 else
                     book.SLJBZJ = data.steelInfo;
                 book.End();
@@ -160,9 +160,9 @@ namespace RebarSchedule
             /// </summary>
             internal List<RooPlateGangJin> pieces = null;
             /// <summary>
-            /// Grand.BeamSpec
+            /// Grand.SL_JB_ZJ
             /// </summary>
-            internal Grand.BeamSpec steelInfo = null;
+            internal Grand.SL_JB_ZJ steelInfo = null;
             /// <summary>
             /// 备注
             /// </summary>
@@ -241,7 +241,7 @@ namespace RebarSchedule
             {
                 remark = "洞口加筋"+ plate.spec.JJ + "";
                 // Count is truncated to int for the quantity.
-                steelInfo = new Grand.BeamSpec((int)plate.Count, plate.spec.JBZJ.JB, plate.spec.JBZJ.ZJ);
+                steelInfo = new Grand.SL_JB_ZJ((int)plate.Count, plate.spec.JBZJ.JB, plate.spec.JBZJ.ZJ);
                 this.source = plate;
             }
 

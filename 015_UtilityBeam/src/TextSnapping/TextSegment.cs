@@ -136,7 +136,7 @@ namespace TextSnapping
 
         internal static TextSegment FromText(Snow.IText source, ref int firstNumber)
         {
-            string text = Junction.Replace(source.Text, true);
+            string text = JB.Replace(source.Text, true);
             TextSegment segment = new TextSegment(text);
             // The number is reported even when null is returned, which FindFirstNumber depends on.
             if (segment.FirstNumber > 0) firstNumber = segment.FirstNumber;

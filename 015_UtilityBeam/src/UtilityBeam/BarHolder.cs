@@ -142,7 +142,7 @@ namespace UtilityBeam
             /// selects LeftLayers, otherwise EndLayers.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            protected BeamLayer FindLayerAt(int index, RebarSpec zone, bool left)
+            protected BeamLayer FindLayerAt(int index, JB_ZJ zone, bool left)
             {
                 var layers = left ? LeftLayers : EndLayers;
                 if (index >= layers.Count)
@@ -154,7 +154,7 @@ namespace UtilityBeam
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            protected int[] CountBarsAt(int index, RebarSpec zone, bool left)
+            protected int[] CountBarsAt(int index, JB_ZJ zone, bool left)
             {
                 // Result: [bars in zone, those longer than 5 units, how many of the layer's first
                 // and last entries use this zone (0 to 2)]. All zeros when the index is out of
@@ -173,7 +173,7 @@ namespace UtilityBeam
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            protected int[] CountBarsInRange(int index, RebarSpec zone, BeamSide startSide, BeamSide endSide, bool left)
+            protected int[] CountBarsInRange(int index, JB_ZJ zone, BeamSide startSide, BeamSide endSide, bool left)
             {
                 // Result: [layer entries in zone, bars touching startSide on the right or endSide
                 // on the left, end-entry count as in CountBarsAt].

@@ -111,7 +111,7 @@ namespace UtilityBeam
             }
             set
             {
-                RebarSpec spec = Spec;
+                JB_ZJ spec = Spec;
                 // The start hook is sized with the first joint's fitting spec, because the segment
                 // before the first joint may differ from Spec. The end hook uses Spec.
                 if (JointCount > 0) spec = joints[0].ResolveFitting(spec);
@@ -146,7 +146,7 @@ namespace UtilityBeam
             }
             set
             {
-                RebarSpec spec = Spec;
+                JB_ZJ spec = Spec;
                 endHook = HookModel.ParseBarShape(value, barType, spec, false);
                 if (endHook != null && bars.Length > 1)
                 {
@@ -202,7 +202,7 @@ namespace UtilityBeam
         }
 
         [Browsable(false)]
-        internal RebarSpec Spec
+        internal JB_ZJ Spec
         {
             get { return layerKey.Pair; }
             set
@@ -226,8 +226,8 @@ namespace UtilityBeam
             {
                 string t = value;
                 // If the text holds no valid spec, Spec is left unchanged.
-                RebarSpec? newJB_ZJ = RebarSpec.Extract(ref t, false);
-                if (newJB_ZJ != null) Spec = (RebarSpec)newJB_ZJ;
+                JB_ZJ? newJB_ZJ = JB_ZJ.Extract(ref t, false);
+                if (newJB_ZJ != null) Spec = (JB_ZJ)newJB_ZJ;
             }
         }
 
@@ -326,7 +326,7 @@ namespace UtilityBeam
             this.UpdateProjection();
         }
 
-        public BaseGangJinView(IList<Point2d> point, BeamSpec sjz)
+        public BaseGangJinView(IList<Point2d> point, SL_JB_ZJ sjz)
         {
             barType = BeamGangJinType.未知;
             // An explicit count is set, so SL reports sjz.SL rather than the path count. The type
@@ -424,14 +424,14 @@ namespace UtilityBeam
             return array.ToArray();
         }
 
-        internal RebarSpec GetStartSpec()
+        internal JB_ZJ GetStartSpec()
         {
-            RebarSpec spec = Spec;
+            JB_ZJ spec = Spec;
             if (JointCount > 0) spec = joints[0].ResolveFitting(spec);
             return spec;
         }
 
-        internal RebarSpec GetSpec() { return Spec; }
+        internal JB_ZJ GetSpec() { return Spec; }
 
         /// <summary>
         /// An explicit count or the 未知 type marks the bar as a copied or free bar whose paths are
@@ -450,7 +450,7 @@ namespace UtilityBeam
         /// Index -1 changes only the tail piece. Any other index sets the piece that ends at that
         /// joint.
         /// </summary>
-        private void ApplySpec(int index, RebarSpec spec, bool resetAll)
+        private void ApplySpec(int index, JB_ZJ spec, bool resetAll)
         {
             ConnPoint cp;
             if (resetAll)
@@ -607,20 +607,20 @@ namespace UtilityBeam
         {
             object[] data = (object[])tag;
             if (string.IsNullOrWhiteSpace(text)) return false;
-            string replaceString = Junction.Replace(text, true);
+            string replaceString = JB.Replace(text, true);
             switch ((int)data[0])
             {
                 case 0:
                     {
-                        BeamSpec? sjz = BeamSpec.Extract(ref replaceString, true);
+                        SL_JB_ZJ? sjz = SL_JB_ZJ.Extract(ref replaceString, true);
                         if (sjz == null) return false;
                         replaceString = replaceString.ToUpper().TrimStart();
                         // An "E" anywhere after the spec, in either case, clears all joint
                         // fittings so the whole bar takes the new spec.
-                        ApplySpec((int)data[1], (RebarSpec)sjz.Value, replaceString.Contains("E"));
+                        ApplySpec((int)data[1], (JB_ZJ)sjz.Value, replaceString.Contains("E"));
                         // The count goes through SL, which ignores it unless the bar already has
                         // an explicit count.
-                        if (((BeamSpec)sjz).SL > 0) SL = ((BeamSpec)sjz).SL;
+                        if (((SL_JB_ZJ)sjz).SL > 0) SL = ((SL_JB_ZJ)sjz).SL;
                         break;
                     }
                 case 1:
@@ -951,7 +951,7 @@ namespace UtilityBeam
                                         X_1 = 0;
                                     }
                                 }
-                                RebarSpec spec = cp.ResolveFitting(Spec);
+                                JB_ZJ spec = cp.ResolveFitting(Spec);
                                 string liString = spec.RepString;
                                 int len1 = dc == 0 ? GetStartHookLength() : 0;
                                 // Odd joint lengths round up to even, so each half is whole.
@@ -1074,7 +1074,7 @@ namespace UtilityBeam
         internal int GetStartHookLength()
         {
             if (startHook == null) return 0;
-            RebarSpec j = Spec;
+            JB_ZJ j = Spec;
             if (JointCount > 0) j = joints[0].ResolveFitting(j);
             return startHook.CalculateWeight(j.ZJ.ToInt32());
         }
@@ -1083,7 +1083,7 @@ namespace UtilityBeam
         {
             if (endHook == null) return 0;
             HookModel hook = endHook;
-            RebarSpec j = Spec;
+            JB_ZJ j = Spec;
             return hook.CalculateWeight(j.ZJ.ToInt32());
         }
 
@@ -1162,7 +1162,7 @@ namespace UtilityBeam
             if (JointCount > 0)
             {
                 ConnPoint cp = joints[0];
-                RebarSpec jbzj = cp.ResolveFitting(layerKey.Pair);
+                JB_ZJ jbzj = cp.ResolveFitting(layerKey.Pair);
                 ZJ = jbzj.ZJ.ToInt32();
             }
             if (g != null) hook.DrawHook(g, ZJ, barType, LineWidth, hookTextHeight, Points[0], vec, true);
@@ -1310,9 +1310,9 @@ namespace UtilityBeam
                 ConnPoint connPoint = joints[index];
                 ConnPoint otherConnPoint = gangjin.joints[index];
                 if (!connPoint.MatchesPoint(otherConnPoint)) return false;
-                RebarSpec spec = Spec;
+                JB_ZJ spec = Spec;
                 spec = connPoint.ResolveFitting(spec);
-                RebarSpec jbOther = gangjin.Spec;
+                JB_ZJ jbOther = gangjin.Spec;
                 jbOther = otherConnPoint.ResolveFitting(jbOther);
                 if (spec != jbOther) return false;
             }
@@ -1445,12 +1445,12 @@ namespace UtilityBeam
         /// on a joint belongs to the earlier piece. index stays -1 without joints, for X at or
         /// before the start, and beyond the end.
         /// </summary>
-        internal RebarSpec GetSpecAt(int X, ref int index)
+        internal JB_ZJ GetSpecAt(int X, ref int index)
         {
             index = -1;
             if (joints == null || joints.Count == 0) return Spec;
             int lenCUont = StartPoint.X;
-            RebarSpec spec = Spec;
+            JB_ZJ spec = Spec;
             if (X <= lenCUont) return joints[0].ResolveFitting(spec);
 
             for (int distCount = 0; distCount < joints.Count; distCount++)
@@ -1475,7 +1475,7 @@ namespace UtilityBeam
             return Spec;
         }
 
-        internal int[] AddJoint(BeamJieTouEnum jzlx, RebarSpec jtype, int jtsize, int jtidx, Point3d X)
+        internal int[] AddJoint(BeamJieTouEnum jzlx, JB_ZJ jtype, int jtsize, int jtidx, Point3d X)
         {
             // If a joint lies within tolerance of X, FindJoint writes its index into X.X and that
             // joint is updated in place.
@@ -1776,7 +1776,7 @@ namespace UtilityBeam
             Spec = source.Spec;
         }
 
-        internal bool CanConnectAt(bool atStart, ref RebarSpec spec)
+        internal bool CanConnectAt(bool atStart, ref JB_ZJ spec)
         {
             HookModel hook = atStart ? startHook : endHook;
             // spec is set even when this returns false. Only 弯锚, 135 and 180 hooks can connect.
@@ -1807,9 +1807,9 @@ namespace UtilityBeam
         private void MergeJoints(BaseGangJinView other, BeamType beamType)
         {
             int lenCUont = EndPoint.X;
-            RebarSpec jtype = GetSpec();
+            JB_ZJ jtype = GetSpec();
             int jtidx = -1;
-            RebarSpec newtype = other.GetSpecAt(lenCUont, ref jtidx);
+            JB_ZJ newtype = other.GetSpecAt(lenCUont, ref jtidx);
             ConnPointArray connPointArray = new ConnPointArray();
             if (JointCount > 0) connPointArray = joints.Duplicate();
             if (jtype != newtype)
@@ -2033,9 +2033,9 @@ namespace UtilityBeam
                 ConnPoint cp2 = other.joints[dc];
                 if (!cp1.MatchesPoint(cp2)) return false;
 
-                RebarSpec spec = Spec;
+                JB_ZJ spec = Spec;
                 spec = cp1.ResolveFitting(spec);
-                RebarSpec jbOther = other.Spec;
+                JB_ZJ jbOther = other.Spec;
                 jbOther = cp2.ResolveFitting(jbOther);
                 if (spec != jbOther) return false;
             }

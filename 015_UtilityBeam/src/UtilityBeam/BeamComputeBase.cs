@@ -50,7 +50,7 @@ namespace UtilityBeam
 		{
 		}
 
-		public virtual BeamJieTouEnum CalcJieTou(List<int>[] JieTouX, Grand.RebarSpec jz, int[] Data)
+		public virtual BeamJieTouEnum CalcJieTou(List<int>[] JieTouX, Grand.JB_ZJ jz, int[] Data)
 		{
 			return BeamJieTouEnum.无;
 		}

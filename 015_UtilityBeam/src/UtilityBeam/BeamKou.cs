@@ -23,8 +23,8 @@ namespace UtilityBeam
         internal ushort Id;
         internal ushort pangId;
         internal ushort Slide;
-        internal BeamSpec Length;
-        internal RebarSpec Repellent;
+        internal SL_JB_ZJ Length;
+        internal JB_ZJ Repellent;
         /// <summary>
         /// 角度
         /// </summary>
@@ -92,9 +92,9 @@ namespace UtilityBeam
             }
             set
             {
-                BeamSpec a = new BeamSpec(value + StringResources.StringTable.GetString2(45648));
+                SL_JB_ZJ a = new SL_JB_ZJ(value + StringResources.StringTable.GetString2(45648));
                 Tesuri = a.SL;
-                Repellent = new RebarSpec(a.JB, a.ZJ);
+                Repellent = new JB_ZJ(a.JB, a.ZJ);
             }
         }
 
@@ -102,7 +102,7 @@ namespace UtilityBeam
         {
             // Only restraint records recompute Slide; others keep their stored value.
             if(!IsRestraint()) return;
-            Slide = BeamSettings.GeometryHelpers.UserSettings.ToSlide((RebarSpec)Length);
+            Slide = BeamSettings.GeometryHelpers.UserSettings.ToSlide((JB_ZJ)Length);
         }
 
         /// <summary>
@@ -148,9 +148,9 @@ namespace UtilityBeam
             Id = file.ReadUInt16();
             pangId = file.ReadUInt16();
             Slide = file.ReadUInt16();
-            Length = file.ReadObject<BeamSpec>();
+            Length = file.ReadObject<SL_JB_ZJ>();
             // Version 0 data has no Repellent, which then keeps its current value.
-            if(Ver > 0) Repellent = file.ReadObject<RebarSpec>();
+            if(Ver > 0) Repellent = file.ReadObject<JB_ZJ>();
         }
 
         public override string ToString()

@@ -121,17 +121,17 @@ namespace UtilityBeam
 			if (Count <= itemIndex) return;
 			BeamKou kou = this[itemIndex];
 			bool removed = false;
-			text = Junction.Replace(text, true);
+			text = JB.Replace(text, true);
 			switch ((int)values[2])
 			{
 				case 0:
 					if (text == "最近24M")
 					{
-						kou.Rebar = default(BeamSpec);
+						kou.Rebar = default(SL_JB_ZJ);
 					}
 					else
 					{
-						kou.Rebar = (BeamSpec)text;
+						kou.Rebar = (SL_JB_ZJ)text;
 					}
 					// A zero SL means no rebar, so the rebar flag is cleared.
 					if (kou.Rebar.SL == 0) kou.SetHasRebar(false);
@@ -167,7 +167,7 @@ namespace UtilityBeam
 					}
 					else
 					{
-						BeamSpec spec = (BeamSpec)text;
+						SL_JB_ZJ spec = (SL_JB_ZJ)text;
 						if (spec.SL > 0 && spec.ZJ.ToInt32() != 0)
 						{
 							kou.Rebar = spec;

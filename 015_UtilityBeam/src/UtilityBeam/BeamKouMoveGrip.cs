@@ -67,10 +67,10 @@ namespace UtilityBeam
             var pt = Point + V;
             var txt1 = FindTextEntity(doc2, pt);
             if(txt1 == null) return null;
-            var txt = Junction.Replace(txt1.Text, true);
+            var txt = JB.Replace(txt1.Text, true);
             // An empty string means a text was found but holds no beam spec; FindTxt maps it to
             // null like a missing text.
-            if(!BeamSpec.Extract(ref txt, false).HasValue) return "";
+            if(!SL_JB_ZJ.Extract(ref txt, false).HasValue) return "";
             return txt;
         }
     }

@@ -20,7 +20,7 @@ namespace UtilityBeam
 
         public int Level;
 
-        public JBLayer(Junction jb, PatternSyntax zj, int t)
+        public JBLayer(JB jb, ZJ zj, int t)
         {
             JianGe = 0;
             Key = new LayerKey(jb, zj, t);
@@ -44,8 +44,9 @@ namespace UtilityBeam
         internal static Regex TrimPattern = null;
         static BeamLayer()
         {
-            string zz = @"(?<ZJNUM>[1-9]+)" + Junction.Exp + @"(?<ZJ>(" + PatternSyntax.Exp2 + @"))";
-            string jb = @"(?<JBNUM>[1-9]*X?" + Junction.Exp + @"(" + PatternSyntax.Exp2 + @")?)";
+            string zz = @"(?<ZJNUM>[1-9]+)(?<JB>" + JB.Exp + @")(?<ZJ>(" + ZJ.Exp2 + @"))";
+            // JB.Exp has no groups: the JB group read below is made here (in both patterns).
+            string jb = @"(?<JBNUM>[1-9]*X?(?<JB>" + JB.Exp + @")(" + ZJ.Exp2 + @")?)";
 
             exp = new Regex(jb + @"(" + zz + @")+");
             TokenPattern = new Regex(zz);
@@ -74,8 +75,8 @@ namespace UtilityBeam
                 {
                     Match m = exp.Match(txt);
                     int JBNum = int.Parse(m.Groups["JBNUM"].Value);
-                    Junction jb = (Junction)m.Groups["JB"].Value;
-                    PatternSyntax zj = (PatternSyntax)float.Parse(m.Groups["ZJ"].Value);
+                    JB jb = (JB)m.Groups["JB"].Value;
+                    ZJ zj = (ZJ)float.Parse(m.Groups["ZJ"].Value);
                     
                     if (m.Groups["ZJNUM"].Value == "")
                     {
@@ -197,7 +198,7 @@ namespace UtilityBeam
         /// <summary>
         /// The result holds the same JBLayer objects, so marking them used also marks them here.
         /// </summary>
-        public BeamLayer Find(RebarSpec jz)
+        public BeamLayer Find(JB_ZJ jz)
         {
             var c = from a in this where a.Key.Pair == jz orderby a.Order descending select a;
             BeamLayer bl =new BeamLayer( Layer);
@@ -274,7 +275,7 @@ namespace UtilityBeam
         /// <param name="a">检索位置。参数为-1时指起点位置；参数为1时指终点位置；参数为0时表示途中位置</param>
         /// <param name="b">要检索的钢筋配置</param>
         /// <returns>若存在返回该钢筋配置在本方法对象中的索引，若不存在则返回-1</returns>
-        internal int TakeSlot(int a,RebarSpec b)
+        internal int TakeSlot(int a,JB_ZJ b)
         {
             int index = -1;
             if (this.Count(x => !x.IsUsed) == 0)

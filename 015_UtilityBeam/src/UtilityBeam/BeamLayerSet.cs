@@ -58,8 +58,8 @@ namespace UtilityBeam
                         {
                             var match = BeamLayer.TokenPattern.Match(txt);
                             var cc = int.Parse(match.Groups["cc"].Value);
-                            var JB = (Junction)match.Groups["JB"].Value;
-                            var ZJ = (PatternSyntax)int.Parse(match.Groups["ZJ"].Value);
+                            var JB = (JB)match.Groups["JB"].Value;
+                            var ZJ = (ZJ)int.Parse(match.Groups["ZJ"].Value);
                             // Removing only the first match consumes tokens left to right; without
                             // it the loop would match the same token forever.
                             txt = BeamLayer.TokenPattern.Replace(txt, "", 1);
@@ -192,7 +192,7 @@ namespace UtilityBeam
         /// 根据参数类，和配排层位置指定钢筋，没有则返回空
         /// 注：仅获取非中间支座筋
         /// </summary>
-        public bool FistSteel(RebarSpec jz, int pai, bool IsMid, bool IsKua, out LayerKey jb)
+        public bool FistSteel(JB_ZJ jz, int pai, bool IsMid, bool IsKua, out LayerKey jb)
         {
             jb = default;
             if (pai >= Count) return false;

@@ -24,7 +24,7 @@ namespace UtilityBeam
 		/// <summary>
 		/// 拉钩接地设置，用于flag文件补充接地筋
 		/// </summary>
-		public RebarSpec Connector;
+		public JB_ZJ Connector;
 
 		/// <summary>
 		/// 拉钩长度，用于关闭双面面板模式
@@ -55,7 +55,7 @@ namespace UtilityBeam
 
 
 
-		public BeamRingJin(BeamSize jieMian, BeamRing ring, RebarSpec laGou)
+		public BeamRingJin(BeamSize jieMian, BeamRing ring, JB_ZJ laGou)
 		{
 			PeakLeft = new int[] { 0, int.MinValue };
 			PeakRight = new int[] { 0, int.MinValue };

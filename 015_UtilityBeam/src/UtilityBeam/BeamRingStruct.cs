@@ -15,7 +15,7 @@ namespace UtilityBeam
         /// </summary>
         public int neigu_num;
         public bool danzhi_num;
-        public BeamSpec Spec;
+        public SL_JB_ZJ Spec;
         public int Spacing;
         public int Value;
         public BeamSize wJieMian;

@@ -80,7 +80,7 @@ namespace UtilityBeam
 		{
             Offset = new Point3d();
 		}
-		public ChangGangJinView (IList<Grand.Point2d> list, Grand.BeamSpec sjz) : base (list, sjz)
+		public ChangGangJinView (IList<Grand.Point2d> list, Grand.SL_JB_ZJ sjz) : base (list, sjz)
 		{
             Offset = new Point3d();
 		}
@@ -134,11 +134,11 @@ namespace UtilityBeam
 				object[] d = (object[])data;
 				int Caozuo = (int)d [0];
 				if (Caozuo == 0) {
-					txt = Junction.Replace (txt, true);
-					var sjz = BeamSpec.Extract (ref txt, false);
+					txt = JB.Replace (txt, true);
+					var sjz = SL_JB_ZJ.Extract (ref txt, false);
 					if (sjz.HasValue) {
                         this.SL = sjz.Value.SL;
-                        TextXinKouHongJinBuDai = new RebarSpec(sjz.Value.JB, sjz.Value.ZJ);
+                        TextXinKouHongJinBuDai = new JB_ZJ(sjz.Value.JB, sjz.Value.ZJ);
 					}
 					return true;
 				}
@@ -290,7 +290,7 @@ namespace UtilityBeam
                 int Max = 9000;
 
                 int YunYu = 20;
-                RebarSpec JB = z3nHyrBQbN[Pai].ResolveFitting(TextXinKouHongJinBuDai);
+                JB_ZJ JB = z3nHyrBQbN[Pai].ResolveFitting(TextXinKouHongJinBuDai);
                 if (JB.ZJ.ToInt32()>0)
                 {
                     YunYu = JB.ZJ.ToInt32();
@@ -667,7 +667,7 @@ namespace UtilityBeam
 		{
 			bookOut.Start ();
 			bookOut.JSL = GHTJ;
-			bookOut.SLJBZJ = (BeamSpec)(SL.ToString () + JBZJ.ToString ());
+			bookOut.SLJBZJ = (SL_JB_ZJ)(SL.ToString () + JBZJ.ToString ());
 			string zhujin = "";
 
 
@@ -726,7 +726,7 @@ namespace UtilityBeam
 				// coordinates.
 				Point2d MoveVec = pData [0].To2d ();
 
-				bookOut.SLJBZJ = (BeamSpec)(JB.ToString () + TextXinKouHongJinBuDai.ToString ());
+				bookOut.SLJBZJ = (SL_JB_ZJ)(JB.ToString () + TextXinKouHongJinBuDai.ToString ());
 				bookOut.JSL = GHTJ;
 				if (LenS != null)
 					bookOut.AddLength (GeometryHelpers.RoundIntToFive (LenS.Last ()),0);
@@ -759,7 +759,7 @@ namespace UtilityBeam
 						MoveVec += Vector2d.XAxis * GZL;
 						if (z3nHyrBQbN [i].GetJointType () == BeamJieTouEnum.套筒)
 							bookOut.AddJentou ("套筒",0);
-						bookOut.SLJBZJ = (BeamSpec)(JB.ToString () + MM.ToString ());
+						bookOut.SLJBZJ = (SL_JB_ZJ)(JB.ToString () + MM.ToString ());
 						bookOut.JSL = GHTJ;
 						bookOut.BeiZhu = BeiZhu + (bookRemark.Count > 0 ? "+" + string.Join ("+", bookRemark) : "");
 						bookOut.End ();
@@ -767,7 +767,7 @@ namespace UtilityBeam
 						bookOut.Start ();
 
 						bookOut.AddPoint (MoveVec.X, MoveVec.Y, 0.0);
-						bookOut.SLJBZJ = (BeamSpec)(JB.ToString () + NN.ToString ());
+						bookOut.SLJBZJ = (SL_JB_ZJ)(JB.ToString () + NN.ToString ());
 						bookOut.JSL = GHTJ;
 						if (z3nHyrBQbN [i].GetJointType () == BeamJieTouEnum.套筒)
 							bookOut.AddJentou (MM.ZJ.ToInt32 ().ToString()  + "筒长", 0);
@@ -865,7 +865,7 @@ namespace UtilityBeam
 					bookOut.Start();
                     var p = pData.Select(F=>F.To2d()).ToList();
                     DrawHookLine(p, null);
-                    bookOut.SLJBZJ = (BeamSpec)(GangJinCount.ToString() + TextXinKouHongJinBuDai.ToString());
+                    bookOut.SLJBZJ = (SL_JB_ZJ)(GangJinCount.ToString() + TextXinKouHongJinBuDai.ToString());
                     if (fConcreteDesignInfo!=null && fConcreteDesignInfo[0] == "硬度" && fConcreteDesignInfo[1] != null)
                     {
 							bookOut.AddJentou(fConcreteDesignInfo[1], 0);
@@ -915,7 +915,7 @@ namespace UtilityBeam
                             bookRemark.Add("180°弯钩/");
                     }
                     int LastX = StartPoint.X;
-                    bookOut.SLJBZJ = (BeamSpec)(GangJinCount.ToString() + TextXinKouHongJinBuDai.ToString());
+                    bookOut.SLJBZJ = (SL_JB_ZJ)(GangJinCount.ToString() + TextXinKouHongJinBuDai.ToString());
                     bookOut.JSL = GarvoriaSL;
                     for (int i = 0; i < NKOHPUiI3J; i++)
                     {
@@ -924,7 +924,7 @@ namespace UtilityBeam
                             CCss += z3nHyrBQbN[i - 1].Length / 2;
 
 
-                        RebarSpec PP = z3nHyrBQbN[i].ResolveFitting(TextXinKouHongJinBuDai);
+                        JB_ZJ PP = z3nHyrBQbN[i].ResolveFitting(TextXinKouHongJinBuDai);
                         var NN = TextXinKouHongJinBuDai;
                         if (i < NKOHPUiI3J - 1)
                             NN = z3nHyrBQbN[i + 1].ResolveFitting(NN);
@@ -937,14 +937,14 @@ namespace UtilityBeam
                                 bookOut.SetRwg("套筒");
                             else if (z3nHyrBQbN[i].GetJointType() == BeamJieTouEnum.反丝套筒)
                                 bookOut.SetRwg("反丝套筒");
-                            bookOut.SLJBZJ = (BeamSpec)(GangJinCount.ToString() + PP.ToString());
+                            bookOut.SLJBZJ = (SL_JB_ZJ)(GangJinCount.ToString() + PP.ToString());
                             bookOut.JSL = GarvoriaSL;
                             bookOut.BeiZhu = BeiZhu + (bookRemark.Count > 0 ? "+" + string.Join("+", bookRemark) : "");
                             bookOut.End();
                             bookRemark = new List<string>();
 
                             bookOut.Start();
-                            bookOut.SLJBZJ = (BeamSpec)(GangJinCount.ToString() + NN.ToString());
+                            bookOut.SLJBZJ = (SL_JB_ZJ)(GangJinCount.ToString() + NN.ToString());
                             bookOut.JSL = GarvoriaSL;
                             if (z3nHyrBQbN[i].GetJointType() == BeamJieTouEnum.套筒)
                                 bookOut.SetLwg(PP.ZJ.ToInt32().ToString() + "筒长");
@@ -1222,7 +1222,7 @@ namespace UtilityBeam
 
                                                 if (!CS.HasFitting())
                                                 {
-                                                    CS.Fitting = (RebarSpec)"";
+                                                    CS.Fitting = (JB_ZJ)"";
                                                 }
                                                 else
                                                 {

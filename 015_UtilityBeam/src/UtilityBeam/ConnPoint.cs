@@ -7,7 +7,7 @@ public struct ConnPoint : IFileObject {
     byte jointFlags;
     internal ushort Length;
     internal uint Span;
-    internal RebarSpec Fitting;
+    internal JB_ZJ Fitting;
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     internal int GetRequiredLength() {
         // Both coupler kinds are fixed at 75 and butt weld at 30. Other joints use half the
@@ -19,7 +19,7 @@ public struct ConnPoint : IFileObject {
         else return Math.Max(75, Length / 2);
     }
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    internal RebarSpec ResolveFitting(RebarSpec a) {
+    internal JB_ZJ ResolveFitting(JB_ZJ a) {
         // Falls back to the caller's spec whenever the fitting flag is clear.
         return HasFitting()? Fitting:a;
     }
@@ -93,7 +93,7 @@ public struct ConnPoint : IFileObject {
         jointFlags = byte.MinValue;
         Length = cLen;
         Span = len;
-        Fitting = default(RebarSpec);
+        Fitting = default(JB_ZJ);
         SetJointType(cType);
     }
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -165,7 +165,7 @@ public struct ConnPoint : IFileObject {
         Length = f.ReadUInt16();
         Span = f.ReadUInt32();
         // When the flag is clear, nothing more is read for this point.
-        if (HasFitting()) Fitting = f.ReadObject<RebarSpec>();
+        if (HasFitting()) Fitting = f.ReadObject<JB_ZJ>();
     }
 }
 }

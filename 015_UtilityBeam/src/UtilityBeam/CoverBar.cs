@@ -17,7 +17,7 @@ namespace UtilityBeam
     /// </summary>
     public class CoverBar : Entity
     {
-        internal RebarSpec2 spec;
+        internal JB_ZJ_JJ spec;
 
         internal uint Pitch;
 
@@ -42,7 +42,7 @@ namespace UtilityBeam
         public string Specification
         {
             get { return spec.ToString(); }
-            set { spec = (RebarSpec2)value; }
+            set { spec = (JB_ZJ_JJ)value; }
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace UtilityBeam
 
         public CoverBar()
         {
-            spec = (RebarSpec2)StringResources.StringTable.GetString2(20608);
+            spec = (JB_ZJ_JJ)StringResources.StringTable.GetString2(20608);
             Pitch = 0;
             StartHook = 0;
             EndHook = 0;
@@ -160,7 +160,7 @@ namespace UtilityBeam
         {
             int index = (int)data;
             txt = txt.Trim();
-            txt = Junction.Replace(txt, true);
+            txt = JB.Replace(txt, true);
             // Only the first run of digits is taken; ushort.Parse and uint.Parse throw
             // OverflowException for values beyond their range.
             Regex reg = new Regex(@"\d+");
@@ -183,7 +183,7 @@ namespace UtilityBeam
                     break;
                 case 4:
                     bool matched = false;
-                    RebarSpec2? parsedSpec = RebarSpec2.Extract(ref txt, true);
+                    JB_ZJ_JJ? parsedSpec = JB_ZJ_JJ.Extract(ref txt, true);
                     if (parsedSpec != null)
                     {
                         matched = true;
@@ -244,7 +244,7 @@ namespace UtilityBeam
             Count = f.ReadUInt32();
             StartPoint = f.ReadPoint2d();
             EndPoint = f.ReadPoint2d();
-            spec = f.ReadObject<RebarSpec2>();
+            spec = f.ReadObject<JB_ZJ_JJ>();
             BianHao = f.ReadText(VerClass.TextEncoding);
         }
 
@@ -448,9 +448,9 @@ namespace UtilityBeam
                             else if (offset >= sr.Length2 * 0.6) ary[2] = num;
                             else ary[1] = num;
                         }
-                        else if (result.spec == (RebarSpec2)StringResources.StringTable.GetString2(86128))
+                        else if (result.spec == (JB_ZJ_JJ)StringResources.StringTable.GetString2(86128))
                         {
-                            RebarSpec2? parsedSpec = RebarSpec2.Extract(ref tx.Content, false);
+                            JB_ZJ_JJ? parsedSpec = JB_ZJ_JJ.Extract(ref tx.Content, false);
                             if (parsedSpec != null) result.spec = parsedSpec.Value;
                         }
                     }
@@ -482,7 +482,7 @@ namespace UtilityBeam
                 if (wdth == 0) wdth = BeamSettings.GeometryHelpers.RoundToTenth(sr.Length2);
                 result.Pitch = (uint)(wdth + RooBuJinData.GarvoriaWidth);
 
-                if (result.spec == (RebarSpec2)StringResources.StringTable.GetString2(86140)) result.Specification = RooBuJinData.CoverThickness;
+                if (result.spec == (JB_ZJ_JJ)StringResources.StringTable.GetString2(86140)) result.Specification = RooBuJinData.CoverThickness;
                 // Hooks that no text supplied are computed from BanZhongWG with the spec's JBZJ
                 // and GarvoriaWidth.
                 if (result.StartHook == 0)

@@ -344,7 +344,7 @@ namespace UtilityBeam
                 // after it.
                 if (Child != null) Child.ProcessGroups(Data, action);
             }
-            protected static List<BeamBar> FilterLinesByGroup(List<BeamBar> data, RebarSpec a, int b)
+            protected static List<BeamBar> FilterLinesByGroup(List<BeamBar> data, JB_ZJ a, int b)
             {
                 if (data == null || data.Count == 0) return new List<BeamBar>();
                 else if (b < 1) return new List<BeamBar>();
@@ -354,7 +354,7 @@ namespace UtilityBeam
                 l.ForEach(X => { if (X.Points[0].Y != X.Points[1].Y) X.Points[1] = new GangJinPoint(X.Points[1].Z, X.Points[0].Y); });
                 return l;
             }
-            protected static List<BeamBar> SelectExtremeLines(List<BeamBar> data, RebarSpec a, bool b)
+            protected static List<BeamBar> SelectExtremeLines(List<BeamBar> data, JB_ZJ a, bool b)
             {
                 if (data == null || data.Count == 0) return new List<BeamBar>();
                 // Only FrameIndex 4 bars; if none match, Min or Max throws

@@ -23,7 +23,7 @@ namespace UtilityBeam
             internal sealed class RangeFilter
             {
                 public int Pai;
-                public Grand.RebarSpec Key;
+                public Grand.JB_ZJ Key;
                 public BeamSide sType;
                 public BeamSide eType;
 
@@ -92,7 +92,7 @@ namespace UtilityBeam
 
             internal sealed class LayerCountFilter
             {
-                public Grand.RebarSpec Key;
+                public Grand.JB_ZJ Key;
                 public int pNum;
                 public List<BeamBar> data;
 
@@ -103,7 +103,7 @@ namespace UtilityBeam
 
             internal sealed class KeyFilter
             {
-                public Grand.RebarSpec Key;
+                public Grand.JB_ZJ Key;
 
                 internal bool MatchesKey(BeamBar F) => F.Anchor == Key;
             }

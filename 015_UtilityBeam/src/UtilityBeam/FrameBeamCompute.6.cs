@@ -43,8 +43,8 @@ namespace UtilityBeam
 					Point3d rightCorner = new Point3d(endX, centerY, bottomZ);
 					// Stays default when its layer set is empty. Only the first bar of the first
 					// layer sets the spec.
-					RebarSpec JBZJ = default(RebarSpec);
-					RebarSpec JBZJ2 = default(RebarSpec);
+					JB_ZJ JBZJ = default(JB_ZJ);
+					JB_ZJ JBZJ2 = default(JB_ZJ);
 					if (LeftSupportLayers.Count != 0)
 					{
 						JBZJ = LeftSupportLayers[0][0].Key.JBZJ;

@@ -556,7 +556,7 @@ namespace UtilityBeam
         {
             public double Extra;
             public int FrameIndex;
-            public Grand.RebarSpec Anchor;
+            public Grand.JB_ZJ Anchor;
             public byte Kind;
             public byte EndFlag;
             public bool IsClosed2;
@@ -598,7 +598,7 @@ namespace UtilityBeam
                 this.EndLayer = f;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public BeamBar(Grand.RebarSpec a, int b, FrameBeamCompute.BeamLayoutBase c, FrameBeamCompute.BeamSide d, FrameBeamCompute.BeamLayoutBase e, FrameBeamCompute.BeamSide f)
+            public BeamBar(Grand.JB_ZJ a, int b, FrameBeamCompute.BeamLayoutBase c, FrameBeamCompute.BeamSide d, FrameBeamCompute.BeamLayoutBase e, FrameBeamCompute.BeamSide f)
             {
                 this.IsClosed2 = false;
                 this.IsCut = false;

@@ -553,14 +553,14 @@ namespace UtilityBeam
                     LinkToSecondSet(d, matchFirst);
             }
 
-            protected BeamLayer FindLayerBeam(int layer, Grand.RebarSpec zone)
+            protected BeamLayer FindLayerBeam(int layer, Grand.JB_ZJ zone)
             {
                 BeamLayer layerBeams = TopLayers.FindLayer(layer);
                 if (layerBeams == null) return null;
                 else return layerBeams.Find(zone);
             }
 
-            protected int[] CountNeighbors(int layer, Grand.RebarSpec zone, BeamSide startType, BeamSide endType)
+            protected int[] CountNeighbors(int layer, Grand.JB_ZJ zone, BeamSide startType, BeamSide endType)
             {
                 KeyMatcher matcher = new KeyMatcher();
                 matcher.Position = layer;

@@ -440,7 +440,7 @@ namespace UtilityBeam
             headSpan.ForEachRing(Func);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override BeamJieTouEnum CalcJieTou(List<int>[] JieTouX, RebarSpec jz, int[] Data)
+        public override BeamJieTouEnum CalcJieTou(List<int>[] JieTouX, JB_ZJ jz, int[] Data)
         {
             BeamJieTouEnum beamJieTouEnum = BeamJieTouEnum.无;
             Tuple<int, List<BeamJieTouEnum>, int[]> caiLiaoLen = Settin.GetCaiLiaoLen(jz.ZJ.ToInt32());

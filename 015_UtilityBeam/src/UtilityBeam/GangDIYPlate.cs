@@ -190,8 +190,8 @@ namespace UtilityBeam
 
     public struct JointBond : IFileObject
     {
-        public RebarSpec First { get; set; }
-        public RebarSpec Second { get; set; }
+        public JB_ZJ First { get; set; }
+        public JB_ZJ Second { get; set; }
         public int Amount
         {
             get { return (int)_JJ; }
@@ -204,8 +204,8 @@ namespace UtilityBeam
             get
             {
                 // The amount is counted twice only when a distinct second spec other than
-                // RebarSpec._25_14 is present. For example, _JJ 200 gives 400.
-                if (Second == RebarSpec._25_14 || Second == First)
+                // JB_ZJ._25_14 is present. For example, _JJ 200 gives 400.
+                if (Second == JB_ZJ._25_14 || Second == First)
                     return _JJ;
                 else
                     return _JJ * 2;
@@ -227,7 +227,7 @@ namespace UtilityBeam
 
         ushort _JJ;
 
-        public JointBond(RebarSpec2 jzj, string jz = null)
+        public JointBond(JB_ZJ_JJ jzj, string jz = null)
             : this()
         {
             First = jzj.JBZJ;
@@ -243,7 +243,7 @@ namespace UtilityBeam
         /// </summary>
         public static JointBond? Extract(ref string txt)
         {
-            string JB_ZJ_JJ = string.Format(@"([@]?[{0}]{{1}}[{1}]{{0,1}})\*(([@]?[{0}]{{1}}[{1}]{{0,1}})\&){{0,1}}([@]?[{2}]{{1}}[{3}]{{0,1}})", Junction.Exp, PatternSyntax.Exp);
+            string JB_ZJ_JJ = string.Format(@"([@]?[{0}]{{1}}[{1}]{{0,1}})\*(([@]?[{0}]{{1}}[{1}]{{0,1}})\&){{0,1}}([@]?[{2}]{{1}}[{3}]{{0,1}})", JB.Exp, ZJ.Exp);
             Regex r = new Regex(JB_ZJ_JJ);
             if (r.IsMatch(txt))
             {
@@ -286,8 +286,8 @@ namespace UtilityBeam
             // must keep the same order.
             snowFile.ReadByte();
             _JJ = snowFile.ReadUInt16();
-            First = snowFile.ReadObject<RebarSpec>();
-            Second = snowFile.ReadObject<RebarSpec>();
+            First = snowFile.ReadObject<JB_ZJ>();
+            Second = snowFile.ReadObject<JB_ZJ>();
         }
         public void Write(IWriteObject file)
         {

@@ -24,7 +24,7 @@ namespace UtilityBeam
 		internal int YOffset;
 		internal int Posintion;
 		int width;
-		internal RebarSpec BaseSpec;
+		internal JB_ZJ BaseSpec;
 		int movY = 0;
 		int EndYRMovY = 0;
 		internal HookModel StartHookModel;
@@ -65,7 +65,7 @@ namespace UtilityBeam
 			 YOffset = 0;
 			 Posintion = -1;
 			 width = 0;
-			 BaseSpec = new RebarSpec();
+			 BaseSpec = new JB_ZJ();
 			 EndYRMovY = 0;
 			 movY = 0;
 			 points = null;
@@ -99,7 +99,7 @@ namespace UtilityBeam
 		/// <summary>
 		/// The first joint's fitting decides the spec of the start segment.
 		/// </summary>
-		internal RebarSpec GetSpecWithConnector()
+		internal JB_ZJ GetSpecWithConnector()
 		{
 			var mainjin = BaseSpec;
 			if (Connectors != null && Connectors.Count > 0)
@@ -110,7 +110,7 @@ namespace UtilityBeam
 			return mainjin;
 		}
 
-		internal RebarSpec GetBaseSpec()
+		internal JB_ZJ GetBaseSpec()
 		{
 			return BaseSpec;
 		}
@@ -860,13 +860,13 @@ namespace UtilityBeam
 		/// A position on a joint belongs to the segment before it. xPos is the segment index: i for
 		/// the segment ending at joint i, Count for the tail, -1 otherwise.
 		/// </summary>
-		internal RebarSpec GetSpecAtPosition(int pos, ref int xPos)
+		internal JB_ZJ GetSpecAtPosition(int pos, ref int xPos)
 		{
 			xPos = -1;
 			if (Connectors == null || Connectors.Count == 0)
 				return BaseSpec;
 			int tmpLen = points[0].X;
-			RebarSpec mjin = BaseSpec;
+			JB_ZJ mjin = BaseSpec;
 			if (pos <= tmpLen) return Connectors[0].ResolveFitting(mjin);
 			for (int i = 0; i < Connectors.Count; i++)
 			{
@@ -1003,7 +1003,7 @@ namespace UtilityBeam
 		/// joint's Span shrinks to keep its X. Lap data {joint X minus half length, 0, length} is
 		/// returned only for type 无 on bars other than 左腰筋, and only with GJ_AutoDaJie on.
 		/// </summary>
-		internal int[] InsertConnector(BeamJieTouEnum ctType, RebarSpec mainjin, int leng, int index, Point3d p3d)
+		internal int[] InsertConnector(BeamJieTouEnum ctType, JB_ZJ mainjin, int leng, int index, Point3d p3d)
 		{
 			int[] cp = null;
 			ConnPoint gjp = new ConnPoint();
@@ -1153,7 +1153,7 @@ namespace UtilityBeam
 			}
 		}
 
-		internal bool HasHook(bool IsStart, ref RebarSpec GangJinZJ)
+		internal bool HasHook(bool IsStart, ref JB_ZJ GangJinZJ)
 		{
 			var shi = IsStart ? StartHookModel : EndHookModel;
 			GangJinZJ = View.MianJin;

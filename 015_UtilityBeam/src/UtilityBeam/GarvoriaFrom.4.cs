@@ -420,7 +420,7 @@ namespace UtilityBeam
 			{
 				ChangGangJinView changGangJinView;
 				int y;
-				RebarSpec spec;
+				JB_ZJ spec;
 				if (F is ChangGangJinView)
 				{
 					changGangJinView = (ChangGangJinView)F;

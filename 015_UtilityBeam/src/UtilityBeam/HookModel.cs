@@ -891,7 +891,7 @@ namespace UtilityBeam
         /// <param name="type">钢筋类型</param>
         /// <param name="spec">钢筋直径</param>
         /// <returns></returns>
-        static HookModel ParseSpecialHook(string name, BeamGangJinType type, RebarSpec spec)
+        static HookModel ParseSpecialHook(string name, BeamGangJinType type, JB_ZJ spec)
         {
             // Maps fixed names and prefixes to non-bend kinds. It returns null when nothing
             // matches, so the caller falls back to the numeric bend pattern. Exact names are
@@ -956,7 +956,7 @@ namespace UtilityBeam
         /// <param name="ZJ">钢筋直径</param>
         /// <param name="IsZhuXian">是否是主筋</param>
         /// <returns></returns>
-        internal static HookModel ParseBarShape(string name, BeamGangJinType type, RebarSpec ZJ, bool IsZhuXian)
+        internal static HookModel ParseBarShape(string name, BeamGangJinType type, JB_ZJ ZJ, bool IsZhuXian)
         {
             if (name == "" || string.IsNullOrWhiteSpace(name)) return null;
             name = name.ToUpper();
@@ -1011,7 +1011,7 @@ namespace UtilityBeam
         /// <param name="PtB"></param>
         /// <param name="IsZhuXian">是否是主筋</param>
         /// <returns></returns>
-        internal static HookModel ParseBarShapeWithPoints(string name, BeamGangJinType type, RebarSpec ZJ, Point3d PtA, Point3d PtB, bool IsZhuXian)
+        internal static HookModel ParseBarShapeWithPoints(string name, BeamGangJinType type, JB_ZJ ZJ, Point3d PtA, Point3d PtB, bool IsZhuXian)
         {
             if (name == "" || string.IsNullOrWhiteSpace(name)) return null;
             name = name.ToUpper();

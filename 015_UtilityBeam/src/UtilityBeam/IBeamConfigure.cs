@@ -41,7 +41,7 @@ namespace UtilityBeam
         /// <summary>
         /// 计算节头的长度
         /// </summary>
-        int GetJieTouLen(Grand.BeamType GarvoriaType, BeamJieTouEnum jtType, Grand.RebarSpec jb);
+        int GetJieTouLen(Grand.BeamType GarvoriaType, BeamJieTouEnum jtType, Grand.JB_ZJ jb);
 
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace UtilityBeam
         /// <summary>
         /// 计算箍筋的长度
         /// </summary>
-        int GetMianJin(int Pai, int Width, int Height, LayerKey jb, int Len1, int Len2,Grand.RebarSpec jz,bool IsJCL);
+        int GetMianJin(int Pai, int Width, int Height, LayerKey jb, int Len1, int Len2,Grand.JB_ZJ jz,bool IsJCL);
         /// <summary>
         /// 计算箍的接头
         /// </summary>
@@ -83,7 +83,7 @@ namespace UtilityBeam
         /// 计算面筋的计算公式
         /// </summary>
         /// <param name="CalcType">0,双长连笔 1，多笔 2，50截面</param>
-        int[] GetMianJinLae(Grand.BeamType GarvoriaType,Grand.RebarSpec jb, int KuaLen, int ZhuLen,int CalcType,bool IsN);
+        int[] GetMianJinLae(Grand.BeamType GarvoriaType,Grand.JB_ZJ jb, int KuaLen, int ZhuLen,int CalcType,bool IsN);
         /// <summary>
         /// 是否加下通长筋
         /// </summary>
@@ -95,7 +95,7 @@ namespace UtilityBeam
         /// <summary>
         /// 计算下通长筋的弯钩长度
         /// </summary>
-        int XtlWanGouLen(Grand.BeamType GarvoriaType, Grand.RebarSpec jz, int MinH,int Width);
+        int XtlWanGouLen(Grand.BeamType GarvoriaType, Grand.JB_ZJ jz, int MinH,int Width);
         /// <summary>
         /// 下浇注的直线段的长度
         /// </summary>
@@ -117,21 +117,21 @@ namespace UtilityBeam
         /// <summary>
         /// 计算箍筋的弯钩长度
         /// </summary>
-        int JclBend(Grand.BeamType GarvoriaType, Grand.RebarSpec jb,bool IsMianJin,bool IsXtl);
+        int JclBend(Grand.BeamType GarvoriaType, Grand.JB_ZJ jb,bool IsMianJin,bool IsXtl);
 
         /// <summary>
         /// 计算面筋的弯钩长度
         /// </summary>
-        int Bend(Grand.BeamType GarvoriaType,Grand.RebarSpec jb, int Pai, int LaeLen, int KuaWidth, int KuaHeight, int ZhuLen, int CalcType,int GaoCha);
+        int Bend(Grand.BeamType GarvoriaType,Grand.JB_ZJ jb, int Pai, int LaeLen, int KuaWidth, int KuaHeight, int ZhuLen, int CalcType,int GaoCha);
 
         /// <summary>
         /// 计算面筋的弯钩加腋
         /// </summary>
-        int BendOverlap(Grand.RebarSpec jb,int KuaWidth, int KuaHeight);
+        int BendOverlap(Grand.JB_ZJ jb,int KuaWidth, int KuaHeight);
         /// <summary>
         /// 拉筋的加腋
         /// </summary>
-        int GetLaeJiaYe(Grand.RebarSpec jb, int KuaWidth, int KuaHeight);
+        int GetLaeJiaYe(Grand.JB_ZJ jb, int KuaWidth, int KuaHeight);
 
         /// <summary>
         /// 腰筋的弯钩扣板后的尺寸
@@ -142,12 +142,12 @@ namespace UtilityBeam
         /// 计算腰筋的计算公式
         /// </summary>
         /// <param name="bType">0,双长连笔 1，多笔</param>
-        int[] GetYaoJinLae(Grand.BeamType GarvoriaType, Grand.RebarSpec jb, int KuaLen, int ZhuLen,Grand.BeamType bType,int CalcType,bool IsN);
+        int[] GetYaoJinLae(Grand.BeamType GarvoriaType, Grand.JB_ZJ jb, int KuaLen, int ZhuLen,Grand.BeamType bType,int CalcType,bool IsN);
         /// <summary>
         /// 计算腰筋的扣板的弯钩长度
         /// </summary>
         /// <param name="CalcType">0,双长连笔 1，多笔</param>
-        int BendWaistBar(Grand.BeamType GarvoriaType, Grand.RebarSpec jb, int CalcType);
+        int BendWaistBar(Grand.BeamType GarvoriaType, Grand.JB_ZJ jb, int CalcType);
 
         /// <summary>
         /// Get-only, like IsDiJinTongChang. Through this interface only TopDiff and TopSide have
@@ -160,13 +160,13 @@ namespace UtilityBeam
         /// 获取连梁底筋计算公式
         /// </summary>
         /// <param name="bType">0,双长连笔 1，多笔</param>
-        int[] GetDiJinLae(Grand.RebarSpec jb, int KuaLen, int ZhuLen, Grand.BeamType bType,int CalcType,bool IsN);
+        int[] GetDiJinLae(Grand.JB_ZJ jb, int KuaLen, int ZhuLen, Grand.BeamType bType,int CalcType,bool IsN);
 
         /// <summary>
         /// 获取连梁底筋弯钩计算公式
         /// </summary>
         /// <param name="CalcType">0,双长铅笔 1，多笔</param>
-        int BendBottomBar(Grand.BeamType GarvoriaType, Grand.RebarSpec jb, int LaeLen, int KuaWidth, int KuaHeight, int ZhuLen,int CalcType,bool IsN);
+        int BendBottomBar(Grand.BeamType GarvoriaType, Grand.JB_ZJ jb, int LaeLen, int KuaWidth, int KuaHeight, int ZhuLen,int CalcType,bool IsN);
         /// <summary>
         /// 连梁底筋弯钩了否通长
         /// </summary>
@@ -229,7 +229,7 @@ namespace UtilityBeam
         /// <summary>
         /// 计算梁 加腋箍，拉筋的构成名
         /// </summary>
-        string Getlagou_jbzj(int Height, int Width,Grand.RebarSpec jz);
+        string Getlagou_jbzj(int Height, int Width,Grand.JB_ZJ jz);
         /// <summary>
         /// 内箍的类型 1，避让，2，双长筋
         /// </summary>
@@ -252,13 +252,13 @@ namespace UtilityBeam
         /// <summary>
         /// 计算节头的长度
         /// </summary>
-        int GetYJJieTouLen(Grand.BeamType GarvoriaType, bool IsN, Grand.RebarSpec jz);
+        int GetYJJieTouLen(Grand.BeamType GarvoriaType, bool IsN, Grand.JB_ZJ jz);
 
         /// <summary>
         /// Takes only the rebar spec, with no beam type, span or section size. For a given
         /// implementation the result can vary only with jb and that implementation's own settings.
         /// Adding a parameter here forces a change in every implementing class.
         /// </summary>
-        int GetDuiZheLa(Grand.RebarSpec jb);
+        int GetDuiZheLa(Grand.JB_ZJ jb);
     }
 }

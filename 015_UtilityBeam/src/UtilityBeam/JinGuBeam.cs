@@ -14,7 +14,7 @@ namespace UtilityBeam
         internal byte ExtraFlag;
         internal byte SingleLegCount;
         
-        internal Grand.BeamSpec Spec;
+        internal Grand.SL_JB_ZJ Spec;
         internal Grand.BeamSize OuterSize;
         internal Grand.BeamSize InnerSize;
         internal uint Length;
@@ -217,7 +217,7 @@ internal  List<int> LayoutForward(int start  ,int end , RingJinDaJieArray denseZ
         internal void Read(SnowFile  sf)
         {
             int version = sf.ReadByte();
-            Spec = sf.ReadObject<BeamSpec>();
+            Spec = sf.ReadObject<SL_JB_ZJ>();
             OuterSize = sf.ReadObject<BeamSize>();
             InnerSize = sf.ReadObject<BeamSize>();
 

@@ -10,16 +10,16 @@ namespace UtilityBeam
     /// </summary>
     public struct LayerKey : IFileObject
     {
-        static internal readonly string KeyFormat = string.Format(@"({0}{1})", Junction.Exp, PatternSyntax.Exp);
+        static internal readonly string KeyFormat = string.Format(@"({0}{1})", JB.Exp, ZJ.Exp);
         static internal Regex KeyRegex = null;
 
-        public Junction JunctionId;
+        public JB JunctionId;
 
-        public PatternSyntax SectionId;
+        public ZJ SectionId;
 
         public byte Tier;
 
-        public LayerKey(Junction jb, PatternSyntax zj, int t)
+        public LayerKey(JB jb, ZJ zj, int t)
         {
 
             JunctionId = jb;
@@ -28,18 +28,18 @@ namespace UtilityBeam
             Tier = (byte)t;
         }
 
-        public LayerKey(RebarSpec jb, int t)
+        public LayerKey(JB_ZJ jb, int t)
         {
             JunctionId = jb.JB;
             SectionId = jb.ZJ;
             Tier = (byte)t;
         }
 
-        public RebarSpec Pair
+        public JB_ZJ Pair
         {
             get
             {
-                return new RebarSpec(JunctionId, SectionId);
+                return new JB_ZJ(JunctionId, SectionId);
             }
         }
 
@@ -73,7 +73,7 @@ namespace UtilityBeam
         public override string ToString()
         {
             // A zero section gives an empty string, and Tier never appears in the text.
-            if (this.SectionId == (PatternSyntax)0)
+            if (this.SectionId == (ZJ)0)
                 return "";
             return JunctionId.ToString() + SectionId.ToString();
         }
@@ -90,8 +90,8 @@ namespace UtilityBeam
 
         public void Read(IReadObject f)
         {
-            JunctionId = f.ReadObject<Junction>();
-            SectionId = f.ReadObject<PatternSyntax>();
+            JunctionId = f.ReadObject<JB>();
+            SectionId = f.ReadObject<ZJ>();
             Tier = (byte)f.ReadByte();
         }
        

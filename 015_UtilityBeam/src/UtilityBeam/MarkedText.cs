@@ -7,7 +7,7 @@ namespace UtilityBeam
 {
     public struct MarkedText : IFileObject
     {
-        public static string Exp = @"(?=^|\s)"+PatternSyntax.Exp2+PatternSyntax.Exp2+@"((▽|▼)?([^▽▼(@+)]*)?"+PatternSyntax.Exp2+@"\+)?"+Exp+@"(?=(\s|$))";
+        public static string Exp = @"(?=^|\s)"+ZJ.Exp2+ZJ.Exp2+@"((▽|▼)?([^▽▼(@+)]*)?"+ZJ.Exp2+@"\+)?"+Exp+@"(?=(\s|$))";
 
         /// <summary> 角钢金字符串 </summary>
         public string Content;
@@ -26,7 +26,7 @@ namespace UtilityBeam
                 // A zero length means there is no marked text, so an empty string is returned.
                 // ToString does the same.
                 if (Length == 0) return "";
-                return (IsEnclosed ? "▼" : "┏") + "(" + Junction.Replace(Content, false) + ")" + Length.ToString();
+                return (IsEnclosed ? "▼" : "┏") + "(" + JB.Replace(Content, false) + ")" + Length.ToString();
             }
         }
 
@@ -38,7 +38,7 @@ namespace UtilityBeam
         {
             // The pattern must end with a literal plus sign, so angle text without one is not
             // extracted.
-            string exp = @"(?=^|\s)" + PatternSyntax.Exp2 + Junction.Exp + PatternSyntax.Exp2 + @"((▽|▼)[^▽▼()]*" + PatternSyntax.Exp2 + @"\+)?" + Exp + "\\+";
+            string exp = @"(?=^|\s)" + ZJ.Exp2 + JB.Exp + ZJ.Exp2 + @"((▽|▼)[^▽▼()]*" + ZJ.Exp2 + @"\+)?" + Exp + "\\+";
             if (Regex.IsMatch(txt, exp))
             {
                 Match match = Regex.Match(txt, exp);
@@ -64,7 +64,7 @@ namespace UtilityBeam
         /// </summary>
         public static bool Extract(string txt)
         {
-            string exp = @"(?=^|\s)" + PatternSyntax.Exp2 + Junction.Exp + PatternSyntax.Exp2 + @"((▽|▼)[^▽▼()]*" + PatternSyntax.Exp2 + @"\+)?" + Exp + "\\+";
+            string exp = @"(?=^|\s)" + ZJ.Exp2 + JB.Exp + ZJ.Exp2 + @"((▽|▼)[^▽▼()]*" + ZJ.Exp2 + @"\+)?" + Exp + "\\+";
             return Regex.IsMatch(txt, exp);
         }
 
@@ -93,7 +93,7 @@ namespace UtilityBeam
         public override string ToString()
         {
             if (Length == 0) return "";
-            return (IsEnclosed ? "▼F(" : "┎F(") + Junction.Replace(Content, true) + ")-" + Length.ToString();
+            return (IsEnclosed ? "▼F(" : "┎F(") + JB.Replace(Content, true) + ")-" + Length.ToString();
         }
     }
 }

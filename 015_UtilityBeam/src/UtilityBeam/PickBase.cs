@@ -27,7 +27,7 @@ public class PickBase
 		}
 		Label2 text = new Label2
 		{
-			Content = Grand.Junction.Replace(acadEntity.TextString, true)
+			Content = Grand.JB.Replace(acadEntity.TextString, true)
 		};
 		acadEntity.Color = BeamSettings.GeometryHelpers.UserSettings.SQ_BS;
 		text.Height = acadEntity.Height;

@@ -300,14 +300,14 @@ namespace UtilityBeam
             return null;
         }
         /// <summary>
-        /// Value is normalised (null to empty, Junction.Replace, upper case) before it is split.
+        /// Value is normalised (null to empty, JB.Replace, upper case) before it is split.
         /// Both Extract calls take newVals by ref, so the second sees only what the first left. The
         /// first result is kept as haunch text and the second as main text.
         /// </summary>
         public override void SetText(string Value, int ValueType, bool IsNull = true)
         {
             string newVals = Value == null ? "" : Value;
-            newVals = Junction.Replace(newVals, true).ToUpper();
+            newVals = JB.Replace(newVals, true).ToUpper();
             string NckArr = BeamFocus.Extract(ref newVals);
             Value = BeamFocus.Extract(ref newVals, true);
 
@@ -621,7 +621,7 @@ namespace UtilityBeam
                         txt = txt + " " + FP.mZuoTxt;
                     else
                         txt = FP.mZuoTxt;
-                    txt = Junction.Replace(txt, false);
+                    txt = JB.Replace(txt, false);
                     // The object[] {Position, side} is what ReceiveInput gets back, and its second
                     // element is the SetText side.
                     g.EditText(new object[] { FP.Position, 1 });
@@ -662,7 +662,7 @@ namespace UtilityBeam
                         txt = txt + " " + FP.mYouTxt;
                     else
                         txt = FP.mYouTxt;
-                    txt = Junction.Replace(txt, false);
+                    txt = JB.Replace(txt, false);
                     g.EditText(new object[] { FP.Position, 2 });
                     if (string.IsNullOrEmpty(txt))
                     {

@@ -147,7 +147,7 @@ namespace UtilityBeam
                 // LeftYeTxt part is not shown.
                 if (!string.IsNullOrEmpty(txt) && !string.IsNullOrEmpty(PillarData.LeftTxt)) txt += "_" + PillarData.LeftTxt; else
                     txt = PillarData.LeftTxt;
-                txt = Junction.Replace(txt, false);
+                txt = JB.Replace(txt, false);
                 // Tags 1 and 2 are not -100, so ReceiveInput passes these edits to PillarData.
                 g.EditText(new object[] { PillarData.Position, 1 });
                 // The grey placeholder is shown only when VerClass.IsBusy is false.
@@ -169,7 +169,7 @@ namespace UtilityBeam
                 var txt = PillarData.RightYeTxt;
                 if (!string.IsNullOrEmpty(txt) && !string.IsNullOrEmpty(PillarData.RightTxt)) txt += "_" + PillarData.RightTxt; else
                     txt = PillarData.RightTxt;  
-                txt = Junction.Replace(txt, false);
+                txt = JB.Replace(txt, false);
                 g.EditText(new object[] { PillarData.Position, 2 });
                 if (string.IsNullOrEmpty(txt) && !VerClass.IsBusy)
                 {

@@ -87,7 +87,7 @@ namespace UtilityBeam
             // SHookIsPing is left as it was.
             set
             {
-                RebarSpec size = BarSize;
+                JB_ZJ size = BarSize;
                 if (ConnectionCount > 0)
                     size = connections[0].ResolveFitting(size);
                 startHookModel = HookModel.ParseBarShape(value, barType, size, true);
@@ -129,7 +129,7 @@ namespace UtilityBeam
             // 上部筋.
             set
             {
-                RebarSpec size = BarSize;
+                JB_ZJ size = BarSize;
                 endHookModel = HookModel.ParseBarShape(value, barType, size, false);
                 EHookIsPing= false;
                 if (endHookModel != null)
@@ -178,7 +178,7 @@ namespace UtilityBeam
         /// size is saved as part of sizeType.
         /// </summary>
         [Browsable(false)]
-        internal RebarSpec BarSize { get => sizeType.Pair; set { sizeType.JunctionId = value.JB; sizeType.SectionId = value.ZJ; } }
+        internal JB_ZJ BarSize { get => sizeType.Pair; set { sizeType.JunctionId = value.JB; sizeType.SectionId = value.ZJ; } }
         /// <summary>
         /// Zero when connections is null. Use this instead of connections.Count wherever
         /// connections may not exist yet.
@@ -188,7 +188,7 @@ namespace UtilityBeam
         [Category("钢筋")]
         [EntityAttribute(Matching = true)]
         [DisplayName("直径级别")]
-        public string DiameterText { get => BarSize.ToString(); set { var str = value; var a = RebarSpec.Extract(ref str, false); if (a != null) BarSize = a.Value; } }
+        public string DiameterText { get => BarSize.ToString(); set { var str = value; var a = JB_ZJ.Extract(ref str, false); if (a != null) BarSize = a.Value; } }
         [EntityAttribute(Matching = true)]
         [Category("外观")]
         [DisplayName("线宽")]
@@ -516,7 +516,7 @@ namespace UtilityBeam
         /// give 0, while four points give two terms.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        int 弯折扣减计算(List<GangJinPoint> points, PatternSyntax a)
+        int 弯折扣减计算(List<GangJinPoint> points, ZJ a)
         {
             if (points.Count < 3)
                 return 0;
@@ -633,7 +633,7 @@ namespace UtilityBeam
         /// differs from BarSize.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void 检验弯角(int Index, RebarSpec jB_ZJ, bool isALL)
+        void 检验弯角(int Index, JB_ZJ jB_ZJ, bool isALL)
         {
             if (isALL)
             {
@@ -680,8 +680,8 @@ namespace UtilityBeam
             {
                 case 0:
                     {
-                        txt = Junction.Replace(txt, true);
-                        var a = RebarSpec.Extract(ref txt, true);
+                        txt = JB.Replace(txt, true);
+                        var a = JB_ZJ.Extract(ref txt, true);
                         if (a == null)
                             return false;
                         // The text left after the size is searched for 所有, and when it is present
@@ -1553,7 +1553,7 @@ namespace UtilityBeam
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal RebarSpec GetFirstSize()
+        internal JB_ZJ GetFirstSize()
         {
             var size = this.BarSize;
             if (ConnectionCount > 0)
@@ -1561,7 +1561,7 @@ namespace UtilityBeam
             return size;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal RebarSpec GetSize()
+        internal JB_ZJ GetSize()
         {
             return this.BarSize;
         }
@@ -2267,7 +2267,7 @@ namespace UtilityBeam
         {
             a.Start();
             a.JSL = qsSL;
-            a.SLJBZJ = (BeamSpec)(ds.ToString() + BarSize.ToString());
+            a.SLJBZJ = (SL_JB_ZJ)(ds.ToString() + BarSize.ToString());
             bool isall = false;
             var Hook2IsMui = endHookModel != null && endHookModel.HasHook() && endHookModel.Kind != BeamHooKEnum.正常;
             int vvLen = 0;
@@ -2355,7 +2355,7 @@ namespace UtilityBeam
                         {
                             if (connections[item1.Item2].GetJointType() == BeamJieTouEnum.套筒)
                                 a.AddJentou("", 0);
-                            a.SLJBZJ = (BeamSpec)(ds.ToString() + item2.ToString());
+                            a.SLJBZJ = (SL_JB_ZJ)(ds.ToString() + item2.ToString());
                             a.JSL = qsSL;
                             if (i > 0 && i < liP.Count)
                                 a.BeiZhu = remarkstr + description + ((remark1 == null) ? "" : ("  " + remark1));
@@ -2364,7 +2364,7 @@ namespace UtilityBeam
                             a.End();
                             a.Start();
                             a.AddPoint(itemData.X, itemData.Y, 0);
-                            a.SLJBZJ = (BeamSpec)(ds.ToString() + item3.ToString());
+                            a.SLJBZJ = (SL_JB_ZJ)(ds.ToString() + item3.ToString());
                             a.JSL = qsSL;
                             if (connections[item1.Item3].GetJointType() == BeamJieTouEnum.套筒)
                                 a.AddJentou(item2.ZJ.ToInt32().ToString() + "钢筋", 0);

@@ -107,7 +107,7 @@ namespace UtilityBeam
             switch ((int)sc[0])
             {
                 case 0:
-                    var sl1 = BeamSpec.Extract(ref txt, false);
+                    var sl1 = SL_JB_ZJ.Extract(ref txt, false);
                     if (!sl1.HasValue) return false;
                     // A changed bar count flags the node so Draw shows its first label in red.
                     if (v.Load.SL != sl1.Value.SL) v.IsFlipped = true;
@@ -155,7 +155,7 @@ namespace UtilityBeam
                         // Sets diameter and grade for the whole ring set, not just this node, and
                         // the match is left in txt.
                         Rings.PullLength = ushort.Parse(mnc.Groups[3].Value);
-                        Rings.Joint = (RebarSpec)mnc.Groups[1].Value;
+                        Rings.Joint = (JB_ZJ)mnc.Groups[1].Value;
                     }
                     // Without a dash part Offset drops to 0, which removes the node's single-side
                     // entry and the suffix in Draw. With a dash but no bracketed number, Offset is
@@ -335,7 +335,7 @@ namespace UtilityBeam
                             {
                                 Note = BeiZhu,
                                 Kind = "13",
-                                Grade = new RebarSpec(RR.Bars.JB, RR.Bars.ZJ),
+                                Grade = new JB_ZJ(RR.Bars.JB, RR.Bars.ZJ),
                                 Length = Garvoria,
                                 Quantity = RR.Bars.SL,
                                 Size = new BeamSize((int)RR.Length, bendHeight, RR.Angle()),
@@ -392,7 +392,7 @@ namespace UtilityBeam
                     Name = JianJuZhiGuStr,
                     Kind = use_jiantu2 ? "1" : "6",
                     Size = F[0].TopSize,
-                    Grade = new RebarSpec(F[0].Load.JB, F[0].Load.ZJ),
+                    Grade = new JB_ZJ(F[0].Load.JB, F[0].Load.ZJ),
                     Length = Garvoria,
                     Quantity = F.Sum(FF => FF.Load.SL),
                     Extra = "IM2A.36",
@@ -416,7 +416,7 @@ namespace UtilityBeam
                     Name = JianJuZhiGuStr,
                     Kind = use_jiantu2 ? "1" : "6",
                     Size = F[0].BottomSize,
-                    Grade = new RebarSpec(F[0].Load.JB, F[0].Load.ZJ),
+                    Grade = new JB_ZJ(F[0].Load.JB, F[0].Load.ZJ),
                     Length = Garvoria * F[0].Layers,
                     Quantity = F.Sum(FF => FF.Load.SL),
                     Extra = "IM2A.30",
@@ -436,7 +436,7 @@ namespace UtilityBeam
                     Name = JianJuZhiGuStr,
                     Kind = "1",
                     Size = new BeamSize((int)F[0].Flags, (int)F[0].ExtraSpacing),
-                    Grade = new RebarSpec(F[0].Load.JB, F[0].Load.ZJ),
+                    Grade = new JB_ZJ(F[0].Load.JB, F[0].Load.ZJ),
                     Length = Garvoria * F[0].Offset,
                     Quantity = F.Sum(FF => FF.Load.SL),
                     Extra = "1M3F.8",

@@ -197,7 +197,7 @@ namespace UtilityBeam
         internal void SetTopText(string value)
         {
             Ridge first = GetFirstRidge();
-            var beamTop = new RooBeamTop(Grand.Junction.Replace(value, true));
+            var beamTop = new RooBeamTop(Grand.JB.Replace(value, true));
             // A beam missing either support keeps no top main text, even if one was typed.
             if (LeftPillar == null || RightPillar == null) beamTop.TopMain = "";
             //如果有则替换掉原来的顶标高信息
@@ -249,7 +249,7 @@ namespace UtilityBeam
         internal void SetBottomMainText(string value)
         {
             Ridge first = GetFirstRidge();
-            var bottom = new RooBeamBottom(Grand.Junction.Replace(value, true));
+            var bottom = new RooBeamBottom(Grand.JB.Replace(value, true));
             if (first.mTop != null)
             {
                 mBottom.ButMain = bottom.ButMain;
@@ -660,7 +660,7 @@ namespace UtilityBeam
         {
             // Null input is treated as empty. Text is normalised and upper-cased before parsing.
             if (Value == null) Value = "";
-            string value = Grand.Junction.Replace(Value, true).ToUpper();
+            string value = Grand.JB.Replace(Value, true).ToUpper();
             switch (ValueType)
             {
                 case 3:
@@ -748,7 +748,7 @@ namespace UtilityBeam
                             //如果说有单独吊筋型号的
                             if (pt.Count == 2 && !string.IsNullOrEmpty(par.Texts[i]))
                             {
-                                beamKou.ne3Vyf0GC1 = (Grand.BeamSpec)par.Texts[i];
+                                beamKou.ne3Vyf0GC1 = (Grand.SL_JB_ZJ)par.Texts[i];
                             }
                             this.AddHangingBar(beamKou);
                             // Texts and Polylines are removed at the same index before i steps
@@ -790,7 +790,7 @@ namespace UtilityBeam
                                         // usedList keeps one bar from receiving two labels.
                                         if (usedList.Contains(index)) continue;
                                         usedList.Add(index);
-                                        kou.ne3Vyf0GC1 = (Grand.BeamSpec)text.Content;
+                                        kou.ne3Vyf0GC1 = (Grand.SL_JB_ZJ)text.Content;
                                         // The modified bar is stored back by index so the change
                                         // is kept in the list.
                                         this.hangingBars[index] = kou;
@@ -1351,7 +1351,7 @@ namespace UtilityBeam
                 var text = a.ReadText(VerClass.TextEncoding);
                 //如果说有单独吊筋型号的
                 if (string.IsNullOrEmpty(text)) kou.FnrVIWVXyU(false);
-                else { kou.FnrVIWVXyU(true); kou.ne3Vyf0GC1 = (Grand.BeamSpec)text; }
+                else { kou.FnrVIWVXyU(true); kou.ne3Vyf0GC1 = (Grand.SL_JB_ZJ)text; }
                 // The stored length is passed on so the dense-zone test does not depend on a chain
                 // that is not linked yet.
                 AddHangingBar(kou, length);
@@ -2223,13 +2223,13 @@ namespace UtilityBeam
 
             var SS_B = GeometryHelpers.Setup.rhjEI1xDZc(Jmql);
             a.KD9VvKtOQl(SS_B.SL);
-            a.BpMVpiBpSo = new Grand.RebarSpec(SS_B.JB, SS_B.ZJ);
+            a.BpMVpiBpSo = new Grand.JB_ZJ(SS_B.JB, SS_B.ZJ);
             if (a.jD6VwG13XZ())
             {
                 var height2 = first.JieMian.MaxHeight;
                 a.JdDVGrybtx(GeometryHelpers.Setup.g5NEGNLKud(height2));
                 a.iKKVPTHK6H = GeometryHelpers.Setup.nu9EJeaCIt(height2);
-                if (a.ne3Vyf0GC1.SL == 0) a.ne3Vyf0GC1 = (Grand.BeamSpec)GeometryHelpers.Setup.DJ_PeiZhi;
+                if (a.ne3Vyf0GC1.SL == 0) a.ne3Vyf0GC1 = (Grand.SL_JB_ZJ)GeometryHelpers.Setup.DJ_PeiZhi;
                 a.NmNVaUKtmI();
             }
 

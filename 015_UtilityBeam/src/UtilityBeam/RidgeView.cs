@@ -49,7 +49,7 @@ namespace UtilityBeam
         public string UpText
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return Junction.Replace(ridge.UpText, true); }
+            get { return JB.Replace(ridge.UpText, true); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { ridge.UpText = value; }
         }
@@ -57,7 +57,7 @@ namespace UtilityBeam
         public string sMian
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return Junction.Replace(ridge.GetTopText(), true); }
+            get { return JB.Replace(ridge.GetTopText(), true); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { ridge.SetTopText(value); }
         }
@@ -80,7 +80,7 @@ namespace UtilityBeam
         public string BottomText
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return Junction.Replace(ridge.BottomText, true); }
+            get { return JB.Replace(ridge.BottomText, true); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { ridge.BottomText = value; }
         }
@@ -88,7 +88,7 @@ namespace UtilityBeam
         public string BottomRebar
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return Junction.Replace(ridge.GetBottomMainText(), true); }
+            get { return JB.Replace(ridge.GetBottomMainText(), true); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { ridge.SetBottomMainText(value); }
         }
@@ -107,7 +107,7 @@ namespace UtilityBeam
         public string sRachel
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return Junction.Replace(ridge.BottomText, true); }
+            get { return JB.Replace(ridge.BottomText, true); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { ridge.BottomText = value; }
         }
@@ -115,7 +115,7 @@ namespace UtilityBeam
         public string sRing
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return Junction.Replace(ridge.GetBottomRingText(), true); }
+            get { return JB.Replace(ridge.GetBottomRingText(), true); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { ridge.SetBottomRingText(value); }
         }
@@ -126,7 +126,7 @@ namespace UtilityBeam
         public string sTwist
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return Junction.Replace(ridge.GetBottomTwistText(), true); }
+            get { return JB.Replace(ridge.GetBottomTwistText(), true); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { ridge.SetBottomTwistText(value); }
         }
@@ -641,7 +641,7 @@ namespace UtilityBeam
         {
             base.WriteFiele(f);
             // The field order here must match ReadFiele: bottom text, top text, a flag, then the
-            // hanger list. The texts written are the Junction.Replace forms returned by the
+            // hanger list. The texts written are the JB.Replace forms returned by the
             // getters.
             f.WriteText(BottomText, VerClass.TextEncoding);
             f.WriteText(UpText, VerClass.TextEncoding);

@@ -25,7 +25,7 @@ namespace UtilityBeam
 
         internal byte Multiplier;
 
-        internal RebarSpec JbType;
+        internal JB_ZJ JbType;
 
         internal int[] LeftBounds;
 
@@ -286,12 +286,12 @@ namespace UtilityBeam
 
         /// <summary>
         /// Param is an object array holding the edit kind and the node index. Text goes through
-        /// Junction.Replace first.
+        /// JB.Replace first.
         /// </summary>
         internal bool ChangeVal(string text, object Param)
         {
             Object[] p = (Object[])Param;
-            text = Junction.Replace(text, true);
+            text = JB.Replace(text, true);
             var sel = (int)p[1];
             var node = GetNodeAt(sel);
             if (node == null)
@@ -300,7 +300,7 @@ namespace UtilityBeam
             switch ((int)p[0])
             {
                 case 0:
-                    var exnum = BeamSpec.Extract(ref text, false);
+                    var exnum = SL_JB_ZJ.Extract(ref text, false);
                     if (exnum == null)
                         return false;
                     // A changed SL marks the node as scanned.
@@ -385,7 +385,7 @@ namespace UtilityBeam
                     {
                         var mx = r4.Match(text);
                         BaseLength = ushort.Parse(mx.Groups[3].Value);
-                        JbType = (RebarSpec)mx.Groups[1].Value;
+                        JbType = (JB_ZJ)mx.Groups[1].Value;
                     }
 
                     // Without a 绑扎 figure, Adjust_ZhuCiGu is cleared to 0.
@@ -881,7 +881,7 @@ namespace UtilityBeam
             RingJinData RJinData = new RingJinData();
 
             RJinData.Multiplier = (byte)file.ReadByte();
-            RJinData.JbType = file.ReadObject<RebarSpec>();
+            RJinData.JbType = file.ReadObject<JB_ZJ>();
             RJinData.BaseLength = (ushort)file.ReadUInt16();
             RJinData.GroupCount = (ushort)file.ReadUInt16();
             byte isTKConst = 0;

@@ -86,7 +86,7 @@ namespace UtilityBeam
 			t =yeSize.ToString();
 			if (!string.IsNullOrEmpty(t)) sb.AppendLine(t);
 			t = ButMain;
-			if (!string.IsNullOrEmpty(t)) sb.AppendLine(Junction.Replace(t, false));
+			if (!string.IsNullOrEmpty(t)) sb.AppendLine(JB.Replace(t, false));
 			t = twist. RepString;
 			if (!string.IsNullOrEmpty(t)) sb.AppendLine(t);
 			// The stirrup line appears only when its first spacing is positive.

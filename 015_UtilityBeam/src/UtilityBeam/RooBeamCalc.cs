@@ -122,7 +122,7 @@ namespace UtilityBeam
             Weight = 0;
             IsMirrored = false;
 
-            txt = Junction.Replace(txt, shunshi: true);
+            txt = JB.Replace(txt, true);
 
             this.BianHao = ExtBianHao(ref txt);
             
@@ -479,7 +479,7 @@ namespace UtilityBeam
         }
 
         /// <summary>
-        /// Same layout as ToString, but bar texts go through Junction.Replace and the parts use
+        /// Same layout as ToString, but bar texts go through JB.Replace and the parts use
         /// their RepString. Top and bottom bars join with "/", and a bottom bar keeps its leading
         /// B.
         /// </summary>
@@ -499,14 +499,14 @@ namespace UtilityBeam
                 b1.AppendLine(vae);
             vae = TopMain;
             if (!string.IsNullOrEmpty(vae))
-                vae = Junction.Replace(vae, false);
+                vae = JB.Replace(vae, false);
             if (!string.IsNullOrEmpty(ButMain))
             {
                 string ath = ButMain.ToUpper();
                 if (ath.StartsWith("B"))
-                    ath = "B" + Junction.Replace(ath.TrimStart('B'), false);
+                    ath = "B" + JB.Replace(ath.TrimStart('B'), false);
                 else
-                    ath = Junction.Replace(ath, false);
+                    ath = JB.Replace(ath, false);
                 vae = vae + (string.IsNullOrEmpty(vae) ? "" : "/") + ath;
             }
             if (!string.IsNullOrEmpty(vae))
@@ -514,7 +514,7 @@ namespace UtilityBeam
 
             vae = YeJin;
             if (!string.IsNullOrEmpty(vae))
-                b1.AppendLine(Junction.Replace(vae, false));
+                b1.AppendLine(JB.Replace(vae, false));
 
             if (FoldBrace.Length > 0)
                 b1.AppendLine(FoldBrace.RepString);

@@ -68,7 +68,7 @@ namespace UtilityBeam
 			// sign.
 			if (BiaoGao != 0) sb.AppendLine((BiaoGao > 0 ? "+" : "") + BiaoGao);
 			if (!string.IsNullOrEmpty(TopMain))
-				sb.AppendLine(Junction.Replace(TopMain, false));
+				sb.AppendLine(JB.Replace(TopMain, false));
 			return GeometryHelpers.CollapseWhitespace(sb);
 		}
 		public override string ToString()
@@ -86,7 +86,7 @@ namespace UtilityBeam
 			this.ring = data;
 			JbZj2 = JB_2ZJ.None;
 		}
-		public GuJinData(int sl, Junction jb, float zj, int jj, int zi, Junction jb2, float zj2, int jj2, int zi2)
+		public GuJinData(int sl, JB jb, float zj, int jj, int zi, JB jb2, float zj2, int jj2, int zi2)
 		{	
 			// A count below 2 is raised to 2. For example, zj 8, jj 100 and zi 1 build jb's text
 			// followed by "8-100-2G".
@@ -95,7 +95,7 @@ namespace UtilityBeam
 			if (ring.HasValue)
 			{
 				this.ring = (BeamRing2)ring.Value;
-				JbZj2 = new JB_2ZJ(jb2, (PatternSyntax)zj2);
+				JbZj2 = new JB_2ZJ(jb2, (ZJ)zj2);
 				JJ2 = jj2;
 			}
 			else
@@ -103,7 +103,7 @@ namespace UtilityBeam
 
 				// If the built text does not parse, the second spec and spacing are still kept.
 				this.ring = (BeamRing2)default(BeamRing);
-				JbZj2 = new JB_2ZJ(jb2, (PatternSyntax)zj2);
+				JbZj2 = new JB_2ZJ(jb2, (ZJ)zj2);
 				JJ2 = jj2;
 			}
 			Zhi2 =zi2;
@@ -169,8 +169,8 @@ namespace UtilityBeam
 			// Null input yields an empty value, not null.
 			if (a == null) return default(GuJinData);
 			string r = "", r2 = "";
-            r = @"\s*" + Junction.Exp + @"\s*-?\d+(\.\d+)?\s*-+\s*\+?\d+\s*([-: ]\s*\+?\d+)?G\s*";
-			r2 = @"\d+" + Junction.Exp + @"[\-:. ]\+?\d+[G\s]+(\+\s*)?"+r+r;
+            r = @"\s*" + JB.Exp + @"\s*-?\d+(\.\d+)?\s*-+\s*\+?\d+\s*([-: ]\s*\+?\d+)?G\s*";
+			r2 = @"\d+" + JB.Exp + @"[\-:. ]\+?\d+[G\s]+(\+\s*)?"+r+r;
 			if (Regex.IsMatch(a, r2))
 			{ 
 				Match m = Regex.Match(a, r2);
@@ -179,7 +179,7 @@ namespace UtilityBeam
                     // Only the first match is removed.
                     a = new Regex(r2).Replace(a,"", 1);
                 }
-				// These group numbers depend on how many groups Junction.Exp contains, so changing
+				// These group numbers depend on how many groups JB.Exp contains, so changing
 				// that pattern shifts them.
 				string t = m.Groups[27].Value;
 				if (t == "")
@@ -188,12 +188,12 @@ namespace UtilityBeam
 				}
 				return new GuJinData( 
 					GeometryHelpers.ParseFirstInt(m.Groups[0].Value),
-					(Junction)m.Groups[1].Value,
+					(JB)m.Groups[1].Value,
 
 					float.Parse(m.Groups[2].Value),
 					GeometryHelpers.ParseFirstInt(m.Groups[3].Value),
 					GeometryHelpers.ParseFirstInt(m.Groups[4].Value),
-					(Junction)t,
+					(JB)t,
 					float.Parse(m.Groups[13].Value),
 					GeometryHelpers.ParseFirstInt(m.Groups[14].Value),
 					GeometryHelpers.ParseFirstInt(m.Groups[15].Value)

@@ -28,8 +28,8 @@ namespace UtilityBeam
         /// </summary>
         internal int Offset;
         internal int Spacing;
-        internal RebarSpec PrimaryType;
-        internal RebarSpec SecondaryType;
+        internal JB_ZJ PrimaryType;
+        internal JB_ZJ SecondaryType;
         /// <summary>
         /// Null or empty means bars are neither clipped nor dropped for beams.
         /// </summary>
@@ -91,7 +91,7 @@ namespace UtilityBeam
             Vector2d bVec = aVec.To2d().Rotate90();
             Point3d ePoint = a.StartPoint + aVec * Offset;
             Line2d line2 = new Line2d(ePoint.To2d(), bVec);
-            RebarSpec jb = PrimaryType;
+            JB_ZJ jb = PrimaryType;
 
             for (int i = 0; i < number; i++)
             {
@@ -278,10 +278,10 @@ namespace UtilityBeam
         /// named variables. The special spec gets depth 0; otherwise the grade setting must be
         /// non-empty, since its first character is read.
         /// </summary>
-        internal static int EvaluateFormula (string a, RebarSpec b, int c)
+        internal static int EvaluateFormula (string a, JB_ZJ b, int c)
         {
             double incl
-                = b == (RebarSpec)"中间墙板" ? 0
+                = b == (JB_ZJ)"中间墙板" ? 0
                 : DataGridHelper.GetLae_Lie(GetKzSetting() [ 0 ].ToString(),
                                  GetTqkSetting(),
                                  b.ToString(),

@@ -16,7 +16,7 @@ namespace UtilityBeam
         internal int startWidth;
         internal BanGanJinDuan endState;
         internal int endWidth;
-        internal Grand.RebarSpec Layer;
+        internal Grand.JB_ZJ Layer;
 
         public bool IsNull
         {
@@ -43,7 +43,7 @@ namespace UtilityBeam
             endWidth = 0;
         }
 
-        public TempRooPlateGangJin(Grand.Point3d sp, Grand.Point3d ep, Grand.RebarSpec jz)
+        public TempRooPlateGangJin(Grand.Point3d sp, Grand.Point3d ep, Grand.JB_ZJ jz)
         {
             startState = BanGanJinDuan.Kong;
             startWidth = 0;

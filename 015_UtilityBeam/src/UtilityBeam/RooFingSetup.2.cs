@@ -170,8 +170,8 @@ namespace UtilityBeam
 			settingsFile.WriteBool(this.ZxhEnabled);
 			settingsFile.WriteInt32(this.LevelIndex);
 			// This is a whole object written in the middle of the stream. It must stay paired with
-			// ReadObject<BeamSpec> at the same position when loading.
-			settingsFile.WriteObject<BeamSpec>(this.Main_SL_JB_ZJ);
+			// ReadObject<SL_JB_ZJ> at the same position when loading.
+			settingsFile.WriteObject<SL_JB_ZJ>(this.Main_SL_JB_ZJ);
 			settingsFile.WriteText(this.Main_DiJinBuShenRu, VerClass.TextEncoding);
 			settingsFile.WriteText(this.Main_ResetLae, VerClass.TextEncoding);
 			settingsFile.WriteInt32(this.Main_GarvoriaKouWidth);
@@ -377,9 +377,9 @@ namespace UtilityBeam
 			this.KqyyEnabled = snowFile.ReadBool();
 			this.ZxhEnabled = snowFile.ReadBool();
 			this.LevelIndex = snowFile.ReadInt32();
-			// This pairs with WriteObject<BeamSpec> in SerializeSettings. Changing how BeamSpec is
+			// This pairs with WriteObject<SL_JB_ZJ> in SerializeSettings. Changing how SL_JB_ZJ is
 			// stored shifts every field read after it.
-			this.Main_SL_JB_ZJ = snowFile.ReadObject<BeamSpec>();
+			this.Main_SL_JB_ZJ = snowFile.ReadObject<SL_JB_ZJ>();
 			this.Main_DiJinBuShenRu = snowFile.ReadText(VerClass.TextEncoding);
 			this.Main_ResetLae = snowFile.ReadText(VerClass.TextEncoding);
 			this.Main_GarvoriaKouWidth = snowFile.ReadInt32();

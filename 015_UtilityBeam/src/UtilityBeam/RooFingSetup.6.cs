@@ -233,15 +233,15 @@ namespace UtilityBeam
         }
 
         /// <summary>
-        /// Persisted as text. The getter casts the stored string to BeamSpec, and the setter writes
+        /// Persisted as text. The getter casts the stored string to SL_JB_ZJ, and the setter writes
         /// value.ToString(). These two conversions must stay inverse, or a saved spec reads back as
         /// a different one.
         /// </summary>
-        public BeamSpec Main_SL_JB_ZJ
+        public SL_JB_ZJ Main_SL_JB_ZJ
         {
             get
             {
-                return (BeamSpec)this.propertyStore.GetValue<string>(ResourceStrings.StringResources.GetString2(62112), ResourceStrings.StringResources.GetString2(62130));
+                return (SL_JB_ZJ)this.propertyStore.GetValue<string>(ResourceStrings.StringResources.GetString2(62112), ResourceStrings.StringResources.GetString2(62130));
             }
             set
             {

@@ -47,7 +47,7 @@ internal string[] BuildFromColumnParams(string val)
 /// <summary>
 /// Bottom and waist bars use index 1 of a comma list, and all other bars use index 0.
 /// </summary>
-internal static int ResolveBarLayer(Grand.BeamGangJinType GjType)
+internal static int ResolveBarLayer(UtilityBeam.BeamGangJinType GjType)
     {
     switch (GjType)
         {
@@ -62,7 +62,7 @@ internal static int ResolveBarLayer(Grand.BeamGangJinType GjType)
 
 
 /// <summary>返回端部弯钩长度</summary>
-public int GetDuanBuWgLen(Grand.BeamHooKEnum hEnum, Grand.RebarSpec zj, Grand.BeamGangJinType GjType)
+public int GetDuanBuWgLen(UtilityBeam.BeamHooKEnum hEnum, Grand.JB_ZJ zj, UtilityBeam.BeamGangJinType GjType)
     {
     var gjnum = RooFingSetup.ResolveBarLayer(GjType);
     string data = "10";
@@ -85,7 +85,7 @@ public int GetDuanBuWgLen(Grand.BeamHooKEnum hEnum, Grand.RebarSpec zj, Grand.Be
 /// <param name="jb"></param>
 /// <param name="GjType"></param>
 /// <returns></returns>
-public int GetKuaWanGou(BeamType GarvoriaType, RebarSpec jb, BeamGangJinType GjType)
+public int GetKuaWanGou(BeamType GarvoriaType, JB_ZJ jb, BeamGangJinType GjType)
     {
     var gjnum = RooFingSetup.ResolveBarLayer(GjType);
     var data = QT_WG_Len;
@@ -107,7 +107,7 @@ public int GetKuaWanGou(BeamType GarvoriaType, RebarSpec jb, BeamGangJinType GjT
     // Any scale text produced by the formula replaces the computed length with a fixed 150.
     return scale == "" ? result : 150;
     }
-public int GetAnchorCoverLength(double length, Grand.BeamGangJinType GjType)
+public int GetAnchorCoverLength(double length, UtilityBeam.BeamGangJinType GjType)
     {
     var gjnum = RooFingSetup.ResolveBarLayer(GjType);
     var dan = CY_ZhiZuoBaoHuCeng2;
@@ -413,7 +413,7 @@ internal int[] GetMainBarOffsets(int jh, int jw)
     return startPt;
     }
 
-internal int GetJointLength(BeamJieTouEnum v, BeamType RenType, bool YaoDaJie, bool IsYuanWei, RebarSpec jbzj)
+internal int GetJointLength(BeamJieTouEnum v, BeamType RenType, bool YaoDaJie, bool IsYuanWei, JB_ZJ jbzj)
     {
     string str = "";
     if (v == BeamJieTouEnum.搭接 & YaoDaJie)
@@ -453,7 +453,7 @@ internal int GetJointLength(BeamJieTouEnum v, BeamType RenType, bool YaoDaJie, b
     return result;
     }
 #region 锚固
-internal int GetAnchorColumnIndex(RebarSpec jzb)
+internal int GetAnchorColumnIndex(JB_ZJ jzb)
     {
     string lakzlb = this.AnchorBeamFormula;
     string regExpers = @"钢筋级别=<(?<钢筋级别>\w+)>";
@@ -470,7 +470,7 @@ internal int GetAnchorColumnIndex(RebarSpec jzb)
 /// <param name="IsQZLae">标志，此钢筋是支座拉筋</param>
 /// <param name="IsDaJie">标志，此钢筋是需要搭接的钢筋</param>
 /// <returns>返回计算好的支座 跨中 锚固长度</returns>
-public int GetLae(BeamType GarvoriaType, RebarSpec jzb, bool IsYaoJin, bool IsQZLae, bool IsDaJie = false)
+public int GetLae(BeamType GarvoriaType, JB_ZJ jzb, bool IsYaoJin, bool IsQZLae, bool IsDaJie = false)
     {
     // A bar with grade 0 has no anchorage.
     if (jzb.JB == 0) return 0;

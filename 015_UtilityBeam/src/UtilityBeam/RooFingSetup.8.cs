@@ -13,7 +13,7 @@ namespace UtilityBeam
         /// <summary>
         /// 計算直錨長度
         /// </summary>
-        public int[] CalcLae(Grand.BeamGangJinType GJType, Grand.RebarSpec jz, int KuaLen, int ZhuLen, Grand.BeamType GarvoriaType, int CalcType, bool IsN, bool IsTool)
+        public int[] CalcLae(UtilityBeam.BeamGangJinType GJType, Grand.JB_ZJ jz, int KuaLen, int ZhuLen, Grand.BeamType GarvoriaType, int CalcType, bool IsN, bool IsTool)
         {
             CalcContext context = new CalcContext();
             context.Owner = this;
@@ -23,7 +23,7 @@ namespace UtilityBeam
             // Small-length calculation with the straight-length option on returns the support
             // length as both lengths and skips every formula. Side bars and haunch bars still go
             // through their formulas.
-            if (CalcType == 0 && !IsTool && IsCalcJCL && !IsStraightHook && GJType != Grand.BeamGangJinType.左腰筋 && GJType != Grand.BeamGangJinType.垂直加腋筋)
+            if (CalcType == 0 && !IsTool && IsCalcJCL && !IsStraightHook && GJType != UtilityBeam.BeamGangJinType.左腰筋 && GJType != UtilityBeam.BeamGangJinType.垂直加腋筋)
             {
                 return new int[] { context.ZhuLen, context.ZhuLen };
             }
@@ -33,11 +33,11 @@ namespace UtilityBeam
 
             // Roof frame beams take the column anchorage for top bars, or for any bar when IsN is
             // set, whatever CalcType is.
-            if ((GarvoriaType == Grand.BeamType.屋面框架梁 || GarvoriaType == Grand.BeamType.屋面框架扁梁) && (GJType == Grand.BeamGangJinType.上部筋 || IsN))
+            if ((GarvoriaType == Grand.BeamType.屋面框架梁 || GarvoriaType == Grand.BeamType.屋面框架扁梁) && (GJType == UtilityBeam.BeamGangJinType.上部筋 || IsN))
             {
                 context.laeLen = GetAnchorColumnIndex(context.Section);
             }
-            else if (GJType == Grand.BeamGangJinType.上部筋)
+            else if (GJType == UtilityBeam.BeamGangJinType.上部筋)
             {
                 if (CalcType == 1)
                 {
@@ -61,7 +61,7 @@ namespace UtilityBeam
                     zhijie(false);
                 }
             }
-            else if (GJType == Grand.BeamGangJinType.左腰筋)
+            else if (GJType == UtilityBeam.BeamGangJinType.左腰筋)
             {
                 var GS = SideAnchorFormula;
                 if (IsN) {
@@ -92,7 +92,7 @@ namespace UtilityBeam
                     zhijie(false);
                 }
             }
-            else if (GJType == Grand.BeamGangJinType.下部筋)
+            else if (GJType == UtilityBeam.BeamGangJinType.下部筋)
             {
                 if (CalcType == 1 && (!isZhiZuo))
                 {
@@ -141,7 +141,7 @@ namespace UtilityBeam
                     zhijie(false);
                 }
             }
-            else if (GJType == Grand.BeamGangJinType.垂直加腋筋)
+            else if (GJType == UtilityBeam.BeamGangJinType.垂直加腋筋)
             {
                 context.laeLen = GeometryHelpers.RoundToTenth(Exp.Eval(HaunchLapFormula, false,
                     @"la", GetLae(GarvoriaType, context.Section, false, true, false),
@@ -174,9 +174,9 @@ namespace UtilityBeam
 
 
         public int CalcWanGou(
-            Grand.BeamGangJinType GjType,
+            UtilityBeam.BeamGangJinType GjType,
             Grand.BeamType GarvoriaType,
-            Grand.RebarSpec jb,
+            Grand.JB_ZJ jb,
             int Pai,
             int LaeLen,
             int KuaWidth,
@@ -194,7 +194,7 @@ namespace UtilityBeam
             int jbzj = jb.ZJ.ToInt32();
             switch (GjType)
             {
-                case Grand.BeamGangJinType.上部筋:
+                case UtilityBeam.BeamGangJinType.上部筋:
                     #region MyRegion
 
                     // Roof frame beams with a height step take the column anchorage, add the step,
@@ -254,7 +254,7 @@ namespace UtilityBeam
                         // ZhuLen is only a local copy here. Cover is removed, and each further
                         // tier (Pai) loses another ContractionAllowance, so inner tiers need
                         // longer hooks to reach LaeLen.
-                        ZhuLen = ZhuLen - GetAnchorCoverLength(ZhuLen, Grand.BeamGangJinType.上部筋) - Pai * ContractionAllowance;
+                        ZhuLen = ZhuLen - GetAnchorCoverLength(ZhuLen, UtilityBeam.BeamGangJinType.上部筋) - Pai * ContractionAllowance;
 
 
                         if (((GarvoriaType == Grand.BeamType.截面高度大于700WKL
@@ -302,7 +302,7 @@ namespace UtilityBeam
 
                     #endregion
                     break;
-                case Grand.BeamGangJinType.左腰筋:
+                case UtilityBeam.BeamGangJinType.左腰筋:
 
                     s = SideBarBendFormula;
                     res = GeometryHelpers.RoundToTenth(Exp.Eval(s, false, new object[]
@@ -316,7 +316,7 @@ namespace UtilityBeam
                         res = Math.Max(res, 15 * jbzj);
                     }
                     break;
-                case Grand.BeamGangJinType.下部筋:
+                case UtilityBeam.BeamGangJinType.下部筋:
 
                     s = BottomBarBendFormula;
                     string S2 = s.ToLower().Trim();
@@ -352,7 +352,7 @@ namespace UtilityBeam
                             @"L", KuaHeight,
                             @"n",KuaWidth
                         }));
-                        ZhuLen = ZhuLen - GetAnchorCoverLength(ZhuLen, Grand.BeamGangJinType.下部筋) - Pai * ContractionAllowance;
+                        ZhuLen = ZhuLen - GetAnchorCoverLength(ZhuLen, UtilityBeam.BeamGangJinType.下部筋) - Pai * ContractionAllowance;
 
                         if (((GarvoriaType == Grand.BeamType.截面高度大于700WKL
                          ||
@@ -386,7 +386,7 @@ namespace UtilityBeam
                         }
                     }
                     break;
-                case Grand.BeamGangJinType.垂直加腋筋:
+                case UtilityBeam.BeamGangJinType.垂直加腋筋:
 
                     res = GeometryHelpers.RoundToTenth(
                         Exp.Eval(HaunchBendFormula, false,
@@ -419,7 +419,7 @@ namespace UtilityBeam
             double Ln,
             double LW,
             double LH,
-            Grand.RebarSpec jzb
+            Grand.JB_ZJ jzb
             )
         {
             string str = MJ_YanShen1;
@@ -463,7 +463,7 @@ namespace UtilityBeam
             double Ln,
             double LW,
             double LH,
-            Grand.RebarSpec jzb
+            Grand.JB_ZJ jzb
         )
         {
             string GS = DJ_YanShen1;
@@ -504,7 +504,7 @@ namespace UtilityBeam
         /// 按条件依次计算公式，取第一个有结果的值
         /// </summary>
         private double EvaluateFormulaAlternatives(int a, string str, double L, double Ln, double LW, double LH,
-            Grand.RebarSpec jzb)
+            Grand.JB_ZJ jzb)
         {
             double d1 = 0d;
             string[] array = str.Split('|');
@@ -553,7 +553,7 @@ namespace UtilityBeam
         /// <summary>
         /// 取多个公式计算结果的最大值
         /// </summary>
-        private double EvaluateMaxOfFormulas(string str, double L, double Ln, double LW, double LH, Grand.RebarSpec jzb)
+        private double EvaluateMaxOfFormulas(string str, double L, double Ln, double LW, double LH, Grand.JB_ZJ jzb)
         {
             // Every '-' in the text is removed, not just the marker, so list items cannot use
             // subtraction. Both ASCII and full-width brackets and commas are accepted.
@@ -579,7 +579,7 @@ namespace UtilityBeam
         /// <summary>
         /// 计算梁通长筋的弯钩长度
         /// </summary>
-        public int Xtl_WanGouLen(Grand.BeamType GarvoriaType, Grand.RebarSpec jz, int MinH, int Width)
+        public int Xtl_WanGouLen(Grand.BeamType GarvoriaType, Grand.JB_ZJ jz, int MinH, int Width)
         {
             int num2 = GeometryHelpers.RoundTo(
                 Exp.Eval(TopBarSideFormula, false, new object[]
@@ -619,7 +619,7 @@ namespace UtilityBeam
         /// <summary>
         /// 获取搭接的值
         /// </summary>
-        public int GetDaJieLen(Grand.BeamType GarvoriaType, string str, Grand.RebarSpec jz, bool isDaJie)
+        public int GetDaJieLen(Grand.BeamType GarvoriaType, string str, Grand.JB_ZJ jz, bool isDaJie)
         {
             // A spec with no grade (JB 0) has no lap and returns 0.
             if (jz.JB == 0)
@@ -672,12 +672,12 @@ namespace UtilityBeam
         /// <summary>
         /// 获取吊筋值
         /// </summary>
-        internal Grand.BeamSpec FindDiaJinSpec(int pai)
+        internal Grand.SL_JB_ZJ FindDiaJinSpec(int pai)
         {
             // The automatic angle setting bypasses the tier list completely.
             if (AutoBottomAngle)
             {
-                return new Grand.BeamSpec(AutoBottomAngleText);
+                return new Grand.SL_JB_ZJ(AutoBottomAngleText);
             }
 
             string[] strArray = GJ_DiaoJin_Num.Split(new[]
@@ -691,12 +691,12 @@ namespace UtilityBeam
                 string str = Analyzing.ReduceArithmeticText("=" + t, "pai", pai);
                 if (!string.IsNullOrEmpty(str.Trim()))
                 {
-                    return new Grand.BeamSpec(int.Parse(str), Grand.Junction.J_18, default(Grand.PatternSyntax));
+                    return new Grand.SL_JB_ZJ(int.Parse(str), Grand.JB.J_18, default(Grand.ZJ));
                 }
             }
 
             // No item giving a value yields a default spec.
-            return default(Grand.BeamSpec);
+            return default(Grand.SL_JB_ZJ);
         }
 
         /// <summary>

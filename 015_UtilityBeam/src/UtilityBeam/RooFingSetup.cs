@@ -169,7 +169,7 @@ namespace UtilityBeam
         /// 获取接头方式长度 返回范围是排数 0 走顶筋 1走底筋 2 走底筋以下（用于二排及以上）
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public int GetJieTouLen(BeamType GarvoriaType, BeamJieTouEnum jtType, RebarSpec jb)
+        public int GetJieTouLen(BeamType GarvoriaType, BeamJieTouEnum jtType, JB_ZJ jb)
         {
             return GetJointLength(jtType, GarvoriaType, false, false, jb);
         }
@@ -232,7 +232,7 @@ namespace UtilityBeam
         ///  获取腰筋搭接长度
         /// </summary>        
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public int GetMianJin(int Pai, int Width, int Height, LayerKey jb, int Len1, int Len2, RebarSpec jz, bool isJCL)
+        public int GetMianJin(int Pai, int Width, int Height, LayerKey jb, int Len1, int Len2, JB_ZJ jz, bool isJCL)
         {
             // The row index is passed on plus one.
             if (isJCL) return GetGarvoriaYanShenChangDuJCL(Pai + 1, Len1, Len2, Width, Height, jz); else return GetGarvoriaYanShenChangDu(Pai + 1, Len1, Len2, Width, Height, jz);
@@ -359,7 +359,7 @@ namespace UtilityBeam
         /// 获取腰筋弯勾长度
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public int XtlWanGouLen(BeamType GarvoriaType, RebarSpec jz, int MinH, int Width)
+        public int XtlWanGouLen(BeamType GarvoriaType, JB_ZJ jz, int MinH, int Width)
         {
             return Xtl_WanGouLen(GarvoriaType, jz, MinH, Width);
         }
@@ -400,7 +400,7 @@ namespace UtilityBeam
         /// <param name="IsMianJin">是否是腰筋</param>
         /// <param name="IsXtl">是否是需弯截面筋</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public int JclBend(BeamType GarvoriaType, RebarSpec jb, bool IsMianJin, bool IsXtl)
+        public int JclBend(BeamType GarvoriaType, JB_ZJ jb, bool IsMianJin, bool IsXtl)
         {
             // The formula text is chosen by bar kind and beam type. Beam types not listed here use
             // the Spacing formula.
@@ -434,7 +434,7 @@ namespace UtilityBeam
         /// 获取弯钩长度
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public int Bend(BeamType GarvoriaType, RebarSpec jb, int Pai, int LaeLen, int KuaWidth, int KuaHeight, int ZhuLen, int CalcType, int GaoCha)
+        public int Bend(BeamType GarvoriaType, JB_ZJ jb, int Pai, int LaeLen, int KuaWidth, int KuaHeight, int ZhuLen, int CalcType, int GaoCha)
         {
             return CalcWanGou(BeamGangJinType.上部筋, GarvoriaType, jb, Pai, LaeLen, KuaWidth, KuaHeight, ZhuLen, CalcType, GaoCha, false);
         }
@@ -442,7 +442,7 @@ namespace UtilityBeam
         /// 获取锚固长度 
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public int[] GetMianJinLae(BeamType GarvoriaType, RebarSpec jb, int KuaLen, int ZhuLen, int CalcType, bool IsN)
+        public int[] GetMianJinLae(BeamType GarvoriaType, JB_ZJ jb, int KuaLen, int ZhuLen, int CalcType, bool IsN)
         {
             return CalcLae(BeamGangJinType.上部筋, jb, KuaLen, ZhuLen, GarvoriaType, CalcType, IsN, false);
         }
@@ -450,7 +450,7 @@ namespace UtilityBeam
         /// 获取对扎长度
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public int GetDuiZheLa(RebarSpec jb)
+        public int GetDuiZheLa(JB_ZJ jb)
         {
             // Uses BeamType.dan, with only the second flag set.
             var la = GetLae(BeamType.dan, jb, false, true, false);
@@ -461,7 +461,7 @@ namespace UtilityBeam
         /// 梁加掖的弯钩长度
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public int BendOverlap(RebarSpec jb, int KuaWidth, int KuaHeight)
+        public int BendOverlap(JB_ZJ jb, int KuaWidth, int KuaHeight)
         {
             // A fixed framework beam type is used, with zero for row, anchorage, column length,
             // calc type and height difference.
@@ -471,7 +471,7 @@ namespace UtilityBeam
         /// 获取梁腋锚固长度
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public int GetLaeJiaYe(RebarSpec jb, int KuaWidth, int KuaHeight)
+        public int GetLaeJiaYe(JB_ZJ jb, int KuaWidth, int KuaHeight)
         {            
             // Only the first element is returned. The haunch width and height go into the span and
             // column length slots.
@@ -514,7 +514,7 @@ namespace UtilityBeam
         /// 获取腰筋锚固长度
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public int[] GetYaoJinLae(BeamType GarvoriaType, RebarSpec jb, int KuaLen, int ZhuLen, BeamType bType, int CalcType, bool IsN)
+        public int[] GetYaoJinLae(BeamType GarvoriaType, JB_ZJ jb, int KuaLen, int ZhuLen, BeamType bType, int CalcType, bool IsN)
         {
             return CalcLae(BeamGangJinType.左腰筋, jb, KuaLen, ZhuLen, bType, CalcType, IsN, false);
         }
@@ -522,7 +522,7 @@ namespace UtilityBeam
         /// 获取腰筋弯钩长度
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public int BendWaistBar(BeamType GarvoriaType, RebarSpec jb, int CalcType)
+        public int BendWaistBar(BeamType GarvoriaType, JB_ZJ jb, int CalcType)
         {
             return CalcWanGou(BeamGangJinType.左腰筋, GarvoriaType, jb, 0, 0, 0, 0, 0, CalcType, 0, false);
         }
@@ -541,13 +541,13 @@ namespace UtilityBeam
         /// 获取下部筋
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public int[] GetDiJinLae(RebarSpec jb, int KuaLen, int ZhuLen, BeamType bType, int CalcType, bool IsN)
+        public int[] GetDiJinLae(JB_ZJ jb, int KuaLen, int ZhuLen, BeamType bType, int CalcType, bool IsN)
         {
             return CalcLae(BeamGangJinType.下部筋, jb, KuaLen, ZhuLen, bType, CalcType, IsN, false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public int BendBottomBar(BeamType GarvoriaType, RebarSpec jb, int LaeLen, int KuaWidth, int KuaHeight, int ZhuLen, int CalcType, bool IsN)
+        public int BendBottomBar(BeamType GarvoriaType, JB_ZJ jb, int LaeLen, int KuaWidth, int KuaHeight, int ZhuLen, int CalcType, bool IsN)
         {
 
             return CalcWanGou(BeamGangJinType.下部筋, GarvoriaType, jb, 0, LaeLen, KuaWidth, KuaHeight, ZhuLen, CalcType, 0, IsN);
@@ -642,7 +642,7 @@ namespace UtilityBeam
         /// 获取拉筋直径
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public string Getlagou_jbzj(int Height, int Width, RebarSpec jz)
+        public string Getlagou_jbzj(int Height, int Width, JB_ZJ jz)
         {
             return GetHookCoverSpec(Height, Width, jz.ToString());
         }
@@ -734,7 +734,7 @@ namespace UtilityBeam
         /// </summary>
         /// <param name="IsN">左/右</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public int GetYJJieTouLen(BeamType GarvoriaType, bool IsN, RebarSpec jz)
+        public int GetYJJieTouLen(BeamType GarvoriaType, bool IsN, JB_ZJ jz)
         {
             // This is always a lap joint, with the haunch flag set. IsN selects the side.
             return GetJointLength(BeamJieTouEnum.搭接, GarvoriaType, true, IsN, jz);

@@ -270,7 +270,7 @@ namespace UtilityBeam
                     {
                         var list = (r as Ridge).hangingBars;
                         var tualt = list[g1.P];
-                        tualt.ne3Vyf0GC1 = (Grand.BeamSpec)txt;
+                        tualt.ne3Vyf0GC1 = (Grand.SL_JB_ZJ)txt;
                         list[g1.P] = tualt;
                         return;
                     }

@@ -157,7 +157,7 @@ namespace UtilityBeam
                     ys += StringResources.StringTable.GetString2(30166) + pillarData.LeftTxt;
                 else ys = pillarData.LeftTxt;
 
-                ys = Junction.Replace(ys, false);
+                ys = JB.Replace(ys, false);
 
                 // Side index 1 (left) or 2 (right) matches the index SetText uses, and it comes
                 // back through ReceiveInput as non-int data.
@@ -184,7 +184,7 @@ namespace UtilityBeam
                     ys += StringResources.StringTable.GetString2(30184) + pillarData.RightTxt;
                 else ys = pillarData.RightTxt;
 
-                ys = Junction.Replace(ys, false);
+                ys = JB.Replace(ys, false);
 
                 g.EditText(new object[] { pillarData.Position, 2 });
 

@@ -22,7 +22,7 @@ namespace UtilityBeam
         /// </summary>
         uint quantityOverride;
 
-        internal RebarSpec rebarSpec;
+        internal JB_ZJ rebarSpec;
 
         internal TelosModel startHook;
 
@@ -62,7 +62,7 @@ namespace UtilityBeam
 
         [Category("屋面板钢筋")]
         [DisplayName("数量规格")]
-        public BeamSpec SpecSummary
+        public SL_JB_ZJ SpecSummary
         {
             set
             {
@@ -83,7 +83,7 @@ namespace UtilityBeam
             {
                 int sl = Lines.Length;
                 if (quantityOverride != 0) sl = (int)quantityOverride;
-                return new BeamSpec(sl, rebarSpec.JB, rebarSpec.ZJ);
+                return new SL_JB_ZJ(sl, rebarSpec.JB, rebarSpec.ZJ);
             }
         }
 
@@ -374,8 +374,8 @@ namespace UtilityBeam
                     return true;
                 case 3: // 数量
                     {
-                        txt = Junction.Replace(txt);
-                        var value = BeamSpec.Extract(ref txt);
+                        txt = JB.Replace(txt);
+                        var value = SL_JB_ZJ.Extract(ref txt);
                         if (value == null) return false;
                         SpecSummary = value.Value;
                         break;
@@ -963,7 +963,7 @@ namespace UtilityBeam
 
             Lines = GeometryHelpers.ReadObjectList<GangJinLineModel>(a).ToArray();
 
-            rebarSpec = a.ReadObject<RebarSpec>();
+            rebarSpec = a.ReadObject<JB_ZJ>();
 
             bool isEmpty = a.ReadBool();
             if (!isEmpty) startHook = a.ReadObject<TelosModel>();

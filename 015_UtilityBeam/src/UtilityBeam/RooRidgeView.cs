@@ -83,11 +83,11 @@ namespace UtilityBeam
         [Editor("System.ComponentModel.Design.MultilineStringEditor, System.Design, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(UITypeEditor))]
         public string UpText
         {
-            // Getters pass the text through Grand.Junction.Replace(..., true); setters store the
+            // Getters pass the text through Grand.JB.Replace(..., true); setters store the
             // value as typed.
             get
             {
-                return Grand.Junction.Replace(beamData.UpText, true);
+                return Grand.JB.Replace(beamData.UpText, true);
             }
             set { beamData.UpText = value; }
         }
@@ -99,7 +99,7 @@ namespace UtilityBeam
         {
             get
             {
-                return Grand.Junction.Replace(beamData.GetTopText(), true);
+                return Grand.JB.Replace(beamData.GetTopText(), true);
             }
             set { beamData.SetTopText(value); }
         }
@@ -119,7 +119,7 @@ namespace UtilityBeam
         {
             get
             {
-                return Grand.Junction.Replace(beamData.BottomText, true);
+                return Grand.JB.Replace(beamData.BottomText, true);
             }
             set { beamData.BottomText = value; }
         }
@@ -130,7 +130,7 @@ namespace UtilityBeam
         {
             get
             {
-                return Grand.Junction.Replace(beamData.GetBottomMainText(), true);
+                return Grand.JB.Replace(beamData.GetBottomMainText(), true);
             }
             set { beamData.SetBottomMainText(value); }
         }
@@ -149,7 +149,7 @@ namespace UtilityBeam
         {
             get
             {
-                return Grand.Junction.Replace(beamData.GetBottomRachelText(), true);
+                return Grand.JB.Replace(beamData.GetBottomRachelText(), true);
             }
             set
             {
@@ -163,7 +163,7 @@ namespace UtilityBeam
         {
             get
             {
-                return Grand.Junction.Replace(beamData.GetBottomRingText(), true);
+                return Grand.JB.Replace(beamData.GetBottomRingText(), true);
             }
             set
             {
@@ -177,7 +177,7 @@ namespace UtilityBeam
         {
             get
             {
-                return Grand.Junction.Replace(beamData.GetBottomTwistText(), true);
+                return Grand.JB.Replace(beamData.GetBottomTwistText(), true);
             }
             set
             {
@@ -677,11 +677,11 @@ namespace UtilityBeam
                                     var smL = set.Count > i ? set[i] : new BeamLayer();
                                     var bgL = set2.Count > i ? set2[i] : new BeamLayer();
                                     var aaa1 = !lf ? GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(
-                                        i + 1, fr1, footlenght + 5, Width, Height, smL.Count > 0 ? smL[0].JBT.Pair : new Grand.RebarSpec()) :
+                                        i + 1, fr1, footlenght + 5, Width, Height, smL.Count > 0 ? smL[0].JBT.Pair : new Grand.JB_ZJ()) :
                                         KuaMidLenght / 5;
                                     aaa = (int)aaa1;
                                     var bbb1 = !rt ? GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(
-                                    i + 1, fr2, footlenght + 5, Width, Height, bgL.Count > 0 ? bgL[0].JBT.Pair : new Grand.RebarSpec()) : KuaMidLenght / 5;
+                                    i + 1, fr2, footlenght + 5, Width, Height, bgL.Count > 0 ? bgL[0].JBT.Pair : new Grand.JB_ZJ()) : KuaMidLenght / 5;
                                     bbb = (int)bbb1;
                                     if (set3.Count > i)
                                         set3[i] = null;
@@ -893,7 +893,7 @@ namespace UtilityBeam
                 // twice the larger stirrup spacing. For example, spacings 100 and 200 give 400.
                 if (rachel.ZJ == 0)
                 {
-                    ringData.specification = (Grand.RebarSpec)GeometryHelpers.Setup.GetHookCoverSpec(height, width, GangJinType1.JbZj1[0].ToString());
+                    ringData.specification = (Grand.JB_ZJ)GeometryHelpers.Setup.GetHookCoverSpec(height, width, GangJinType1.JbZj1[0].ToString());
                     rachel.JJ1 = (ushort)(Math.Max(GangJinType1.JJ1, GangJinType1.JJ2) * 2);
                 }
                 // Example: U36 6000 with JJ1 400 gives 15 - 1 = 14, and 4 side bars give
@@ -985,7 +985,7 @@ namespace UtilityBeam
                 p.Spacing = aao;
                 p.gauge = (ushort)zhi;
                 p.endLength = Sg;
-                p.sectionSpec = new Grand.BeamSpec(0, bao.JB, bao.ZJ);
+                p.sectionSpec = new Grand.SL_JB_ZJ(0, bao.JB, bao.ZJ);
                 p.mainSize = Ran1;
                 arr.Add(Gang.ToList());
 
@@ -1342,7 +1342,7 @@ namespace UtilityBeam
                     }
                 }
 
-                Grand.RebarSpec jbzj = new Grand.RebarSpec();
+                Grand.JB_ZJ jbzj = new Grand.JB_ZJ();
                 if (item.Item1 != null)
                 {
                     foreach (var outs in item.Item1)

@@ -169,7 +169,7 @@ namespace UtilityBeam
                 // Edit tags are {0, span, text} for the count line, {1, span, text} for the size
                 // line and {2, span, piece, line} for piece lines.
                 g.EditText(new object[] { 0, uku, str[0] });
-                Geometry.DrawLineString(g, Junction.Replace(str[0], false), p1, p2, 200, 80, VerClass.EffectiveScale());
+                Geometry.DrawLineString(g, JB.Replace(str[0], false), p1, p2, 200, 80, VerClass.EffectiveScale());
 
                 // The -80 offset is pushed per span and popped at the end of that iteration, so it
                 // does not pile up.
@@ -183,7 +183,7 @@ namespace UtilityBeam
 
 
                 g.EditText(new object[] { 1, uku, str[1] });
-                g.DrawMString(Junction.Replace(str[1], false), center, 200, (p2 - p1).Normal().Angle(), VerClass.EffectiveScale(), 9);
+                g.DrawMString(JB.Replace(str[1], false), center, 200, (p2 - p1).Normal().Angle(), VerClass.EffectiveScale(), 9);
 
 
                 var ss = Data.lyf5QqmKvc(uku).Value.pieces;
@@ -231,7 +231,7 @@ namespace UtilityBeam
         public override bool ReceiveInput(string txt, object data)
         {
             var q = (object[])data;
-            txt = Junction.Replace(txt, true);
+            txt = JB.Replace(txt, true);
 
             var id = (int)q[1];
 
@@ -246,7 +246,7 @@ namespace UtilityBeam
 
             if ((int)q[0] == 0)
             {
-                var h = BeamSpec.Extract(ref txt, false);
+                var h = SL_JB_ZJ.Extract(ref txt, false);
 
                 if (h == null) return false;
 
@@ -322,7 +322,7 @@ namespace UtilityBeam
                 {
                     var mm = Ex1.Match(txt);
                     Data.stirrupLength = ushort.Parse(mm.Groups[3].Value);
-                    Data.specification = (RebarSpec)mm.Groups[1].Value;
+                    Data.specification = (JB_ZJ)mm.Groups[1].Value;
 
                 }
 
@@ -458,8 +458,8 @@ namespace UtilityBeam
             List<List<RooRingJinStruct>> ListRingN = new List<List<RooRingJinStruct>>();
 
 
-            List<Tuple<RebarSpec, BeamSerialization.BeamPlacement>> ListPoRingW = new List<Tuple<RebarSpec, BeamSerialization.BeamPlacement>>();
-            List<Tuple<RebarSpec, BeamSerialization.BeamPlacement>> ListPoRingN = new List<Tuple<RebarSpec, BeamSerialization.BeamPlacement>>();
+            List<Tuple<JB_ZJ, BeamSerialization.BeamPlacement>> ListPoRingW = new List<Tuple<JB_ZJ, BeamSerialization.BeamPlacement>>();
+            List<Tuple<JB_ZJ, BeamSerialization.BeamPlacement>> ListPoRingN = new List<Tuple<JB_ZJ, BeamSerialization.BeamPlacement>>();
 
 
 
@@ -477,7 +477,7 @@ namespace UtilityBeam
 
 
                 // Point bars are keyed by grade and diameter only, without the count.
-                RebarSpec abc = new RebarSpec(R.sectionSpec.JB, R.sectionSpec.ZJ);
+                JB_ZJ abc = new JB_ZJ(R.sectionSpec.JB, R.sectionSpec.ZJ);
 
                 if (IsWaiGu)
                 {
@@ -524,14 +524,14 @@ namespace UtilityBeam
                                         if (itm.Item1 != abc) continue;
                                         if (itm.Item2.FirstBeamText() != drr.FirstBeamText()) continue;
                                         drr.Multiplicity += itm.Item2.Multiplicity;
-                                        ListPoRingW[k] = new Tuple<RebarSpec, BeamSerialization.BeamPlacement>(abc, drr);
+                                        ListPoRingW[k] = new Tuple<JB_ZJ, BeamSerialization.BeamPlacement>(abc, drr);
                                         findFlag = true;
                                         break;
 
                                     }
 
                                     if (!findFlag)
-                                        ListPoRingW.Add(new Tuple<RebarSpec, BeamSerialization.BeamPlacement>(abc, drr));
+                                        ListPoRingW.Add(new Tuple<JB_ZJ, BeamSerialization.BeamPlacement>(abc, drr));
 
 
                                 }
@@ -620,14 +620,14 @@ namespace UtilityBeam
                                         if (itm.Item1 != abc) continue;
                                         if (itm.Item2.SecondBeamText() != xx.SecondBeamText()) continue;
                                         xx.Multiplicity += itm.Item2.Multiplicity;
-                                        ListPoRingN[k] = new Tuple<RebarSpec, BeamSerialization.BeamPlacement>(abc, xx);
+                                        ListPoRingN[k] = new Tuple<JB_ZJ, BeamSerialization.BeamPlacement>(abc, xx);
                                         findFlag = true;
                                         break;
 
                                     }
 
                                     if (!findFlag)
-                                        ListPoRingN.Add(new Tuple<RebarSpec, BeamSerialization.BeamPlacement>(abc, xx));
+                                        ListPoRingN.Add(new Tuple<JB_ZJ, BeamSerialization.BeamPlacement>(abc, xx));
 
 
                                 }
@@ -780,7 +780,7 @@ namespace UtilityBeam
                             {
                                 Note = BeiZhu,
                                 Kind = " -HG5D ",
-                                Grade = new RebarSpec(ab.ne3Vyf0GC1.JB, ab.ne3Vyf0GC1.ZJ),
+                                Grade = new JB_ZJ(ab.ne3Vyf0GC1.JB, ab.ne3Vyf0GC1.ZJ),
                                 Length = GarvoriaSL,
                                 Quantity = ab.ne3Vyf0GC1.SL,
                                 Size = new BeamSize(ab.wMrVDoaLRR, t5, ab.tUxVuhd4kB()),
@@ -868,7 +868,7 @@ namespace UtilityBeam
                     Name = JianJuZhiGuStr,
                     Kind = use_jiantu2 ? " -J5AD " : " -5AD ",
                     Size = data.mainSize,
-                    Grade = new RebarSpec(data.sectionSpec.JB, data.sectionSpec.ZJ),
+                    Grade = new JB_ZJ(data.sectionSpec.JB, data.sectionSpec.ZJ),
                     Length = GarvoriaSL,
                     Quantity = F.Sum((FF) => FF.sectionSpec.SL),
                     Extra = " B",
@@ -899,7 +899,7 @@ namespace UtilityBeam
                     Name = JianJuZhiGuStr,
                     Kind = use_jiantu2 ? " -JCAD " : " -CAD ",
                     Size = data.secondarySize,
-                    Grade = new RebarSpec(data.sectionSpec.JB, data.sectionSpec.ZJ),
+                    Grade = new JB_ZJ(data.sectionSpec.JB, data.sectionSpec.ZJ),
                     Length = GarvoriaSL * data.barCount,
                     Quantity = F.Sum((FF) => FF.sectionSpec.SL),
                     Extra = " B",
@@ -967,7 +967,7 @@ namespace UtilityBeam
                     Name = JianJuZhiGuStr,
                     Kind = " -NBZJ5D ",
                     Size = new BeamSize(F[0].endLength, F[0].A1B8T6LFEX),
-                    Grade = new RebarSpec(F[0].sectionSpec.JB, F[0].sectionSpec.ZJ),
+                    Grade = new JB_ZJ(F[0].sectionSpec.JB, F[0].sectionSpec.ZJ),
                     Length = GarvoriaSL * F[0].TGb8bkeco9,
                     Quantity = F.Sum((FF) => FF.sectionSpec.SL),
                     Extra = " B",

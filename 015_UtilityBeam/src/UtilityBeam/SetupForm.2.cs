@@ -94,7 +94,7 @@ namespace UtilityBeam
 			GeometryHelpers.Setup.DJ_ZhiMaoXT = DjZhiMaoXtCheck.Checked;
 			GeometryHelpers.Setup.DJ_MG_L_JZL = DjMgLJzlBox.Text;
 			GeometryHelpers.Setup.DJ_MG_XTL = DjMgXtlBox.Text;
-			BeamSpec beamSpec = (BeamSpec)textBox_bottom_peizhi.Text;
+			SL_JB_ZJ beamSpec = (SL_JB_ZJ)textBox_bottom_peizhi.Text;
 			// The spec is stored only if it has a positive count and diameter. Otherwise the
 			// previous DJ_PeiZhi stays.
 			if(beamSpec.SL > 0 && beamSpec.ZJ > 0.0)

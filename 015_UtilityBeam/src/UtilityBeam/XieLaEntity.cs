@@ -25,7 +25,7 @@ namespace UtilityBeam
         [System.ComponentModel.Category("对角斜筋")]
         [Snow.Entity(Matching = true)]
         [DisplayName("级别直径")]
-        public RebarSpec DiagonalDiameter { get; set; }
+        public JB_ZJ DiagonalDiameter { get; set; }
 
         [Snow.Entity(Matching = true)]
         [DisplayName("左上端部")]
@@ -88,7 +88,7 @@ namespace UtilityBeam
         [Snow.Entity(Matching = true)]
         [DisplayName("级别直径")]
         [System.ComponentModel.Category("折线筋")]
-        public RebarSpec ZigzagDiameter { get; set; }
+        public JB_ZJ ZigzagDiameter { get; set; }
 
         [Snow.Entity(Matching = true)]
         [DisplayName("左直起端部")]
@@ -159,7 +159,7 @@ namespace UtilityBeam
             this.gzhePoints = null;
             this.Layer = "多媒体";
         }
-        public XieLaEntity(RebarSpec duiJZ,RebarSpec zheJZ)
+        public XieLaEntity(JB_ZJ duiJZ,JB_ZJ zheJZ)
         {
             Origin = new Point3d();
             this.gduiPoints = null;
@@ -399,7 +399,7 @@ namespace UtilityBeam
             bool dede;
             if (n > 0)
             {
-                f.WriteObject<RebarSpec>(DiagonalDiameter);
+                f.WriteObject<JB_ZJ>(DiagonalDiameter);
                 for (int p = 0; p < DiagonalRebars.Length; p++)
                 {
                     List<GangJinPoint[]> wk = DiagonalRebars[p];
@@ -412,7 +412,7 @@ namespace UtilityBeam
             f.WriteBool(dede);
             if (dede)
             {
-                f.WriteObject<RebarSpec>(ZigzagDiameter);
+                f.WriteObject<JB_ZJ>(ZigzagDiameter);
                 f.WriteInt32Array(ZigzagIds);
                 GangJinPoint.WritePathList(f, ZigzagRebar);
             }
@@ -435,7 +435,7 @@ namespace UtilityBeam
             int n = f.ReadUInt16();
             if (n > 0)
             {
-                DiagonalDiameter = f.ReadObject<RebarSpec>();
+                DiagonalDiameter = f.ReadObject<JB_ZJ>();
                 for (int i = 0; i < n; i++)
                 {
                     List<int> ys = f.ReadInt32Array().ToList();
@@ -445,7 +445,7 @@ namespace UtilityBeam
             bool haszhe = f.ReadBool();
             if (haszhe)
             {
-                ZigzagDiameter = f.ReadObject<RebarSpec>();
+                ZigzagDiameter = f.ReadObject<JB_ZJ>();
                 List<int> ys2 = f.ReadInt32Array().ToList();
                 AddRebarGroup(GangJinPoint.ReadPathList(f), ys2, BeamGangJinType.折线筋);
             }

@@ -121,7 +121,7 @@ namespace UtilityBeam
                 // The Ye text and support text are joined with a comma only when both are
                 // non-empty. Otherwise the result is LeftTxt alone.
                 if (!string.IsNullOrEmpty(lxt) && !string.IsNullOrEmpty(PillarData.LeftTxt)) lxt += "," + PillarData.LeftTxt; else lxt = PillarData.LeftTxt;
-                lxt = Junction.Replace(lxt, false);
+                lxt = JB.Replace(lxt, false);
                 // The array tag routes edits of this text through ReceiveInput to PillarData. The
                 // int tag used for the axis label routes edits to AxisNumber.
                 g.EditText(new object[] { PillarData.Position, 1 });
@@ -135,7 +135,7 @@ namespace UtilityBeam
             {
                 string rxt = PillarData.RightYeTxt;
                 if (!string.IsNullOrEmpty(rxt) && !string.IsNullOrEmpty(PillarData.RightTxt)) rxt += "," + PillarData.RightTxt; else rxt = PillarData.RightTxt;
-                rxt = Junction.Replace(rxt, false);
+                rxt = JB.Replace(rxt, false);
                 g.EditText(new object[] { PillarData.Position, 2 });
                 //梁支座原位标注（右边支座）没有识别到钢筋信息的时候显示占位文字
                 if (string.IsNullOrEmpty(rxt) && !VerClass.IsBusy) { GeometryHelpers.UseModeOne(g); rxt = "钢筋原位"; g.SetColor(VerClass.DarkGrayLine); }

@@ -43,13 +43,13 @@ namespace UtilityBeam
         [DisplayName("上中原位"), Editor("System.ComponentModel.Design.MultilineStringEditor, System.Design, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(UITypeEditor)), EntityAttribute(Matching = true), Category("上中原位")]
         public string UpText
         {
-            get { return Junction.Replace(beam.UpText, true); }
+            get { return JB.Replace(beam.UpText, true); }
             set { beam.UpText = value; }
         }
         [DisplayName("上部筋"), EntityAttribute(Matching = true), Category("上中原位")]
         public string sMian
         {
-            get => Junction.Replace(beam.GetTopText(), true);
+            get => JB.Replace(beam.GetTopText(), true);
             set => beam.SetTopText(value);
         }
         [DisplayName("标高(m)"), EntityAttribute(Matching = true), Category("上中原位")]
@@ -64,13 +64,13 @@ namespace UtilityBeam
         [DisplayName("下中原位"), Editor("System.ComponentModel.Design.MultilineStringEditor, System.Design, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(UITypeEditor)), EntityAttribute(Matching = true), Category("下中原位")]
         public string BottomText
         {
-            get { return Junction.Replace(beam.BottomText, true); }
+            get { return JB.Replace(beam.BottomText, true); }
             set { beam.BottomText = value; }
         }
         [DisplayName("下部筋"), EntityAttribute(Matching = true), Category("下中原位")]
         public string BottomReinforcement
         {
-            get { return Junction.Replace(beam.GetBottomMainText(), true); }
+            get { return JB.Replace(beam.GetBottomMainText(), true); }
             set => beam.SetBottomMainText(value);
         }
         [DisplayName("截面"), EntityAttribute(Matching = true), Category("下中原位")]
@@ -82,19 +82,19 @@ namespace UtilityBeam
         [DisplayName("拉钩"), EntityAttribute(Matching = true), Category("下中原位")]
         public string sRachel
         {
-            get { return Junction.Replace(beam.GetBottomRachelText(), true); }
+            get { return JB.Replace(beam.GetBottomRachelText(), true); }
             set => beam.SetBottomRachelText(value);
         }
         [DisplayName("箍筋"), EntityAttribute(Matching = true), Category("下中原位")]
         public string sRing
         {
-            get { return Junction.Replace(beam.GetBottomRingText(), true); }
+            get { return JB.Replace(beam.GetBottomRingText(), true); }
             set => beam.SetBottomRingText(value);
         }
         [DisplayName("腰筋"), EntityAttribute(Matching = true), Category("下中原位")]
         public string sTwist
         {
-            get { return Junction.Replace(beam.GetBottomTwistText(), true); }
+            get { return JB.Replace(beam.GetBottomTwistText(), true); }
             set => beam.SetBottomTwistText(value);
         }
 
@@ -573,11 +573,11 @@ namespace UtilityBeam
                         F_R = FF_R.Count > i ? FF_R[i] : new BeamLayer();
 
                         if (KSuoJin) CM_Len = KuaMidLenght / 5;
-                        else CM_Len = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(i + 1, 切筋Panduan_L, _MaxLen + 5, W, H, F_L.Count <= 0 ? default(RebarSpec) : F_L[0].JBT.Pair);
+                        else CM_Len = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(i + 1, 切筋Panduan_L, _MaxLen + 5, W, H, F_L.Count <= 0 ? default(JB_ZJ) : F_L[0].JBT.Pair);
                         L长度 = CM_Len;
 
                         if (KSuoJin2) CM_Len = KuaMidLenght / 5;
-                        else CM_Len = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(i + 1, 切筋Panduan_R, _MaxLen + 5, W, H, F_R.Count <= 0 ? default(RebarSpec) : F_R[0].JBT.Pair);
+                        else CM_Len = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(i + 1, 切筋Panduan_R, _MaxLen + 5, W, H, F_R.Count <= 0 ? default(JB_ZJ) : F_R[0].JBT.Pair);
                         R长度 = CM_Len;
                         // The middle text for this row is dropped, because the joined rows replace
                         // it.
@@ -823,7 +823,7 @@ namespace UtilityBeam
                         }
                     }
                     //获取钢筋规格
-                    RebarSpec BaoHuLen = default(RebarSpec);
+                    JB_ZJ BaoHuLen = default(JB_ZJ);
                     if (line.Item1 != null)
                     {
                         foreach (var f in line.Item1) if (f != null) { BaoHuLen = f.m1tlEfmbvg; break; }
@@ -1184,12 +1184,12 @@ namespace UtilityBeam
                         hook.AddAdjusted(90, xLen, BeamGangJinType.上部筋);
                         hook.Add(-90, BeamSettings.GeometryHelpers.Setup.MJ_0_Height_Bottom);
                         hook.Add(-angle, lH);
-                        hook.Add(angle, BeamSettings.GeometryHelpers.RoundToTenth((PatternSyntax)20 * f.m1tlEfmbvg.ZJ));
+                        hook.Add(angle, BeamSettings.GeometryHelpers.RoundToTenth((ZJ)20 * f.m1tlEfmbvg.ZJ));
                         break;
                     case BeamXTLType.负筋下弯:
                         int lH1 = BeamSettings.GeometryHelpers.Setup.ComputeSpan(Z, angle);
                         hook.AddAdjusted(angle, lH1, BeamGangJinType.上部筋);
-                        hook.Add(angle, BeamSettings.GeometryHelpers.RoundToTenth((PatternSyntax)10 * f.m1tlEfmbvg.ZJ));
+                        hook.Add(angle, BeamSettings.GeometryHelpers.RoundToTenth((ZJ)10 * f.m1tlEfmbvg.ZJ));
                         break;
                 }
                 if (xtlType == BeamXTLType.负筋下弯)
@@ -1200,7 +1200,7 @@ namespace UtilityBeam
                     BeamSegment B1 = new BeamSegment() { CQXjSjkbjX = new List<GangJinPoint> { new GangJinPoint(0, 0) } };
                     ExpandToPolyline(B1, WW);
 
-                    int V_Len = BeamSettings.GeometryHelpers.RoundToTenth((PatternSyntax)10 * f.m1tlEfmbvg.ZJ);
+                    int V_Len = BeamSettings.GeometryHelpers.RoundToTenth((ZJ)10 * f.m1tlEfmbvg.ZJ);
 
                     int V_Len2 = BeamSettings.GeometryHelpers.Setup.ComputeSpan(Z, angle, false) + V_Len + BeamSettings.GeometryHelpers.Setup.CY_XTLBaoHuCeng + (f.rxMlixkZLt - 1) * BeamSettings.GeometryHelpers.Setup.ContractionAllowance;
 
@@ -1670,7 +1670,7 @@ namespace UtilityBeam
                 Stirrups.Joint = rachel.JZ;
                 if (rachel.ZJ == 0)
                 {
-                    Stirrups.Joint = (RebarSpec)BeamSettings.GeometryHelpers.Setup.GetHookCoverSpec(TongchangHeightGJ, Width, D.JbZj1[0].ToString());
+                    Stirrups.Joint = (JB_ZJ)BeamSettings.GeometryHelpers.Setup.GetHookCoverSpec(TongchangHeightGJ, Width, D.JbZj1[0].ToString());
                     // With no tie size given, the tie spacing is twice the larger of the two
                     // stirrup spacings.
                     rachel.JJ1 = (ushort)(Math.Max(D.JJ1, D.JJ2) * 2);
@@ -1687,7 +1687,7 @@ namespace UtilityBeam
 
             int w0 = JMQ, i = 0;
             ushort HH = (ushort)D.JJ1;
-            RebarSpec JZJ = D.JbZj1[0];
+            JB_ZJ JZJ = D.JbZj1[0];
             var size = new BeamSize(GJWidth, beam.JieMian.Height1 - GJBiaoGao, beam.JieMian.Height2 > 0 ? beam.JieMian.Height2 - GJBiaoGao : 0);
 
             // The tie width setting is taken off the stirrup width only for the listed beam types.
@@ -1736,7 +1736,7 @@ namespace UtilityBeam
                 ring.Spacing = HH;
                 ring.Pitch = (ushort)ZhiJin;
                 ring.Flags = SZJ;
-                ring.Load = new BeamSpec(0, JZJ.JB, JZJ.ZJ);
+                ring.Load = new SL_JB_ZJ(0, JZJ.JB, JZJ.ZJ);
                 ring.TopSize = size;
                 Lines1.Add(segs.ToList());
                 // Profiles keeps the unclipped pieces, while Segments keeps them clipped to both

@@ -35,7 +35,7 @@ namespace UtilityBeam
         /// <summary>
         /// 溜榫尺寸
         /// </summary>
-        internal RebarSpec Joint;
+        internal JB_ZJ Joint;
 
         /// <summary>
         /// 基点VV
@@ -167,7 +167,7 @@ namespace UtilityBeam
             Pitch = (ushort)((ridge.beam.GetTotalLength() - 100) / JBJJ);
             PullLength = (ushort)GeometryHelpers.UserSettings.GetGuJinLaGouLen(ridge.beam.Width);
             // The first segment's load gives the default bar spec passed to the lookup.
-            Joint = (RebarSpec)GeometryHelpers.UserSettings.GetLagouJBZJ(ridge.beam.JieMian.MaxHeight, ridge.beam.Width, new RebarSpec(First.Value.Load.JB, First.Value.Load.ZJ).ToString());
+            Joint = (JB_ZJ)GeometryHelpers.UserSettings.GetLagouJBZJ(ridge.beam.JieMian.MaxHeight, ridge.beam.Width, new JB_ZJ(First.Value.Load.JB, First.Value.Load.ZJ).ToString());
 
             //长度
             ushort len = (ushort)GeometryHelpers.UserSettings.GetGuJinDanZhiLen(ridge.beam.JieMian.MaxHeight);
@@ -262,7 +262,7 @@ namespace UtilityBeam
             int id = f.ReadByte();
             ZheRingJinData RJinData = new ZheRingJinData();
             RJinData.PairCount = (byte)f.ReadByte();
-            RJinData.Joint = f.ReadObject<RebarSpec>();
+            RJinData.Joint = f.ReadObject<JB_ZJ>();
             RJinData.PullLength = f.ReadUInt16();
             RJinData.Pitch = f.ReadUInt16();
             bool flag = false;

@@ -11,7 +11,7 @@ namespace UtilityBeam
     public struct ZheRingJinStruct
     {
         internal byte Layers;
-        internal Grand.BeamSpec Load;
+        internal Grand.SL_JB_ZJ Load;
         //上梁
         internal BeamSize TopSize;
         //下梁
@@ -110,7 +110,7 @@ namespace UtilityBeam
         internal void Read(Snow.SnowFile f)
         {
             Int32 version = f.ReadByte();
-            this.Load = f.ReadObject<BeamSpec>();
+            this.Load = f.ReadObject<SL_JB_ZJ>();
             this.TopSize = f.ReadObject<BeamSize>();
             this.BottomSize = f.ReadObject<BeamSize>();
             this.Layers = (Byte) f.ReadByte();

@@ -16,7 +16,7 @@ using BeamSettings;
 public class RooRingJinData : LinkedList<RooRingJinStruct>
 {
   internal byte rowCount;
-  internal RebarSpec specification;
+  internal JB_ZJ specification;
   internal ushort stirrupLength;
   internal ushort interval;
   internal List<List<Vector3d>> segments;
@@ -145,7 +145,7 @@ public class RooRingJinData : LinkedList<RooRingJinStruct>
     int val2 = hunningTuKuang > 0 ? hunningTuKuang : val1_1;
     this.interval = (ushort) ((roo1.GetLength() - 100) / val2);
     this.stirrupLength = (ushort) GeometryHelpers.Setup.GetGuJinLaGouLen(roo1.Width);
-    this.specification = (RebarSpec) GeometryHelpers.Setup.GetLagouJBZJ(roo1.JieMian.MaxHeight, roo1.Width, new RebarSpec(this.First.Value.sectionSpec.JB, this.First.Value.sectionSpec.ZJ).ToString());
+    this.specification = (JB_ZJ) GeometryHelpers.Setup.GetLagouJBZJ(roo1.JieMian.MaxHeight, roo1.Width, new JB_ZJ(this.First.Value.sectionSpec.JB, this.First.Value.sectionSpec.ZJ).ToString());
     ushort endLen = (ushort) GeometryHelpers.Setup.GetGuJinDanZhiLen(roo1.JieMian.MaxHeight);
     for (LinkedListNode<RooRingJinStruct> first = this.First; first != null; first = first.Next)
     {
@@ -247,7 +247,7 @@ public class RooRingJinData : LinkedList<RooRingJinStruct>
     int num = (int) f.ReadByte();
     RooRingJinData rooRingJinData = new RooRingJinData();
     rooRingJinData.rowCount = (byte) f.ReadByte();
-    rooRingJinData.specification = f.ReadObject<RebarSpec>();
+    rooRingJinData.specification = f.ReadObject<JB_ZJ>();
     rooRingJinData.stirrupLength = (ushort) f.ReadUInt16();
     rooRingJinData.interval = (ushort) f.ReadUInt16();
     bool legacyStyle = false;
@@ -293,7 +293,7 @@ public class RooRingJinData : LinkedList<RooRingJinStruct>
 public struct RooRingJinStruct
 {
   internal byte barCount;
-  internal BeamSpec sectionSpec;
+  internal SL_JB_ZJ sectionSpec;
   internal BeamSize mainSize;
   internal BeamSize secondarySize;
   internal ushort endLength;
@@ -437,7 +437,7 @@ public struct RooRingJinStruct
     string[] strArray = new string[2]{ "", "" };
     string[] strArray2 = strArray;
     int index1 = 0;
-    BeamSpec spec = this.sectionSpec;
+    SL_JB_ZJ spec = this.sectionSpec;
     string str1 = spec.ToString() ?? "";
     strArray2[index1] = str1;
     strArray[1] = StringResources.StringTable.GetString2(35128) + this.Spacing.ToString() + StringResources.StringTable.GetString2(35134) + this.gauge.ToString() + StringResources.StringTable.GetString2(35140);
@@ -463,7 +463,7 @@ public struct RooRingJinStruct
     // Record versions: 3 and up add extraLength, 2 and 3 store style as a bool, 4 stores it as a
     // ushort. Version 0 carries a point array that is read and dropped, and has no pieces.
     int num = (int) a.ReadByte();
-    this.sectionSpec = a.ReadObject<BeamSpec>();
+    this.sectionSpec = a.ReadObject<SL_JB_ZJ>();
     this.mainSize = a.ReadObject<BeamSize>();
     this.secondarySize = a.ReadObject<BeamSize>();
     this.barCount = (byte) a.ReadByte();

@@ -87,7 +87,7 @@ namespace psy8g2ZqMA1bl3navj {
             }
         }
 
-        internal void ApplyLoads(UtilityBeam.RooBeam[] a, Grand.RebarSpec b, bool c, int d)
+        internal void ApplyLoads(UtilityBeam.RooBeam[] a, Grand.JB_ZJ b, bool c, int d)
         {
             if (Strips == null || Strips.Length == 0)
                 return;
@@ -107,7 +107,7 @@ namespace psy8g2ZqMA1bl3navj {
                 P.ClipToPolygon(a);
         }
 
-        internal void BuildSegments(List<Tuple<UtilityBeam.RooArea3D, List<Grand.SegmentLine2d>>> RooDatas, Grand.RebarSpec a, bool b)
+        internal void BuildSegments(List<Tuple<UtilityBeam.RooArea3D, List<Grand.SegmentLine2d>>> RooDatas, Grand.JB_ZJ a, bool b)
         {
             // Marked solved before the empty checks, so CreateAreas proceeds even when no corner
             // data was given.
@@ -161,7 +161,7 @@ namespace psy8g2ZqMA1bl3navj {
         /// <summary>
         /// 根据一道板的交点，生成切割面积
         /// </summary>
-        internal List<UtilityBeam.RooPlateGangJinArea> CreateAreas(Grand.RebarSpec a, int b, ref int c)
+        internal List<UtilityBeam.RooPlateGangJinArea> CreateAreas(Grand.JB_ZJ a, int b, ref int c)
         {
             // Areas are produced only after BuildSegments has marked the layout solved.
             if (Strips == null || Strips.Length == 0 || !IsSolved)

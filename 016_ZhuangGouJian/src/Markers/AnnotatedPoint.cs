@@ -87,7 +87,7 @@ namespace Markers
             return list[0];
         }
 
-        internal int EvaluateEntry(string str, Grand.EvalContext context, Yymj8igNs7HTYRfE71.LabelKind kind)
+        internal int EvaluateEntry(string str, Grand.ZJ context, Yymj8igNs7HTYRfE71.LabelKind kind)
         {
             DuanStruct A = FindEntry(kind);
             if (A != null)

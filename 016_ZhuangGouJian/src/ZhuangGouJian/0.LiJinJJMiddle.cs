@@ -39,7 +39,7 @@ public class LiJinJJMiddle : Grand.IFileObject
 
     internal void SetLabelText(string value)
     {
-        string value2 = Grand.SectionCode.Replace(value, true);
+        string value2 = Grand.JB.Replace(value, true);
         Grand.JB_ZJ_JJ? jb_ZJ_JJ = Grand.JB_ZJ_JJ.Extract(ref value2, false);
         // Text that yields no style leaves Style unchanged.
         if (jb_ZJ_JJ.HasValue)

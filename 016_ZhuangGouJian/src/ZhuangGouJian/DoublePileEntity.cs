@@ -187,7 +187,7 @@ namespace ZhuangGouJian {
                 // reset and JJ1 becomes 0. The getter then returns "", the drawing shows a
                 // placeholder and no stirrups are listed. JJ2 is forced to 0 so only one spacing
                 // is kept.
-                String ddt = SectionCode.Replace(value, true);
+                String ddt = JB.Replace(value, true);
                 BeamRing? guj = BeamRing.Extract(ref ddt);
                 if (!guj.HasValue) {
                     StirrupRing = new BeamRing();
@@ -204,7 +204,7 @@ namespace ZhuangGouJian {
             set {
                 // Same parsing as StirrupSpec. A ring with JJ1 0 also suppresses the tie hook in
                 // the bar list.
-                String ddt = SectionCode.Replace(value, true);
+                String ddt = JB.Replace(value, true);
                 BeamRing? guj = BeamRing.Extract(ref ddt);
                 if (!guj.HasValue) {
                     TieHookRing = new BeamRing();

@@ -592,7 +592,7 @@ namespace ZhuangGouJian
 				break;
 
 			case 1:
-				txt = SectionCode.Replace(txt, true);
+				txt = JB.Replace(txt, true);
 				LengthSection? jb = LengthSection.Extract(ref txt, false);
 				if ( jb == null ) return false;
 				RebarSpec = jb.Value;

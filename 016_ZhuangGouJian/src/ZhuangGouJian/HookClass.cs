@@ -30,7 +30,7 @@ namespace ZhuangGouJian
         {
             // The group numbers read below (1, 3, 9, 11) count the capture groups inside both
             // patterns, so editing either pattern shifts them. Only the first match is used.
-            string pt = string.Format(@"({0})|({1})", SectionCode.Exp, EvalContext.Exp);
+            string pt = string.Format(@"({0})|({1})", JB.Exp, ZJ.Exp);
             Regex reg = new Regex(pt);
 
 

@@ -67,8 +67,8 @@ namespace ZhuangGouJian
         }
         internal static LengthSection? ParseSpecWithLength(string str, ref int qty)
         {
-            str = SectionCode.Replace(str, true);
-            string pat = string.Format(@"^(?<1>\d+)?(?<2>{0})(?<3>\d+(\.\d+)?)(\-(?<5>\d+))?$", SectionCode.Exp, EvalContext.Exp);
+            str = JB.Replace(str, true);
+            string pat = string.Format(@"^(?<1>\d+)?(?<2>{0})(?<3>\d+(\.\d+)?)(\-(?<5>\d+))?$", JB.Exp, ZJ.Exp);
             Regex r = new Regex(pat);
             if (r.IsMatch(str))
             {
@@ -79,7 +79,7 @@ namespace ZhuangGouJian
                 // stays.
                 if (!string.IsNullOrEmpty(mch.Groups[5].Value))
                     qty = int.Parse(mch.Groups[5].Value);
-                return new LengthSection(sl, (SectionCode)mch.Groups[2].Value, (EvalContext)float.Parse(mch.Groups[3].Value));
+                return new LengthSection(sl, (JB)mch.Groups[2].Value, (ZJ)float.Parse(mch.Groups[3].Value));
             }
             else
                 return null;
@@ -105,7 +105,7 @@ namespace ZhuangGouJian
         }
         internal void ParseSpec(string value)
         {
-            string num = SectionCode.Replace(value, true);
+            string num = JB.Replace(value, true);
             var result = LengthSection.Extract(ref num, false);
             if (result != null)
             {

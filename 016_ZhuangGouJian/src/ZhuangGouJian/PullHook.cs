@@ -242,7 +242,7 @@ namespace ZhuangGouJian
             switch ((int)data)
             {
                 case 0:
-                    txt = SectionCode.Replace(txt, true);
+                    txt = JB.Replace(txt, true);
                     Quantity = (LengthSection)txt;
                     return true;
             }

@@ -196,7 +196,7 @@ namespace BeamRebar.Ui
 			}
 
 			UtilityBeam.BeamGangJinType gangJinType = changGangJinView.GetGangJinType();
-			Grand.RebarSpec beam = isStart ? changGangJinView.GetStartSpec() : changGangJinView.GetEndSpec();
+			Grand.JB_ZJ beam = isStart ? changGangJinView.GetStartSpec() : changGangJinView.GetEndSpec();
 			Grand.BeamSize beamSize = _Ridge != null ? _Ridge.JieMian : new Grand.BeamSize();
 			// Top bars get no prefix; every other bar type starts with string 34724.
 			string huanPai = gangJinType == UtilityBeam.BeamGangJinType.上部筋 ? "" : StringResources.StringTable.GetString2(34724);

@@ -7,7 +7,7 @@ namespace Drafting.Polyline
     {
         internal Vector3d Offset { get; set; }
         internal List<Point2d> Points;
-        BeamSpec beamSpec;
+        SL_JB_ZJ beamSpec;
         internal UtilityBeam.ChangGangJinView RemoveLastPointView()
         {
             // Removing only from three or more leaves at least two points, which the indexing
