@@ -6,8 +6,11 @@ using Grand;
 using Forming;
 using System.Drawing;
 using System.Runtime.CompilerServices;
-using ShapeWare;
+using static PillarOper.ShapeWare;
 using Snow;
+using Editor = Forming.Editor;
+using Grip = Forming.Grip;
+using DrawJig = Forming.DrawJig;
 
 namespace PillarOper
 {
@@ -25,6 +28,7 @@ namespace PillarOper
         private string mUserString="";//说明
         internal Figure View;//用于鼠标进入时候，计算顶部平直是否添加
         internal bool IsPrilaLix=false;//标记是否绘制各边序号
+        internal bool IsYiXin;//异形：尺寸文字为空的箍筋
         
         #region 创建/复制
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -8,8 +8,6 @@ using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using Grand;
 using Grand.CAD;
-using Grand.Coding;
-using Snowe;
 
 namespace PillarOper {
     class DistiGrid {

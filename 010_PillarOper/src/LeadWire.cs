@@ -354,7 +354,7 @@ namespace PillarOper
             for (; ; )
             {
                 var r = ed.SelectEntitys("选择矩釦单元轴号比选择[" + SETJB, (e) => { return e is Arounds; });
-                if (r.Status != ResultStatus.InPut && r.Status != ResultStatus.OK)
+                if (r.Status != ResultStatus.Keyword && r.Status != ResultStatus.OK)
                 {
                     break;
                 }
@@ -362,7 +362,7 @@ namespace PillarOper
                 // the current JJ part, then the nXn+nYn pattern added after "给", then the text
                 // prefixed with the current JB. If none parse, SETJB falls back to the shape's
                 // specification when the shape has one.
-                if (r.Status == ResultStatus.InPut)
+                if (r.Status == ResultStatus.Keyword)
                 {
                     string s = r.InPutText;
                     var jj = JB_2ZJ_2JJ.Extract(ref s, false);

@@ -845,7 +845,7 @@ namespace PillarOper
                     // returns null, es also stays null.
                     if (points.Count >= 4)
                     {
-                        var po = Grand.Polygon.Create(points);
+                        var po = Snow.Polygon.Create(points);
                         if (po != null)
                         {
                             _Bians = po.ToArray();
@@ -1688,7 +1688,7 @@ namespace PillarOper
             while (true)
             {
                 var er = ed.PickEntitys("选取线梁[圆弧化]", n => n is Arounds || n is SideLines, null);
-                if (er.Status != Forming.ResultStatus.Succeeded)
+                if (er.Status != Forming.ResultStatus.OK)
                 {
                     return;
                 }

@@ -521,10 +521,10 @@ namespace PillarOper
                     continue;
                 }
                 if (Points[pre].Bulge == 0)
-                    jts.Add(new LINE(Points[pre], Points[i], off));
+                    jts.Add(new LINE((VertexF)Points[pre], (VertexF)Points[i], off));
                 else
                 {
-                    ARC _arc = new ARC(Points[pre], Points[i], off);
+                    ARC _arc = new ARC((VertexF)Points[pre], (VertexF)Points[i], off);
                     jts.Add(_arc);
                 }
                 pre = i;

@@ -7,7 +7,7 @@ using System.Drawing;
 
 using Grand;
 
-using PillarMath;
+using static PillarOper.PillarMath;
 
 using Forming;
 
@@ -391,11 +391,11 @@ namespace PillarOper
             {
                 SideJig jig = new SideJig(new JB_ZJ(IN_SLJBZJ.ToString()));
                 PointResult sp = e.GetPoint("增加柱  " + (JB_ZJ)IN_SLJBZJ, jig, null);
-                if (sp.Status == ResultStatus.InputChange)
+                if (sp.Status == ResultStatus.Keyword)
                 {
                     Set_IN_SLJBZJ(sp.InPutText, false);
                 }
-                else if (sp.Status == ResultStatus.Normal)
+                else if (sp.Status == ResultStatus.OK)
                 {
                     Pointf pt = sp.Value;
                     PillarVert Vert = new PillarVert(pt, (JB_ZJ)IN_SLJBZJ);
@@ -509,24 +509,24 @@ namespace PillarOper
             {
                 SideJig jig = new SideJig((JB_ZJ)IN_SLJBZJ.ToString());
                 PointResult sp = e.GetPoint("增加节柱  " + IN_SLJBZJ, jig, null);
-                while (sp.Status == ResultStatus.InputChange)
+                while (sp.Status == ResultStatus.Keyword)
                 {
                     Set_IN_SLJBZJ(sp.InPutText, true);
                     jig = new SideJig((JB_ZJ)IN_SLJBZJ.ToString());
                     sp = e.GetPoint("增加节柱  " + IN_SLJBZJ, jig, null);
                 }
-                if (sp.Status != ResultStatus.Normal)
+                if (sp.Status != ResultStatus.OK)
                 {
                     break;
                 }
                 SideJig2 jig2 = new SideJig2(sp.Value);
                 PointResult ep = e.GetPoint("增加节柱  " + IN_SLJBZJ, jig2, null);
-                while (ep.Status == ResultStatus.InputChange)
+                while (ep.Status == ResultStatus.Keyword)
                 {
                     Set_IN_SLJBZJ(ep.InPutText, true);
                     ep = e.GetPoint("增加节柱  " + IN_SLJBZJ, jig2, null);
                 }
-                if (ep.Status == ResultStatus.Normal)
+                if (ep.Status == ResultStatus.OK)
                 {
                     Pointf spt = AddZU(e, new PillarVert(sp.Value, (JB_ZJ)IN_SLJBZJ), false);
                     Pointf ept = AddZU(e, new PillarVert(ep.Value, (JB_ZJ)IN_SLJBZJ), false);
@@ -685,11 +685,11 @@ namespace PillarOper
                 {
                     return;
                 }
-                else if (sp.Status == ResultStatus.InputChange)
+                else if (sp.Status == ResultStatus.Keyword)
                 {
                     Set_IN_SLJBZJ(sp.InPutText, false);
                 }
-                else if (sp.Status == ResultStatus.Normal)
+                else if (sp.Status == ResultStatus.OK)
                 {
                     PillarVert v = (PillarVert)sp.Value;
                     e.ContentChange(0);
@@ -700,7 +700,7 @@ namespace PillarOper
                 {
                     SideJig3 jig3 = new SideJig3(sp.Point);
                     PointResult ep = e.GetPoint("", jig3, null);
-                    if (ep.Status == ResultStatus.Normal)
+                    if (ep.Status == ResultStatus.OK)
                     {
                         Boundf bf = new Boundf(sp.Point, ep.Value);
 
@@ -836,11 +836,11 @@ namespace PillarOper
             {
                 PointResult sp;
                 sp = e.GetPoint("四边增柱", (Pointf?)null, null);
-                if (sp.Status == ResultStatus.Normal)
+                if (sp.Status == ResultStatus.OK)
                 {
                     SideJig4 jig4 = new SideJig4(sp.Value);
                     PointResult ep = e.GetPoint("四边增柱", jig4, null);
-                    if (ep.Status == ResultStatus.Normal)
+                    if (ep.Status == ResultStatus.OK)
                     {
                         Vectorf n = ep.Value - sp.Value;
                         Vectorf v = n.Normal();
@@ -1043,7 +1043,7 @@ namespace PillarOper
                 {
                     return f is PillarVert;
                 }, null);
-                if (es.Status != ResultStatus.Normal)
+                if (es.Status != ResultStatus.OK)
                 {
                     break;
                 }
@@ -1075,12 +1075,12 @@ namespace PillarOper
             {
                 PointResult sp;
                 sp = e.GetPoint("增加节柱  " + IN_SLJBZJ, jig, null);
-                while (sp.Status == ResultStatus.InputChange)
+                while (sp.Status == ResultStatus.Keyword)
                 {
                     Set_IN_SLJBZJ(sp.InPutText, true);
                     sp = e.GetPoint("增加节柱  " + IN_SLJBZJ, jig, null);
                 }
-                if (sp.Status != ResultStatus.Normal)
+                if (sp.Status != ResultStatus.OK)
                 {
                     break;
                 }

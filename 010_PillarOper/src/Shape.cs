@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using Grand;
 using Forming;
 using PillarOper;
-using ShapeWare;
+using static PillarOper.ShapeWare;
 using System.Runtime.CompilerServices;
 using System.Drawing;
 

@@ -537,6 +537,7 @@ namespace PillarOper
         private partial class ZUJINCIRC : MVECIRC
         {
             private PillarVert Vert;
+            internal ZUJINCIRC(Pointf cpt, float r, PillarVert v) : base(v.Point, cpt, r) { Vert = v; }
             internal override void Move(Pointf cp, float r)
             {
                 // -10 marks a point left in place, while -1 means snap to the rim.
@@ -557,6 +558,7 @@ namespace PillarOper
         {
             private Arounds Aro;
             private int ID;
+            internal GUJINCIRC(Pointf cpt, float r, int id, Arounds pv) : base(pv[id], cpt, r) { ID = id; Aro = pv; }
             internal override void Move(Pointf cp, float r)
             {
                 if (D < -2)

@@ -989,7 +989,7 @@ namespace PillarOper.Dist
                 int nn2 = 0;
                 for (int i = 0; i < zjs.Count && nn2 < pv.Count; i++)
                 {
-                    List<Grand.JB_ZJ> jzj = Dist.DistiGrid.CGJing(zjs[i].Text);
+                    List<Grand.JB_ZJ> jzj = DistiGrid.CGJing(zjs[i].Text);
                     for (int k = 0; k < jzj.Count && nn2 < pv.Count; k++)
                         pv[nn2++].JB = jzj[k];
                 }

@@ -1,6 +1,5 @@
 using Grand;
 using Grand.CAD;
-using Snowe;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
