@@ -203,7 +203,7 @@ namespace CADDraw
                 AiTab.JhSysButtonLargeShowStyle(1, EStr.墙梁策划规则, EStr.墙梁策划规则_Command);
                 AiTab.SetIndex(ribbon.Count + 1);
             }
-            if (EMenu.Current.ShowMBSH == EMenu.是)
+            if (EMenu.Current.ShowMBSH == isDel.是)
             {
                 var AiTab = ribbon.AddTab("MB设计");
                 AiTab.JhSysButtonLargeShowStyle(0, "模型汇总表", "BeamSummary");

@@ -1,8 +1,6 @@
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using CADDraw.Shape;
-using CADDraw.UI;
-using CADDraw.Util;
 
 namespace CADDraw.Shape
 {

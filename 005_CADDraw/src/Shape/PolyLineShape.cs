@@ -10,25 +10,16 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.GraphicsInterface;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
-using AcgeUtil = Autodesk.AutoCAD.Geometry.Utilities;
-using Autodesk.AutoCAD.Internal.Calc;
 using Line = Autodesk.AutoCAD.DatabaseServices.Line;
 using System.Linq;
-using Autodesk.AutoCAD.PlottingServices;
 using Autodesk.AutoCAD.Windows;
 using CADDraw.Tool;
 using static CADDraw.Tool.Tools;
 using static CADDraw.Tool.MyExtensionMethods;
-using CADDraw.My;
 using System.Security.Cryptography;
-using csDWFO2XLS;
 using Autodesk.AutoCAD.Colors;
-using NPOI.SS.Formula.Functions;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement.TrackBar;
-using NPOI.HPSF;
 using System.Runtime.InteropServices;
-using ge = Autodesk.AutoCAD.DatabaseServices.Geometry2dExtensionStaticMethods;
-using Autodesk.AutoCAD.Internal.PropertyInspector;
 using CADDraw.Attributes;
 
 

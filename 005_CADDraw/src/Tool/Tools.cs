@@ -3,6 +3,7 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.GraphicsInterface;
 using AcApplication = Autodesk.AutoCAD.ApplicationServices.Application;
 
 namespace CADDraw.Tool
@@ -114,5 +115,77 @@ namespace CADDraw.Tool
 
         /// <summary>Centre of the extents.</summary>
         public static Point3d Centre(Extents3d ext) => MidPoint(ext.MinPoint, ext.MaxPoint);
+
+        /// <summary>Rounds up to a multiple of step (to a whole number when step is 0 or less).</summary>
+        public static int ceiling(double value, int step) =>
+            step <= 0 ? (int)Math.Ceiling(value) : (int)Math.Ceiling(value / step) * step;
+
+        /// <summary>Evaluates an arithmetic expression of the settings ("35*8", "(1500+3000)/2").</summary>
+        public static double CalcByJs(this string expression) =>
+            Convert.ToDouble(new System.Data.DataTable().Compute(expression, ""), System.Globalization.CultureInfo.InvariantCulture);
+
+        /// <summary>The world XY plane, for Convert2d.</summary>
+        public static Plane Eplane() => new Plane(Autodesk.AutoCAD.Geometry.Point3d.Origin, Vector3d.ZAxis);
+
+        public static Vector3d ToVector3d(Vector2d v) => new Vector3d(v.X, v.Y, 0);
+
+        public static Point3d ToPoint3d(Point2d p) => new Point3d(p.X, p.Y, 0);
+
+        /// <summary>
+        /// The three label styles (number, spec, length) from a height text: "300,200,100" or one
+        /// height for all; any other text (a style key) takes the heights of EMenu's 字高. Fonts are
+        /// EMenu's, width factor 0.7.
+        /// </summary>
+        public static TextStyle[] ZiGao(string zg)
+        {
+            var menu = CADDraw.Attributes.EMenu.Current.ZG;
+            var hs = System.Text.RegularExpressions.Regex.IsMatch(zg ?? "", @"^\d+(\.\d+)?(,\d+(\.\d+)?)*$") ? zg.Split(',') : menu.ZG.Split(',');
+            var styles = new TextStyle[3];
+            for (int i = 0; i < 3; i++)
+            {
+                styles[i] = new TextStyle
+                {
+                    TextSize = double.Parse(hs[Math.Min(i, hs.Length - 1)], System.Globalization.CultureInfo.InvariantCulture),
+                    XScale = 0.7,
+                    FileName = menu.FileName + ".shx",
+                    BigFontFileName = menu.BigFontFileName + ".shx",
+                };
+            }
+            return styles;
+        }
+
+        /// <summary>Centre of the polyline arc from (x1,y1) to (x2,y2) with the given bulge.</summary>
+        public static Point3d GetArcCenter(double x1, double y1, double x2, double y2, double bulge)
+        {
+            var p1 = new Point2d(x1, y1);
+            var chord = new Point2d(x2, y2) - p1;
+            // The centre lies on the chord's perpendicular bisector, (1/b - b)/4 chord lengths off it
+            // to the left for a counter-clockwise (positive) bulge.
+            var off = (1 / bulge - bulge) / 4;
+            return new Point3d(x1 + chord.X / 2 - chord.Y * off, y1 + chord.Y / 2 + chord.X * off, 0);
+        }
+
+        /// <summary>Length of the polyline arc from p1 to p2 with the given bulge, rounded.</summary>
+        public static int getArcLength(Point3d p1, Point3d p2, double bulge)
+        {
+            double c = p1.DistanceTo(p2);
+            if (bulge == 0)
+                return (int)Math.Round(c);
+            double angle = 4 * Math.Atan(Math.Abs(bulge));
+            return (int)Math.Round(angle * c / 2 / Math.Sin(angle / 2));
+        }
+
+        /// <summary>
+        /// 弯曲调整值: what a bend of the given angle (degrees) takes off the bar's measured length, in
+        /// bar diameters: 30° 0.35, 45° 0.5, 60° 0.85, 90° 2, 135° 2.5, straight lines between.
+        /// </summary>
+        public static double GetKoujian(double angle)
+        {
+            double[] a = { 0, 30, 45, 60, 90, 135, 180 }, k = { 0, 0.35, 0.5, 0.85, 2, 2.5, 2.5 };
+            angle = Math.Min(Math.Abs(angle), 180);
+            int i = 1;
+            while (angle > a[i]) i++;
+            return k[i - 1] + (k[i] - k[i - 1]) * (angle - a[i - 1]) / (a[i] - a[i - 1]);
+        }
     }
 }

@@ -1,0 +1,67 @@
+using System.Text.RegularExpressions;
+
+namespace CADDraw.Shape
+{
+    /// <summary>
+    /// A bar spec (规格间距) such as C8@200, C8/10@200 (alternating diameters), C8@200/150 (two
+    /// spacings) or 5C8 (a count of bars): grade letter jb, diameters zj1/zj2, spacings jj1/jj2,
+    /// count gs. A field left out of the text is 0.
+    /// </summary>
+    public class GangJinS
+    {
+        public string jb = "";
+        public int zj1;
+        public int zj2;
+        public int jj1;
+        public int jj2;
+        public int gs;
+
+        static readonly Regex Pattern = new Regex(@"^(\d*)([A-Za-z]+)(\d+)(?:/(\d+))?(?:@(\d+)(?:/(\d+))?)?");
+
+        public GangJinS()
+        {
+        }
+
+        public GangJinS(string spec)
+        {
+            Match m = Pattern.Match((spec ?? "").Trim().ToUpper());
+            if (!m.Success)
+                return;
+            gs = Int(m.Groups[1]);
+            jb = m.Groups[2].Value;
+            zj1 = Int(m.Groups[3]);
+            zj2 = Int(m.Groups[4]);
+            jj1 = Int(m.Groups[5]);
+            jj2 = Int(m.Groups[6]);
+        }
+
+        static int Int(Group g) => g.Success && g.Value != "" ? int.Parse(g.Value) : 0;
+
+        /// <summary>The (first) diameter as text, the "d" of the length formulas.</summary>
+        public string zj => zj1.ToString();
+
+        /// <summary>Same grade, diameters and spacings (the count is not compared).</summary>
+        public bool Equal(GangJinS o) => o != null && jb == o.jb && zj1 == o.zj1 && zj2 == o.zj2 && jj1 == o.jj1 && jj2 == o.jj2;
+
+        public void CopyTo(GangJinS o)
+        {
+            o.jb = jb; o.zj1 = zj1; o.zj2 = zj2; o.jj1 = jj1; o.jj2 = jj2; o.gs = gs;
+        }
+
+        public override string ToString() =>
+            (gs > 0 ? gs.ToString() : "") + jb + zj1 + (zj2 > 0 ? "/" + zj2 : "") + (jj1 > 0 ? "@" + jj1 + (jj2 > 0 ? "/" + jj2 : "") : "");
+    }
+
+    /// <summary>The diameter of a bar spec: zj as text, zj1 as number (0 for text that is no spec).</summary>
+    public class GangJin
+    {
+        public string zj;
+        public int zj1;
+
+        public GangJin(string spec)
+        {
+            zj1 = new GangJinS(spec).zj1;
+            zj = zj1.ToString();
+        }
+    }
+}

@@ -1,0 +1,313 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.GraphicsInterface;
+using CADDraw.Attributes;
+using CADDraw.Tool;
+
+namespace CADDraw.Shape
+{
+    /// <summary>
+    /// A straight bar (type codes 1, 6, 13, 14) kept on a Line: the line's ends are B1 (start, left end
+    /// data Zwz/LDbJT) and Start (end, right end data Ywz/RDbJT); everything else lives in the line's
+    /// XData under AutoDraw.AppName. The header up to Bjfw_e has the indices of PolyLineShape's:
+    /// 0 app name, 1 type code, 2 format, 3 BH, 4 spec, 5 Zwz, 6 Ywz, 7 LDbJT, 8 RDbJT, 9 JYB, 10 SL,
+    /// 11 BZ, 12 SPJType, 13 ZG, 14 Position, 15 Bjfw_s, 16 Bjfw_e; then 17 CD, 18 QZ, 19 SL1, 20 Qbj,
+    /// 21 EndLength, 22 the joint count and one packed point per joint (see Jietou(Point3d)).
+    /// </summary>
+    public class SteelShape
+    {
+        const short version = 3;
+
+        public short ShapeType = 1;
+        public short Version = version;
+        public string BH = "";
+        public GangJinS JbZj = new GangJinS();
+        public string Zwz = "";
+        public string Ywz = "";
+        public string LDbJT = "Z";
+        public string RDbJT = "Z";
+        public Point3d JYB;
+        public int SL = 1;
+        public int SL1;
+        public string BZ = "";
+        public string SPJType = "";
+        public string ZG = "";
+        public int Position;
+        public Point3d Bjfw_s;
+        public Point3d Bjfw_e;
+        /// <summary>Length label override: "" (the length), "a+b+c" (pieces) or "a~b" (varying length).</summary>
+        public string CD = "";
+        /// <summary>Step the length label is rounded up to.</summary>
+        public int QZ = 10;
+        /// <summary>起步距: distance of the first bar of a run from the range edge.</summary>
+        public int Qbj = 50;
+        /// <summary>Spread of a varying-length bar ("a~b"), set by Jietou.ComputeJt.</summary>
+        public int EndLength;
+        /// <summary>The joints from the start end, each Distance the stock length up to it.</summary>
+        public List<Jietou> JieTous = new List<Jietou>();
+
+        public Point3d B1;
+        public Point3d Start;
+        /// <summary>The line the bar is read from or written to.</summary>
+        public Line AssLine;
+
+        public SteelShape()
+        {
+        }
+
+        /// <summary>A new bar from a to b with the current settings of EMenu.</summary>
+        public SteelShape(Point3d a, Point3d b)
+        {
+            B1 = a;
+            Start = b;
+            AssLine = new Line(a, b);
+            var m = EMenu.Current;
+            BH = m.Bh;
+            JbZj = new GangJinS(m.Ggjj);
+            Zwz = m.Zwz;
+            Ywz = m.Ywz;
+            LDbJT = m.LDbJT;
+            RDbJT = m.RDbJT;
+            ZG = m.ZG;
+        }
+
+        /// <summary>The bar stored on a line; xData is the line's buffer for AutoDraw.AppName.</summary>
+        public SteelShape(Line line, TypedValue[] xData)
+        {
+            AssLine = line;
+            B1 = line.StartPoint;
+            Start = line.EndPoint;
+            ShapeType = (short)xData[1].Value;
+            Version = (short)xData[2].Value;
+            BH = (string)xData[3].Value;
+            JbZj = new GangJinS((string)xData[4].Value);
+            Zwz = (string)xData[5].Value;
+            Ywz = (string)xData[6].Value;
+            LDbJT = (string)xData[7].Value;
+            RDbJT = (string)xData[8].Value;
+            JYB = (Point3d)xData[9].Value;
+            SL = (int)xData[10].Value;
+            BZ = (string)xData[11].Value;
+            SPJType = (string)xData[12].Value;
+            ZG = (string)xData[13].Value;
+            Position = (int)xData[14].Value;
+            Bjfw_s = (Point3d)xData[15].Value;
+            Bjfw_e = (Point3d)xData[16].Value;
+            CD = (string)xData[17].Value;
+            QZ = (int)xData[18].Value;
+            SL1 = (int)xData[19].Value;
+            Qbj = (int)xData[20].Value;
+            EndLength = (int)xData[21].Value;
+            int n = (int)xData[22].Value;
+            for (int i = 0; i < n; i++)
+            {
+                JieTous.Add(new Jietou((Point3d)xData[23 + i].Value));
+            }
+        }
+
+        public Line SourceLine => AssLine;
+        public Point3d StartPt => B1;
+        public Point3d EndPt => Start;
+        public Point3d Spt => B1;
+        public Point3d Ept => Start;
+
+        /// <summary>Unit direction from B1 to Start.</summary>
+        public Vector3d Normal => (Start - B1).GetNormal();
+
+        /// <summary>Length of the straight part.</summary>
+        public double Length => B1.DistanceTo(Start);
+
+        /// <summary>Developed length of the start end's bend (Zwz), which the joints are counted from.</summary>
+        public int StartLength => BendLength(Zwz);
+
+        /// <summary>
+        /// The lengths of an end bend added up: "200" (a leg of 200), "90 200" (angle, leg),
+        /// "90 200 500" (angle, two legs), "15*d" (a formula on the diameter); "" is no bend.
+        /// </summary>
+        public int BendLength(string wz)
+        {
+            var parts = (wz ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            double sum = 0;
+            for (int i = parts.Length > 1 ? 1 : 0; i < parts.Length; i++)
+            {
+                sum += Regex.IsMatch(parts[i], "^[0-9.]+$") ? double.Parse(parts[i]) : parts[i].Replace("d", JbZj.zj).CalcByJs();
+            }
+            return (int)Math.Round(sum);
+        }
+
+        /// <summary>
+        /// Where the joints sit, measured from the bar start including StartLength: the running sum of
+        /// the stock lengths less the overlap, half a joint after the first and a whole one after each
+        /// later (the walk of Jietou.ComputeJt).
+        /// </summary>
+        public List<double> JointPositions()
+        {
+            var result = new List<double>();
+            double pos = 0;
+            for (int i = 0; i < JieTous.Count; i++)
+            {
+                pos += JieTous[i].Distance;
+                result.Add(pos);
+                pos -= i == 0 ? JieTous[i].Length / 2 : JieTous[i].Length;
+            }
+            return result;
+        }
+
+        /// <summary>Rebuilds the joint distances from positions (the inverse of JointPositions).</summary>
+        void SetJointPositions(List<Jietou> joints, List<double> positions)
+        {
+            JieTous = new List<Jietou>();
+            for (int i = 0; i < joints.Count; i++)
+            {
+                var jt = joints[i];
+                double d = i == 0 ? positions[0] : positions[i] - positions[i - 1] + (i == 1 ? JieTous[0].Length / 2 : JieTous[i - 1].Length);
+                jt.Distance = jt.Distance2 = (int)Math.Round(d);
+                JieTous.Add(jt);
+            }
+        }
+
+        /// <summary>Position along the bar (with StartLength) of the point's projection on the line.</summary>
+        double PositionOf(Point3d pt) => StartLength + (pt - B1).DotProduct(Normal);
+
+        /// <summary>Adds a joint of the named kind at the point picked near the bar and saves the bar.</summary>
+        public void Set(string jtlx, Point3d pt)
+        {
+            var type = (JietouType)Enum.Parse(typeof(JietouType), jtlx);
+            var positions = JointPositions();
+            var joints = new List<Jietou>(JieTous);
+            double p = PositionOf(pt);
+            int at = positions.Count(x => x < p);
+            positions.Insert(at, p);
+            joints.Insert(at, new Jietou(type, EMenu.Current.JtLength(JbZj.zj), 0));
+            SetJointPositions(joints, positions);
+            GetLine(true);
+        }
+
+        /// <summary>Changes the kind of the joint nearest the point (within 300); false when none is.</summary>
+        public bool ModifyJtType(string jtlx, Point3d pt)
+        {
+            var positions = JointPositions();
+            double p = PositionOf(pt);
+            int best = -1;
+            for (int i = 0; i < positions.Count; i++)
+            {
+                if (Math.Abs(positions[i] - p) < 300 && (best < 0 || Math.Abs(positions[i] - p) < Math.Abs(positions[best] - p)))
+                    best = i;
+            }
+            if (best < 0)
+                return false;
+            var jt = JieTous[best];
+            jt.Type = (JietouType)Enum.Parse(typeof(JietouType), jtlx);
+            JieTous[best] = jt;
+            GetLine(true);
+            return true;
+        }
+
+        /// <summary>Sets the bend and joint of one end: the start end (Zwz, LDbJT) when atB1, else the other.</summary>
+        public void SetJieTou(string wz, string jt, bool atB1)
+        {
+            if (atB1)
+            {
+                Zwz = wz;
+                LDbJT = jt;
+            }
+            else
+            {
+                Ywz = wz;
+                RDbJT = jt;
+            }
+        }
+
+        /// <summary>Whether a pick hits the bar: within 50 of its line.</summary>
+        public virtual bool IsSelSteel(Point3d p)
+        {
+            double t = Math.Max(0, Math.Min(Length, (p - B1).DotProduct(Normal)));
+            return p.DistanceTo(B1 + Normal * t) <= 50;
+        }
+
+        /// <summary>The XData buffer of the bar in the layout described on the class.</summary>
+        public ResultBuffer SaveXData()
+        {
+            var bs = new List<TypedValue>
+            {
+                new TypedValue((int)DxfCode.ExtendedDataRegAppName, AutoDraw.AppName),
+                new TypedValue((int)DxfCode.ExtendedDataInteger16, ShapeType),
+                new TypedValue((int)DxfCode.ExtendedDataInteger16, version),
+                new TypedValue((int)DxfCode.ExtendedDataAsciiString, BH),
+                new TypedValue((int)DxfCode.ExtendedDataAsciiString, JbZj.ToString()),
+                new TypedValue((int)DxfCode.ExtendedDataAsciiString, Zwz),
+                new TypedValue((int)DxfCode.ExtendedDataAsciiString, Ywz),
+                new TypedValue((int)DxfCode.ExtendedDataAsciiString, LDbJT),
+                new TypedValue((int)DxfCode.ExtendedDataAsciiString, RDbJT),
+                new TypedValue((int)DxfCode.ExtendedDataXCoordinate, JYB),
+                new TypedValue((int)DxfCode.ExtendedDataInteger32, SL),
+                new TypedValue((int)DxfCode.ExtendedDataAsciiString, BZ),
+                new TypedValue((int)DxfCode.ExtendedDataAsciiString, SPJType),
+                new TypedValue((int)DxfCode.ExtendedDataAsciiString, ZG),
+                new TypedValue((int)DxfCode.ExtendedDataInteger32, Position),
+                new TypedValue((int)DxfCode.ExtendedDataXCoordinate, Bjfw_s),
+                new TypedValue((int)DxfCode.ExtendedDataXCoordinate, Bjfw_e),
+                new TypedValue((int)DxfCode.ExtendedDataAsciiString, CD),
+                new TypedValue((int)DxfCode.ExtendedDataInteger32, QZ),
+                new TypedValue((int)DxfCode.ExtendedDataInteger32, SL1),
+                new TypedValue((int)DxfCode.ExtendedDataInteger32, Qbj),
+                new TypedValue((int)DxfCode.ExtendedDataInteger32, EndLength),
+                new TypedValue((int)DxfCode.ExtendedDataInteger32, JieTous.Count),
+            };
+            foreach (var jt in JieTous)
+            {
+                // Packed as Jietou(Point3d) reads it: X = kind in the low 4 bits, Distance2 above.
+                bs.Add(new TypedValue((int)DxfCode.ExtendedDataXCoordinate, new Point3d((int)jt.Type | jt.Distance2 << 4, jt.Length, jt.Distance)));
+            }
+            return new ResultBuffer(bs.ToArray());
+        }
+
+        /// <summary>
+        /// The bar's line with its ends set to B1/Start: a new line when isNew (for the caller to add),
+        /// otherwise AssLine. save writes the XData; a colour of 0 or more is applied.
+        /// </summary>
+        public Line GetLine(bool save, bool isNew = false, int color = -1)
+        {
+            Line line = isNew || AssLine == null ? new Line(B1, Start) : AssLine;
+            if (line.StartPoint != B1)
+                line.StartPoint = B1;
+            if (line.EndPoint != Start)
+                line.EndPoint = Start;
+            if (color >= 0)
+                line.ColorIndex = color;
+            if (save)
+                line.XData = SaveXData();
+            if (AssLine == null)
+                AssLine = line;
+            return line;
+        }
+
+        /// <summary>Draws the bar: its line, the end bends square to it and the joint symbols.</summary>
+        public virtual bool WorldDraw(WorldDraw wd)
+        {
+            wd.Geometry.WorldLine(B1, Start);
+            var side = Normal.RotateBy(Math.PI / 2, Vector3d.ZAxis);
+            if (Zwz != "")
+                wd.Geometry.WorldLine(B1, B1 + side * StartLengthLeg(Zwz));
+            if (Ywz != "")
+                wd.Geometry.WorldLine(Start, Start + side * StartLengthLeg(Ywz));
+            var positions = JointPositions();
+            for (int i = 0; i < JieTous.Count; i++)
+            {
+                JieTous[i].Draw(wd, B1 + Normal * (positions[i] - StartLength), Normal, 20);
+            }
+            return true;
+        }
+
+        /// <summary>The first leg of a bend, the one drawn square to the bar.</summary>
+        int StartLengthLeg(string wz)
+        {
+            var parts = wz.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            return BendLength(parts.Length > 1 ? "0 " + parts[1] : wz);
+        }
+    }
+}
