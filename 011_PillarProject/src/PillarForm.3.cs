@@ -10,6 +10,7 @@ using Snow;
 using PillarOper;
 using Etable;
 using Enchor;
+using Editor = Snow.Editor;
 
 namespace PillarProject
 {

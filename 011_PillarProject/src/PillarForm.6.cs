@@ -46,7 +46,7 @@ namespace PillarProject
             {
                 // The delegate is created on first use and kept in a field, so later runs reuse
                 // it.
-                tv = new Action<Entity>(wj);
+                tv = new Action<Entity>(CollectRoofPoints);
             }
             editor.ForEach(tv);
             int num = 0;
@@ -80,7 +80,7 @@ namespace PillarProject
                                 string prompt = "选取标注屋檐标高文字:";
                                 if (tw == null)
                                 {
-                                    tw = new Func<Entity, bool>(wk);
+                                    tw = new Func<Entity, bool>(IsAcText2);
                                 }
                                 PromptEntityResult result2 = editor2.SelectEntity(prompt, tw);
                                 // A failed selection or text without an "H=" value only leaves the
@@ -131,7 +131,7 @@ namespace PillarProject
                                 List<Point3d> points = list;
                                 if (tx == null)
                                 {
-                                    tx = new Func<Point3d, Point2d>(wl);
+                                    tx = new Func<Point3d, Point2d>(ToPoint2d);
                                 }
                                 // The jig is rebuilt from all corners so far, so the preview shows
                                 // the whole outline.
@@ -159,7 +159,7 @@ namespace PillarProject
                     List<Point3d> points = list;
                     if (ty == null)
                     {
-                        ty = new Func<Point3d, Point2d>(wm);
+                        ty = new Func<Point3d, Point2d>(ToPoint2d2);
                     }
                     jig.AddRange(Enumerable.ToList<Point2d>(Enumerable.Select<Point3d, Point2d>(points, ty)));
                 }
@@ -304,7 +304,7 @@ namespace PillarProject
             string prompt = "选择墙线预选区:";
             if (tz == null)
             {
-                tz = new Func<Entity, bool>(wn);
+                tz = new Func<Entity, bool>(IsNotNull2);
             }
             // The first selection only gathers candidates. The layer picks below decide which of
             // them are used.
@@ -321,7 +321,7 @@ namespace PillarProject
                     string str = "选择墙线预选区图层:";
                     if (ua == null)
                     {
-                        ua = new Func<Entity, bool>(wo);
+                        ua = new Func<Entity, bool>(IsLineOrPolylineOrArc);
                     }
                     PromptEntityResult result2 = editor2.SelectEntity(str, ua);
                     // Ending the layer pick builds walls from every layer chosen so far. Choosing
@@ -331,7 +331,7 @@ namespace PillarProject
                         List<Entity> list3 = list2;
                         if (ub == null)
                         {
-                            ub = new Action<Entity>(wp);
+                            ub = new Action<Entity>(HideEntity3);
                         }
                         // ub runs over every candidate, not only those on chosen layers.
                         list3.ForEach(ub);
@@ -392,7 +392,7 @@ namespace PillarProject
                         List<Entity> edges = list4;
                         if (uc == null)
                         {
-                            uc = new Comparison<Entity>(wq);
+                            uc = new Comparison<Entity>(CompareLineStartX);
                         }
                         // Only the straight edges are sorted; arcs are appended after them
                         // unsorted.
@@ -523,7 +523,7 @@ namespace PillarProject
             string prompt = "选择轴网或者柱:";
             if (ud == null)
             {
-                ud = new Func<Entity, bool>(wr);
+                ud = new Func<Entity, bool>(IsWallType);
             }
             PromptEntitySResult result = editor.SelectEntityS(prompt, ud);
             if (result.Status != PromptStatus.OK)

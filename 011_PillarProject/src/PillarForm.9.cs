@@ -480,6 +480,11 @@ namespace PillarProject
             {
                 mPts = new List<Point2d>();
             }
+            /// <summary>pt is the slot AddRange appends after the given corners.</summary>
+            public PointJig(Point2d pt) : this()
+            {
+                p = pt;
+            }
             public override void WorldDraw(Point3d pt, Geometry g)
             {
                 // The last point always follows the cursor. The list must hold at least one point

@@ -124,7 +124,7 @@ namespace PillarProject
             ToolStripControlHost tb = new ToolStripControlHost(mColorBox);
             toolStrip5.Items.Add(tb);
             // Floor tools stay disabled until a project supplies a floor grid.
-            if (this.FloorGridView == null)
+            if (FloorGridView == null)
             {
                 toolStrip5.Enabled = false;
             }
@@ -136,7 +136,7 @@ namespace PillarProject
         private void _ChangeSelectIndex(object sender, EventArgs e)
         {
 
-            if (this.FloorGridView == null) return;
+            if (FloorGridView == null) return;
             if (mColorBox.SelectedIndex == -1) return;
             // Index 7 is the custom-colour entry. After the dialog, the selection is reset to -1
             // so the box falls back to drawing defaultColor and 7 can be picked again. The reset
@@ -307,11 +307,11 @@ namespace PillarProject
         {
             panel3.Controls.Add(FloorGridView);
             FloorGridView.BringToFront();
-            this.FloorGridView.DoubleClickFloor += new DoubleClickFloorEventHandler(this._DoubleClickFloor);
-            this.FloorGridView.RightClickFloor += new RightClickFloorEventHandler(this._RightClickFloor);
-            this.FloorGridView.Enabled = false;
-            this.FloorGridView.GetCurFloor = GetCurFloor;
-            this.FloorGridView.ChangeTimer += new ChangeTimerEventHandler(this.ChangeTimer);
+            FloorGridView.DoubleClickFloor += new DoubleClickFloorEventHandler(this._DoubleClickFloor);
+            FloorGridView.RightClickFloor += new RightClickFloorEventHandler(this._RightClickFloor);
+            FloorGridView.Enabled = false;
+            FloorGridView.GetCurFloor = GetCurFloor;
+            FloorGridView.ChangeTimer += new ChangeTimerEventHandler(this.ChangeTimer);
             // FloorGridView.Internal is in minutes. For example, 5 gives 300000 ms.
             this.timer1.Interval = FloorGridView.Internal * 60 * 1000;
             this.timer1.Start();
@@ -323,14 +323,14 @@ namespace PillarProject
             // Walls are written back to the floor that is still current before PillarFloor.Current
             // and sd.Tag move to the new floor. Reversing the order would store the grid on the
             // wrong floor.
-            this.mWallGridView.SaveToFloor();
+            mWallGridView.SaveToFloor();
             PillarFloor.Current = floor;
             sd.Tag = floor;
             sd.DimTypeS = floor.Ents.mDimTypes;
             this.sd.LoadEntityS(floor.Ents);
             // A fresh project, or one with no stored view, is shown whole. fNew is cleared so only
             // the first floor after New skips the stored matrix.
-            if (this.FloorGridView.DisplayMat == null || fNew)
+            if (FloorGridView.DisplayMat == null || fNew)
             {
                 sd.ShowAll();
                 fNew = false;
@@ -573,7 +573,7 @@ namespace PillarProject
                 StickEditForm.stickEditForm.Close();
                 StickEditForm.stickEditForm.Dispose();
             }
-            if (this.FloorGridView != null)
+            if (FloorGridView != null)
             {
                 if (MessageBox.Show("工程已经打开，是否保存？", "温馨提示：", MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
                 {
@@ -624,7 +624,7 @@ namespace PillarProject
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void 打开图纸ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (this.FloorGridView == null) return;
+            if (FloorGridView == null) return;
             OpenFileDialog ofd = new OpenFileDialog();
             ofd.InitialDirectory = "/结构电子化处理_数据存储/数据/dwg";
             ofd.Filter = "dwg文件(*.dwg)|*.dwg|dwg文件(*.dwg)|*.dxf";
