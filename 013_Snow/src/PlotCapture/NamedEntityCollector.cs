@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Snow;
 using Grand;
-using LlEgbBDXl6svHyPUnT;
 
 namespace PlotCapture
 {
@@ -32,7 +31,7 @@ namespace PlotCapture
 		public void CommitPending()
 		{
 			// Anything counted in slots 1 or 2 means real content was drawn since the last commit.
-			if (N7HiO5oak0[1] > 0 || N7HiO5oak0[2] > 0)
+			if (HitCounts[1] > 0 || HitCounts[2] > 0)
 			{
 				//有当前对象
 				if (CurrentName != null)
@@ -45,9 +44,9 @@ namespace PlotCapture
 			}
 			// The counters are reset on every call, whether or not anything was captured, so the
 			// next primitive is judged on its own.
-			N7HiO5oak0[2] = 0;
-			N7HiO5oak0[1] = 0;
-			N7HiO5oak0[0] = 0;
+			HitCounts[2] = 0;
+			HitCounts[1] = 0;
+			HitCounts[0] = 0;
 		}
 		//绘制直线
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.Drawing;
 using Grand;
 using Snow;
-using zChP0Lc8YDaligWkH5;
 
 namespace Plotting
 {
 	//2D切割图元类
-	internal class IntersectionTracer : Geometry, uCQmibdGhrOMbysoYd
+	internal class IntersectionTracer : Geometry, IDevice
 	{
 		//当前矩阵
 		protected Matrax3d Transform;

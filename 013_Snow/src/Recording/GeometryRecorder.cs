@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using LlEgbBDXl6svHyPUnT;
-using xkhSDeZbGLbJKTJoFQH;
 using Grand;
 using Snow;
 
@@ -14,7 +12,7 @@ namespace Recording
     /// </summary>
     class GeometryRecorder : GraphicsBase
     {
-        internal Bound3d Bounds;
+        internal Bound3d Bounds = new Bound3d();
 
         bool suspended = false;
 
@@ -106,7 +104,7 @@ namespace Recording
                 ll[i] = GlyphTable.GetGlyphOutline(text[i]);
                 // Each glyph's advance depends on height a and on c; their sum is the width of the
                 // one-line string.
-                plist[i] = ll[i].T2Vbd37g3r(a, c);
+                plist[i] = ll[i].GetTextExtent(a, c);
                 xlen += plist[i];
             }
 
@@ -177,11 +175,11 @@ namespace Recording
             for (int i = 0; i < len; ++i)
             {
                 ll[i] = GlyphTable.GetGlyphOutline(text[i]);
-                plist[i] = ll[i].T2Vbd37g3r(a, c);
+                plist[i] = ll[i].GetTextExtent(a, c);
 
                 // A newline closes the current line: its width is kept for the widest-line measure
                 // and it adds no width of its own.
-                if (ll[i].HHabRNjkGx == '\n')
+                if (ll[i].GData == '\n')
                 {
                     xs[xs_position++] = new Point2d(ll_len, offy);
                     offy -= lhy;
@@ -459,7 +457,7 @@ namespace Recording
         {
             // Every recorded point is mapped through the current transformation first, so Bounds
             // is in transformed coordinates.
-            Bounds.Add(ogMOnd2ZOa * p);
+            Bounds.Add(WorldMatrix * p);
         }
         [MethodImpl(MethodImplOptions.NoInlining)] private void AddPoint2d(Point2d p)
         {

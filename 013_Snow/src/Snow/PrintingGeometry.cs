@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
-using Ector;
 using Grand;
 
 namespace Snow
@@ -71,6 +70,8 @@ namespace Snow
             PointF p = new PointF((float)pt.X, (float)pt.Y);
             return p;
         }
+        /// <summary>For subclasses that send the drawing elsewhere than a Graphics (014 OutGeometry): identity mapping.</summary>
+        protected PrintingGeometry() : this(null, new Point2d(0, 0), new Point2d(0, 0), new Point2d(1, 1), 0, 1, 1, null) { }
         public PrintingGeometry(Graphics g, Point2d minPt, Point2d maxPt, Point2d zs, int colorMode, float lineW, float textLineW, Dictionary<string, DimType> dims)
             : base(null, dims)
         {

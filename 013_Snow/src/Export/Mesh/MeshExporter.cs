@@ -181,7 +181,7 @@ namespace Export.Mesh
                     }
             };
             PolygonTessellator tessellator = new PolygonTessellator(AddPoint, SetNormal, SetMode, ResetMode);
-            tessellator.Tesselate(pPoint3Ds, true);
+            tessellator.Tessellate(pPoint3Ds, true);
         }
 
         public override void DrawLine(Point2d u, Point2d v, double w, double o)
