@@ -26,14 +26,18 @@ namespace Forming
         /// <summary>Flipped by each click of a click grip that has no Click of its own.</summary>
         public bool Checked;
         private readonly int mWidth, mHeight, mGap;
+        /// <summary>For an end grip, the neighbouring point its segment runs from.</summary>
+        private readonly Pointf? mNeighbour;
 
         public Grip(Pointf pt, object data) : this(pt, data, false) { }
         public Grip(Pointf pt, object data, bool inputMove) { Point = pt; Data = data; InputMove = inputMove; }
+        /// <summary>An end grip: typed lengths and the Shift lock go from neighbour, along the end segment.</summary>
+        public Grip(Pointf pt, object data, Pointf neighbour) : this(pt, data, true) { mNeighbour = neighbour; }
         /// <summary>A click grip: a width × height pixel box, gap pixels right of the point.</summary>
         public Grip(Pointf pt, int width, int height, int gap) { Point = pt; IsClick = true; mWidth = width; mHeight = height; mGap = gap; }
 
         /// <summary>Where typed lengths and the Shift lock are measured from.</summary>
-        public Pointf LPoint { get { return Point; } }
+        public Pointf LPoint { get { return mNeighbour ?? Point; } }
 
         /// <summary>The pixel box of a click grip drawn for screen point pt.</summary>
         public Rectangle GetRect(Point pt) { return new Rectangle(pt.X + mGap, pt.Y - mHeight / 2, mWidth, mHeight); }
@@ -95,7 +99,8 @@ namespace Forming
 
         /// <summary>
         /// Typed input while the grip is held (InputMove grips): "dx,dy" moves it by that offset, a
-        /// single number moves it that far towards pt. True when the figure was moved.
+        /// single number puts it that far from LPoint towards pt (for an end grip, the end segment's
+        /// length). True when the figure was moved.
         /// </summary>
         protected virtual bool InPutString(string txt, Pointf pt)
         {
@@ -104,7 +109,7 @@ namespace Forming
             float a, b;
             Vectorf v;
             if (parts.Length == 2 && float.TryParse(parts[0], out a) && float.TryParse(parts[1], out b)) v = new Vectorf(a, b);
-            else if (parts.Length == 1 && float.TryParse(parts[0], out a) && (pt - Point).LengthSqrd() > 0) v = (pt - Point).Normal() * a;
+            else if (parts.Length == 1 && float.TryParse(parts[0], out a) && (pt - LPoint).LengthSqrd() > 0) v = LPoint + (pt - LPoint).Normal() * a - Point;
             else return false;
             if (Entity == null || Entity.Doc == null) return false;
             Move(Entity.Doc, true, Point + v);

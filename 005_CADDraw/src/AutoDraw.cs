@@ -10,11 +10,8 @@ using Autodesk.AutoCAD.Geometry;
 using CADDraw.Shape;
 using CADDraw.Attributes;
 using CADDraw.MoBan;
-using CADDraw.Exceptions;
 using Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.AutoCAD.Windows;
-using CADDraw.Model;
-using NPOI.HSSF.Extractor;
 using CoreApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 namespace CADDraw
@@ -62,6 +59,8 @@ namespace CADDraw
         public static string LayerName_GuJin = "AI_剖切标高";
         public static string LayerName_3d = "AI_3d图形元素";
         public static bool BoBaoYY = false;
+        /// <summary>The plug-in's version, shown by the 信息 button.</summary>
+        public static string AppVersion => typeof(AutoDraw).Assembly.GetName().Version.ToString();
         #endregion
         public void Initialize()
         {

@@ -498,6 +498,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         public string DimensionText { get; set; } = "";
         public ObjectId DimensionStyle { get; set; }
+        /// <summary>DIMLFAC: the measured length shown in the text is multiplied by this.</summary>
+        public double Dimlfac { get; set; } = 1;
+        /// <summary>DIMTXT: height of the dimension text, before Dimscale.</summary>
+        public double Dimtxt { get; set; } = 2.5;
+        /// <summary>DIMSCALE: overall scale of the dimension's sizes (text height, arrows).</summary>
+        public double Dimscale { get; set; } = 1;
     }
 
     public class AlignedDimension : Dimension

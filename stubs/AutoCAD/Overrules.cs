@@ -19,7 +19,37 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public class GripDataCollection : List<GripData> { }
 
-    public abstract class Overrule : Autodesk.AutoCAD.Runtime.RXObject { }
+    /// <summary>
+    /// Base of the overrules. AddOverrule/RemoveOverrule keep the registry of rules per class; Overruling switches them
+    /// all on or off; SetXDataFilter limits a rule to objects carrying XData of that application.
+    /// </summary>
+    public abstract class Overrule : Autodesk.AutoCAD.Runtime.RXObject
+    {
+        private static readonly List<(Autodesk.AutoCAD.Runtime.RXClass cls, Overrule rule)> registered = new List<(Autodesk.AutoCAD.Runtime.RXClass, Overrule)>();
+        public static bool Overruling { get; set; }
+        internal string XDataFilter { get; private set; }
+
+        public static void AddOverrule(Autodesk.AutoCAD.Runtime.RXClass targetClass, Overrule overrule, bool bAddAtLast)
+        {
+            if (bAddAtLast) registered.Add((targetClass, overrule)); else registered.Insert(0, (targetClass, overrule));
+        }
+
+        public static void RemoveOverrule(Autodesk.AutoCAD.Runtime.RXClass targetClass, Overrule overrule) =>
+            registered.RemoveAll(r => r.cls.Equals(targetClass) && r.rule == overrule);
+
+        /// <summary>Whether the rule is registered for the object's class (or a base class) and its XData filter matches.</summary>
+        public static bool HasOverrule(Autodesk.AutoCAD.Runtime.RXObject overruledSubject, Autodesk.AutoCAD.Runtime.RXClass overruleClass) =>
+            Overruling && registered.Any(r => r.cls.Type.IsInstanceOfType(overruledSubject) && overruleClass.Type.IsInstanceOfType(r.rule)
+                && (r.rule.XDataFilter == null || (overruledSubject as DBObject)?.GetXDataForApplication(r.rule.XDataFilter) != null));
+
+        public void SetXDataFilter(string appName) => XDataFilter = appName;
+    }
+
+    /// <summary>A 3D solid; the stand-in keeps no body (no modelling kernel), only the entity's common data.</summary>
+    public class Solid3d : Entity
+    {
+        internal override string DxfName => "3DSOLID";
+    }
 
     public class DrawableOverrule : Overrule
     {
@@ -123,6 +153,19 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         internal List<ObjectId> attributes = new List<ObjectId>();
         public AttributeCollection AttributeCollection => new AttributeCollection(this);
+
+        /// <summary>Points the reference at its own anonymous copy (*U) of its block, so edits of that block no longer reach it.</summary>
+        public void ConvertToStaticBlock()
+        {
+            var source = (BlockTableRecord)BlockTableRecord.Target;
+            var table = (BlockTable)Database.BlockTableId.Target;
+            int n = 1;
+            while (table.Has("*U" + n)) n++;
+            var copy = new BlockTableRecord { Name = "*U" + n, Origin = source.Origin };
+            table.Add(copy);
+            foreach (Entity e in source.Entities()) copy.AppendEntity((Entity)e.Clone());
+            BlockTableRecord = copy.ObjectId;
+        }
     }
 }
 

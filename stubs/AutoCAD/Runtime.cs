@@ -51,8 +51,19 @@ namespace Autodesk.AutoCAD.Runtime
         protected virtual void DeleteUnmanagedObject() { }
     }
 
+    /// <summary>The runtime class of an object type (RXObject.GetClass).</summary>
+    public sealed class RXClass
+    {
+        internal RXClass(Type type) { Type = type; }
+        internal Type Type { get; }
+        public string Name => Type.Name;
+        public override bool Equals(object obj) => obj is RXClass c && c.Type == Type;
+        public override int GetHashCode() => Type.GetHashCode();
+    }
+
     public abstract class RXObject : DisposableWrapper
     {
+        public static RXClass GetClass(Type type) => new RXClass(type);
         public virtual object Clone() => MemberwiseClone();
         public virtual void CopyFrom(RXObject other) { }
     }

@@ -77,6 +77,25 @@ namespace Suite.Tests.Forming
         }
 
         [Fact]
+        public void TypedLength_OnALineEndGrip_IsTheLineLengthTowardsTheCursor()
+        {
+            using (Form f = new Form())
+            {
+                Canvas c = Open(f);
+                fLine l = new fLine(new Pointf(0, 0), new Pointf(100, 0));
+                c.Entitys.Add(l);
+                c.Press(60, 290);            // selects the line
+                c.Press(210, 290);           // takes the grip of its end (100,0)
+                object grip = typeof(global::Forming.Forming).GetField("SeleGrip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
+                MethodInfo input = typeof(Grip).GetMethod("I_InPutString", BindingFlags.NonPublic | BindingFlags.Instance);
+                Assert.True((bool)input.Invoke(grip, new object[] { "50", new Pointf(300, 400) }));
+                Assert.Equal(new Pointf(0, 0), l.Start);
+                Assert.Equal(30f, l.End.X, 3);
+                Assert.Equal(40f, l.End.Y, 3);
+            }
+        }
+
+        [Fact]
         public void TextWidth_FollowsTheShxCells()
         {
             if (TextType.InsideTextType == null) TextType.InsideTextType = new TextType();

@@ -6,7 +6,6 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 using CADDraw;
 using CADDraw.Control;
-using CADDraw.Properties;
 
 namespace CADDraw.Control
 {

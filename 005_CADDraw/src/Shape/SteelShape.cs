@@ -18,7 +18,7 @@ namespace CADDraw.Shape
     /// 11 BZ, 12 SPJType, 13 ZG, 14 Position, 15 Bjfw_s, 16 Bjfw_e; then 17 CD, 18 QZ, 19 SL1, 20 Qbj,
     /// 21 EndLength, 22 the joint count and one packed point per joint (see Jietou(Point3d)).
     /// </summary>
-    public class SteelShape
+    public class SteelShape : ShapeBase
     {
         const short version = 3;
 

@@ -4,6 +4,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.GraphicsInterface;
+using Autodesk.AutoCAD.Runtime;
 using AcApplication = Autodesk.AutoCAD.ApplicationServices.Application;
 
 namespace CADDraw.Tool
@@ -187,5 +188,31 @@ namespace CADDraw.Tool
             while (angle > a[i]) i++;
             return k[i - 1] + (k[i] - k[i - 1]) * (angle - a[i - 1]) / (a[i] - a[i - 1]);
         }
+
+        /// <summary>The overrules started by StartOverRule, with the entity class each one was added for.</summary>
+        private static readonly System.Collections.Generic.List<(RXClass cls, Overrule rule)> startedRules = new System.Collections.Generic.List<(RXClass, Overrule)>();
+
+        /// <summary>
+        /// Adds the overrule for the entity type, limited to entities carrying XData of appName, and
+        /// switches overruling on.
+        /// </summary>
+        public static void StartOverRule(Type entityType, Overrule rule, string appName)
+        {
+            RXClass cls = RXObject.GetClass(entityType);
+            Overrule.AddOverrule(cls, rule, false);
+            rule.SetXDataFilter(appName);
+            startedRules.Add((cls, rule));
+            Overrule.Overruling = true;
+        }
+
+        /// <summary>Removes every overrule StartOverRule added.</summary>
+        public static void EndOverRule()
+        {
+            foreach (var (cls, rule) in startedRules) Overrule.RemoveOverrule(cls, rule);
+            startedRules.Clear();
+        }
+
+        /// <summary>Run when the plug-in is unloaded: its overrules are taken off the drawing display.</summary>
+        public static void OnUnload() => EndOverRule();
     }
 }

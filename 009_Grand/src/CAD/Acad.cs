@@ -310,6 +310,10 @@ namespace Grand.CAD
         public double Measurement { get { return As<AlignedDimension>().Measurement; } }
         /// <summary>The text written in place of the measurement; "" when the measurement is shown.</summary>
         public string TextOverride { get { return As<Dimension>().DimensionText; } }
+        /// <summary>Factor the measured length is multiplied by in a dimension's text (DIMLFAC).</summary>
+        public double LinearScaleFactor { get { return As<Dimension>().Dimlfac; } }
+        /// <summary>Height of a dimension's text before its ScaleFactor (DIMTXT).</summary>
+        public double TextHeight { get { return As<Dimension>().Dimtxt; } }
 
         /// <summary>The two extension-line points and the dimension-line point.</summary>
         public Point2d[] DimPoint()
@@ -330,8 +334,12 @@ namespace Grand.CAD
         public string TextString { get { return As<DBText>().TextString; } set { As<DBText>().TextString = value; } }
         public double Height { get { return As<DBText>().Height; } set { As<DBText>().Height = value; } }
         public double Rotation { get { return As<DBText>().Rotation; } set { As<DBText>().Rotation = value; } }
-        /// <summary>Width factor of a text.</summary>
-        public double ScaleFactor { get { return As<DBText>().WidthFactor; } set { As<DBText>().WidthFactor = value; } }
+        /// <summary>Width factor of a text; a dimension's overall scale (DIMSCALE).</summary>
+        public double ScaleFactor
+        {
+            get { return mEnt is Dimension ? ((Dimension)mEnt).Dimscale : As<DBText>().WidthFactor; }
+            set { As<DBText>().WidthFactor = value; }
+        }
         /// <summary>0 left, 1 centre, 2 right, 3 aligned ... (AcHorizontalAlignment).</summary>
         public int HorizontalAlignment
         {
