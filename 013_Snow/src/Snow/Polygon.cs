@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Grand;
+using Clipper2Lib;
 
 namespace Snow
 {
@@ -56,6 +57,12 @@ namespace Snow
             }
             return inside ? 1 : 0;
         }
+
+        /// <summary>The parts of a inside b, or null when they do not overlap.</summary>
+        public static PolygonList operator &(Polygon a, Polygon b) { return new PolygonList { a } & b; }
+
+        /// <summary>The parts of a outside b (holes oppositely oriented), or null when none is left.</summary>
+        public static PolygonList operator -(Polygon a, Polygon b) { return new PolygonList { a } - b; }
     }
 
     /// <summary>Several outlines, for example the pieces of a clipped polygon.</summary>
@@ -70,6 +77,44 @@ namespace Snow
                 foreach (Polygon p in this) b.Merge(p.Bound);
                 return b;
             }
+        }
+
+        /// <summary>The parts of the region a inside b, or null when they do not overlap.</summary>
+        public static PolygonList operator &(PolygonList a, Polygon b) { return Clip(a, b, true); }
+
+        /// <summary>The parts of the region a outside b, or null when none is left.</summary>
+        public static PolygonList operator -(PolygonList a, Polygon b) { return Clip(a, b, false); }
+
+        /// <summary>
+        /// Clips the region of a (nonzero winding, so oppositely oriented pieces are holes) by b,
+        /// whatever b's orientation. The pieces keep a's orientation: outlines turn like the
+        /// summed area of a, holes the other way. Coordinates are kept to 1e-6.
+        /// </summary>
+        static PolygonList Clip(PolygonList a, Polygon b, bool intersect)
+        {
+            PathsD subject = new PathsD(), clip = new PathsD { ToPath(b) };
+            double area = 0;
+            foreach (Polygon p in a) { subject.Add(ToPath(p)); area += p.Area(); }
+            PathsD paths = intersect ? Clipper.Intersect(subject, clip, FillRule.NonZero, 6)
+                : Clipper.Difference(subject, clip, FillRule.NonZero, 6);
+            PolygonList result = new PolygonList();
+            foreach (PathD path in paths)
+            {
+                List<Point2d> pts = new List<Point2d>(path.Count);
+                foreach (PointD pt in path) pts.Add(new Point2d(pt.x, pt.y));
+                // Clipper gives outlines a positive area.
+                if (area < 0) pts.Reverse();
+                Polygon pg = Polygon.Create(pts);
+                if (pg != null) result.Add(pg);
+            }
+            return result.Count == 0 ? null : result;
+        }
+
+        static PathD ToPath(Polygon p)
+        {
+            PathD path = new PathD(p.Count);
+            foreach (Point2d pt in p) path.Add(new PointD(pt.X, pt.Y));
+            return path;
         }
     }
 }
