@@ -59,8 +59,14 @@ namespace GrandTests
         [Fact]
         public void Bytes_And_Stream_RoundTrip()
         {
+            // Sizes the 010 files read back: 5 bytes per stirrup spec (Shape, Arounds, LeadWire), 2 per JB_ZJ (PillarVert).
             JB_2ZJ_2JJ_BTE a = "C8/10@100/200(2)";
+            Assert.Equal(5, a.GetBytes().Length);
             Assert.True(a == new JB_2ZJ_2JJ_BTE(a.GetBytes()));
+            JB_2ZJ_2JJ s = a;
+            Assert.True(s == new JB_2ZJ_2JJ(s.GetBytes()) && s.GetBytes().Length == 5);
+            JB_ZJ z = "B20";
+            Assert.True(z == JB_ZJ.To(z.GetBytes()) && z.GetBytes().Length == 2);
             FStream f = new FStream();
             JB_ZJ_JJ b = "C12@150";
             b.Write(f);

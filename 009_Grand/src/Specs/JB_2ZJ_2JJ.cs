@@ -20,7 +20,7 @@ namespace Grand
         public JB_2ZJ_2JJ(JB jb, ZJ zj1, ZJ zj2, int jj1, int jj2) { JB = jb; ZJ1 = zj1; ZJ2 = zj2; JJ1 = jj1; JJ2 = jj2; }
 
         /// <summary>The bytes of <see cref="GetBytes"/>.</summary>
-        public JB_2ZJ_2JJ(byte[] b) : this(b[0], BitConverter.ToSingle(b, 1), BitConverter.ToSingle(b, 5), BitConverter.ToInt32(b, 9), BitConverter.ToInt32(b, 13)) { }
+        public JB_2ZJ_2JJ(byte[] b) : this(b[0], (int)b[1], (int)b[2], b[3], b[4]) { }
 
         internal static JB_2ZJ_2JJ From(Match m)
         {
@@ -48,16 +48,11 @@ namespace Grand
         public string RepString { get { return JBZJString(true) + JJString(); } }
         public override string ToString() { return JBZJString(false) + JJString(); }
 
-        public byte[] GetBytes()
-        {
-            byte[] b = new byte[17];
-            b[0] = JB.ToByte();
-            BitConverter.GetBytes(ZJ1.ToSingle()).CopyTo(b, 1);
-            BitConverter.GetBytes(ZJ2.ToSingle()).CopyTo(b, 5);
-            BitConverter.GetBytes(JJ1).CopyTo(b, 9);
-            BitConverter.GetBytes(JJ2).CopyTo(b, 13);
-            return b;
-        }
+        /// <summary>
+        /// 5 bytes, as 010 LeadWire/Arounds read them back: grade, diameters in whole mm, spacings in mm
+        /// (one byte each, so spacings above 255 do not survive).
+        /// </summary>
+        public byte[] GetBytes() { return new byte[] { JB.ToByte(), (byte)ZJ1.ToInt32(), (byte)ZJ2.ToInt32(), (byte)JJ1, (byte)JJ2 }; }
 
         public static implicit operator JB_2ZJ_2JJ(string text)
         {

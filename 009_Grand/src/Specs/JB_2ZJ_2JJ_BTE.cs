@@ -22,7 +22,7 @@ namespace Grand
         public JB_2ZJ_2JJ_BTE(JB_2ZJ_2JJ v, int seat) { JB = v.JB; ZJ1 = v.ZJ1; ZJ2 = v.ZJ2; JJ1 = v.JJ1; JJ2 = v.JJ2; Seat = seat; }
 
         /// <summary>The bytes of <see cref="GetBytes"/>.</summary>
-        public JB_2ZJ_2JJ_BTE(byte[] b) : this(new JB_2ZJ_2JJ(b), b.Length >= 21 ? BitConverter.ToInt32(b, 17) : 0) { }
+        public JB_2ZJ_2JJ_BTE(byte[] b) : this(new JB_2ZJ_2JJ(b), b[0] >> 4) { JB = b[0] & 0x0F; }
 
         /// <summary>The first pier stirrup spec in the text, or null; replaceIt cuts it out of the text.</summary>
         public static JB_2ZJ_2JJ_BTE? Extract(ref string text, bool replaceIt = false)
@@ -44,11 +44,14 @@ namespace Grand
         public string RepString { get { return ((JB_2ZJ_2JJ)this).RepString + SeatString; } }
         public override string ToString() { return ((JB_2ZJ_2JJ)this).ToString() + SeatString; }
 
+        /// <summary>
+        /// The 5 bytes of <see cref="JB_2ZJ_2JJ.GetBytes"/> (010 Shape.Read takes exactly 5), with Seat in the
+        /// high half of the grade byte: grades and seats 0–15.
+        /// </summary>
         public byte[] GetBytes()
         {
-            byte[] b = new byte[21];
-            ((JB_2ZJ_2JJ)this).GetBytes().CopyTo(b, 0);
-            BitConverter.GetBytes(Seat).CopyTo(b, 17);
+            byte[] b = ((JB_2ZJ_2JJ)this).GetBytes();
+            b[0] = (byte)(b[0] & 0x0F | Seat << 4);
             return b;
         }
 

@@ -40,16 +40,10 @@ namespace Grand
         public string RepString { get { return ZJ.IsZero ? "" : JB.RepString + ZJ; } }
         public override string ToString() { return ZJ.IsZero ? "" : JB.ToString() + ZJ; }
 
-        /// <summary>5 bytes: grade, then the diameter as float (the layout of Write).</summary>
-        public byte[] GetBytes()
-        {
-            byte[] b = new byte[5];
-            b[0] = JB.ToByte();
-            BitConverter.GetBytes(ZJ.ToSingle()).CopyTo(b, 1);
-            return b;
-        }
+        /// <summary>2 bytes: grade, then the diameter in whole mm (010 PillarVert.Open reads exactly two).</summary>
+        public byte[] GetBytes() { return new byte[] { JB.ToByte(), (byte)ZJ.ToInt32() }; }
 
-        public static JB_ZJ To(byte[] b) { return new JB_ZJ(b[0], BitConverter.ToSingle(b, 1)); }
+        public static JB_ZJ To(byte[] b) { return new JB_ZJ(b[0], (int)b[1]); }
 
         public static implicit operator JB_ZJ(string text) { return From(text); }
         /// <summary>A count before the spec gives the count+spec text, "4" + C25 = "4C25".</summary>
