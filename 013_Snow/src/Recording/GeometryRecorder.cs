@@ -418,10 +418,12 @@ namespace Recording
         }
 
         /// <summary>
-        /// Cylinders add nothing to the bounds.
+        /// A cylinder covers its two axis ends grown by the larger radius every way.
         /// </summary>
         public override void DrawCylinder(Point3d s, Point3d e, double r1, double r2)
         {
+            var r = new Vector3d(1, 1, 1) * Math.Max(Math.Abs(r1), Math.Abs(r2));
+            AddPoint3d(s - r); AddPoint3d(s + r); AddPoint3d(e - r); AddPoint3d(e + r);
         }
 
 

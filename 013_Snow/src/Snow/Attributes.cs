@@ -15,8 +15,7 @@ namespace Snow
         /// <summary>Set by the host; plug-ins call it with a service key. Null until a host sets it.</summary>
         public static CommandHandler Command;
         /// <summary>Set by the host; makes an entity from a type name and arguments.</summary>
-        /// <remarks>Returns object until Snow.Entity exists.</remarks>
-        public static Func<string, object[], object> CreatorEntity;
+        public static Func<string, object[], Entity> CreatorEntity;
 
         public string ControlName { get; set; }
         public string ImageName { get; set; }

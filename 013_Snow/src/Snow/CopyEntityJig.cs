@@ -11,6 +11,14 @@ namespace Snow {
 		private Point3d basePoint;
 		private int type;
 
+		/// <summary>Copies of entities following the cursor from basePoint: type 0 moved, 1 mirrored.</summary>
+		public CopyEntityJig(Point3d basePoint, Entity[] entities, int type) {
+			this.basePoint = basePoint;
+			Entities = entities;
+			this.type = type;
+			Bukt5ARqwb = basePoint;
+		}
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override void WorldDraw(Point3d pt,Geometry g) {
 		  // Dividing by zoom gives screen distance: at zoom 2 a world distance of 20 is 10, under

@@ -8,6 +8,8 @@ namespace Snow {
 	public class PlaceEntityJig : DrawJig {
 		internal Entity entity;
 
+		public PlaceEntityJig(Entity e) { entity = e; }
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override void WorldDraw(Point3d pt,Geometry g) {
 		    // Push and pop confine the cursor translation to this drawing; the entity itself is

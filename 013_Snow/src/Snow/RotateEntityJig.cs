@@ -14,6 +14,15 @@ namespace Snow
 		internal Entity[] Entities;
 		private Point3d basePoint;
 		private Vector2d vector;
+
+		/// <summary>Copies of entities turned about basePoint by the angle from vector to the cursor.</summary>
+		public RotateEntityJig(Point3d basePoint, Vector2d vector, Entity[] entities)
+		{
+			this.basePoint = basePoint;
+			this.vector = vector;
+			Entities = entities;
+			Bukt5ARqwb = basePoint;
+		}
 		                         
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override void WorldDraw(Point3d pt,Geometry g)

@@ -30,6 +30,43 @@ namespace TextTools
                 FindTextBox(ltse, pt);
             }
         }
+        /// <summary>Starts editing the first text under pt that its entity marked with Geometry.EditText.</summary>
+        void FindTextBox(List<Entity> es, System.Drawing.Point pt)
+        {
+            foreach (Entity e in es)
+            {
+                object key = Doc.EditTextAt(e, pt);
+                if (key != null) { Doc.duJWjOnSQT(new ReceiveTool(e, key)); return; }
+            }
+        }
+
+        /// <summary>Takes the typed text into the entity's ReceiveInput as one undo step.</summary>
+        internal class ReceiveTool : ToolBase
+        {
+            readonly Entity entity;
+            readonly object key;
+            public ReceiveTool(Entity e, object key) { entity = e; this.key = key; }
+            public override bool Initialization()
+            {
+                Doc.SetMouseString3(key.ToString());
+                Doc.j3lTkoCuEl = true;
+                return true;
+            }
+            public override void LMouseDown(System.Drawing.Point pt) { Doc.duJWjOnSQT(null); }
+            public override void InputString(string text)
+            {
+                RevokeModify rm = new RevokeModify(entity);
+                if (entity.ReceiveInput(key.ToString(), text))
+                {
+                    Doc.StartRecord();
+                    Doc.AddRecord(rm);
+                    Doc.EndRecord();
+                    entity.Created();
+                }
+                Doc.duJWjOnSQT(null);
+            }
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void RMouseDown(System.Drawing.Point pt)
         {
