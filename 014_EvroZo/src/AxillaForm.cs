@@ -8,7 +8,7 @@ using System.Windows.Forms;
 namespace EvroZo
 {
     [Snow.Snow(ControlName ="加腋板底钢筋计算", ImageName = "")]
-    public class AxillaForm : UserControl
+    public partial class AxillaForm : UserControl
     {
         /// <summary>
         /// A single instance shared by every panel.

@@ -182,7 +182,7 @@ namespace EvroZo
 			if (viewForm == null || viewForm.IsDisposed)
 			{
 				viewForm = new JCForm(this);
-				viewForm.SetEntityS(EntityS, dimTypeS);
+				viewForm.LoadEntities(EntityS, dimTypeS);
 				viewForm.FormClosing += new FormClosingEventHandler(viewForm_FormClosing);
 			}
 			viewForm.Text = Name;
@@ -224,7 +224,7 @@ namespace EvroZo
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal bool IsChange()
 		{
-			bool result = isChanged || (IsOpen && viewForm.IsChange());
+			bool result = isChanged || (IsOpen && viewForm.CheckAndResetChanged());
 			isChanged = false;
 			return result;
 		}
@@ -246,11 +246,11 @@ namespace EvroZo
 	                        SnowAttribute.Command("_qsave", null);
 							catalog.IsChange = false;
 						}
-						catalog.DrawingToFile(this);
+						catalog.SaveFile(this);
 					}
 					else if (removeNode)
 					{
-						FileCatalog.This.DeleteNode(Node);
+						FileCatalog.Instance.RemoveNode(Node);
 					}
 				}
 				Node.Tag = null;

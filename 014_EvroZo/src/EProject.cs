@@ -19,7 +19,7 @@ namespace EvroZo
 
         /// <summary>
         /// When isOld is false, DrawingS stays null: AddDrawing then passes drawings to
-        /// FileCatalog.Current, and CloseAll does nothing.
+        /// the FileCatalog, and CloseAll does nothing.
         /// </summary>
         public EProject(bool isOld)
         {
@@ -48,7 +48,7 @@ namespace EvroZo
         {
             if (DrawingS == null)
             {
-                FileCatalog.Current.CreateDrawing(n, es);
+                FileCatalog.Instance.Add(n, es);
             }
             else
             {

@@ -228,7 +228,7 @@ namespace EvroZo
 
             const double margin = 30;
             double spacing = distBar.Value.JJ;
-            if (mFen == Equilateral_C.分布筋方式.单向)
+            if (mFen == Equilateral_C.分布筋方式.轴向)
             {
                 double bottom = lines[0].StartPoint.Y - 25;
                 double top = lines[lines.Length - 1].StartPoint.Y + 25;

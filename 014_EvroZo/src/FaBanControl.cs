@@ -253,27 +253,27 @@ namespace EvroZo
             // The FaBanLine static fields are set only after every check has passed, so a rejected
             // click leaves the previous values in place. The callback receives only the editor and
             // reads its inputs from these fields.
-            FaBanLine.UvP916tnT0 = jointType;
-            FaBanLine.E5S9s84JII = jointLengthTextBox.Text;
-            FaBanLine.yq39rkpij8 = length;
-            FaBanLine.jEk9O138V5 = showDimensionCheckBox.Checked;
+            FaBanLine.JoinType = jointType;
+            FaBanLine.JoinLibName = jointLengthTextBox.Text;
+            FaBanLine.Material = length;
+            FaBanLine.UseFaBanLine = showDimensionCheckBox.Checked;
             // The first end entry is passed as a fixed text value. Every other entry passes the
             // result of GetEnd.
             if (startEndControl.SelectedIndex == 0)
             {
-                FaBanLine.WZS9BpCFvg = O9tyYgWEjQ6WWwYR6kP.v4HaV1WJUUXiiXkxmMR.wJIIzs0LkC(40368);
+                FaBanLine.LEndSet = O9tyYgWEjQ6WWwYR6kP.v4HaV1WJUUXiiXkxmMR.wJIIzs0LkC(40368);
             }
             else
             {
-                FaBanLine.WZS9BpCFvg = startEndControl.GetEnd();
+                FaBanLine.LEndSet = startEndControl.GetEnd();
             }
             if (finishEndControl.SelectedIndex == 0)
             {
-                FaBanLine.wCX9jPV79I = O9tyYgWEjQ6WWwYR6kP.v4HaV1WJUUXiiXkxmMR.wJIIzs0LkC(40376);
+                FaBanLine.REndSet = O9tyYgWEjQ6WWwYR6kP.v4HaV1WJUUXiiXkxmMR.wJIIzs0LkC(40376);
             }
             else
             {
-                FaBanLine.wCX9jPV79I = finishEndControl.GetEnd();
+                FaBanLine.REndSet = finishEndControl.GetEnd();
             }
             draw.Command(new SnowDraw.CommandVoid(FaBanLine.__Create), true);
 

@@ -107,11 +107,10 @@ namespace EvroZo{
             // Tag is set before SetAndReShow, so that call takes the loaded-drawing path and never
             // reads a .set file over the entities just copied.
             node.Tag = draw;
-            draw.fileTreeNode = node;
-            draw.fileCatalog = this;
+            draw.Node = node;
+            draw.catalog = this;
             SetAndReShow(node);
-            draw.isOpen = true;
-            draw.isDirty = true;
+            draw.isChanged = true;
         }
         //+++  +++  +++  +++  +++//
         //+++  List 191005  +++//
@@ -212,12 +211,12 @@ namespace EvroZo{
                 }
                 //+++  +++  +++  +++  +++  +++  +++  +++//
                 treeNode.Tag = p;
-                p.fileTreeNode = treeNode;
+                p.Node = treeNode;
                 // The node text always wins over any name stored in the file.
                 if(p.Name != treeNode.Text){
                     p.Name = treeNode.Text;
                 }
-                p.fileCatalog = this;
+                p.catalog = this;
             }
             JCForm form = p.Show();
             form.GetSnowDraw.SeleEntityChanged += EntitySelectChangedEvent;
@@ -273,7 +272,7 @@ namespace EvroZo{
             Drawing p = (Drawing)e.Node.Tag;
             if(p != null){
                 p.Name = e.Label;
-                p.isDirty = true;
+                p.isChanged = true;
             }
             // Text is set here rather than left to the tree after the event, so the save command
             // below already writes the new name.
@@ -399,7 +398,7 @@ namespace EvroZo{
                     fp.Height = v2;
                 }
                 // Marked dirty even when neither value was accepted.
-                fp.isDirty = true;
+                fp.isChanged = true;
             }
         }
         //+++  200209  +++//
@@ -409,7 +408,7 @@ namespace EvroZo{
                 Drawing p = (Drawing)treeNode.Tag;
                 // Only loaded, open and dirty drawings are written. IsChange is cleared either
                 // way.
-                if(p != null && p.IsOpen && p.GetIsDirty()){
+                if(p != null && p.IsOpen && p.IsChange()){
                     SaveFile(p);
                 }
             }
@@ -419,7 +418,7 @@ namespace EvroZo{
         internal void SaveFile(Drawing p){
             if(p != null){
                 SnowFile sf = new SnowFile();
-                p.WriteFile(sf);
+                p.ASnowFile(sf);
                 ((ArrayStream)sf).SaveFile(FilePath + @"\" + p.Name + ".set");
             }
         }

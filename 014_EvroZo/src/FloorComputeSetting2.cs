@@ -4,8 +4,6 @@ using System.Xml.Serialization;
 using System.ComponentModel;
 using System.Drawing.Design;
 using EvroZo;
-using EUI;
-using Zentania;
 using Grand;
 
 namespace EvroZo

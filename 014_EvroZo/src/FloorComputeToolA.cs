@@ -885,7 +885,7 @@ namespace EvroZo
             // The label text is the bar count followed by Spec's string form.
             SteelLine tQ2 = new SteelLine(new SL_2JB_2ZJ((d.BarCount + p1.ToString()).ToString()), ppS, ppE, hd1);
             tQ2.BZstring = "JJ" + p1.JJ;
-            tQ2.NumString = PinBanJinControl.Yt28Ywupes.N3Z89dEoeR();
+            tQ2.NumString = PinBanJinControl.Instance.RaiseNameG();
             tQ2.Layer = "8Yg";
             tQ2.YuanCai = PinBanJinControl.Yuan;
 

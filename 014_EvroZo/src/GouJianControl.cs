@@ -177,7 +177,7 @@ namespace EvroZo
                 {
                     return;
                 }
-                command.Command(new Snow.SnowDraw.CommandVoid(HuaGuJingForm.__DrawLine), true);
+                command.Command(new Snow.SnowDraw.CommandVoid(HuaGuJingForm.DrawRoadEdges), true);
             }
         }
 

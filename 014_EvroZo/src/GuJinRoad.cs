@@ -18,15 +18,15 @@ namespace EvroZo
             startPoint = sp;
             endPoint = ep;
             // str0 goes by ref, so the value handed on two lines below is the one after RaiseNO.
-            String str0 = HuaGuJingForm.RT8BXceKkr();
+            String str0 = HuaGuJingForm.BeamName;
             number = Grand.Text.RaiseNO(ref str0);
-            HuaGuJingForm.eyiBDWCi4v(str0);
-            ring = HuaGuJingForm.Ut2BmZIpZ4();
-            Grand.BeamSize bs = HuaGuJingForm.qPIBfkVhhr();
+            HuaGuJingForm.BeamName = str0;
+            ring = HuaGuJingForm.GujinRing;
+            Grand.BeamSize bs = HuaGuJingForm.GujinSize;
             width = (UInt16)bs.Width;
             height = (UInt16)bs.Height1;
-            denseFormula = HuaGuJingForm.fQaB3Fim7D();
-            barTexts = HuaGuJingForm.i63BNwULiV();
+            denseFormula = HuaGuJingForm.GujingPA;
+            barTexts = HuaGuJingForm.GujingDelete;
 
             // Direction is derived, not stored. Every change of the end points must recompute it,
             // as MoveGripPoints and ReadFiele do.
@@ -132,7 +132,7 @@ namespace EvroZo
             }
             set
             {
-                barTexts = HuaGuJingForm.ad1B0FUjde(value);
+                barTexts = HuaGuJingForm.ParseDeleteItems(value);
             }
         }
         /// <summary>

@@ -74,7 +74,7 @@ namespace EvroZo
                 }
                 else if (r is SteelFenBu)
                 {
-                    (r as SteelFenBu).dtWoqHVagG(lines);
+                    (r as SteelFenBu).CollectJianTu(lines);
                 }
                 else if (r is WallGrap)
                 {

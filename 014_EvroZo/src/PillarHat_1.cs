@@ -1,6 +1,5 @@
 using Snow;
 using Grand;
-using JianTu;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -4,10 +4,7 @@ using System.Text.RegularExpressions;
 using Snow;
 using Grand;
 using System.Drawing;
-using EvroZo.VI;
 using EvroZo.Tool;
-using EvroZo.Extend;
-using EvroZo.UI.Panes;
 
 namespace EvroZo
 {

@@ -24,7 +24,7 @@ namespace EvroZo
         {
             this.xy = true;
             Segments = new List<PuddleLineData>();
-            this.N = p.tk46E4a5RZ;
+            this.N = p.normal;
             // Faces whose normal is within about 0.8° of Z are already flat, so all four
             // transforms stay identity and the outline is used as given.
             if (Math.Abs(N * new Vector3d(0, 0, 1)) > 0.9999)

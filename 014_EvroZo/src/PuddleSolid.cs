@@ -251,7 +251,7 @@ namespace EvroZo
             Transform(m);//将平面模型坐标系 移动到 几何中心 为原点
 
             Solid3d SolidB = new Solid3d(Solid);//构造符合不等式组的无切角实体模型
-            List<SolidPlane> Planes0 = SolidB.GetPlanes();
+            List<SolidPlane> Planes0 = SolidB.GetSolidPlanes();
             List<SolidPlane> Planes = Planes0.Select(a => a.Merge()).ToList();//合并共面面
 
             // Every plane needs the complete merged list before any plane is offset. This loop

@@ -1037,14 +1037,14 @@ namespace EvroZo
                         if (walls.Count > 0)
                         {
                             Subdivision sb = new Subdivision(v, r);
-                            sb.AdjustPlane(f.Normal.R());
-                            sb.EAC();
+                            sb.SetNormal(f.Normal.R());
+                            sb.BeginPolygon();
                             foreach (var wall in walls)
                             {
                                 var ras = wall.Select(u => solid.Points[u].Point).ToArray();
-                                sb.DoPolygonSubdivision(ras);
+                                sb.AddContour(ras);
                             }
-                            sb.DisposeSm();
+                            sb.EndPolygon();
                             sb.Dispose();
                         }
                     }

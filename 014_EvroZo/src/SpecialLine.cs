@@ -578,11 +578,11 @@ namespace EvroZo
             JianTu j2 = null;
             if (LEnd != null)
             {
-                j1.LWG = LEnd.o1UkuZ9wlo();
+                j1.LWG = LEnd.GetSizes();
             }
             if (REnd != null)
             {
-                j1.RWG = REnd.o1UkuZ9wlo();
+                j1.RWG = REnd.GetSizes();
             }
             j1.BH = NumString;
             j1.BZ = "缩尺" + jbzj.JJ;

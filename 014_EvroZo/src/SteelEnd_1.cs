@@ -153,7 +153,7 @@ namespace EvroZo
         /// </summary>
         /// <param name="e"></param>
         /// <returns></returns>
-        internal override bool Compa(SteelEnd e)
+        internal override bool IsSame(SteelEnd e)
         {
             if (!(e is SteelEnd_1)) return false;
             SteelEnd_1 e1 = (SteelEnd_1)e;
@@ -260,7 +260,7 @@ namespace EvroZo
 
 
 
-        internal override string[] GetMarks()
+        internal override string[] GetSizes()
         {
             string[] ss = new string[2];
             ss[0] = this.GetNumber().ToString();

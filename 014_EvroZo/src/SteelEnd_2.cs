@@ -113,7 +113,7 @@ namespace EvroZo
             }
         }
 
-        internal override bool Compare(SteelEnd e)
+        internal override bool IsSame(SteelEnd e)
         {
             if (!(e is SteelEnd_2)) return false;
             var a = (SteelEnd_2)e;
@@ -177,7 +177,7 @@ namespace EvroZo
             }
             return isUP ? 6 : 5;
         }
-        internal override string[] GetSizeTexts()
+        internal override string[] GetSizes()
         {
             var e = new string[3];
             e[0] = GetNumber().ToString();

@@ -66,7 +66,7 @@ public class SteelEnd_3 : SteelEnd
 			_length2Alt = (short)Grand.Text.Val(array[6]);
 		}
 
-		internal override bool IsSameAs(SteelEnd e)
+		internal override bool IsSame(SteelEnd e)
 		{
 			if (!(e is SteelEnd_3))
 			{
@@ -134,7 +134,7 @@ public class SteelEnd_3 : SteelEnd
 			return 13;
 		}
 
-		internal override string[] GetTexts()
+		internal override string[] GetSizes()
 		{
 			string[] array = new string[3];
 			array[0] = GetNumber().ToString();

@@ -106,7 +106,7 @@ namespace EvroZo
         /// <summary>
         /// Equal only to another SteelEnd_4 with the same isUP, angle and all six lengths.
         /// </summary>
-        internal override bool fV5klx07FY(SteelEnd e)
+        internal override bool IsSame(SteelEnd e)
         {
             if (!(e is SteelEnd_4))
             {
@@ -196,7 +196,7 @@ namespace EvroZo
             }
         }
 
-        internal override string[] o1UkuZ9wlo()
+        internal override string[] GetSizes()
         {
             string[] f = new string[4];
             f[0] = GetNumber().ToString();

@@ -27,7 +27,7 @@ namespace EvroZo
         {
         }
 
-        internal override bool fV5klx07FY(SteelEnd e)
+        internal override bool IsSame(SteelEnd e)
         {
             return e is SteelEnd_5;
         }
@@ -37,7 +37,7 @@ namespace EvroZo
             return 0;
         }
 
-        internal override string[] o1UkuZ9wlo()
+        internal override string[] GetSizes()
         {
             return new string[] { "5" };
         }

@@ -1341,12 +1341,12 @@ namespace EvroZo
                 //先获取端部角度
                 if (LEnd != null)
                 {
-                    ji.LWG = LEnd.o1UkuZ9wlo();
+                    ji.LWG = LEnd.GetSizes();
                 }
 
                 if (REnd != null)
                 {
-                    ji.RWG = REnd.o1UkuZ9wlo();
+                    ji.RWG = REnd.GetSizes();
                 }
 
                 //尺寸数据

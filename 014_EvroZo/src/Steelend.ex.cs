@@ -21,17 +21,17 @@ namespace EvroZo
         public SteelEnd_8(string v)
         {
         }
-        internal override bool IsSameKind(SteelEnd e)
+        internal override bool IsSame(SteelEnd e)
         {
             return e is SteelEnd_8;
         }
         public override int GetNumber()
         {
-            // Both irregular H types return 0, so IsSameKind tells them apart by type, not by
+            // Both irregular H types return 0, so IsSame tells them apart by type, not by
             // number.
             return 0;
         }
-        internal override string[] GetNames()
+        internal override string[] GetSizes()
         {
             return new string[] { "不规则H" };
         }
@@ -97,7 +97,7 @@ namespace EvroZo
                 isUP = (Text.Val(ve[1]) > 0);
             }
         }
-        internal override bool IsSameKind(SteelEnd e)
+        internal override bool IsSame(SteelEnd e)
         {
             return e is SteelEnd_9;
         }
@@ -107,7 +107,7 @@ namespace EvroZo
                 return 32;
             else return 33;
         }
-        internal override string[] GetNames()
+        internal override string[] GetSizes()
         {
             return new string[] { GetNumber().ToString() };
         }
@@ -196,7 +196,7 @@ namespace EvroZo
                 isUP = (Text.Val(ve[1]) > 0);
             }
         }
-        internal override bool IsSameKind(SteelEnd e)
+        internal override bool IsSame(SteelEnd e)
         {
             return e is SteelEnd_10;
         }
@@ -206,7 +206,7 @@ namespace EvroZo
                 return 21;
             else return 22;
         }
-        internal override string[] GetNames()
+        internal override string[] GetSizes()
         {
             return new string[] { GetNumber().ToString() };
         }
@@ -277,7 +277,7 @@ namespace EvroZo
         public SteelEnd_11(string v)
         {
         }
-        internal override bool IsSameKind(SteelEnd e)
+        internal override bool IsSame(SteelEnd e)
         {
             return e is SteelEnd_11;
         }
@@ -285,7 +285,7 @@ namespace EvroZo
         {
             return 0;
         }
-        internal override string[] GetNames()
+        internal override string[] GetSizes()
         {
             return new string[] { "不规则H" };
         }

@@ -208,7 +208,7 @@ namespace EvroZo
             if (entity is WallGrap)
             {
                 WallGrap wallGrap = (WallGrap)entity;
-                SteelLine steelLine = wallGrap.FindSteelLine(editor, pt);
+                SteelLine steelLine = wallGrap.GetSelect(editor, pt);
                 if (steelLine != null)
                 {
                     // The record is added before the removal so it captures the wall with the line
@@ -977,15 +977,15 @@ namespace EvroZo
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
-                    // The first JointSpec is read with true and the second with false, each
+                    // The first TJ_Class is read with true and the second with false, each
                     // consuming from value. The second is tried only when the first produced text,
                     // and the two are stored joined by a separator. Input with no valid first part
                     // stores an empty string.
-                    string text = new WallGrapPoint.JointSpec(ref value, true).ToString();
+                    string text = new WallGrapPoint.TJ_Class(ref value, true).ToString();
                     string text2 = text;
                     if (text != "")
                     {
-                        text = new WallGrapPoint.JointSpec(ref value, false).ToString();
+                        text = new WallGrapPoint.TJ_Class(ref value, false).ToString();
                         if (text != "")
                         {
                             text2 = text2 + StringTable.Get(24040) + text;
@@ -1009,11 +1009,11 @@ namespace EvroZo
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
-                    string text = new WallGrapPoint.JointSpec(ref value, true).ToString();
+                    string text = new WallGrapPoint.TJ_Class(ref value, true).ToString();
                     string text2 = text;
                     if (text != "")
                     {
-                        text = new WallGrapPoint.JointSpec(ref value, false).ToString();
+                        text = new WallGrapPoint.TJ_Class(ref value, false).ToString();
                         if (text != "")
                         {
                             text2 = text2 + StringTable.Get(24116) + text;
@@ -1656,11 +1656,11 @@ namespace EvroZo
                 {
                     // Same two-part joint parsing as the base setter, stored in this preset's
                     // field.
-                    string text = new WallGrapPoint.JointSpec(ref value, true).ToString();
+                    string text = new WallGrapPoint.TJ_Class(ref value, true).ToString();
                     this.lijintje = text;
                     if (text != "")
                     {
-                        text = new WallGrapPoint.JointSpec(ref value, false).ToString();
+                        text = new WallGrapPoint.TJ_Class(ref value, false).ToString();
                         if (text != "")
                         {
                             this.lijintje = this.lijintje + StringTable.Get(25494) + text;
@@ -1680,11 +1680,11 @@ namespace EvroZo
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
-                    string text = new WallGrapPoint.JointSpec(ref value, true).ToString();
+                    string text = new WallGrapPoint.TJ_Class(ref value, true).ToString();
                     this.lijindje = text;
                     if (text != "")
                     {
-                        text = new WallGrapPoint.JointSpec(ref value, false).ToString();
+                        text = new WallGrapPoint.TJ_Class(ref value, false).ToString();
                         if (text != "")
                         {
                             this.lijindje = this.lijindje + StringTable.Get(25500) + text;

@@ -681,7 +681,7 @@ namespace EvroZo
                         // entry is rebuilt once if any of them changed.
                         bool changed = false;
                         WallGrap ss = (WallGrap)item;
-                        var una = ss.PickSteelLines(doc, xz.Bound);
+                        var una = ss.GetSelects(doc, xz.Bound);
                         if (una != null)
                         {
                             for (int i = 0; i < una.Length; i++)
@@ -848,7 +848,7 @@ namespace EvroZo
                     {
                         bool changed = false;
                         WallGrap ss = (WallGrap)item;
-                        var una = ss.PickSteelLines(doc, xz.Bound);
+                        var una = ss.GetSelects(doc, xz.Bound);
                         if (una != null)
                         {
                             for (int i = 0; i < una.Length; i++)
@@ -992,7 +992,7 @@ namespace EvroZo
             if (a is WallGrap)
             {
                 WallGrap w = (WallGrap)a;
-                ss = w.PickSteelLine(b,c);
+                ss = w.GetSelect(b,c);
             }
             else if (a is SteelLine)
             {

@@ -7,6 +7,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Grand;
 using Snow;
+using EvroZo;
 
 
 namespace BasePlate
@@ -259,7 +260,7 @@ namespace BasePlate
 		/// <summary>
 		/// The unit is static, so changing Danwei affects every instance.
 		/// </summary>
-		public static UNTI UNTI = BasePlate.UNTI.mm;
+		public static UNTI UNTI = UNTI.mm;
 
 		internal PolyPoint[] points;
 		internal SL_JB_ZJ paraEx;
