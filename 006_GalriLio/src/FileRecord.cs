@@ -26,12 +26,12 @@ internal class FileRecord : IFileObject
         // The cast keeps only the low 8 bits, so Code must stay within 0–255; 300 would be written
         // as 44.
         writer.WriteByte((byte)Code);
-        writer.WriteText(Text, GalriLio.VerClass.JfL6ccqfap);
+        writer.WriteText(Text, GalriLio.VerClass.TextEncoding);
     }
 
     public void Read(IReadObject reader)
     {
         Code = reader.ReadByte();
-        Text = reader.ReadText(GalriLio.VerClass.JfL6ccqfap);
+        Text = reader.ReadText(GalriLio.VerClass.TextEncoding);
     }
 }

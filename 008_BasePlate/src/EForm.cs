@@ -312,7 +312,7 @@ namespace BasePlate
                         if (vs.Length == 3 && vs[0] is int && vs[1] is string)
                         {
                             int hs = (int)vs[0];
-                            Drawing dg = (Drawing)this.eFormMDI1.GetProperty("currentdrawing");
+                            Drawing dg = (Drawing)this.eFormMDI1.GetProperty("drawing");
                             if (dg != null && dg.EntitySHashCode == hs)
                             {
                                 dg.AddValue(vs[1] as string, vs[2]);
@@ -359,7 +359,7 @@ namespace BasePlate
                     }
                     return null;
                 case "getcurrentdrawingvalue":
-                    Drawing g = (Drawing)this.eFormMDI1.GetProperty("currentdrawing");
+                    Drawing g = (Drawing)this.eFormMDI1.GetProperty("drawing");
                     if (g != null && val != null && val.GetType() == typeof(object[]))
                     {
                         object[] vs = (object[])val;
@@ -377,7 +377,7 @@ namespace BasePlate
                     }
                     break;
                 case "getcurrentdrawingvalue1":
-                    Drawing g1 = (Drawing)this.eFormMDI1.GetProperty("currentdrawing");
+                    Drawing g1 = (Drawing)this.eFormMDI1.GetProperty("drawing");
                     if (g1 != null && val != null && val is string)
                     {
                         return g1.GetValue(val as string);
@@ -386,6 +386,7 @@ namespace BasePlate
 
                 case "getsavepath":
                     return this.savePath;
+                case "_qsave":
                 case "savefile":
                     this.SaveFile();
                     break;
@@ -430,8 +431,8 @@ namespace BasePlate
                     return null;
                 case "formclosing":
                     return Program.data;
-                default:
-                    return null;
+                default: // any other key is a tool's command label: the tool asks for the active drawing's SnowDraw
+                    return eFormMDI1.GetProperty("snowdraw");
             }
             return null;
         }
@@ -1882,7 +1883,7 @@ namespace BasePlate
             if (!string.IsNullOrWhiteSpace(path))
             {
                 string[] paths = path.Split('\u0005');
-                paths = paths.Reverse().ToArray();
+                paths = paths.AsEnumerable().Reverse().ToArray();
                 foreach (string os in paths)
                 {
                     if (File.Exists(os))

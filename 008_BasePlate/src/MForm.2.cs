@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -62,11 +61,11 @@ namespace BasePlate
                     }
                     return false;
                 case "q": //获取图形编辑器     
-                    Snow.SnowDraw aa = (Snow.SnowDraw)eFormMDI1.GetProperty("form_snow");
+                    Snow.SnowDraw aa = (Snow.SnowDraw)eFormMDI1.GetProperty("snowdraw");
                     return aa;
 
                 case "w": //获取图形编辑器当前的编辑器对象 
-                    aa = (Snow.SnowDraw)eFormMDI1.GetProperty("form_snow");
+                    aa = (Snow.SnowDraw)eFormMDI1.GetProperty("snowdraw");
                     if (aa != null)
                     {
                         return aa.GetEditor;
@@ -90,8 +89,8 @@ namespace BasePlate
 
 
                     // Looked up again after AddForm so the handler attaches to the editor the new
-                    // form registers under "form_snow".
-                    aa = (Snow.SnowDraw)eFormMDI1.GetProperty("form_snow");
+                    // form registers under "snowdraw".
+                    aa = (Snow.SnowDraw)eFormMDI1.GetProperty("snowdraw");
                     PropertyGrid.SelectedObject = null;
 
                     if (aa != null)
@@ -104,7 +103,7 @@ namespace BasePlate
                     // val must be an object[] of alternating key and value. Reading stops at the
                     // first non-string key, and an odd trailing key is ignored: {"h", 3, "w"} adds
                     // only h = 3.
-                    Drawing dw = (Drawing)eFormMDI1.GetProperty("get_drawing");
+                    Drawing dw = (Drawing)eFormMDI1.GetProperty("drawing");
                     if (dw != null && val != null)
                     {
                         if (val.GetType() == typeof(object[]))
@@ -126,7 +125,7 @@ namespace BasePlate
 
                     break;
                 case "z8":
-                    Drawing dx = (Drawing)eFormMDI1.GetProperty("get_drawing");
+                    Drawing dx = (Drawing)eFormMDI1.GetProperty("drawing");
                     if (dx != null && val != null && val is string)
                     {
                         return dx.GetValue((string)val);
@@ -168,6 +167,8 @@ namespace BasePlate
                     return get_allitems(typeof(RibbonButton));
                 case "all_copybutton":
                     return get_allitems(typeof(RibbonCheckBox));
+                default: // any other key is a tool's command label: the tool asks for the active drawing's SnowDraw
+                    return eFormMDI1.GetProperty("snowdraw");
             }
             return null;
         }

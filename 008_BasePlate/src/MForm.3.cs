@@ -1,9 +1,6 @@
-using EControls;
 using EvroZo;
 using Grand;
-using Microsoft.Win32;
 using OfficeToolStrip;
-using RibbonTool;
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -269,7 +266,7 @@ namespace BasePlate
             if (!String.IsNullOrWhiteSpace(FilePaths))
             {
                 String[] fileNames = FilePaths.Split(new Char[]{
-                    (Char)5}).Reverse().ToArray();
+                    (Char)5}).AsEnumerable().Reverse().ToArray();
 
                 foreach (String fileName in fileNames)
                 {

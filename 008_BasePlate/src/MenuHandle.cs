@@ -621,6 +621,13 @@ namespace BasePlate
                 fi = sender.GetType().GetField(eventName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.ExactBinding);
             }
 
+            if (fi == null && eventName.StartsWith("Event"))
+            {
+                // Mono names these keys the other way round ("ClickEvent" for "EventClick").
+                Implement(eventName.Substring(5) + "Event", sender, e);
+                return;
+            }
+
             if (pi == null || fi == null)
             {
                 return;

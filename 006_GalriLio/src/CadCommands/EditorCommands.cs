@@ -179,7 +179,7 @@ namespace CadCommands
                 {
                     return;
                 }
-                GeometryHelpers.AppendItem<Point3d>(ref entity.Points, TianXianXiaoJig.LastPoint.Value);
+                GeometryHelpers.AppendItem<Point3d>(ref entity.Markers, TianXianXiaoJig.LastPoint.Value);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -210,9 +210,9 @@ namespace CadCommands
                         // int.Parse throws if the remainder is not a whole number.
                         int part = int.Parse(((string)names[i]).Replace(Resources.StringTable.Get(8772), ""));
                         GalriLio.DefenceEntity ent = (GalriLio.DefenceEntity)result.Value;
-                        GeometryHelpers.RemoveAtIndex<Point3d>(ref ent.Points, part);
+                        GeometryHelpers.RemoveAtIndex<Point3d>(ref ent.Markers, part);
 
-                        if (ent.HasNoPoints())
+                        if (ent.IsMarkerless())
                         {
                             ent.Route = null;
                         }
@@ -295,7 +295,7 @@ namespace CadCommands
             // drawing entity.
             if (!Settings.UserSettings.Current.IsListEnabled()) return;
             DrawingStorage.DrawingFile tianpp = new DrawingStorage.DrawingFile((GalriLio.DefenceEntity)entity.Copy());
-            tianpp.Entity.Points = null;
+            tianpp.Entity.Markers = null;
             GalriLio.NewListForm f = new GalriLio.NewListForm(tianpp);
             f.Show();
         }

@@ -9,7 +9,7 @@ namespace CircleGrips
     /// <summary>
     /// Round handle that keeps an anchor point and a direction for resizing.
     /// </summary>
-    internal class CircleGrip : Grip
+    internal class CircleGrip : Forming.Grip
     {
         // Fields
         internal Pointf Anchor;

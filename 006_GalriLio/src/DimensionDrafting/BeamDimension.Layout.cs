@@ -10,8 +10,8 @@ namespace DimensionDrafting
 		{
 			// Falls back to a spacing of 100 when the model's value is zero or negative, so
 			// callers always get a positive step.
-			return Model.WWbvxElu3y > 0 ?
-				Model.WWbvxElu3y : 100;
+			return Model.Rank > 0 ?
+				Model.Rank : 100;
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -24,8 +24,8 @@ namespace DimensionDrafting
 		internal void LoadModel(string repString)
 		{
 			Model = (StructModel)
-				StructModel.QTZvy9oFft(repString,
-					Model.awNv4qiJmY, true);
+				StructModel.ParseLine(repString,
+					Model.Note, true);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]

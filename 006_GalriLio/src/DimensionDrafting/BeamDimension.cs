@@ -151,7 +151,7 @@ namespace DimensionDrafting
 			// Modes below 3 place ticks at the path heights and set a snap direction; other modes
 			// use rotated points and no direction.
 			bool tdimMode = (dimMode < 3);
-			int n3 = Model.WWbvxElu3y;
+			int n3 = Model.Rank;
 			// Zero or negative spacing leaves Segments empty rather than looping forever.
 			if(n3 > 0)
 			{
@@ -176,7 +176,7 @@ namespace DimensionDrafting
 					{
 						Grand.Vector2d rVec = SnapLine.SnapDirectionOrDefault(
 							nLines, org, (dimMode == 1) ? 1 : -1);
-						seg.EJD5APpymC = rVec.To3d();
+						seg.ExtensionDirection = rVec.To3d();
 					}
 					GeometryHelpers.AppendItem(ref Segments, seg);
 					l2 -= n3;

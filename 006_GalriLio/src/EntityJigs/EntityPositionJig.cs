@@ -15,13 +15,13 @@ namespace EntityJigs
             if (a != null)
                 Entity = a;
             else
-                Entity = GalriLio.DefenceEntity.n0m50lCbW0(new Point2d());
+                Entity = GalriLio.DefenceEntity.CreateDoorEntity(new Point2d());
         }
 
         public override void WorldDraw(Point3d p, Geometry g)
         {
             // Every redraw moves the symbol to the current cursor point before drawing it.
-            Entity.Vve5Bk2kcJ = p;
+            Entity.Origin = p;
             Entity.Draw(g);
         }
 

@@ -53,22 +53,22 @@ namespace Figures
         {
             // Reloads the last saved specification so the prompt shows it before the user types
             // anything.
-            segmentModel = GalriLio.StructModel.Parse(Settings.UserSettings.Default.Category, segmentModel.DefaultValue);
+            segmentModel = GalriLio.StructModel.Parse(Settings.UserSettings.Current.Category, segmentModel.DefaultValue);
 
             while ( true)
             {
                 Forming.PointResult pt = editor.GetPoint( Resources.StringTable.GetString(1782) + segmentModel.FullTxt + Resources.StringTable.GetString(1798));
 
-                if ((Forming.ResultStatus.Ok == ((Forming.Result)pt).Status))
+                if ((Forming.ResultStatus.Keyword == ((Forming.Result)pt).Status))
                 {
                     // Typed text replaces the current specification and is saved at once, so the
                     // next run of the command starts from it.
                     segmentModel = GalriLio.StructModel.Parse(((Forming.Result)pt).InPutText, segmentModel.DefaultValue);
 
-                    Settings.UserSettings.Default.Category = segmentModel.FullTxt;
-                    Settings.UserSettings.Default.Save( );
+                    Settings.UserSettings.Current.Category = segmentModel.FullTxt;
+                    Settings.UserSettings.Current.Save( );
                 }
-                else if ((Forming.ResultStatus.Point == ((Forming.Result)pt).Status))
+                else if ((Forming.ResultStatus.OK == ((Forming.Result)pt).Status))
                 {
                     // The picked point is a fixed corner; the jig follows the cursor to the
                     // opposite corner.
@@ -76,7 +76,7 @@ namespace Figures
 
                     Forming.PointResult ptorNext = editor.GetPoint( Resources.StringTable.GetString(1804), rectJiggle);
 
-                    if ((Forming.ResultStatus.Point != ((Forming.Result)ptorNext).Status)) break;
+                    if ((Forming.ResultStatus.OK != ((Forming.Result)ptorNext).Status)) break;
 
                     // A second point within 30 units of the first ends the command, so a near-zero
                     // rectangle never becomes an opening.
@@ -105,17 +105,17 @@ namespace Figures
         {
             Forming.PointResult pt = null;
 
-            polylineModel = GalriLio.StructModel.Parse(Settings.UserSettings.Default.Specification, polylineModel.DefaultValue);
+            polylineModel = GalriLio.StructModel.Parse(Settings.UserSettings.Current.Specification, polylineModel.DefaultValue);
 
             // Mode 0 closes after a single segment; mode 1 keeps adding vertices until the user
             // ends input.
-            int m = Settings.UserSettings.Default.Mode;
+            int m = Settings.UserSettings.Current.Mode;
 
             while ( true)
             {
                 pt = editor.GetPoint( Resources.StringTable.GetString(1818) + polylineModel.FullTxt + Resources.StringTable.GetString(1832) + (m == 0 ? Resources.StringTable.GetString(1856) : "") + Resources.StringTable.GetString(1866) + (m == 0 ? "" : Resources.StringTable.GetString(1882)));//根据有无新框架 提示不同信息
 
-                if ((Forming.ResultStatus.Ok == ((Forming.Result)pt).Status))
+                if ((Forming.ResultStatus.Keyword == ((Forming.Result)pt).Status))
                 {
                     // These two keywords switch the mode instead of being read as a specification.
                     if (((Forming.Result)pt).InPutText.Trim().ToLower() == Resources.StringTable.GetString(1892))
@@ -126,11 +126,11 @@ namespace Figures
                     {
                         polylineModel = GalriLio.StructModel.Parse(((Forming.Result)pt).InPutText, polylineModel.DefaultValue);
 
-                        Settings.UserSettings.Default.Specification = polylineModel.FullTxt;
-                        Settings.UserSettings.Default.Save( );
+                        Settings.UserSettings.Current.Specification = polylineModel.FullTxt;
+                        Settings.UserSettings.Current.Save( );
                     }
                 }
-                else if ((Forming.ResultStatus.Point == ((Forming.Result)pt).Status))
+                else if ((Forming.ResultStatus.OK == ((Forming.Result)pt).Status))
                     break;
                 else
                     return;
@@ -139,14 +139,14 @@ namespace Figures
             PolylineJig jiaoGouJiggle = new PolylineJig(pt.Value, m);
             // The mode is saved only once drawing starts; a command cancelled at the first prompt
             // does not save a switched mode.
-            Settings.UserSettings.Default.Mode = m;
+            Settings.UserSettings.Current.Mode = m;
             while (true)
             {
                 string shw = m == 0 ? Resources.StringTable.GetString(1916) : Resources.StringTable.GetString(1904);
 
                 pt = editor.GetPoint(shw, jiaoGouJiggle);
 
-                if (m == 1 && (Forming.ResultStatus.Ok == ((Forming.Result)pt).Status))
+                if (m == 1 && (Forming.ResultStatus.Keyword == ((Forming.Result)pt).Status))
                 {
                     int dnum = jiaoGouJiggle.Vertices.Length;
                     if (jiaoGouJiggle.Vertices.Length > 1)
@@ -163,7 +163,7 @@ namespace Figures
                     }
                     continue;
                 }
-                else if ((Forming.ResultStatus.Point != ((Forming.Result)pt).Status))
+                else if ((Forming.ResultStatus.OK != ((Forming.Result)pt).Status))
                 {
                     // A polyline holding only the start and the cursor vertex is discarded rather
                     // than added.
@@ -176,7 +176,7 @@ namespace Figures
                     editor.Draw();
                     return;
                 }
-                else if ((Forming.ResultStatus.Point == ((Forming.Result)pt).Status))
+                else if ((Forming.ResultStatus.OK == ((Forming.Result)pt).Status))
                 {
                     if (m == 0)
                     {
@@ -198,20 +198,20 @@ namespace Figures
 
             Forming.PointResult pt1 = null;
 
-            arcModel = GalriLio.StructModel.Parse(Settings.UserSettings.Default.Label, arcModel.DefaultValue);
+            arcModel = GalriLio.StructModel.Parse(Settings.UserSettings.Current.Label, arcModel.DefaultValue);
 
             while ( true)
             {
                 pt1 = editor.GetPoint( Resources.StringTable.GetString(1930) + arcModel.FullTxt + Resources.StringTable.GetString(1946));
 
-                if ((Forming.ResultStatus.Ok == ((Forming.Result)pt1).Status))
+                if ((Forming.ResultStatus.Keyword == ((Forming.Result)pt1).Status))
                 {
                     arcModel = GalriLio.StructModel.Parse(((Forming.Result)pt1).InPutText, arcModel.DefaultValue);
 
-                    Settings.UserSettings.Default.Label = arcModel.FullTxt;
-                    Settings.UserSettings.Default.Save( );
+                    Settings.UserSettings.Current.Label = arcModel.FullTxt;
+                    Settings.UserSettings.Current.Save( );
                 }
-                else if ((Forming.ResultStatus.Point == ((Forming.Result)pt1).Status))
+                else if ((Forming.ResultStatus.OK == ((Forming.Result)pt1).Status))
                     break;
                 else
                     return;
@@ -221,7 +221,7 @@ namespace Figures
 
             Forming.PointResult pt10 = editor.GetPoint( Resources.StringTable.GetString(1954), laGouJiggle);
 
-            if ((Forming.ResultStatus.Ok == ((Forming.Result)pt10).Status))//提示输入
+            if ((Forming.ResultStatus.Keyword == ((Forming.Result)pt10).Status))//提示输入
             {
                 int llth = 0;
                 if (int.TryParse((string)((Forming.Result)pt10).InPutText, out llth))
@@ -232,7 +232,7 @@ namespace Figures
                     laGouJiggle.AddPoint(laGouJiggle.FirstPoint.Value + vf);
                 }
             }
-            else if ((Forming.ResultStatus.Point == ((Forming.Result)pt10).Status))//鼠标选择pt10.Value
+            else if ((Forming.ResultStatus.OK == ((Forming.Result)pt10).Status))//鼠标选择pt10.Value
             {
                 laGouJiggle.AddPoint(pt10.Value);
             }
@@ -244,7 +244,7 @@ namespace Figures
 
                 pt10 = editor.GetPoint(shw, laGouJiggle);
 
-                if ((Forming.ResultStatus.Point != ((Forming.Result)pt10).Status))
+                if ((Forming.ResultStatus.OK != ((Forming.Result)pt10).Status))
                 {
                     if (!laGouJiggle.ThirdPoint.HasValue)
                     {
@@ -286,22 +286,22 @@ namespace Figures
             PointCollectJig jiggle = null;
 
             // The false flag is passed for this model, while the double-line command passes true.
-            splineModel = GalriLio.StructModel.ParseStruct(Settings.UserSettings.Default.Comment, splineModel.DefaultValue, false);
+            splineModel = GalriLio.StructModel.ParseStruct(Settings.UserSettings.Current.Comment, splineModel.DefaultValue, false);
 
             while ( true)
             {
                 Forming.PointResult pt = editor.GetPoint( Resources.StringTable.GetString(2026) + splineModel.FullTxt + Resources.StringTable.GetString(2042), jiggle);
 
-                if ((Forming.ResultStatus.Ok == ((Forming.Result)pt).Status))//输入
+                if ((Forming.ResultStatus.Keyword == ((Forming.Result)pt).Status))//输入
                 {
                     splineModel = GalriLio.StructModel.ParseStruct(((Forming.Result)pt).InPutText, splineModel.DefaultValue, false);
 
-                    Settings.UserSettings.Default.Comment = splineModel.FullTxt;
-                    Settings.UserSettings.Default.Save( );
+                    Settings.UserSettings.Current.Comment = splineModel.FullTxt;
+                    Settings.UserSettings.Current.Save( );
                     continue;
                 }
 
-                if ((Forming.ResultStatus.Point == ((Forming.Result)pt).Status))
+                if ((Forming.ResultStatus.OK == ((Forming.Result)pt).Status))
                 {
                     //新建
                     if (jiggle == null)
@@ -331,22 +331,22 @@ namespace Figures
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void DrawDoubleLine(Editor editor)
         {
-            doubleLineModel = GalriLio.StructModel.ParseStruct(Settings.UserSettings.Default.Tag, doubleLineModel.DefaultValue, true);
+            doubleLineModel = GalriLio.StructModel.ParseStruct(Settings.UserSettings.Current.Tag, doubleLineModel.DefaultValue, true);
 
             while ( true)
             {
                 Forming.PointResult pt = editor.GetPoint( Resources.StringTable.GetString(2048) + doubleLineModel.FullTxt + Resources.StringTable.GetString(2064));
 
-                if ((Forming.ResultStatus.Ok == ((Forming.Result)pt).Status))
+                if ((Forming.ResultStatus.Keyword == ((Forming.Result)pt).Status))
                 {
                     // A typed entry is parsed against the spline model's default, not the
                     // double-line default.
                     doubleLineModel = GalriLio.StructModel.ParseStruct(((Forming.Result)pt).InPutText, splineModel.DefaultValue, true);
 
-                    Settings.UserSettings.Default.Tag = doubleLineModel.FullTxt;
-                    Settings.UserSettings.Default.Save( );
+                    Settings.UserSettings.Current.Tag = doubleLineModel.FullTxt;
+                    Settings.UserSettings.Current.Save( );
                 }
-                else if ((Forming.ResultStatus.Point == ((Forming.Result)pt).Status))
+                else if ((Forming.ResultStatus.OK == ((Forming.Result)pt).Status))
                 {
                     SpacingJig jiggle = new SpacingJig(pt.Value, (GalriLio.StructModel)doubleLineModel.Copy());
 
@@ -354,7 +354,7 @@ namespace Figures
                     // not just this pair of lines.
                     Forming.PointResult bpt = editor.GetPoint( Resources.StringTable.GetString(2070) + doubleLineModel.RepString + Resources.StringTable.GetString(2086), jiggle);
 
-                    if ((Forming.ResultStatus.Point != ((Forming.Result)bpt).Status))
+                    if ((Forming.ResultStatus.OK != ((Forming.Result)bpt).Status))
                     {
                         return;
                     }
@@ -377,10 +377,10 @@ namespace Figures
             {
                 Forming.EntityResult entityResult = editor.SelectEntity( Resources.StringTable.GetString(2092), F => F is GuJinGDI);
 
-                if ((Forming.ResultStatus.Point == ((Forming.Result)entityResult).Status))
+                if ((Forming.ResultStatus.OK == ((Forming.Result)entityResult).Status))
                 {
                     GuJinGDI play = entityResult.Value as GuJinGDI;
-                    // Only a result with status Point moves the vertex; the loop lets several
+                    // Only a picked polyline (status OK) moves the vertex; the loop lets several
                     // polylines be edited in turn.
                     play.Polyline.MoveVertex(entityResult.Point, VertexIndex);
                     editor.Draw();
@@ -398,29 +398,29 @@ namespace Figures
         internal static void DrawSegmentedFigure(Editor editor)
         {
             Forming.PointResult pt = editor.GetPoint(Resources.StringTable.GetString(2110));
-            if (pt.Status != Forming.ResultStatus.Point)
+            if (pt.Status != Forming.ResultStatus.OK)
                 return;
             BiaoChiDrawJig jiggle = new BiaoChiDrawJig(pt.Value);
             Forming.PointResult pt1 = editor.GetPoint(Resources.StringTable.GetString(2126), jiggle);
             Forming.PointResult pt2;
-            if (pt1.Status == Forming.ResultStatus.Ok)
+            if (pt1.Status == Forming.ResultStatus.Keyword)
             {
                 // 其它输入转换
-                List<int> ep = pt1.InPutText.ToIntS();
+                List<int> ep = pt1.InPutText.ParseIntMatches();
                 // A missing or zero first number cancels the ruler instead of giving a zero
                 // spacing.
                 if (ep == null || ep.Count == 0 || ep[0] == 0)
                     return;
                 jiggle.SetEp(ep[0]);
             }
-            else if (pt1.Status != Forming.ResultStatus.Point)
+            else if (pt1.Status != Forming.ResultStatus.OK)
                 return;
             // Statu switches the jig to its second stage before the end point is asked for.
             jiggle.Statu = true;
             pt2 = editor.GetPoint(Resources.StringTable.GetString(2140), jiggle);
-            if (pt2.Status != Forming.ResultStatus.Point)
+            if (pt2.Status != Forming.ResultStatus.OK)
                 return;
-            BiaoChiDrawFigure temp = new BiaoChiDrawFigure(pt.Value, jiggle.Ep, pt2.Value);
+            BiaoChiDrawFigure temp = new BiaoChiDrawFigure(pt.Value, jiggle.EndPoint, pt2.Value);
             editor.Add(temp);
             editor.Draw();
         }
@@ -433,29 +433,29 @@ namespace Figures
         internal static void DrawLineFigure(Editor editor)
         {
             Forming.PointResult pt = editor.GetPoint(Resources.StringTable.GetString(2156));
-            if (pt.Status != Forming.ResultStatus.Point)
+            if (pt.Status != Forming.ResultStatus.OK)
                 return;
             LineFigureJig lineFigureJig = new LineFigureJig(pt.Value);
             pt = editor.GetPoint(string.Format(Resources.StringTable.GetString(2168), lineOffset), lineFigureJig);
-            if (pt.Status == Forming.ResultStatus.Point)
-                lineFigureJig.AddPoint(pt.Value);
+            if (pt.Status == Forming.ResultStatus.OK)
+                lineFigureJig.AddVertex(pt.Value);
             // 其它输入转换
-            if (pt.Status == Forming.ResultStatus.Ok)
+            if (pt.Status == Forming.ResultStatus.Keyword)
             {
-                List<int> ep = pt.InPutText.ToIntS();
+                List<int> ep = pt.InPutText.ParseIntMatches();
                 // Only a single number above 9 is accepted; it is kept for the next call and the
                 // point is placed that far along the cursor direction.
-                if (ep.Count == 1 && ep[0] > 9)
+                if (ep != null && ep.Count == 1 && ep[0] > 9)
                 {
                     lineOffset = ep[0];
-                    Vectorf vf = (lineFigureJig.VFS.Last().Point - lineFigureJig.VFS[lineFigureJig.VFS.Length - 2].Point).Normal() * ep[0];
-                    lineFigureJig.AddPoint(lineFigureJig.VFS[lineFigureJig.VFS.Length - 2].Point + vf);
+                    Vectorf vf = (lineFigureJig.Vertices.Last().Point - lineFigureJig.Vertices[lineFigureJig.Vertices.Length - 2].Point).Normal() * ep[0];
+                    lineFigureJig.AddVertex(lineFigureJig.Vertices[lineFigureJig.Vertices.Length - 2].Point + vf);
                 }
             }
             // A line figure is created only when exactly three points were collected.
-            if (lineFigureJig.VFS.Length == 3)
+            if (lineFigureJig.Vertices.Length == 3)
             {
-                LineFigure temp = new LineFigure(lineFigureJig.VFS);
+                LineFigure temp = new LineFigure(lineFigureJig.Vertices);
                 editor.Add(temp);
                 editor.Draw();
             }
@@ -469,41 +469,41 @@ namespace Figures
         {
             EntitysResult selectResult = editor.PickEntitys( Resources.StringTable.GetString(2200), F =>F is LineFigure);
 
-            if ((Forming.ResultStatus.Point != ((Forming.Result)selectResult).Status))
+            if ((Forming.ResultStatus.OK != ((Forming.Result)selectResult).Status))
                 return;
 
 
             Forming.PointResult pt;
             pt = editor.GetPoint( string.Format(Resources.StringTable.GetString(2218), parallelOffset));
 
-            if ((Forming.ResultStatus.Ok == ((Forming.Result)pt).Status))
+            if ((Forming.ResultStatus.Keyword == ((Forming.Result)pt).Status))
             {
-                List<int> ep = ((Forming.Result)pt).InPutText.ToIntS();
-                if (ep.Count == 1 && ep[0] > 9)
+                List<int> ep = ((Forming.Result)pt).InPutText.ParseIntMatches();
+                if (ep != null && ep.Count == 1 && ep[0] > 9)
                 {
                     // The typed offset is kept for the whole session; a picked point keeps the
                     // earlier one.
                     parallelOffset = ep[0];
                 }
             }
-            else if ((Forming.ResultStatus.Point != ((Forming.Result)pt).Status))
+            else if ((Forming.ResultStatus.OK != ((Forming.Result)pt).Status))
                 return;
 
             Forming.PointResult pt2 = editor.GetPoint( string.Format(Resources.StringTable.GetString(2242), parallelOffset));
 
-            if ((Forming.ResultStatus.Point != ((Forming.Result)pt2).Status))
+            if ((Forming.ResultStatus.OK != ((Forming.Result)pt2).Status))
                 return;
 
             LineFigure line = (LineFigure)selectResult.Value[0];
-            Vectorf vi = line.Direction();
-            // The cursor offset is projected onto the line direction before normalising, then
+            Vectorf vi = line.GetPerpendicular();
+            // The cursor offset is projected onto the line's normal before normalising, then
             // scaled to parallelOffset, so the new line is shifted by that distance.
-            vi = ((pt2.Value - line.Start) * vi * vi).Normal() * parallelOffset;//计算移动量
+            vi = ((pt2.Value - line.StartPoint) * vi * vi).Normal() * parallelOffset;//计算移动量
 
             LineFigure cur = new LineFigure()
             {
-                Start = line.Start + vi,
-                End = line.End + vi
+                StartPoint = line.StartPoint + vi,
+                EndPoint = line.EndPoint + vi
             };
 
             editor.Add(cur);

@@ -20,7 +20,7 @@ namespace GalriLio
 		internal string saveDirectory;
 		private System.ComponentModel.IContainer components = null;
 		private Button buttonApply;
-		private EditableGridView dgv;
+		private TableGrid dgv;
 		private Button buttonDeleteColumn;
 		private Button buttonInsertColumn;
 		private Button buttonSave;
@@ -93,7 +93,7 @@ namespace GalriLio
 				// Row 0 of the table supplies the column names, then the grid is filled and widths
 				// come from Dt by column index.
 				Sa(dt.Rows[0]);
-				ValueTable.DataTableToDataGridView(dt, this.dgv);
+				DataGridHelper.DataTableToDataGridView(dt, this.dgv);
 				for (int i=0; i < this.dgv.Columns.Count; i++)
 					dgv.Columns[i].Width=Dt.GetColumnWidth(i);
 			}
@@ -135,7 +135,7 @@ namespace GalriLio
 			}
 			// The chosen index and a snapshot of the whole grid are stored in VerClass before a
 			// drawing is picked.
-			VerClass.ActiveState=new Table2(ValueTable.DataGridViewToDataTable(this.dgv));
+			VerClass.ActiveState=new Table2(DataGridHelper.DataGridViewToDataTable(this.dgv));
 			SnowDraw a=EditorCommands.PickSnowDraw();
 			if (a == null)
 				return;
@@ -164,7 +164,7 @@ namespace GalriLio
 			if (url.Trim() == "")
 				return;
 			// The grid contents are saved, and Dt now refers to them.
-			this.Dt=new Table2(ValueTable.DataGridViewToDataTable(this.dgv));
+			this.Dt=new Table2(DataGridHelper.DataGridViewToDataTable(this.dgv));
 			this.Dt.Save(url);
 		}
 
@@ -200,7 +200,7 @@ namespace GalriLio
 			DataGridViewCellStyle cellStyle = new DataGridViewCellStyle();
 			DataGridViewCellStyle rowHeaderStyle = new DataGridViewCellStyle();
 			this.buttonApply = new Button();
-			this.dgv = new EditableGridView();
+			this.dgv = new TableGrid();
 			this.buttonDeleteColumn = new Button();
 			this.buttonInsertColumn = new Button();
 			this.buttonSave = new Button();

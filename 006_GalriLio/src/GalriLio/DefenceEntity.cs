@@ -10,7 +10,6 @@ using Rain;
 using GalriLio.Properties;
 using MaterialTakeoff;
 using Nodes;
-using Records;
 using SegmentSplitting;
 using DrawingStorage;
 using NodeEvents;
@@ -717,7 +716,7 @@ namespace GalriLio
 			geo.PushMatrix();
 			// Outline point 5 of the left column is placed on the marker. Z holds the rotation in
 			// radians.
-			geo.Translated(new Point3d(pt.X - this.leftColumn.Outline.Points[5].Position.X, pt.Y - this.leftColumn.Outline.Points[5].Position.Y, 0));
+			geo.Translated(new Point3d(pt.X - this.leftColumn.Outline.BoundaryPoints[5].Position.X, pt.Y - this.leftColumn.Outline.BoundaryPoints[5].Position.Y, 0));
 			geo.Rotated(Vector3d.ZAxis, pt.Z);
 			geo.SetColor(System.Drawing.Color.Red);
 			foreach (Point2d[] outline in this.Outlines)
@@ -1560,9 +1559,9 @@ namespace GalriLio
 			// zeroed.
 			List<int> covers = Text.ToIntS(UserSettings.Current.Notes);
 			FigureObject column = this.leftColumn.Clone();
-			for (int i = 0; i < column.Outline.Points.Length; i++)
+			for (int i = 0; i < column.Outline.BoundaryPoints.Length; i++)
 			{
-				BPoint point = column.Outline.Points[i];
+				BPoint point = column.Outline.BoundaryPoints[i];
 				if (i == 2)
 				{
 					point.Width = covers[0];
@@ -1571,7 +1570,7 @@ namespace GalriLio
 				{
 					point.Width = 0;
 				}
-				column.Outline.Points[i] = point;
+				column.Outline.BoundaryPoints[i] = point;
 			}
 			List<PlanarRegion> leftRegions = column.BuildNfpPolygons(0, this.yStops.Last<int>(), false);
 			Vector3d move = new Vector3d((double)left, 0, 0);
@@ -1581,9 +1580,9 @@ namespace GalriLio
 				leftRegions[i] = new PlanarRegion(points, leftRegions[i].Thickness);
 			}
 			column = this.rightColumn.Clone();
-			for (int i = 0; i < column.Outline.Points.Length; i++)
+			for (int i = 0; i < column.Outline.BoundaryPoints.Length; i++)
 			{
-				BPoint point = column.Outline.Points[i];
+				BPoint point = column.Outline.BoundaryPoints[i];
 				if (i == 2)
 				{
 					point.Width = covers.Count > 1 ? covers[1] : covers[0];
@@ -1592,7 +1591,7 @@ namespace GalriLio
 				{
 					point.Width = 0;
 				}
-				column.Outline.Points[i] = point;
+				column.Outline.BoundaryPoints[i] = point;
 			}
 			List<PlanarRegion> rightRegions = column.BuildNfpPolygons(0, this.yStops.Last<int>(), false);
 			move = new Vector3d((double)right, 0, 0);
@@ -1611,8 +1610,8 @@ namespace GalriLio
 			{
 				Vector2d lmove = new Vector2d(this.leftColumn.Origin.X + this.leftColumn.Offset.X, 0);
 				Vector2d rmove = new Vector2d(this.rightColumn.Origin.X + this.rightColumn.Offset.X, 0);
-				Snow.Polygon leftPolygon = new Snow.Polygon(this.leftColumn.Outline.Points.Select((BPoint F) => GeometryHelpers.ToPoint2dExact(F.Position) + lmove).ToList<Point2d>());
-				Snow.Polygon rightPolygon = new Snow.Polygon(this.rightColumn.Outline.Points.Select((BPoint F) => GeometryHelpers.ToPoint2dExact(F.Position) + rmove).ToList<Point2d>());
+				Snow.Polygon leftPolygon = new Snow.Polygon(this.leftColumn.Outline.BoundaryPoints.Select((BPoint F) => GeometryHelpers.ToPoint2dExact(F.Position) + lmove).ToList<Point2d>());
+				Snow.Polygon rightPolygon = new Snow.Polygon(this.rightColumn.Outline.BoundaryPoints.Select((BPoint F) => GeometryHelpers.ToPoint2dExact(F.Position) + rmove).ToList<Point2d>());
 				this.topBeam.TrimIntervals(leftPolygon, rightPolygon);
 				this.sill.TrimIntervals(leftPolygon, rightPolygon);
 			}
@@ -1630,11 +1629,11 @@ namespace GalriLio
 			// outline is shifted by its start relative to the left.
 			Vector2d vector2d = new Vector2d((double)(numArray.Last<int>() - numArray[0] + this.leftColumn.Offset.X), 0);
 			this.Outlines.Add(
-				this.leftColumn.Outline.Points.Select<BPoint, Point2d>((BPoint F) => GeometryHelpers.ToPoint2dExact(F.Position) + vector2d).ToArray<Point2d>());
+				this.leftColumn.Outline.BoundaryPoints.Select<BPoint, Point2d>((BPoint F) => GeometryHelpers.ToPoint2dExact(F.Position) + vector2d).ToArray<Point2d>());
 			int[] numArray1 = this.rightColumn.GetDimensionValues(true, null, true);
 			vector2d = new Vector2d((double)(numArray1[0] - numArray[0] + this.rightColumn.Offset.X), 0);
 			this.Outlines.Add(
-				this.rightColumn.Outline.Points.Select<BPoint, Point2d>((BPoint F) => GeometryHelpers.ToPoint2dExact(F.Position) + vector2d).ToArray<Point2d>());
+				this.rightColumn.Outline.BoundaryPoints.Select<BPoint, Point2d>((BPoint F) => GeometryHelpers.ToPoint2dExact(F.Position) + vector2d).ToArray<Point2d>());
 		}
 
 		internal void ApplyParameters(UserSettings o)

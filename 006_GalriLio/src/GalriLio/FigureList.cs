@@ -17,7 +17,6 @@ using DimensionDrafting;
 using Settings;
 using Resources;
 using Nodes;
-using Records;
 namespace GalriLio
 {
     public class FigureList : FigureCollection
@@ -80,7 +79,7 @@ namespace GalriLio
             // Y. A beam is added only when a profile can be built from the outline points.
             Pointf[] pt = new Pointf[] { new Pointf(0, 0), new Pointf(0, -300), new Pointf(300, -300), new Pointf(300, 0) };
             Add(new KuangFigure(pt, this.Side));
-            var er = PlateProfile.FromSixPoints(Frame.Outline.Points, Side);
+            var er = PlateProfile.FromSixPoints(Frame.Outline.BoundaryPoints, Side);
             if (er != null)
                 Add(new BeamFigure(er));
         }
@@ -312,7 +311,7 @@ namespace GalriLio
             // Set so that GetSegmentIndices computes fresh indices instead of returning the cached
             // array.
             NeedsRefresh = true;
-            var vll = new SkeletonBuilder(Frame.Outline.Points);
+            var vll = new SkeletonBuilder(Frame.Outline.BoundaryPoints);
             var editBiao = new EditBiaoChiClass(vll.CollectSkeletonEdges());
             // Every dependent model is passed to the editor before the outline moves, and the
             // editor is built from the skeleton of the unmoved outline. Moving the edge first
@@ -376,7 +375,7 @@ namespace GalriLio
             Frame.Outline.MoveEdge(startp, endp, HorV, vt);
             editBiao.AttachNearestSegments();
             editBiao.ShiftNodesAlongAxis(startp, endp, at, HorV);
-            var tp = SkeletonBuilder.ComputeOffsetCorners(Frame.Outline.Points);
+            var tp = SkeletonBuilder.ComputeOffsetCorners(Frame.Outline.BoundaryPoints);
             editBiao.UpdateFromPoints(tp);
             RefreshFigures(true);
         }
@@ -389,7 +388,7 @@ namespace GalriLio
             if (Frame == null)
                 return;
             NeedsRefresh = true;
-            var vll = new SkeletonBuilder(Frame.Outline.Points);
+            var vll = new SkeletonBuilder(Frame.Outline.BoundaryPoints);
             var editBiao = new EditBiaoChiClass(vll.CollectSkeletonEdges());
             ForEach((fig) =>
             {
@@ -408,7 +407,7 @@ namespace GalriLio
             Frame.Outline.Offset(vt);
             editBiao.AttachNearestSegments();
             editBiao.ShiftNodesAlongAxis(starti, endi, size, lr);
-            var tp = SkeletonBuilder.ComputeOffsetCorners(Frame.Outline.Points);
+            var tp = SkeletonBuilder.ComputeOffsetCorners(Frame.Outline.BoundaryPoints);
             editBiao.UpdateFromPoints(tp);
             RefreshFigures(true);
         }
@@ -492,7 +491,7 @@ namespace GalriLio
             for (int i = 0; i < _polylines.Count; i++)
             {
                 var s = _polylines[i];
-                if (s.polylineData.Bounds().Width == 0 || s.polylineData.Bounds().Height == 0)
+                if (s.polylineData.Bounds.Width == 0 || s.polylineData.Bounds.Height == 0)
                 {
                     _polylines.RemoveAt(i--);
                 }

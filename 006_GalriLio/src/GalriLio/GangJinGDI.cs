@@ -52,7 +52,7 @@ namespace GalriLio
       //绘制标注
       if (GetEntityList() != null && !GetEntityList().IsExporting)
       {
-        Point2d[] ws = Model.GetLeaderPoints();
+        Point2d[] ws = Model.GetArrowPoints();
         // The label sits 30 units above the leader midpoint.
         Pointf mp = ws[0].Mid(ws[1]).ToPointf();  //标注点
         g.SetColor(VerClass.WarningRed);
@@ -72,7 +72,7 @@ namespace GalriLio
         // The grip carries the vertex index, so MoveGrip writes to the same slot.
         gs.Add(new Grip(Model.Points[i], new object[] { this, 0, i }, false));    //各个顶点夹点
       }
-      Pointf ep = Model.GetLeaderPoints()[0].ToPointf();
+      Pointf ep = Model.GetArrowPoints()[0].ToPointf();
       gs.Add(new Grip(ep, new object[] { this, 1 }, false));  //终点夹点
       // Dragging this marker either straightens the chain or adds a point.
       gs.Add(new CrosshairMarker(ep + Vectorf.YAxis * 30, new object[] { this, 2 }));  //长度移动文本夹点
@@ -82,7 +82,7 @@ namespace GalriLio
     {
       Pointf p = gp.Point + v;
       object[] d = (object[])gp.Data;
-      Pointf ep = Model.GetLeaderPoints()[0].ToPointf();
+      Pointf ep = Model.GetArrowPoints()[0].ToPointf();
       switch ((int)d[1])
       {
         case 0:
@@ -170,7 +170,7 @@ namespace GalriLio
     //拉钩示意
     internal void DrawDragLine(Monitor g)
     {
-      Point2d[] ps = Model.GetLeaderPoints();
+      Point2d[] ps = Model.GetArrowPoints();
       // IsForward picks which leader end is joined to the selected point.
       Pointf ep = ps[Model.IsForward ? 0 : 1].ToPointf();
       g.DrawLine(ep, Model.Points[Model.SelectedIndex]);  //标注线

@@ -174,8 +174,9 @@ namespace GalriLio
 					break;
 			}
 
-			// The figure list is refreshed only when the drag ends.
-			if (gp.IsEnd)
+			// The figure list is refreshed only when the drag ends (the final move reaches gp.Entity
+			// itself, the intermediate ones a preview clone).
+			if (gp.Entity == this)
 			{
 				GetEntityList().RefreshFigures(false);
 			}

@@ -6,7 +6,7 @@ using Grand;
 
 namespace GalriLio
 {
-	public class LineFigureJig:DrawJig
+	public class LineFigureJig:Forming.DrawJig
 	{
 		public VertexF[] Vertices;
 		public LineFigureJig(Pointf pt):base()

@@ -64,19 +64,19 @@ namespace GalriLio
             // this call. They replace the designer's checked defaults.
             InitializeComponent();
             //参数赋初值
-            st_LocUnReb1.Text = UserSettings.haveCalcSet.MinLimit.ToString() ?? "";
-            st_EvNum2.Text    = UserSettings.haveCalcSet.EvNum2.ToString() ?? "";
-            rb_UsePlBr.Checked   = UserSettings.haveCalcSet.IsUnrestricted;
-            cb_FramUnReb.Checked = UserSettings.haveCalcSet.UseAlternate;
-            rB_ou0.Checked       = UserSettings.haveCalcSet.ShowHeader;
-            rB_in0.Checked       = UserSettings.haveCalcSet.ShowFooter;
-            cB_down.Checked      = UserSettings.haveCalcSet.ShowGrid;
-            cB_MaiDown.Checked   = UserSettings.haveCalcSet.AutoSave;
-            cB_FrameUp.Checked   = UserSettings.haveCalcSet.ConfirmOnExit;
-            rb_FrameLift.Checked = UserSettings.haveCalcSet.EnableLogging;
-            cB_OutRebName.Checked = UserSettings.haveCalcSet.ReadOnlyMode;
-            st_AscLift.Text      = UserSettings.haveCalcSet.Offset.ToString() ?? "";
-            st_anchLenFactor.Text= UserSettings.haveCalcSet.Precision.ToString() ?? "";
+            st_LocUnReb1.Text = UserSettings.Current.MinLimit.ToString() ?? "";
+            st_EvNum2.Text    = UserSettings.Current.EvNum2.ToString() ?? "";
+            rb_UsePlBr.Checked   = UserSettings.Current.IsUnrestricted;
+            cb_FramUnReb.Checked = UserSettings.Current.UseAlternate;
+            rB_ou0.Checked       = UserSettings.Current.ShowHeader;
+            rB_in0.Checked       = UserSettings.Current.ShowFooter;
+            cB_down.Checked      = UserSettings.Current.ShowGrid;
+            cB_MaiDown.Checked   = UserSettings.Current.AutoSave;
+            cB_FrameUp.Checked   = UserSettings.Current.ConfirmOnExit;
+            rb_FrameLift.Checked = UserSettings.Current.EnableLogging;
+            cB_OutRebName.Checked = UserSettings.Current.ReadOnlyMode;
+            st_AscLift.Text      = UserSettings.Current.Offset.ToString() ?? "";
+            st_anchLenFactor.Text= UserSettings.Current.Precision.ToString() ?? "";
         }
 
         /// <summary>
@@ -104,22 +104,22 @@ namespace GalriLio
         {
             // The text must parse as an unsigned number, and the box is configured for 0 to 3000.
             // If parsing throws, DialogResult is never set.
-            UserSettings.haveCalcSet.MinLimit = uint.Parse(st_LocUnReb1.Text);
-            UserSettings.haveCalcSet.EvNum2  = uint.Parse(st_EvNum2.Text);
-            UserSettings.haveCalcSet.IsUnrestricted = rb_UsePlBr.Checked;
-            UserSettings.haveCalcSet.UseAlternate = cb_FramUnReb.Checked;
-            UserSettings.haveCalcSet.ShowHeader = rB_ou0.Checked;
-            UserSettings.haveCalcSet.ShowFooter = rB_in0.Checked;
-            UserSettings.haveCalcSet.ShowGrid = cB_down.Checked;
-            UserSettings.haveCalcSet.AutoSave = cB_MaiDown.Checked;
-            UserSettings.haveCalcSet.ConfirmOnExit = cB_FrameUp.Checked;
-            UserSettings.haveCalcSet.EnableLogging = rb_FrameLift.Checked;
-            UserSettings.haveCalcSet.ReadOnlyMode = cB_OutRebName.Checked;
+            UserSettings.Current.MinLimit = uint.Parse(st_LocUnReb1.Text);
+            UserSettings.Current.EvNum2  = uint.Parse(st_EvNum2.Text);
+            UserSettings.Current.IsUnrestricted = rb_UsePlBr.Checked;
+            UserSettings.Current.UseAlternate = cb_FramUnReb.Checked;
+            UserSettings.Current.ShowHeader = rB_ou0.Checked;
+            UserSettings.Current.ShowFooter = rB_in0.Checked;
+            UserSettings.Current.ShowGrid = cB_down.Checked;
+            UserSettings.Current.AutoSave = cB_MaiDown.Checked;
+            UserSettings.Current.ConfirmOnExit = cB_FrameUp.Checked;
+            UserSettings.Current.EnableLogging = rb_FrameLift.Checked;
+            UserSettings.Current.ReadOnlyMode = cB_OutRebName.Checked;
             // The configured bounds are -300 to 300 here and -20 to 20 for the next box.
-            UserSettings.haveCalcSet.Offset= int.Parse(st_AscLift.Text);
-            UserSettings.haveCalcSet.Precision = int.Parse(st_anchLenFactor.Text);
+            UserSettings.Current.Offset= int.Parse(st_AscLift.Text);
+            UserSettings.Current.Precision = int.Parse(st_anchLenFactor.Text);
             // Saved once, after every field has been assigned.
-            UserSettings.haveCalcSet.SaveSet();
+            UserSettings.Current.SaveSet();
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace GalriLio
             polylineData = null;
             polylineData = new StructureLine(pts, baseStruct);
             Color = VerClass.PrimaryRed;
-            polylineData.FormPolygon(true);
+            polylineData.SetTruss(true);
         }
 
         protected override void Draw(Monitor g)
@@ -48,18 +48,18 @@ namespace GalriLio
             //标尺线
             if (GetEntityList() != null && !GetEntityList().IsExporting)
             {
-                var rd = polylineData.EndPoints();
+                var rd = polylineData.EndPoints;
 
                 g.SetColor(VerClass.NeutralGray);
                 g.DrawLine(GeometryHelpers.ToPointf(rd[0]), GeometryHelpers.ToPointf(rd[1]));
 
-                var mp = GeometryHelpers.ToPointf(polylineData.MidPoint());
+                var mp = GeometryHelpers.ToPointf(polylineData.TextLocation);
                 var dis = polylineData.IsForward ? GeometryHelpers.ToPointf(rd[0]) : GeometryHelpers.ToPointf(rd[1]);
                 g.DrawLine(mp, dis);
 
                 g.SetColor(VerClass.WarningRed);
-                g.SetEdit(polylineData.Label());
-                g.DrawText(polylineData.Label(), GeometryHelpers.ToPointf(rd[0].Mid(rd[1])) + Vectorf.YAxis * 30f,
+                g.SetEdit(polylineData.Label);
+                g.DrawText(polylineData.Label, GeometryHelpers.ToPointf(rd[0].Mid(rd[1])) + Vectorf.YAxis * 30f,
                     (float)VerClass.MaxTextHeight, 0f, 1, 1f);
             }
         }
@@ -67,8 +67,8 @@ namespace GalriLio
         protected override bool ReceiveInput(string edit, string value)
         {
             // Any edit name is taken as the label.
-            polylineData.SetLabel(value);
-            polylineData.FormPolygon(false);
+            polylineData.Label = value;
+            polylineData.SetTruss(false);
             return true;
         }
 
@@ -86,7 +86,7 @@ namespace GalriLio
                 gs.Add(new ConstrainedGrip(polylineData.Vertices[i], obs, new object[] { 0, i }));
             }
 
-            var rd = polylineData.EndPoints();
+            var rd = polylineData.EndPoints;
             gs.Add(new PointGrip(GeometryHelpers.ToPointf(rd[0]), new object[] { 1 }));
         }
 
@@ -94,7 +94,7 @@ namespace GalriLio
         {
             Pointf pt = gp.Point + v;
             object[] obs = (object[])gp.Data;
-            Pointf rd = GeometryHelpers.ToPointf(polylineData.EndPoints()[0]);
+            Pointf rd = GeometryHelpers.ToPointf(polylineData.EndPoints[0]);
 
             switch ((int)obs[0])
             {
@@ -113,7 +113,7 @@ namespace GalriLio
                     polylineData.Vertices[index] = pt;
                     // A move that would shrink the bounds below 10 on either side is undone, and
                     // the anchor and polygon are left as they were.
-                    if (polylineData.Bounds().Width < 10 || polylineData.Bounds().Height < 10)
+                    if (polylineData.Bounds.Width < 10 || polylineData.Bounds.Height < 10)
                     {
                         polylineData.Vertices[index] = pt2;
                         return;
@@ -127,9 +127,10 @@ namespace GalriLio
             // For a vertex drag, rd is the first end point as read before the vertex changed, so
             // the anchor is set there again.
             polylineData.SetAnchor(rd.X, rd.Y);
-            // The polygon is rebuilt only when the drag ends, not on every intermediate move.
-            if (gp.IsEnd)
-                polylineData.FormPolygon(false);
+            // The polygon is rebuilt only when the drag ends (the final move reaches gp.Entity itself,
+            // the intermediate ones a preview clone).
+            if (gp.Entity == this)
+                polylineData.SetTruss(false);
         }
 
         internal void DrawNothing(Monitor a)

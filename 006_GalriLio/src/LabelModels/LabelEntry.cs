@@ -11,9 +11,9 @@ namespace LabelModels
         internal string Suffix;
 
         /// <summary>
-        /// Kinds ordered before FlatLand give empty text, whatever the suffix.
+        /// Kinds ordered before DuiHan (the joint kinds with a label) give empty text, whatever the suffix.
         /// </summary>
-        internal string DisplayText{ get { if (Kind < DuanType.FlatLand) return "";
+        internal string DisplayText{ get { if (Kind < DuanType.DuiHan) return "";
             return EnumHelper.GetDescription(Kind) + Suffix; } }
 
         /// <summary>

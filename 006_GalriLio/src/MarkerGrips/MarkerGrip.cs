@@ -9,7 +9,7 @@ namespace MarkerGrips
     /// <summary>
     /// Square magenta handle that starts a text edit on the object it carries.
     /// </summary>
-    internal class MarkerGrip : Grip
+    internal class MarkerGrip : Forming.Grip
     {
         // Fields
         public object Payload;

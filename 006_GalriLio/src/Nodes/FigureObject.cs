@@ -18,7 +18,6 @@ using PlateProfiles;
 using PolygonLayout;
 using PolylineModel;
 using PositionedModels;
-using Records;
 using Resources;
 using RowData;
 using Settings;
@@ -123,7 +122,7 @@ namespace Nodes
                     image.SetColor(Color.Red);
                     Marker scatter = (Marker)positions[i];
                     Vector2d norm = IsDoor() ? Vector2d.XAxis : Vector2d.YAxis;
-                    Point2d s = new Point2d(IsDoor() ? from : scatter.tvySArtoHO.X, IsDoor() ? scatter.tvySArtoHO.Y : from);
+                    Point2d s = new Point2d(IsDoor() ? from : scatter.Position.X, IsDoor() ? scatter.Position.Y : from);
                     Point2d e = new Point2d(IsDoor() ? from : scatter.Anchor.X, IsDoor() ? scatter.Anchor.Y : from);
                     Int32 total = toValue - from;
                     // This is the number of row lines across the span from..toValue. If total is
@@ -157,16 +156,16 @@ namespace Nodes
                     {
                         Snow.Geometry.DrawPolylineCha(image, new Snow.PolyPoint[]
                         {
-                            new Snow.PolyPoint(ints[0], scatter.tvySArtoHO.Y),
-                            new Snow.PolyPoint(ints[1], scatter.tvySArtoHO.Y),
+                            new Snow.PolyPoint(ints[0], scatter.Position.Y),
+                            new Snow.PolyPoint(ints[1], scatter.Position.Y),
                         }, 10, 7, false, 21);
                     }
                     else
                     {
                         Snow.Geometry.DrawPolylineCha(image, new Snow.PolyPoint[]
                         {
-                            new Snow.PolyPoint(scatter.tvySArtoHO.X, ints[0]),
-                            new Snow.PolyPoint(scatter.tvySArtoHO.X, ints[1]),
+                            new Snow.PolyPoint(scatter.Position.X, ints[0]),
+                            new Snow.PolyPoint(scatter.Position.X, ints[1]),
                         }, 10, 7, false, 21);
                     }
                 }
@@ -183,7 +182,7 @@ namespace Nodes
             // The edge from boundary point 2 to point 3 is drawn on its own. The frameLines built
             // in RebuildDimensions leave out that edge, and their break lines cover the edges 1-2
             // and 3-4. The outline needs at least five boundary points.
-            image.DrawLine(GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[2].ogpMickvdp), GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[3].ogpMickvdp));
+            image.DrawLine(GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[2].Position), GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[3].Position));
             image.DrawPolyline(frameLines[0], 1, false);
             image.DrawPolyline(frameLines[1], 1, false);
             image.DrawPolyline(frameLines[2], 1, false);
@@ -245,32 +244,32 @@ namespace Nodes
                 PlateProfile juan = Brackets[i];
                 Snow.Geometry.DrawPolylineCha(image, juan.OutlinePoints, 7, 7, false, 1);
                 Point2d[] l = juan.GetLeaderLine();
-                image.SetColor(VerClass.El56S2RR2X);
+                image.SetColor(VerClass.NeutralGray);
                 image.DrawLine(l[0], l[1]);
                 image.DrawLine(juan.GetLabelAnchor(), juan.FacesRight ? l[0] : l[1]);
                 image.SetColor(VerClass.eUh6D3U8rc);
                 image.EditText(new Int32[] { (byte)Side, 7, i });
-                image.DrawString(juan.GetLabelText(), (l[0].Mid(l[1]) + Vector2d.YAxis * 30).To3d(), VerClass.Je5669MXiH, 0, 0.7, 1);
+                image.DrawString(juan.GetLabelText(), (l[0].Mid(l[1]) + Vector2d.YAxis * 30).To3d(), VerClass.DefaultTextSize, 0, 0.7, 1);
             }
             for (Int32 i = 0; i < Arcs.Count; ++i)
             {
                 StructureLine huo = Arcs[i];
                 image.SetColor(VerClass.r766jOvfXR);
                 Snow.Geometry.DrawAround(image, huo.Vertices.Select(p => new Snow.PolyPoint(p.X, p.Y)).ToList(), (Int32)huo.StartKind, (Int32)huo.EndKind, 15, 6);
-                Point2d[] l = huo.LeaderPoints();
-                image.SetColor(VerClass.El56S2RR2X);
+                Point2d[] l = huo.LeaderPoints;
+                image.SetColor(VerClass.NeutralGray);
                 image.DrawLine(l[0], l[1]);
-                image.DrawLine(huo.YG1cSBinxy(), huo.IsForward ? l[0] : l[1]);
-                image.SetColor(VerClass.qHj6Yk8dLM);
+                image.DrawLine(huo.TextLocation, huo.IsForward ? l[0] : l[1]);
+                image.SetColor(VerClass.WarningRed);
                 image.EditText(new Int32[] { (byte)Side, 0, i });
-                image.DrawString(huo.Label(), (l[0].Mid(l[1]) + Vector2d.YAxis * 30).To3d(), VerClass.Je5669MXiH, 0, 0.7, 1);
+                image.DrawString(huo.Label, (l[0].Mid(l[1]) + Vector2d.YAxis * 30).To3d(), VerClass.DefaultTextSize, 0, 0.7, 1);
             }
             for (Int32 i = 0; i < Beams.Count; ++i)
             {
                 BeamDimension gang = Beams[i];
-                image.SetColor(VerClass.ajx6XIy9SL);
-                GripState suo = gang.curdg0O1H4;
-                int boff = gang.Model.WWbvxElu3y;
+                image.SetColor(VerClass.MagentaHighlight);
+                GripState suo = gang.Grip;
+                int boff = gang.Model.Rank;
                 // A beam with a step of 0 or less gets no dots. The loop below would not end for a
                 // non-positive step.
                 if (boff > 0)
@@ -292,7 +291,7 @@ namespace Nodes
                         // (X) and 1 (Y), matching case 9 in ApplyEdit.
                         if (isFirst && suo.Index != -1)
                         {
-                            image.SetColor(VerClass.ajx6XIy9SL);
+                            image.SetColor(VerClass.MagentaHighlight);
                             image.EditText(new Int32[] { (byte)Side, 9, i, 0 });
                             image.DrawString(suo.IsFixedX ? StringTable.nLo2e2GlSd(8328) : StringTable.nLo2e2GlSd(8322), new Point3d(currP.X - 10, currP.Y, 0), 30, 0, 0.7, 6);
                             image.EditText(new Int32[] { (byte)Side, 9, i, 1 });
@@ -304,11 +303,11 @@ namespace Nodes
                         len -= boff;
                     }
                 }
-                image.SetColor(VerClass.qHj6Yk8dLM);
+                image.SetColor(VerClass.WarningRed);
                 image.EditText(new Int32[] { (byte)Side, 2, i });
                 Point2d[] posP = gang.GetArrowPoints();
-                image.DrawString(gang.GetLabelText(), (posP[0].Mid(posP[1]) + Vector2d.YAxis * 30).To3d(), VerClass.Je5669MXiH, 0, 0.7, 1);
-                image.SetColor(VerClass.El56S2RR2X);
+                image.DrawString(gang.GetLabelText(), (posP[0].Mid(posP[1]) + Vector2d.YAxis * 30).To3d(), VerClass.DefaultTextSize, 0, 0.7, 1);
+                image.SetColor(VerClass.NeutralGray);
                 image.DrawLine(posP[0], posP[1]);
                 // The leader runs from whichever arrow end faces the beam to both beam endpoints.
                 Point2d anotherP = posP[gang.IsReversed ? 0 : 1];
@@ -319,18 +318,18 @@ namespace Nodes
             {
                 StructuralMember huikou = Stretches[i];
                 image.SetColor(VerClass.r766jOvfXR);
-                Snow.Geometry.DrawAround(image, new Snow.PolyPoint[] { new Snow.PolyPoint(huikou.kofde0E1OT.X, huikou.kofde0E1OT.Y, 0), new Snow.PolyPoint(huikou.EndPoint.X, huikou.EndPoint.Y, 0) }, (Int32)huikou.StartConnection, (Int32)huikou.EndConnection, 15, 6);
+                Snow.Geometry.DrawAround(image, new Snow.PolyPoint[] { new Snow.PolyPoint(huikou.StartPoint.X, huikou.StartPoint.Y, 0), new Snow.PolyPoint(huikou.EndPoint.X, huikou.EndPoint.Y, 0) }, (Int32)huikou.StartConnection, (Int32)huikou.EndConnection, 15, 6);
                 Point2d[] posP = huikou.GetLabelSegment();
                 image.EditText(new Int32[] { (byte)Side, 3, i });
-                image.DrawString(huikou.LabelText(), (posP[0].Mid(posP[1]) + Vector2d.YAxis * 30).To3d(), VerClass.Je5669MXiH, 0, 0.7, 1);
-                image.SetColor(VerClass.El56S2RR2X);
+                image.DrawString(huikou.LabelText(), (posP[0].Mid(posP[1]) + Vector2d.YAxis * 30).To3d(), VerClass.DefaultTextSize, 0, 0.7, 1);
+                image.SetColor(VerClass.NeutralGray);
                 image.DrawLine(posP[0], posP[1]);
-                image.DrawLine(posP[huikou.LabelOnRight ? 0 : 1], GeometryHelpers.ToPoint2dExact(huikou.kofde0E1OT));
+                image.DrawLine(posP[huikou.LabelOnRight ? 0 : 1], GeometryHelpers.ToPoint2dExact(huikou.StartPoint));
             }
             for (Int32 i = 0; i < Posts.Count; ++i)
             {
                 PointChain huang = Posts[i];
-                image.SetColor(VerClass.ajx6XIy9SL);
+                image.SetColor(VerClass.MagentaHighlight);
                 for (Int32 j = 0; j < huang.Points.Length; ++j)
                 {
                     Pointf ps = huang.Points[j];
@@ -347,11 +346,11 @@ namespace Nodes
                         image.DrawString(suo.IsFixedY ? StringTable.nLo2e2GlSd(8364) : StringTable.nLo2e2GlSd(8358), new Point3d(ps.X + 10f, ps.Y, 0), 30, 0, 0.7, 4);
                     }
                 }
-                image.SetColor(VerClass.qHj6Yk8dLM);
+                image.SetColor(VerClass.WarningRed);
                 Point2d[] posP = huang.GetArrowPoints();
                 image.EditText(new Int32[] { (byte)Side, 1, i });
-                image.DrawString(huang.BuildLabel(), (posP[0].Mid(posP[1]) + Vector2d.YAxis * 30).To3d(), VerClass.Je5669MXiH, 0, 0.7, 1);
-                image.SetColor(VerClass.El56S2RR2X);
+                image.DrawString(huang.BuildLabel(), (posP[0].Mid(posP[1]) + Vector2d.YAxis * 30).To3d(), VerClass.DefaultTextSize, 0, 0.7, 1);
+                image.SetColor(VerClass.NeutralGray);
                 image.DrawLine(posP[0], posP[1]);
                 Point2d anotherP = posP[huang.IsForward ? 0 : 1];
                 image.DrawLine(anotherP, GeometryHelpers.ToPoint2dExact(huang.Points[(Int32)huang.SelectedIndex]));
@@ -415,18 +414,18 @@ namespace Nodes
                     {
                         for (Int32 j = 0; j < huang.Segments.Length; ++j)
                         {
-                            Snow.Geometry.DrawCylinderPolyline(image, huang.Segments[j].J7V5RhPsea(), 15, 30);
+                            Snow.Geometry.DrawCylinderPolyline(image, huang.Segments[j].GetPoints(), 15, 30);
                         }
                     }
                 }
                 for (Int32 i = 0; i < Beams.Count; ++i)
                 {
                     BeamDimension gang = Beams[i];
-                    if (gang.roydJNN5D1 != null)
+                    if (gang.Segments != null)
                     {
-                        for (Int32 j = 0; j < gang.roydJNN5D1.Length; ++j)
+                        for (Int32 j = 0; j < gang.Segments.Length; ++j)
                         {
-                            Snow.Geometry.DrawCylinderPolyline(image, gang.roydJNN5D1[j].J7V5RhPsea(), 15, 30);
+                            Snow.Geometry.DrawCylinderPolyline(image, gang.Segments[j].GetPoints(), 15, 30);
                         }
                     }
                 }
@@ -549,7 +548,7 @@ namespace Nodes
                     break;
                 case 9:
                     {
-                        GripState beamState = Beams[index].curdg0O1H4;
+                        GripState beamState = Beams[index].Grip;
                         text = text.ToLower();
                         String op = "";
                         if (text == StringTable.nLo2e2GlSd(8434) || text == StringTable.nLo2e2GlSd(8440) || text == StringTable.nLo2e2GlSd(8448) || text == StringTable.nLo2e2GlSd(8454))
@@ -562,14 +561,14 @@ namespace Nodes
                             beamState.IsFixedX = (op == StringTable.nLo2e2GlSd(8486));
                         else
                             beamState.IsFixedY = (op == StringTable.nLo2e2GlSd(8492));
-                        Beams[index].curdg0O1H4 = beamState;
+                        Beams[index].Grip = beamState;
                     }
                     break;
                 case 7:
                     Brackets[index].SetModelText(text);
                     break;
                 case 0:
-                    Arcs[index].SetLabel(text);
+                    Arcs[index].Label = text;
                     break;
                 case 1:
                     Posts[index].ParseSpec(text);
@@ -652,9 +651,9 @@ namespace Nodes
                 //每个点位
                 BPoint pre = Outline.BoundaryPoints[i - 1];
                 BPoint last = Outline.BoundaryPoints[i];
-                Point2d p = GeometryHelpers.ToPoint2dExact(pre.ogpMickvdp.Middle(last.ogpMickvdp));
+                Point2d p = GeometryHelpers.ToPoint2dExact(pre.Position.Middle(last.Position));
                 dates[2] = i - 1;
-                dates[3] = pre.XSTMlD58pC;
+                dates[3] = pre.Width;
                 grips.Add(new ValueLabelGrip(p, dates.ToArray(), 偏移坐标));
                 // The closing edge, from the last point back to point 0, is added on the last
                 // pass. An outline with fewer than two points gets no edge grips at all.
@@ -662,9 +661,9 @@ namespace Nodes
                 {
                     pre = Outline.BoundaryPoints.Last();
                     last = Outline.BoundaryPoints[0];
-                    p = GeometryHelpers.ToPoint2dExact(pre.ogpMickvdp.Middle(last.ogpMickvdp));
+                    p = GeometryHelpers.ToPoint2dExact(pre.Position.Middle(last.Position));
                     dates[2] = i;
-                    dates[3] = pre.XSTMlD58pC;
+                    dates[3] = pre.Width;
                     grips.Add(new ValueLabelGrip(p, dates.ToArray(), 偏移坐标));
                 }
             }
@@ -673,7 +672,7 @@ namespace Nodes
             for (Int32 i = 0; i < Arcs.Count; ++i)
             {
                 StructureLine huo = Arcs[i];
-                Point2d[] dian = huo.LeaderPoints();
+                Point2d[] dian = huo.LeaderPoints;
                 grips.Add(new TextGrip(dian[0].Mid(dian[1]).To3d() + offset, new Int32[] { type, 0, i }));
             }
             for (Int32 i = 0; i < Posts.Count; ++i)
@@ -716,7 +715,7 @@ namespace Nodes
             switch (type)
             {
                 case 0:
-                    Arcs[index].SetLabel(text);
+                    Arcs[index].Label = text;
                     break;
                 case 1:
                     Posts[index].ParseSpec(text);
@@ -839,13 +838,13 @@ namespace Nodes
             List<Point2d> lefts = new List<Point2d>();
             for (Int32 i = 4; i < Outline.BoundaryPoints.Length; ++i)
             {
-                lefts.Add(GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[i].ogpMickvdp));
+                lefts.Add(GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[i].Position));
             }
-            lefts.Add(GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[0].ogpMickvdp));
-            lefts.Add(GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[1].ogpMickvdp));
+            lefts.Add(GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[0].Position));
+            lefts.Add(GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[1].Position));
             frameLines.Add(lefts.ToArray());
-            frameLines.Add(BuildBreakLine(GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[3].ogpMickvdp), GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[4].ogpMickvdp)).ToArray());
-            frameLines.Add(BuildBreakLine(GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[1].ogpMickvdp), GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[2].ogpMickvdp)).ToArray());
+            frameLines.Add(BuildBreakLine(GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[3].Position), GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[4].Position)).ToArray());
+            frameLines.Add(BuildBreakLine(GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[1].Position), GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[2].Position)).ToArray());
             //六边形
             Segment[] segments = Outline.GetSegments();
             segmentLines = segments.Select(i => new Point2d[] { GeometryHelpers.ToPoint2dExact(i.Start), GeometryHelpers.ToPoint2dExact(i.End) }).ToList();
@@ -861,7 +860,7 @@ namespace Nodes
             foreach (BeamDimension l in Beams)
                 l.UpdateLayout(false);
             foreach (StructureLine l in Arcs)
-                l.MRydo1r5YE(false);
+                l.SetTruss(false);
             foreach (StructuralMember l in Stretches)
                 l.UpdateLabelPlacement(false);
             BuildPositions();
@@ -921,7 +920,7 @@ namespace Nodes
             // A single marker spans all arcs and brackets. Its step comes from the first arc, or
             // from the first bracket when there are no arcs.
             if (end.Length() > 0)
-                positions.Add(new Marker { RowIndex = Arcs.Count > 0 ? Arcs[0].Structure.WWbvxElu3y : Brackets[0].Model.WWbvxElu3y, tvySArtoHO = end.ToPoint(), Anchor = start.ToPoint() });
+                positions.Add(new Marker { RowIndex = Arcs.Count > 0 ? Arcs[0].Structure.Rank : Brackets[0].Model.Rank, Position = end.ToPoint(), Anchor = start.ToPoint() });
 
             // Duplicate checks start after the marker, so post and beam points are compared only
             // with each other. Points within 5 units of an earlier one are dropped.
@@ -935,20 +934,20 @@ namespace Nodes
                     Boolean isSuccess = true;
                     for (Int32 k = offset; k < positions.Count; ++k)
                     {
-                        if (GeometryHelpers.IsNearlyEqual2d(positions[k].tvySArtoHO, dian, 5))
+                        if (GeometryHelpers.IsNearlyEqual2d(positions[k].Position, dian, 5))
                         {
                             isSuccess = false;
                             break;
                         }
                     }
                     if (isSuccess)
-                        positions.Add(new PositionedBase { tvySArtoHO = dian });
+                        positions.Add(new PositionedBase { Position = dian });
                 }
             }
             for (Int32 i = 0; i < Beams.Count; ++i)
             {
                 BeamDimension gang = Beams[i];
-                int boff = gang.Model.WWbvxElu3y;
+                int boff = gang.Model.Rank;
                 if (boff > 0)
                 {
                     Point2d currP = GeometryHelpers.ToPoint2dFromPointf(gang.StartPoint);
@@ -963,14 +962,14 @@ namespace Nodes
                         Boolean isSuccess = true;
                         for (Int32 k = offset; k < positions.Count; ++k)
                         {
-                            if (GeometryHelpers.IsNearlyEqual2d(positions[k].tvySArtoHO, currP, 5))
+                            if (GeometryHelpers.IsNearlyEqual2d(positions[k].Position, currP, 5))
                             {
                                 isSuccess = false;
                                 break;
                             }
                         }
                         if (isSuccess)
-                            positions.Add(new PositionedBase { tvySArtoHO = currP });
+                            positions.Add(new PositionedBase { Position = currP });
                         len -= boff;
                     }
                 }
@@ -1076,7 +1075,7 @@ namespace Nodes
             }
             for (Int32 i = 0; i < Beams.Count; ++i)
             {
-                bounder = Beams[i].RoadWSvou5();
+                bounder = Beams[i].GetExtents();
                 if (!bounder.IsEmpty)
                     res.Merge(bounder);
             }
@@ -1115,7 +1114,7 @@ namespace Nodes
         internal void DrawPreview(EImage image)
         {
             image.SetColor(Color.Black);
-            image.DrawLine(Outline.BoundaryPoints[2].ogpMickvdp.X, Outline.BoundaryPoints[2].ogpMickvdp.Y, Outline.BoundaryPoints[3].ogpMickvdp.X, Outline.BoundaryPoints[3].ogpMickvdp.Y);
+            image.DrawLine(Outline.BoundaryPoints[2].Position.X, Outline.BoundaryPoints[2].Position.Y, Outline.BoundaryPoints[3].Position.X, Outline.BoundaryPoints[3].Position.Y);
             image.DrawLines(frameLines[0].Select(i => new Pointf((float)i.X, (float)i.Y)).ToList(), frameLines[0].Select(i => (float)0).ToList(), false);
             image.DrawLines(frameLines[1].Select(i => new Pointf((float)i.X, (float)i.Y)).ToList(), frameLines[1].Select(i => (float)0).ToList(), false);
             image.DrawLines(frameLines[2].Select(i => new Pointf((float)i.X, (float)i.Y)).ToList(), frameLines[2].Select(i => (float)0).ToList(), false);
@@ -1137,7 +1136,7 @@ namespace Nodes
                 Point2d nest = (juan.FacesRight ? l[0] : l[1]);
                 image.DrawLine((float)juan.GetLabelAnchor().X, (float)juan.GetLabelAnchor().Y, (float)nest.X, (float)nest.Y);
                 nest = l[0].Mid(l[1]);
-                Rain.TextStyle.DrawString(image, juan.GetLabelText(), new Pointf(nest.X, nest.Y + 20), (float)VerClass.Je5669MXiH, 0, 0.7f, 1);
+                Rain.TextStyle.DrawString(image, juan.GetLabelText(), new Pointf(nest.X, nest.Y + 20), (float)VerClass.DefaultTextSize, 0, 0.7f, 1);
             }
             for (Int32 i = 0; i < Arcs.Count; ++i)
             {
@@ -1152,12 +1151,12 @@ namespace Nodes
                     path.Dispose();
                 }
                 image.LineWidth(1);
-                Point2d[] l = huo.LeaderPoints();
+                Point2d[] l = huo.LeaderPoints;
                 image.DrawLine((float)l[0].X, (float)l[0].Y, (float)l[1].X, (float)l[1].Y);
                 Point2d nest = (huo.IsForward ? l[0] : l[1]);
-                image.DrawLine((float)huo.YG1cSBinxy().X, (float)huo.YG1cSBinxy().Y, (float)nest.X, (float)nest.Y);
+                image.DrawLine((float)huo.TextLocation.X, (float)huo.TextLocation.Y, (float)nest.X, (float)nest.Y);
                 nest = l[0].Mid(l[1]);
-                Rain.TextStyle.DrawString(image, huo.Label(), new Pointf(nest.X, nest.Y + 10), (float)VerClass.Je5669MXiH, 0, 0.7f, 1);
+                Rain.TextStyle.DrawString(image, huo.Label, new Pointf(nest.X, nest.Y + 10), (float)VerClass.DefaultTextSize, 0, 0.7f, 1);
             }
             for (Int32 i = 0; i < Posts.Count; ++i)
             {
@@ -1172,12 +1171,12 @@ namespace Nodes
                 Point2d nest = (l.IsForward ? l2[0] : l2[1]);
                 image.DrawLine((float)l.Points[(Int32)l.SelectedIndex].X, (float)l.Points[(Int32)l.SelectedIndex].Y, (float)nest.X, (float)nest.Y);
                 nest = l2[0].Mid(l2[1]);
-                Rain.TextStyle.DrawString(image, l.BuildLabel(), new Pointf(nest.X, nest.Y + 20), (float)VerClass.Je5669MXiH, 0, 0.7f, 1);
+                Rain.TextStyle.DrawString(image, l.BuildLabel(), new Pointf(nest.X, nest.Y + 20), (float)VerClass.DefaultTextSize, 0, 0.7f, 1);
             }
             for (Int32 i = 0; i < Beams.Count; ++i)
             {
                 BeamDimension gang = Beams[i];
-                int boff = gang.Model.WWbvxElu3y;
+                int boff = gang.Model.Rank;
                 if (boff > 0)
                 {
                     Point2d currP = GeometryHelpers.ToPoint2dFromPointf(gang.StartPoint);
@@ -1196,12 +1195,12 @@ namespace Nodes
                 Point2d anotherP = posP[gang.IsReversed ? 0 : 1];
                 image.DrawLine((float)gang.StartPoint.X, (float)gang.StartPoint.Y, (float)anotherP.X, (float)anotherP.Y);
                 anotherP = posP[0].Mid(posP[1]);
-                Rain.TextStyle.DrawString(image, gang.GetLabelText(), new Pointf(anotherP.X, anotherP.Y + 20), (float)VerClass.Je5669MXiH, 0, 0.7f, 1);
+                Rain.TextStyle.DrawString(image, gang.GetLabelText(), new Pointf(anotherP.X, anotherP.Y + 20), (float)VerClass.DefaultTextSize, 0, 0.7f, 1);
             }
             for (Int32 i = 0; i < Stretches.Count; ++i)
             {
                 StructuralMember huikou = Stretches[i];
-                VertexF[] ps = new VertexF[] { new VertexF(huikou.kofde0E1OT.X, huikou.kofde0E1OT.Y), new VertexF(huikou.EndPoint.X, huikou.EndPoint.Y) };
+                VertexF[] ps = new VertexF[] { new VertexF(huikou.StartPoint.X, huikou.StartPoint.Y), new VertexF(huikou.EndPoint.X, huikou.EndPoint.Y) };
                 Around2 bufferPath = new Around2(ps, (Int32)huikou.StartConnection, (Int32)huikou.EndConnection, 9);
                 GraphicsPath path = bufferPath.GetPath();
                 image.LineWidth(2);
@@ -1214,9 +1213,9 @@ namespace Nodes
                 Point2d[] posP = huikou.GetLabelSegment();
                 image.DrawLine((float)posP[0].X, (float)posP[0].Y, (float)posP[1].X, (float)posP[1].Y);
                 Point2d anotherP = posP[huikou.LabelOnRight ? 0 : 1];
-                image.DrawLine((float)huikou.kofde0E1OT.X, (float)huikou.kofde0E1OT.Y, (float)anotherP.X, (float)anotherP.Y);
+                image.DrawLine((float)huikou.StartPoint.X, (float)huikou.StartPoint.Y, (float)anotherP.X, (float)anotherP.Y);
                 anotherP = posP[0].Mid(posP[1]);
-                Rain.TextStyle.DrawString(image, huikou.LabelText(), new Pointf(anotherP.X, anotherP.Y + 20), (float)VerClass.Je5669MXiH, 0, 0.7f, 1);
+                Rain.TextStyle.DrawString(image, huikou.LabelText(), new Pointf(anotherP.X, anotherP.Y + 20), (float)VerClass.DefaultTextSize, 0, 0.7f, 1);
             }
         }
         /// <summary>
@@ -1225,13 +1224,13 @@ namespace Nodes
         internal FigureList CreateFigureList()
         {
             FigureList cv = new FigureList();
-            cv.I5wKs8qmq1 = this.Side;
-            cv.Add(new KuangFigure { Color = VerClass.pE86IanOw1, HbUDec7UeV = this.Outline });
-            this.Beams.ForEach(i => cv.Add(new GangJinJJGDI { Color = VerClass.ajx6XIy9SL, tl3KQ7hC3I = i.Clone() }));
-            this.Posts.ForEach(i => cv.Add(new GangJinGDI { Color = VerClass.ajx6XIy9SL, QgLK1Z1nqC = i.RAqOnKENZA() }));
-            this.Arcs.ForEach(i => cv.Add(new GuJinGDI { Color = VerClass.r766jOvfXR, lVAOFGqL5E = i.Duplicate() }));
-            this.Stretches.ForEach(i => cv.Add(new LaGouGDI { Color = VerClass.r766jOvfXR, G0jKPAQFD2 = i.Clone() }));
-            this.Brackets.ForEach(i => cv.Add(new KaiKouGDI { Color = VerClass.r766jOvfXR, InSpbhk6lS = i.Clone() }));
+            cv.Side = this.Side;
+            cv.Add(new KuangFigure { Color = VerClass.pE86IanOw1, Outline = this.Outline });
+            this.Beams.ForEach(i => cv.Add(new GangJinJJGDI { Color = VerClass.MagentaHighlight, dimensionData = i.Clone() }));
+            this.Posts.ForEach(i => cv.Add(new GangJinGDI { Color = VerClass.MagentaHighlight, Model = i.Clone() }));
+            this.Arcs.ForEach(i => cv.Add(new GuJinGDI { Color = VerClass.r766jOvfXR, Polyline = i.Duplicate() }));
+            this.Stretches.ForEach(i => cv.Add(new LaGouGDI { Color = VerClass.r766jOvfXR, Member = i.Clone() }));
+            this.Brackets.ForEach(i => cv.Add(new KaiKouGDI { Color = VerClass.r766jOvfXR, Profile = i.Clone() }));
             return cv;
         }
         internal void ClearItemPoints()
@@ -1308,11 +1307,11 @@ namespace Nodes
             // later calls then use those bindings to carry the items to the new corners, so the
             // order here matters.
             EditBiaoChiClass editBiao = new EditBiaoChiClass(new SkeletonBuilder(Outline.BoundaryPoints).CollectSkeletonEdges());
-            this.Beams.ForEach(i => editBiao.YCnVCdKQQa(i));
-            this.Posts.ForEach(i => editBiao.YCnVCdKQQa(i));
-            this.Arcs.ForEach(i => editBiao.YCnVCdKQQa(i));
-            this.Stretches.ForEach(i => editBiao.YCnVCdKQQa(i));
-            this.Brackets.ForEach(i => editBiao.YCnVCdKQQa(i));
+            this.Beams.ForEach(i => editBiao.Accept(i));
+            this.Posts.ForEach(i => editBiao.Accept(i));
+            this.Arcs.ForEach(i => editBiao.Accept(i));
+            this.Stretches.ForEach(i => editBiao.Accept(i));
+            this.Brackets.ForEach(i => editBiao.Accept(i));
             if (isX)
             {
                 // The outermost span on the side that faces the offset is never made shorter than
@@ -1348,10 +1347,10 @@ namespace Nodes
             re = re * (Single)(value - Math.Abs(start - end));
             Int32 End = end + (Int32)(isX ? re.X : re.Y);
             Outline.ShiftBoundaryPoints(start, end, isX, re);
-            editBiao.v9bV1X3jPy();
-            editBiao.ptRVB3hdNh(start, end, End, isX);
+            editBiao.AttachNearestSegments();
+            editBiao.ShiftNodesAlongAxis(start, end, End, isX);
             Pointf[] points = SkeletonBuilder.ComputeOffsetCorners(Outline.BoundaryPoints);
-            editBiao.W7tVQb1UiO(points);
+            editBiao.UpdateFromPoints(points);
         }
         /// <summary>
         /// 跨度与高度相互切换
@@ -1417,31 +1416,31 @@ namespace Nodes
                 value = 100;
             SkeletonBuilder old = new SkeletonBuilder(Outline.BoundaryPoints);
             EditBiaoChiClass editBiao = new EditBiaoChiClass(old.CollectSkeletonEdges());
-            this.Beams.ForEach(i => editBiao.YCnVCdKQQa(i));
-            this.Posts.ForEach(i => editBiao.YCnVCdKQQa(i));
-            this.Arcs.ForEach(i => editBiao.YCnVCdKQQa(i));
-            this.Stretches.ForEach(i => editBiao.YCnVCdKQQa(i));
-            this.Brackets.ForEach(i => editBiao.YCnVCdKQQa(i));
+            this.Beams.ForEach(i => editBiao.Accept(i));
+            this.Posts.ForEach(i => editBiao.Accept(i));
+            this.Arcs.ForEach(i => editBiao.Accept(i));
+            this.Stretches.ForEach(i => editBiao.Accept(i));
+            this.Brackets.ForEach(i => editBiao.Accept(i));
             // The skeleton bindings are taken before the values change, and the items are moved to
             // the new offset corners afterwards.
-            editBiao.v9bV1X3jPy();
+            editBiao.AttachNearestSegments();
             if (index == -1)
             {
                 for (Int32 i = 0; i < Outline.BoundaryPoints.Length; ++i)
                 {
                     BPoint bPoint = Outline.BoundaryPoints[i];
-                    bPoint.XSTMlD58pC = value;
+                    bPoint.Width = value;
                     Outline.BoundaryPoints[i] = bPoint;
                 }
             }
             else
             {
                 BPoint bPoint = Outline.BoundaryPoints[index];
-                bPoint.XSTMlD58pC = value;
+                bPoint.Width = value;
                 Outline.BoundaryPoints[index] = bPoint;
             }
             Pointf[] points = SkeletonBuilder.ComputeOffsetCorners(Outline.BoundaryPoints);
-            editBiao.W7tVQb1UiO(points);
+            editBiao.UpdateFromPoints(points);
         }
         /// <summary>
         /// 完成编辑
@@ -1453,31 +1452,31 @@ namespace Nodes
                 // Only items that pass this check take their value from the row. The value is
                 // looked up by the item's own name.
                 if (i.Struct.WoLvZ8T0mb())
-                    i.ParseSpec(airRow.FindValueByName(i.Struct.awNv4qiJmY));
+                    i.ParseSpec(airRow.FindValueByName(i.Struct.Note));
             }
                 );
             Beams.ForEach(i =>
             {
                 if (i.Model.WoLvZ8T0mb())
-                    i.LoadModel(airRow.FindValueByName(i.Model.awNv4qiJmY));
+                    i.LoadModel(airRow.FindValueByName(i.Model.Note));
             }
                 );
             Arcs.ForEach(i =>
             {
                 if (i.Structure.WoLvZ8T0mb())
-                    i.SetLabel(airRow.FindValueByName(i.Structure.awNv4qiJmY));
+                    i.Label = airRow.FindValueByName(i.Structure.Note);
             }
                 );
             Stretches.ForEach(i =>
             {
                 if (i.Section.WoLvZ8T0mb())
-                    i.SetSectionName(airRow.FindValueByName(i.Section.awNv4qiJmY));
+                    i.SetSectionName(airRow.FindValueByName(i.Section.Note));
             }
                 );
             Brackets.ForEach(i =>
             {
                 if (i.Model.WoLvZ8T0mb())
-                    i.SetModelText(airRow.FindValueByName(i.Model.awNv4qiJmY));
+                    i.SetModelText(airRow.FindValueByName(i.Model.Note));
             }
                 );
             List<FileRecord> StrA = new List<FileRecord>();
@@ -1529,14 +1528,14 @@ namespace Nodes
         private List<SnapLine> GetSnapLines()
         {
             List<SnapLine> re = new List<SnapLine>();
-            Point2d[] ps = Outline.BoundaryPoints.Select(i => GeometryHelpers.ToPoint2dExact(i.ogpMickvdp)).ToArray();
+            Point2d[] ps = Outline.BoundaryPoints.Select(i => GeometryHelpers.ToPoint2dExact(i.Position)).ToArray();
             for (Int32 i = 0; i < ps.Length; ++i)
             {
                 Point2d s = ps[i];
                 // The last edge closes back to point 0. Each edge takes the thickness stored on
                 // its start point.
                 Point2d e = i == ps.Length - 1 ? ps[0] : ps[i + 1];
-                re.Add(new SnapLine(s, e, Outline.BoundaryPoints[i].XSTMlD58pC));
+                re.Add(new SnapLine(s, e, Outline.BoundaryPoints[i].Width));
             }
             return re;
         }
@@ -1569,13 +1568,13 @@ namespace Nodes
                     p = new List<Point3d>() { GeometryHelpers.ToPoint3dRotated(cut.Start, sData), GeometryHelpers.ToPoint3dRotated(cut.End, sData), GeometryHelpers.ToPoint3dRotated(cut.End, eData), GeometryHelpers.ToPoint3dRotated(cut.Start, eData) };
                     Guides.Add(new Point3d[] { p[0], p[3] });
                 }
-                reg.Add(new PlanarRegion(p, Outline.BoundaryPoints[i].XSTMlD58pC));
+                reg.Add(new PlanarRegion(p, Outline.BoundaryPoints[i].Width));
             }
             // With bu set, two caps over the whole outline at sData and eData close the solid. The
             // caps have a thickness of 0.
             if (bu)
             {
-                List<Point2d> EOj = Outline.BoundaryPoints.Select(i => GeometryHelpers.ToPoint2dExact(i.ogpMickvdp)).ToList();
+                List<Point2d> EOj = Outline.BoundaryPoints.Select(i => GeometryHelpers.ToPoint2dExact(i.Position)).ToList();
                 reg.Add(new PlanarRegion(EOj.Select(i => isX ? GeometryHelpers.ToPoint3dWithZ(i, sData) : GeometryHelpers.ToPoint3dRotated(i, sData)).ToList(), 0));
                 reg.Add(new PlanarRegion(EOj.Select(i => isX ? GeometryHelpers.ToPoint3dWithZ(i, eData) : GeometryHelpers.ToPoint3dRotated(i, eData)).ToList(), 0));
             }
@@ -1658,17 +1657,17 @@ namespace Nodes
             for (Int32 i = 0; i < Arcs.Count; ++i)
             {
                 StructureLine huo = Arcs[i];
-                huo.ClycVkgr7v(array, !IsDoor());
+                huo.GetRenderData(array, !IsDoor());
             }
             for (Int32 i = 0; i < Stretches.Count; ++i)
             {
                 StructuralMember huikou = Stretches[i];
                 huikou.BuildPanels(array, !IsDoor());
             }
-            Line2d l = new Line2d(GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[4].ogpMickvdp), GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[1].ogpMickvdp));
+            Line2d l = new Line2d(GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[4].Position), GeometryHelpers.ToPoint2dExact(Outline.BoundaryPoints[1].Position));
             // The brackets are placed against the line from point 4 to point 1. s is the first
             // edge length less the thickness stored on point 2.
-            Int32 s = Outline.GetFirstEdgeLength() - Outline.BoundaryPoints[2].XSTMlD58pC;
+            Int32 s = Outline.GetFirstEdgeLength() - Outline.BoundaryPoints[2].Width;
             for (Int32 i = 0; i < Brackets.Count; ++i)
             {
                 PlateProfile juan = Brackets[i];
@@ -1699,10 +1698,10 @@ namespace Nodes
                     this.ClipSegments(cgs, cuts, sReg, eReg, a, b, s, e, Action);
                 }
             }
-            Func<Int32, GripState> ActionB = i => this.Beams[p].curdg0O1H4;
+            Func<Int32, GripState> ActionB = i => this.Beams[p].Grip;
             for (Int32 i = 0; i < Beams.Count; ++i)
             {
-                WallSegment[] cgs = Beams[i].roydJNN5D1;
+                WallSegment[] cgs = Beams[i].Segments;
                 if (cgs == null || cgs.Length == 0)
                     continue;
                 p = i;
@@ -1720,7 +1719,7 @@ namespace Nodes
                 FigureModel Fc = Arcs[i].Outline;
                 if (Fc == null)
                     continue;
-                this.ClipFigure(Fc, sReg, eReg, cuts, Arcs[i].Structure.WWbvxElu3y);
+                this.ClipFigure(Fc, sReg, eReg, cuts, Arcs[i].Structure.Rank);
             }
             for (Int32 i = 0; i < Stretches.Count; ++i)
             {
@@ -1729,7 +1728,7 @@ namespace Nodes
                     continue;
                 for (Int32 j = 0; j < fcs.Length; ++j)
                 {
-                    this.ClipFigure(fcs[j], sReg, eReg, cuts, Stretches[i].Section.WWbvxElu3y);
+                    this.ClipFigure(fcs[j], sReg, eReg, cuts, Stretches[i].Section.Rank);
                 }
             }
             for (Int32 i = 0; i < Brackets.Count; ++i)
@@ -1737,7 +1736,7 @@ namespace Nodes
                 FigureModel fc = Brackets[i].Section;
                 if (fc == null)
                     continue;
-                this.ClipFigure(fc, sReg, eReg, cuts, Brackets[i].Model.WWbvxElu3y);
+                this.ClipFigure(fc, sReg, eReg, cuts, Brackets[i].Model.Rank);
             }
         }
         /// <summary>
@@ -1966,7 +1965,7 @@ namespace Nodes
                 // was added at the start.
                 cg.StartPoint = leftP - cuts;
                 cg.EndPoint = rghtP - cuts;
-                cg.EJD5APpymC = oldNormal;
+                cg.ExtensionDirection = oldNormal;
             }
         }
         /// <summary>
@@ -1998,7 +1997,7 @@ namespace Nodes
             Int32 n = BHC[0];
             // With a single value, m falls back to n.
             Int32 m = BHC.Count > 1 ? BHC[1] : BHC[0];
-            if (UserSettings.dPbRaerRFw.ConfirmOnExit)
+            if (UserSettings.Current.ConfirmOnExit)
                 d = StringTable.nLo2e2GlSd(8534);
             for (Int32 i = 0; i < Posts.Count; ++i)
             {
@@ -2009,7 +2008,7 @@ namespace Nodes
             }
             for (Int32 i = 0; i < Beams.Count; ++i)
             {
-                WallSegment[] fds = Beams[i].roydJNN5D1;
+                WallSegment[] fds = Beams[i].Segments;
                 if (fds == null || fds.Length == 0)
                     continue;
                 this.ExtendSegments(fds, c, d, a, b, l, n, m);
@@ -2019,7 +2018,7 @@ namespace Nodes
                 FigureModel js = Arcs[i].Outline;
                 if (js == null)
                     continue;
-                js.FillDimensionsFromEnd(Arcs[i].Structure.WWbvxElu3y, n);
+                js.FillDimensionsFromEnd(Arcs[i].Structure.Rank, n);
             }
             for (Int32 i = 0; i < Stretches.Count; ++i)
             {
@@ -2028,7 +2027,7 @@ namespace Nodes
                     continue;
                 for (Int32 j = 0; j < fcs.Length; ++j)
                 {
-                    fcs[j].FillDimensionsFromEnd(Stretches[i].Section.WWbvxElu3y, n);
+                    fcs[j].FillDimensionsFromEnd(Stretches[i].Section.Rank, n);
                 }
             }
             for (Int32 i = 0; i < Brackets.Count; ++i)
@@ -2036,7 +2035,7 @@ namespace Nodes
                 FigureModel js = Brackets[i].Section;
                 if (js == null)
                     continue;
-                js.FillDimensionsFromEnd(Brackets[i].Model.WWbvxElu3y, n);
+                js.FillDimensionsFromEnd(Brackets[i].Model.Rank, n);
             }
         }
 
@@ -2064,8 +2063,8 @@ namespace Nodes
         {
             // Every post and beam segment goes to the takeoff list. A null segment array would
             // throw here, so ResetCurves sets empty arrays instead of null.
-            Posts.ForEach(i => i.Segments.ToList().ForEach(j => TakeoffWriter.Instance.mtevA0a6YE(j.AdjustForOutType(type, BanHou), this.Side, "", i.Struct.awNv4qiJmY)));
-            Beams.ForEach(i => i.roydJNN5D1.ToList().ForEach(j => TakeoffWriter.Instance.mtevA0a6YE(j.AdjustForOutType(type, BanHou), this.Side, i.Model.WWbvxElu3y.ToString(), i.Model.awNv4qiJmY)));
+            Posts.ForEach(i => i.Segments.ToList().ForEach(j => TakeoffWriter.Instance.mtevA0a6YE(j.AdjustForOutType(type, BanHou), this.Side, "", i.Struct.Note)));
+            Beams.ForEach(i => i.Segments.ToList().ForEach(j => TakeoffWriter.Instance.mtevA0a6YE(j.AdjustForOutType(type, BanHou), this.Side, i.Model.Rank.ToString(), i.Model.Note)));
             Int32 offset = 0;
             // Only Left and Right change the count. One group of types adds the configured offset,
             // another replaces the count with the configured precision, and every other type keeps
@@ -2091,9 +2090,9 @@ namespace Nodes
                         continue;
                     Int32 offsetValue = Fc.Dimensions.Count;
                     if (offset == -1)
-                        offsetValue = UserSettings.dPbRaerRFw.Precision;
+                        offsetValue = UserSettings.Current.Precision;
                     if (offset == 1)
-                        offsetValue += UserSettings.dPbRaerRFw.Offset;
+                        offsetValue += UserSettings.Current.Offset;
                     if (offsetValue < 1)
                         continue;
                     // When the split flag is set and there is more than one piece, the count is
@@ -2107,9 +2106,9 @@ namespace Nodes
                         offsetValue -= mi;
                         // The first argument sets the takeoff group: 0 for arcs, 1 for stretches
                         // and 2 for brackets.
-                        TakeoffWriter.Instance.AddLine(0, hk, mi, Arcs[i].Structure.WWbvxElu3y, this.Side, Arcs[i].Structure.awNv4qiJmY);
+                        TakeoffWriter.Instance.AddLine(0, hk, mi, Arcs[i].Structure.Rank, this.Side, Arcs[i].Structure.Note);
                     }
-                    TakeoffWriter.Instance.AddLine(0, Fc, offsetValue, Arcs[i].Structure.WWbvxElu3y, this.Side, Arcs[i].Structure.awNv4qiJmY);
+                    TakeoffWriter.Instance.AddLine(0, Fc, offsetValue, Arcs[i].Structure.Rank, this.Side, Arcs[i].Structure.Note);
                 }
             }
             for (Int32 i = 0; i < Stretches.Count; ++i)
@@ -2117,15 +2116,15 @@ namespace Nodes
                 FigureModel[] fcs = Stretches[i].panels;
                 if (fcs == null)
                     continue;
-                Int32 id = Stretches[i].Section.WWbvxElu3y;
+                Int32 id = Stretches[i].Section.Rank;
                 for (Int32 j = 0; j < fcs.Length; ++j)
                 {
                     FigureModel Fc = fcs[j];
                     Int32 offsetValue = Fc.Dimensions.Count;
                     if (offset == -1)
-                        offsetValue = UserSettings.dPbRaerRFw.Precision;
+                        offsetValue = UserSettings.Current.Precision;
                     if (offset == 1)
-                        offsetValue += UserSettings.dPbRaerRFw.Offset;
+                        offsetValue += UserSettings.Current.Offset;
                     if (offsetValue < 1)
                         continue;
                     if ((offset == 0 || offset == 1) && Stretches[i].Section.wYIv0eGvG8 != 0 && offsetValue > 1)
@@ -2134,9 +2133,9 @@ namespace Nodes
                         hk.Style = Stretches[i].Section.utmvW5Qrhw();
                         Int32 mi = offsetValue / 2;
                         offsetValue -= mi;
-                        TakeoffWriter.Instance.AddLine(1, hk, mi, Stretches[i].Section.WWbvxElu3y, this.Side, Stretches[i].Section.awNv4qiJmY);
+                        TakeoffWriter.Instance.AddLine(1, hk, mi, Stretches[i].Section.Rank, this.Side, Stretches[i].Section.Note);
                     }
-                    TakeoffWriter.Instance.AddLine(1, Fc, offsetValue, id, this.Side, Stretches[i].Section.awNv4qiJmY);
+                    TakeoffWriter.Instance.AddLine(1, Fc, offsetValue, id, this.Side, Stretches[i].Section.Note);
                 }
             }
             for (Int32 i = 0; i < Brackets.Count; ++i)
@@ -2146,9 +2145,9 @@ namespace Nodes
                     continue;
                 Int32 offsetValue = yai.Dimensions.Count;
                 if (offset == -1)
-                    offsetValue = UserSettings.dPbRaerRFw.Precision;
+                    offsetValue = UserSettings.Current.Precision;
                 if (offset == 1)
-                    offsetValue += UserSettings.dPbRaerRFw.Offset;
+                    offsetValue += UserSettings.Current.Offset;
                 if (offsetValue < 1)
                     continue;
                 if (offset == 1 && Brackets[i].Model.wYIv0eGvG8 != 0 && offsetValue > 1)
@@ -2157,9 +2156,9 @@ namespace Nodes
                     hk.Style = Brackets[i].Model.utmvW5Qrhw();
                     Int32 mi = offsetValue / 2;
                     offsetValue -= mi;
-                    TakeoffWriter.Instance.AddLine(2, hk, mi, Brackets[i].Model.WWbvxElu3y, this.Side, Brackets[i].Model.awNv4qiJmY);
+                    TakeoffWriter.Instance.AddLine(2, hk, mi, Brackets[i].Model.Rank, this.Side, Brackets[i].Model.Note);
                 }
-                TakeoffWriter.Instance.AddLine(2, yai, offsetValue, Brackets[i].Model.WWbvxElu3y, this.Side, Brackets[i].Model.awNv4qiJmY);
+                TakeoffWriter.Instance.AddLine(2, yai, offsetValue, Brackets[i].Model.Rank, this.Side, Brackets[i].Model.Note);
             }
         }
         /// <summary>
@@ -2170,7 +2169,7 @@ namespace Nodes
             if (Posts != null)
                 Posts.ForEach(i => i.Segments = new WallSegment[0]);
             if (Beams != null)
-                Beams.ForEach(i => i.roydJNN5D1 = new WallSegment[0]);
+                Beams.ForEach(i => i.Segments = new WallSegment[0]);
         }
         /// <summary>
         /// 设置不可见
@@ -2246,10 +2245,10 @@ namespace Nodes
                 if (GeometryHelpers.Bound2dContainsPoint(leftD, qszPoint, 5) && GeometryHelpers.Bound2dContainsPoint(leftD, boszPoint, 5))
                 {
                     if (rightC)
-                        Beams[i].curdg0O1H4.IsFixedX = !Beams[i].curdg0O1H4.IsFixedX;
+                        Beams[i].Grip.IsFixedX = !Beams[i].Grip.IsFixedX;
                     else
-                        Beams[i].curdg0O1H4.IsFixedY = !Beams[i].curdg0O1H4.IsFixedY;
-                    Beams[i].curdg0O1H4.Index = i;
+                        Beams[i].Grip.IsFixedY = !Beams[i].Grip.IsFixedY;
+                    Beams[i].Grip.Index = i;
                 }
             }
         }

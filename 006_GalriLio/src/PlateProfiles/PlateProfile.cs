@@ -364,7 +364,7 @@ namespace PlateProfiles {
             width = stream.ReadInt16();
             startFlags = (byte)((Grand.ArrayStream)stream).ReadByte();
             endFlags = (byte)((Grand.ArrayStream)stream).ReadByte();
-            Label = stream.ReadText(GalriLio.VerClass.TextVersion);
+            Label = stream.ReadText(GalriLio.VerClass.TextEncoding);
             FacesRight = stream.ReadBool();
             labelShift = stream.ReadVector2d();
             Offset = stream.ReadVector2d();
@@ -379,7 +379,7 @@ namespace PlateProfiles {
             stream.WriteInt16((short)width);
             ((Grand.ArrayStream)stream).WriteByte(startFlags);
             ((Grand.ArrayStream)stream).WriteByte(endFlags);
-            stream.WriteText(Label, GalriLio.VerClass.TextVersion);
+            stream.WriteText(Label, GalriLio.VerClass.TextEncoding);
             stream.WriteBool(FacesRight);
             stream.WriteVector2d(labelShift);
             stream.WriteVector2d(Offset);

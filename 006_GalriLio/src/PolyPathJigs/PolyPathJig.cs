@@ -40,7 +40,7 @@ namespace PolyPathJigs
 		{
 			// All four points must be set, or .Value throws. A null from TryCreate is passed on as
 			// a null result.
-			StructuralMember loyline = StructuralMember.TryCreate(this.FirstPoint.Value, this.SecondPoint.Value, this.ThirdPoint.Value, this.FourthPoint.Value, UserSettings.Default.Label);
+			StructuralMember loyline = StructuralMember.TryCreate(this.FirstPoint.Value, this.SecondPoint.Value, this.ThirdPoint.Value, this.FourthPoint.Value, UserSettings.Current.Label);
 			LaGouGDI result;
 			if (loyline == null)
 			{

@@ -2,7 +2,6 @@ using Grand;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Records;
 using GalriLio;
 using Etable;
 using Settings;
@@ -53,7 +52,7 @@ namespace PolygonLayout
 			List<int> ints = new List<int>();
 			Action<BPoint> FF = new Action<BPoint>(delegate (BPoint bpt)
 			{
-				int data = ValueTable.Round(a ? bpt.ogpMickvdp.X : bpt.ogpMickvdp.Y, 1);
+				int data = DataGridHelper.Round(a ? bpt.Position.X : bpt.Position.Y, 1);
 				// Coordinates within 3 of one already kept are treated as the same tick, so the
 				// first one seen wins.
 				if (ints.Count(F => Math.Abs(F - data) < 3) == 0) ints.Add(data);
@@ -119,7 +118,7 @@ namespace PolygonLayout
 			double Min = double.MaxValue;
 			for (int i = 0; i < BoundaryPoints.Length; i++)
 			{
-				double tmp = a ? BoundaryPoints[i].ogpMickvdp.X : BoundaryPoints[i].ogpMickvdp.Y;
+				double tmp = a ? BoundaryPoints[i].Position.X : BoundaryPoints[i].Position.Y;
 				if (Max < tmp) Max = tmp;
 				if (Min > tmp) Min = tmp;
 			}
@@ -279,7 +278,7 @@ namespace PolygonLayout
 			// midpoint of Index3 and Index4, so the opening ends lie f from the axis.
 			a = a.Select(F => F - WW * f - Shift).ToArray();
 
-			int Cc = (int)UserSettings.Default.RefreshInterval;
+			int Cc = (int)UserSettings.Current.RefreshInterval;
 			Move = a[nIndex1];
 			BoundaryPoints[0] = new BPoint(a[nIndex1], Cc);
 			BoundaryPoints[5] = new BPoint(a[nIndex2], Cc);
@@ -326,8 +325,8 @@ namespace PolygonLayout
 		
 		internal bool IsBeforeStart(int a, int b, bool e)
 		{
-			double d1 = e ? BoundaryPoints[0].ogpMickvdp.X : BoundaryPoints[0].ogpMickvdp.Y;
-			double d2 = e ? BoundaryPoints[5].ogpMickvdp.X : BoundaryPoints[5].ogpMickvdp.Y;
+			double d1 = e ? BoundaryPoints[0].Position.X : BoundaryPoints[0].Position.Y;
+			double d2 = e ? BoundaryPoints[5].Position.X : BoundaryPoints[5].Position.Y;
 			if (d1 > d2) { double d3 = d1; d1 = d2; d2 = d3; }
 
 			// Only the lower of the two opening ends is used; b is not read.
@@ -347,7 +346,7 @@ namespace PolygonLayout
 			{
 				for (int i = S; i < E; i++)
 				{
-					Pointf ptf = BoundaryPoints[i].ogpMickvdp;
+					Pointf ptf = BoundaryPoints[i].Position;
 					int data = GeometryHelpers.RoundToTenth(e ? ptf.X : ptf.Y);
 					if (isDaYu)
 					{
@@ -359,15 +358,15 @@ namespace PolygonLayout
 					}
 					ptf += c;
 					BPoint bpt = BoundaryPoints[i];
-					bpt.ogpMickvdp=ptf;
+					bpt.Position=ptf;
 					BoundaryPoints[i] = bpt;
 
 				}
 			});
 
             FF2(6, PointCount());
-            int xx = GeometryHelpers.RoundToTenth(e ? BoundaryPoints[0].ogpMickvdp.X : BoundaryPoints[0].ogpMickvdp.Y);
-			int xx2 = GeometryHelpers.RoundToTenth(e ? BoundaryPoints[5].ogpMickvdp.X : BoundaryPoints[5].ogpMickvdp.Y);
+            int xx = GeometryHelpers.RoundToTenth(e ? BoundaryPoints[0].Position.X : BoundaryPoints[0].Position.Y);
+			int xx2 = GeometryHelpers.RoundToTenth(e ? BoundaryPoints[5].Position.X : BoundaryPoints[5].Position.Y);
 			if (xx != xx2)
 			{
                 if (xx > xx2)
@@ -391,7 +390,7 @@ namespace PolygonLayout
 			for (int i = 0; i < BoundaryPoints.Length; i++)
 			{
 				BPoint bpt = BoundaryPoints[i];
-				bpt.ogpMickvdp += a;
+				bpt.Position += a;
 				BoundaryPoints[i] = bpt;
 			}
 
@@ -412,8 +411,8 @@ namespace PolygonLayout
 				bool removed = false;
 				int XIdx = 4;
 				int iScan = 5;
-				Pointf x1 = BoundaryPoints[XIdx].ogpMickvdp;
-				Pointf x2 = BoundaryPoints[iScan].ogpMickvdp;
+				Pointf x1 = BoundaryPoints[XIdx].Position;
+				Pointf x2 = BoundaryPoints[iScan].Position;
 				// Scans edges from index 6 round to edge 0 to 1, looking for an edge nearly
 				// parallel to the edge before it and within 5 of its line. Such a pair is taken as
 				// a redundant step and its vertices are removed; slots 0 to 2 are protected.
@@ -429,8 +428,8 @@ namespace PolygonLayout
 						eNum = 1;
 					}
 
-					Pointf x3 = BoundaryPoints[sNum].ogpMickvdp;
-					Pointf x4 = BoundaryPoints[eNum].ogpMickvdp;
+					Pointf x3 = BoundaryPoints[sNum].Position;
+					Pointf x4 = BoundaryPoints[eNum].Position;
 					Vectorf nx1 = (x2 - x1).Normal();
 					Vectorf nx2 = (x4 - x3).Normal();
 					if (Math.Abs(nx1 * nx2) > 0.997 && Math.Abs((x3 - x1) * nx1.R90) < 5)
@@ -453,8 +452,8 @@ namespace PolygonLayout
 						{
 							XIdx = iScan;
 							iScan = sNum;
-							x1 = BoundaryPoints[XIdx].ogpMickvdp;
-							x2 = BoundaryPoints[iScan].ogpMickvdp;
+							x1 = BoundaryPoints[XIdx].Position;
+							x2 = BoundaryPoints[iScan].Position;
 						}
 					}
 				}
@@ -469,7 +468,7 @@ namespace PolygonLayout
 				for (int j = 0; j < PointCount(); j++)
 				{
 					if (i == j) continue;
-					if (bpt.ogpMickvdp.Equals(BoundaryPoints[j].ogpMickvdp, 5))
+					if (bpt.Position.Equals(BoundaryPoints[j].Position, 5))
 					{
 						GeometryHelpers.RemoveAtIndex(ref BoundaryPoints, i--);
 						break;
@@ -483,8 +482,8 @@ namespace PolygonLayout
 				if (i == PointCount() - 1) eNum = 0;
 				BPoint bpt = BoundaryPoints[eNum];
 				BPoint bpt2 = BoundaryPoints[eNum == 0 ? 1 : (i < PointCount() - 2 ? i + 2 : 0)];
-				Vectorf nx1 = (bpt.ogpMickvdp - bpt0.ogpMickvdp).Normal();
-				Vectorf nx2 = (bpt2.ogpMickvdp - bpt.ogpMickvdp).Normal();
+				Vectorf nx1 = (bpt.Position - bpt0.Position).Normal();
+				Vectorf nx2 = (bpt2.Position - bpt.Position).Normal();
 				// Drops a middle vertex where two edges are nearly straight, with |cos| over
 				// 0.9996. Notch corners before slot 5 are kept, and the loop stops once only the
 				// six notch slots remain.
@@ -502,7 +501,7 @@ namespace PolygonLayout
 		
 		internal int GetFirstEdgeLength()
 		{
-			return (int)(BoundaryPoints[1].ogpMickvdp - BoundaryPoints[2].ogpMickvdp).Length();
+			return (int)(BoundaryPoints[1].Position - BoundaryPoints[2].Position).Length();
 		}
 
 		
@@ -512,7 +511,7 @@ namespace PolygonLayout
 			for (int i = 0; i < BoundaryPoints.Length; i++)
 			{
 				BPoint bpt = BoundaryPoints[i];
-				bd2.Add(GeometryHelpers.ToPoint2dExact(bpt.ogpMickvdp));
+				bd2.Add(GeometryHelpers.ToPoint2dExact(bpt.Position));
 			}
 			return bd2;
 		}
@@ -525,7 +524,7 @@ namespace PolygonLayout
 			for (int i = 0; i < BoundaryPoints.Length; i++)
 			{
 				BPoint bpt = BoundaryPoints[i];
-				bpt.ogpMickvdp = GeometryHelpers.ReflectAcrossLine(bpt.ogpMickvdp, a, b);
+				bpt.Position = GeometryHelpers.ReflectAcrossLine(bpt.Position, a, b);
 				// Reflection reverses the winding, so the notch and the remaining vertices are
 				// reversed separately to keep the notch in slots 0 to 5.
 				if (i < 6)

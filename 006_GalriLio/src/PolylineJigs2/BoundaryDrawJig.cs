@@ -10,6 +10,17 @@ namespace PolylineJigs2
     internal class BoundaryDrawJig : DrawJig
     {
         /// <summary>
+        /// Works on a copy of the picked points plus one rubber-band point, so the caller's list
+        /// is never overwritten by the cursor.
+        /// </summary>
+        internal BoundaryDrawJig(List<Point2d> points, bool useBoundingBox)
+        {
+            Points = new List<Point2d>(points);
+            Points.Add(points[points.Count - 1]);
+            UseBoundingBox = useBoundingBox;
+        }
+
+        /// <summary>
         /// Index of the point that follows the cursor while drawing.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)][SpecialName]
@@ -43,8 +54,8 @@ namespace PolylineJigs2
                 return;
             }
             g.SetColor(Color.Magenta);
-            // The last point is overwritten with the cursor each redraw, so callers append a
-            // placeholder before confirming a vertex.
+            // The last point, the rubber-band point the constructor appends, follows the cursor on
+            // each redraw.
             this.Points[this.Points.Count - 1] = pt.To2d();
             g.DrawPolyline(this.Points, 1.0, false);
         }

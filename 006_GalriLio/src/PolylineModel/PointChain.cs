@@ -84,7 +84,7 @@ namespace PolylineModel
 			// The count is fixed only when it differs from the point count, so a spec that matches
 			// the chain keeps following later edits.
 			if (ZJ != null && ZJ.Value.SL != Points.Length) FixedLength = (short)ZJ.Value.SL; else FixedLength = -1;
-			Struct = GalriLio.StructModel.Parse(text, Struct.StructType, false);
+			Struct = GalriLio.StructModel.ParseStruct(text, Struct.DefaultValue, false);
 		}
 
 

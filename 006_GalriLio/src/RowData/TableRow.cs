@@ -56,7 +56,7 @@ namespace RowData
 		[System.Runtime.CompilerServices.
 		MethodImpl(System.Runtime.CompilerServices.
 		MethodImplOptions.NoInlining)]
-		internal string FindValueByKey(ni96525eTLGDQ7uSOOP.
+		internal string FindValueByKey(
 		FileRecord key)
 		{
 			// The flag is cleared first, so it stays false on every failing path and is set only

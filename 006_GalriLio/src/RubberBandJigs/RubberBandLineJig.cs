@@ -14,6 +14,12 @@ namespace RubberBandJigs
             Entity = a;
         }
 
+        /// <summary>With the base point already picked: the symbol stays there and turns toward the cursor.</summary>
+        internal RubberBandLineJig(GalriLio.DefenceEntity a, Point3d basePoint) : this(a)
+        {
+            LastPoint = basePoint;
+        }
+
         public override void WorldDraw(Point3d p, Geometry g)
         {
             Point3d basePoint = p;
@@ -30,8 +36,8 @@ namespace RubberBandJigs
                 LastPoint = basePoint;
             }
             // Until LastPoint is set, the base point follows the cursor and no turn is applied.
-            Entity.XXH5fWLBkP(basePoint, g);
-            Entity.gro53gMwK3(g);
+            Entity.DrawMarker(basePoint, g);
+            Entity.DrawMarkers(g);
             g.DrawLine(basePoint.To2d(), p.To2d());
         }
     }

@@ -268,7 +268,7 @@ namespace Settings
         /// </summary>
         private static int GetAnchorageLength(JoinOptions options){
             if (options == (JoinOptions)StringTable.GetString(2472)) return 0;
-            return ValueTable.GetLaF_LlF(Current.LevelCode[0].ToString(), Current.LevelKey, options.ToString(), 0);
+            return DataGridHelper.GetLae_Lie(Current.LevelCode[0].ToString(), Current.LevelKey, options.ToString(), 0);
         }
         static internal int EvaluateMinimumLength(string expression, string baseExpression, JoinOptions options, int deduction)
         {

@@ -295,15 +295,15 @@ namespace StraightSkeleton
             Pointf[] array = new Pointf[Points.Count];
             // The last-to-first direction serves as the incoming direction for point 0 and the
             // outgoing direction for the last point.
-            Vectorf closingDirection = (Points[0].ogpMickvdp - Points[Points.Count - 1].ogpMickvdp).Normal();
+            Vectorf closingDirection = (Points[0].Position - Points[Points.Count - 1].Position).Normal();
             Vectorf backDirection = -closingDirection;
             for (int i = 0; i < Points.Count; i++)
             {
-                Vectorf nextDirection = (i != Points.Count - 1) ? (Points[i + 1].ogpMickvdp - Points[i].ogpMickvdp).Normal() : closingDirection;
+                Vectorf nextDirection = (i != Points.Count - 1) ? (Points[i + 1].Position - Points[i].Position).Normal() : closingDirection;
                 // Each corner moves along the offset from Vector2d.OffSet of its two neighbouring
-                // edge directions, scaled by that point's own distance XSTMlD58pC.
-                Vectorf offset = (Vectorf)Vector2d.OffSet(new Vector2d((double)backDirection.X, (double)backDirection.Y), new Vector2d((double)nextDirection.X, (double)nextDirection.Y)) * (float)Points[i].XSTMlD58pC;
-                array[i] = Points[i].ogpMickvdp + offset;
+                // edge directions, scaled by that point's own distance Width.
+                Vectorf offset = (Vectorf)Vector2d.OffSet(new Vector2d((double)backDirection.X, (double)backDirection.Y), new Vector2d((double)nextDirection.X, (double)nextDirection.Y)) * (float)Points[i].Width;
+                array[i] = Points[i].Position + offset;
                 backDirection = -nextDirection;
             }
             return array;
@@ -320,15 +320,15 @@ namespace StraightSkeleton
                 BPoint next = Points[(i == Points.Count - 1) ? 0 : (i + 1)];
                 // Corners that repeat a neighbour have no direction and are left as the default
                 // point.
-                if (!(current.ogpMickvdp == previous.ogpMickvdp) && !(current.ogpMickvdp == next.ogpMickvdp))
+                if (!(current.Position == previous.Position) && !(current.Position == next.Position))
                 {
-                    Vectorf incoming = (current.ogpMickvdp - previous.ogpMickvdp).Normal();
-                    Vectorf outgoing = (next.ogpMickvdp - current.ogpMickvdp).Normal();
+                    Vectorf incoming = (current.Position - previous.Position).Normal();
+                    Vectorf outgoing = (next.Position - current.Position).Normal();
                     // Each edge is shifted along its R90 normal by the distance of its starting
                     // point. The corner lies where the shifted incoming line meets the outgoing
                     // one, projected onto the incoming direction.
-                    Pointf incomingOffset = previous.ogpMickvdp + incoming.R90 * (float)previous.XSTMlD58pC;
-                    Pointf outgoingOffset = current.ogpMickvdp + outgoing.R90 * (float)current.XSTMlD58pC;
+                    Pointf incomingOffset = previous.Position + incoming.R90 * (float)previous.Width;
+                    Pointf outgoingOffset = current.Position + outgoing.R90 * (float)current.Width;
                     Vectorf delta = outgoingOffset - incomingOffset;
                     array[i] = incomingOffset + incoming * delta * incoming;
                 }

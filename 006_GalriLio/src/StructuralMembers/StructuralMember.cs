@@ -80,7 +80,7 @@ namespace StructuralMembers
         [System.Runtime.CompilerServices.SpecialName]
 		internal void SetSectionName(string name)
 		{
-			Section = GalriLio.StructModel.HQVvUOo4nQ(name, Section.awNv4qiJmY);
+			Section = GalriLio.StructModel.ParseFull(name, Section.Note);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [System.Runtime.CompilerServices.SpecialName]
@@ -312,8 +312,8 @@ namespace StructuralMembers
 			// length before the division. For example, length 1100 with spacing 400 gives 2, and
 			// the remainder 300 > 200 raises it to 3. With length 1000 the remainder is exactly
 			// 200, so the count stays at 2.
-			int count = (int)length / Section.WWbvxElu3y;
-			if ((length % Section.WWbvxElu3y) > Section.WWbvxElu3y * 0.5)
+			int count = (int)length / Section.Rank;
+			if ((length % Section.Rank) > Section.Rank * 0.5)
 				count++;
 			direction = direction.Normal();
 			Vectorf member = EndPoint - StartPoint;
@@ -328,7 +328,7 @@ namespace StructuralMembers
 				// The last panel is placed at the full length, not at index × spacing. This makes
 				// the final panel always land on the end offset midpoint even when the spacing
 				// does not divide the length.
-				Vectorf shift = direction * (float)(index == count - 1 ? length : index * Section.WWbvxElu3y);
+				Vectorf shift = direction * (float)(index == count - 1 ? length : index * Section.Rank);
 				FigureLayouts.FigureModel panel = new FigureLayouts.FigureModel(new Point2d[]
 				{
 					GeometryHelpers.ToPoint2dExact(sideA + shift),
@@ -370,7 +370,7 @@ namespace StructuralMembers
                 EndPoint = end,
                 startOffset = (short)offsetA,
                 endOffset = (short)offsetB,
-                Section = GalriLio.StructModel.mdnvnOWEka(sectionName)
+                Section = GalriLio.StructModel.ParseSimple(sectionName)
             };
         }
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -37,7 +37,7 @@ namespace StructureLines
             }
             set
             {
-                Structure = StructModel.Parse(value, Structure.Param);
+                Structure = StructModel.Parse(value, Structure.DefaultValue);
             }
         }
 
@@ -174,6 +174,14 @@ namespace StructureLines
             };
             new Around(this.VertexArray, 0, 0, action).Draw(7f);
             return GeometryHelpers.ToPoint2dExact(latPt);
+        }
+
+        /// <summary>Moves vertex index to pt and re-places the label; an index outside the line does nothing.</summary>
+        internal void MoveVertex(Pointf pt, int index)
+        {
+            if (index < 0 || index >= Vertices.Length) return;
+            Vertices[index] = pt;
+            SetTruss(true);
         }
 
         internal void SetAnchor(double x, double y)

@@ -266,11 +266,11 @@ namespace TableData
 		internal static void ShowTable(Table2 table,object sender)
 		{
 			// One shared window is reused and is recreated only when it is missing or disposed.
-			if(GalriLio.VerClass.gIP6FpNccS == null
-				|| GalriLio.VerClass.gIP6FpNccS.IsDisposed)
-					GalriLio.VerClass.gIP6FpNccS = new GalriLio.AirTableFrom();
-			GalriLio.VerClass.gIP6FpNccS.HTTDgQ6nkq(table);
-			GalriLio.VerClass.gIP6FpNccS.Show();
+			if(GalriLio.VerClass.AirTable == null
+				|| GalriLio.VerClass.AirTable.IsDisposed)
+					GalriLio.VerClass.AirTable = new GalriLio.AirTableFrom();
+			GalriLio.VerClass.AirTable.ShowTable(table);
+			GalriLio.VerClass.AirTable.Show();
 		}
 
 
@@ -283,7 +283,7 @@ namespace TableData
 			SnowFile file=SnowFile.OpenFile(path);
 		// Returns null when the header text differs. The single byte after it is read and
 		// discarded to match the zero that Save writes.
-		if(file.ReadText(GalriLio.VerClass.JfL6ccqfap)!="AIRFormat1.3")return null;
+		if(file.ReadText(GalriLio.VerClass.TextEncoding)!="AIRFormat1.3")return null;
 
 		file.ReadByte();
 
@@ -300,7 +300,7 @@ namespace TableData
 			{
 				row[i]=
 				new Labels.StyledText(file.
-				ReadText(GalriLio.VerClass.JfL6ccqfap),row);
+				ReadText(GalriLio.VerClass.TextEncoding),row);
 			}
 			count--;
 		}
@@ -318,7 +318,7 @@ namespace TableData
 			if(Rows.Count<2)return;
 			SnowFile file=new SnowFile();
 
-			file.WriteText("AIRFormat1.3", GalriLio.VerClass.JfL6ccqfap);
+			file.WriteText("AIRFormat1.3", GalriLio.VerClass.TextEncoding);
 
 			file.WriteByte(0);
 
@@ -338,7 +338,7 @@ namespace TableData
 				// columnCount texts.
 				string cellText=this[k,i].text;
 				if(cellText == null)cellText="";
-				file.WriteText(cellText, GalriLio.VerClass.JfL6ccqfap);
+				file.WriteText(cellText, GalriLio.VerClass.TextEncoding);
 				}
 			}
 

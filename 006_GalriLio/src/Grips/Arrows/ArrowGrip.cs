@@ -7,6 +7,8 @@ namespace Grips.Arrows
     class ArrowGrip : Grip
     {
         internal int Counter;
+        /// <summary>Grip of marker number counter (DefenceEntity.Markers), moved as a whole.</summary>
+        internal ArrowGrip(Point3d point, int counter) : base(point, counter) { Counter = counter; }
         public override void Draw(Geometry geometry, double scale)
         {
             geometry.PushMatrix();

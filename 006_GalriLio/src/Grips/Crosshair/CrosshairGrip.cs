@@ -6,6 +6,7 @@ namespace Grips.Crosshair
 {
     class CrosshairGrip : Grip
     {
+        internal CrosshairGrip(Point2d point) : base(point.To3d(), null) { }
         /// <summary>
         /// Shape coordinates are in screen-sized units: the matrix is translated to the grip point
         /// and then scaled, so the crosshair keeps the same on-screen size at any zoom.

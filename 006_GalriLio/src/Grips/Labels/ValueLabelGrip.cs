@@ -10,6 +10,16 @@ namespace Grips.Labels
         Point3d origin;
         int[] textSettings;
         /// <summary>
+        /// An edge label at point (relative to origin); settings are the edit tag {side, 6, edge, width},
+        /// the shown value is the width.
+        /// </summary>
+        internal ValueLabelGrip(Point2d point, int[] settings, Point3d origin) : base(point.To3d(), settings)
+        {
+            textSettings = settings;
+            LabelValue = settings[3];
+            this.origin = origin;
+        }
+        /// <summary>
         /// No Scaled call here, so the text size follows drawing units rather than screen size.
         /// </summary>
         public override void Draw(Geometry geometry, double scale)

@@ -99,7 +99,7 @@ namespace App.Editing.Constraints
 							// Move length equals the typed value times the unit direction, e.g.
 							// value 3 with sign -1 gives 3 units backwards.
 							direction = direction * (float)values[0] * (float)sign;
-							base.OnMoveGrip(direction);
+							if (Entity != null && Entity.Doc != null) Move(Entity.Doc, true, Point + direction);
 							result = true;
 						}
 					}

@@ -69,7 +69,7 @@ namespace App.Geometry.Extensions
             int count = Data == null ? 0 : Data.Count;
             a.WriteInt32(count);
             for (int i = 0; i < count; i++)
-                a.WriteText(Data[i], VerClass.JfL6ccqfap);
+                a.WriteText(Data[i], VerClass.TextEncoding);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static System.Collections.Generic.IList<string> ReadStrings(this Grand.FStream a)
@@ -79,7 +79,7 @@ namespace App.Geometry.Extensions
             while (n > 0)
             {
                 // Uses the same encoding argument as WriteStrings.
-                L.Add(a.ReadText(VerClass.JfL6ccqfap));
+                L.Add(a.ReadText(VerClass.TextEncoding));
                 n--;
             }
             return L;
@@ -115,13 +115,13 @@ namespace App.Geometry.Extensions
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static int RoundToTenth(this double value)
         {
-            return ValueTable.Round(value, 1);
+            return DataGridHelper.Round(value, 1);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static int RoundToFiveDigits(this double value)
         {
-            return ValueTable.Round(value, 5);
+            return DataGridHelper.Round(value, 5);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
