@@ -4,6 +4,7 @@ using System.Drawing;
 using Snow;
 using Grand;
 using SegmentModel;
+using Segment = SegmentModel.Segment;
 using TextMeasure;
 using StringResources;
 

@@ -100,7 +100,7 @@ namespace ArcGeometry
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal bool TryMerge(ArcSegment other)
 		{
-			if (!BeamCalc2.GeometryHelpers.IsNear2d(HMRixs9ukE(), other.HMRixs9ukE(), 10)) return false;
+			if (!BeamSettings.GeometryHelpers.IsNear2d(HMRixs9ukE(), other.HMRixs9ukE(), 10)) return false;
 			if (Math.Abs(other.Radius - Radius) > 50) return false;
 			// Both coefficients must differ, so the two half-arcs are complementary. Only this
 			// segment becomes a full circle; other is left unchanged.

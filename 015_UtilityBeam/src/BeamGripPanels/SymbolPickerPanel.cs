@@ -215,7 +215,7 @@ namespace BeamGripPanels
                 cp.GetJointType(),
                 GarvoriaZheForm.CurrentView.Config,
                 isWaistBar,
-                isWaistBar && entity.sizeType.T == 1,
+                isWaistBar && entity.sizeType.Tier == 1,
                 cp.ResolveFitting(entity.BarSize));
             // Store the updated point at its index before EndEdit closes the edit.
             entity.connections[index] = cp;

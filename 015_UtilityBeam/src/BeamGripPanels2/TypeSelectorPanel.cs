@@ -307,7 +307,7 @@ namespace BeamGripPanels2
 			connPoint.Length = (ushort)BeamSettings.GeometryHelpers.Setup.GetJointLength(
 				connPoint.GetJointType(), 
 				GarvoriaRooForm.CurrentData.BarSpec, 
-				isLeft, isLeft  && view.sizeType.T == 1, 
+				isLeft, isLeft  && view.sizeType.Tier == 1, 
 				connPoint.ResolveFitting(view.SizeInfo));
 
 			// Stores the updated point back at the same position in connPoints.

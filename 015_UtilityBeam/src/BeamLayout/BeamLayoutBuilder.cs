@@ -10,6 +10,7 @@ using BeamLayerExtraction;
 using BeamSettings;
 using LineMerging;
 using SegmentModel;
+using Segment = SegmentModel.Segment;
 using ArcGeometry;
 using Splitting;
 
@@ -140,6 +141,9 @@ namespace BeamLayout
 
             return Result.Select(F => F.Item1 as Snow.Entity).ToList();
         }
+
+        /// <summary>What a LayoutHit's line is: a cluster segment, a cross line or a spare line.</summary>
+        enum HitKind { Main, Cross, Spare }
 
         /// <summary>
         /// One candidate along a cluster. It holds the line, whether it is a cluster segment

@@ -163,7 +163,7 @@ public BeamConnectorPanel(Point2d a, int b)
                             }
                             else
                             {
-                                ConnPoint dc = cgj.ConnPoints[index];
+                                ConnPoint dc = cgj.joints[index];
                                 // Rows 1 to 6 map to joint types 0 to 5, so row 3 selects type 2.
                                 hoverIndex--;
                                 if ((byte)dc.GetJointType() == hoverIndex || index == -1)
@@ -180,7 +180,7 @@ public BeamConnectorPanel(Point2d a, int b)
                                 // waist bar whose Config.T is 1. The result is narrowed to ushort.
                                 dc.Length = (ushort)BeamSettings.GeometryHelpers.UserSettings.ComputeLength(dc.GetJointType(), GarvoriaFrom.CurrentView.CalcJointLength, f, (f && cgj.Config.T == 1), dc.ResolveFitting(cgj.Fitting));
                                 // The updated point is written back at the same index.
-                                cgj.ConnPoints[index] = dc;
+                                cgj.joints[index] = dc;
                             }
                         }
                         else if (Entity is GangJinFuShi)

@@ -196,7 +196,7 @@ namespace BeamRebarDrafting {
                     List<Tuple<int, int, int, bool, bool>> wanggou_Params = new List<Tuple<int, int, int, bool, bool>>();
                     // The span checked against every ridge runs from the first to the last point,
                     // and each ridge adds its own ranges to wanggou_Params.
-                    int checkSX = representative.Points[0].X, checkEX = representative.Points.Last().X;
+                    int checkSX = representative.points[0].X, checkEX = representative.points.Last().X;
                     foreach (RidgeView rv in ridgeViews) {
                         rv.AddSpanRange(wanggou_Params, checkSX, checkEX);
                     }
@@ -429,25 +429,25 @@ namespace BeamRebarDrafting {
                         int[] start_End = pillar.GetSpanRange();
                         // The left piece survives only if it starts more than 50 before the
                         // pillar. Otherwise it would be a stub and is removed instead of trimmed.
-                        if (fuGangJin.Points[0].X < start_End[0] - 50) {
+                        if (fuGangJin.points[0].X < start_End[0] - 50) {
                             fuGangJin.TrimTo(start_End[0], false);
                             int len = GeometryHelpers.Setup.GetLae(GarvoriaFrom.CurrentView.BeamType
                                 , fuGangJin.GetBaseSpec(), false, true, false);
                             // A negative amount lengthens the tail where a positive one trims it.
                             // The left piece is cut at the pillar start and then lengthened by its
                             // Lae.
-                            GangJinPoint.TrimTailInPlace(ref fuGangJin.Points, -len);
+                            GangJinPoint.TrimTailInPlace(ref fuGangJin.points, -len);
                         } else editor.Remove(fuGangJin);
                         // The right copy is added only if it reaches more than 50 past the pillar
                         // end, so no stub is drawn.
-                        if (fushi.Points.Last().X > start_End[1] + 50) {
+                        if (fushi.points.Last().X > start_End[1] + 50) {
                             fushi.TrimTo(start_End[1], true);
                             int len = GeometryHelpers.Setup.GetLae(GarvoriaFrom.CurrentView.BeamType
                                 , fushi.GetSpecWithConnector(), false, true, false);
                             // Mirror of the left piece: the right copy is cut at the pillar end
                             // and then lengthened at the head by its own Lae, taken from the spec
                             // with connector.
-                            GangJinPoint.TrimHeadInPlace(ref fushi.Points, -len);
+                            GangJinPoint.TrimHeadInPlace(ref fushi.points, -len);
                             if (fushi.Connectors != null && fushi.Connectors.Count > 0) {
                                 // ConnPoint is a value type, so it is read, changed and written
                                 // back into the list. The head was lengthened by len, so the first
@@ -464,16 +464,16 @@ namespace BeamRebarDrafting {
                         // BSX and BEX are the cut points. Each outer piece survives only if more
                         // than 50 of it is left.
                         Action<int, int> zhixing = delegate (int BSX, int BEX) {
-                            if (BSX - fuGangJin.Points[0].X > 50) fuGangJin.TrimTo(BSX, false);
+                            if (BSX - fuGangJin.points[0].X > 50) fuGangJin.TrimTo(BSX, false);
                             else editor.Remove(fuGangJin);
-                            if (fushi.Points.Last().X - BEX > 50) {
+                            if (fushi.points.Last().X - BEX > 50) {
                                 fushi.TrimTo(BEX, true);
                                 editor.AddEntity(fushi, true);
                             }
                         };
                         if (type == BeamGangJinType.上部筋) {
                             int[] wPoints = ridge.GetSpanRange();
-                            int fushiSX = fuGangJin.Points[0].X, fushiEX = fuGangJin.Points.Last().X;
+                            int fushiSX = fuGangJin.points[0].X, fushiEX = fuGangJin.points.Last().X;
                             int wSX = Math.Max(wPoints[0], fushiSX), wEX = Math.Min(wPoints[1], fushiEX);
                             // The cut goes at the third points only when the bar covers more than
                             // a third of the clear span, touches one ridge end within 1, and the
@@ -490,9 +490,9 @@ namespace BeamRebarDrafting {
                                 if (garvoriaAllCopy) {
                                     GangJinFuShi editorGangjin2 = (GangJinFuShi)fuGangJin.Copy();
                                     editorGangjin2.View = fuGangJin.View;
-                                    if (editorGangjin2.Points[0].X < wSX) editorGangjin2
+                                    if (editorGangjin2.points[0].X < wSX) editorGangjin2
                                         .TrimTo(wSX, true);
-                                    if (editorGangjin2.Points.Last().X > wEX) editorGangjin2
+                                    if (editorGangjin2.points.Last().X > wEX) editorGangjin2
                                         .TrimTo(wEX, false);
                                     editor.AddEntity(editorGangjin2, true);
 
@@ -587,7 +587,7 @@ namespace BeamRebarDrafting {
                     gangJin.RefreshSegments();
                     // Connection points are reapplied after the trim, and the cut end gets no end
                     // connectors.
-                    gangJin.SetConnPointArray(gangJin.ConnPoints);
+                    gangJin.SetConnPointArray(gangJin.joints);
                     gangJin.EndConnectors = null;
 
                     int LI = -1;
@@ -602,7 +602,7 @@ namespace BeamRebarDrafting {
                                             , garvoriaRZ, (pillar.PillarData.RightRidge == null ? pillar.PillarData.LeftRidge : pillar.PillarData.RightRidge).Twist.IsN, true);
                     if (laeValues[1] < pillar.PillarData.Length - 25) changdu = laeValues[1];
                     else changdu = laeValues[0];
-                    fushi.SetConnPointArray(fushi.ConnPoints);
+                    fushi.SetConnPointArray(fushi.joints);
                     // The right copy starts the anchorage before the pillar end, so the two pieces
                     // overlap inside the pillar.
                     fushi.TrimStart(start_end[1] - fushi.StartPoint.X - changdu, true);
@@ -620,14 +620,14 @@ namespace BeamRebarDrafting {
                         // case leaves a gap instead.
                         gangJin.TrimEnd(gangJin.EndPoint.X - BSX);
                         gangJin.RefreshSegments();
-                        gangJin.SetConnPointArray(gangJin.ConnPoints);
+                        gangJin.SetConnPointArray(gangJin.joints);
                         gangJin.EndConnectors = null;
                         int specIndex = -1;
                         fushi.GetSpecAt(BEX, ref specIndex);
                         fushi.TrimStart(BEX - fushi.StartPoint.X, true);
                         fushi.StartConnectors = null;
                         if (BSX == BEX) fushi.Offset.Y -= fushi.LineWidth * 2;
-                        fushi.SetConnPointArray(fushi.ConnPoints);
+                        fushi.SetConnPointArray(fushi.joints);
                         editor.AddEntity(fushi, true);
                         // The left piece is removed when nothing drawable is left after the trim.
                         if (gangJin.Segments == null || gangJin.Segments.Length == 0 || gangJin.Segments[0].Length < 2) editor.Remove(gangJin);
@@ -659,7 +659,7 @@ namespace BeamRebarDrafting {
                                 // The middle copy is raised two line widths to sit apart from the
                                 // two outer pieces.
                                 editorGangjin2.Offset.Y += editorGangjin2.LineWidth * 2;
-                                editorGangjin2.SetConnPointArray(editorGangjin2.ConnPoints);
+                                editorGangjin2.SetConnPointArray(editorGangjin2.joints);
                                 editor.AddEntity(editorGangjin2, true);
                             }
                             zhixing(wSX, wEX);
@@ -693,7 +693,7 @@ namespace BeamRebarDrafting {
                     editor.StartRecord();
                     editor.AddRecord(new Snow.RevokeModify(left));
                     editor.AddRecord(new Snow.RevokeModify(right));
-                    int above1_StartX = left.Points[0].X, above1_EndX = left.Points.Last().X, above2_StartX = right.Points[0].X, above2_EndX = right.Points.Last().X;
+                    int above1_StartX = left.points[0].X, above1_EndX = left.points.Last().X, above2_StartX = right.points[0].X, above2_EndX = right.points.Last().X;
                     // When one piece covers the other, the covered one is removed and nothing is
                     // joined.
                     if (above1_StartX <= above2_StartX && above1_EndX >= above2_EndX) editor.Remove(right);
@@ -710,7 +710,7 @@ namespace BeamRebarDrafting {
                         // removed.
                         right.View.Segments[right.SegmentIndex] = null;
                         // A joined result shorter than 50 is removed as well.
-                        if (left.Points.Last().X - left.Points[0].X < 50) editor.Remove(left);
+                        if (left.points.Last().X - left.points[0].X < 50) editor.Remove(left);
                         editor.Remove(right);
                     }
                     editor.EndRecord();
@@ -1159,7 +1159,7 @@ namespace BeamRebarDrafting {
                         + l;
                             // Positive amounts trim the head. The start ends at pillar start plus
                             // cover plus the layer offset.
-                            GangJinPoint.TrimHeadInPlace(ref gangFuJ.Points, changdu);
+                            GangJinPoint.TrimHeadInPlace(ref gangFuJ.points, changdu);
                         }
                     }
                     else {
@@ -1168,7 +1168,7 @@ namespace BeamRebarDrafting {
                             int changdu = gangFuJ.LastPoint().X - zz[1]
                                          + GeometryHelpers.Setup.GetLaeBaoHu(pillar.PillarData.Length, type)
                         + l;
-                            GangJinPoint.TrimTailInPlace(ref gangFuJ.Points, changdu);
+                            GangJinPoint.TrimTailInPlace(ref gangFuJ.points, changdu);
                         }
                     }
                 }
@@ -1193,13 +1193,13 @@ namespace BeamRebarDrafting {
                         // The start moves to the pillar's far edge minus the anchorage. The hook
                         // is cleared because the anchorage is straight.
                         changdu = zz[1] - gangFuJ.FirstPoint().X - changdu;
-                        GangJinPoint.TrimHeadInPlace(ref gangFuJ.Points, changdu);
+                        GangJinPoint.TrimHeadInPlace(ref gangFuJ.points, changdu);
                     }
                     else {
                         gangFuJ.EndHook = "";
                         // The end moves to the pillar's near edge plus the anchorage.
                         changdu = gangFuJ.LastPoint().X - zz[0] - changdu;
-                        GangJinPoint.TrimTailInPlace(ref gangFuJ.Points, changdu);
+                        GangJinPoint.TrimTailInPlace(ref gangFuJ.points, changdu);
                     }
                 }
 
@@ -1267,7 +1267,7 @@ namespace BeamRebarDrafting {
                         PillarView pillarV = null;
                         // The end being adjusted is located first in a pillar. Ridges are searched
                         // only when no pillar holds it.
-                        Point3d p3d = (isStartX ? fuShi.Points[0] : fuShi.Points.Last()).To3d();
+                        Point3d p3d = (isStartX ? fuShi.points[0] : fuShi.points.Last()).To3d();
                         foreach (PillarView p in pillarViews) {
                             if (p.IsWithinSpan(p3d)) {
                                 pillarV = p;
@@ -1301,7 +1301,7 @@ namespace BeamRebarDrafting {
                                 || !isStartX && ridgeV.ridge.RightPillar == null;
                         }
                         int baoHu = pillarIsBZM && ridgeV != null ? GeometryHelpers.Setup.CY_XTLBaoHuCeng : 0;
-                        int pointX = isStartX ? fuShi.Points[0].X : fuShi.Points.Last().X;
+                        int pointX = isStartX ? fuShi.points[0].X : fuShi.points.Last().X;
                         int[] start_End = ridgeV != null ? ridgeV.GetSpanRange() : pillarV.GetSpanRange();
                         int Pillar_Span = ridgeV != null ? ridgeV.ridge.Length : pillarV.PillarData.Length;
 
@@ -1445,7 +1445,7 @@ namespace BeamRebarDrafting {
                     editor.StartRecord();
                     editor.AddRecord(new Snow.RevokeModify(fuShi));
                     if (isStartX) {
-                        GangJinPoint.TrimHeadInPlace(ref fuShi.Points, ChongTu);
+                        GangJinPoint.TrimHeadInPlace(ref fuShi.points, ChongTu);
                         if (fuShi.Connectors != null && fuShi.Connectors.Count > 0) {
                             ConnPoint cpn = fuShi.Connectors[0];
                             // Span is measured from the head. Trimming the head by ChongTu
@@ -1461,10 +1461,10 @@ namespace BeamRebarDrafting {
                         }
                     }
                     else {
-                        GangJinPoint.TrimTailInPlace(ref fuShi.Points, ChongTu);
+                        GangJinPoint.TrimTailInPlace(ref fuShi.points, ChongTu);
                     }
                     // Pieces shorter than 50 are removed.
-                    if (fuShi.Points.Last().X - fuShi.Points[0].X < 50) editor.Remove(fuShi);
+                    if (fuShi.points.Last().X - fuShi.points[0].X < 50) editor.Remove(fuShi);
                     editor.EndRecord();
                 }
             }

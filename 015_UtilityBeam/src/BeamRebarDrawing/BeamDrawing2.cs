@@ -324,13 +324,13 @@ namespace BeamRebarDrawing
             }
 			// Any long bar of unknown type on either side makes the two drawings unequal.
 			if ((from F in list
-			where F.PUWHpXfnqR == BeamGangJinType.未知
+			where F.barType == BeamGangJinType.未知
 			select F).Count<ChangGangJinView>() > 0)
             {
 				return false;
             }
 			if ((from F in list2
-			where F.PUWHpXfnqR == BeamGangJinType.未知
+			where F.barType == BeamGangJinType.未知
 			select F).Count<ChangGangJinView>() > 0)
             {
 				return false;
@@ -369,40 +369,40 @@ namespace BeamRebarDrawing
 				return false;
             }
 			List<ChangGangJinView> left = (from F in list
-			where F.PUWHpXfnqR == BeamGangJinType.上部筋
+			where F.barType == BeamGangJinType.上部筋
 			select F).ToList<ChangGangJinView>();
 			List<ChangGangJinView> right = (from F in list2
-			where F.PUWHpXfnqR == BeamGangJinType.上部筋
+			where F.barType == BeamGangJinType.上部筋
 			select F).ToList<ChangGangJinView>();
 			if (!this.SameBars(left, right))
             {
 				return false;
             }
 			left = (from F in list
-			where F.PUWHpXfnqR == BeamGangJinType.下部筋
+			where F.barType == BeamGangJinType.下部筋
 			select F).ToList<ChangGangJinView>();
 			right = (from F in list2
-			where F.PUWHpXfnqR == BeamGangJinType.下部筋
+			where F.barType == BeamGangJinType.下部筋
 			select F).ToList<ChangGangJinView>();
 			if (!this.SameBars(left, right))
             {
 				return false;
             }
 			left = (from F in list
-			where F.PUWHpXfnqR == BeamGangJinType.左腰筋
+			where F.barType == BeamGangJinType.左腰筋
 			select F).ToList<ChangGangJinView>();
 			right = (from F in list2
-			where F.PUWHpXfnqR == BeamGangJinType.左腰筋
+			where F.barType == BeamGangJinType.左腰筋
 			select F).ToList<ChangGangJinView>();
 			if (!this.SameBars(left, right))
             {
 				return false;
             }
 			left = (from F in list
-			where F.PUWHpXfnqR == BeamGangJinType.右腰筋
+			where F.barType == BeamGangJinType.右腰筋
 			select F).ToList<ChangGangJinView>();
 			right = (from F in list2
-			where F.PUWHpXfnqR == BeamGangJinType.右腰筋
+			where F.barType == BeamGangJinType.右腰筋
 			select F).ToList<ChangGangJinView>();
 			return this.SameBars(left, right);
 		}
@@ -542,7 +542,7 @@ namespace BeamRebarDrawing
 						a.Y
 					}, 5.0))
 					{
-						return rooRidgeView.beamData.beamModel.sV0ejb1JPK;
+						return rooRidgeView.beamData.beamModel.RidgeEdge;
 					}
 				}
 			}
@@ -1065,7 +1065,7 @@ namespace BeamRebarDrawing
 				string str = "●";
 				// Bars of unknown type get the "●" label. Otherwise the first usable label's
 				// prefix is followed by every member's label text, joined with "，".
-				if (F[0].PUWHpXfnqR != BeamGangJinType.未知)
+				if (F[0].barType != BeamGangJinType.未知)
 				{
 					str = null;
 					for (int j = 0; j < F.Count; j++)
@@ -1113,25 +1113,25 @@ namespace BeamRebarDrawing
 					if (a2 == "上部筋")
 					{
 						list2 = (from F in GangJinData
-						where F.Q3eHZRR1uj() == BeamGangJinType.上部筋
+						where F.GetCategory() == BeamGangJinType.上部筋
 						select F).ToList<BaseGangJinView>();
 					}
 					else if (a2 == "下部筋")
 					{
 						list2 = (from F in GangJinData
-						where F.Q3eHZRR1uj() == BeamGangJinType.下部筋
+						where F.GetCategory() == BeamGangJinType.下部筋
 						select F).ToList<BaseGangJinView>();
 					}
 					else if (a2 == "左腰筋")
 					{
 						list2 = (from F in GangJinData
-						where F.Q3eHZRR1uj() == BeamGangJinType.左腰筋
+						where F.GetCategory() == BeamGangJinType.左腰筋
 						select F).ToList<BaseGangJinView>();
 					}
 					else if (a2 == "右腰筋")
 					{
 						list2 = (from F in GangJinData
-						where F.Q3eHZRR1uj() == BeamGangJinType.未知
+						where F.GetCategory() == BeamGangJinType.未知
 						select F).ToList<BaseGangJinView>();
 					}
 				}
@@ -1679,7 +1679,7 @@ namespace BeamRebarDrawing
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal void AddGroup(BaseGangJinView a)
 			{
-				if (GeometryHelpers.Setup.QT_IsHebing && a.PUWHpXfnqR != BeamGangJinType.未知)
+				if (GeometryHelpers.Setup.QT_IsHebing && a.barType != BeamGangJinType.未知)
 				{
 					foreach (List<BaseGangJinView> list in this.Groups)
 					{
@@ -1753,7 +1753,7 @@ namespace BeamRebarDrawing
 					list2.Sort((BaseGangJinView a, BaseGangJinView b) => a.StartPoint.X.CompareTo(b.StartPoint.X));
 					// Groups whose type byte is 0, and left side bars, are set aside before the
 					// span pass. They end up at the end, ordered by start X.
-					if ((byte)list2[0].PUWHpXfnqR == 0 || list2[0].Q3eHZRR1uj() == BeamGangJinType.左腰筋)
+					if ((byte)list2[0].barType == 0 || list2[0].GetCategory() == BeamGangJinType.左腰筋)
 					{
 						this.Groups.RemoveAt(i--);
 						list.Add(list2);
@@ -1791,7 +1791,7 @@ namespace BeamRebarDrawing
 				}
 				// Leftover groups are reordered longest first only when the first one has a
 				// nonzero type byte. Either way they come after the span-matched groups.
-				if (this.Groups.Count > 1 && (byte)this.Groups[0][0].PUWHpXfnqR != 0)
+				if (this.Groups.Count > 1 && (byte)this.Groups[0][0].barType != 0)
 				{
 					this.Groups = (from F in this.Groups
 					orderby F[0].EndPoint.X - F[0].StartPoint.X descending

@@ -81,7 +81,7 @@ namespace BeamRebarLayout2
 			int count = upperGroups.Count;
 			BeamDrawing2 drawing = View.editor;
 			upperGroups = (from w in upperGroups
-			orderby w[0].PointArrays[0][0].Z descending
+			orderby w[0].bars[0][0].Z descending
 			select w).ToList();
 			for (int j = 0; j < count; j++)
 			{
@@ -98,7 +98,7 @@ namespace BeamRebarLayout2
 				}
 			}
 			lowerGroups = (from w in lowerGroups
-			orderby w[0].PointArrays[0][0].Z
+			orderby w[0].bars[0][0].Z
 			select w).ToList();
 			for (i = 0; i < lowerGroups.Count; i++)
 			{
@@ -207,11 +207,11 @@ namespace BeamRebarLayout2
 				}
 				// Clears this copy's slot in the source bar so its points appear only in the new
 				// bar. The empty slots are dropped in the loop below.
-				current.View.PointArrays[current.ArrayIndex] = null;
+				current.View.bars[current.ArrayIndex] = null;
 				ChangGangJinView changGangJinView = (ChangGangJinView)current.View.Copy();
 				changGangJinView.Spec = current.GetBaseSpec();
-				GangJinPoint[][] array = new GangJinPoint[1][] { current.Points };
-				changGangJinView.PointArrays = array;
+				GangJinPoint[][] array = new GangJinPoint[1][] { current.points };
+				changGangJinView.bars = array;
 				changGangJinView.StartHook = current.StartHookModel;
 				changGangJinView.EndHook = current.EndHookModel;
 				changGangJinView.SetConnPointArray(current.Connectors);
@@ -220,13 +220,13 @@ namespace BeamRebarLayout2
 			}
 			list.ForEach(delegate(ChangGangJinView F)
 			{
-				for (int i2 = 0; i2 < F.PointArrays.Length; i2++)
+				for (int i2 = 0; i2 < F.bars.Length; i2++)
 				{
-					if (F.PointArrays[i2] == null || F.PointArrays[i2].Length == 0)
+					if (F.bars[i2] == null || F.bars[i2].Length == 0)
 					{
 						// Steps i2 back after each removal so the element that shifts into the
 						// same index is still checked.
-						Overt.ArrayRemoveAt(ref F.PointArrays, i2--);
+						Overt.ArrayRemoveAt(ref F.bars, i2--);
 					}
 				}
 			});

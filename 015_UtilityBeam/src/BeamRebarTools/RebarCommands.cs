@@ -191,7 +191,7 @@ namespace BeamRebarTools
 									else
 									{
 										int num5 = 0;
-										int num6 = GeometryHelpers.Setup.CalcLae(beamGangJinType, zj, num2, roo2.pillarData.Length, beamType, num, roo.sizeType.T == 1, true)[0];
+										int num6 = GeometryHelpers.Setup.CalcLae(beamGangJinType, zj, num2, roo2.pillarData.Length, beamType, num, roo.sizeType.Tier == 1, true)[0];
 										if (string.IsNullOrEmpty(exp))
 										{
 											num5 = num6;

@@ -19,6 +19,8 @@ namespace BeamSettings {
 		internal static Regex CleanupRegex = new Regex(StringTable.GetString2(38878)), BeamSizeRegex;
 		internal static readonly string BeamSizePattern = StringTable.GetString2(38910);
 		internal static RooFingSetup Setup;
+		// Older callers name the same settings store UserSettings.
+		internal static RooFingSetup UserSettings => Setup;
 		
 		[MethodImpl(MethodImplOptions.NoInlining)] internal static void UseModeFour(this Geometry a) { a.SetMode(GMode.FrameHide); }
 		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ResetMode(this Geometry a) { a.SetMode(GMode.Show); }

@@ -1,5 +1,6 @@
 using Grand;
 using SegmentModel;
+using Segment = SegmentModel.Segment;
 using System.Runtime.CompilerServices;
 
 namespace Intersections

@@ -323,7 +323,7 @@ namespace Lattice
             // target. It is empty if none match.
             for (int i = 0; i < layer.Count; i++)
             {
-                if (layer[i].JBT.JBZJ == target)
+                if (layer[i].Key.Pair == target)
                 {
                     result.Add(i);
                 }

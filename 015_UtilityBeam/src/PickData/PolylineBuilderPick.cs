@@ -7,6 +7,7 @@ using Grand;
 using UtilityBeam;
 using Annotation;
 using SegmentModel;
+using Segment = SegmentModel.Segment;
 
 namespace PickData
 {

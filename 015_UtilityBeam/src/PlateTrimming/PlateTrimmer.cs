@@ -27,9 +27,9 @@ namespace PlateTrimming
                 var socketOnLine = false;
                 // Only ends without a cap are tested, so an end given a cap here is never picked
                 // up again.
-                if (GangJin.startCap == null) socketOnLine = StaticDebugClass.Contain(Segment, GangJin.line.Sp.To2d(), 3);
+                if (GangJin.startCap == null) socketOnLine = StaticDebugClass.Contain(Segment, GangJin.line.StartPoint.To2d(), 3);
                 var spigotOnLine = false;
-                if (GangJin.endCap == null) spigotOnLine = StaticDebugClass.Contain(Segment, GangJin.line.Ep.To2d(), 3);
+                if (GangJin.endCap == null) spigotOnLine = StaticDebugClass.Contain(Segment, GangJin.line.EndPoint.To2d(), 3);
                 // If both ends lie on the segment, the start end wins.
                 if (socketOnLine || spigotOnLine) c.Add(new TrimCandidate(GangJin, socketOnLine));
             }
@@ -103,9 +103,9 @@ namespace PlateTrimming
 
             foreach (var 裁剪后构件 in candidates)
             {
-                var ptToCut = 裁剪后构件.Plate.line.Sp;
-                var moveDis = 裁剪后构件.Plate.line.Ep;
-                if (!裁剪后构件.IsStartSide) { ptToCut = 裁剪后构件.Plate.line.Ep; moveDis = 裁剪后构件.Plate.line.Sp; }
+                var ptToCut = 裁剪后构件.Plate.line.StartPoint;
+                var moveDis = 裁剪后构件.Plate.line.EndPoint;
+                if (!裁剪后构件.IsStartSide) { ptToCut = 裁剪后构件.Plate.line.EndPoint; moveDis = 裁剪后构件.Plate.line.StartPoint; }
                 // The probe runs outward from the cut end, starting 10 units past it so the
                 // current end is not hit again.
                 var xinXiang = (ptToCut - moveDis).Normal(); var ptToMove = ptToCut + xinXiang * 10000;
@@ -119,7 +119,7 @@ namespace PlateTrimming
                 if (objPt != null && b3RoomInfo.GetBoundary().PointInPolygon(objPt.Value.To2d()) != 0)
                 {
                     origin3d = objPt.Value;
-                    if (裁剪后构件.IsStartSide) { 裁剪后构件.Plate.line.Sp = origin3d; } else { 裁剪后构件.Plate.line.Ep = origin3d; }
+                    if (裁剪后构件.IsStartSide) { 裁剪后构件.Plate.line.StartPoint = origin3d; } else { 裁剪后构件.Plate.line.EndPoint = origin3d; }
                     ptToCut = origin3d;
                 }
                 else

@@ -98,7 +98,7 @@ namespace RebarEditing
                         // record is opened only after a splice was actually added, so a failed
                         // pick leaves no empty undo step.
                         RevokeModify modify = new RevokeModify(pickedBar);
-                        bool added = pickedBar.TryAddConnection((BeamJieTouEnum) side, picked.Point.To2d(), focus.gPKCJTopKt);
+                        bool added = pickedBar.TryAddConnection((BeamJieTouEnum) side, picked.Point.To2d(), focus.BeamType);
                         if (!added)
                         {
                             continue;
@@ -183,7 +183,7 @@ namespace RebarEditing
             }
             List<RidgeView> ridges = BeamDrawing2.CollectRidges(editor);
             List<PillarView> pillars = BeamDrawing2.CollectPillars(editor);
-            BeamType beamType = focus.gPKCJTopKt;
+            BeamType beamType = focus.BeamType;
             while (true)
             {
                 editor.ClearSeleEntityS();
@@ -230,7 +230,7 @@ namespace RebarEditing
             BeamType beamType = BeamType.单跨;
             if (focus != null)
             {
-                beamType = focus.gPKCJTopKt;
+                beamType = focus.BeamType;
             }
             while (true)
             {
@@ -332,7 +332,7 @@ namespace RebarEditing
                 editor.MsgBox("梁数据未初始化，请先『梁配置』->『初始配筋』,或者重新生成钢筋。");
                 return;
             }
-            BeamType beamType = focus.gPKCJTopKt;
+            BeamType beamType = focus.BeamType;
             string template = "{0}";
             // Styles 9 to 15 store these templates as they are, placeholders included. Styles up
             // to 8 build their text below; style 0 or any unlisted style keeps "{0}".

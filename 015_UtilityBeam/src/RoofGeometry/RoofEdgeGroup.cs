@@ -11,6 +11,9 @@ using V3ntcgx6FUAtpmf4rk;
 
 namespace RoofGeometry
 {
+    /// <summary>Which edge of a roof beam SetEdgePoints fills.</summary>
+    enum RoofSide { Ridge, Left, Right }
+
     /// <summary>
     /// 表示天窗边数据
     /// </summary>

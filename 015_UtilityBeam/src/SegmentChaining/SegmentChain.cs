@@ -3,6 +3,7 @@ using System.Collections.Generic;
 namespace SegmentChaining {
     using Grand;
     using SegmentModel;
+    using Segment = SegmentModel.Segment;
     using BeamSettings;
     using Snow;
     using System.Drawing;

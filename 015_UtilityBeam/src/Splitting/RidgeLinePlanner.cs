@@ -5,6 +5,7 @@ using Snow;
 using Grand;
 using Etable;
 using SegmentModel;
+using Segment = SegmentModel.Segment;
 using BeamSettings;
 using BeamLayerExtraction;
 

@@ -8,6 +8,7 @@ using BeamSettings;
 using Grand;
 using SegmentChaining;
 using SegmentModel;
+using Segment = SegmentModel.Segment;
 using TextMeasure;
 using UtilityBeam;
 using StringTable = StringResources.StringTable;

@@ -54,13 +54,13 @@ namespace UtilityBeam
 
             //画 轴线
             LinkedListNode<RingJinStruct> ge = RingData.First;
-            // Only the first node is checked. Every node's UEOAX7xk04 is enumerated further down.
-            if (ge.Value.UEOAX7xk04 == null) RingData.Recalculate(false);
+            // Only the first node is checked. Every node's Positions is enumerated further down.
+            if (ge.Value.Positions == null) RingData.Recalculate(false);
             // Ticks stand at the start of each node and at the end of the last one. With base 1000
             // and lengths 300 and 500, ticks fall at 1000, 1300 and 1800, and the red line runs
             // from 1000 to 1800.
             int qidian = RingData.GetBaseOffset();
-            int zhongdian = RingData.GetBaseOffset() + (int)ge.Value.iRCxRM9Vx2;
+            int zhongdian = RingData.GetBaseOffset() + (int)ge.Value.Length;
             while (ge != null)
             {
                 g.SetColor(VerClass.DeepPinkMark);
@@ -72,7 +72,7 @@ namespace UtilityBeam
                     g.DrawPolyline(new Point2d[] { new Point2d(zhongdian, 100), new Point2d(zhongdian, -100) }, VerClass.LabelSpacing, false);
                     break;
                 }
-                zhongdian = qidian + (int)ge.Value.iRCxRM9Vx2;
+                zhongdian = qidian + (int)ge.Value.Length;
             }
             //画 红线
             g.DrawPolyline(new Point2d[] { new Point2d(RingData.GetBaseOffset(), 0), new Point2d(zhongdian, 0) }, VerClass.LabelSpacing, false);
@@ -90,12 +90,12 @@ namespace UtilityBeam
             {
                 //画 标识线 
                 g.SetColor(Color.Gold);
-                ge.Value.UEOAX7xk04.ForEach(x => g.DrawPolyline(new Point2d[] { new Point2d(x, 50), new Point2d(x, -50) }, VerClass.LabelSpacing, false));
+                ge.Value.Positions.ForEach(x => g.DrawPolyline(new Point2d[] { new Point2d(x, 50), new Point2d(x, -50) }, VerClass.LabelSpacing, false));
 
                 Point2d zuobiao_1 = new Point2d(qidian, 0);
-                Point2d zuobiao_2 = new Point2d(qidian + ge.Value.iRCxRM9Vx2, 0);
+                Point2d zuobiao_2 = new Point2d(qidian + ge.Value.Length, 0);
 
-                Point3d wenzizhongxin = new Point3d(qidian + ge.Value.iRCxRM9Vx2 * 0.5, 0, 0);
+                Point3d wenzizhongxin = new Point3d(qidian + ge.Value.Length * 0.5, 0, 0);
 
                 //文字
                 bool isend = strend == null || strend.Equals(ge);
@@ -103,13 +103,13 @@ namespace UtilityBeam
                 // returns null. Only an isend node gets the count, grade and coordinate text.
                 var strs = ge.Value.H3xxVNQpyT(isend);
                 // MDAxirLa9X is always appended. DUrxE96iVW is appended only when positive, and
-                // "(" plus KCCxgXX5sm only when it is above 1. With MDAxirLa9X 3, DUrxE96iVW 0 and
-                // KCCxgXX5sm 2, the text gains "\n3(2".
-                if (isend && ge.Value.KCCxgXX5sm > 0)
+                // "(" plus SingleLegCount only when it is above 1. With MDAxirLa9X 3, DUrxE96iVW 0 and
+                // SingleLegCount 2, the text gains "\n3(2".
+                if (isend && ge.Value.SingleLegCount > 0)
                 {
                     //数量
                     strs[1] += "\n" + ge.Value.MDAxirLa9X + (ge.Value.DUrxE96iVW <= 0 ? "" : "\n" + ge.Value.DUrxE96iVW);
-                    if (ge.Value.KCCxgXX5sm > 1) strs[1] += "(" + ge.Value.KCCxgXX5sm;
+                    if (ge.Value.SingleLegCount > 1) strs[1] += "(" + ge.Value.SingleLegCount;
                 }
 
                 if (isend && RingData.GroupCount > 0 && RingData.JbType.ZJ != 0)
@@ -143,7 +143,7 @@ namespace UtilityBeam
 
                 g.PopMatrix();
                 // The same int cast as in the axis pass keeps the labels aligned with the ticks.
-                qidian = qidian + (int)ge.Value.iRCxRM9Vx2;
+                qidian = qidian + (int)ge.Value.Length;
                 ge = ge.Next;
                 n++;
             }
@@ -187,13 +187,13 @@ namespace UtilityBeam
                 {
                     // qidian_GuJinGrip is already set here, because the n == 0 branch runs before
                     // the last node is reached, even when only one node exists.
-                    qidian_GuJinGrip.RangeEnd = qidian + (int)ge.Value.iRCxRM9Vx2;
+                    qidian_GuJinGrip.RangeEnd = qidian + (int)ge.Value.Length;
                     g = new GuJinGrip(new Point3d(qidian_GuJinGrip.RangeEnd, Origin.Y, 0), -1);
                     ((GuJinGrip)g).RangeStart = qidian_GuJinGrip.RangeStart;
                     ((GuJinGrip)g).RangeEnd = qidian_GuJinGrip.RangeEnd;
                     grips.Add(g);
                 }
-                qidian = qidian + (int)ge.Value.iRCxRM9Vx2;
+                qidian = qidian + (int)ge.Value.Length;
 
                 ge = ge.Next;
                 isNextNotNull = ge != null;
@@ -250,13 +250,13 @@ namespace UtilityBeam
                     // drag of +200 shortens it by 200.
                     RingData.SetBaseOffset(RingData.GetBaseOffset() + ggip.DragOffset);
 
-                    if (ggip.DragOffset < 0) changji.iRCxRM9Vx2 = changji.iRCxRM9Vx2 + (uint)Math.Abs(ggip.DragOffset);
+                    if (ggip.DragOffset < 0) changji.Length = changji.Length + (uint)Math.Abs(ggip.DragOffset);
                     else
                     {
-                        if (ggip.DragOffset >= changji.iRCxRM9Vx2)
+                        if (ggip.DragOffset >= changji.Length)
                         {
                             RingJinStruct nex_changji = RingData.GetNodeAt(1).Value;
-                            int zhongdian = ggip.RangeStart + (int)changji.iRCxRM9Vx2 + (int)nex_changji.iRCxRM9Vx2;
+                            int zhongdian = ggip.RangeStart + (int)changji.Length + (int)nex_changji.Length;
                             // When the new start also passes the second node's end (zhongdian),
                             // that node is reset to sv2xhypiaF and the start is pulled back to
                             // zhongdian minus it. Example: RangeStart 1000, lengths 300 and 500,
@@ -264,23 +264,23 @@ namespace UtilityBeam
                             // drag of +900 takes the reset branch.
                             if (RingData.GetBaseOffset() >= zhongdian)
                             {
-                                nex_changji.iRCxRM9Vx2 = nex_changji.sv2xhypiaF;
-                                RingData.SetBaseOffset(zhongdian - (int)nex_changji.iRCxRM9Vx2);
+                                nex_changji.Length = nex_changji.sv2xhypiaF;
+                                RingData.SetBaseOffset(zhongdian - (int)nex_changji.Length);
                             }
                             else
                             {
-                                nex_changji.iRCxRM9Vx2 = (uint)(zhongdian - RingData.GetBaseOffset());
+                                nex_changji.Length = (uint)(zhongdian - RingData.GetBaseOffset());
                             }
                             RingData.RemoveFirst();
                             changji = nex_changji;
                         }
-                        else changji.iRCxRM9Vx2 = changji.iRCxRM9Vx2 - (uint)ggip.DragOffset;
+                        else changji.Length = changji.Length - (uint)ggip.DragOffset;
                     }
                     // RingJinStruct is a value type (it is used as RingJinStruct? below), so Value
                     // gives a copy. Every edited copy must be written back to its node, as here
                     // and at 288, 335 and 336.
                     RingData.First.Value = changji;
-                    if (changji.iRCxRM9Vx2 == 0) RingData.RemoveLast();
+                    if (changji.Length == 0) RingData.RemoveLast();
                 }
                 else if (ggip.SourceIndex == -1)
                 {
@@ -307,18 +307,18 @@ namespace UtilityBeam
                     // 289.
                     if (ggip.DragOffset < 0)
                     {
-                        int ch = ggip.DragOffset + (int)cj.iRCxRM9Vx2;
-                        if (ch > 0) cj.iRCxRM9Vx2 = (uint)ch;
+                        int ch = ggip.DragOffset + (int)cj.Length;
+                        if (ch > 0) cj.Length = (uint)ch;
                         else
                         {
-                            cj.iRCxRM9Vx2 = 0;
+                            cj.Length = 0;
                             var pre = RingData.Last.Previous;
                             while (ch <= 0 && pre != null)
                             {
                                 RingJinStruct prev = pre.Value;
-                                ch += (int)prev.iRCxRM9Vx2;
-                                prev.iRCxRM9Vx2 = (uint)(ch < 0 ? 0 : ch);
-                                if (prev.iRCxRM9Vx2 == 0)
+                                ch += (int)prev.Length;
+                                prev.Length = (uint)(ch < 0 ? 0 : ch);
+                                if (prev.Length == 0)
                                 {
                                     // Previous must be read before Remove, because a removed
                                     // LinkedListNode no longer reports its neighbours.
@@ -331,10 +331,10 @@ namespace UtilityBeam
 
                         }
                     }
-                    else cj.iRCxRM9Vx2 = cj.iRCxRM9Vx2 + (uint)Math.Abs(ggip.DragOffset);
+                    else cj.Length = cj.Length + (uint)Math.Abs(ggip.DragOffset);
 
                     RingData.Last.Value = cj;
-                    if (cj.iRCxRM9Vx2 == 0) RingData.RemoveLast();
+                    if (cj.Length == 0) RingData.RemoveLast();
                 }
                 else
                 {
@@ -348,48 +348,48 @@ namespace UtilityBeam
                     // then removed at 340.
                     if (ggip.DragOffset < 0)
                     {
-                        int ch = ggip.DragOffset + (int)XingJin.iRCxRM9Vx2;
+                        int ch = ggip.DragOffset + (int)XingJin.Length;
                         if (ch <= 0)//超过 XingJin 长度范围
                         {
                             ch = 0;
-                            ggip.DragOffset = -(int)前端鼓筋.Value.iRCxRM9Vx2;
+                            ggip.DragOffset = -(int)前端鼓筋.Value.Length;
                         }
-                        XingJin.iRCxRM9Vx2 = (uint)ch;
+                        XingJin.Length = (uint)ch;
                     }
-                    else XingJin.iRCxRM9Vx2 = XingJin.iRCxRM9Vx2 + (uint)Math.Abs(ggip.DragOffset);
+                    else XingJin.Length = XingJin.Length + (uint)Math.Abs(ggip.DragOffset);
 
                     LinkedListNode<RingJinStruct> hou端鼓筋 = RingData.GetNodeAt(ggip.SourceIndex);
                     RingJinStruct XingJin2 = hou端鼓筋.Value;
-                    if (ggip.DragOffset < 0) XingJin2.iRCxRM9Vx2 = XingJin2.iRCxRM9Vx2 + (uint)Math.Abs(ggip.DragOffset);
+                    if (ggip.DragOffset < 0) XingJin2.Length = XingJin2.Length + (uint)Math.Abs(ggip.DragOffset);
                     else
                     {
                         // A drag at or past the rear node's length removes the node at
                         // SourceIndex.
-                        if (ggip.DragOffset >= XingJin2.iRCxRM9Vx2)
+                        if (ggip.DragOffset >= XingJin2.Length)
                         {
                             int qidian = GeometryHelpers.RoundToTenth(ggip.Point.X);
                             RingJinStruct hou_XingJin2 = RingData.GetNodeAt(ggip.SourceIndex).Value;
-                            int zhongdian = qidian + (int)hou_XingJin2.iRCxRM9Vx2;
+                            int zhongdian = qidian + (int)hou_XingJin2.Length;
                             int move_zhongdian = qidian + ggip.DragOffset;
                             if (RingData.Count > ggip.SourceIndex && move_zhongdian >= zhongdian)//不是尾端 正常
                             {
-                                move_zhongdian = qidian - (int)前端鼓筋.Value.iRCxRM9Vx2;
-                                XingJin.iRCxRM9Vx2 = (uint)(zhongdian - move_zhongdian);
+                                move_zhongdian = qidian - (int)前端鼓筋.Value.Length;
+                                XingJin.Length = (uint)(zhongdian - move_zhongdian);
                             }
                             else
                             {
-                                qidian = qidian - (int)XingJin2.iRCxRM9Vx2;
-                                hou_XingJin2.iRCxRM9Vx2 = (uint)(zhongdian - qidian);
+                                qidian = qidian - (int)XingJin2.Length;
+                                hou_XingJin2.Length = (uint)(zhongdian - qidian);
                             }
                             RingData.Remove(RingData.GetNodeAt(ggip.SourceIndex));
                         }
-                        else XingJin2.iRCxRM9Vx2 = XingJin2.iRCxRM9Vx2 - (uint)Math.Abs(ggip.DragOffset);
+                        else XingJin2.Length = XingJin2.Length - (uint)Math.Abs(ggip.DragOffset);
                     }
 
                     前端鼓筋.Value = XingJin;
                     hou端鼓筋.Value = XingJin2;
-                    if (XingJin2.iRCxRM9Vx2 == 0) RingData.Remove(hou端鼓筋);
-                    if (XingJin.iRCxRM9Vx2 == 0)
+                    if (XingJin2.Length == 0) RingData.Remove(hou端鼓筋);
+                    if (XingJin.Length == 0)
                     { //移除 中间为0 的鼓筋
                         RingData.Remove(前端鼓筋);
                     }
@@ -508,20 +508,20 @@ namespace UtilityBeam
                         }
                         if (!isFound) ListRingW.Add(new List<RingJinStruct> { R });
                     }
-                    // Entries with KCCxgXX5sm > 0 also go into ListRingDanZhi. SL counts in the
+                    // Entries with SingleLegCount > 0 also go into ListRingDanZhi. SL counts in the
                     // match only when DUrxE96iVW > 0.
-                    if (R.KCCxgXX5sm > 0)
+                    if (R.SingleLegCount > 0)
                     {
                         bool isExistDanZhi = false;
                         foreach (var item in ListRingDanZhi)
                         {
                             var Second = item[0];
-                            if (Second.uJ0xQQKh0U.JB != R.uJ0xQQKh0U.JB) continue;
-                            if (Second.uJ0xQQKh0U.ZJ != R.uJ0xQQKh0U.ZJ) continue;
+                            if (Second.Spec.JB != R.Spec.JB) continue;
+                            if (Second.Spec.ZJ != R.Spec.ZJ) continue;
                             if (Second.MDAxirLa9X != R.MDAxirLa9X) continue;
                             if (Second.DUrxE96iVW != R.DUrxE96iVW) continue;
-                            if (R.DUrxE96iVW > 0 && Second.uJ0xQQKh0U.SL != R.uJ0xQQKh0U.SL) continue;
-                            if (Second.KCCxgXX5sm != R.KCCxgXX5sm) continue;
+                            if (R.DUrxE96iVW > 0 && Second.Spec.SL != R.Spec.SL) continue;
+                            if (Second.SingleLegCount != R.SingleLegCount) continue;
                             isExistDanZhi = true;
                             item.Add(R);
                             break;
@@ -552,7 +552,7 @@ namespace UtilityBeam
             #region 大循环
             while (true)
             {
-                int zhongdian = qidian + (int)ge.Value.iRCxRM9Vx2;
+                int zhongdian = qidian + (int)ge.Value.Length;
                 int GJDistanceToB_W = 0, GJDistanceToB_N = 0;
                 if (view != null && view.ridge.KUGgaTXhDY != null && view.ridge.KUGgaTXhDY.Count > 0)
                 {
@@ -578,18 +578,18 @@ namespace UtilityBeam
                             BeamKou qiao_bi = k;
                             RingJinStruct rjs_Ri = ge.Value;
                             // A kou becomes its own entry, carrying the kou's count as SL and a
-                            // zero iRCxRM9Vx2, when the node has no outer height or width or the
+                            // zero Length, when the node has no outer height or width or the
                             // kou carries its own grade. Otherwise its count is merged into the
                             // node's entry through GJDistanceToB_W.
                             if ((rjs_Ri.oOpxWPgUsH.Height2 == 0 && rjs_Ri.USsxUKfEQL == 0)
                                 || qiao_bi.BpMVpiBpSo.ZJ != 0)
                             {
-                                rjs_Ri.uJ0xQQKh0U.SL = qiao_bi.NBAVofUBpy();
-                                rjs_Ri.iRCxRM9Vx2 = 0;
+                                rjs_Ri.Spec.SL = qiao_bi.NBAVofUBpy();
+                                rjs_Ri.Length = 0;
                                 if (qiao_bi.BpMVpiBpSo.ZJ != 0)
                                 {
-                                    rjs_Ri.uJ0xQQKh0U.JB = qiao_bi.BpMVpiBpSo.JB;
-                                    rjs_Ri.uJ0xQQKh0U.ZJ = qiao_bi.BpMVpiBpSo.ZJ;
+                                    rjs_Ri.Spec.JB = qiao_bi.BpMVpiBpSo.JB;
+                                    rjs_Ri.Spec.ZJ = qiao_bi.BpMVpiBpSo.ZJ;
                                 }
                                 Add_OutLines(rjs_Ri, true);
                             }
@@ -602,12 +602,12 @@ namespace UtilityBeam
                             if ((rjs_Ri.O08xCbfn56.Height2 == 0 && rjs_Ri.gPyxxqbBsW == 0)
                                 || qiao_bi.BpMVpiBpSo.ZJ != 0)
                             {
-                                rjs_Ri.uJ0xQQKh0U.SL = qiao_bi.NBAVofUBpy();
-                                rjs_Ri.iRCxRM9Vx2 = 0;
+                                rjs_Ri.Spec.SL = qiao_bi.NBAVofUBpy();
+                                rjs_Ri.Length = 0;
                                 if (qiao_bi.BpMVpiBpSo.ZJ != 0)
                                 {
-                                    rjs_Ri.uJ0xQQKh0U.JB = qiao_bi.BpMVpiBpSo.JB;
-                                    rjs_Ri.uJ0xQQKh0U.ZJ = qiao_bi.BpMVpiBpSo.ZJ;
+                                    rjs_Ri.Spec.JB = qiao_bi.BpMVpiBpSo.JB;
+                                    rjs_Ri.Spec.ZJ = qiao_bi.BpMVpiBpSo.ZJ;
                                 }
                                 Add_OutLines(rjs_Ri, false);
                             }
@@ -624,9 +624,9 @@ namespace UtilityBeam
                                 info = new CutItem();
                                 info.Note = BeiZhu;
                                 info.Kind = StringResources.StringTable.GetString2(50946);
-                                info.Grade = new JB_ZJ(qiao_bi.ne3Vyf0GC1.JB, qiao_bi.ne3Vyf0GC1.ZJ);
+                                info.Grade = new JB_ZJ(qiao_bi.Length.JB, qiao_bi.Length.ZJ);
                                 info.Length = GarvoriaSL;
-                                info.Quantity = qiao_bi.ne3Vyf0GC1.SL;
+                                info.Quantity = qiao_bi.Length.SL;
                                 info.Size = new BeamSize((int)qiao_bi.wMrVDoaLRR, hou, qiao_bi.tUxVuhd4kB());
                                 // The remark is hou over the sine of the kou angle. A hou of 300
                                 // at 30° gives 600 before RoundToTenth.
@@ -658,14 +658,14 @@ namespace UtilityBeam
                     }
                 }
                 bh = ge.Value;
-                if (GJDistanceToB_W > 0) bh.uJ0xQQKh0U.SL += GJDistanceToB_W;
+                if (GJDistanceToB_W > 0) bh.Spec.SL += GJDistanceToB_W;
                 Add_OutLines(bh, true);
                 // Add_OutLines receives bh by value, so the list keeps the copy that includes
                 // GJDistanceToB_W. Subtracting here stops that count from also reaching the inner
                 // entry built from bh below.
-                if (GJDistanceToB_W > 0) bh.uJ0xQQKh0U.SL -= GJDistanceToB_W;
+                if (GJDistanceToB_W > 0) bh.Spec.SL -= GJDistanceToB_W;
 
-                if (GJDistanceToB_N > 0) bh.uJ0xQQKh0U.SL += GJDistanceToB_N;
+                if (GJDistanceToB_N > 0) bh.Spec.SL += GJDistanceToB_N;
                 Add_OutLines(bh, false);
                 //赋值
                 qidian = zhongdian;
@@ -686,10 +686,10 @@ namespace UtilityBeam
             {
                 string strWG = "";
                 int strWGKou = 0;
-                // Nodes with nonzero iRCxRM9Vx2 list their SL, and kou entries (zero length) are
+                // Nodes with nonzero Length list their SL, and kou entries (zero length) are
                 // summed. SLs 4 and 6 with a kou of 2 give @"\r4\r6+2". TrimStart strips the "+"
                 // only when no node is listed, so a kou of 2 alone gives "2".
-                F.ForEach(FF => { if (FF.iRCxRM9Vx2 != 0) strWG += @"\r" + FF.uJ0xQQKh0U.SL; else strWGKou += FF.uJ0xQQKh0U.SL; });
+                F.ForEach(FF => { if (FF.Length != 0) strWG += @"\r" + FF.Spec.SL; else strWGKou += FF.Spec.SL; });
 
                 var info = new CutItem();
                 info.Note = BeiZhu;
@@ -699,9 +699,9 @@ namespace UtilityBeam
                 if (RingData.IsClosed) info.Kind = StringResources.StringTable.GetString2(86796);
                 info.SecondWidth = F[0].USsxUKfEQL;
                 info.Size = F[0].oOpxWPgUsH;
-                info.Grade = new JB_ZJ(F[0].uJ0xQQKh0U.JB, F[0].uJ0xQQKh0U.ZJ);
+                info.Grade = new JB_ZJ(F[0].Spec.JB, F[0].Spec.ZJ);
                 info.Length = GarvoriaSL;
-                info.Quantity = F.Sum(FF => FF.uJ0xQQKh0U.SL);
+                info.Quantity = F.Sum(FF => FF.Spec.SL);
                 info.Extra = StringResources.StringTable.GetString2(86810);
                 info.Remark = (strWG + (strWGKou > 0 ? "+" + strWGKou : "")).TrimStart('+');
 
@@ -711,7 +711,7 @@ namespace UtilityBeam
             {
                 string strWG = "";
                 int strWGKou = 0;
-                F.ForEach(FF => { if (FF.iRCxRM9Vx2 != 0) strWG += @"\r" + FF.uJ0xQQKh0U.SL; else strWGKou += FF.uJ0xQQKh0U.SL; });
+                F.ForEach(FF => { if (FF.Length != 0) strWG += @"\r" + FF.Spec.SL; else strWGKou += FF.Spec.SL; });
 
                 var info = new CutItem();
                 info.Note = BeiZhu;
@@ -719,11 +719,11 @@ namespace UtilityBeam
                 info.Kind = use_jiantu2 ? StringResources.StringTable.GetString2(86836) : StringResources.StringTable.GetString2(86822);
                 info.SecondWidth = F[0].gPyxxqbBsW;
                 info.Size = F[0].O08xCbfn56;
-                info.Grade = new JB_ZJ(F[0].uJ0xQQKh0U.JB, F[0].uJ0xQQKh0U.ZJ);
+                info.Grade = new JB_ZJ(F[0].Spec.JB, F[0].Spec.ZJ);
                 // The inner length is ohdxNIsxaA times NumK. Kou counts are appended after a
                 // literal \r here, not after "+".
                 info.Length = F[0].ohdxNIsxaA * GarvoriaSL;
-                info.Quantity = F.Sum(FF => FF.uJ0xQQKh0U.SL);
+                info.Quantity = F.Sum(FF => FF.Spec.SL);
                 info.Extra = StringResources.StringTable.GetString2(86850);
                 info.Remark = (strWG + (strWGKou > 0 ? @"\r" + strWGKou : "")).TrimStart('+');
 
@@ -732,18 +732,18 @@ namespace UtilityBeam
             Action<List<RingJinStruct>> 加Removexlgjmx = F =>
             {
                 string strWG = "";
-                F.ForEach(FF => strWG += @"\r" + FF.uJ0xQQKh0U.SL);
+                F.ForEach(FF => strWG += @"\r" + FF.Spec.SL);
 
                 var info = new CutItem();
                 info.Note = BeiZhu;
                 info.Name = JianJuZhiGuStr;
                 info.Kind = StringResources.StringTable.GetString2(86862);
                 info.Size = new BeamSize((int)F[0].MDAxirLa9X, (int)F[0].DUrxE96iVW);
-                info.Grade = new JB_ZJ(F[0].uJ0xQQKh0U.JB, F[0].uJ0xQQKh0U.ZJ);
-                // The paired length is NumK times KCCxgXX5sm, and Size comes from MDAxirLa9X and
+                info.Grade = new JB_ZJ(F[0].Spec.JB, F[0].Spec.ZJ);
+                // The paired length is NumK times SingleLegCount, and Size comes from MDAxirLa9X and
                 // DUrxE96iVW.
-                info.Length = GarvoriaSL * F[0].KCCxgXX5sm;
-                info.Quantity = F.Sum(FF => FF.uJ0xQQKh0U.SL);
+                info.Length = GarvoriaSL * F[0].SingleLegCount;
+                info.Quantity = F.Sum(FF => FF.Spec.SL);
                 info.Extra = StringResources.StringTable.GetString2(86876);
 
                 info.Remark = strWG.TrimStart('+');

@@ -167,8 +167,8 @@ namespace UtilityBeam
                 var list = (left ? kr14SYUD25o : RightBars).Where((bar) => (bar.Index == index) && (bar.Anchor == zone)).ToList();
                 array[0] = list.Count;
                 array[1] = list.Count(bar => bar.EndX() - bar.StartX > 5);
-                if (layer[0].Key.JBZJ == zone) array[2]++;
-                if (layer.Last().Key.JBZJ == zone) array[2]++;
+                if (layer[0].Key.Pair == zone) array[2]++;
+                if (layer.Last().Key.Pair == zone) array[2]++;
                 return array;
             }
 
@@ -188,10 +188,10 @@ namespace UtilityBeam
                 var layer = layers.FindLayer(index);
                 if (layer == null || layer.Count == 0)
                     return array;
-                array[0] = layer.Count(jz => jz.Key.JBZJ == zone);
+                array[0] = layer.Count(jz => jz.Key.Pair == zone);
                 array[1] = list.Count(bar => (bar.RightSide == startSide) || (bar.LeftSide == endSide));
-                if (layer[0].Key.JBZJ == zone) array[2]++;
-                if (layer.Last().Key.JBZJ == zone) array[2]++;
+                if (layer[0].Key.Pair == zone) array[2]++;
+                if (layer.Last().Key.Pair == zone) array[2]++;
                 return array;
             }
 

@@ -1585,6 +1585,15 @@ namespace UtilityBeam
             return BeamGangJinType.未知;
         }
 
+        // Callers name the bar family (GetCategory) in several ways: waist tests compare with 左腰筋
+        // only, haunch tests with 垂直加腋筋 only.
+        internal BeamGangJinType BeamGangJinType => GetCategory();
+        internal BeamGangJinType GangJinType => GetCategory();
+        internal BeamGangJinType GetBeamGangJinType() { return GetCategory(); }
+        internal BeamGangJinType GetGangJinType() { return GetCategory(); }
+        internal BeamGangJinType GetRebarType() { return GetCategory(); }
+        internal BeamGangJinType GetRebarKind() { return GetCategory(); }
+
         /// <summary>
         /// 支座变跨
         /// </summary>

@@ -37,7 +37,7 @@ namespace UtilityBeam
                 return;
             }
 
-            VerClass.CurrentSelection.BeginEdit(curView);
+            VerClass.CurrentSelection.StartBuffer(curView);
             VerClass.PrimaryLoadValue = 0D;              // 一些变量赋初值
             // ---------- 求箍筋 、 吊筋 先求箍筋、边支座、吊筋（为了 箍筋根数靠边支座大2根） ----------
             List<Entity> SWInfoList = (from F in curView.editor.GetEntities() where F is ReferenceLine || F is DbMText select F).ToList();  // 先备份梁SW信息
@@ -85,7 +85,7 @@ namespace UtilityBeam
 
             // 添加原来的边支座通长筋
             if (SWInfoList.Count > 0) curView.editor.AddEntities(SWInfoList);
-            VerClass.CurrentSelection.EndEdit();
+            VerClass.CurrentSelection.CommitBuffer();
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace UtilityBeam
             // line 92.
             List<Entity> SWInfoList = (from F in curView.editor.GetEntities() where F is DbMText select F).ToList();  // 先备份梁SW信息
 
-            VerClass.CurrentSelection.BeginEdit(curView);
+            VerClass.CurrentSelection.StartBuffer(curView);
             curView.editor = new BeamDrawing2(curView, IGarvoriaType.水平折梁);
             curView.GetEditEntitys(IGarvoriaType.水平折梁);
             BeamRebarBuilder builder = new BeamRebarBuilder(curView.editor.ComputeBound(IGarvoriaType.水平折梁));
@@ -153,7 +153,7 @@ namespace UtilityBeam
             // 添加原来的边支座通长筋
             curView.editor.AddEntities(builder.GetRingEntities());
             if (SWInfoList.Count > 0) curView.editor.AddEntities(SWInfoList);
-            VerClass.CurrentSelection.EndEdit();
+            VerClass.CurrentSelection.CommitBuffer();
         }
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace UtilityBeam
         {
             List<Entity> SWInfoList = (from F in curView.editor.GetEntities() where F is DbMText select F).ToList();  // 先备份梁SW信息
 
-            VerClass.CurrentSelection.BeginEdit(curView);
+            VerClass.CurrentSelection.StartBuffer(curView);
             curView.editor = new BeamDrawing2(curView, IGarvoriaType.屋面折梁);
             curView.GetEditEntitys(IGarvoriaType.屋面折梁);
 
@@ -208,7 +208,7 @@ namespace UtilityBeam
             // 添加原来的边支座通长筋
             curView.editor.AddEntities(planner.GetRingEntities());
             if (SWInfoList.Count > 0) curView.editor.AddEntities(SWInfoList);
-            VerClass.CurrentSelection.EndEdit();
+            VerClass.CurrentSelection.CommitBuffer();
         }
 
         /// <summary>

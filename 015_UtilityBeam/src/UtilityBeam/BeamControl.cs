@@ -42,6 +42,8 @@ namespace UtilityBeam {
         /// </summary>
         static bool isEntity = false;
         static BeamMode AttrType = BeamMode.梁布置属性类型1;
+        /// <summary>What the next layout pick draws: one of the four beam attribute layouts, or pillars.</summary>
+        enum BeamMode { 梁布置属性类型1, 梁布置属性类型2, 梁布置属性类型3, 梁布置属性类型4, 柱布置属性 }
         IContainer components = null;
 
         System.Windows.Forms.GroupBox gpBeam平面布置图;

@@ -65,7 +65,7 @@ namespace UtilityBeam
 		internal override int TotalLength {
 			get {
 				double Length = startHookLen() + endHookLen();
-				if (gangjinType == BeamGangJinType.未知) {
+				if (barType == BeamGangJinType.未知) {
 					for (int i = 0; i < pData.Length - 1; i++)
 						Length += (pData [i] - pData [i + 1]).Length ();
 				} else {
@@ -96,7 +96,7 @@ namespace UtilityBeam
 		public override void Draw(Geometry g){
 			g.PushMatrix ();
 			g.Translated (Offset);
-			if (gangjinType == BeamGangJinType.未知) {
+			if (barType == BeamGangJinType.未知) {
 				g.SetColor (Color);
 				var A1_Data = new List<Point2d> ();
 				A1_Data = pData.Select (F => F.To2d ()).ToList ();
@@ -105,10 +105,10 @@ namespace UtilityBeam
 				g.DrawPolyline (A1_Data, LineWidth,false);
 			}
 
-			// Diagonal and bent bars draw only GD[0], projected with To2dXZ. Every other type,
+			// Diagonal and bent bars draw only bars[0], projected with To2dXZ. Every other type,
 			// including 未知, also goes through Draw(g, 常规梁).
-			if (gangjinType == BeamGangJinType.对角斜筋 || gangjinType == BeamGangJinType.折线筋) {
-				var A1_Data = GD [0].Select (F => F.To2dXZ ()).ToList ();
+			if (barType == BeamGangJinType.对角斜筋 || barType == BeamGangJinType.折线筋) {
+				var A1_Data = bars [0].Select (F => F.To2dXZ ()).ToList ();
 				g.DrawPolyline (A1_Data, LineWidth,false);
 			} else {
 				Draw (g, IGarvoriaType.常规梁);
@@ -130,7 +130,7 @@ namespace UtilityBeam
 		public override bool ReceiveInput (string txt, object data)
 		{
 
-			if (gangjinType == BeamGangJinType.未知) {
+			if (barType == BeamGangJinType.未知) {
 				object[] d = (object[])data;
 				int Caozuo = (int)d [0];
 				if (Caozuo == 0) {
@@ -175,12 +175,12 @@ namespace UtilityBeam
 				if (IsStart) {
 					for (int i = PanD + 1; i < pData.Length; i++) {
 						pData [i] += I2;
-						GD [0] [i] += I2;
+						bars [0] [i] += I2;
 					}
 				} else {
 					while (PanD >= 0) {
 						pData [PanD] -= I2;
-						GD [0] [PanD] -= I2;
+						bars [0] [PanD] -= I2;
 						--PanD;
 					}
 				}
@@ -200,7 +200,7 @@ namespace UtilityBeam
 		/// </summary>
 		public override void GetGripPoints (List<Snow.Grip> grips)
 		{
-			if (gangjinType == BeamGangJinType.未知) {
+			if (barType == BeamGangJinType.未知) {
 				Grand.Vector3d VMoveVec = new Grand.Vector3d (Offset.X, Offset.Y, 0);
 				for (int i = 0; i < pData.Length; i++) {
 					var hh = pData [i];
@@ -211,15 +211,15 @@ namespace UtilityBeam
                 grips.Add(new BeamCountGrips.BeamCountGrip(StartPoint.To3d(), -1));
                 grips.Add(new BeamCountGrips.BeamCountGrip(EndPoint.To3d(), 1));
 
-                if(NKOHPUiI3J > 0)
+                if(JointCount > 0)
                 {
                     int LastX = StartPoint.X;
-                    for (int i = 0; i < NKOHPUiI3J; i++)
+                    for (int i = 0; i < JointCount; i++)
                     {
                         int ThisX = LastX;
-                        int MidX = LastX + (int)z3nHyrBQbN[i].Span;
-                        int SideX = i == NKOHPUiI3J - 1 ? EndPoint.X : MidX+(int)z3nHyrBQbN[i+1].Span;
-                        grips.Add(new GangJinJTGrip(new Point3d(MidX, Offset.Y, 0), new int[] { i ,ThisX, MidX, SideX }, z3nHyrBQbN[i]));
+                        int MidX = LastX + (int)joints[i].Span;
+                        int SideX = i == JointCount - 1 ? EndPoint.X : MidX+(int)joints[i+1].Span;
+                        grips.Add(new GangJinJTGrip(new Point3d(MidX, Offset.Y, 0), new int[] { i ,ThisX, MidX, SideX }, joints[i]));
                         LastX = MidX;
                     }
                 }
@@ -231,13 +231,13 @@ namespace UtilityBeam
 		/// </summary>
 		public override void GetGripPanels(List<GripPanel> panels)
         {
-            if(NKOHPUiI3J > 0)
+            if(JointCount > 0)
             {
                 int LastX = StartPoint.X;
-                for (int i = 0; i < NKOHPUiI3J; i++)
+                for (int i = 0; i < JointCount; i++)
                 {
-                    int MidX = LastX + (int)z3nHyrBQbN[i].Span;
-                    int SideX = i == NKOHPUiI3J - 1 ? EndPoint.X : MidX + (int)z3nHyrBQbN[i + 1].Span;
+                    int MidX = LastX + (int)joints[i].Span;
+                    int SideX = i == JointCount - 1 ? EndPoint.X : MidX + (int)joints[i + 1].Span;
                     panels.Add(new BeamPanels.BeamConnectorPanel(new Point2d(MidX, Offset.Y + 300), i));
                     LastX = MidX;
                 }
@@ -290,21 +290,21 @@ namespace UtilityBeam
                 int Max = 9000;
 
                 int YunYu = 20;
-                JB_ZJ JB = z3nHyrBQbN[Pai].ResolveFitting(TextXinKouHongJinBuDai);
+                JB_ZJ JB = joints[Pai].ResolveFitting(TextXinKouHongJinBuDai);
                 if (JB.ZJ.ToInt32()>0)
                 {
                     YunYu = JB.ZJ.ToInt32();
                 }
                 Max = GeometryHelpers.Setup.GetYuanCai(YunYu);
 
-                var A = z3nHyrBQbN[Pai].Length / 2;
+                var A = joints[Pai].Length / 2;
                 if (P.Y > Nm.Point.Y + 20)
                 {
                     Nm.IsRight = true;
                     var K45 = GeometryHelpers.Setup.RoundToStep(offset.X);
 
-                    var gggggggg = Pai == NKOHPUiI3J - 1 ? endHookLen () : 0;
-                    var gggggggg2 = Pai < NKOHPUiI3J - 1 ? z3nHyrBQbN[Pai + 1].Length / 2 : 0;
+                    var gggggggg = Pai == JointCount - 1 ? endHookLen () : 0;
+                    var gggggggg2 = Pai < JointCount - 1 ? joints[Pai + 1].Length / 2 : 0;
 
                     // Right piece = next joint X minus dragged joint X, plus the end hook if this
                     // is the last joint, plus half of the next lap, plus half of this lap.
@@ -319,7 +319,7 @@ namespace UtilityBeam
                     Nm.IsRight = false;
                     var K45 = GeometryHelpers.Setup.RoundToStep(offset.X);
                     var gggggggg = Pai == 0 ? startHookLen () : 0;
-                    var gggggggg2 = Pai >0 ? z3nHyrBQbN[Pai - 1].Length / 2 : 0;
+                    var gggggggg2 = Pai >0 ? joints[Pai - 1].Length / 2 : 0;
 
                     // Left piece, e.g. data {0,1000,4000,6500}, no drag, start hook 150 and half
                     // lap 0: 3000 + 150 = 3150 before rounding. A limit of 3000 then puts the
@@ -334,33 +334,33 @@ namespace UtilityBeam
                 // A joint pushed to within half its lap of the previous joint (75 when the lap is
                 // 0), or within 50 of the next one, is deleted. Its span goes to the following
                 // joint so every later joint keeps its absolute X.
-                if (Nm.X < dadta[1] + (z3nHyrBQbN[Pai].Length == 0 ? 75 : z3nHyrBQbN[Pai].Length / 2) || Nm.X > dadta[3] - 50)
+                if (Nm.X < dadta[1] + (joints[Pai].Length == 0 ? 75 : joints[Pai].Length / 2) || Nm.X > dadta[3] - 50)
                 {
-                    if(Pai < NKOHPUiI3J  - 1)
+                    if(Pai < JointCount  - 1)
                     {
-                        var SH = z3nHyrBQbN[Pai + 1];
+                        var SH = joints[Pai + 1];
                         SH.Span += (uint)(dadta[2] - dadta[1]);
-                        z3nHyrBQbN[Pai + 1] = SH;
+                        joints[Pai + 1] = SH;
                     }
 
-                    z3nHyrBQbN.RemoveAt(Pai);
+                    joints.RemoveAt(Pai);
                 }
                 else
                 {
 
                     // Spans are relative to the previous joint. This sets this joint's span and
                     // gives the next joint the rest, so joints after the next one do not move.
-                    var SH = z3nHyrBQbN[Pai];
+                    var SH = joints[Pai];
                     SH.Span = (uint)(Nm.X - dadta[1]);
-                    z3nHyrBQbN[Pai] = SH;
+                    joints[Pai] = SH;
 
                     
 
-                    if (Pai < NKOHPUiI3J - 1)
+                    if (Pai < JointCount - 1)
                     {
-                        SH = z3nHyrBQbN[Pai + 1];
+                        SH = joints[Pai + 1];
                         SH.Span = (uint)(dadta[3] - Nm.X);
-                        z3nHyrBQbN[Pai + 1] = SH;
+                        joints[Pai + 1] = SH;
                     }
                     
 
@@ -378,12 +378,12 @@ namespace UtilityBeam
             // replaces the array.
             Point3d po = g.Point + offset - new Vector3d(Offset.X,Offset.Y,0);
             int Len = (int)g.Data;
-			GD [0] [Len] = new GangJinPoint (po);
-			if (Len > 0 && GD [0] [Len] == GD [0] [Len - 1])
-				Overt.ArrayRemoveAt (ref GD [0], Len);
-			else if (Len < GD [0].Length - 1 && GD [0] [Len] == GD [0] [Len + 1])
-				Overt.ArrayRemoveAt (ref GD [0], Len);
-			pData = GD [0];
+			bars [0] [Len] = new GangJinPoint (po);
+			if (Len > 0 && bars [0] [Len] == bars [0] [Len - 1])
+				Overt.ArrayRemoveAt (ref bars [0], Len);
+			else if (Len < bars [0].Length - 1 && bars [0] [Len] == bars [0] [Len + 1])
+				Overt.ArrayRemoveAt (ref bars [0], Len);
+			pData = bars [0];
 		}
 		//////////////////////////////////////////////
 		public override void WriteFiele (SnowFile f)
@@ -431,12 +431,12 @@ namespace UtilityBeam
 			BeamGangJinType zzz = GetGangJinType();
 			if (zzz != BeamGangJinType.上部筋 && zzz != BeamGangJinType.下部筋)
 				return;
-			if (NKOHPUiI3J == 0)
+			if (JointCount == 0)
 				return;
 			int LastX = StartPoint.X;
-			for (int i = 0; i < NKOHPUiI3J; i++)
+			for (int i = 0; i < JointCount; i++)
 			{
-				ConnPoint connP = z3nHyrBQbN[i];
+				ConnPoint connP = joints[i];
 
 				LastX += (int)connP.Span;
 
@@ -467,8 +467,8 @@ namespace UtilityBeam
 			bool IsLeft = false;
 
 			if (gangjt == BeamGangJinType.上部筋) {
-				if (gangjinType == BeamGangJinType.架立筋)
-					s [0] = gangjinType.ToString ();
+				if (barType == BeamGangJinType.架立筋)
+					s [0] = barType.ToString ();
 				else
 					s [0] = string.Format ("上部筋{0}排", Pai + 1);
 				IsLeft = true;
@@ -607,7 +607,7 @@ namespace UtilityBeam
             }
 
             // The first note of a bar with joints is prefixed with its rounded overall X length.
-            if(NKOHPUiI3J > 0 && P == 0)
+            if(JointCount > 0 && P == 0)
             {
                 s[1] = "直锚长度"+GeometryHelpers.RoundDoubledHalf(EX - SX).ToString()+s[1];
             }
@@ -623,9 +623,9 @@ namespace UtilityBeam
             if (!base.BookSame (gangjin))
                 return false;
 
-            if (!HookModel.AreMatching(FfkHq3HCN1, gangjin.FfkHq3HCN1, GetGangJinType() == BeamGangJinType.左腰筋))
+            if (!HookModel.AreMatching(startHook, gangjin.startHook, GetGangJinType() == BeamGangJinType.左腰筋))
                 return false;
-            if (!HookModel.AreMatching(WOEHBVi09I, gangjin.WOEHBVi09I, GetGangJinType() == BeamGangJinType.左腰筋))
+            if (!HookModel.AreMatching(endHook, gangjin.endHook, GetGangJinType() == BeamGangJinType.左腰筋))
                 return false;
 
 
@@ -648,9 +648,9 @@ namespace UtilityBeam
                 return false;
             if (a.Pai != Pai)
                 return false;
-            if (!HookModel.AreEqual(FfkHq3HCN1, a.FfkHq3HCN1))
+            if (!HookModel.AreEqual(startHook, a.startHook))
                 return false;
-            if (!HookModel.AreEqual(WOEHBVi09I, a.WOEHBVi09I))
+            if (!HookModel.AreEqual(endHook, a.endHook))
                 return false;
 
 
@@ -677,13 +677,13 @@ namespace UtilityBeam
 			// A multi-segment start hook is emitted tip-first, so its points and lengths are
 			// reversed to run toward the bar. Any other hook is given as text. Tu is then false,
 			// so no empty joint text is added before the first bar point.
-			if (FfkHq3HCN1 != null && FfkHq3HCN1.HasHook ()) {
-				if (FfkHq3HCN1.Kind == BeamHooKEnum.多段) {
+			if (startHook != null && startHook.HasHook ()) {
+				if (startHook.Kind == BeamHooKEnum.多段) {
 					var dirVec = base.StartPoint - pData [1];
 					dirVec = dirVec.Normal ();
 					Vector2d dir = dirVec.To2d ();
-					var nodesFead = FfkHq3HCN1.GetHookPoints2d (base.StartPoint.To2d (), dir);
-					LenS = FfkHq3HCN1.GetLengths ();
+					var nodesFead = startHook.GetHookPoints2d (base.StartPoint.To2d (), dir);
+					LenS = startHook.GetLengths ();
 					if (LenS.Count > 1) {
 						LenS.Reverse ();
 						nodesFead.Reverse ();
@@ -696,13 +696,13 @@ namespace UtilityBeam
 							bookOut.AddLength (LenS [i - 1], 0);
 					}
 				} else {
-					string a4AL0q6MuW = FfkHq3HCN1.GetDimensionText (GangJinType);
+					string a4AL0q6MuW = startHook.GetDimensionText (GangJinType);
 					bookOut.AddJentou (a4AL0q6MuW, 0);
 					Tu = false;
 				}
 			}
 
-			if (gangjinType == BeamGangJinType.未知) {
+			if (barType == BeamGangJinType.未知) {
 				for (int i = 0; i < pData.Length; i++) {
 					if (i == 0 && LenS != null) {
 						bookOut.AddLength (LenS.Last (),0);
@@ -738,26 +738,26 @@ namespace UtilityBeam
 				List<string> bookRemark = new List<string> ();
 
 
-				for (int i = 0; i < NKOHPUiI3J; i++) {
+				for (int i = 0; i < JointCount; i++) {
 
 					// Each piece length includes half the lap on both sides. For example, span
 					// 3000, this lap 1200 and previous lap 1000 give 3000 + 600 + 500 = 4100.
-					int CCss = z3nHyrBQbN [i].Length / 2;
+					int CCss = joints [i].Length / 2;
 					if (i > 0)
-						CCss += z3nHyrBQbN [i - 1].Length / 2;
-					var MM = z3nHyrBQbN[i].ResolveFitting(TextXinKouHongJinBuDai);
+						CCss += joints [i - 1].Length / 2;
+					var MM = joints[i].ResolveFitting(TextXinKouHongJinBuDai);
 					var NN = TextXinKouHongJinBuDai ;
-					if (i < NKOHPUiI3J - 1)
-						NN = z3nHyrBQbN [i + 1].ResolveFitting (NN);
+					if (i < JointCount - 1)
+						NN = joints [i + 1].ResolveFitting (NN);
 
-					MoveVec += Vector2d.XAxis * z3nHyrBQbN [i].Span;
-					bookOut.AddLength (GeometryHelpers.RoundIntToFive ((int)z3nHyrBQbN [i].Span + CCss + GZL),0);
+					MoveVec += Vector2d.XAxis * joints [i].Span;
+					bookOut.AddLength (GeometryHelpers.RoundIntToFive ((int)joints [i].Span + CCss + GZL),0);
 
 					bookOut.AddPoint (MoveVec.X, MoveVec.Y, 0.0);
 
 					if (MM != NN) {
 						MoveVec += Vector2d.XAxis * GZL;
-						if (z3nHyrBQbN [i].GetJointType () == BeamJieTouEnum.套筒)
+						if (joints [i].GetJointType () == BeamJieTouEnum.套筒)
 							bookOut.AddJentou ("套筒",0);
 						bookOut.SLJBZJ = (SL_JB_ZJ)(JB.ToString () + MM.ToString ());
 						bookOut.JSL = GHTJ;
@@ -769,10 +769,10 @@ namespace UtilityBeam
 						bookOut.AddPoint (MoveVec.X, MoveVec.Y, 0.0);
 						bookOut.SLJBZJ = (SL_JB_ZJ)(JB.ToString () + NN.ToString ());
 						bookOut.JSL = GHTJ;
-						if (z3nHyrBQbN [i].GetJointType () == BeamJieTouEnum.套筒)
+						if (joints [i].GetJointType () == BeamJieTouEnum.套筒)
 							bookOut.AddJentou (MM.ZJ.ToInt32 ().ToString()  + "筒长", 0);
 					} else {
-						bookOut.AddJentou (z3nHyrBQbN [i].ToString (),0);
+						bookOut.AddJentou (joints [i].ToString (),0);
 					}
 
 					GZL = 0;
@@ -785,7 +785,7 @@ namespace UtilityBeam
                 bookOut.AddPoint(base.EndPoint.X, base.EndPoint.Y, 0.0);
                 var LL = (base.EndPoint.To2d() - MoveVec).Length();
 
-                if (NKOHPUiI3J == 0)
+                if (JointCount == 0)
                 {
                     // With no joints the remaining length is rounded up past any remainder above
                     // 0.5. For example, 6354.7 gives 6360 and 6350.3 gives 6350.
@@ -796,18 +796,18 @@ namespace UtilityBeam
 
                 }
                 else
-                    bookOut.AddLength (GeometryHelpers.RoundToFiveDecimals(LL+(NKOHPUiI3J > 0 ? z3nHyrBQbN [-1].Length / 2 : 0) ),0);
+                    bookOut.AddLength (GeometryHelpers.RoundToFiveDecimals(LL+(JointCount > 0 ? joints [-1].Length / 2 : 0) ),0);
 
 			}
 
-			if (WOEHBVi09I != null && WOEHBVi09I.HasHook ()) {
-				if (WOEHBVi09I.Kind == BeamHooKEnum.多段) {
+			if (endHook != null && endHook.HasHook ()) {
+				if (endHook.Kind == BeamHooKEnum.多段) {
 					bookOut.AddJentou ("",0);
 					var dirVec = base.EndPoint - pData [pData.Length - 2];
 					dirVec = dirVec.Normal ();
 					Vector2d dir = dirVec.To2d ();
-					var nodesEnd = WOEHBVi09I.GetHookPoints2d (base.EndPoint.To2d (), dir);
-					LenS = WOEHBVi09I.GetLengths ();
+					var nodesEnd = endHook.GetHookPoints2d (base.EndPoint.To2d (), dir);
+					LenS = endHook.GetLengths ();
 					for (int i = 0; i < nodesEnd.Count; i++) {
 						Point2d node = nodesEnd [i];
 						bookOut.AddPoint (node.X, node.Y, 0.0);
@@ -815,7 +815,7 @@ namespace UtilityBeam
 						bookOut.AddLength (LenS [i],0);
 					}
 				} else {
-					string a4AL0q6MuW = WOEHBVi09I.GetDimensionText (GangJinType);
+					string a4AL0q6MuW = endHook.GetDimensionText (GangJinType);
 					bookOut.AddJentou (a4AL0q6MuW,0);
 				}
 			} else
@@ -836,22 +836,22 @@ namespace UtilityBeam
             string[] rConcreteDesignInfo = null;
 
             var gangjingt = GetGangJinType();
-            if ((gangjinType == BeamGangJinType.左腰筋 || gangjinType == BeamGangJinType.右腰筋) && keuHtZHPw9.Tier == 1)
+            if ((barType == BeamGangJinType.左腰筋 || barType == BeamGangJinType.右腰筋) && keuHtZHPw9.Tier == 1)
             {
                 BeiZhu = "（侧面筋）" + BeiZhu;
             }
-            if (FfkHq3HCN1 != null && FfkHq3HCN1.HasHook())
+            if (startHook != null && startHook.HasHook())
             {
-                fConcreteDesignInfo = FfkHq3HCN1.GetAlternateLabels(GangJinLists, gangjingt);
+                fConcreteDesignInfo = startHook.GetAlternateLabels(GangJinLists, gangjingt);
 				// The start hook lengths are reversed to be tip-first. That is why the start uses
 				// GangJinLists.Last() and the end uses rLists[0] for the same bend-side segment.
 				if(GangJinLists != null && GangJinLists.Count > 1)
 					GangJinLists.Reverse ();
             }
 
-            if (WOEHBVi09I != null && WOEHBVi09I.HasHook())
+            if (endHook != null && endHook.HasHook())
             {
-                rConcreteDesignInfo = WOEHBVi09I.GetAlternateLabels(rLists, gangjingt);
+                rConcreteDesignInfo = endHook.GetAlternateLabels(rLists, gangjingt);
             }
             if ((fConcreteDesignInfo != null && fConcreteDesignInfo[0] == "绘制方式" && fConcreteDesignInfo[1] == null)
                 || (rConcreteDesignInfo != null && rConcreteDesignInfo[0] == "绘制方式" && rConcreteDesignInfo[1] == null))
@@ -860,7 +860,7 @@ namespace UtilityBeam
             }
             else
             {
-                if (gangjinType == BeamGangJinType.未知)
+                if (barType == BeamGangJinType.未知)
                 {
 					bookOut.Start();
                     var p = pData.Select(F=>F.To2d()).ToList();
@@ -917,25 +917,25 @@ namespace UtilityBeam
                     int LastX = StartPoint.X;
                     bookOut.SLJBZJ = (SL_JB_ZJ)(GangJinCount.ToString() + TextXinKouHongJinBuDai.ToString());
                     bookOut.JSL = GarvoriaSL;
-                    for (int i = 0; i < NKOHPUiI3J; i++)
+                    for (int i = 0; i < JointCount; i++)
                     {
-                        int CCss = z3nHyrBQbN[i].Length / 2;
+                        int CCss = joints[i].Length / 2;
                         if (i > 0)
-                            CCss += z3nHyrBQbN[i - 1].Length / 2;
+                            CCss += joints[i - 1].Length / 2;
 
 
-                        JB_ZJ PP = z3nHyrBQbN[i].ResolveFitting(TextXinKouHongJinBuDai);
+                        JB_ZJ PP = joints[i].ResolveFitting(TextXinKouHongJinBuDai);
                         var NN = TextXinKouHongJinBuDai;
-                        if (i < NKOHPUiI3J - 1)
-                            NN = z3nHyrBQbN[i + 1].ResolveFitting(NN);
+                        if (i < JointCount - 1)
+                            NN = joints[i + 1].ResolveFitting(NN);
 
-                        bookOut.AddLength(GeometryHelpers.RoundIntToFive((int)z3nHyrBQbN[i].Span + CCss));
+                        bookOut.AddLength(GeometryHelpers.RoundIntToFive((int)joints[i].Span + CCss));
 
                         if (PP != NN)
                         {
-                            if (z3nHyrBQbN[i].GetJointType() == BeamJieTouEnum.套筒)
+                            if (joints[i].GetJointType() == BeamJieTouEnum.套筒)
                                 bookOut.SetRwg("套筒");
-                            else if (z3nHyrBQbN[i].GetJointType() == BeamJieTouEnum.反丝套筒)
+                            else if (joints[i].GetJointType() == BeamJieTouEnum.反丝套筒)
                                 bookOut.SetRwg("反丝套筒");
                             bookOut.SLJBZJ = (SL_JB_ZJ)(GangJinCount.ToString() + PP.ToString());
                             bookOut.JSL = GarvoriaSL;
@@ -946,18 +946,18 @@ namespace UtilityBeam
                             bookOut.Start();
                             bookOut.SLJBZJ = (SL_JB_ZJ)(GangJinCount.ToString() + NN.ToString());
                             bookOut.JSL = GarvoriaSL;
-                            if (z3nHyrBQbN[i].GetJointType() == BeamJieTouEnum.套筒)
+                            if (joints[i].GetJointType() == BeamJieTouEnum.套筒)
                                 bookOut.SetLwg(PP.ZJ.ToInt32().ToString() + "筒长");
-                            else if (z3nHyrBQbN[i].GetJointType() == BeamJieTouEnum.反丝套筒)
+                            else if (joints[i].GetJointType() == BeamJieTouEnum.反丝套筒)
                                 bookOut.SetLwg(PP.ZJ.ToInt32().ToString() + "反丝筒长");
                         }
                         else
                         {
-                            bookOut.AddJentou(z3nHyrBQbN[i].ToString());
+                            bookOut.AddJentou(joints[i].ToString());
                         }
-                        LastX += (int)z3nHyrBQbN[i].Span;
+                        LastX += (int)joints[i].Span;
                     }
-                    if (NKOHPUiI3J == 0)
+                    if (JointCount == 0)
                     {
                         // Integer remainder: 5 or more rounds up to the next 10, so 6355 gives
                         // 6360 and 6354 gives 6350.
@@ -969,7 +969,7 @@ namespace UtilityBeam
 
                     }
                     else
-                        bookOut.AddLength(GeometryHelpers.RoundIntToFive( EndPoint.X - LastX + (NKOHPUiI3J > 0 ? z3nHyrBQbN[-1].Length / 2 : 0) ));
+                        bookOut.AddLength(GeometryHelpers.RoundIntToFive( EndPoint.X - LastX + (JointCount > 0 ? joints[-1].Length / 2 : 0) ));
 
               
 
@@ -1041,7 +1041,7 @@ namespace UtilityBeam
         /// </summary>
         internal override bool BookPartBreak(PartitionLine line , bool IsDelLeft)
         {
-            if (gangjinType == BeamGangJinType.未知)
+            if (barType == BeamGangJinType.未知)
                 return BreakFreeShape(line, IsDelLeft);
 
             var I = Offset;
@@ -1094,17 +1094,17 @@ namespace UtilityBeam
                         return true;
 
 
-                    if (NKOHPUiI3J > 0)
+                    if (JointCount > 0)
                     {
                         int LastX = StartPoint.X;
-                        for (int i87 = 0; i87 < NKOHPUiI3J; i87++)
+                        for (int i87 = 0; i87 < JointCount; i87++)
                         {
-                            int ThisX = LastX + (int)z3nHyrBQbN[i87].Span;
-                            var CS = z3nHyrBQbN[i87];
+                            int ThisX = LastX + (int)joints[i87].Span;
+                            var CS = joints[i87];
                             // The snap window around a joint is half its lap, but never less than
                             // 100. For example, a lap of 60 gives ±100 and a lap of 1200 gives
                             // ±600.
-                            int CChangS = z3nHyrBQbN[i87].Length < 100 ? 100 : CS.Length / 2;
+                            int CChangS = joints[i87].Length < 100 ? 100 : CS.Length / 2;
                             var nn1 = ThisX - CChangS;
                             var nn2 = ThisX + CChangS;
                             if (Xi > nn1 && Xi < nn2)
@@ -1117,15 +1117,15 @@ namespace UtilityBeam
                                     // by Length/2 so that joint stays in place.
                                     while (i87 > -1)
                                     {
-                                        z3nHyrBQbN.RemoveAt(0);
+                                        joints.RemoveAt(0);
                                         --i87;
                                     }
                                     var vvv = ThisX - CS.Length / 2 - StartPoint.X;
-                                    if (z3nHyrBQbN.Count > 0)
+                                    if (joints.Count > 0)
                                     {
-                                        var SH = z3nHyrBQbN[0];
+                                        var SH = joints[0];
                                         SH.Span += (uint)(CS.Length / 2);
-                                        z3nHyrBQbN[0] = SH;
+                                        joints[0] = SH;
                                     }
 
                                     StartPointDrag(vvv, false);
@@ -1136,7 +1136,7 @@ namespace UtilityBeam
                                         if (CS.GetJointType() == BeamJieTouEnum.套筒)
                                         {
                                             var cTaPo = CS.ResolveFitting(TextXinKouHongJinBuDai);
-                                            var jbZJ = NKOHPUiI3J > 0 ? z3nHyrBQbN[0].ResolveFitting(TextXinKouHongJinBuDai) : TextXinKouHongJinBuDai;
+                                            var jbZJ = JointCount > 0 ? joints[0].ResolveFitting(TextXinKouHongJinBuDai) : TextXinKouHongJinBuDai;
                                             if (cTaPo.ZJ != jbZJ.ZJ)
                                                 base.StartHook = "换径套筒" + cTaPo.ZJ.ToInt32().ToString();
                                             else
@@ -1146,7 +1146,7 @@ namespace UtilityBeam
                                         {
                                             base.StartHook = EnumHelper.GetDescription(CS.GetJointType());
                                             if (CS.GetJointType() == BeamJieTouEnum.搭接)
-                                                FfkHq3HCN1.Add(0, CS.Length);
+                                                startHook.Add(0, CS.Length);
                                         }
 
                                     }
@@ -1154,21 +1154,21 @@ namespace UtilityBeam
                                     {
                                         base.StartHook = EnumHelper.GetDescription(CS.GetJointType());
                                         if (CS.GetJointType() == BeamJieTouEnum.搭接)
-                                            FfkHq3HCN1.Add(0, CS.Length);
+                                            startHook.Add(0, CS.Length);
                                     }
                                 }
                                 else
                                 {
                                     var cTaPo = CS.ResolveFitting(TextXinKouHongJinBuDai);
-                                    var jbZJ = i87 == NKOHPUiI3J - 1 ? TextXinKouHongJinBuDai : z3nHyrBQbN[i87 + 1].ResolveFitting(TextXinKouHongJinBuDai);
+                                    var jbZJ = i87 == JointCount - 1 ? TextXinKouHongJinBuDai : joints[i87 + 1].ResolveFitting(TextXinKouHongJinBuDai);
 
                                     // i87 becomes the number of joints from the cut joint to the
                                     // last one. All of them are removed from the end of the list.
-                                    i87 = NKOHPUiI3J - i87;
+                                    i87 = JointCount - i87;
 
                                     while (i87 > 0)
                                     {
-                                        z3nHyrBQbN.RemoveAt(NKOHPUiI3J - 1);
+                                        joints.RemoveAt(JointCount - 1);
                                         --i87;
                                     }
 
@@ -1206,7 +1206,7 @@ namespace UtilityBeam
                                     // remaining joints then get a fitting only where their
                                     // resolved spec differs from that new main spec, so each piece
                                     // resolves to the same spec as before.
-                                    if (NKOHPUiI3J == 0)
+                                    if (JointCount == 0)
                                     {
                                         TextXinKouHongJinBuDai = cTaPo;
                                     }
@@ -1214,9 +1214,9 @@ namespace UtilityBeam
                                     {
                                         if (cTaPo != TextXinKouHongJinBuDai)
                                         {
-                                            for (int JB_TS = 0; JB_TS < NKOHPUiI3J; JB_TS++)
+                                            for (int JB_TS = 0; JB_TS < JointCount; JB_TS++)
                                             {
-                                                CS = z3nHyrBQbN[JB_TS];
+                                                CS = joints[JB_TS];
                                                 var gggggg = CS.ResolveFitting(TextXinKouHongJinBuDai);
                                                 CS.SetHasFitting(gggggg != cTaPo);
 
@@ -1228,7 +1228,7 @@ namespace UtilityBeam
                                                 {
                                                     CS.Fitting = gggggg;
                                                 }
-                                                z3nHyrBQbN[JB_TS] = CS;
+                                                joints[JB_TS] = CS;
                                             }
                                             TextXinKouHongJinBuDai = cTaPo;
                                         }
@@ -1257,12 +1257,12 @@ namespace UtilityBeam
 
                         if (IsDelLeft)
                         {
-                            FfkHq3HCN1 = null;
+                            startHook = null;
                             StartPointDrag(GeometryHelpers.RoundToTenth(Xi) - StartPoint.X, true);
                         }
                         else
                         {
-                            WOEHBVi09I = null;
+                            endHook = null;
                             EndPointDrag(EndPoint.X - GeometryHelpers.RoundToTenth(Xi));
                             SetXingMing();
                         }
@@ -1286,11 +1286,11 @@ namespace UtilityBeam
         {
 
             int LastX = StartPoint.X;
-            for (int i = 0; i < NKOHPUiI3J; i++)
+            for (int i = 0; i < JointCount; i++)
             {
 
-                var CS = z3nHyrBQbN[i].Length / 2;
-                int ThisX = LastX + (int)z3nHyrBQbN[i].Span;
+                var CS = joints[i].Length / 2;
+                int ThisX = LastX + (int)joints[i].Span;
                 if ( ThisX >= sts - CS  &&  ThisX <= sto + CS)
                     return ThisX;
                 LastX = ThisX;
@@ -1310,12 +1310,12 @@ namespace UtilityBeam
 			if (Pai != I.Pai)
 				return false;
 
-			var PD1 = GD [0] [0];
-			var PD2 = I.GD [0] [0];
+			var PD1 = bars [0] [0];
+			var PD2 = I.bars [0] [0];
 			if (Math.Abs (PD1.Z - PD2.Z) <= 20)
 				return true;
-			PD1 = GD [0].Last ();
-			PD2 = I.GD [0].Last ();
+			PD1 = bars [0].Last ();
+			PD2 = I.bars [0].Last ();
 			if (Math.Abs (PD1.Z - PD2.Z) <= 20)
 				return true;
 			return false;
@@ -1330,7 +1330,7 @@ namespace UtilityBeam
 		internal void SetStartHook (string txt)
         {
 
-            if (gangjinType == BeamGangJinType.未知)
+            if (barType == BeamGangJinType.未知)
             {
                 base.StartHook = txt;
                 return;
@@ -1347,11 +1347,11 @@ namespace UtilityBeam
             StartPointDrag(si - ki, true);
 
 
-            if (NKOHPUiI3J > 0)
+            if (JointCount > 0)
             {
-                var shux = z3nHyrBQbN[0];
+                var shux = joints[0];
                 shux.Span -= (uint)(si - ki);
-                z3nHyrBQbN[0] = shux;
+                joints[0] = shux;
             }
 
             return;
@@ -1362,7 +1362,7 @@ namespace UtilityBeam
         /// </summary>
         internal void SetEndHook (string txt)
         {
-            if (gangjinType == BeamGangJinType.未知)
+            if (barType == BeamGangJinType.未知)
             {
                 base.EndHook = txt;
                 return;
@@ -1381,21 +1381,21 @@ namespace UtilityBeam
 
         }
         /// <summary>
-        /// The copy keeps only GD[ggg]. This instance's GD[ggg] is set to null.
+        /// The copy keeps only bars[ggg]. This instance's bars[ggg] is set to null.
         /// </summary>
         internal ChangGangJinView CloneExceptSegment(int ggg)
         {
             var NMA = (ChangGangJinView)Copy();
-            GD[ggg] = null;
-            while (NMA.GD.Length - 1 > ggg)
+            bars[ggg] = null;
+            while (NMA.bars.Length - 1 > ggg)
             {
-                Overt.ArrayRemoveAt(ref NMA.GD, NMA.GD.Length - 1);
+                Overt.ArrayRemoveAt(ref NMA.bars, NMA.bars.Length - 1);
             }
 
 
             while (ggg > 0)
             {
-                Overt.ArrayRemoveAt(ref NMA.GD, 0);
+                Overt.ArrayRemoveAt(ref NMA.bars, 0);
                 --ggg;
             }
 
@@ -1499,7 +1499,7 @@ namespace UtilityBeam
         /// </summary>
         internal void ShiftBy (Vector3d X)
         {
-            if (gangjinType == BeamGangJinType.未知)
+            if (barType == BeamGangJinType.未知)
             {
                 Offset -= X;
                 return;
@@ -1519,12 +1519,12 @@ namespace UtilityBeam
         internal void RemoveConnPoint (int Nn)
         {
             // -1 and indices past the last joint are ignored.
-            if (Nn == -1 || Nn > NKOHPUiI3J - 1)
+            if (Nn == -1 || Nn > JointCount - 1)
                 return;
-            if (Nn < NKOHPUiI3J - 1)
+            if (Nn < JointCount - 1)
             {
-                var SH = z3nHyrBQbN[Nn + 1];
-                SH.Span += z3nHyrBQbN[Nn].Span;
+                var SH = joints[Nn + 1];
+                SH.Span += joints[Nn].Span;
 
 
 
@@ -1535,7 +1535,7 @@ namespace UtilityBeam
 
 
                 if (Nn != 0)
-                    LK4 -= z3nHyrBQbN[Nn - 1].Length / 2;
+                    LK4 -= joints[Nn - 1].Length / 2;
                 if (Nn == 0)
                     LK4 -= StartHookLen;
 
@@ -1545,11 +1545,11 @@ namespace UtilityBeam
 
 
 
-                z3nHyrBQbN[Nn + 1] = SH;
+                joints[Nn + 1] = SH;
             }
 
 
-            z3nHyrBQbN.RemoveAt(Nn);
+            joints.RemoveAt(Nn);
 
 
         }
@@ -1561,11 +1561,11 @@ namespace UtilityBeam
         internal int FindConnIndexAt (double TDfOJs5K1)
         {
             var LastX = StartPoint.X;
-            for (int i = 0; i < z3nHyrBQbN.Count; i++)
+            for (int i = 0; i < joints.Count; i++)
             {
-                var CS = z3nHyrBQbN[i].GetRequiredLength();
+                var CS = joints[i].GetRequiredLength();
 
-                int CheckX = LastX + (int)z3nHyrBQbN[i].Span;
+                int CheckX = LastX + (int)joints[i].Span;
                 if (TDfOJs5K1 >= CheckX - CS && TDfOJs5K1 < CheckX + CS)
                     return i;
                 LastX = CheckX;
@@ -1600,11 +1600,11 @@ namespace UtilityBeam
         /// </summary>
         internal bool FitsPillars (List<PillarView> pillars)
         {
-            if (NKOHPUiI3J != 0)
+            if (JointCount != 0)
                 return false;
-            if (FfkHq3HCN1 != null && !FfkHq3HCN1.IsSingleRightAngle ())
+            if (startHook != null && !startHook.IsSingleRightAngle ())
                 return false;
-            if (WOEHBVi09I != null && !WOEHBVi09I.IsSingleRightAngle ())
+            if (endHook != null && !endHook.IsSingleRightAngle ())
                 return false;
             var SX = StartPoint.X;
             var EX = EndPoint.X;

@@ -202,7 +202,15 @@ namespace UtilityBeam
 		[EnumDescription("双面焊")]
 		双面焊,
 		[EnumDescription("对焊")]
-		对焊
+		对焊,
+		// Other names callers use for the bend hook: bend hooks (from ParseBarShape's bend text) are
+		// stored as 多段, and these are the kinds whose GetPoints draws a bent end.
+		[EnumDescription("自动")]
+		_弯锚 = 多段,
+		[EnumDescription("自动")]
+		正常 = 多段,
+		[EnumDescription("自动")]
+		_90度勾 = 多段
 	}
 
 	public enum ToolWeiZhiEnum

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using BeamSettings;
 using Annotation;
 using SegmentModel;
+using Segment = SegmentModel.Segment;
 using Grand;
 using Snow;
 using RebarSchedule;

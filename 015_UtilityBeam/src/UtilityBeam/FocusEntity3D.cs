@@ -117,7 +117,7 @@ namespace UtilityBeam
             IsDanKua = true;
             //取一个点
             Ridge rx = Ridges[0].ridge.FindRidge();
-            RotationZ = rx.N().Angle();
+            RotationZ = rx.GetNormal().Angle();
             Point2d x0 = rx.Start;
             StartLevelPoint = x0.To3d();
         }
@@ -202,7 +202,7 @@ namespace UtilityBeam
             }
             ChangGangJins.ForEach(F =>
             {
-                if ((F.FfkHq3HCN1 != null && F.FfkHq3HCN1.Le9QWJ101n) || (F.WOEHBVi09I != null && F.WOEHBVi09I.Le9QWJ101n))
+                if ((F.startHook != null && F.startHook.Le9QWJ101n) || (F.endHook != null && F.endHook.Le9QWJ101n))
                 {
                     //根据第一点坐标排序
                     Vector2d baseP = (F.GD7H33FxJi[0][0] - F.GD7H33FxJi[0][1]).Normal().To2d().Rotate90();
@@ -238,8 +238,8 @@ namespace UtilityBeam
             bool show_chigu = false;
             if (!IsDanKua)
             {
-                show_daxiaojin = jcho4ymLLp[0];
-                show_chigu = jcho4ymLLp[14];
+                show_daxiaojin = BarFlags[0];
+                show_chigu = BarFlags[14];
             }
             g.PushMatrix();
             //中心点移出去
@@ -266,7 +266,7 @@ namespace UtilityBeam
                 var rr = r.HAYCM7Zc8G();
                 var points = rr[0].Select(F => BeamSettings.GeometryHelpers.ToPoint3d(F, biaoGao)).ToList();
                 var points2 = rr[0].Select(F => BeamSettings.GeometryHelpers.ToPoint3d(F, biaoGao - size.MaxHeight)).ToList();
-                if (jcho4ymLLp[0])
+                if (BarFlags[0])
                 {
                     g.DrawPolyline(points, false);
                     List<Point3d> rr2Points = null;
@@ -296,7 +296,7 @@ namespace UtilityBeam
                     g.DrawPolyline(new Point3d[] { points[0], points.Last() }, false);
                     g.DrawPolyline(new Point3d[] { rr2Points[0], rr2Points.Last() }, false);
 
-                    if (!IsDanKua && jcho4ymLLp[1])
+                    if (!IsDanKua && BarFlags[1])
                     {
                         //输出下面的门牌号----------------------------------------------------
                         g.PushMatrix();
@@ -467,21 +467,21 @@ namespace UtilityBeam
         void DrawDiagonalBars(Snow.Geometry g)
         {
             //如果不显示钢筋
-            if (IsDanKua || (!jcho4ymLLp[14] && !jcho4ymLLp[15]))
+            if (IsDanKua || (!BarFlags[14] && !BarFlags[15]))
                 return;
             if (xieLaEntities == null || xieLaEntities.Count == 0)
                 return;
 
-            if (!jcho4ymLLp[1])
+            if (!BarFlags[1])
                 g.SetMode(Snow.GMode.WireOnShaded);//只看钢筋
             //放大钢筋
             foreach (var xie in xieLaEntities)
             {
                 var t1 = xie.BuildDiagonalPolylines();
                 //腰筋拉筋
-                if (xie.DiagonalRebars != null && jcho4ymLLp[14])
+                if (xie.DiagonalRebars != null && BarFlags[14])
                 {
-                    g.SetColor(VerClass.GetRebarColor(BeamGangJinType.对角斜筋, !jcho4ymLLp[1], HasBarType(BeamGangJinType.对角斜筋), 0));
+                    g.SetColor(VerClass.GetRebarColor(BeamGangJinType.对角斜筋, !BarFlags[1], HasBarType(BeamGangJinType.对角斜筋), 0));
                     for (int i5 = 0, in5 = xie.DiagonalRebars.Length; i5 < in5; i5++)
                     {
                         List<int> y = xie.DiagonalRebarIds[i5];
@@ -498,12 +498,12 @@ namespace UtilityBeam
                         }
                     }
                 }
-                if (xie.ZigzagRebar != null && jcho4ymLLp[15])
+                if (xie.ZigzagRebar != null && BarFlags[15])
                 {
                     // The zigzag bar takes four polylines, so t1 must hold indices 0 to 3.
                     t1 = xie.BuildZigzagPolylines();
                     //折线筋
-                    g.SetColor(VerClass.GetRebarColor(BeamGangJinType.折线筋, !jcho4ymLLp[1], HasBarType(BeamGangJinType.折线筋), 0));
+                    g.SetColor(VerClass.GetRebarColor(BeamGangJinType.折线筋, !BarFlags[1], HasBarType(BeamGangJinType.折线筋), 0));
                     for (int n = 0; n < xie.ZigzagIds.Count; n++)
                     {
                         double y2 = xie.ZigzagIds[n];
@@ -518,7 +518,7 @@ namespace UtilityBeam
                     }
                 }
             }
-            if (!jcho4ymLLp[1])
+            if (!BarFlags[1])
                 g.SetMode(Snow.GMode.WireOnShaded);//只看钢筋
         }
         /// <summary>
@@ -528,24 +528,24 @@ namespace UtilityBeam
         void DrawLongitudinalBars(Snow.Geometry g)
         {
             //如果不显示钢筋
-            if ((IsDanKua && !jcho4ymLLp[0]) || ChangGangJins == null || ChangGangJins.Count == 0)
+            if ((IsDanKua && !BarFlags[0]) || ChangGangJins == null || ChangGangJins.Count == 0)
                 return;
-            if (!jcho4ymLLp[1])
+            if (!BarFlags[1])
                 g.SetMode(Snow.GMode.WireOnShaded);//只看钢筋
             //放大钢筋
             foreach (var f in ChangGangJins)
             {
-                var pw = f.Q3eHZRR1uj();
+                var pw = f.GetCategory();
                 // Outside single-span mode, rows past the first are hidden unless switch 2 is on,
                 // except for 左腰筋.
-                if (!IsDanKua && pw != BeamGangJinType.左腰筋 && f.Pai > 0 && !jcho4ymLLp[2])
+                if (!IsDanKua && pw != BeamGangJinType.左腰筋 && f.Pai > 0 && !BarFlags[2])
                     continue;
                 //需要跳过此排筋
-                if (!jcho4ymLLp[3] && pw == BeamGangJinType.上部筋) continue;
-                if (!jcho4ymLLp[4] && pw == BeamGangJinType.左腰筋) continue;
-                if (!jcho4ymLLp[5] && pw == BeamGangJinType.下部筋) continue;
+                if (!BarFlags[3] && pw == BeamGangJinType.上部筋) continue;
+                if (!BarFlags[4] && pw == BeamGangJinType.左腰筋) continue;
+                if (!BarFlags[5] && pw == BeamGangJinType.下部筋) continue;
 
-                g.SetColor(VerClass.GetRebarColor(pw, !jcho4ymLLp[1], HasBarType(pw), f.Pai + 1));
+                g.SetColor(VerClass.GetRebarColor(pw, !BarFlags[1], HasBarType(pw), f.Pai + 1));
                 int uy2 = 0;
                 while (uy2 < f.GD7H33FxJi.Length)
                 {
@@ -561,7 +561,7 @@ namespace UtilityBeam
                     uy2++;
                 }
             }
-            if (!jcho4ymLLp[1])
+            if (!BarFlags[1])
                 g.SetMode(Snow.GMode.WireOnShaded);//只看钢筋
         }
         /// <summary>
@@ -571,13 +571,13 @@ namespace UtilityBeam
         void DrawRingBars(Snow.Geometry g)
         {
             //如果不显示钢筋
-            if ((IsDanKua && !jcho4ymLLp[0]) || !jcho4ymLLp[6] || ringJinDatas == null || ringJinDatas.Count == 0)
+            if ((IsDanKua && !BarFlags[0]) || !BarFlags[6] || ringJinDatas == null || ringJinDatas.Count == 0)
                 return;
 
-            if (!jcho4ymLLp[1])
+            if (!BarFlags[1])
                 g.SetMode(Snow.GMode.WireOnShaded);//只看钢筋
 
-            g.SetColor(VerClass.GetRebarColor(BeamGangJinType.箍筋, !jcho4ymLLp[1], HasBarType(BeamGangJinType.箍筋), 0));
+            g.SetColor(VerClass.GetRebarColor(BeamGangJinType.箍筋, !BarFlags[1], HasBarType(BeamGangJinType.箍筋), 0));
 
             //放大钢筋
             for (int uy2 = 0; uy2 < ringJinDatas.Count; uy2++)
@@ -613,9 +613,9 @@ namespace UtilityBeam
                     // A section with a nonzero Height2 is sloped. Each successive stirrup changes
                     // depth by changdu. Example: Height1 600, Height2 900, four stirrups: the step
                     // is 100 and the depths are 600, 700, 800 and 900.
-                    if (size.Height2 != 0 && r3.UEOAX7xk04.Count > 1)
+                    if (size.Height2 != 0 && r3.Positions.Count > 1)
                     {
-                        changdu = (size.Height2 - size.Height1) / (r3.UEOAX7xk04.Count - 1);
+                        changdu = (size.Height2 - size.Height1) / (r3.Positions.Count - 1);
 
                         //判断是不是向下
                         if (r11.ridge.RightPillar == null)
@@ -633,7 +633,7 @@ namespace UtilityBeam
                     // advances to the next section.
                     bool tooSmall = size.Width < 50 || size.Height1 < 50 || (hasInt2 && (size2.Width < 50 || size2.Height1 < 50));
 
-                    if (!tooSmall && r3.UEOAX7xk04 != null)
+                    if (!tooSmall && r3.Positions != null)
                     {
                         //尽量往墙里面多锚
                         int noAnchoer = BeamSettings.GeometryHelpers.UserSettings.GuJinZJ_ZjBj;
@@ -655,21 +655,21 @@ namespace UtilityBeam
                             poss[dd] = (int)x32;
                         }
 
-                        for (int n = 0; n < r3.UEOAX7xk04.Count; n++)
+                        for (int n = 0; n < r3.Positions.Count; n++)
                         {
                             if (ww)
-                                Snow.Geometry.DrawGuJing(g, new Point3d(r3.UEOAX7xk04[n], PP1, zzz), new Vector3d(0, -size.Width, 0), new Vector3d(0, 0, qidian - changdu * n), 80, 5, 15);
+                                Snow.Geometry.DrawGuJing(g, new Point3d(r3.Positions[n], PP1, zzz), new Vector3d(0, -size.Width, 0), new Vector3d(0, 0, qidian - changdu * n), 80, 5, 15);
                             else
-                                Snow.Geometry.DrawGuJing(g, new Point3d(r3.UEOAX7xk04[n], PP2, zzz), new Vector3d(0, size.Width, 0), new Vector3d(0, 0, qidian - changdu * n), 80, 5, 15);
+                                Snow.Geometry.DrawGuJing(g, new Point3d(r3.Positions[n], PP2, zzz), new Vector3d(0, size.Width, 0), new Vector3d(0, 0, qidian - changdu * n), 80, 5, 15);
 
                             if (hasInt2)
                             {
                                 for (int lm = 0; lm < poss.Length; lm++)
                                 {
                                     if (!ww)
-                                        Snow.Geometry.DrawGuJing(g, new Point3d(r3.UEOAX7xk04[n] - 5, poss[lm], zzz), new Vector3d(0, -size2.Width, 0), new Vector3d(0, 0, qidian - changdu * n), 80, 5, 15);
+                                        Snow.Geometry.DrawGuJing(g, new Point3d(r3.Positions[n] - 5, poss[lm], zzz), new Vector3d(0, -size2.Width, 0), new Vector3d(0, 0, qidian - changdu * n), 80, 5, 15);
                                     else
-                                        Snow.Geometry.DrawGuJing(g, new Point3d(r3.UEOAX7xk04[n] - 5, poss[lm] - size2.Width, zzz), new Vector3d(0, size2.Width, 0), new Vector3d(0, 0, qidian - changdu * n), 80, 5, 15);
+                                        Snow.Geometry.DrawGuJing(g, new Point3d(r3.Positions[n] - 5, poss[lm] - size2.Width, zzz), new Vector3d(0, size2.Width, 0), new Vector3d(0, 0, qidian - changdu * n), 80, 5, 15);
                                 }
                             }
                             // ww alternates for every stirrup, so consecutive stirrups start from
@@ -683,7 +683,7 @@ namespace UtilityBeam
                         break;
                 }
             }
-            if (!jcho4ymLLp[1])
+            if (!BarFlags[1])
                 g.SetMode(Snow.GMode.WireOnShaded);//只看钢筋
         }
 

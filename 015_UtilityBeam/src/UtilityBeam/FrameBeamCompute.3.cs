@@ -29,7 +29,7 @@ namespace UtilityBeam
 
                 internal bool MatchesKey(BeamBar F) => F.FrameIndex == Pai && F.Anchor == Key;
 
-                internal bool MatchesJBKey(JBLayer F) => F.Key.JBZJ == Key;
+                internal bool MatchesJBKey(JBLayer F) => F.Key.Pair == Key;
 
                 /// <summary>
                 /// Only bars with LeftIndex 0 are considered.
@@ -233,13 +233,13 @@ namespace UtilityBeam
                 // when they have error text.
                 if (this.Owner.Settin.IsCalcJCL)
                 {//左右对调
-                    if (this.TopLayers != null && this.TopLayers.ErrorText != "") VerClass.CurrentSelection.WriteLog($"{this.Remark}计算配筋要素 {this.TopLayers.ErrorText}", LogType.Warning);
-                    if (this.BottomLayers != null && this.BottomLayers.ErrorText != "") VerClass.CurrentSelection.WriteLog($"{this.Remark}计算配筋要素 {this.BottomLayers.ErrorText}", LogType.Warning);
+                    if (this.TopLayers != null && this.TopLayers.ErrorText != "") VerClass.CurrentSelection.AddWarning($"{this.Remark}计算配筋要素 {this.TopLayers.ErrorText}", LogType.Warning);
+                    if (this.BottomLayers != null && this.BottomLayers.ErrorText != "") VerClass.CurrentSelection.AddWarning($"{this.Remark}计算配筋要素 {this.BottomLayers.ErrorText}", LogType.Warning);
                 }
                 else
                 {
-                    if (this.BottomLayers != null && this.BottomLayers.ErrorText != "") VerClass.CurrentSelection.WriteLog($"{this.Remark}计算配筋要素 {this.BottomLayers.ErrorText}", LogType.Warning);
-                    if (this.TopLayers != null && this.TopLayers.ErrorText != "") VerClass.CurrentSelection.WriteLog($"{this.Remark}计算配筋要素 {this.TopLayers.ErrorText}", LogType.Warning);
+                    if (this.BottomLayers != null && this.BottomLayers.ErrorText != "") VerClass.CurrentSelection.AddWarning($"{this.Remark}计算配筋要素 {this.BottomLayers.ErrorText}", LogType.Warning);
+                    if (this.TopLayers != null && this.TopLayers.ErrorText != "") VerClass.CurrentSelection.AddWarning($"{this.Remark}计算配筋要素 {this.TopLayers.ErrorText}", LogType.Warning);
                 }
                 // End and side construction layers are parsed only for the roof beam types.
                 if (VerClass.IsRoofBeamType(this.Owner.BeamType))
@@ -291,7 +291,7 @@ namespace UtilityBeam
                 var Xb = (isBegin ? this.StartPoint.X + YeSize.Width : this.Child.StartPoint.X);
                 var stype = isBegin ? BeamSide.左 : BeamSide.右;
                 // Every bar built here takes the key of the first entry of the first layer.
-                var JBZJ = (bai[0][0].Key.JBZJ);
+                var JBZJ = (bai[0][0].Key.Pair);
                 var Ya = this.StartPoint.Y - this.Width * 0.5;
                 var Yb = this.StartPoint.Y + this.Width * 0.5;
                 // The cast to double keeps the slope fractional. For example, a haunch 300 high
@@ -352,7 +352,7 @@ namespace UtilityBeam
                     if (LI == null) return;
                     var rx = LI.TakeSlot(abc.LeftIndex, abc.Anchor);
                     if (rx == -1) return;
-                    abc.EndFlag = LI[rx].Key.T;
+                    abc.EndFlag = LI[rx].Key.Tier;
                     // ChildNode is set only for a bar that is neither uLayer nor isjin.
                     if (!uLayer && !isjin) abc.ChildNode = this;
                     if (!isjin)
@@ -384,7 +384,7 @@ namespace UtilityBeam
                     if (LI == null) return;
                     var rx = LI.TakeSlot(abc.LeftIndex, abc.Anchor);
                     if (rx == -1) return;
-                    abc.EndFlag = LI[rx].Key.T;
+                    abc.EndFlag = LI[rx].Key.Tier;
                     abc.ChildNode = frame;
                     abc.EndLayer = BeamSide.右;
                     // The bar is now owned by the side beam's list and marked as ending on its

@@ -299,7 +299,7 @@ namespace UtilityBeam
                 if (BottomLayers.Count == 0)
                 {
                     string msg = string.Format(EnumHelper.GetDescription(CalcType.SJ), Remark);
-                    VerClass.CurrentSelection.WriteLog(msg, LogType.Warning);
+                    VerClass.CurrentSelection.AddWarning(msg, LogType.Warning);
                 }
                 else
                 {
@@ -333,8 +333,8 @@ namespace UtilityBeam
                                     paijin = GeometryHelpers.RoundToTenth(Length * 0.1);
                                 XPosL += paijin;
                                 XPosR -= paijin;
-                                D.Kind = BeamSide.Right;
-                                D.EndFlag = BeamSide.Right;
+                                D.Kind = (byte)BeamSide.Right;
+                                D.EndFlag = (byte)BeamSide.Right;
                             }
                             else
                             {
@@ -390,7 +390,7 @@ namespace UtilityBeam
                 if (Ring.JJ1 == 0 || Ring.JbZj1[0].ZJ == 0)
                 {
                     string msg = string.Format(EnumHelper.GetDescription(CalcType.GJ), Remark);
-                    VerClass.CurrentSelection.WriteLog(msg, LogType.Warning);
+                    VerClass.CurrentSelection.AddWarning(msg, LogType.Warning);
                     base.UpdateChain();
                     return;
                 }

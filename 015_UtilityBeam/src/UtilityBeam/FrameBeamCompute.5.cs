@@ -115,7 +115,7 @@ namespace UtilityBeam
                 }
 
                 a.nJieMian = new BeamSize();
-                int width2 = BeamCalc2.GeometryHelpers.Setup.RoundToModulus(argument_2, guJinQuZheng);
+                int width2 = BeamSettings.GeometryHelpers.Setup.RoundToModulus(argument_2, guJinQuZheng);
                 a.nJieMian.Width = width2;
                 a.nJieMian.Height1 = a.wJieMian.Height1;
                 // Wide sections keep Height2 unset on the inner ring.
@@ -205,7 +205,7 @@ namespace UtilityBeam
                 }
 
                 a.nJieMian = new BeamSize();
-                int width2 = BeamCalc2.GeometryHelpers.Setup.RoundToModulus(argument_2, guJinQuZheng);
+                int width2 = BeamSettings.GeometryHelpers.Setup.RoundToModulus(argument_2, guJinQuZheng);
                 a.nJieMian.Width = width2;
                 a.nJieMian.Height1 = a.wJieMian.Height1;
                 if (!a.IsWide())
@@ -261,12 +261,12 @@ namespace UtilityBeam
             {
                 // The rectangle is inset by b[0] from each side and by b[1] from the top and
                 // bottom, then widened by GJ_ZJ_ZhuJin. It returns true for points inside it.
-                double num = ((StartPoint.Y + (this.Width * 0.5)) - b[0]) + BeamCalc2.GeometryHelpers.Setup.GJ_ZJ_ZhuJin;
-                double num2 = ((StartPoint.Y - (this.Width * 0.5)) + b[0]) - BeamCalc2.GeometryHelpers.Setup.GJ_ZJ_ZhuJin;
+                double num = ((StartPoint.Y + (this.Width * 0.5)) - b[0]) + BeamSettings.GeometryHelpers.Setup.GJ_ZJ_ZhuJin;
+                double num2 = ((StartPoint.Y - (this.Width * 0.5)) + b[0]) - BeamSettings.GeometryHelpers.Setup.GJ_ZJ_ZhuJin;
                 RooBound2d d = new RooBound2d();
-                double[] vh73ydprkOn = new double[] { num, (StartPoint.Z - b[1]) + BeamCalc2.GeometryHelpers.Setup.GJ_ZJ_ZhuJin };
+                double[] vh73ydprkOn = new double[] { num, (StartPoint.Z - b[1]) + BeamSettings.GeometryHelpers.Setup.GJ_ZJ_ZhuJin };
                 d.AddCoordinates(vh73ydprkOn);
-                double[] array = new double[] { num2, ((StartPoint.Z - this.Section.MaxHeight) + b[1]) - BeamCalc2.GeometryHelpers.Setup.GJ_ZJ_ZhuJin };
+                double[] array = new double[] { num2, ((StartPoint.Z - this.Section.MaxHeight) + b[1]) - BeamSettings.GeometryHelpers.Setup.GJ_ZJ_ZhuJin };
                 d.AddCoordinates(array);
                 double[] pt = new double[] { a.Y, a.Z };
                 return d.InSide(pt, 0.0);
@@ -362,7 +362,7 @@ namespace UtilityBeam
 
             internal override void SetUserLayers(List<int[]> UserX, int a)
             {
-                int num = BeamCalc2.GeometryHelpers.RoundToTenth(this.Length * 0.3333);
+                int num = BeamSettings.GeometryHelpers.RoundToTenth(this.Length * 0.3333);
                 int x = StartPoint.X;
                 // Spans starting at or past a add nothing, and the recursion stops there.
                 if (x >= a)

@@ -47,11 +47,11 @@ namespace UtilityBeam
 					JB_ZJ JBZJ2 = default(JB_ZJ);
 					if (LeftSupportLayers.Count != 0)
 					{
-						JBZJ = LeftSupportLayers[0][0].Key.JBZJ;
+						JBZJ = LeftSupportLayers[0][0].Key.Pair;
 					}
 					if (BottomDiagonalLayers.Count != 0)
 					{
-						JBZJ2 = BottomDiagonalLayers[0][0].Key.JBZJ;
+						JBZJ2 = BottomDiagonalLayers[0][0].Key.Pair;
 					}
 					ExtraEntity = new XieLaEntity(JBZJ, JBZJ2);
 					int duiZheLa = Owner.Settin.GetDuiZheLa(JBZJ);

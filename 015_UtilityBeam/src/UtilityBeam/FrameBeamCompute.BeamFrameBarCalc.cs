@@ -323,7 +323,7 @@ namespace UtilityBeam
                         // The message template depends on IsCalcJCL and receives Remark as its
                         // argument.
                         string msg = string.Format(Owner.Settin.IsCalcJCL ? CalcType.Jiance.GetDescription() : CalcType.JiChuBian.GetDescription(), Remark);
-                        VerClass.CurrentSelection.AddLog(msg, LogType.Warning);
+                        VerClass.CurrentSelection.AddWarning(msg, LogType.Warning);
                     }
                 }
 

@@ -347,7 +347,7 @@ namespace UtilityBeam
             /// 下部筋跨支座连接
             /// </summary>
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            override internal void JoinBottomBars()
+            override internal void FinishChain()
             {
                 if (Parent != null && Child != null
                     && GeometryHelpers.Setup.Main_DiJinTongChang)
@@ -423,7 +423,7 @@ namespace UtilityBeam
                     }
                 }
                 // The base step runs whether or not any bars were joined.
-                base.JoinBottomBars();
+                base.FinishChain();
             }
             /// <summary>
             /// 下部非通长筋连接

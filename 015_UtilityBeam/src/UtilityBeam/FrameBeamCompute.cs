@@ -8,9 +8,22 @@ using TableStrDPU.Binary;
 using UtilityBeam;
 namespace UtilityBeam
 {
-    public class FrameBeamCompute : BeamComputeBase
+    public partial class FrameBeamCompute : BeamComputeBase
     {
-        private class BarHolder : FrameBeamCompute.BeamLayoutBase
+        /// <summary>
+        /// Where a bar end or a bar group lies: 0 in its own layout (YpFair), 1 on the top side,
+        /// 2 on the bottom side. The names were renamed apart across the pieces of this class; the
+        /// aliases below are the same three values as their call sites pair them
+        /// (e.g. F.RightSide == 0 &amp;&amp; F.EndLayer == 通长或左支座U形钢筋 is "zero and kind two").
+        /// </summary>
+        internal enum BeamSide : byte
+        {
+            YpFair = 0, 中 = 0, 中部筋1 = 0,
+            TopAll = 1, 上 = 1, 上部筋1 = 1, Left = 1, 左 = 1, EE4YTPuSeN = 1,
+            ButtomAll = 2, 下 = 2, 下部筋1 = 2, Right = 2, 右 = 2, MC4YmftEW7 = 2, 通长或左支座U形钢筋 = 2
+        }
+
+        private partial class BarHolder : FrameBeamCompute.BeamLayoutBase
         {
             public BeamLayerSet LeftLayers;
 
@@ -46,7 +59,7 @@ namespace UtilityBeam
                 {
                     return key;
                 }
-                LayerKey jBT = beamLayerSet[layerIndex].MinZJ().JBT;
+                LayerKey jBT = beamLayerSet[layerIndex].MinZJ().Key;
                 // Of the given key and the key from the layer's MinZJ() entry, the one with the
                 // smaller SectionId is returned.
                 if (jBT.SectionId < key.SectionId)
@@ -83,7 +96,7 @@ namespace UtilityBeam
                     // and used.
                     if (LeftLayers.ErrorText != "")
                     {
-                        VerClass.CurrentSelection.PrintMessage(Remark + StringResources.StringTable.GetString2(85916) + LeftLayers.ErrorText, LogType.Warning);
+                        VerClass.CurrentSelection.AddWarning(Remark + StringResources.StringTable.GetString2(85916) + LeftLayers.ErrorText, LogType.Warning);
                     }
                     // Support layers are reversed when IsCalcJCL is set, but the haunch layers
                     // below are not.
@@ -97,7 +110,7 @@ namespace UtilityBeam
                     EndLayers = new BeamLayerSet(textWithoutCache2, false);
                     if (EndLayers.ErrorText != "")
                     {
-                        VerClass.CurrentSelection.PrintMessage(Remark + StringResources.StringTable.GetString2(85924) + EndLayers.ErrorText, LogType.Warning);
+                        VerClass.CurrentSelection.AddWarning(Remark + StringResources.StringTable.GetString2(85924) + EndLayers.ErrorText, LogType.Warning);
                     }
                     if (Owner.Settin.IsCalcJCL)
                     {
@@ -377,7 +390,7 @@ namespace UtilityBeam
             if (base.CalcType == BeamGangJinType.未知 || (IsReCalc && !flag && base.CalcType == BeamGangJinType.下部筋) || (IsReCalc && flag && base.CalcType == BeamGangJinType.上部筋) || (IsReCalc && base.CalcType == BeamGangJinType.箍筋))
             {
                 headSpan.LoadChain();
-                headSpan.ArrangeChain();
+                headSpan.FinishChain();
                 headSpan.MeasureChain();
             }
             if (base.CalcType == BeamGangJinType.未知 || base.CalcType == BeamGangJinType.箍筋)
@@ -448,7 +461,7 @@ namespace UtilityBeam
             // is reported.
             if (caiLiaoLen == null)
             {
-                VerClass.CurrentSelection.PrintMessage(StringResources.StringTable.GetString2(8366) + jz.ToString() + StringResources.StringTable.GetString2(8380), LogType.Warning);
+                VerClass.CurrentSelection.AddWarning(StringResources.StringTable.GetString2(8366) + jz.ToString() + StringResources.StringTable.GetString2(8380), LogType.Warning);
                 return beamJieTouEnum;
             }
             // The bar length is Data[1] - Data[0] plus the two end extensions Data[2] and Data[3].

@@ -44,7 +44,7 @@ namespace UtilityBeam
         public override void Draw(Geometry g, double z)
         {
             // Ridges being null marks "not collected yet". Both lists are filled once, on the
-            // first Draw. gjs keeps bars with the same Q3eHZRR1uj() value and YOffset, and this
+            // first Draw. gjs keeps bars with the same GetCategory() value and YOffset, and this
             // includes the entity itself.
             if (Ridges == null)
             {
@@ -52,13 +52,13 @@ namespace UtilityBeam
                 gjs = new List<GangJinFuShi>();
                 var instance = (SnowDraw)entity.Doc();
                 var gangjin = entity as GangJinFuShi;
-                var gjType = gangjin.View.Q3eHZRR1uj();
+                var gjType = gangjin.View.GetCategory();
                 instance.ForEach(F =>
                 {
                     if (F is RidgeView) Ridges.Add(F as RidgeView);
                     if (F is GangJinFuShi gf)
                     {
-                        if (gjType == gf.View.Q3eHZRR1uj() &&
+                        if (gjType == gf.View.GetCategory() &&
                             gf.YOffset == gangjin.YOffset)
                             gjs.Add(gf as GangJinFuShi);
                     }

@@ -37,7 +37,7 @@ namespace UtilityBeam
                 this.GangJinList = new List<BaseGangJinView>();
                 SnowDraw dwg = (SnowDraw) base.entity.Doc();
                 BaseGangJinView gangjin = (BaseGangJinView)this.entity;
-                BeamGangJinType gjType = gangjin.Q3eHZRR1uj();
+                BeamGangJinType gjType = gangjin.GetCategory();
                 dwg.ForEach(delegate (Snow.Entity F) {
                     if (F is RidgeView)
                     {
@@ -46,7 +46,7 @@ namespace UtilityBeam
                     if (F is BaseGangJinView)
                     {
                         BaseGangJinView view = (BaseGangJinView) F;
-                        if ((gjType == view.Q3eHZRR1uj()) && (view.Pai == gangjin.Pai))
+                        if ((gjType == view.GetCategory()) && (view.Pai == gangjin.Pai))
                         {
                             this.GangJinList.Add(view);
                         }
@@ -136,12 +136,12 @@ namespace UtilityBeam
                 }
             }
             // Data is expected to be an int[]; a negative first element turns off the lap lengths
-            // on the other bars, and so does an element not below entity.NKOHPUiI3J.
+            // on the other bars, and so does an element not below entity.JointCount.
             int index = ((int[]) this.Data)[0];
             if (index >= 0)
             {
                 BaseGangJinView entity = (BaseGangJinView) this.entity;
-                if (index < entity.NKOHPUiI3J)
+                if (index < entity.JointCount)
                 {
                     int lapLength = 0;
                     if (this.JointType.GetJointType() == BeamJieTouEnum.搭接)

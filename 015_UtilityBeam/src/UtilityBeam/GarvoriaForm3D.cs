@@ -85,7 +85,7 @@ namespace UtilityBeam
             this.ResetDisplayState();
             // The entity gets this same array, not a copy, and later toggles reach it without
             // being assigned again.
-            this.focusEntity.jcho4ymLLp = this.displayFlags;
+            this.focusEntity.BarFlags = this.displayFlags;
 
             Point3d origin = this.focusEntity.Origin2;
             // The display span is twice the largest absolute coordinate of Origin2. For example,
@@ -98,7 +98,7 @@ namespace UtilityBeam
 
             // Base rib and locator seat buttons only show for roof beam types. Their flags keep
             // their values while the buttons are hidden.
-            bool isRoofBeam = VerClass.IsRoofBeamType(view.gPKCJTopKt);
+            bool isRoofBeam = VerClass.IsRoofBeamType(view.BeamType);
             this.leftBaseRibButton.Visible = isRoofBeam;
             this.rightBaseRibButton.Visible = isRoofBeam;
             this.leftLocatorSeatButton.Visible = isRoofBeam;

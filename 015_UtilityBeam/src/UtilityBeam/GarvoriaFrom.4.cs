@@ -431,7 +431,7 @@ namespace UtilityBeam
 					spec = changGangJinView.GetStartSpec();
 					int zJ = spec.ZJ.ToInt32();
 					spec = changGangJinView.GetEndSpec();
-					ceShi(zJ, spec.ZJ.ToInt32(), changGangJinView.ConnPoints, changGangJinView.StartPoint.X, changGangJinView.EndPoint.X, y);
+					ceShi(zJ, spec.ZJ.ToInt32(), changGangJinView.joints, changGangJinView.StartPoint.X, changGangJinView.EndPoint.X, y);
 				}
 				else if (F is RingJinView)
 				{
@@ -461,14 +461,14 @@ namespace UtilityBeam
 					// The height is the layer offset plus the first point's Y scaled by
 					// QT_FuShiFangDa, then rounded.
 					int y3 = GeometryHelpers.RoundToTenth(BeamRebarArranger.ComputeLayerOffset(gangJinFuShi.YOffset).Y + 
-						gangJinFuShi.Points[0].Y * GeometryHelpers.Setup.QT_FuShiFangDa);
+						gangJinFuShi.points[0].Y * GeometryHelpers.Setup.QT_FuShiFangDa);
 					Action<int, int, ConnPointArray, int, int, int> ceShi2 = DimensionAction;
 					// Start uses the spec with connector and end uses the base spec, matching szj
 					// and ejz in DrawDimensions.
 					spec = gangJinFuShi.GetSpecWithConnector();
 					int zJ2 = spec.ZJ.ToInt32();
 					spec = gangJinFuShi.GetBaseSpec();
-					ceShi2(zJ2, spec.ZJ.ToInt32(), gangJinFuShi.Connectors, gangJinFuShi.Points[0].X, ((IEnumerable<GangJinPoint>)gangJinFuShi.Points).Last().X, y3);
+					ceShi2(zJ2, spec.ZJ.ToInt32(), gangJinFuShi.Connectors, gangJinFuShi.points[0].X, ((IEnumerable<GangJinPoint>)gangJinFuShi.points).Last().X, y3);
 					gangJinFuShi.DrawSelect(Geometry, y3);
 				}
 			}

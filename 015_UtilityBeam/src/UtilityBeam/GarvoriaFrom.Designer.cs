@@ -4,8 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Snow;
 using BeamRebarDrafting;
-using UserSettings = BeamSettings.GeometryHelpers.UserSettings;
-using static BeamSettings.GeometryHelpers.UserSettings;
+using static BeamSettings.GeometryHelpers;
 namespace UtilityBeam
 {
     public partial class GarvoriaFrom

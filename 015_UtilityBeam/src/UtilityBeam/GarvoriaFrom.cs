@@ -377,14 +377,14 @@ namespace UtilityBeam
 				{
 					// The backup view gets its own editor, which is linked back to the main view
 					// through SplitBeam.
-					backupView.editor = new BeamRebarDrawing.BeamDrawing2(backupView, UBeamInterface.IGarvoriaType.常规梁);
+					backupView.editor = new BeamRebarDrawing.BeamDrawing2(backupView, UtilityBeam.IGarvoriaType.常规梁);
 					backupView.editor.SplitBeam = view;
 				}
 				this.BackupView = backupView;
 				GarvoriaFrom.CurrentView = view;
 				// This must run before GetFocusEntity and GetEntities, which read the editor it
 				// prepares.
-				GarvoriaFrom.CurrentView.GetEditEntitys(UBeamInterface.IGarvoriaType.常规梁);
+				GarvoriaFrom.CurrentView.GetEditEntitys(UtilityBeam.IGarvoriaType.常规梁);
 				FocusEntityA focusEntityA = GarvoriaFrom.CurrentView.editor.GetFocusEntity();
 				if (focusEntityA != null)
 				{

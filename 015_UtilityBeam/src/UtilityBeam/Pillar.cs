@@ -56,7 +56,7 @@ namespace UtilityBeam
                     Ridge R_L = (Ridge)LeftObj;
                     Vector2d l1 = R_L.Start - sp;
                     Vector2d l2 = R_L.End - sp;
-                    var v2 = FindRidge().N().Rotate90();
+                    var v2 = FindRidge().GetNormal().Rotate90();
                     var p1 = l1 * v2;
                     var p2 = l2 * v2;
                     // Of the left ridge's two ends, the one with the smaller absolute offset gives
@@ -86,7 +86,7 @@ namespace UtilityBeam
                 var p1 = line.Start;
                 var p2 = Start - p1;
                 var p3 = End - p1;
-                var n = line.N();
+                var n = line.GetNormal();
                 var l1 = GeometryHelpers.RoundToTenth(p2 * n);
                 var l2 = GeometryHelpers.RoundToTenth(p3 * n);
                 return Math.Abs(l1 - l2);
@@ -221,12 +221,12 @@ namespace UtilityBeam
                             var gs = new BeamLayerSet(s, false);
                             gl.ForEach(F =>
                             {
-                                var q = F.Where(f => f.Key.T == 0).ToList();
+                                var q = F.Where(f => f.Key.Tier == 0).ToList();
                                 t += q.Count;
                             });
                             gs.ForEach(F =>
                             {
-                                var q = F.Where(f => f.Key.T == 0).ToList();
+                                var q = F.Where(f => f.Key.Tier == 0).ToList();
                                 t -= q.Count;
                             });
                             if (t < 0)
@@ -261,12 +261,12 @@ namespace UtilityBeam
                             var gs = new BeamLayerSet(s, false);
                             gl.ForEach(F =>
                             {
-                                var q = F.Where(f => f.Key.T == 0).ToList();
+                                var q = F.Where(f => f.Key.Tier == 0).ToList();
                                 t += q.Count;
                             });
                             gs.ForEach(F =>
                             {
-                                var q = F.Where(f => f.Key.T == 0).ToList();
+                                var q = F.Where(f => f.Key.Tier == 0).ToList();
                                 t -= q.Count;
                             });
                             if (t < 0)
@@ -570,7 +570,7 @@ namespace UtilityBeam
 
                 Vector2d v1;
                 Vector2d v2;
-                v2 = pi.N();
+                v2 = pi.GetNormal();
                 v2 = v2.Rotate90();
                 v1 = v2.Rotate(pi.mEnd.Angle);
                 return new Line2d(pi.End, v1);
@@ -773,8 +773,8 @@ namespace UtilityBeam
                 var v = (End - Start).Normal();
                 if (RRD != null && RRC != null)
                 {
-                    Vector2d v1 = RRD.N();
-                    Vector2d v2 = RRC.N();
+                    Vector2d v1 = RRD.GetNormal();
+                    Vector2d v2 = RRC.GetNormal();
                     Vector2d v4 = v1.Rotate90();
                     bool done = false;
                     // 0.999 is about 2.6 degrees. If the ridges are parallel, both ends are cut
@@ -791,7 +791,7 @@ namespace UtilityBeam
                         v4 = v2.Rotate90();
                     }
                     //左支座偏移
-                    else if (Math.Abs(RRD.N() * v) < 0.999)
+                    else if (Math.Abs(RRD.GetNormal() * v) < 0.999)
                     {
                         Act_RT(pc, SLine);
                         Act_RT(nx, SLine);
@@ -1118,7 +1118,7 @@ namespace UtilityBeam
                         else if (r.LeftObject is Pillar)
                         {
                             var L = (Pillar)r.LeftObject;
-                            if (Math.Abs(L.N() * (g.Point - sp).Normal()) > 0.996)
+                            if (Math.Abs(L.GetNormal() * (g.Point - sp).Normal()) > 0.996)
                                 L.RightObject = r.RightObject;
                         }
                     }
@@ -1142,7 +1142,7 @@ namespace UtilityBeam
                             else if (r.RightObject is Pillar)
                             {
                                 var L = (Pillar)r.RightObject;
-                                if (Math.Abs(L.N() * (g.Point - ep).Normal()) > 0.996)
+                                if (Math.Abs(L.GetNormal() * (g.Point - ep).Normal()) > 0.996)
                                     L.RightObject = r.mStart;
                             }
 
@@ -1151,7 +1151,7 @@ namespace UtilityBeam
                         {
                             RooBase rb = (RooBase)r.LeftObject;
                             if (GeometryHelpers.IsNear2d(rb.Start, g.Point, 5) || GeometryHelpers.IsNear2d(r.End, g.Point, 5)
-                                || (rb is Pillar && Math.Abs(rb.N() * r.N()) > 0.996))
+                                || (rb is Pillar && Math.Abs(rb.GetNormal() * r.GetNormal()) > 0.996))
                             {
                                 if (r.RightObject is RooBase)
                                 {
@@ -1163,7 +1163,7 @@ namespace UtilityBeam
                                     rb.RightObject = r.RightObject;
                             }
                             //合并两相邻附加中间支点。
-                            else if (r.RightObject is Pillar && Math.Abs(((RooBase)r.RightObject).N() * r.N()) > 0.996)
+                            else if (r.RightObject is Pillar && Math.Abs(((RooBase)r.RightObject).GetNormal() * r.GetNormal()) > 0.996)
                             {
                                 RooBase r_n = (RooBase)r.RightObject;
                                 r_n.mStart = r.mStart;
@@ -1324,7 +1324,7 @@ namespace UtilityBeam
             Ridge CTL = LeftRidge;
             Ridge CTR = RightRidge;
             if (CTL != null && CTR != null)
-                return Math.Abs(CTL.N() * CTR.N()) < 0.9996;
+                return Math.Abs(CTL.GetNormal() * CTR.GetNormal()) < 0.9996;
 
             return false;
         }
@@ -1367,8 +1367,8 @@ namespace UtilityBeam
                 var v = (End - Start).Normal();
                 if (RRD != null && RRC != null)
                 {
-                    Vector2d v1 = RRD.N();
-                    Vector2d v2 = RRC.N();
+                    Vector2d v1 = RRD.GetNormal();
+                    Vector2d v2 = RRC.GetNormal();
                     Vector2d v4 = v1.Rotate90();
                     bool done = false;
                     if (Math.Abs(v1 * v2) > 0.999)
@@ -1381,7 +1381,7 @@ namespace UtilityBeam
                         v4 = v2.Rotate90();
                     }
                     //左支座偏移
-                    else if (Math.Abs(RRD.N() * v) < 0.999)
+                    else if (Math.Abs(RRD.GetNormal() * v) < 0.999)
                     {
                         Act_RT(pc, SLine);
                         Act_RT(nx, SLine);

@@ -15,7 +15,7 @@ namespace UtilityBeam
 {
     /// <summary>
     /// Draws a horizontal folded beam together with its columns, longitudinal bars and stirrups.
-    /// jcho4ymLLp holds the display switches.
+    /// BarFlags holds the display switches.
     /// </summary>
     public class PingFocusEntity3D : BaseFocusEntity3D
     {
@@ -120,7 +120,7 @@ namespace UtilityBeam
         public override void Draw(Geometry g)
         {
             // Columns are drawn only in the unrotated outline view.
-            bool flag = !this.isRotated && this.jcho4ymLLp[0];
+            bool flag = !this.isRotated && this.BarFlags[0];
             // Two pushes here are matched by the two pops at the end of the method.
             g.PushMatrix();
             g.Translated(this.Origin3);
@@ -152,7 +152,7 @@ namespace UtilityBeam
                                        select GeometryHelpers.ToPoint3d(F, biaoGao - size.MaxHeight)).ToList<Point3d>();
                 // Switch 0 draws outlines. With it off, faces are filled only when rotated, so an
                 // unrotated fill view draws no beam body.
-                if (this.jcho4ymLLp[0])
+                if (this.BarFlags[0])
                 {
                     g.DrawPolyline(list2, false);
                     g.DrawPolyline(list3, false);
@@ -271,9 +271,9 @@ namespace UtilityBeam
         {
             // Longitudinal bars are skipped in the rotated fill view, and also when there are
             // none.
-            if ((!this.isRotated || this.jcho4ymLLp[0]) && this.gangJinViews != null && this.gangJinViews.Count != 0)
+            if ((!this.isRotated || this.BarFlags[0]) && this.gangJinViews != null && this.gangJinViews.Count != 0)
             {
-                if (!this.jcho4ymLLp[1])
+                if (!this.BarFlags[1])
                 {
                     a.SetMode(GMode.Stroke);
                 }
@@ -283,15 +283,15 @@ namespace UtilityBeam
                     // Rows above 0 are dropped only when not rotated, unless switch 2 is on.
                     // BeamGangJinType.左腰筋 bars are exempt from that rule. Switches 3, 4 and 5 each
                     // hide one bar kind: 上部筋, 左腰筋 and 下部筋.
-                    if ((this.isRotated || type == BeamGangJinType.左腰筋 || pingGangJinView.Row <= 0 || this.jcho4ymLLp[2]) && (this.jcho4ymLLp[3] || type != BeamGangJinType.上部筋) && (this.jcho4ymLLp[4] || type != BeamGangJinType.左腰筋) && (this.jcho4ymLLp[5] || type != BeamGangJinType.下部筋))
+                    if ((this.isRotated || type == BeamGangJinType.左腰筋 || pingGangJinView.Row <= 0 || this.BarFlags[2]) && (this.BarFlags[3] || type != BeamGangJinType.上部筋) && (this.BarFlags[4] || type != BeamGangJinType.左腰筋) && (this.BarFlags[5] || type != BeamGangJinType.下部筋))
                     {
-                        a.SetColor(VerClass.GetRebarColor(type, !this.jcho4ymLLp[1], HasBarType(type), pingGangJinView.Row + 1));
+                        a.SetColor(VerClass.GetRebarColor(type, !this.BarFlags[1], HasBarType(type), pingGangJinView.Row + 1));
                         // BeamGangJinType.左腰筋 bars are drawn with radius 7 and all other kinds
                         // with 11.
                         Geometry.DrawCylinderPolyline(a, pingGangJinView.GetAllPoints(), (double)((type == BeamGangJinType.左腰筋) ? 7 : 11), 40.0);
                     }
                 }
-                if (!this.jcho4ymLLp[1])
+                if (!this.BarFlags[1])
                 {
                     a.SetMode(GMode.Stroke);
                 }
@@ -303,16 +303,16 @@ namespace UtilityBeam
         {
             // Stirrups are skipped in the rotated fill view, when switch 6 is off, or when there
             // are none.
-            if ((this.isRotated && !this.jcho4ymLLp[0]) || !this.jcho4ymLLp[6] || this.ringJinViews == null || this.ringJinViews.Count == 0)
+            if ((this.isRotated && !this.BarFlags[0]) || !this.BarFlags[6] || this.ringJinViews == null || this.ringJinViews.Count == 0)
             {
                 return;
             }
-            if (!this.jcho4ymLLp[1])
+            if (!this.BarFlags[1])
             {
                 a.SetMode(GMode.Stroke);
             }
             // All stirrups share one colour, computed with row 0.
-            a.SetColor(VerClass.GetRebarColor(BeamGangJinType.箍筋, !this.jcho4ymLLp[1], this.HasBarType(BeamGangJinType.箍筋), 0));
+            a.SetColor(VerClass.GetRebarColor(BeamGangJinType.箍筋, !this.BarFlags[1], this.HasBarType(BeamGangJinType.箍筋), 0));
             for (int i = 0; i < this.ringJinViews.Count; i++)
             {
                 PingRingJinView pingRingJinView = this.ringJinViews[i];
@@ -360,7 +360,7 @@ namespace UtilityBeam
                     }
                 }
             }
-            if (!this.jcho4ymLLp[1])
+            if (!this.BarFlags[1])
             {
                 a.SetMode(GMode.Stroke);
             }

@@ -1515,7 +1515,7 @@ namespace UtilityBeam
             }
             if (ft == BeamJieTouEnum.无)
                 return;
-            var Len1A = (ushort)BeamSettings.GeometryHelpers.Setup.GetJointLength(ft, GarvoriaZheForm.CurrentView.gPKCJTopKt, type == BeamGangJinType.左腰筋, sizeType.Tier == 1, BarSize);
+            var Len1A = (ushort)BeamSettings.GeometryHelpers.Setup.GetJointLength(ft, GarvoriaZheForm.CurrentView.BeamType, type == BeamGangJinType.左腰筋, sizeType.Tier == 1, BarSize);
             var dangQianLen = totalyuanchang.Item1 - shouduanczLen - Len1A / 2;
             connections = new ConnPointArray();
             var Len2 = 0d;

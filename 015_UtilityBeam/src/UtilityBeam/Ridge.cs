@@ -722,7 +722,7 @@ namespace UtilityBeam
                         GetFirstRidge().hangingBars = new BeamKouList();
 
                         //第二步写入新的吊筋数据
-                        var par = (PolylineGeometry.PolylineBuilderPick)pickBase;
+                        var par = (PickData.PolylineBuilderPick)pickBase;
 
                         for (int i = 0; i < par.Polylines.Count; i++)
                         {
@@ -748,7 +748,7 @@ namespace UtilityBeam
                             //如果说有单独吊筋型号的
                             if (pt.Count == 2 && !string.IsNullOrEmpty(par.Texts[i]))
                             {
-                                beamKou.ne3Vyf0GC1 = (Grand.SL_JB_ZJ)par.Texts[i];
+                                beamKou.Length = (Grand.SL_JB_ZJ)par.Texts[i];
                             }
                             this.AddHangingBar(beamKou);
                             // Texts and Polylines are removed at the same index before i steps
@@ -790,7 +790,7 @@ namespace UtilityBeam
                                         // usedList keeps one bar from receiving two labels.
                                         if (usedList.Contains(index)) continue;
                                         usedList.Add(index);
-                                        kou.ne3Vyf0GC1 = (Grand.SL_JB_ZJ)text.Content;
+                                        kou.Length = (Grand.SL_JB_ZJ)text.Content;
                                         // The modified bar is stored back by index so the change
                                         // is kept in the list.
                                         this.hangingBars[index] = kou;
@@ -805,7 +805,7 @@ namespace UtilityBeam
                     }
                 case ShiQuType.修正为弧:
                     {
-                        var par = (PolylineGeometry.PolylineBuilderPick)pickBase;
+                        var par = (PickData.PolylineBuilderPick)pickBase;
                         for (int i = 0; i < par.Polylines.Count; i++)
                         {
                             for (int j = 0; j < par.W3s2UhnlY3(i).Count; j++)
@@ -866,9 +866,9 @@ namespace UtilityBeam
                                 else
                                     value = Math.Tan((AH_D1) * 0.25);
 
-                                var bp = this.H6mWIDO7yk;
+                                var bp = this.startPoint;
                                 bp.Bulge = value;
-                                this.H6mWIDO7yk = bp;
+                                this.startPoint = bp;
                             }
                         }
 
@@ -877,7 +877,7 @@ namespace UtilityBeam
                 case ShiQuType.参照线:
                     {
                         //用于绘制参照线
-                        var par = (PolylineGeometry.PolylineBuilderPick)pickBase;
+                        var par = (PickData.PolylineBuilderPick)pickBase;
                         var length = Length;
                         //当前参照线的起始位置 = 前面各梁的长度之和
                         var start = GetRefLinePt();
@@ -964,7 +964,7 @@ namespace UtilityBeam
                 v2 = v2.Rotate90();
                 // The start line runs through the first ridge's start, perpendicular to it and
                 // turned by the start vertex's angle.
-                p2 = v2.Rotate(a.H6mWIDO7yk.Angle);
+                p2 = v2.Rotate(a.startPoint.Angle);
                 return new Grand.Line2d(a.Start, p2);
             }
         }
@@ -1126,7 +1126,7 @@ namespace UtilityBeam
             var r = GetFirstRidge();
             while (true)
             {
-                if (r.H6mWIDO7yk.Bulge != 0) return true;
+                if (r.startPoint.Bulge != 0) return true;
                 if (r.RightObject == null || r.RightObject is BasePoint || r.RightObject is Pillar) break;
                 r = (Ridge)r.RightObject;
             }
@@ -1223,7 +1223,7 @@ namespace UtilityBeam
             var sps = new List<Snow.PolyPoint>();
             while (true)
             {
-                sps.Add(first.H6mWIDO7yk.TPoint);
+                sps.Add(first.startPoint.TPoint);
                 if (first.RightObject == null || first.RightObject is BasePoint || first.RightObject is Pillar)
                 {
                     sps.Add(first.mEnd.TPoint); break;
@@ -1274,9 +1274,9 @@ namespace UtilityBeam
             // an arc, perpendicular otherwise.
             Grand.Point2d mid;
             mid = default(Grand.Point2d);
-            if (H6mWIDO7yk.Bulge != 0)
+            if (startPoint.Bulge != 0)
             {
-                var arc = (Grand.Arc2d.CreatorArc(Start, End, H6mWIDO7yk.Bulge)).Value;
+                var arc = (Grand.Arc2d.CreatorArc(Start, End, startPoint.Bulge)).Value;
                 mid = arc.MidPoint;
                 a[1] = (mid - arc.Circle).Normal();
                 a[0] = GetNormal();
@@ -1337,8 +1337,8 @@ namespace UtilityBeam
             int yueShu = a.ReadInt32();
             // The start is yueShu below b. b is moved on by length along X, so consecutive calls
             // lay out beams end to end.
-            this.H6mWIDO7yk = new BasePoint(b - Grand.Vector2d.YAxis * yueShu);
-            b = H6mWIDO7yk.Point + Grand.Vector2d.XAxis * length;
+            this.startPoint = new BasePoint(b - Grand.Vector2d.YAxis * yueShu);
+            b = startPoint.Point + Grand.Vector2d.XAxis * length;
             this.mTop = new RooBeamTop(a.ReadText(VerClass.TextEncoding));
             this.mBottom = new RooBeamBottom(a.ReadText(VerClass.TextEncoding));
             this.mTop.BiaoGao = a.ReadDouble();
@@ -1351,7 +1351,7 @@ namespace UtilityBeam
                 var text = a.ReadText(VerClass.TextEncoding);
                 //如果说有单独吊筋型号的
                 if (string.IsNullOrEmpty(text)) kou.FnrVIWVXyU(false);
-                else { kou.FnrVIWVXyU(true); kou.ne3Vyf0GC1 = (Grand.SL_JB_ZJ)text; }
+                else { kou.FnrVIWVXyU(true); kou.Length = (Grand.SL_JB_ZJ)text; }
                 // The stored length is passed on so the dense-zone test does not depend on a chain
                 // that is not linked yet.
                 AddHangingBar(kou, length);
@@ -1431,7 +1431,7 @@ namespace UtilityBeam
             {
                 // Vertex grips carry {Position, 1, index}; MoveGripPoints walks index segments
                 // from the first ridge.
-                a.Add(first.H6mWIDO7yk.Point, new object[] { Position, 1, i0 });
+                a.Add(first.startPoint.Point, new object[] { Position, 1, i0 });
                 i0++;
                 if (first.RightObject == null || first.RightObject is BasePoint || first.RightObject is Pillar)
                 {
@@ -1552,7 +1552,7 @@ namespace UtilityBeam
                             if (isEnd)
                                 first.RightObject = first.mEnd.Copy(g.Point);
                             else
-                                first.H6mWIDO7yk = first.H6mWIDO7yk.Copy(g.Point);
+                                first.startPoint = first.startPoint.Copy(g.Point);
                             if (first.view.Count < 2) return;
                             var zStart = first.Start;
                             if (isEnd)
@@ -1562,7 +1562,7 @@ namespace UtilityBeam
                                 if (GeometryHelpers.IsNear2d(zStart, g.Point, 5))
                                 {
                                     first = (RooBase)first.LeftObject;
-                                    first.RightObject = this.H6mWIDO7yk;
+                                    first.RightObject = this.startPoint;
                                 }
                                 if (first.LeftObject is Ridge && first is Ridge)
                                 {
@@ -1602,7 +1602,7 @@ namespace UtilityBeam
                                     {
                                         var r1 = (Ridge)first.RightObject;
                                         if (Math.Abs(r1.GetNormal() * (g.Point - fEnd).Normal()) > 0.996)
-                                            r1.RightObject = first.H6mWIDO7yk;
+                                            r1.RightObject = first.startPoint;
                                     }
                                 }
                                 else
@@ -1625,7 +1625,7 @@ namespace UtilityBeam
                                     else if (first.RightObject is Ridge && Math.Abs(((RooBase)first.RightObject).GetNormal() * first.GetNormal()) > 0.996)
                                     {
                                         var t = (RooBase)first.RightObject;
-                                        t.H6mWIDO7yk = first.H6mWIDO7yk;
+                                        t.startPoint = first.startPoint;
                                         temp.RightObject = t;
                                         t.LeftObject = temp;
                                     }
@@ -1642,7 +1642,7 @@ namespace UtilityBeam
                             // does the same for the BasePoint ending this chain.
                             var s3 = (g.Point - Start).Normal();
                             var Mid = GetNormal().Rotate90() % s3;
-                            H6mWIDO7yk = H6mWIDO7yk.Copy(Mid);
+                            startPoint = startPoint.Copy(Mid);
                             break;
                         }
                     //修改末端点的凸度
@@ -1684,7 +1684,7 @@ namespace UtilityBeam
                 Grand.Point2d end = first.End;
                 Grand.Point2d mid;
                 mid = default(Grand.Point2d);
-                if (first.H6mWIDO7yk.Bulge != 0)
+                if (first.startPoint.Bulge != 0)
                 {
                     var radio = new Grand.Vector2d[2];
                     Grand.Point2d[] pp = first.GetTextPoints(radio);
@@ -1752,7 +1752,7 @@ namespace UtilityBeam
                     object tt1 = rr2.RightObject;
                     var rr = new Ridge((g.Point + offset).To2d(), this.view);
                     // The new ridge keeps the split segment's bulge.
-                    rr.H6mWIDO7yk.Bulge = rr2.H6mWIDO7yk.Bulge;
+                    rr.startPoint.Bulge = rr2.startPoint.Bulge;
                     rr2.RightObject = rr;
                     rr.LeftObject = rr2;
 
@@ -1797,7 +1797,7 @@ namespace UtilityBeam
             {
                 ArcEditGrip gLine = (ArcEditGrip)g;
                 var NP = gLine.MidPoint + offset.To2d();
-                H6mWIDO7yk.Bulge = gLine.ComputeBulge(NP);
+                startPoint.Bulge = gLine.ComputeBulge(NP);
                 // When the split-beam view belongs to the edited entity, it is rebuilt as an arc
                 // beam. Its other entities are carried over, and its pillar, ridge and focus views
                 // are regenerated.
@@ -1944,9 +1944,9 @@ namespace UtilityBeam
             int index = 0;
             while (true)
             {
-                var g = first.H6mWIDO7yk;
+                var g = first.startPoint;
                 g.Point = points[index];
-                first.H6mWIDO7yk = g;
+                first.startPoint = g;
                 index++;
                 if (first.RightObject is BasePoint)
                 {
@@ -2067,7 +2067,7 @@ namespace UtilityBeam
             // A start or end vertex with a non-zero angle has its first or last offset points
             // moved onto the skewed end line. Here the end is only trimmed when the chain has a
             // right support.
-            if (H6mWIDO7yk.Angle != 0) //如果和主线间有夹角的话
+            if (startPoint.Angle != 0) //如果和主线间有夹角的话
             {
                 Grand.Line2d line2 = SLine;
                 a0(points, line2);
@@ -2148,7 +2148,7 @@ namespace UtilityBeam
             };
             //获取梁的左右端
             var l1 = GetLastRidge();
-            if (H6mWIDO7yk.Angle != 0)
+            if (startPoint.Angle != 0)
             {
                 Grand.Line2d l2 = SLine;
                 a0(points, l2);
@@ -2229,7 +2229,7 @@ namespace UtilityBeam
                 var height2 = first.JieMian.MaxHeight;
                 a.JdDVGrybtx(GeometryHelpers.Setup.g5NEGNLKud(height2));
                 a.iKKVPTHK6H = GeometryHelpers.Setup.nu9EJeaCIt(height2);
-                if (a.ne3Vyf0GC1.SL == 0) a.ne3Vyf0GC1 = (Grand.SL_JB_ZJ)GeometryHelpers.Setup.DJ_PeiZhi;
+                if (a.Length.SL == 0) a.Length = (Grand.SL_JB_ZJ)GeometryHelpers.Setup.DJ_PeiZhi;
                 a.NmNVaUKtmI();
             }
 
@@ -2356,7 +2356,7 @@ namespace UtilityBeam
         /// 检查是否碰了
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal override bool Png7jImpwQu(Grand.Point2d Point)
+        internal override bool ContainsPoint(Grand.Point2d Point)
         {
             var Points = new List<Grand.Point2d>();
             if (!IsArcBeam())//非圆弧直梁方式
@@ -2376,14 +2376,14 @@ namespace UtilityBeam
                 var R = GetFirstRidge();
                 while (true)
                 {
-                    if (R.H6mWIDO7yk.Bulge != 0)
+                    if (R.startPoint.Bulge != 0)
                     {
-                        var v = (Grand.Arc2d.CreatorArc(R.Start, R.End, R.H6mWIDO7yk.Bulge)).Value;
+                        var v = (Grand.Arc2d.CreatorArc(R.Start, R.End, R.startPoint.Bulge)).Value;
                         var v2 = v;
                         v2.Radius += len;
-                        Points.AddRange(GeometryHelpers.ArcToPolyline(v2, R.H6mWIDO7yk.Bulge < 0));
+                        Points.AddRange(GeometryHelpers.ArcToPolyline(v2, R.startPoint.Bulge < 0));
                         v2.Radius -= Width;
-                        add.AddRange(GeometryHelpers.ArcToPolyline(v2, R.H6mWIDO7yk.Bulge < 0));
+                        add.AddRange(GeometryHelpers.ArcToPolyline(v2, R.startPoint.Bulge < 0));
                         isOk = true;
                     }
                     else
@@ -2399,7 +2399,7 @@ namespace UtilityBeam
 
                     if (R.RightObject == null || R.RightObject is BasePoint || R.RightObject is Pillar)
                     {
-                        if (R.H6mWIDO7yk.Bulge == 0)
+                        if (R.startPoint.Bulge == 0)
                         {
                             var v2 = R.GetNormal().Rotate90() * len;
                             Points.Add(R.End + v2);
@@ -2431,14 +2431,14 @@ namespace UtilityBeam
             {
                 var Points = new List<Grand.Point2d>();
                 var add = new List<Grand.Point2d>();
-                if (R.H6mWIDO7yk.Bulge != 0)
+                if (R.startPoint.Bulge != 0)
                 {
-                    var v = (Grand.Arc2d.CreatorArc(R.Start, R.End, R.H6mWIDO7yk.Bulge)).Value;
+                    var v = (Grand.Arc2d.CreatorArc(R.Start, R.End, R.startPoint.Bulge)).Value;
                     var v2 = v;
                     v2.Radius += len;
-                    Points.AddRange(GeometryHelpers.ArcToPolyline(v2, R.H6mWIDO7yk.Bulge < 0));
+                    Points.AddRange(GeometryHelpers.ArcToPolyline(v2, R.startPoint.Bulge < 0));
                     v2.Radius -= Width;
-                    add.AddRange(GeometryHelpers.ArcToPolyline(v2, R.H6mWIDO7yk.Bulge < 0));
+                    add.AddRange(GeometryHelpers.ArcToPolyline(v2, R.startPoint.Bulge < 0));
                 }
                 else
                 {
@@ -2476,14 +2476,14 @@ namespace UtilityBeam
             {
                 List<Grand.Point2d> Points = new List<Grand.Point2d>();
                 List<Grand.Point2d> add = new List<Grand.Point2d>();
-                if (R.H6mWIDO7yk.Bulge != 0)
+                if (R.startPoint.Bulge != 0)
                 {
-                    line = (Grand.Arc2d.CreatorArc(R.Start, R.End, R.H6mWIDO7yk.Bulge)).Value;
+                    line = (Grand.Arc2d.CreatorArc(R.Start, R.End, R.startPoint.Bulge)).Value;
                     var v2 = line.Value;
                     v2.Radius += len;
-                    Points.AddRange(GeometryHelpers.ArcToPolyline(v2, R.H6mWIDO7yk.Bulge < 0));
+                    Points.AddRange(GeometryHelpers.ArcToPolyline(v2, R.startPoint.Bulge < 0));
                     v2.Radius -= Width;
-                    add.AddRange(GeometryHelpers.ArcToPolyline(v2, R.H6mWIDO7yk.Bulge < 0));
+                    add.AddRange(GeometryHelpers.ArcToPolyline(v2, R.startPoint.Bulge < 0));
                 }
                 else
                 {
@@ -2541,7 +2541,7 @@ namespace UtilityBeam
             ridge.RightObject = now;
             if (now is RooBase) ((RooBase)now).LeftObject = ridge;
             //修改信息
-            if (R.H6mWIDO7yk.Bulge != 0)
+            if (R.startPoint.Bulge != 0)
             {
                 var v2 = R.Start - line.Value.Circle;
                 v2 = v2.Normal();
@@ -2550,10 +2550,10 @@ namespace UtilityBeam
                 v2 = v2.Normal();
                 var ea = v2.Angle();
                 //求出两段圆弧中点
-                var flg = R.H6mWIDO7yk.Bulge > 0;
+                var flg = R.startPoint.Bulge > 0;
                 Grand.Arc2d aLine = new Grand.Arc2d(line.Value.Circle, (flg ? st : ea), (flg ? ea : st), line.Value.Radius);
                 //比率计算
-                R.H6mWIDO7yk.Bulge = GeometryHelpers.CircleBulge(R.Start, a, aLine.MidPoint);
+                R.startPoint.Bulge = GeometryHelpers.CircleBulge(R.Start, a, aLine.MidPoint);
                 //计算右边的部分
                 v2 = ridge.Start - line.Value.Circle;
                 v2 = v2.Normal();
@@ -2563,14 +2563,14 @@ namespace UtilityBeam
                 ea = v2.Angle();
                 aLine = new Grand.Arc2d(line.Value.Circle, (flg ? st : ea), (flg ? ea : st), line.Value.Radius);
                 //比率计算
-                BasePoint b2 = ridge.H6mWIDO7yk;
+                BasePoint b2 = ridge.startPoint;
                 b2.Bulge = GeometryHelpers.CircleBulge(ridge.Start, ridge.End, aLine.MidPoint);
-                ridge.H6mWIDO7yk = b2;
+                ridge.startPoint = b2;
             }
             // Positions must be refreshed before the ILength values below are read.
             R.RefreshPositions();
             //梁吊筋的更改
-            if (R.H6mWIDO7yk.Bulge != 0)
+            if (R.startPoint.Bulge != 0)
                 GetFirstRidge().hangingBars = null; //只要有圆弧吊筋就不做了
             else
             {

@@ -267,8 +267,8 @@ namespace UtilityBeam
                     g.DrawPolyline(tst, 2, false);
                     // Hanger tags carry -2 as the routing code, then a sub-index 0, 1 or 2, then
                     // the bar index i. ReceiveInput passes the whole array to ApplyEdit.
-                    g.EditText(new object[] { 0, -2, 0, hanger.ne3Vyf0GC1.ToString(), i });
-                    Snow.Geometry.DrawLineString(g, hanger.ne3Vyf0GC1.RepString, tst[1], tst[2],
+                    g.EditText(new object[] { 0, -2, 0, hanger.Length.ToString(), i });
+                    Snow.Geometry.DrawLineString(g, hanger.Length.RepString, tst[1], tst[2],
                         150, 10, VerClass.EffectiveScale());
                 }
                 g.EditText(new object[] { 0, -2, 1, hanger.NBAVofUBpy(), i });
@@ -481,10 +481,10 @@ namespace UtilityBeam
             //从后往前取点
             while (true)
             {
-                if (item.H6mWIDO7yk.Bulge != 0)
+                if (item.startPoint.Bulge != 0)
                 {
-                    Arc2d arc2d = Arc2d.CreatorArc(item.H6mWIDO7yk.Point, item.mEnd.Point, item.H6mWIDO7yk.Bulge).Value;
-                    Point2d[] tempPoints = Arc2d.AnalysisArc(item.H6mWIDO7yk.Point, item.mEnd.Point, item.H6mWIDO7yk.Bulge, 33);
+                    Arc2d arc2d = Arc2d.CreatorArc(item.startPoint.Point, item.mEnd.Point, item.startPoint.Bulge).Value;
+                    Point2d[] tempPoints = Arc2d.AnalysisArc(item.startPoint.Point, item.mEnd.Point, item.startPoint.Bulge, 33);
                     double temp1 = w / arc2d.Radius;
                     for (int L = 0; L < tempPoints.Length; L++)
                     {
@@ -506,13 +506,13 @@ namespace UtilityBeam
                         bool l = item.RightObject is Ridge && item.mEnd.Bulge != 0;
                         if (Math.Abs(N * item.GetNormal()) < 0.996)
                         {
-                            data_0.Add(item.H6mWIDO7yk.Point + xy);
-                            data_1.Add(item.H6mWIDO7yk.Point - xy);
+                            data_0.Add(item.startPoint.Point + xy);
+                            data_1.Add(item.startPoint.Point - xy);
                         }
                         else
                         {
-                            data_0.Add(item.H6mWIDO7yk.Point + xy);
-                            data_1.Add(item.H6mWIDO7yk.Point - xy);
+                            data_0.Add(item.startPoint.Point + xy);
+                            data_1.Add(item.startPoint.Point - xy);
                         }
                         if (l)
                         {
@@ -527,7 +527,7 @@ namespace UtilityBeam
                 {
                     // A straight last segment also needs its end corners; an arc has already
                     // reached its end.
-                    if (item.H6mWIDO7yk.Bulge == 0)
+                    if (item.startPoint.Bulge == 0)
                     {
                         Vector2d xy2 = item.GetNormal().Rotate90() * w;
                         data_0.Add(item.mEnd.Point + xy2);
@@ -572,17 +572,17 @@ namespace UtilityBeam
                 double y2 = pe * y;
                 y1 = Math.Abs(y1) > Math.Abs(y2) ? y2 : y1;
                 y2 = y1;
-                if (itemObj.H6mWIDO7yk.Bulge != 0)
+                if (itemObj.startPoint.Bulge != 0)
                 {
-                    Arc2d arc2d = Arc2d.CreatorArc(new Point2d(x1, y1), new Point2d(x2, y2), itemObj.H6mWIDO7yk.Bulge).Value;
+                    Arc2d arc2d = Arc2d.CreatorArc(new Point2d(x1, y1), new Point2d(x2, y2), itemObj.startPoint.Bulge).Value;
                     //同时放样上下两条线
                     Arc2d arc2dtms = arc2d;
                     // The radius grows by half the width for one side, then drops by the full
                     // width for the other. Radius 5000 and width 300 give 5150, then 4850.
                     arc2dtms.Radius += w;
-                    data_0.AddRange(BeamSettings.GeometryHelpers.ArcToPolyline(arc2dtms, (itemObj.H6mWIDO7yk.Bulge < 0)));
+                    data_0.AddRange(BeamSettings.GeometryHelpers.ArcToPolyline(arc2dtms, (itemObj.startPoint.Bulge < 0)));
                     arc2dtms.Radius -= this.ridge.Width; ;
-                    data_1.AddRange(BeamSettings.GeometryHelpers.ArcToPolyline(arc2dtms, (itemObj.H6mWIDO7yk.Bulge < 0)));
+                    data_1.AddRange(BeamSettings.GeometryHelpers.ArcToPolyline(arc2dtms, (itemObj.startPoint.Bulge < 0)));
 
                     tempLgc = true;
                 }
@@ -609,7 +609,7 @@ namespace UtilityBeam
                 }
                 if (itemObj.RightObject == null || itemObj.RightObject is BasePoint || itemObj.RightObject is Pillar)
                 {
-                    if (itemObj.H6mWIDO7yk.Bulge == 0)
+                    if (itemObj.startPoint.Bulge == 0)
                     {
                         if (Math.Abs(RotateVec * itemObj.GetNormal()) < 0.996)
                         {

@@ -11,7 +11,7 @@ namespace UtilityBeam
 {
     /// <summary>
     /// A linked list of stirrup segments laid end to end from the base offset. Each node's
-    /// DuanSpacing is its length along the beam, so node order is position order.
+    /// Length is its length along the beam, so node order is position order.
     /// </summary>
     [DefaultMember("Item")]
     public class RingJinData : LinkedList<RingJinStruct>
@@ -53,7 +53,7 @@ namespace UtilityBeam
         /// </summary>
         public int TotalLength
         {
-            // The end coordinate of the last segment: base offset plus every DuanSpacing. Example:
+            // The end coordinate of the last segment: base offset plus every Length. Example:
             // offset 100 with lengths 500 and 300 gives 900. An empty list gives the offset.
             get
             {
@@ -61,7 +61,7 @@ namespace UtilityBeam
                 var t = this.First;
                 while (t != null)
                 {
-                    ex += (int)t.Value.DuanSpacing;
+                    ex += (int)t.Value.Length;
                     t = t.Next;
                 }
                 return ex;
@@ -87,7 +87,7 @@ namespace UtilityBeam
         }
 
         /// <summary>
-        /// Returns the first node with the greatest DuanSpacing; later ties do not replace it.
+        /// Returns the first node with the greatest Length; later ties do not replace it.
         /// Returns null on an empty list or when Main_HideGuJin is set.
         /// </summary>
         internal LinkedListNode<RingJinStruct> FindLongestNode()
@@ -102,7 +102,7 @@ namespace UtilityBeam
                 var t2 = this.First;
                 while (t != null)
                 {
-                    if (t.Value.DuanSpacing > t2.Value.DuanSpacing)
+                    if (t.Value.Length > t2.Value.Length)
                     {
                         t2 = t;
                     }
@@ -234,7 +234,7 @@ namespace UtilityBeam
                 return null;
             while (t != null)
             {
-                var end = ex + (int)t.Value.DuanSpacing;
+                var end = ex + (int)t.Value.Length;
                 if (val > ex && end > val)
                 {
                     return t;
@@ -260,7 +260,7 @@ namespace UtilityBeam
             var t = this.First;
             while (t != null)
             {
-                var end = ex + (int)t.Value.DuanSpacing;
+                var end = ex + (int)t.Value.Length;
                 if (StartPos > ex && end > StartPos)
                 {
                     var lenp = StartPos - ex;
@@ -270,10 +270,10 @@ namespace UtilityBeam
                     // is shortened. Example: offset 0, length 1000, split at 400 gives 400 then
                     // 600.
                     var val = t.Value;
-                    val.DuanSpacing = (uint)(end - StartPos);
+                    val.Length = (uint)(end - StartPos);
                     this.AddAfter(t, val);
                     val = t.Value;
-                    val.DuanSpacing = (uint)(StartPos - ex);
+                    val.Length = (uint)(StartPos - ex);
                     t.Value = val;
                     Recalculate(true);
                     return true;
@@ -553,7 +553,7 @@ namespace UtilityBeam
                 if (t.Previous == null && t.Next == null)
                 {
                     ti = 2;
-                    TX = Seg_Start + (int)v.DuanSpacing;
+                    TX = Seg_Start + (int)v.Length;
                     if (autoChange)
                     {
                         if (Block_Start < LeftBounds[0])
@@ -602,7 +602,7 @@ namespace UtilityBeam
                     if (t.Next != null && t.Next.Next == null)//跨中
                     {
                         var v2 = t.Next.Value;
-                        var TX2 = TX + (int)v.DuanSpacing + (int)v2.DuanSpacing;
+                        var TX2 = TX + (int)v.Length + (int)v2.Length;
                         if (autoChange && TX2 > RightBounds[0])
                         {
                             cols1 = CreateSeriesList(TX2 - RightBounds[0], -1, TX2);
@@ -617,20 +617,20 @@ namespace UtilityBeam
                             TX = GetBaseOffset();
                             TX2 = TX2 + GetBaseOffset();
                         }
-                        v2.SetZhongJian(Seg_Start + (int)v.DuanSpacing, TX2, Joints, change, cols1, ref TX);
+                        v2.SetZhongJian(Seg_Start + (int)v.Length, TX2, Joints, change, cols1, ref TX);
                         v2.IsScanned = false;
                         t.Next.Value = v2;
                         ti = 0;
                     }
                     else
                     {
-                        TX = Seg_Start + (int)v.DuanSpacing;
+                        TX = Seg_Start + (int)v.Length;
                     }
                 }
                 v.SetZhiDuan1(Block_Start, TX, Joints, cols0, cols1, change, ti, ref Block_Start);
                 v.IsScanned = false;
                 t.Value = v;
-                Seg_Start = Seg_Start + (int)v.DuanSpacing;
+                Seg_Start = Seg_Start + (int)v.Length;
                 t = t.Next;
                 if (t == null)
                     break;
@@ -732,7 +732,7 @@ namespace UtilityBeam
                     while (true)
                     {
                         double RPX1 = lp1.X;
-                        BeginPointX = BeginPointX + (int)TempStart.Value.DuanSpacing;
+                        BeginPointX = BeginPointX + (int)TempStart.Value.Length;
                         // A vertical piece of the line crosses at its own x.
                         if (lp2.X - lp1.X != 0)
                         {
@@ -764,7 +764,7 @@ namespace UtilityBeam
                                 {
                                     Remove(TempStart.Previous);
                                 }
-                                val.DuanSpacing = (uint)(BeginPointX - RPX1);
+                                val.Length = (uint)(BeginPointX - RPX1);
                                 SetBaseOffset((Int32)RPX1);
                             }
                             else
@@ -774,7 +774,7 @@ namespace UtilityBeam
                                     Remove(TempStart.Next);
                                 }
 
-                                val.DuanSpacing = (uint)(RPX1 - Sx);
+                                val.Length = (uint)(RPX1 - Sx);
                             }
                             TempStart.Value = val;
                             // Ridge data is rebuilt for the new extent.

@@ -7,6 +7,7 @@ using Snow;
 using Profile.Polyline;
 using App.LineGroups;
 using SegmentModel;
+using Segment = SegmentModel.Segment;
 using BeamRouting;
 using BeamSettings;
 using psy8g2ZqMA1bl3navj;

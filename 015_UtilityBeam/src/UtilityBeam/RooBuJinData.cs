@@ -167,7 +167,7 @@ namespace UtilityBeam
             for (int i = 0; i < datas.Count; i++)
             {
                 var box = GeometryHelpers.Inflate(GeometryHelpers.ToBound2d(datas [ i ].line.GetBoundingBox()), max);
-                var gjLine = new Segment(datas [ i ].line.Sp.To2d(), datas [ i ].line.Ep.To2d(), false);
+                var gjLine = new Segment(datas [ i ].line.StartPoint.To2d(), datas [ i ].line.EndPoint.To2d(), false);
                 var firsts = Beams.Where(F => GeometryHelpers.BoundsOverlap(F.GetBounds(), box, 5) && F.IsWithinBeam(gjLine)).ToList();
 
                 if (firsts.Count == 0) continue;

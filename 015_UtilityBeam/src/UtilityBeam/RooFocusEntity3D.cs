@@ -126,19 +126,19 @@ namespace UtilityBeam
             foreach (var data in MyView)
             {
                 var size = data.beamData.JieMian;
-                var areas = data.beamData.beamModel.sV0ejb1JPK.ej9eQwf8Wg(size);
+                var areas = data.beamData.beamModel.RidgeEdge.ej9eQwf8Wg(size);
                 var top_point = areas[3][0].Points;
                 var bottom_point = areas[2][0].Points;
 
-                if (jcho4ymLLp[0])
+                if (BarFlags[0])
                 {
                     g.SetColor(Color.White);
                     g.DrawPolyline(top_point, true);
                     g.DrawPolyline(bottom_point, true);
 
-                    var side_points1 = data.beamData.beamModel.sV0ejb1JPK.xlWeAVCRiu(size.Width, size.MaxHeight, false);
+                    var side_points1 = data.beamData.beamModel.RidgeEdge.xlWeAVCRiu(size.Width, size.MaxHeight, false);
                     foreach (var p in side_points1) g.DrawPolyline(p.Points, true);
-                    var side_points2 = data.beamData.beamModel.sV0ejb1JPK.xlWeAVCRiu(size.Width, size.MaxHeight, true);
+                    var side_points2 = data.beamData.beamModel.RidgeEdge.xlWeAVCRiu(size.Width, size.MaxHeight, true);
                     foreach (var p in side_points2) g.DrawPolyline(p.Points, true);
                     // Outline mode skips the fill for this segment only. Rebar is still drawn
                     // after the loop.
@@ -162,8 +162,8 @@ namespace UtilityBeam
                     g.FillPolyline(top_point);
                     g.FillPolyline(bottom_point);
 
-                    var side_points1 = data.beamData.beamModel.sV0ejb1JPK.xlWeAVCRiu(size.Width, size.MaxHeight, false);
-                    var side_points2 = data.beamData.beamModel.sV0ejb1JPK.xlWeAVCRiu(size.Width, size.MaxHeight, true);
+                    var side_points1 = data.beamData.beamModel.RidgeEdge.xlWeAVCRiu(size.Width, size.MaxHeight, false);
+                    var side_points2 = data.beamData.beamModel.RidgeEdge.xlWeAVCRiu(size.Width, size.MaxHeight, true);
                     // side_points1 and side_points2 are indexed in step, so they must have the
                     // same count and the same point count.
                     for (int i = 0; i < side_points1.Count; i++)
@@ -195,36 +195,36 @@ namespace UtilityBeam
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void DrawGangJin(Geometry Geo)
         {
-            // Longitudinal bars are drawn only outside MultiplyMode or when jcho4ymLLp[0] is set.
-            if ((!MultiplyMode || jcho4ymLLp[0]) && HengxiangView != null && HengxiangView.Count > 0)
+            // Longitudinal bars are drawn only outside MultiplyMode or when BarFlags[0] is set.
+            if ((!MultiplyMode || BarFlags[0]) && HengxiangView != null && HengxiangView.Count > 0)
             {
-                if (!jcho4ymLLp[1]) Geo.SetMode(GMode.Wire);
+                if (!BarFlags[1]) Geo.SetMode(GMode.Wire);
                 foreach (var view in HengxiangView)
                 {
                     var type = view.GetBaseType();
 
-                    // Outside MultiplyMode, rows after the first are hidden unless jcho4ymLLp[2]
+                    // Outside MultiplyMode, rows after the first are hidden unless BarFlags[2]
                     // is set, except for 左腰筋.
-                    if (!MultiplyMode && type != BeamGangJinType.左腰筋 && view.RowIndex > 0 && !jcho4ymLLp[2])
+                    if (!MultiplyMode && type != BeamGangJinType.左腰筋 && view.RowIndex > 0 && !BarFlags[2])
                         continue;
 
-                    if (!jcho4ymLLp[3] && type == BeamGangJinType.上部筋)
+                    if (!BarFlags[3] && type == BeamGangJinType.上部筋)
                     {
                         continue;
                     }
 
-                    if (!jcho4ymLLp[4] && type == BeamGangJinType.左腰筋)
+                    if (!BarFlags[4] && type == BeamGangJinType.左腰筋)
                     {
                         continue;
                     }
 
-                    if (!jcho4ymLLp[5] && type == BeamGangJinType.下部筋)
+                    if (!BarFlags[5] && type == BeamGangJinType.下部筋)
                     {
                         continue;
                     }
 
                     // RowIndex is zero-based, so the colour lookup receives a one-based row.
-                    Geo.SetColor(VerClass.GetRebarColor(type, !jcho4ymLLp[1], HasBarType(type), view.RowIndex + 1));
+                    Geo.SetColor(VerClass.GetRebarColor(type, !BarFlags[1], HasBarType(type), view.RowIndex + 1));
                     foreach (var data in view.paths)
                     {
                         var datas = view.GetHookPoints(data.ToArray());
@@ -250,17 +250,17 @@ namespace UtilityBeam
                             Geometry.DrawCylinderPolyline(Geo, path, type == BeamGangJinType.左腰筋 ? 7 : 11, 40);
                     }
                 }
-                if (!jcho4ymLLp[1]) Geo.SetMode(GMode.Wire);
+                if (!BarFlags[1]) Geo.SetMode(GMode.Wire);
             }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void DrawLingJin(Geometry Geo)
         {
-            if ((!MultiplyMode || jcho4ymLLp[0]) && jcho4ymLLp[6] && RingView != null && RingView.Count > 0)
+            if ((!MultiplyMode || BarFlags[0]) && BarFlags[6] && RingView != null && RingView.Count > 0)
             {
-                Geo.SetColor(VerClass.GetRebarColor(BeamGangJinType.箍筋, !jcho4ymLLp[1], HasBarType(BeamGangJinType.箍筋), 0));
-                if (!jcho4ymLLp[1]) Geo.SetMode(GMode.Wire);
+                Geo.SetColor(VerClass.GetRebarColor(BeamGangJinType.箍筋, !BarFlags[1], HasBarType(BeamGangJinType.箍筋), 0));
+                if (!BarFlags[1]) Geo.SetMode(GMode.Wire);
                 for (int o = 0; o < RingView.Count; o++)
                 {
                     var view = RingView[o];
@@ -338,7 +338,7 @@ namespace UtilityBeam
                         }
                     }
                 }
-                if (!jcho4ymLLp[1]) Geo.SetMode(GMode.Wire);
+                if (!BarFlags[1]) Geo.SetMode(GMode.Wire);
             }
         }
 

@@ -1704,7 +1704,7 @@ namespace UtilityBeam
 
 			if (jointType == BeamJieTouEnum.无) return;
 
-			ushort e1 = (ushort)setup.GetJointLength(jointType, GarvoriaRooForm.CurrentData.gPKCJTopKt, baseType == BeamGangJinType.左腰筋, sizeType.Tier == 1, SizeInfo);
+			ushort e1 = (ushort)setup.GetJointLength(jointType, GarvoriaRooForm.CurrentData.BeamType, baseType == BeamGangJinType.左腰筋, sizeType.Tier == 1, SizeInfo);
 			// The first piece is limited by the start hook and half a joint; every later piece by
 			// a whole joint, half at each end. Example: stock 9000, hook 300, joint 600 gives
 			// spans of 8400.

@@ -270,7 +270,7 @@ namespace UtilityBeam
                     {
                         var list = (r as Ridge).hangingBars;
                         var tualt = list[g1.P];
-                        tualt.ne3Vyf0GC1 = (Grand.SL_JB_ZJ)txt;
+                        tualt.Length = (Grand.SL_JB_ZJ)txt;
                         list[g1.P] = tualt;
                         return;
                     }
@@ -1174,7 +1174,7 @@ namespace UtilityBeam
                     //绘制上部筋点
                     var col2 = rg.Where(F => F is ChangGangJinView).Select(F => F as ChangGangJinView).ToList();
                     //按照y坐标井序排序
-                    var col3 = col2.Where(F => F.Q3eHZRR1uj() == BeamGangJinType.上部筋).OrderByDescending(f => f.Offset.Y).ToList();
+                    var col3 = col2.Where(F => F.GetCategory() == BeamGangJinType.上部筋).OrderByDescending(f => f.Offset.Y).ToList();
                     // All row titles share the x from LengthOffset(). Each title sits at its
                     // group's highest item, the next row 270 below it, with text height 250.
                     var x32 = LengthOffset();
@@ -1182,11 +1182,11 @@ namespace UtilityBeam
                     if (col3.Count > 0) g.DrawString("上部筋", new Point3d(x32, col3[0].Offset.Y, 0), 250, 0, VerClass.EffectiveScale(), 0);
                     if (col3.Count > 0) g.DrawString("-", new Point3d(x32, col3[0].Offset.Y - 270, 0), 250, 0, VerClass.EffectiveScale(), 0);
                     //绘制左腰筋
-                    col3 = col2.Where(F => F.Q3eHZRR1uj() == BeamGangJinType.左腰筋).OrderByDescending(f => f.Offset.Y).ToList();
+                    col3 = col2.Where(F => F.GetCategory() == BeamGangJinType.左腰筋).OrderByDescending(f => f.Offset.Y).ToList();
                     if (col3.Count > 0) g.DrawString("左腰筋", new Point3d(x32, col3[0].Offset.Y, 0), 250, 0, VerClass.EffectiveScale(), 0);
                     if (col3.Count > 0) g.DrawString("-", new Point3d(x32, col3[0].Offset.Y - 270, 0), 250, 0, VerClass.EffectiveScale(), 0);
                     //绘制下部筋点
-                    col3 = col2.Where(F => F.Q3eHZRR1uj() == BeamGangJinType.下部筋).OrderByDescending(f => f.Offset.Y).ToList();
+                    col3 = col2.Where(F => F.GetCategory() == BeamGangJinType.下部筋).OrderByDescending(f => f.Offset.Y).ToList();
                     if (col3.Count > 0) g.DrawString("下部筋", new Point3d(x32, col3[0].Offset.Y, 0), 250, 0, VerClass.EffectiveScale(), 0);
                     if (col3.Count > 0) g.DrawString("-", new Point3d(x32, col3[0].Offset.Y - 270, 0), 250, 0, VerClass.EffectiveScale(), 0);
                     //绘制吊筋

@@ -453,19 +453,19 @@ namespace UtilityBeam
 						{
 							// For a top bar the end moves out by the support width minus
 							// DuanBuBHC. For example, a width of 200 and DuanBuBHC of 15 give 185.
-							tempRooPlateGangJin.line.Sp = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.Sp.To2d() - tempRooPlateGangJin.line.mNormal.To2d() * (double)(tempRooPlateGangJin.startWidth - RooBuJinData.DuanBuBHC));
+							tempRooPlateGangJin.line.StartPoint = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.StartPoint.To2d() - tempRooPlateGangJin.line.mNormal.To2d() * (double)(tempRooPlateGangJin.startWidth - RooBuJinData.DuanBuBHC));
 							int d2 = RooBuJinData.EvaluateFormula(RooBuJinData.FabricationNote, tempRooPlateGangJin.Layer, tempRooPlateGangJin.startWidth);
 							tempRooPlateGangJin.startCap = new TelosModel(new Vector3d(0.0, 0.0, -1.0), d2);
 						}
 						else
 						{
 							int d3 = RooBuJinData.EvaluateFormula(RooBuJinData.BottomReinforcement, tempRooPlateGangJin.Layer, tempRooPlateGangJin.startWidth);
-							tempRooPlateGangJin.line.Sp = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.Sp.To2d() - tempRooPlateGangJin.line.mNormal.To2d() * (double)d3);
+							tempRooPlateGangJin.line.StartPoint = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.StartPoint.To2d() - tempRooPlateGangJin.line.mNormal.To2d() * (double)d3);
 						}
 					}
 					else if (tempRooPlateGangJin.startCap == null)
 					{
-						tempRooPlateGangJin.line.Sp = (d ? b : c).LiftToPlane(tempRooPlateGangJin.line.Sp.To2d() + vector * (double)this.Cover);
+						tempRooPlateGangJin.line.StartPoint = (d ? b : c).LiftToPlane(tempRooPlateGangJin.line.StartPoint.To2d() + vector * (double)this.Cover);
 						if (d)
 						{
 							int d4 = RooBuJinData.EvaluateFormula(RooBuJinData.BanZhongWG, tempRooPlateGangJin.Layer, tempRooPlateGangJin.endWidth);
@@ -476,19 +476,19 @@ namespace UtilityBeam
 					{
 						if (d)
 						{
-							tempRooPlateGangJin.line.Ep = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.Ep.To2d() + tempRooPlateGangJin.line.mNormal.To2d() * (double)(tempRooPlateGangJin.endWidth - RooBuJinData.DuanBuBHC));
+							tempRooPlateGangJin.line.EndPoint = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.EndPoint.To2d() + tempRooPlateGangJin.line.mNormal.To2d() * (double)(tempRooPlateGangJin.endWidth - RooBuJinData.DuanBuBHC));
 							int d5 = RooBuJinData.EvaluateFormula(RooBuJinData.FabricationNote, tempRooPlateGangJin.Layer, tempRooPlateGangJin.startWidth);
 							tempRooPlateGangJin.endCap = new TelosModel(new Vector3d(0.0, 0.0, -1.0), d5);
 						}
 						else
 						{
 							int d6 = RooBuJinData.EvaluateFormula(RooBuJinData.BottomReinforcement, tempRooPlateGangJin.Layer, tempRooPlateGangJin.endWidth);
-							tempRooPlateGangJin.line.Ep = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.Ep.To2d() + tempRooPlateGangJin.line.mNormal.To2d() * (double)d6);
+							tempRooPlateGangJin.line.EndPoint = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.EndPoint.To2d() + tempRooPlateGangJin.line.mNormal.To2d() * (double)d6);
 						}
 					}
 					else if (tempRooPlateGangJin.endCap == null)
 					{
-						tempRooPlateGangJin.line.Ep = (d ? b : c).LiftToPlane(tempRooPlateGangJin.line.Ep.To2d() - vector * (double)this.Cover);
+						tempRooPlateGangJin.line.EndPoint = (d ? b : c).LiftToPlane(tempRooPlateGangJin.line.EndPoint.To2d() - vector * (double)this.Cover);
 						if (d)
 						{
 							int d7 = RooBuJinData.EvaluateFormula(RooBuJinData.BanZhongWG, tempRooPlateGangJin.Layer, tempRooPlateGangJin.endWidth);

@@ -77,7 +77,7 @@ namespace UtilityBeam
         /// </summary>
         internal byte barFlags;
 
-        internal sVapm0V9pYdinlpsli MianXBar, MianYBar, DiXBar, DiYBar;
+        internal PlateRebarLayout MianXBar, MianYBar, DiXBar, DiYBar;
 
         [Category("屋面板")]
         [DisplayName("板面积")]
@@ -201,7 +201,7 @@ namespace UtilityBeam
         /// <param name="buJinData"></param>
         /// <param name="buJinPos"></param>
         /// <param name="movDis"></param>
-        internal void LayoutBarGroup(sVapm0V9pYdinlpsli buJinData, int[] buJinPos, int movDis)
+        internal void LayoutBarGroup(PlateRebarLayout buJinData, int[] buJinPos, int movDis)
         {
             var datas = GetLayerSegments();
             Vector2d moveVec = Vector2d.XAxis, jiaoVec = Vector2d.YAxis;
@@ -224,7 +224,7 @@ namespace UtilityBeam
             buJinData.ClipToPolygon(Outline);
         }
 
-        private void LayoutStrip(sVapm0V9pYdinlpsli buJinData, int Index, Line2d jiaoLine, Vector2d moveVec, List<Tuple<RooArea3D, List<SegmentLine2d>>> tempData)
+        private void LayoutStrip(PlateRebarLayout buJinData, int Index, Line2d jiaoLine, Vector2d moveVec, List<Tuple<RooArea3D, List<SegmentLine2d>>> tempData)
         {
             // Walks one strip from the start of its span in fixed steps. With a span of 1000 and a
             // step of 200, lines fall at 0, 200, …, 1000, which is 6 lines. A step of 0 or less
@@ -254,10 +254,10 @@ namespace UtilityBeam
         /// </summary>
         internal void LayoutAllBars()
         {
-            MianXBar = new sVapm0V9pYdinlpsli();
-            DiXBar = new sVapm0V9pYdinlpsli();
-            MianYBar = new sVapm0V9pYdinlpsli();
-            DiYBar = new sVapm0V9pYdinlpsli();
+            MianXBar = new PlateRebarLayout();
+            DiXBar = new PlateRebarLayout();
+            MianYBar = new PlateRebarLayout();
+            DiYBar = new PlateRebarLayout();
             
             var onY = GetLayerSegments();
             // Flags are cleared here, so a fresh layout draws no diagram flags until CalcData sets
@@ -366,7 +366,7 @@ namespace UtilityBeam
         /// <param name="buJinData"></param>
         /// <param name="tempData"></param>
         /// <param name="IsX"></param>
-        private void LayoutBars(int spacing, Line2d jiaoLine, int len, Vector2d moveVec, sVapm0V9pYdinlpsli buJinData,  List<Tuple<RooArea3D, List<SegmentLine2d>>> tempData,bool IsX)
+        private void LayoutBars(int spacing, Line2d jiaoLine, int len, Vector2d moveVec, PlateRebarLayout buJinData,  List<Tuple<RooArea3D, List<SegmentLine2d>>> tempData,bool IsX)
         {
             var datas = new List<List<Tuple<RooArea3D, List<Point3d[]>>>>();
             var gang = spacing;
@@ -758,7 +758,7 @@ namespace UtilityBeam
         public override bool ReceiveInput(string txt, object data)
         {
             int[] pos = (int[])data;
-            sVapm0V9pYdinlpsli buJinDataS=null;
+            PlateRebarLayout buJinDataS=null;
             switch (pos[0])
             {
                 case 0:
@@ -823,22 +823,22 @@ namespace UtilityBeam
             // True means the group was null when saved, so nothing follows for it.
             if (!f.ReadBool())
             {
-                MianXBar = new sVapm0V9pYdinlpsli();
+                MianXBar = new PlateRebarLayout();
                 MianXBar.Load(f);
             }
             if (!f.ReadBool())
             {
-                MianYBar = new sVapm0V9pYdinlpsli();
+                MianYBar = new PlateRebarLayout();
                 MianYBar.Load(f);
             }
             if (!f.ReadBool())
             {
-                DiXBar = new sVapm0V9pYdinlpsli();
+                DiXBar = new PlateRebarLayout();
                 DiXBar.Load(f);
             }
             if (!f.ReadBool())
             {
-                DiYBar = new sVapm0V9pYdinlpsli();
+                DiYBar = new PlateRebarLayout();
                 DiYBar.Load(f);
             }
             Outline = new Polygon(f.ReadPoint2dArray());

@@ -289,8 +289,8 @@ namespace UtilityBeam
             GeometryHelpers.ResetMode(g);
             if (beamData.beamModel != null)
             {
-                if (beamData.beamModel.sV0ejb1JPK != null)
-                    beamData.beamModel.sV0ejb1JPK.a23ehZ5boS(g, hasSo, beamData.JieMian);
+                if (beamData.beamModel.RidgeEdge != null)
+                    beamData.beamModel.RidgeEdge.a23ehZ5boS(g, hasSo, beamData.JieMian);
 
                 beamData.needsUpdate = true;
             }
@@ -357,8 +357,8 @@ namespace UtilityBeam
                     arrs.Add(arrs[1] + c * 300);
                     a.DrawPolyline(arrs, 2, false);
 
-                    a.EditText(new object[] { 0, -2, 0, cd.ne3Vyf0GC1.ToString(), i });
-                    Snow.Geometry.DrawLineString(a, cd.ne3Vyf0GC1.RepString, arrs[1], arrs[2], 150, 10, VerClass.EffectiveScale());
+                    a.EditText(new object[] { 0, -2, 0, cd.Length.ToString(), i });
+                    Snow.Geometry.DrawLineString(a, cd.Length.RepString, arrs[1], arrs[2], 150, 10, VerClass.EffectiveScale());
                 }
 
                 a.EditText(new object[] { 0, -2, 1, cd.NBAVofUBpy(), i });
@@ -447,7 +447,7 @@ namespace UtilityBeam
                 p[p.Count - 1] = line.IntersectPoint(L);
             };
             var lineS = beamData.SLine;
-            if (beamData.H6mWIDO7yk.Angle != 0d)
+            if (beamData.startPoint.Angle != 0d)
             {
                 lineS.Point = lineS.Point + ofset;
                 lineS.Point = lineS.Point.Transform(transform);
@@ -516,7 +516,7 @@ namespace UtilityBeam
 
         /// <summary>
         /// arr[0] collects the plan bounds of the outline, and arr[1] the elevation bounds of the
-        /// areas projected to XZ. arr[1] is left untouched when the model or sV0ejb1JPK is missing.
+        /// areas projected to XZ. arr[1] is left untouched when the model or RidgeEdge is missing.
         /// </summary>
         internal void MergeBounds(RooBound2d[] arr)
         {
@@ -527,9 +527,9 @@ namespace UtilityBeam
             foreach (var pt in pts[1]) bd.Add(pt);
             arr[0].Merge(bd);
             bd = new RooBound2d();
-            if (beamData.beamModel == null || beamData.beamModel.sV0ejb1JPK == null) return;
-            foreach (var pt in beamData.beamModel.sV0ejb1JPK.oIkGmLKxRg) bd.Add(GeometryHelpers.ProjectToXZ(pt));
-            var arrs = beamData.beamModel.sV0ejb1JPK.MNZexUATsA(beamData.JieMian.MaxHeight);
+            if (beamData.beamModel == null || beamData.beamModel.RidgeEdge == null) return;
+            foreach (var pt in beamData.beamModel.RidgeEdge.oIkGmLKxRg) bd.Add(GeometryHelpers.ProjectToXZ(pt));
+            var arrs = beamData.beamModel.RidgeEdge.MNZexUATsA(beamData.JieMian.MaxHeight);
             foreach (var pt in arrs) bd.Add(GeometryHelpers.ProjectToXZ(pt));
             arr[1].Merge(bd);
         }
@@ -544,7 +544,7 @@ namespace UtilityBeam
             if (!beamData.GetLastRidge().Equals(beamData)) return;
             var Width = beamData.Width;
             var Height = beamData.Height;
-            var RooAreaList = beamData.beamModel.sV0ejb1JPK.y4jeN6f33K(beamData.Width, true);
+            var RooAreaList = beamData.beamModel.RidgeEdge.y4jeN6f33K(beamData.Width, true);
             var AreaLineData = Area3D.CollectBoundaryEdges(RooAreaList);
 
 
@@ -583,7 +583,7 @@ namespace UtilityBeam
                             if (topLeftRebars == null || topLeftRebars.Count == 0)
                             {
                                 var strr = string.Format(EnumHelper.GetDescription(CalcType.MJ), bzd);
-                                VerClass.CurrentSelection.M8KPGcKyWG(strr, LogType.Warning);
+                                VerClass.CurrentSelection.AddWarning(strr, LogType.Warning);
                             }
                             done = true;
                         }
@@ -609,7 +609,7 @@ namespace UtilityBeam
                             if (topRightRebars == null || topRightRebars.Count == 0)
                             {
                                 var strr = string.Format(EnumHelper.GetDescription(CalcType.MJ), bzd);
-                                VerClass.CurrentSelection.M8KPGcKyWG(strr, LogType.Warning);
+                                VerClass.CurrentSelection.AddWarning(strr, LogType.Warning);
                             }
                             done = true;
                         }
@@ -641,7 +641,7 @@ namespace UtilityBeam
                         {
 
                             bool lf = false, rt = false;
-                            if (beamData.view.gPKCJTopKt == Grand.BeamType.KL)
+                            if (beamData.view.BeamType == Grand.BeamType.KL)
                             {
                                 lf = GeometryHelpers.Setup.MJ_ZhiZuoYanShen &&
                                     roaPillar != null && roaPillar.LeftRidge == null;
@@ -654,10 +654,10 @@ namespace UtilityBeam
                             // The span less 5 serves as a tolerance when comparing extensions.
                             var footlenght = KuaMidLenght - 5;
                             var aaa = lf ? KuaMidLenght / 5 : GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(
-                                1, fr1, footlenght + 5, Width, Height, set[0][0].JBT.Pair);
+                                1, fr1, footlenght + 5, Width, Height, set[0][0].Key.Pair);
 
                             var bbb = rt ? KuaMidLenght / 5 : GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(
-                             1, fr2, footlenght + 5, Width, Height, set2[0][0].JBT.Pair);
+                             1, fr2, footlenght + 5, Width, Height, set2[0][0].Key.Pair);
 
                             // When the two extensions together reach the span, each layer is
                             // rewritten. An extension that covers the span alone carries its layer
@@ -677,11 +677,11 @@ namespace UtilityBeam
                                     var smL = set.Count > i ? set[i] : new BeamLayer();
                                     var bgL = set2.Count > i ? set2[i] : new BeamLayer();
                                     var aaa1 = !lf ? GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(
-                                        i + 1, fr1, footlenght + 5, Width, Height, smL.Count > 0 ? smL[0].JBT.Pair : new Grand.JB_ZJ()) :
+                                        i + 1, fr1, footlenght + 5, Width, Height, smL.Count > 0 ? smL[0].Key.Pair : new Grand.JB_ZJ()) :
                                         KuaMidLenght / 5;
                                     aaa = (int)aaa1;
                                     var bbb1 = !rt ? GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(
-                                    i + 1, fr2, footlenght + 5, Width, Height, bgL.Count > 0 ? bgL[0].JBT.Pair : new Grand.JB_ZJ()) : KuaMidLenght / 5;
+                                    i + 1, fr2, footlenght + 5, Width, Height, bgL.Count > 0 ? bgL[0].Key.Pair : new Grand.JB_ZJ()) : KuaMidLenght / 5;
                                     bbb = (int)bbb1;
                                     if (set3.Count > i)
                                         set3[i] = null;
@@ -750,7 +750,7 @@ namespace UtilityBeam
                             && (topRightRebars == null || topRightRebars.Count == 0))
                         {
                             var strr = string.Format(EnumHelper.GetDescription(CalcType.MJ), bzd);
-                            VerClass.CurrentSelection.M8KPGcKyWG(strr, LogType.Warning);
+                            VerClass.CurrentSelection.AddWarning(strr, LogType.Warning);
                         }
                         JoinTopRebars(Points);
                         BreakAtBends(topLeftRebars, BeamGangJinType.上部筋);
@@ -769,7 +769,7 @@ namespace UtilityBeam
             if (GeometryHelpers.Setup.IsPoKouEnabled)
             {
 
-                RooAreaList = beamData.beamModel.sV0ejb1JPK.y4jeN6f33K(beamData.Width, false);
+                RooAreaList = beamData.beamModel.RidgeEdge.y4jeN6f33K(beamData.Width, false);
                 AreaLineData = Area3D.CollectBoundaryEdges(RooAreaList);
 
 
@@ -801,7 +801,7 @@ namespace UtilityBeam
                 if (bottomRebars == null || bottomRebars.Count == 0)
                 {
                     var strr = string.Format(EnumHelper.GetDescription(CalcType.DJ), bzd);
-                    VerClass.CurrentSelection.M8KPGcKyWG(strr, LogType.Warning);
+                    VerClass.CurrentSelection.AddWarning(strr, LogType.Warning);
                 }
             }
 
@@ -836,7 +836,7 @@ namespace UtilityBeam
                 if (ringData == null)
                 {
                     var strr = string.Format(EnumHelper.GetDescription(CalcType.GJ), bzd);
-                    VerClass.CurrentSelection.M8KPGcKyWG(strr, LogType.Warning);
+                    VerClass.CurrentSelection.AddWarning(strr, LogType.Warning);
                 }
             }
         }
@@ -915,7 +915,7 @@ namespace UtilityBeam
                 beamData.JieMian.Height2 > 0 ? beamData.JieMian.Height2 - yG : 0);
 
             var ban = GeometryHelpers.Setup.GJ_LL_KouJian;
-            var beamType = beamData.view.gPKCJTopKt;
+            var beamType = beamData.view.BeamType;
             // The width is reduced by GJ_LL_KouJian for PRF and WRF when that setting is non-zero,
             // and for WRC and PRC when CY_KLTOLLK is set.
             if ((ban != 0 &&
@@ -1312,7 +1312,7 @@ namespace UtilityBeam
             var width = beamData.Width;
             var height = beamData.Height;
             bool lf = false, rt = false;
-            if (beamData.view.gPKCJTopKt == Grand.BeamType.KL)
+            if (beamData.view.BeamType == Grand.BeamType.KL)
             {
                 lf = GeometryHelpers.Setup.MJ_ZhiZuoYanShen &&
                     roaPillar != null && roaPillar.LeftRidge == null;
@@ -1332,12 +1332,12 @@ namespace UtilityBeam
                 {
                     if (item.Item1[0] == null)
                     {
-                        bg1 = GeometryHelpers.Setup.GetJiaLiJin(beamData.view.gPKCJTopKt,
+                        bg1 = GeometryHelpers.Setup.GetJiaLiJin(beamData.view.BeamType,
                             new LayerKey(item.Item1[1].Profile, (int)item.Item1[1].StartKind));
                     }
                     if (item.Item1[2] == null)
                     {
-                        bg2 = GeometryHelpers.Setup.GetJiaLiJin(beamData.view.gPKCJTopKt,
+                        bg2 = GeometryHelpers.Setup.GetJiaLiJin(beamData.view.BeamType,
                             new LayerKey(item.Item1[1].Profile, (int)item.Item1[1].EndKind));
                     }
                 }
@@ -1950,14 +1950,14 @@ namespace UtilityBeam
                 else ap.IsMerged(true);
             }
             var sz = beamData.JieMian;
-            var roo = beamData.beamModel.sV0ejb1JPK.xlWeAVCRiu(sz.Width, sz.MaxHeight, up);
+            var roo = beamData.beamModel.RidgeEdge.xlWeAVCRiu(sz.Width, sz.MaxHeight, up);
             qxLeRAData.ForEach(d => ApplySlopeBreaks(d.Item1, d.Item2, roo, a));
         }
 
         /// <summary>
         /// Each piece is flagged merged and cut with RemovePoints. At a cut end (side not -1), the
         /// end is pushed out by the inner anchor length. uvHeRf581S is then searched on this span,
-        /// next on the span past the support, and last on muOe8lsX3J or o9JelU0Ibe. A hit adds a
+        /// next on the span past the support, and last on LeftPillarEdge or RightPillarEdge. A hit adds a
         /// hook.
         /// </summary>
         void ApplySlopeBreaks(BeamStrand A, List<int[]> breakData, List<Area3D> RooAreaList, BeamGangJinType Type)
@@ -2005,7 +2005,7 @@ namespace UtilityBeam
                 if (cc[2] != -1)//start
                 {
                     int kk = 0;
-                    var Toong = GeometryHelpers.Setup.ComputeInnerLength(GarvoriaRooForm.CurrentData.gPKCJTopKt, A.Profile);
+                    var Toong = GeometryHelpers.Setup.ComputeInnerLength(GarvoriaRooForm.CurrentData.BeamType, A.Profile);
 
                     // With SideRebarStart, kk keeps the anchor length for the hook length, and the
                     // search reach becomes Height × 10 (600 gives 6000).
@@ -2025,7 +2025,7 @@ namespace UtilityBeam
                     var vv2 = newLine.PointAt(0).To3d();
                     byte amg2 = 0xCC; Point3d? nullPoint = null;
                     if (!huan) amg2 |= 16;
-                    Area3D bPt = beamData.beamModel.sV0ejb1JPK.uvHeRf581S(newLine.PointAt(1).To3d(), ref vv2,
+                    Area3D bPt = beamData.beamModel.RidgeEdge.uvHeRf581S(newLine.PointAt(1).To3d(), ref vv2,
                         beamData.JieMian, amg2, new[] { 45, 45 }, false, null, ref nullPoint, ref outValue);
 
 
@@ -2046,7 +2046,7 @@ namespace UtilityBeam
                             amg2 = 16;
                             var vv22 = newLine.PointAt(0).To3d();
 
-                            bPt = zzf.beamModel.sV0ejb1JPK.uvHeRf581S(newLine.PointAt(1).To3d(), ref vv22,
+                            bPt = zzf.beamModel.RidgeEdge.uvHeRf581S(newLine.PointAt(1).To3d(), ref vv22,
                                 zzf.JieMian, amg2, new int[2], false, null, ref nullPoint, ref outValue);
 
 
@@ -2055,7 +2055,7 @@ namespace UtilityBeam
                             {
                                 amg2 = 236;
                                 vv22 = newLine.PointAt(0).To3d();
-                                bPt = zzf.beamModel.sV0ejb1JPK.uvHeRf581S(newLine.PointAt(1).To3d(), ref vv22,
+                                bPt = zzf.beamModel.RidgeEdge.uvHeRf581S(newLine.PointAt(1).To3d(), ref vv22,
                                     zzf.JieMian, amg2, new[] { 45, 45 }, false, null, ref nullPoint, ref outValue);
                                 if (bPt != null)
                                 {
@@ -2075,8 +2075,8 @@ namespace UtilityBeam
                             vv2 = newLine.PointAt(0).To3d();
 
                             bPt = null;
-                            if (beamData.beamModel.muOe8lsX3J != null)
-                                bPt = beamData.beamModel.muOe8lsX3J.uvHeRf581S(newLine.PointAt(1).To3d(), ref vv2,
+                            if (beamData.beamModel.LeftPillarEdge != null)
+                                bPt = beamData.beamModel.LeftPillarEdge.uvHeRf581S(newLine.PointAt(1).To3d(), ref vv2,
                             beamData.JieMian, amg2, new[] { 45, 45 }, true, null, ref nullPoint, ref outValue);
                             if (bPt != null || nullPoint != null)
                             {
@@ -2129,7 +2129,7 @@ namespace UtilityBeam
                 if (cc[3] != -1)//end
                 {
                     int kk = 0;
-                    var Toong = GeometryHelpers.Setup.ComputeInnerLength(GarvoriaRooForm.CurrentData.gPKCJTopKt, A.Profile);
+                    var Toong = GeometryHelpers.Setup.ComputeInnerLength(GarvoriaRooForm.CurrentData.BeamType, A.Profile);
 
                     if (GeometryHelpers.Setup.SideRebarStart)
                     {
@@ -2149,7 +2149,7 @@ namespace UtilityBeam
                     var vv2 = newLine.PointAt(-1).To3d();
                     byte amg2 = 0xCC;
                     if (!huan) amg2 |= 16;
-                    var outTPPPT = beamData.beamModel.sV0ejb1JPK.uvHeRf581S(newLine.PointAt(-2).To3d(), ref vv2,
+                    var outTPPPT = beamData.beamModel.RidgeEdge.uvHeRf581S(newLine.PointAt(-2).To3d(), ref vv2,
                         beamData.JieMian, amg2, new[] { 45, 45 }, false, null, ref nullPoint, ref outValue);
 
 
@@ -2169,7 +2169,7 @@ namespace UtilityBeam
                             amg2 = 32;
                             var vv22 = newLine.PointAt(-1).To3d();
 
-                            outTPPPT = zzf.beamModel.sV0ejb1JPK.uvHeRf581S(newLine.PointAt(-2).To3d(), ref vv22,
+                            outTPPPT = zzf.beamModel.RidgeEdge.uvHeRf581S(newLine.PointAt(-2).To3d(), ref vv22,
                                 zzf.JieMian, amg2, new int[2], false, null, ref nullPoint, ref outValue);
 
 
@@ -2178,7 +2178,7 @@ namespace UtilityBeam
                             {
                                 amg2 = 220;
                                 vv22 = newLine.PointAt(-1).To3d();
-                                outTPPPT = zzf.beamModel.sV0ejb1JPK.uvHeRf581S(newLine.PointAt(-2).To3d(), ref vv22,
+                                outTPPPT = zzf.beamModel.RidgeEdge.uvHeRf581S(newLine.PointAt(-2).To3d(), ref vv22,
                                     zzf.JieMian, amg2, new[] { 45, 45 }, false, null, ref nullPoint, ref outValue);
                                 if (outTPPPT != null)
                                 {
@@ -2199,8 +2199,8 @@ namespace UtilityBeam
                             vv2 = newLine.PointAt(-1).To3d();
 
                             outTPPPT = null;
-                            if (beamData.beamModel.o9JelU0Ibe != null)
-                                outTPPPT = beamData.beamModel.o9JelU0Ibe.uvHeRf581S(newLine.PointAt(-2).To3d(), ref vv2,
+                            if (beamData.beamModel.RightPillarEdge != null)
+                                outTPPPT = beamData.beamModel.RightPillarEdge.uvHeRf581S(newLine.PointAt(-2).To3d(), ref vv2,
                             beamData.JieMian, amg2, new[] { 45, 45 }, true, null, ref nullPoint, ref outValue);
                             if (outTPPPT != null || nullPoint != null)
                             {
@@ -2494,7 +2494,7 @@ namespace UtilityBeam
                     {
                         case BeamXTLType.直勾:
                             swl = GeometryHelpers.Setup.Xtl_WanGouLen(
-                                    GarvoriaRooForm.CurrentData.gPKCJTopKt, item.Profile,
+                                    GarvoriaRooForm.CurrentData.BeamType, item.Profile,
                                     Footlen, zzj.Width
                                     );
                             catheter.AddAdjusted(90, swl, BeamGangJinType.上部筋);
@@ -2610,9 +2610,9 @@ namespace UtilityBeam
         }
 
         /// <summary>
-        /// Pushes the end out by WhileL and searches o9JelU0Ibe. A hit that is not an RPMian face
+        /// Pushes the end out by WhileL and searches RightPillarEdge. A hit that is not an RPMian face
         /// of a neighbouring span moves the end to the hit and calls WG. An RPMian hit is handed to
-        /// the neighbour's sV0ejb1JPK, which yields a hook of WhileL minus the reach. For example,
+        /// the neighbour's RidgeEdge, which yields a hook of WhileL minus the reach. For example,
         /// WhileL 500 with a reach of 320 gives a 180 hook.
         /// </summary>
         internal void ApplyRightHook(BeamStrand outLine, int WhileL, int[] Raias, RooRidgeView ridge,
@@ -2633,10 +2633,10 @@ namespace UtilityBeam
 
             // The end has already been moved by WhileL when these early returns happen, so the
             // strand keeps the extended end.
-            if (beamData.beamModel.o9JelU0Ibe == null) return;
-            var groupRoo3d = beamData.beamModel.o9JelU0Ibe.ej9eQwf8Wg(this.beamData.JieMian);
-            if (beamData.beamModel.o9JelU0Ibe != null)
-                bPt = beamData.beamModel.o9JelU0Ibe.uvHeRf581S(point, ref vv2,
+            if (beamData.beamModel.RightPillarEdge == null) return;
+            var groupRoo3d = beamData.beamModel.RightPillarEdge.ej9eQwf8Wg(this.beamData.JieMian);
+            if (beamData.beamModel.RightPillarEdge != null)
+                bPt = beamData.beamModel.RightPillarEdge.uvHeRf581S(point, ref vv2,
               beamData.JieMian, amg2, Raias, true, groupRoo3d, ref nullPoint, ref outRR2);
 
             if (bPt == null) return;
@@ -2650,8 +2650,8 @@ namespace UtilityBeam
             {
                 amg2 = 252;
                 var st = outLine.PointAt(-1).To3d();
-                var d3 = ridge.beamData.beamModel.sV0ejb1JPK.ej9eQwf8Wg(ridge.beamData.JieMian);
-                var data111 = ridge.beamData.beamModel.sV0ejb1JPK.uvHeRf581S(point, ref st,
+                var d3 = ridge.beamData.beamModel.RidgeEdge.ej9eQwf8Wg(ridge.beamData.JieMian);
+                var data111 = ridge.beamData.beamModel.RidgeEdge.uvHeRf581S(point, ref st,
                     ridge.beamData.JieMian, amg2, new[] { 45, 45 }, true, d3, ref nullPoint, ref outRR2);
                 if (data111 == null) return;
 
@@ -2721,12 +2721,12 @@ namespace UtilityBeam
             Area3D bPt = null;
 
             // As on the right side, an early return here keeps the end already moved by WhileL.
-            if (beamData.beamModel.muOe8lsX3J == null) return;
-            var groupRoo = beamData.beamModel.muOe8lsX3J.ej9eQwf8Wg(this.beamData.JieMian);
+            if (beamData.beamModel.LeftPillarEdge == null) return;
+            var groupRoo = beamData.beamModel.LeftPillarEdge.ej9eQwf8Wg(this.beamData.JieMian);
 
 
-            if (beamData.beamModel.muOe8lsX3J != null)
-                bPt = beamData.beamModel.muOe8lsX3J.uvHeRf581S(point, ref vv2,
+            if (beamData.beamModel.LeftPillarEdge != null)
+                bPt = beamData.beamModel.LeftPillarEdge.uvHeRf581S(point, ref vv2,
               beamData.JieMian, amg2, Raias, true, groupRoo, ref nullPoint,
               ref outRR2);
 
@@ -2741,8 +2741,8 @@ namespace UtilityBeam
             {
                 var st = outLine.PointAt(0).To3d();
                 amg2 = 220;
-                var pw = ridge.beamData.beamModel.sV0ejb1JPK.ej9eQwf8Wg(ridge.beamData.JieMian);
-                var data111 = ridge.beamData.beamModel.sV0ejb1JPK.uvHeRf581S(outLine.PointAt(1).To3d(), ref st,
+                var pw = ridge.beamData.beamModel.RidgeEdge.ej9eQwf8Wg(ridge.beamData.JieMian);
+                var data111 = ridge.beamData.beamModel.RidgeEdge.uvHeRf581S(outLine.PointAt(1).To3d(), ref st,
                    ridge.beamData.JieMian, amg2, new[] { 45, 45 }, true, pw, ref nullPoint, ref outRR2);
                 if (data111 == null) return;
 
@@ -2791,9 +2791,9 @@ namespace UtilityBeam
         internal void ApplyAreaOffsets(double[] a)
         {
             if (beamData.beamModel == null) return;
-            if (beamData.beamModel.muOe8lsX3J != null) beamData.beamModel.muOe8lsX3J.qBweWiKWN4(a);
-            if (beamData.beamModel.sV0ejb1JPK != null) beamData.beamModel.sV0ejb1JPK.qBweWiKWN4(a);
-            if (beamData.beamModel.o9JelU0Ibe != null) beamData.beamModel.o9JelU0Ibe.qBweWiKWN4(a);
+            if (beamData.beamModel.LeftPillarEdge != null) beamData.beamModel.LeftPillarEdge.qBweWiKWN4(a);
+            if (beamData.beamModel.RidgeEdge != null) beamData.beamModel.RidgeEdge.qBweWiKWN4(a);
+            if (beamData.beamModel.RightPillarEdge != null) beamData.beamModel.RightPillarEdge.qBweWiKWN4(a);
         }
 
         /// <summary>

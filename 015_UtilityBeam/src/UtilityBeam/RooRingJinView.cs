@@ -780,9 +780,9 @@ namespace UtilityBeam
                             {
                                 Note = BeiZhu,
                                 Kind = " -HG5D ",
-                                Grade = new JB_ZJ(ab.ne3Vyf0GC1.JB, ab.ne3Vyf0GC1.ZJ),
+                                Grade = new JB_ZJ(ab.Length.JB, ab.Length.ZJ),
                                 Length = GarvoriaSL,
-                                Quantity = ab.ne3Vyf0GC1.SL,
+                                Quantity = ab.Length.SL,
                                 Size = new BeamSize(ab.wMrVDoaLRR, t5, ab.tUxVuhd4kB()),
                                 Remark = ""
                  + GeometryHelpers.RoundToTenth(t5 / Math.Sin((double)ab.tUxVuhd4kB() * Math.PI / 180)).ToString() + "x"

@@ -33,19 +33,15 @@ namespace UtilityBeam
 
         public Label Label15;
 
-        public MaskedTextBox textBox_zhujin_zhizuo;
 
         public Label Label11;
 
         public GroupBox GroupBox2;
 
-        public CheckBox checkBox_iszhimaoOver5;
 
         public GroupBox groupBox1;
 
-        public Label label_lae_kzt2;
 
-        public Label label_lae_kzt1;
 
         public Label label20;
 
@@ -57,13 +53,11 @@ namespace UtilityBeam
 
         public Label label40;
 
-        public MaskedTextBox textBox_lae_lb;
 
         public Button Button__lae_lb;
 
         public Label label19;
 
-        public MaskedTextBox textBox_lae_zq;
 
         public Button Button__lae_zq;
 
@@ -78,7 +72,6 @@ namespace UtilityBeam
         public GroupBox GroupBox4;
 
 
-        public CheckBox checkBox_isTiaoGarvoriaPeiJin;
 
 
         public Button btn_pain;
@@ -93,22 +86,17 @@ namespace UtilityBeam
         private Label TiaoGarvoriaLabel;
 
 
-        public ComboBox comboBox_tiaoliang_type;
 
         public Label label23;
 
-        public CheckBox checkBox_isLbianYanshen5;
 
 
-        public MaskedTextBox textBox_yanshenLen_n;
 
         public Label Label48;
 
-        public MaskedTextBox textBox_yanshenLen_2;
 
         public Label Label47;
 
-        public MaskedTextBox textBox_yanshenLen_1;
 
         public Label Label46;
 
@@ -118,24 +106,19 @@ namespace UtilityBeam
 
         public Panel Panel4;
 
-        public CheckBox checkBox_L_wangou_135;
 
-        private ComboBox BevelAngleCombo;
 
-        public MaskedTextBox textBox_bottom_peizhi;
 
         public TabPage TabPage5;
 
         public GroupBox GroupBox7;
 
-        private CheckBox AutoSwitchCheck;
 
         private Button PaiResetButton;
 
 
         public Panel Panel5;
 
-        private CheckBox OptionCheck;
 
         public TabPage TabPage4;
 
@@ -144,15 +127,11 @@ namespace UtilityBeam
 
         public Label label14;
 
-        public CheckBox checkBox_lagouTongGujin;
 
-        public CheckBox cb_JinYongGuJin;
 
         private Button GuJinButton;
 
-        public CheckBox checkBox_Lgujin_5d;
 
-        public TextBox textBox_diaojin_num;
 
         public Label label9;
 
@@ -160,17 +139,14 @@ namespace UtilityBeam
 
         public Label label13;
 
-        public ComboBox comboBox_gujin_neigujunfen;
 
         public Label Label6;
 
-        public TextBox textBox_neigu_quzheng;
 
         public Panel Panel6;
 
         public Label Label28;
 
-        public TextBox textBox_lagou_zhijing;
 
         public Label Label22;
 
@@ -200,7 +176,6 @@ namespace UtilityBeam
 
         private System.Windows.Forms.Label HintLabel;
 
-        public CheckBox checkBox_autoDajie;
 
         public Label label30;
 
@@ -224,9 +199,7 @@ namespace UtilityBeam
 
         private Panel ExtraPanel;
 
-        internal CheckBox ExtraOptionA;
 
-        internal CheckBox ExtraOptionB;
 
         private Label ExtraLabel;
 
@@ -242,13 +215,10 @@ namespace UtilityBeam
 
         private GroupBox MergeGroup;
 
-        public CheckBox checkBox_isHebing;
 
-        internal CheckBox MergeCheck;
 
         internal Label MergeLabel;
 
-        internal ComboBox MergeCombo;
 
         private Panel MergePanel;
 
@@ -260,17 +230,12 @@ namespace UtilityBeam
 
         internal Label MergeTypeLabel;
 
-        internal ComboBox MergeLevelCombo;
 
         internal MaskedTextBox MergeWidthBox;
 
-        internal MaskedTextBox MergeLimitBox;
 
-        internal MaskedTextBox MergeStepBox;
 
-        internal MaskedTextBox MergeOffsetBox;
 
-        internal CheckBox MergeEnableCheck;
 
         private GroupBox ProfitGroup;
 
@@ -295,137 +260,74 @@ namespace UtilityBeam
 
         private GroupBox ReserveGroup;
 
-        private System.Windows.Forms.CheckBox GuJinAddDiaoGuCheck;
 
-        private System.Windows.Forms.CheckBox DuanBuFanSiCheck;
 
-        private SetupTextBox DaJieChangDuBox;
 
-        private SetupTextBox DanMianHanChuangDuBox;
 
-        private SetupTextBox JiaLiJinLenBox;
 
-        private SetupTextBox SettingBox04;
 
-        private SetupTextBox SettingBox05;
 
-        private SetupTextBox DuiHanChangDuBox;
 
         private SetupTextBox SettingBox07;
 
-        private SetupTextBox JiaLiJinTChangBox;
 
-        private SetupTextBox SettingBox09;
 
-        private SetupTextBox SettingBox10;
 
-        private SetupTextBox SettingBox11;
 
-        private SetupTextBox SettingBox12;
 
-        private SetupTextBox SettingBox13;
 
-        private SetupTextBox LaeFuJiaBox;
 
         private SetupTextBox SettingBox15;
 
-        private SetupTextBox SettingBox16;
 
-        private SetupTextBox LaeJiaYeBox;
 
-        private SetupTextBox MjWgKlLlLBox;
 
-        private SetupTextBox MjWgXtlBox;
 
-        private SetupTextBox MjWgKzlBox;
 
-        private SetupTextBox MjWgWklZhongZhiZuoBox;
 
-        private SetupTextBox MjWgWklZhiZuoBox;
 
-        private SetupTextBox MjHeightBottomBox;
 
-        private SetupTextBox MjSuoJinBox;
 
-        private SetupTextBox DjSuoJinBox;
 
-        private SetupTextBox DjMgXtlBox;
 
-        private SetupTextBox DjMgLJzlBox;
 
-        private SetupTextBox DjWgJzlBox;
 
-        private SetupTextBox DjWgKlWklBox;
 
-        private SetupTextBox DjShangPingBox;
 
-        private SetupTextBox SettingBox31;
 
-        private SetupTextBox SettingBox32;
 
-        private SetupTextBox SettingBox33;
 
-        private SetupTextBox SettingBox34;
 
-        private SetupTextBox SettingBox35;
 
-        private SetupTextBox SettingBox36;
 
-        private SetupTextBox SettingBox37;
 
-        private SetupTextBox QtCeShiJianJunBox;
 
-        private SetupTextBox QtWgLenBox;
 
-        private SetupTextBox QtWgAngleBox;
 
-        private SetupTextBox QtFuShiFangDaBox;
 
-        private SetupTextBox QtFuShiJianJunBox;
 
-        private SetupTextBox JclMjWgJlBox;
 
-        private SetupTextBox JclBjWgXtlBox;
 
-        private SetupTextBox JclBjWgJclBox;
 
-        private SetupTextBox JclBjWgCtlBox;
 
-        private SetupTextBox JclBjWgJlBox;
 
-        private SetupTextBox JclMjWgXtlBox;
 
-        private SetupTextBox JclMjWgCtlBox;
 
-        private SetupTextBox JclMjWgJclBox;
 
-        private SetupTextBox GuJinJiaMiQuBox;
 
         private SetupTextBox GuJinExtraBox;
 
-        private SetupTextBox GuJinNgWidthAddBox;
 
-        private SetupTextBox GuJinLlKouJianBox;
 
-        private SetupTextBox GuJinZjZhuJinBox;
 
-        private SetupTextBox MianJinTongDuanBox;
 
-        private SetupTextBox MjHeightBox;
 
-        private SetupTextBox DjGaoDuBox;
 
-        private SetupTextBox GuJinWidthBox;
 
-        private SetupTextBox GuJinLaGouLenBox;
 
-        private SetupTextBox GuJinDanZhiLenBox;
 
-        private SetupTextBox GuJinHeightBox;
 
-        private SetupTextBox QtDianTieLenBox;
 
-        private SetupTextBox QtSrLenBox;
 
         private System.Windows.Forms.Label SettingLabel01;
 
@@ -435,33 +337,21 @@ namespace UtilityBeam
 
         private System.Windows.Forms.TabPage ParamTab;
 
-        internal CheckBox ParamEnableCheck;
 
         internal Label ParamLabel;
 
-        internal ComboBox ParamCombo;
 
-        internal CheckBox ParamBreakCheck;
 
         internal GroupBox ParamGroup;
 
-        internal CheckBox ParamStepCheck;
 
-        internal CheckBox ParamHoldCheck;
 
-        internal CheckBox ParamResetCheck;
 
-        internal CheckBox ParamAutoCheck;
 
-        internal CheckBox ParamMirrorCheck;
 
-        internal CheckBox ParamFlipCheck;
 
-        internal CheckBox ParamLockCheck;
 
-        private System.Windows.Forms.CheckBox DjZhiMaoXtCheck;
 
-        private SetupTextBox SettingBox65;
 
         public Button button1;
 
@@ -471,51 +361,34 @@ namespace UtilityBeam
 
         private System.Windows.Forms.Label SettingLabel04;
 
-        public MaskedTextBox textBox_jcl_yanshenLen_n;
 
         public Label label49;
 
-        public MaskedTextBox textBox_jcl_yanshenLen_2;
 
         public Label label51;
 
-        public MaskedTextBox textBox_jcl_yanshenLen_1;
 
         public Label label52;
 
-        public CheckBox checkBox_KZL_wangou;
 
-        public CheckBox checkBox_GuJin_TLL;
 
-        private SetupTextBox GuJinDingCengLlJjBox;
 
         public Label label53;
 
         private GroupBox RuleGroup;
 
-        public CheckBox cb_JinYong;
 
-        private SetupTextBox MjXtlMaoGuBox;
 
-        public CheckBox ShowSetting;
 
-        internal CheckBox AdvancedCheck;
 
-        private CheckBox AutoCloseCheck;
 
-        internal TextBox GuJinZdDiJiaoStrBox;
 
-        public CheckBox checkBox_JCLgujin_5d;
 
-        public CheckBox checkBox_GuJin_MLL;
 
         private TextBox LagouTipBox;
 
-        private CheckBox LagouTipCheck;
 
-        public CheckBox cbox_Lagou;
 
-        public CheckBox KLTOLLK;
 
         /// <summary>
         /// One ToolTip instance holds both the fixed field tips and the header popups. Its delay

@@ -13,7 +13,7 @@ namespace UtilityBeam
         /// </summary>
         /// <param name="value"></param>
         /// <returns></returns>
-        public static string GetDescription(Enum value)
+        public static string GetDescription(this Enum value)
         {
             if (value == null)
             {

@@ -226,6 +226,9 @@ namespace UtilityBeam
                 beamType = value;
             }
         }
+        /// <summary> 梁类型 (callers' name for CurrentBeamType) </summary>
+        [Browsable(false)]
+        internal BeamType BeamType => CurrentBeamType;
         /// <summary> 梁原位标注颜色 </summary>
 		[Category("图形")]
         [EntityAttribute(Matching = true)]
@@ -1243,7 +1246,7 @@ namespace UtilityBeam
                     Ridge garvoria = (Ridge)ro;
                     if (garvoria.Width != Width)
                     {
-                        BasePoint St = garvoria.H6mWIDO7yk;
+                        BasePoint St = garvoria.startPoint;
                         BasePoint En = garvoria.mEnd;
                         // A span whose width differs from the beam width is shifted sideways by
                         // the difference. For example, a span of width 300 on a 250 beam moves 50.
@@ -1337,7 +1340,7 @@ namespace UtilityBeam
             while (true)
             {
                 if (Ro == null) return null;
-                if (Ro.Png7jImpwQu(pt)) return Ro;
+                if (Ro.ContainsPoint(pt)) return Ro;
                 if (Ro.RightObject is BasePoint) break;
                 if (Ro is Pillar) Ro = ((Pillar)Ro).RightRidge;
                 else Ro = ((Ridge)Ro).RightPillar;
@@ -1527,7 +1530,7 @@ namespace UtilityBeam
                 if (p.EntityType == ShiQuType.量取尺寸)
                 {
                     Reset();
-                    PolylineGeometry.PolylineBuilderPick d = (PolylineGeometry.PolylineBuilderPick)p;
+                    PickData.PolylineBuilderPick d = (PickData.PolylineBuilderPick)p;
                     SbEnum kuaType = SbEnum.Auto;
                     AlignToMainAxis(d.W3s2UhnlY3(0));
                     Point2d TempPt = d.W3s2UhnlY3(0)[1];
@@ -1579,7 +1582,7 @@ namespace UtilityBeam
                     roo = head;
                     // For arc and offset picks, the picked polylines are first ordered along the
                     // first node's direction.
-                    if (p.EntityType == ShiQuType.修正为弧 || p.EntityType == ShiQuType.位置偏移) ((PolylineGeometry.PolylineBuilderPick)p).SortPolylinesByProjection(roo.Start, (roo.GetCoordEnd() - roo.GetCoordStart()).Normal());
+                    if (p.EntityType == ShiQuType.修正为弧 || p.EntityType == ShiQuType.位置偏移) ((PickData.PolylineBuilderPick)p).SortPolylinesByProjection(roo.Start, (roo.GetCoordEnd() - roo.GetCoordStart()).Normal());
                     while (roo != null)
                     {
                         // Each node is offered the pick in turn until one of them marks it as
@@ -1607,7 +1610,7 @@ namespace UtilityBeam
                 if (p.EntityType == ShiQuType.量取尺寸)
                 {
                     Reset();
-                    PolylineGeometry.PolylineBuilderPick d = (PolylineGeometry.PolylineBuilderPick)p;
+                    PickData.PolylineBuilderPick d = (PickData.PolylineBuilderPick)p;
                     Vector2d vfangxiang = Vector2d.XAxis;
                     SbEnum kuaType = SbEnum.Auto;
                     Point2d TempPt = d.W3s2UhnlY3(0)[1];
@@ -1668,7 +1671,7 @@ namespace UtilityBeam
                 {
                     if (head == null) return;
                     roo = head;
-                    if (p.EntityType == ShiQuType.修正为弧 || p.EntityType == ShiQuType.位置偏移) ((PolylineGeometry.PolylineBuilderPick)p).SortPolylinesByProjection(roo.Start, (roo.GetCoordEnd() - roo.GetCoordStart()).Normal());
+                    if (p.EntityType == ShiQuType.修正为弧 || p.EntityType == ShiQuType.位置偏移) ((PickData.PolylineBuilderPick)p).SortPolylinesByProjection(roo.Start, (roo.GetCoordEnd() - roo.GetCoordStart()).Normal());
                     while (roo != null)
                     {
                         if (roo == null || p.IsMarked) return;

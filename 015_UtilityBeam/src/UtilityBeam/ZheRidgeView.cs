@@ -344,8 +344,8 @@ namespace UtilityBeam
                     // The second entry, -2, sends later edits to the hanging bar handler in
                     // ReceiveInput. The third entry picks the field and the last entry is the bar
                     // index.
-                    a.EditText(new object[] { 0, -2, 0, Line.ne3Vyf0GC1.ToString(), i });
-                    Geometry.DrawLineString(a, Line.ne3Vyf0GC1.RepString, LGPts[1], LGPts[2], 150, 10, VerClass.EffectiveScale());
+                    a.EditText(new object[] { 0, -2, 0, Line.Length.ToString(), i });
+                    Geometry.DrawLineString(a, Line.Length.RepString, LGPts[1], LGPts[2], 150, 10, VerClass.EffectiveScale());
                 }
                 a.EditText(new object[] { 0, -2, 1, Line.NBAVofUBpy(), i });
                 var ptt = p1.Mid(p2).To3d();
@@ -451,7 +451,7 @@ namespace UtilityBeam
                 if (BottomBars == null || BottomBars.Count == 0)
                 {
                     var ll = string.Format(EnumHelper.GetDescription(CalcType.DJ), BeiZhu);
-                    VerClass.CurrentSelection.M8KPGcKyWG(ll, LogType.Warning);
+                    VerClass.CurrentSelection.AddWarning(ll, LogType.Warning);
                 }
             }
             //跨左腰
@@ -468,7 +468,7 @@ namespace UtilityBeam
                 if (Stirrups == null)
                 {
                     var ll = string.Format(EnumHelper.GetDescription(CalcType.GJ), BeiZhu);
-                    VerClass.CurrentSelection.M8KPGcKyWG(ll, LogType.Warning);
+                    VerClass.CurrentSelection.AddWarning(ll, LogType.Warning);
                 }
             }
         }
@@ -498,7 +498,7 @@ namespace UtilityBeam
                         if (TopBars == null || TopBars.Count == 0)
                         {
                             var ll = string.Format(EnumHelper.GetDescription(CalcType.MJ), BeiZhu);
-                            VerClass.CurrentSelection.M8KPGcKyWG(ll, LogType.Warning);
+                            VerClass.CurrentSelection.AddWarning(ll, LogType.Warning);
                         }
                         return;
                     }
@@ -515,7 +515,7 @@ namespace UtilityBeam
                     if (RightBars == null || RightBars.Count == 0)
                     {
                         var ll = string.Format(EnumHelper.GetDescription(CalcType.MJ), BeiZhu);
-                        VerClass.CurrentSelection.M8KPGcKyWG(ll, LogType.Warning);
+                        VerClass.CurrentSelection.AddWarning(ll, LogType.Warning);
                     }
                     return;
                 }
@@ -538,7 +538,7 @@ namespace UtilityBeam
             if (LeftPillar != null && RightPillar != null)
             {
                 bool KSuoJin = false, KSuoJin2 = false;
-                if (beam.view.gPKCJTopKt == BeamType.框架梁)
+                if (beam.view.BeamType == BeamType.框架梁)
                 {
                     KSuoJin = BeamSettings.GeometryHelpers.Setup.MJ_ZhiZuoYanShen && LeftPillar != null && LeftPillar.LeftRidge == null;
                     KSuoJin2 = BeamSettings.GeometryHelpers.Setup.MJ_ZhiZuoYanShen && RightPillar != null && RightPillar.RightRidge == null;
@@ -553,11 +553,11 @@ namespace UtilityBeam
 
                 int L长度;
                 if (KSuoJin) L长度 = KuaMidLenght / 5;
-                else L长度 = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(1, 切筋Panduan_L, _MaxLen + 5, W, H, FF_L[0][0].JBT.Pair);
+                else L长度 = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(1, 切筋Panduan_L, _MaxLen + 5, W, H, FF_L[0][0].Key.Pair);
 
                 int R长度;
                 if (KSuoJin2) R长度 = KuaMidLenght / 5;
-                else R长度 = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(1, 切筋Panduan_R, _MaxLen + 5, W, H, FF_R[0][0].JBT.Pair);
+                else R长度 = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(1, 切筋Panduan_R, _MaxLen + 5, W, H, FF_R[0][0].Key.Pair);
 
                 //平法满足条件
                 if (!(L长度 + R长度 < _MaxLen))
@@ -573,11 +573,11 @@ namespace UtilityBeam
                         F_R = FF_R.Count > i ? FF_R[i] : new BeamLayer();
 
                         if (KSuoJin) CM_Len = KuaMidLenght / 5;
-                        else CM_Len = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(i + 1, 切筋Panduan_L, _MaxLen + 5, W, H, F_L.Count <= 0 ? default(JB_ZJ) : F_L[0].JBT.Pair);
+                        else CM_Len = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(i + 1, 切筋Panduan_L, _MaxLen + 5, W, H, F_L.Count <= 0 ? default(JB_ZJ) : F_L[0].Key.Pair);
                         L长度 = CM_Len;
 
                         if (KSuoJin2) CM_Len = KuaMidLenght / 5;
-                        else CM_Len = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(i + 1, 切筋Panduan_R, _MaxLen + 5, W, H, F_R.Count <= 0 ? default(JB_ZJ) : F_R[0].JBT.Pair);
+                        else CM_Len = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(i + 1, 切筋Panduan_R, _MaxLen + 5, W, H, F_R.Count <= 0 ? default(JB_ZJ) : F_R[0].Key.Pair);
                         R长度 = CM_Len;
                         // The middle text for this row is dropped, because the joined rows replace
                         // it.
@@ -650,7 +650,7 @@ namespace UtilityBeam
                 (RightBars == null || RightBars.Count == 0))
             {
                 var ll = string.Format(EnumHelper.GetDescription(CalcType.MJ), BeiZhu);
-                VerClass.CurrentSelection.M8KPGcKyWG(ll, LogType.Warning);
+                VerClass.CurrentSelection.AddWarning(ll, LogType.Warning);
             }
         }
 
@@ -791,7 +791,7 @@ namespace UtilityBeam
             bool KSuoJin = false, KSuoJin2 = false;
             // For a framed beam with MJ_ZhiZuoYanShen on, an end whose pillar has no beam on its
             // far side gets span / 5 as its length, for example 1200 for 6000.
-            if (beam.view.gPKCJTopKt == BeamType.框架梁)
+            if (beam.view.BeamType == BeamType.框架梁)
             {
                 KSuoJin = BeamSettings.GeometryHelpers.Setup.MJ_ZhiZuoYanShen && LeftPillar != null && LeftPillar.LeftRidge == null;
                 KSuoJin2 = BeamSettings.GeometryHelpers.Setup.MJ_ZhiZuoYanShen && RightPillar != null && RightPillar.RightRidge == null;
@@ -815,24 +815,24 @@ namespace UtilityBeam
                     {
                         if (line.Item1[0] == null)
                         {
-                            JiaL = BeamSettings.GeometryHelpers.Setup.GetJiaLiJin(beam.view.gPKCJTopKt, new LayerKey(line.Item1[1].m1tlEfmbvg, (int)line.Item1[1].UwGlhmX0hR));
+                            JiaL = BeamSettings.GeometryHelpers.Setup.GetJiaLiJin(beam.view.BeamType, new LayerKey(line.Item1[1].Spec, (int)line.Item1[1].UwGlhmX0hR));
                         }
                         if (line.Item1[2] == null)
                         {
-                            JiaR = BeamSettings.GeometryHelpers.Setup.GetJiaLiJin(beam.view.gPKCJTopKt, new LayerKey(line.Item1[1].m1tlEfmbvg, (int)line.Item1[1].qtql7B6inJ));
+                            JiaR = BeamSettings.GeometryHelpers.Setup.GetJiaLiJin(beam.view.BeamType, new LayerKey(line.Item1[1].Spec, (int)line.Item1[1].qtql7B6inJ));
                         }
                     }
                     //获取钢筋规格
                     JB_ZJ BaoHuLen = default(JB_ZJ);
                     if (line.Item1 != null)
                     {
-                        foreach (var f in line.Item1) if (f != null) { BaoHuLen = f.m1tlEfmbvg; break; }
+                        foreach (var f in line.Item1) if (f != null) { BaoHuLen = f.Spec; break; }
                     }
                     int MaxLen0 = (KSuoJin ? KuaMidLenght / 5 : BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(Index, 切筋Panduan_L, MaxLen, Width, Height, BaoHuLen)) - JiaL;
                     int MaxLen1 = (KSuoJin2 ? KuaMidLenght / 5 : BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(Index, 切筋Panduan_R, MaxLen, Width, Height, BaoHuLen)) - JiaR;
                     // A template bar at offset 0 is laid on the centerline, and its two cut
                     // positions give the perpendicular lines line3 and line4.
-                    BeamSegment line1 = new BeamSegment() { CQXjSjkbjX = new List<GangJinPoint> { new GangJinPoint(0, 0) } };
+                    BeamSegment line1 = new BeamSegment() { Points = new List<GangJinPoint> { new GangJinPoint(0, 0) } };
                     ExpandToPolyline(line1, lines);
                     // With a free end, the free end takes the cover plus the ContractionAllowance
                     // for each row after the first, and the other end takes the rest. Example: 25
@@ -855,13 +855,13 @@ namespace UtilityBeam
                     L1.JXWlpJqRaa(MaxLen1, false);
                     // If either cut leaves fewer than two points, there is no usable cut line, and
                     // the group is skipped.
-                    if (line1.CQXjSjkbjX.Count < 2) continue;
-                    Line2d line3 = new Line2d(line1.FKalWfyqP4(0).To2d(), (line1.FKalWfyqP4(0).To2d() - line1.FKalWfyqP4(1).To2d()).Rotate90());
-                    if (L1.CQXjSjkbjX.Count < 2)
+                    if (line1.Points.Count < 2) continue;
+                    Line2d line3 = new Line2d(line1.GetPoint(0).To2d(), (line1.GetPoint(0).To2d() - line1.GetPoint(1).To2d()).Rotate90());
+                    if (L1.Points.Count < 2)
                     {
                         continue;
                     }
-                    Line2d line4 = new Line2d(L1.FKalWfyqP4(-1).To2d(), (L1.FKalWfyqP4(-2).To2d() - L1.FKalWfyqP4(-1).To2d()).Rotate90());
+                    Line2d line4 = new Line2d(L1.GetPoint(-1).To2d(), (L1.GetPoint(-2).To2d() - L1.GetPoint(-1).To2d()).Rotate90());
                     BeamSegment nLine = null;
                     // A type-0 group keeps its left bar. It runs through to the end when it has a
                     // middle bar or its length reaches the span, and is otherwise cut at line3.
@@ -985,7 +985,7 @@ namespace UtilityBeam
                     ExpandToPolyline(f, lines);
                     if (!ExistZhuZuo)
                     {
-                        var K_Line = new BeamSegment() { CQXjSjkbjX = new List<GangJinPoint> { new GangJinPoint(0, 0) } };
+                        var K_Line = new BeamSegment() { Points = new List<GangJinPoint> { new GangJinPoint(0, 0) } };
                         ExpandToPolyline(K_Line, lines);
 
                         // A free end trims each bottom bar 50 per row from that end, for example
@@ -993,13 +993,13 @@ namespace UtilityBeam
                         if (LeftPillar == null)
                         {
                             K_Line.OEElylQuwF(f.rxMlixkZLt * 50, false);
-                            var _Line = new Line2d(K_Line.FKalWfyqP4(0).To2d(), (K_Line.FKalWfyqP4(0).To2d() - K_Line.FKalWfyqP4(1).To2d()).Rotate90());
+                            var _Line = new Line2d(K_Line.GetPoint(0).To2d(), (K_Line.GetPoint(0).To2d() - K_Line.GetPoint(1).To2d()).Rotate90());
                             f.cpvlqPx6m4(_Line, false);
                         }
                         else
                         {
                             K_Line.JXWlpJqRaa(f.rxMlixkZLt * 50, false);
-                            var _Line = new Line2d(K_Line.FKalWfyqP4(-1).To2d(), (K_Line.FKalWfyqP4(-2).To2d() - K_Line.FKalWfyqP4(-1).To2d()).Rotate90());
+                            var _Line = new Line2d(K_Line.GetPoint(-1).To2d(), (K_Line.GetPoint(-2).To2d() - K_Line.GetPoint(-1).To2d()).Rotate90());
                             f.hOBlBnHpJ5(_Line, false);
                         }
                     }
@@ -1016,19 +1016,19 @@ namespace UtilityBeam
 
                     if (!ExistZhuZuo)
                     {
-                        var K_Line = new BeamSegment() { CQXjSjkbjX = new List<GangJinPoint> { new GangJinPoint(0, 0) } };
+                        var K_Line = new BeamSegment() { Points = new List<GangJinPoint> { new GangJinPoint(0, 0) } };
                         ExpandToPolyline(K_Line, lines);
 
                         if (LeftPillar == null)
                         {
                             K_Line.OEElylQuwF(50, false);
-                            var _Line = new Line2d(K_Line.FKalWfyqP4(0).To2d(), (K_Line.FKalWfyqP4(0).To2d() - K_Line.FKalWfyqP4(1).To2d()).Rotate90());
+                            var _Line = new Line2d(K_Line.GetPoint(0).To2d(), (K_Line.GetPoint(0).To2d() - K_Line.GetPoint(1).To2d()).Rotate90());
                             f.cpvlqPx6m4(_Line, false);
                         }
                         else
                         {
                             K_Line.JXWlpJqRaa(50, false);
-                            var _Line = new Line2d(K_Line.FKalWfyqP4(-1).To2d(), (K_Line.FKalWfyqP4(-2).To2d() - K_Line.FKalWfyqP4(-1).To2d()).Rotate90());
+                            var _Line = new Line2d(K_Line.GetPoint(-1).To2d(), (K_Line.GetPoint(-2).To2d() - K_Line.GetPoint(-1).To2d()).Rotate90());
                             f.hOBlBnHpJ5(_Line, false);
                         }
                     }
@@ -1045,15 +1045,15 @@ namespace UtilityBeam
         private static void ExpandToPolyline(BeamSegment a, List<Point2d[]> points)
         {
             //替代位置
-            if (a.CQXjSjkbjX.Count == 1)
+            if (a.Points.Count == 1)
             {
-                var ss = Utility.OffsetPolyline(points[2], a.FKalWfyqP4(0).Y, 1).ToList();
+                var ss = Utility.OffsetPolyline(points[2], a.GetPoint(0).Y, 1).ToList();
                 var nLine1 = new Line2d(points[0][0], points[1][0]);
                 var nLine2 = new Line2d(points[0].Last(), points[1].Last());
                 ss[0] = nLine1.IntersectPoint(new Line2d(ss[1], ss[0]));
                 ss[ss.Count - 1] = nLine2.IntersectPoint(new Line2d(ss[ss.Count - 2], ss[ss.Count - 1]));
-                int Z = a.FKalWfyqP4(0).Z;
-                a.CQXjSjkbjX = ss.Select(s => new GangJinPoint(s.X, s.Y, Z)).ToList();
+                int Z = a.GetPoint(0).Z;
+                a.Points = ss.Select(s => new GangJinPoint(s.X, s.Y, Z)).ToList();
             }
         }
 
@@ -1084,16 +1084,16 @@ namespace UtilityBeam
 
             List<BeamSegment> Zlist = list.Where(a => a.rxMlixkZLt == 1).ToList();
             //取第一排第一根筋的起点作为基准
-            Point2d basePt = Zlist[0].FKalWfyqP4(0).To2d();
+            Point2d basePt = Zlist[0].GetPoint(0).To2d();
 
             //钢筋方向的垂直向量
-            var Wzv = (Zlist[0].FKalWfyqP4(1) - Zlist[0].FKalWfyqP4(0));
+            var Wzv = (Zlist[0].GetPoint(1) - Zlist[0].GetPoint(0));
 
             var vtor = Wzv.To2d(); vtor = vtor.Normal();
             var vr = vtor.Rotate90();
             // First-row bars are ordered across the beam. Their index in this order is checked
             // against the SpreadIndices result.
-            Zlist = Zlist.OrderBy(f => (f.FKalWfyqP4(0).To2d() - basePt) * vr).ToList();
+            Zlist = Zlist.OrderBy(f => (f.GetPoint(0).To2d() - basePt) * vr).ToList();
 
             //取断筋位置
             var DXD = Assist.SpreadIndices(Zlist.Count, beam.Ring.Zhi);
@@ -1161,7 +1161,7 @@ namespace UtilityBeam
                 switch (xtlType)
                 {
                     case BeamXTLType.直勾:
-                        xLen = BeamSettings.GeometryHelpers.Setup.Xtl_WanGouLen(GarvoriaZheForm.CurrentView.gPKCJTopKt, f.m1tlEfmbvg, Z, section.Width);
+                        xLen = BeamSettings.GeometryHelpers.Setup.Xtl_WanGouLen(GarvoriaZheForm.CurrentView.BeamType, f.Spec, Z, section.Width);
                         hook.AddAdjusted(90, xLen, BeamGangJinType.上部筋);
                         break;
                     case BeamXTLType.双直勾:
@@ -1177,19 +1177,19 @@ namespace UtilityBeam
                         hook.AddAdjusted(90, xLen, BeamGangJinType.上部筋);
                         hook.Add(-90, BeamSettings.GeometryHelpers.Setup.MJ_0_Height_Bottom);
                         hook.Add(-90, xLen - 70);
-                        hook.Add(90, 20 * (int)f.m1tlEfmbvg.ZJ);
+                        hook.Add(90, 20 * (int)f.Spec.ZJ);
                         break;
                     case BeamXTLType.四斜勾:
                         int lH = BeamSettings.GeometryHelpers.Setup.ComputeSpan(Z, angle);
                         hook.AddAdjusted(90, xLen, BeamGangJinType.上部筋);
                         hook.Add(-90, BeamSettings.GeometryHelpers.Setup.MJ_0_Height_Bottom);
                         hook.Add(-angle, lH);
-                        hook.Add(angle, BeamSettings.GeometryHelpers.RoundToTenth((ZJ)20 * f.m1tlEfmbvg.ZJ));
+                        hook.Add(angle, BeamSettings.GeometryHelpers.RoundToTenth((ZJ)20 * f.Spec.ZJ));
                         break;
                     case BeamXTLType.负筋下弯:
                         int lH1 = BeamSettings.GeometryHelpers.Setup.ComputeSpan(Z, angle);
                         hook.AddAdjusted(angle, lH1, BeamGangJinType.上部筋);
-                        hook.Add(angle, BeamSettings.GeometryHelpers.RoundToTenth((ZJ)10 * f.m1tlEfmbvg.ZJ));
+                        hook.Add(angle, BeamSettings.GeometryHelpers.RoundToTenth((ZJ)10 * f.Spec.ZJ));
                         break;
                 }
                 if (xtlType == BeamXTLType.负筋下弯)
@@ -1197,10 +1197,10 @@ namespace UtilityBeam
                     var WW = Points();
                     Vector2d vv;
                     Line2d Line;
-                    BeamSegment B1 = new BeamSegment() { CQXjSjkbjX = new List<GangJinPoint> { new GangJinPoint(0, 0) } };
+                    BeamSegment B1 = new BeamSegment() { Points = new List<GangJinPoint> { new GangJinPoint(0, 0) } };
                     ExpandToPolyline(B1, WW);
 
-                    int V_Len = BeamSettings.GeometryHelpers.RoundToTenth((ZJ)10 * f.m1tlEfmbvg.ZJ);
+                    int V_Len = BeamSettings.GeometryHelpers.RoundToTenth((ZJ)10 * f.Spec.ZJ);
 
                     int V_Len2 = BeamSettings.GeometryHelpers.Setup.ComputeSpan(Z, angle, false) + V_Len + BeamSettings.GeometryHelpers.Setup.CY_XTLBaoHuCeng + (f.rxMlixkZLt - 1) * BeamSettings.GeometryHelpers.Setup.ContractionAllowance;
 
@@ -1216,16 +1216,16 @@ namespace UtilityBeam
                     if (is_Left)
                     {
                         B1.JXWlpJqRaa(V_MaxLen, true);
-                        var P1 = B1.FKalWfyqP4(0).To2d();
-                        vv = B1.FKalWfyqP4(0).To2d() - B1.FKalWfyqP4(1).To2d();
+                        var P1 = B1.GetPoint(0).To2d();
+                        vv = B1.GetPoint(0).To2d() - B1.GetPoint(1).To2d();
                         Line = new Line2d(P1, vv.Rotate90());//新对象打断处理
                         f.hOBlBnHpJ5(Line, true);
                     }
                     else
                     {
                         B1.OEElylQuwF(V_MaxLen, false);
-                        var P1 = B1.FKalWfyqP4(0).To2d();
-                        vv = B1.FKalWfyqP4(0).To2d() - B1.FKalWfyqP4(1).To2d();
+                        var P1 = B1.GetPoint(0).To2d();
+                        vv = B1.GetPoint(0).To2d() - B1.GetPoint(1).To2d();
                         Line = new Line2d(P1, vv.Rotate90());//新对象打断处理
                         f.cpvlqPx6m4(Line, true);
                     }
@@ -1254,20 +1254,20 @@ namespace UtilityBeam
             {
                 if (CollList.IndexOf(f) > -1) continue;//已处理
                 //点数不足的钢筋不绘制
-                if (f.CQXjSjkbjX.Count < 2)
+                if (f.Points.Count < 2)
                     continue;
                 PingGangJinView GangL = null;
                 // Duplicate points are removed before the view is built.
-                var points = GangJinPoint.SimplifyPoints(f.CQXjSjkbjX, false);//去掉重复
+                var points = GangJinPoint.SimplifyPoints(f.Points, false);//去掉重复
                 switch (a)
                 {
                     case BeamGangJinType.上部筋:
-                        GangL = new PingGangJinView(points.ToArray(), f.rxMlixkZLt - 1, a, new LayerKey(f.m1tlEfmbvg.JB, f.m1tlEfmbvg.ZJ, 0), f.mAxjYhInRR);
+                        GangL = new PingGangJinView(points.ToArray(), f.rxMlixkZLt - 1, a, new LayerKey(f.Spec.JB, f.Spec.ZJ, 0), f.mAxjYhInRR);
                         GangL.startHookModel = f.htlj1wS6U5;
                         GangL.endHookModel = f.xEBj0sm65p;
                         break;
                     case BeamGangJinType.下部筋:
-                        GangL = new PingGangJinView(points.ToArray(), f.rxMlixkZLt - 1, a, new LayerKey(f.m1tlEfmbvg.JB, f.m1tlEfmbvg.ZJ, 0), f.mAxjYhInRR);
+                        GangL = new PingGangJinView(points.ToArray(), f.rxMlixkZLt - 1, a, new LayerKey(f.Spec.JB, f.Spec.ZJ, 0), f.mAxjYhInRR);
                         // Bottom bars are moved down by QT_FuShiJianJun for each row.
                         GangL.MovePoint = new Point3d(0, -BeamSettings.GeometryHelpers.Setup.QT_FuShiJianJun * f.rxMlixkZLt, 0);
                         GangL.startHookModel = f.htlj1wS6U5;
@@ -1279,7 +1279,7 @@ namespace UtilityBeam
                         // are number 1 on each side, and rows 3 and 4 are number 2.
                         int NNum = f.rxMlixkZLt / 2;
                         if (f.rxMlixkZLt % 2 == 1) { je = BeamGangJinType.左腰筋; NNum++; }
-                        GangL = new PingGangJinView(points.ToArray(), NNum, je, new LayerKey(f.m1tlEfmbvg.JB, f.m1tlEfmbvg.ZJ, (int)f.UwGlhmX0hR), f.mAxjYhInRR);
+                        GangL = new PingGangJinView(points.ToArray(), NNum, je, new LayerKey(f.Spec.JB, f.Spec.ZJ, (int)f.UwGlhmX0hR), f.mAxjYhInRR);
                         GangL.MovePoint = new Point3d(0, -BeamSettings.GeometryHelpers.Setup.QT_FuShiJianJun * f.rxMlixkZLt, 0);
                         GangL.startHookModel = f.htlj1wS6U5;
                         GangL.endHookModel = f.xEBj0sm65p;
@@ -1367,31 +1367,31 @@ namespace UtilityBeam
                 else list = ListData.Where(s => s.rxMlixkZLt == pai).ToList();
                 if (list.Count >= 2)
                 {
-                    GangJinPoint start = list[0].FKalWfyqP4(0);
-                    Vector2d aDirection = (list[1].FKalWfyqP4(0) - start).To2d().Normal();
+                    GangJinPoint start = list[0].GetPoint(0);
+                    Vector2d aDirection = (list[1].GetPoint(0) - start).To2d().Normal();
                     // Bars in a row are ordered across the beam by projecting their start points
                     // on the line from the first bar's start to the second's. First and last in
                     // the checks below refer to this order.
-                    list = list.OrderBy(f => (f.FKalWfyqP4(0) - start).To2d() * aDirection).ToList();
+                    list = list.OrderBy(f => (f.GetPoint(0) - start).To2d() * aDirection).ToList();
                     var breakList = new List<Tuple<BeamSegment, List<int[]>>>();
                     for (int o = 0; o < list.Count; o++)
                     {
                         BeamSegment p = list[o];
-                        if (p.CQXjSjkbjX.Count < 3) continue;
+                        if (p.Points.Count < 3) continue;
                         // Only bars with 3 or more points, an ImSj4nW6fq of 0 and an end set to 结束
                         // are broken.
                         if ((int)p.ImSj4nW6fq != 0 || p.JxcjKYx0f1 != ToolWeiZhiEnum.结束) continue;
                         List<int[]> breakData = new List<int[]>();
                         int startIdx = 0;
                         int side = -1;
-                        for (int w = 1; w < p.CQXjSjkbjX.Count - 1; w++)
+                        for (int w = 1; w < p.Points.Count - 1; w++)
                         {
                             // Vertices on arcs, where the bulge of this or the previous point is
                             // over 2, are never break points.
-                            if (Math.Abs(p.FKalWfyqP4(w).Bulge) > 2 || Math.Abs(p.FKalWfyqP4(w - 1).Bulge) > 2) continue;
-                            Point2d prev = p.FKalWfyqP4(w - 1).To2d();
-                            Point2d cur = p.FKalWfyqP4(w).To2d();
-                            Point2d next = p.FKalWfyqP4(w + 1).To2d();
+                            if (Math.Abs(p.GetPoint(w).Bulge) > 2 || Math.Abs(p.GetPoint(w - 1).Bulge) > 2) continue;
+                            Point2d prev = p.GetPoint(w - 1).To2d();
+                            Point2d cur = p.GetPoint(w).To2d();
+                            Point2d next = p.GetPoint(w + 1).To2d();
                             Vector2d v1 = (prev - cur).Normal();
                             Vector2d v2 = (next - cur).Normal();
                             // A straight run measures 180 degrees, so only bends sharper than
@@ -1408,7 +1408,7 @@ namespace UtilityBeam
                         }
                         // A closing piece is added only after at least one break. Example: one
                         // bend at vertex 2 of 4 points gives {0,2,-1,t} and {2,4,t,-1}.
-                        if (startIdx != 0) breakData.Add(new int[] { startIdx, p.CQXjSjkbjX.Count, side, -1 });
+                        if (startIdx != 0) breakData.Add(new int[] { startIdx, p.Points.Count, side, -1 });
                         if (breakData.Count > 0) breakList.Add(new Tuple<BeamSegment, List<int[]>>(p, breakData));
                     }
                     // Breaks are applied after the whole row is scanned, because ApplyBreaks
@@ -1442,7 +1442,7 @@ namespace UtilityBeam
             List<Point2d> side0 = Utility.OffsetPolyline(centerLine, _W / 2 - cover[0], 0).ToList();
             List<Point2d> side1 = Utility.OffsetPolyline(centerLine, cover[0] - _W / 2, 0).ToList();
             int presetLen = 0;
-            int anchorLen = BeamSettings.GeometryHelpers.Setup.ComputeInnerLength(GarvoriaZheForm.CurrentView.gPKCJTopKt, f.m1tlEfmbvg);
+            int anchorLen = BeamSettings.GeometryHelpers.Setup.ComputeInnerLength(GarvoriaZheForm.CurrentView.BeamType, f.Spec);
             // With SideRebarStart on, the ComputeInnerLength result is kept for the hook length.
             // The straight-run limit becomes 30 times the beam width, for example 9000 for a width
             // of 300.
@@ -1474,17 +1474,17 @@ namespace UtilityBeam
                 if (d[2] != -1)
                 {
                     var Ps = d[2] == 0 ? side0 : side1;
-                    Line2d L1 = new Line2d(Af.FKalWfyqP4(0).To2d(), Af.FKalWfyqP4(1).To2d());
+                    Line2d L1 = new Line2d(Af.GetPoint(0).To2d(), Af.GetPoint(1).To2d());
                     // Finds where the piece's first leg meets the inset side line near the
                     // original break vertex.
-                    Line2d L2 = BeamSettings.GeometryHelpers.FindClosestIntersection(Ps, f.FKalWfyqP4(d[0] + 1).To2d(), f.FKalWfyqP4(d[0]).To2d());
-                    Point2d PT = L1.IntersectPoint(L2); double LL = (PT - Af.FKalWfyqP4(0).To2d()).Length();
+                    Line2d L2 = BeamSettings.GeometryHelpers.FindClosestIntersection(Ps, f.GetPoint(d[0] + 1).To2d(), f.GetPoint(d[0]).To2d());
+                    Point2d PT = L1.IntersectPoint(L2); double LL = (PT - Af.GetPoint(0).To2d()).Length();
                     // If the side lies at least the straight-run length away, the piece is only
                     // extended back by that length and gets no hook.
-                    if (LL >= anchorLen - 1) Af.kEZlC3jr0u(0, Af.FKalWfyqP4(0) - L1.Vector.To3d() * anchorLen); //说明没有碰到外边
+                    if (LL >= anchorLen - 1) Af.kEZlC3jr0u(0, Af.GetPoint(0) - L1.Vector.To3d() * anchorLen); //说明没有碰到外边
                     else
                     {
-                        Af.kEZlC3jr0u(0, new GangJinPoint(PT.X, PT.Y, Af.FKalWfyqP4(0).Z));
+                        Af.kEZlC3jr0u(0, new GangJinPoint(PT.X, PT.Y, Af.GetPoint(0).Z));
                         Af.htlj1wS6U5 = new HookModel();
                         Af.pLhlUaZ3ew(true);
                         Af.htlj1wS6U5.PlaneNormal = new Vector3d(0, 0, -1);
@@ -1496,29 +1496,29 @@ namespace UtilityBeam
                         Vector2d yy1 = L1.Vector + (L2.Vector.R());
                         if (urn == -90 && mC1 > 0) urn = 90; else if ((yy1.X > 0 || yy1.Y > 0) && mC1 > 0) urn = -urn;
 
-                        Af.htlj1wS6U5.Add(urn, BeamSettings.GeometryHelpers.Setup.ComputeOuterLength(presetLen != 0 ? presetLen : anchorLen, LL, f.m1tlEfmbvg));
+                        Af.htlj1wS6U5.Add(urn, BeamSettings.GeometryHelpers.Setup.ComputeOuterLength(presetLen != 0 ? presetLen : anchorLen, LL, f.Spec));
                     }
 
                 }
                 if (d[3] != -1)
                 {
                     var Ps = d[3] == 0 ? side0 : side1;
-                    Line2d L1 = new Line2d(Af.FKalWfyqP4(-1).To2d(), Af.FKalWfyqP4(-2).To2d());
-                    Line2d L2 = BeamSettings.GeometryHelpers.FindClosestIntersection(Ps, f.FKalWfyqP4(d[1] - 1).To2d(), f.FKalWfyqP4(d[1]).To2d());
-                    Point2d PT = L1.IntersectPoint(L2); double LL = (PT - Af.FKalWfyqP4(-1).To2d()).Length();
+                    Line2d L1 = new Line2d(Af.GetPoint(-1).To2d(), Af.GetPoint(-2).To2d());
+                    Line2d L2 = BeamSettings.GeometryHelpers.FindClosestIntersection(Ps, f.GetPoint(d[1] - 1).To2d(), f.GetPoint(d[1]).To2d());
+                    Point2d PT = L1.IntersectPoint(L2); double LL = (PT - Af.GetPoint(-1).To2d()).Length();
                     // This is the same rule for the end of the piece. There the angle is measured
                     // as 180 minus the angle between the vectors.
-                    if (LL >= anchorLen - 1) Af.kEZlC3jr0u(-1, Af.FKalWfyqP4(-1) - L1.Vector.To3d() * anchorLen); //说明没有碰到外边
+                    if (LL >= anchorLen - 1) Af.kEZlC3jr0u(-1, Af.GetPoint(-1) - L1.Vector.To3d() * anchorLen); //说明没有碰到外边
                     else
                     {
-                        Af.kEZlC3jr0u(-1, new GangJinPoint(PT.X, PT.Y, Af.FKalWfyqP4(0).Z));
+                        Af.kEZlC3jr0u(-1, new GangJinPoint(PT.X, PT.Y, Af.GetPoint(0).Z));
                         Af.xEBj0sm65p = new HookModel();
                         Af.IwtlgvjgvZ(true);
                         var mC1 = L1.Vector % L2.Vector.R();
                         int urn = 180 - BeamSettings.GeometryHelpers.RoundToTenth(StaticDebugClass.ToDegrees(Math.Acos(L1.Vector * L2.Vector)));
                         Vector2d yy1 = L1.Vector + (L2.Vector.R());
                         if (urn == 90 && mC1 > 0) urn = -90; else if ((yy1.X <= 0 || yy1.Y <= 0) && mC1 > 0 && urn != 90) urn = -urn;
-                        Af.xEBj0sm65p.Add(urn, BeamSettings.GeometryHelpers.Setup.ComputeOuterLength(presetLen != 0 ? presetLen : anchorLen, LL, f.m1tlEfmbvg));
+                        Af.xEBj0sm65p.Add(urn, BeamSettings.GeometryHelpers.Setup.ComputeOuterLength(presetLen != 0 ? presetLen : anchorLen, LL, f.Spec));
                     }
                 }
 
@@ -1692,8 +1692,8 @@ namespace UtilityBeam
 
             // The tie width setting is taken off the stirrup width only for the listed beam types.
             // For two of those types the CY_KLTOLLK setting must also be on.
-            if (BeamSettings.GeometryHelpers.Setup.GJ_LL_KouJian != 0 && (beam.view.gPKCJTopKt == BeamType.大跨度 || beam.view.gPKCJTopKt == BeamType.退隔)
-                || ((beam.view.gPKCJTopKt == BeamType.过渡 || beam.view.gPKCJTopKt == BeamType.暗梁) && BeamSettings.GeometryHelpers.Setup.CY_KLTOLLK))//扣除拉筋宽度
+            if (BeamSettings.GeometryHelpers.Setup.GJ_LL_KouJian != 0 && (beam.view.BeamType == BeamType.大跨度 || beam.view.BeamType == BeamType.退隔)
+                || ((beam.view.BeamType == BeamType.过渡 || beam.view.BeamType == BeamType.暗梁) && BeamSettings.GeometryHelpers.Setup.CY_KLTOLLK))//扣除拉筋宽度
             {
                 size.Width -= BeamSettings.GeometryHelpers.Setup.GJ_LL_KouJian;
             }

@@ -610,7 +610,7 @@ namespace UtilityBeam
 
         }
 
-        internal virtual bool IsHit(Grand.Point2d Point)
+        internal virtual bool ContainsPoint(Grand.Point2d Point)
         {
             return false;
         }

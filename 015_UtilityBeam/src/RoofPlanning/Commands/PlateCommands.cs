@@ -441,7 +441,7 @@ namespace RoofPlanning.Commands
 						var axis = reference.Lines[0].vRoate90;
 						// Bars are ordered by their offset from the reference, measured across the
 						// first line's direction. Merging then goes in order across the slab.
-						sideItems.Sort((a, b) => (((a.Lines[0].Sp - reference.Lines[0].Sp).To2d()*axis).CompareTo((b.Lines[0].Sp - reference.Lines[0].Sp).To2d()*axis)));
+						sideItems.Sort((a, b) => (((a.Lines[0].StartPoint - reference.Lines[0].StartPoint).To2d()*axis).CompareTo((b.Lines[0].StartPoint - reference.Lines[0].StartPoint).To2d()*axis)));
 						for (int j = 0; j < sideItems.Count; j++)
 						{
 							var target = sideItems[j];
@@ -733,7 +733,7 @@ namespace RoofPlanning.Commands
 						if (lineIndex == -2)
 							segment = new SegmentLine2d(gangJin.axisPoints[0], gangJin.axisPoints[1]);
 						else
-							segment = new SegmentLine2d(gangJin.Lines[lineIndex].Sp.To2d(), gangJin.Lines[lineIndex].Ep.To2d());
+							segment = new SegmentLine2d(gangJin.Lines[lineIndex].StartPoint.To2d(), gangJin.Lines[lineIndex].EndPoint.To2d());
 						// The pick point is projected onto the segment's unit direction. The
 						// smaller absolute projection chooses the end to change. For example, a
 						// segment from (0,0) to (1000,0) picked at (200,50) gives 200 and -800, so

@@ -85,12 +85,12 @@ namespace UtilityBeam.A常规梁
                     {
                         var s = (ChangGangJinView)e;
                         if (!s.FitsPillars(pillars)) continue;
-                        switch (s.Q3eHZRR1uj())
+                        switch (s.GetCategory())
                         {
                             case BeamGangJinType.上部筋:
                                 // Top bars of the 架立筋 kind go into their own list and are listed
                                 // before the other top bars.
-                                if (s.PUWHpXfnqR == BeamGangJinType.架立筋)
+                                if (s.barType == BeamGangJinType.架立筋)
                                     jins_architect.Add(s);
                                 else
                                     jins_up.Add(s);
@@ -137,12 +137,12 @@ namespace UtilityBeam.A常规梁
                 {
                     DataGridViewRow w = new DataGridViewRow();
                     w.CreateCells(dgvRebars);
-                    var h = d.Q3eHZRR1uj();
-                    w.Cells[0].Value = rowCounter++ + StringResources.StringTable.GetString2(86918) + EnumHelper.GetDescription(d.PUWHpXfnqR)[0].ToString() + "筋";
+                    var h = d.GetCategory();
+                    w.Cells[0].Value = rowCounter++ + StringResources.StringTable.GetString2(86918) + EnumHelper.GetDescription(d.barType)[0].ToString() + "筋";
                     w.Cells[1].Value = d.JBZJ;
-                    w.Cells[2].Value = d.FfkHq3HCN1 == null ? "" : d.FfkHq3HCN1.wBWQogDRov().ToString() ?? "";
+                    w.Cells[2].Value = d.startHook == null ? "" : d.startHook.wBWQogDRov().ToString() ?? "";
                     w.Cells[3].Value = d.HKwHmE4YFw(false).ToString() ?? "";
-                    w.Cells[4].Value = d.WOEHBVi09I == null ? "" : d.WOEHBVi09I.wBWQogDRov().ToString() ?? "";
+                    w.Cells[4].Value = d.endHook == null ? "" : d.endHook.wBWQogDRov().ToString() ?? "";
                     w.Tag = d;
                     dgvRebars.Rows.Add(w);
                     // The row colour comes from the bar's own Color and is set after the row is
@@ -164,7 +164,7 @@ namespace UtilityBeam.A常规梁
                 {
                     DataGridViewRow w = new DataGridViewRow();
                     w.CreateCells(dgvRebars);
-                    var bz = d.ring.RingData.First().uJ0xQQKh0U;
+                    var bz = d.ring.RingData.First().Spec;
                     w.Cells[0].Value = rowCounter++ + "号箍筋";
                     w.Cells[1].Value = bz.JB.ToString() + bz.ToString();
                     w.Cells[2].Value = "";
@@ -297,7 +297,7 @@ namespace UtilityBeam.A常规梁
                     }
                     else if (cell.ColumnIndex == 2)
                     {
-                        var vslast = jin.FfkHq3HCN1 != null ? jin.FfkHq3HCN1.wBWQogDRov() : 0;
+                        var vslast = jin.startHook != null ? jin.startHook.wBWQogDRov() : 0;
                         // A left count of 0 means the bar has none there, so the edit is refused.
                         if (vslast == 0 || (vslast.ToString() ?? "") == str)
                             e = false;
@@ -309,7 +309,7 @@ namespace UtilityBeam.A常规梁
                     }
                     else if (cell.ColumnIndex == 4)
                     {
-                        var vslast = jin.WOEHBVi09I != null ? jin.WOEHBVi09I.wBWQogDRov() : 0;
+                        var vslast = jin.endHook != null ? jin.endHook.wBWQogDRov() : 0;
                         if (vslast == 0 || (vslast.ToString() ?? "") == str)
                             e = false;
                         else
@@ -327,9 +327,9 @@ namespace UtilityBeam.A常规梁
                     if (cell.ColumnIndex == 3)
                         vs = jin.HKwHmE4YFw(false);
                     else if (cell.ColumnIndex == 2)
-                        vs = jin.FfkHq3HCN1 != null ? jin.FfkHq3HCN1.wBWQogDRov() : 0;
+                        vs = jin.startHook != null ? jin.startHook.wBWQogDRov() : 0;
                     else if (cell.ColumnIndex == 4)
-                        vs = jin.WOEHBVi09I != null ? jin.WOEHBVi09I.wBWQogDRov() : 0;
+                        vs = jin.endHook != null ? jin.endHook.wBWQogDRov() : 0;
                     // A zero count is shown as blank.
                     row.Cells[cell.ColumnIndex].Value = vs != 0 ? vs.ToString() ?? "" : "";
                 }
