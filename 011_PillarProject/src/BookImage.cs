@@ -4,7 +4,7 @@ using System.Linq;
 using Grand;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using OutBook;
+using static PillarProject.OutBook;
 using Forming;
 using PillarOper;
 

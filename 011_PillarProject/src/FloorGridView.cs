@@ -1,6 +1,6 @@
 using Grand;
 using PillarOper;
-using PillarOper.ShapeWare;
+using static PillarOper.ShapeWare;
 using Snow;
 using System;
 using System.Collections.Generic;

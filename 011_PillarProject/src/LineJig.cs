@@ -6,6 +6,12 @@ namespace PillarProject
 {
 	internal class LineJig : DrawJig
 	{
+		/// <summary>The rectangle's fixed corner.</summary>
+		internal LineJig(Point2d pt)
+		{
+			mPt = pt;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void WorldDraw(Point3d pt, Geometry g)
 		{

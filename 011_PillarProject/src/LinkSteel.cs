@@ -4,7 +4,6 @@ using System.Linq;
 using Grand;
 using PillarProject;
 using PillarOper;
-using PillarForm;
 
 namespace PillarProject
 {
@@ -78,7 +77,7 @@ namespace PillarProject
             mStickLevel = lev + se.mDisFloor;
             mY = se.Floor.Level + se.mDisFloor + steel.DisBot;
             mLength = steel.GetLength(se);
-            mLength=Rounding.Round(mLength,FloorGridView.mChangDuRound);
+            mLength=Rounding.Round(mLength,PillarForm.FloorGridView.mChangDuRound);
             
             mJb = steel.JB;
             SetColor((int)mJb.ZJ);
@@ -238,7 +237,7 @@ namespace PillarProject
             if (mSteel == null)
                 return;
             int sy = mStickY;
-            int[] g = FloorGridView.GetJieTouData(sy, mJb, mSteel.DisBot, mSteel.ChaLen, mSteel.BotGou, mSteel.TopGou);
+            int[] g = PillarForm.FloorGridView.GetJieTouData(sy, mJb, mSteel.DisBot, mSteel.ChaLen, mSteel.BotGou, mSteel.TopGou);
             mChaLength = g[0];
             mOrignChaLen = mChaLength;
             mBotGou = g[1];

@@ -119,6 +119,12 @@ namespace PillarProject
             /// it.
             /// </summary>
             internal int mArrayNum,mIndex,mGripNum;
+
+            /// <summary>Grip of bar index of the array arrayNum.</summary>
+            internal SteelGrip(Grand.Pointf pt, int arrayNum, int index, int gripNum) : base(pt, null)
+            {
+                mArrayNum = arrayNum; mIndex = index; mGripNum = gripNum;
+            }
         }
 
         protected override void GetGrips(List<Forming.Grip> gs)

@@ -116,15 +116,15 @@ namespace PillarProject
             // Row 0 is skipped because it has no floor behind it.
             if( e.RowIndex > 0 && e.ColumnIndex == -1 && gridView[e.RowIndex].Ents.Count > 0 )
             {
-                e.Graphics.DrawImage( Resources.qigetupian, pt.X - 8, pt.Y - 8 );
+                e.Graphics.DrawImage( Properties.Resources.qigetupian, pt.X - 8, pt.Y - 8 );
             }
             if( e.RowIndex == 0 && e.ColumnIndex == -1 )
             {
-                e.Graphics.DrawImage( Resources.jiahao, pt.X - 8, pt.Y - 8 );
+                e.Graphics.DrawImage( Properties.Resources.jiahao, pt.X - 8, pt.Y - 8 );
             }
             else if( e.RowIndex == height && e.ColumnIndex == -1 && e.RowIndex > 0 )
             {
-                e.Graphics.DrawImage( Resources.qiege, pt.X - 8, pt.Y - 8 );
+                e.Graphics.DrawImage( Properties.Resources.qiege, pt.X - 8, pt.Y - 8 );
             }
             // The cell was already painted by e.Paint above, so default painting is suppressed to
             // keep the icons.

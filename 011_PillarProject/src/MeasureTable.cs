@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Snow;
 using Grand;
 using Forming;
+using Editor = Snow.Editor;
 using System.IO;
 
 

@@ -534,6 +534,16 @@ namespace PillarProject
             return PillarOper.Rounding.Round(jietou.GetJieTouLen(zj, GetMaoGuLength(jb), GetLaLength(jb)), round);
         }
 
+        /// <summary>Row of this floor in the building's floor list (row 0 is the top floor); -1 when not listed.</summary>
+        internal int FloorIndex
+        {
+            get
+            {
+                FloorGridView.FloorRow row = mBuilding == null ? null : mBuilding[this];
+                return row == null ? -1 : row.Index;
+            }
+        }
+
         internal FloorEntitys Ents
         {
             get { return mEnts; }

@@ -417,6 +417,13 @@ namespace PillarProject
         {
         }
 
+        /// <summary>The outline's points and bulges, tied to the column's line for SetValue.</summary>
+        internal SideLinePass(SideLine2 line)
+            : base(line.Points.Select((VertexF p) => new PillarOper.SideLines.VERTEX(p.Point, p.Bulge)).ToArray())
+        {
+            mLine = line;
+        }
+
         internal void SetValue(ref bool k)
         {
             System.Collections.Generic.List<VertexF> list = new System.Collections.Generic.List<VertexF>();

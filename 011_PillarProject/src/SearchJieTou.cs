@@ -119,7 +119,7 @@ namespace PillarProject
             int ind2 = (jb.JB).ToByte() - 1;
             // A grade byte of 0 gets the default long and short lengths.
             if (ind2 == -1)
-                return new FloorJieTou(null) { mHighLength = PillarForm.FloorGridView.mChangZhuang.ToString(), mLowLength = PillarForm.FloorGridView.mDuanZhuang.ToString() }; ;
+                return new FloorJieTou() { mHighLength = PillarForm.FloorGridView.mChangZhuang.ToString(), mLowLength = PillarForm.FloorGridView.mDuanZhuang.ToString() }; ;
             JieTouItem item = null;
             if (SerTable[ind2] != null)
                 item = SerTable[ind2][ind];
@@ -149,7 +149,7 @@ namespace PillarProject
                     FloorJieTou reti = PillarForm.FloorGridView.GetUndefineJieTou((int)jb.ZJ);
                     if (reti != null)
                         return reti;
-                    reti = new FloorJieTou(null);
+                    reti = new FloorJieTou();
                     reti.mHighLength = PillarForm.FloorGridView.mChangZhuang.ToString();
                     reti.mLowLength = PillarForm.FloorGridView.mDuanZhuang.ToString();
                     return reti;

@@ -119,6 +119,15 @@ namespace PillarProject
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { mBeamHeight = (ushort)value; }
         }
+        /// <summary>Bound in whole millimetres (numbering sorts columns by its corner).</summary>
+        internal System.Drawing.Rectangle OuterRect
+        {
+            get
+            {
+                Bound2d b = Bound;
+                return System.Drawing.Rectangle.FromLTRB((int)Math.Floor(b.X1), (int)Math.Floor(b.Y1), (int)Math.Ceiling(b.X2), (int)Math.Ceiling(b.Y2));
+            }
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal Bound2d GetBound()
         {

@@ -19,6 +19,17 @@ namespace PillarProject
         {
         }
         /// <summary>
+        /// 由柱内对象构造: the bar's point, 高/角 flags and spec, as ChangeToShape gives them.
+        /// </summary>
+        internal VertSteelPass(VertSteel vert)
+            : base(vert.mPoint)
+        {
+            mVert = vert;
+            IsGao = vert.IsGao;
+            IsJao = vert.IsJao;
+            JB = vert.JB;
+        }
+        /// <summary>
         /// 与柱内对象匹配
         /// </summary>
         /// <param name="k">是否有差异</param>

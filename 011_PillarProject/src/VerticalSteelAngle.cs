@@ -5,7 +5,7 @@ namespace PillarProject
         public const string ATTCH = "角度";
         public double sAngle;
 
-        public VerticalSteelAngle( VertSteel s )
+        internal VerticalSteelAngle( VertSteel s )
         {
             // Stored as 360 minus the bar's ANGLE, so an ANGLE of 90 gives 270; the float
             // constructor keeps its value as given.

@@ -531,7 +531,7 @@ namespace PillarProject
             }
         }
 
-        internal void FindJie(bool initional)
+        internal void FindJie(bool initional = false)
         {
             if (mVertSteel == null)
                 return;

@@ -17,7 +17,7 @@ namespace PillarProject.竖向视图.连接示意图新
         internal static nint mHwnd;
         private int Cha;
         private CheckBox JaCheckBox;
-        private Forming.Forming mForm;
+        private global::Forming.Forming mForm;
         private PillarForm Pillar;
         /// <summary>
         /// PutGangJin is static and runs later through mForm.Command, so the bar spec and
@@ -69,7 +69,7 @@ namespace PillarProject.竖向视图.连接示意图新
             // Reading Handle forces the window handle to exist now, so mHwnd is valid before the
             // form is shown.
             mHwnd = base.Handle;
-            this.mForm = new Forming.Forming();
+            this.mForm = new global::Forming.Forming();
             this.mForm.Dock = DockStyle.Fill;
             this.mForm.EnableRevoke = true;
             base.Controls.Add(this.mForm);
@@ -107,7 +107,7 @@ namespace PillarProject.竖向视图.连接示意图新
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void _ContentEventHandler(Forming.Forming control, MatrixF m, FigureCollection es, int cause)
+        private void _ContentEventHandler(global::Forming.Forming control, MatrixF m, FigureCollection es, int cause)
         {
             this.IsEdit = true;
         }
@@ -983,12 +983,12 @@ namespace PillarProject.竖向视图.连接示意图新
                 Monitor.DimRotated(g, this.ViewTextStyle, this.vr, this.pSt, this.pEd, pt, "");
             }
 
-            private Forming.DimensionStyle ViewTextStyle
+            private global::Forming.DimensionStyle ViewTextStyle
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 get
                 {
-                    return new Forming.DimensionStyle { TextHeight = 100f, ArrowSize = 40f, ArrowType = ArrowType.Origin, DimensionLineColor = Color.Purple, ExtensionLineColor = Color.Purple, TextColor = Color.Purple };
+                    return new global::Forming.DimensionStyle { TextHeight = 100f, ArrowSize = 40f, ArrowType = ArrowType.Origin, DimensionLineColor = Color.Purple, ExtensionLineColor = Color.Purple, TextColor = Color.Purple };
                 }
             }
         }
