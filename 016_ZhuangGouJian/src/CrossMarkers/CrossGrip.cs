@@ -10,6 +10,7 @@ using Grand;
 using PointProximity;
 using GeometryExtensions;
 using Snow;
+using Grip = Snow.Grip;
 using Snowe;
 using ZhuangGouJian.Properties;
 using Point2d = Grand.Point2d;
@@ -22,6 +23,9 @@ namespace CrossMarkers
    /// </summary>
    internal class CrossGrip : Grip
    {
+      // No data: the entity tells this grip by its type.
+      internal CrossGrip(Point2d pt) : base(pt, null) { }
+
       [MethodImpl(MethodImplOptions.NoInlining)]
       public override void Draw(Geometry g, double z)
       {

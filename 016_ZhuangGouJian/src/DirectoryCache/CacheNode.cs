@@ -24,7 +24,7 @@ namespace DirectoryCache
         {
             // Only folder nodes set DirectoryName; file nodes take the loaded template's name.
             if (DirectoryName != null) return DirectoryName;
-            return File.Name;
+            return File.Id;
         }
 
         /// <summary>
@@ -62,14 +62,14 @@ namespace DirectoryCache
             var newfonts = fonts.OrderByDescending(F => F.LastWriteTime).ToList();
             foreach (var item in newfonts)
             {
-                CiviFigureList b = CiviFigureList.Load(item.FullName);
+                CiviFigureList b = CiviFigureList.OpenFile(item.FullName);
                 // Files that fail to load are skipped and get no node.
                 if (b != null)
                 {
-                    b.FilePath = item.FullName;
+                    b.ModelName = item.FullName;
                     // Replace drops every occurrence of the label in the name, not only the
                     // trailing one.
-                    b.Name = item.Name.Replace(DrawingDefaults.DrawingSettings.DefaultLabel, "");
+                    b.Id = item.Name.Replace(DrawingDefaults.DrawingSettings.DefaultLabel, "");
                     var y = new CacheNode() { RootPath = fullDir, File = b };
                     list.Add(y);
                 }

@@ -15,7 +15,7 @@ namespace DrawCommands
     static class DrawCommands2
     {
         internal static System.Windows.Forms.ComboBox FilterComboBox;
-        internal static L2fqhWlZiRrutslv4Wi.vHeQgcl3R5PrrMuscUT PendingTextCallback;   
+        internal static L2fqhWlZiRrutslv4Wi.NameHandler PendingTextCallback;   
         [MethodImpl(MethodImplOptions.NoInlining)]internal static Snow.SnowDraw GetActiveDrawing()
         {
             var dd = (Snow.SnowDraw)Snow.SnowAttribute.Command(StringTable.ResourceStrings.phdteOv8Jp(9548), null);
@@ -32,7 +32,7 @@ namespace DrawCommands
     
         [MethodImpl(MethodImplOptions.NoInlining)]internal static void DrawPointEntity(Snow.Editor editor)
         {  
-            var jig = new AFQYulzOWxv2AZWZlD.PointEntityJig(null);          
+            var jig = new PileCapJigs.PointEntityJig(null);          
             var data = editor.GetPoint("请选择坐标点",jig);          
             if (  data.Status != Snow.PromptStatus.OK)
             { 
@@ -41,7 +41,7 @@ namespace DrawCommands
             // Adding and drawing happen between StartRecord and EndRecord so they are grouped as
             // one recorded action.
             editor.StartRecord();
-            editor.AddEntity(jig.swv1p9roYb, true);
+            editor.AddEntity(jig.pileCapEntity, true);
             editor.Draw();
             editor.EndRecord();        
         }
@@ -87,7 +87,7 @@ namespace DrawCommands
                         return;
                     } 
                     editor.StartRecord();
-                    editor.AddEntity(jig.n961AJxVd5, true);
+                    editor.AddEntity(jig.CapEntity, true);
                     editor.Draw();
                     editor.EndRecord();
                 }
@@ -126,7 +126,7 @@ namespace DrawCommands
                             var rectangle = new ZhuangGouJian.RectangleEntiy();
                             rectangle.XLen = r2.GetAlignedSideLength(true);
                             rectangle.YLen = r2.GetAlignedSideLength(false);
-                            rectangle.iBP1fLRHar = r2.GetBoundStart();
+                            rectangle.Origin = r2.GetBoundStart();
                             editor.StartRecord();
                             editor.AddEntity(rectangle, true);
                             editor.Draw();
@@ -176,7 +176,7 @@ namespace DrawCommands
                     var rectangle = new ZhuangGouJian.RectangleEntiy();
                     rectangle.XLen = GeometryExtensions.GeometryHelpers.RoundToOneDecimal(re.Width);
                     rectangle.YLen = GeometryExtensions.GeometryHelpers.RoundToOneDecimal(re.Height);
-                    rectangle.iBP1fLRHar = re.Start;
+                    rectangle.Origin = re.Start;
                     editor.StartRecord();
                     editor.AddEntity(rectangle, true);
                     editor.Draw();
@@ -412,7 +412,7 @@ namespace DrawCommands
                 else
                 {
                     if (p == null) p = data1.Value.To2d();
-                    else jig.Q4foowZ6so(data1.Value);
+                    else jig.AddPoint(data1.Value);
                 }
             }
             // At least three stored points are required, because the jig's list carries the
@@ -451,7 +451,7 @@ namespace DrawCommands
                 return;
             }
             // The matched entity is moved to the picked point and then added inside one record.
-            jig.matchedEntity.iqR9jJGgHB = data1.Value;
+            jig.matchedEntity.Origin = data1.Value;
             editor.StartRecord();
             editor.AddEntity(jig.matchedEntity, true);
             editor.EndRecord();

@@ -39,8 +39,8 @@ namespace DrawingCommands
                 for (; ; )
                 {
                     result = ed.GetPoint("选择 梯子主筋与加密筋的距离,当前为" + Properties.Settings.Default.ZhuJin + ",或者输入" +
-                            ((jig == null || jig.VFS.Length <= 1) ? "" : "U或者D或者H调整下一个点的方向"), jig);
-                    if (result.Status == ResultStatus.InPutString)
+                            ((jig == null || jig.Vertices.Length <= 1) ? "" : "U或者D或者H调整下一个点的方向"), jig);
+                    if (result.Status == ResultStatus.Keyword)
                     {
                         string InPutText = result.InPutText;
                         // Text that parses as a bar size is saved as the new ZhuJin setting;
@@ -53,13 +53,13 @@ namespace DrawingCommands
                         }
                         else
                         {
-                            List<int> numbers = result.InPutText.ToIntS();
+                            List<int> numbers = Grand.Text.ToIntS(result.InPutText);
                             // A single number above 9 places the next point that far from the last
                             // fixed point, along the direction toward the cursor point.
-                            if (jig != null && jig.VFS.Length > 1 && numbers.Count == 1 && numbers[0] > 9)
+                            if (jig != null && jig.Vertices.Length > 1 && numbers.Count == 1 && numbers[0] > 9)
                             {
-                                Vectorf direction = (jig.VFS.Last().Point - jig.VFS[jig.VFS.Length - 2].Point).Normal() * numbers[0];
-                                jig.AddPoint(jig.VFS[jig.VFS.Length - 2].Point + direction);
+                                Vectorf direction = (jig.Vertices.Last().Point - jig.Vertices[jig.Vertices.Length - 2].Point).Normal() * numbers[0];
+                                jig.PushVertex(jig.Vertices[jig.Vertices.Length - 2].Point + direction);
                             }
                         }
                     }
@@ -68,19 +68,19 @@ namespace DrawingCommands
 
                 if (result.Status == ResultStatus.OK)
                 {
-                    if (jig != null) jig.AddPoint(result.Value);
+                    if (jig != null) jig.PushVertex(result.Value);
                 }
                 else
                 {
                     // With only two points (the fixed start plus the trailing cursor point)
                     // nothing has been placed, so cancelling draws nothing.
-                    if (jig == null || (jig != null && jig.VFS.Length == 2))
+                    if (jig == null || (jig != null && jig.Vertices.Length == 2))
                         return;
 
                     // The last point follows the cursor, so it is dropped before the figure is
                     // built.
-                    GeometryHelpers.RemoveAt(ref jig.VFS, jig.VFS.Length - 1);
-                    ed.Add(new GuJinFigure(jig.VFS.Select(i => i.Point).ToArray(), Properties.Settings.Default.ZhuJin));
+                    GeometryHelpers.RemoveAt(ref jig.Vertices, jig.Vertices.Length - 1);
+                    ed.Add(new GuJinFigure(jig.Vertices.Select(i => i.Point).ToArray(), Properties.Settings.Default.ZhuJin));
                     ed.Draw();
                     return;
                 }
@@ -98,7 +98,7 @@ namespace DrawingCommands
             for (; ; )
             {
                 PointResult result = ed.GetPoint("绘制点与点之间的立筋的直径和钢筋型号,当前为[" + Properties.Settings.Default.FenBuJin + "]", jig);
-                if (result.Status == ResultStatus.InPutString)
+                if (result.Status == ResultStatus.Keyword)
                 {
                     string InPutText = result.InPutText;
                     PileSettings? J = PileSettings.Extract(ref InPutText, false);
@@ -112,7 +112,7 @@ namespace DrawingCommands
                 {
                     // The first click creates the jig; later clicks fix the current point.
                     if (jig == null) jig = new LiJinFigureJig(result.Value);
-                    else jig.SetPoint(result.Value);
+                    else jig.AddVertex(result.Value);
                 }
                 else break;
             }
@@ -120,8 +120,8 @@ namespace DrawingCommands
             if (jig == null) return;
             // As in the ladder command, the trailing cursor point is dropped before the figure is
             // built.
-            GeometryHelpers.RemoveAt(ref jig.VFS, jig.VFS.Length - 1);
-            LiJinFigure LJF = new LiJinFigure(jig.VFS, Properties.Settings.Default.FenBuJin);
+            GeometryHelpers.RemoveAt(ref jig.Vertices, jig.Vertices.Length - 1);
+            LiJinFigure LJF = new LiJinFigure(jig.Vertices, Properties.Settings.Default.FenBuJin);
             ed.Add(LJF);
             ed.Draw();
         }
@@ -136,7 +136,7 @@ namespace DrawingCommands
             for (; ; )
             {
                 PointResult result = ed.GetPoint("定义直径型号和弯曲的高度,当前为[" + Properties.Settings.Default.FenBuJinJJ + "]");
-                if (result.Status == ResultStatus.InPutString)
+                if (result.Status == ResultStatus.Keyword)
                 {
                     string InPutText = result.InPutText;
                     JB_ZJ_JJ? J = JB_ZJ_JJ.Extract(ref InPutText, false);
@@ -186,9 +186,9 @@ namespace DrawingCommands
             {
                 BiaoChiDrawJig jig = new BiaoChiDrawJig(result.Value);
                 PointResult offsetResult = ed.GetPoint("选择偏移量或直接回车:", jig);
-                if (offsetResult.Status == ResultStatus.InPutString)
+                if (offsetResult.Status == ResultStatus.Keyword)
                 {
-                    List<int> numbers = offsetResult.InPutText.ToIntS();
+                    List<int> numbers = Grand.Text.ToIntS(offsetResult.InPutText);
                     // Zero, or text with no number, cancels the ruler.
                     if (numbers != null && numbers.Count > 0 && numbers[0] != 0)
                         jig.SetEp(numbers[0]);
@@ -203,7 +203,7 @@ namespace DrawingCommands
                 PointResult endResult = ed.GetPoint("选择终止点", jig);
                 if (endResult.Status == ResultStatus.OK)
                 {
-                    BiaoChiDrawFigure figure = new BiaoChiDrawFigure(result.Value, jig.Ep, endResult.Value);
+                    BiaoChiDrawFigure figure = new BiaoChiDrawFigure(result.Value, jig.EndPoint, endResult.Value);
                     ed.Add(figure);
                     ed.Draw();
                 }
@@ -219,26 +219,26 @@ namespace DrawingCommands
             PointResult result = ed.GetPoint("选择箍筋起始点");
             if (result.Status != ResultStatus.OK) return;
             GuJinFigureJig jig = new GuJinFigureJig(result.Value);
-            // Set before the second prompt so the jig previews in this mode.
-            jig.iPF = 1;
+            // Set before the second prompt so the jig previews with a 1-unit line.
+            jig.LineWidth = 1;
             result = ed.GetPoint("选择箍筋终止点或内边界,输出数字定义内边界", jig);
-            if (result.Status == ResultStatus.OK) jig.AddPoint(result.Value);
-            if (result.Status == ResultStatus.InPutString)
+            if (result.Status == ResultStatus.OK) jig.PushVertex(result.Value);
+            if (result.Status == ResultStatus.Keyword)
             {
-                List<int> numbers = result.InPutText.ToIntS();
+                List<int> numbers = Grand.Text.ToIntS(result.InPutText);
                 // A typed number above 9 sets the inner boundary at that distance along the
                 // current direction; 9 or less is ignored.
                 if (numbers.Count == 1 && numbers[0] > 9)
                 {
-                    Vectorf direction = (jig.VFS.Last().Point - jig.VFS[jig.VFS.Length - 2].Point).Normal() * numbers[0];
-                    jig.AddPoint(jig.VFS[jig.VFS.Length - 2].Point + direction);
+                    Vectorf direction = (jig.Vertices.Last().Point - jig.Vertices[jig.Vertices.Length - 2].Point).Normal() * numbers[0];
+                    jig.PushVertex(jig.Vertices[jig.Vertices.Length - 2].Point + direction);
                 }
             }
 
             // Needs exactly three points; any other count, such as after a cancel or a rejected
             // number, draws nothing.
-            if (jig.VFS.Length != 3) return;
-            LineFigure line = new LineFigure(jig.VFS);
+            if (jig.Vertices.Length != 3) return;
+            LineFigure line = new LineFigure(jig.Vertices);
             ed.Add(line);
             ed.Draw();
         }
@@ -257,9 +257,9 @@ namespace DrawingCommands
             if (picked.Status != ResultStatus.OK) return;
 
             PointResult offsetResult = ed.GetPoint("输入偏移量:当前为" + QieFenShu);
-            if (offsetResult.Status == ResultStatus.InPutString)
+            if (offsetResult.Status == ResultStatus.Keyword)
             {
-                List<int> numbers = offsetResult.InPutText.ToIntS();
+                List<int> numbers = Grand.Text.ToIntS(offsetResult.InPutText);
                 // Only a single number above 9 replaces the stored offset; otherwise the old value
                 // is used.
                 if (numbers.Count == 1 && numbers[0] > 9)
@@ -280,15 +280,15 @@ namespace DrawingCommands
             // Only the first picked line is offset, even when several are picked.
             LineFigure l_XL = (LineFigure)picked.Value[0];
 
-            Vectorf direction = l_XL.VctfS();
-            // Keeps the part of (through point − Op) along the line's VctfS vector, normalises it
+            Vectorf direction = l_XL.PerpendicularDirection();
+            // Keeps the part of (through point − Start) along the perpendicular, normalises it
             // and scales it to QieFenShu. With offset 200 the copy lies 200 units from the
-            // original, on the side that VctfS projection gives.
-            direction = ((throughResult.Value - l_XL.Op) * direction * direction).Normal() * QieFenShu;
+            // original, on the side that projection gives.
+            direction = ((throughResult.Value - l_XL.Start) * direction * direction).Normal() * QieFenShu;
             LineFigure newLine = new LineFigure()
             {
-                Op = l_XL.Op + direction,
-                Ep = l_XL.Ep + direction
+                Start = l_XL.Start + direction,
+                End = l_XL.End + direction
             };
             ed.Add(newLine);
 

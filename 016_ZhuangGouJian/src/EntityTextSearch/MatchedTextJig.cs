@@ -23,7 +23,7 @@ namespace EntityTextSearch
         public override void WorldDraw(Point3d point, Geometry geometry)
         {
             // Each redraw places the preview at the cursor point.
-            matchedEntity.Position = point;
+            matchedEntity.Origin = point;
             matchedEntity.Draw(geometry);
         }
 

@@ -100,7 +100,7 @@ namespace HoverPanels
 				var hook = (ZhuangGouJian.PullHook)Data;
 				// hoverIndex picks the entry, so a click relies on the pointer having moved over a
 				// row first.
-				hook.ShowDian = ShowConverter.WGS[hoverIndex];
+				hook.ShowDian = ShowConverter.StandardValues[hoverIndex];
 			}
 
 			EndEdit();

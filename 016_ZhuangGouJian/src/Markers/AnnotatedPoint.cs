@@ -71,30 +71,30 @@ namespace Markers
 
             for (int i = 0; i < duans.Count; i++)
             {
-                if (rDuans[i].objY6kXwpC != duans[i].objY6kXwpC) return false;
-                if (rDuans[i].JpZYkfnHqB != duans[i].JpZYkfnHqB) return false;
+                if (rDuans[i].kind != duans[i].kind) return false;
+                if (rDuans[i].text != duans[i].text) return false;
             }
 
             return true;
         }
 
-        internal DuanStruct FindEntry(Yymj8igNs7HTYRfE71.LabelKind t)
+        internal DuanStruct FindEntry(ZhuangGouJian.LabelKind t)
         {
             if (Entries == null || Entries.Length == 0) return null;
-            List<DuanStruct> list = Entries.Where(F => F.objY6kXwpC == t).ToList();
+            List<DuanStruct> list = Entries.Where(F => F.kind == t).ToList();
             // Returns null both when the kind is absent and when it occurs more than once.
             if (list.Count != 1) return null;
             return list[0];
         }
 
-        internal int EvaluateEntry(string str, Grand.ZJ context, Yymj8igNs7HTYRfE71.LabelKind kind)
+        internal int EvaluateEntry(string str, Grand.ZJ context, ZhuangGouJian.LabelKind kind)
         {
             DuanStruct A = FindEntry(kind);
             if (A != null)
             {
                 // When exactly one entry of this kind exists, its text replaces the caller's
                 // expression.
-                str = A.JpZYkfnHqB;
+                str = A.text;
             }
             double d = Grand.Exp.Eval(str, false, StringTable.ResourceStrings.phdteOv8Jp(4932), context);
             // The evaluated double is returned as an int through RoundToOneDecimal.
@@ -105,11 +105,11 @@ namespace Markers
         {
             if (Entries == null || Entries.Length == 0) return null;
 
-            List<DuanStruct> list = Entries.Where(F => F.MhTYJg6WGv()).ToList();
+            List<DuanStruct> list = Entries.Where(F => F.IsMarked()).ToList();
             if (list == null || list.Count == 0) return null;
             // Only entries passing MhTYJg6WGv are kept, and they are ordered by their text parsed
             // as an integer, so "900" comes before "1200".
-            if (list.Count > 0) list.Sort((a, b) => int.Parse(a.JpZYkfnHqB).CompareTo(int.Parse(b.JpZYkfnHqB)));
+            if (list.Count > 0) list.Sort((a, b) => int.Parse(a.text).CompareTo(int.Parse(b.text)));
             return list;
         }
 
@@ -118,7 +118,7 @@ namespace Markers
             if (Entries == null || Entries.Length == 0) return null;
             // An entry matches when its length is strictly within 50 of the target. For 1000,
             // lengths 951 to 1049 match. Zero or several matches give null.
-            List<DuanStruct> list = Entries.Where(a => a.MhTYJg6WGv() && Math.Abs(int.Parse(a.JpZYkfnHqB) - ourInteger) < 50).ToList();
+            List<DuanStruct> list = Entries.Where(a => a.IsMarked() && Math.Abs(int.Parse(a.text) - ourInteger) < 50).ToList();
             if (list.Count != 1) return null;
             return list[0];
         }
@@ -129,7 +129,7 @@ namespace Markers
             // A zero length or a type below 5 is ignored without adding anything.
             if (type < 5) return;
             if (Entries == null) Entries = new DuanStruct[0];
-            DuanStruct duan = new DuanStruct((Yymj8igNs7HTYRfE71.LabelKind)(byte)type, length.ToString() ?? "");
+            DuanStruct duan = new DuanStruct((ZhuangGouJian.LabelKind)(byte)type, length.ToString() ?? "");
             GeometryExtensions.GeometryHelpers.Append(ref Entries, duan);
         }
 
@@ -143,20 +143,20 @@ namespace Markers
         internal void RemoveNearbyEntry(DuanStruct idle)
         {
             // 删除数值相近的断点
-            int num = int.Parse(idle.JpZYkfnHqB);
+            int num = int.Parse(idle.text);
             for (int i = 0; i < Entries.Length; i++)
             {
-                if (!Entries[i].MhTYJg6WGv()) continue;
+                if (!Entries[i].IsMarked()) continue;
                 if (Entries[i].Equals(idle)) continue;
                 // This test skips only gaps above 50, so a gap of exactly 50 still counts here,
                 // unlike in FindEntryByLength.
-                if (Math.Abs(int.Parse(Entries[i].JpZYkfnHqB) - num) > 50) continue;
+                if (Math.Abs(int.Parse(Entries[i].text) - num) > 50) continue;
                 RemoveEntry(idle);
                 return;
             }
         }
 
-        internal void ReplaceEntry(DuanStruct d, Yymj8igNs7HTYRfE71.LabelKind t)
+        internal void ReplaceEntry(DuanStruct d, ZhuangGouJian.LabelKind t)
         {
             DuanStruct old = FindEntry(t);
             // The old entry of this kind is removed before the null check, so passing null clears
@@ -165,14 +165,14 @@ namespace Markers
 
             if (d == null) return;
 
-            GeometryExtensions.GeometryHelpers.Append(ref Entries, d.JDHYeGrQKP());
+            GeometryExtensions.GeometryHelpers.Append(ref Entries, d.Clone());
         }
 
         internal void SetEntryValue(string val, int t)
         {
-            Yymj8igNs7HTYRfE71.LabelKind tt = (Yymj8igNs7HTYRfE71.LabelKind)(byte)t;
+            ZhuangGouJian.LabelKind tt = (ZhuangGouJian.LabelKind)(byte)t;
             // The default kind is never stored.
-            if (tt == default(Yymj8igNs7HTYRfE71.LabelKind)) return;
+            if (tt == default(ZhuangGouJian.LabelKind)) return;
             if (Entries == null) Entries = new DuanStruct[0];
 
             DuanStruct oldValue = FindEntry(tt);
@@ -183,13 +183,13 @@ namespace Markers
 
             if (oldValue == null)
             {
-                oldValue = new DuanStruct() { JpZYkfnHqB = val, HBjYjJC2Ds = main, objY6kXwpC = tt };
+                oldValue = new DuanStruct() { text = val, showPrefix = main, kind = tt };
                 GeometryExtensions.GeometryHelpers.Append(ref Entries, oldValue);
             }
             else
             {
-                oldValue.JpZYkfnHqB = val;
-                oldValue.HBjYjJC2Ds = main;
+                oldValue.text = val;
+                oldValue.showPrefix = main;
             }
         }
 

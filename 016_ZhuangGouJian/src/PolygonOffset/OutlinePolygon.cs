@@ -11,8 +11,8 @@ namespace PolygonOffset
 {
     internal class OutlinePolygon :IFileObject
     {
-        private Bound2d Bounds2d => new Bound2d(Points.Select(F => F.hndYKFXjRW.ToPoint2dPrecise()).ToList());
-        internal Boundf Bounds => new Boundf(Points.Select(F => F.hndYKFXjRW).ToList());
+        private Bound2d Bounds2d => new Bound2d(Points.Select(F => F.start.ToPoint2dPrecise()).ToList());
+        internal Boundf Bounds => new Boundf(Points.Select(F => F.start).ToList());
         internal KPoint[] Points;
         internal Pointf Origin;
         internal List<Pointf[]> CutSegments;
@@ -35,7 +35,7 @@ namespace PolygonOffset
             // A negative area means the points run the other way, so they are reversed to keep one
             // consistent winding before corners are built.
             if(polygon.Area() < 0) points=points.Reverse().ToArray();
-            Points=points.Select(F=>new KPoint(F,ZhuangGouJian.Properties.Settings.Default.BHC)).ToArray();
+            Points=points.Select(F=>new KPoint(F,ZhuangGouJian.Properties.Settings.Default.ScaleDivisions)).ToArray();
             // The results are added to fresh lists that are thrown away, so these two calls leave
             // no state behind.
             CollectUniqueIndices(0,new List<int>(),true);
@@ -49,7 +49,7 @@ namespace PolygonOffset
             for(int i=0; i<Points.Length; i++) {
                 var current = Points[i];
                 var next= Points[i==(Points.Length-1)?0:(i+1)];
-                lines.Add(new WallSnapping.WallSegment(current.Q7uYqSnKvF,next.Q7uYqSnKvF,current.hndYKFXjRW,next.hndYKFXjRW,(int)current.RL3YhbKbvx));
+                lines.Add(new WallSnapping.WallSegment(current.end,next.end,current.start,next.start,(int)current.width));
             }
             for(int i=0; i<lines.Count; i++) {
                 WallSnapping.WallSegment line = lines[i];
@@ -82,7 +82,7 @@ namespace PolygonOffset
                 var crossing = GeometryUtils.GeometryHelpers.FindCrossingPoint(segment.Start,segment.Direction.R90,line.Start,line.End);
                 if(!crossing.HasValue)
                     continue;
-                var limitCrossing = GeometryUtils.GeometryHelpers.FindCrossingPoint(segment.Qw9Y0bDURY,segment.Direction.R90,line.Qw9Y0bDURY,line.EndLimit);
+                var limitCrossing = GeometryUtils.GeometryHelpers.FindCrossingPoint(segment.StartLimit,segment.Direction.R90,line.StartLimit,line.EndLimit);
                 double distance = (crossing.Value - line.Start) * line.Direction;
                 // A crossing within 1 unit of either end of the target edge is ignored, so no
                 // near-zero pieces are made.
@@ -118,7 +118,7 @@ namespace PolygonOffset
             for(int i = 0; i < Points.Length; i++) {
                 KPoint current=Points[i];
                 KPoint next=Points[i==(Points.Length-1)?0:(i+1)];
-                lines.Add(new WallSnapping.WallSegment(current.hndYKFXjRW + offset,next.hndYKFXjRW + offset,current.hndYKFXjRW + offset,next.hndYKFXjRW + offset,(int)current.RL3YhbKbvx));
+                lines.Add(new WallSnapping.WallSegment(current.start + (Vectorf)offset,next.start + (Vectorf)offset,current.start + (Vectorf)offset,next.start + (Vectorf)offset,(int)current.width));
             }
             // With trim false, the plain translated edges are returned without corner trimming.
             if(!trim) return lines;
@@ -140,7 +140,7 @@ namespace PolygonOffset
             for(int k = 0; k < Points.Length; k++) {
                 KPoint current=Points[k];
                 KPoint next=Points[k==(Points.Length-1)?0:(k+1)];
-                lines.Add(new WallSnapping.WallSegment(current.Q7uYqSnKvF,next.Q7uYqSnKvF,current.Q7uYqSnKvF,next.Q7uYqSnKvF,(int)current.RL3YhbKbvx));
+                lines.Add(new WallSnapping.WallSegment(current.end,next.end,current.end,next.end,(int)current.width));
             }
             return lines;
         }
@@ -169,7 +169,7 @@ namespace PolygonOffset
                 }
                 if(atStart) {              
                     segment.Start=tt.Value;
-                    segment.Qw9Y0bDURY=tt.Value;
+                    segment.StartLimit=tt.Value;
                 }
             }
         }
@@ -177,7 +177,7 @@ namespace PolygonOffset
         {
             List<List<Point3d>>segments=new List<List<Point3d>>();
             for(int i = 0; i < Points.Length; i++) {
-                Point2d point=Points[i].hndYKFXjRW.ToPoint2dPrecise();
+                Point2d point=Points[i].start.ToPoint2dPrecise();
                 // In the vertical layout the axes are remapped: X gets the first or second value,
                 // Y is the negated X, and Z is Y raised by lift.
                 Point3d bottom = vertical ? new Point3d(first,-point.X,point.Y + lift) : point.AddZ(first);
@@ -192,9 +192,9 @@ namespace PolygonOffset
             foreach(var point in Points) {
                 int value = 0;
                 if(useX)
-                    value=GeometryExtensions.GeometryHelpers.RoundToOneDecimal(point.hndYKFXjRW.X)+offset;
+                    value=GeometryExtensions.GeometryHelpers.RoundToOneDecimal(point.start.X)+offset;
                 else
-                    value=GeometryExtensions.GeometryHelpers.RoundToOneDecimal(point.hndYKFXjRW.Y)+offset;
+                    value=GeometryExtensions.GeometryHelpers.RoundToOneDecimal(point.start.Y)+offset;
                 // Values closer than 3 to one already kept are treated as duplicates. The first
                 // one seen is kept, not an average.
                 if(values.Count(x=>Math.Abs(x-value)<3)==0)
@@ -214,14 +214,14 @@ namespace PolygonOffset
                 if(!fromEnd) {
                     // Only points more than 1 unit beyond start on the chosen axis move. Points on
                     // the start line itself stay where they are.
-                    if(Points[k].hndYKFXjRW.X - start>1&&alongX  || Points[k].hndYKFXjRW.Y - start>1&&!alongX) {
-                        Points[k].hndYKFXjRW+=shift;
-                        Points[k].Q7uYqSnKvF+=shift;
+                    if(Points[k].start.X - start>1&&alongX  || Points[k].start.Y - start>1&&!alongX) {
+                        Points[k].start+=shift;
+                        Points[k].end+=shift;
                     }
                 } else {
-                    if(end-Points[k].hndYKFXjRW.X>1&&alongX || end-Points[k].hndYKFXjRW.Y>1&&!alongX) {
-                        Points[k].hndYKFXjRW+=shift;
-                        Points[k].Q7uYqSnKvF+=shift;
+                    if(end-Points[k].start.X>1&&alongX || end-Points[k].start.Y>1&&!alongX) {
+                        Points[k].start+=shift;
+                        Points[k].end+=shift;
                     }
                 }
             }
@@ -230,13 +230,13 @@ namespace PolygonOffset
         {
             // One width, read from the first point before any removal, is used to offset every
             // edge.
-            int width=Points[0].RL3YhbKbvx;
+            int width=Points[0].width;
             CutSegments=null;
             //移除相同点
             for(int i = 0; i < Points.Length; i++) {
                 var current = Points[i];
                 for(int j = i + 1; j < Points.Length; j++) {
-                    if(current.hndYKFXjRW.Equals(Points[j].hndYKFXjRW,5d)) {
+                    if(current.start.Equals(Points[j].start,5d)) {
                         GeometryExtensions.GeometryHelpers.RemoveAt(ref Points,j);
                         // Removal shifts the later points down one place, so j is stepped back to
                         // test the point that moved into slot j.
@@ -250,15 +250,15 @@ namespace PolygonOffset
                 // When index has wrapped to 0, the corner after it is 1.
                 KPoint next1=Points[index==0? 1: (i<Points.Length-2?i+2:0)];
                 //如果挨着的点是相同的，也移除
-                if(next0.hndYKFXjRW.Equals(next1.hndYKFXjRW,5d)) {
+                if(next0.start.Equals(next1.start,5d)) {
                     GeometryExtensions.GeometryHelpers.RemoveAt(ref Points,index);
                     // Stepping i back makes the same corner be checked again against its new
                     // neighbours after the removal.
                     i--;
                     continue;
                 }
-                var vec = (next0.hndYKFXjRW- current.hndYKFXjRW ).Normal();
-                var vec1 = (next1.hndYKFXjRW  - next0.hndYKFXjRW).Normal();
+                var vec = (next0.start- current.start ).Normal();
+                var vec1 = (next1.start  - next0.start).Normal();
                 // A middle corner whose two edges are within the 0.9996 threshold is dropped as
                 // collinear. The Points.Length > 3 guard keeps the outline from falling below a
                 // triangle.
@@ -269,23 +269,23 @@ namespace PolygonOffset
                 }
                 Vectorf vec2 = vec.R90;
                 Vectorf vec3=vec1.R90;
-                Pointf p0 = current.hndYKFXjRW + vec2 * width;
-                Pointf p1 = next0.hndYKFXjRW + vec3 * width;
-                Pointf p2=next1.hndYKFXjRW+vec3 * width;
+                Pointf p0 = current.start + vec2 * width;
+                Pointf p1 = next0.start + vec3 * width;
+                Pointf p2=next1.start+vec3 * width;
                 //因为平行，精度不够,多取了一次vec2
                 float depth1= vec2 * (p1 - p0);
                 float depth2=vec2 *(p2 - p0);
                 // When both depths are equal, the two offset lines do not cross, so the corner
                 // keeps its original position instead of dividing by zero.
-                if(depth1==depth2) next0.Q7uYqSnKvF=next0.hndYKFXjRW;
+                if(depth1==depth2) next0.end=next0.start;
                 else {
                     //按比值计算交点坐标
                     float fp=(depth1) / (depth1 - depth2 );
-                    next0.Q7uYqSnKvF=p1 + (p2 - p1) * fp;
+                    next0.end=p1 + (p2 - p1) * fp;
                 }
                 Points[index]=next0;
             }
-            var polygon = new Polygon(Points.Select(G => G.hndYKFXjRW.ToPoint2dPrecise()).ToList());
+            var polygon = new Polygon(Points.Select(G => G.start.ToPoint2dPrecise()).ToList());
             if(polygon.Area() < 0) Points.Reverse();
         }
         internal void SetPointFlag(int index,int flag)
@@ -294,10 +294,10 @@ namespace PolygonOffset
             // flag to every point.
             byte value=(byte)flag;
             if(index!=-1)
-                Points[index].RL3YhbKbvx=value;
+                Points[index].width=value;
             else
                 foreach(var G in Points)
-                    G.RL3YhbKbvx=value;
+                    G.width=value;
             // The outline is normalized again after a flag change, which recomputes the offset
             // corners and can remove points.
             NormalizeOutline();

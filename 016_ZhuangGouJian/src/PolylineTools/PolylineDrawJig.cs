@@ -10,13 +10,14 @@ namespace PolylineTools
     internal class PolylineDrawJig : DrawJig
     {
         internal List<Grand.Point2d> Points;
+        internal PolylineDrawJig(List<Grand.Point2d> points) { Points = points; }
         internal ZhuangGouJian.ProLineEntity FinishPolyline()
         {
             if (Points.Count < 3)
                 return null;
             // Drops the trailing cursor point, so three entries yield a two-vertex line.
             Points.RemoveAt(Points.Count - 1);
-            return new ZhuangGouJian.ProLineEntity(Points, DrawingDefaults.DrawingSettings.Figures.Clone());
+            return new ZhuangGouJian.ProLineEntity(Points, DrawingDefaults.DrawingSettings.Figures.CopyFigure());
         }
         internal void AddPoint(Point3d point)
         {

@@ -141,14 +141,14 @@ namespace Routing {
 
 		internal void ComputeSegments()
 		{
-			this.TotalLength = this.Sum<PointBuffers.PipeSegment>((PointBuffers.PipeSegment F)=>{return F.hRxDHeHsdr.Length;});
+			this.TotalLength = this.Sum<PointBuffers.PipeSegment>((PointBuffers.PipeSegment F)=>{return F.Offsets.Length;});
 			this.Remarks = new List<Tuple<int, string>> { new Tuple<int, string>(this.Basis.JJ, this.TotalLength.ToString()) };
 			this.SegmentLengths = new List<int>();
 			// Lengths come only from the first segment's polyline; the other segments add only to
 			// the total.
-			for ( int i = 0 ; i < base[0].mX1DYWAd8W.Length - 1 ; i++ )
+			for ( int i = 0 ; i < base[0].Path.Length - 1 ; i++ )
 			{
-				this.SegmentLengths.Add(GeometryExtensions.GeometryHelpers.RoundToOneDecimal((base[0].mX1DYWAd8W[i] - base[0].mX1DYWAd8W[i + 1]).Length()));
+				this.SegmentLengths.Add(GeometryExtensions.GeometryHelpers.RoundToOneDecimal((base[0].Path[i] - base[0].Path[i + 1]).Length()));
 			}
 		}
 
@@ -232,10 +232,10 @@ namespace Routing {
                 PointBuffers.PipeSegment segment = this[i];
 				// The same polyline is drawn once for each placement point, each translation
 				// adding to the previous inside one pushed matrix.
-				foreach ( Point3d point3d in segment.hRxDHeHsdr )
+				foreach ( Point3d point3d in segment.Offsets )
 				{
 					a.Translated(point3d);
-					Geometry.DrawCylinderPolyline(a, segment.mX1DYWAd8W, 5, 10);
+					Geometry.DrawCylinderPolyline(a, segment.Path, 5, 10);
 				}
 				a.PopMatrix();
 			}

@@ -64,7 +64,8 @@ namespace StringInputGripShapes
             // to move along.
             if (Abs == double.MaxValue) return false;
             direction = direction * IntAry[0] * sign;
-            OnMoveGrip(direction);
+            if (Entity == null || Entity.Doc == null) return false;
+            Move(Entity.Doc, true, Point + direction);
             return true;
         }
     }

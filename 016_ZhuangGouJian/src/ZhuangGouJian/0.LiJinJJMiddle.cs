@@ -12,7 +12,7 @@ public class LiJinJJMiddle : Grand.IFileObject
 
     internal Markers.AnnotatedPoint EndNode = new Markers.AnnotatedPoint();
 
-    internal Grand.JB_ZJ_JJ Style = (Grand.JB_ZJ_JJ)Properties.Settings.Default.TertiaryGridSpec;
+    internal Grand.JB_ZJ_JJ Style = (Grand.JB_ZJ_JJ)Properties.Settings.Default.FenBuJinJJ;
 
     internal bool IsFlipped;
 

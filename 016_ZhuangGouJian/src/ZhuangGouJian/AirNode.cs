@@ -55,9 +55,9 @@ namespace ZhuangGouJian
 
             // The frame geometry is rebuilt before the form loads, because Load hands this set
             // straight to the drawing control.
-            CurrentFigureSet.Frame.Geometry.Rebuild();
-            this.Text = data.Title;
-            XlhID.Text = data.SerialId;
+            CurrentFigureSet.KuangFigure.Geometry.NormalizeOutline();
+            this.Text = data.Id;
+            XlhID.Text = data.Content;
 
             // When an existing component is edited, "sure" is shown. It runs
             // toolStripButton2_Click, which writes the serial code back and ends the dialog with
@@ -87,7 +87,7 @@ namespace ZhuangGouJian
         /// </summary>
         private void forming_EndDraw(FigureCollection f, Forming.Monitor m)
         {
-            ((CiviFigureList)f).OnEndDraw(m);
+            ((CiviFigureList)f).DrawLines(m);
         }
         /// <summary>
         /// 绘图开始时事件
@@ -200,7 +200,7 @@ namespace ZhuangGouJian
                 nodeName += (pageCount + 1).ToString();
             }
             // 预览窗口
-            AirNodePview xx = new AirNodePview(data.CreateThumbnail(140, 140), nodeName);
+            AirNodePview xx = new AirNodePview(data.GetImg(140, 140), nodeName);
             DialogResult dr = xx.ShowDialog(this);
             if (dr == DialogResult.OK)
             {
@@ -221,11 +221,11 @@ namespace ZhuangGouJian
                 // The file name is the trimmed name plus DefaultLabel, placed in the chosen
                 // folder.
                 fileName = fileName + xx.Txt.Trim() + DrawingDefaults.DrawingSettings.DefaultLabel;
-                data.Preview = data.CreateThumbnail(24, 24);
+                data.Img = data.GetImg(24, 24);
                 // The serial code is taken from the toolbar at save time, not from the loaded
                 // data.
-                data.SerialId = XlhID.Text;
-                data.SaveTo(fileName);
+                data.Content = XlhID.Text;
+                data.SaveFile(fileName);
             }
             xx.Dispose();
             initTreeView();
@@ -299,7 +299,7 @@ namespace ZhuangGouJian
         }
         private void toolStripButton2_Click(object sender, EventArgs e)
         {
-            CurrentFigureSet.SerialId = XlhID.Text;
+            CurrentFigureSet.Content = XlhID.Text;
             this.DialogResult = DialogResult.OK;
         }
         private void toolStripButton2_Click_1(object sender, EventArgs e)
@@ -310,7 +310,7 @@ namespace ZhuangGouJian
         {
             CiviFigureList data = (CiviFigureList)(forming.Entitys);
             // 框架
-            KuangFigure kuang = data.Frame;
+            KuangFigure kuang = data.KuangFigure;
             if (kuang == null) return;
             // 采纳用户配置值
             List<int> list = Grand.Text.ToIntS(numeric_Rebar.Text);
@@ -322,12 +322,12 @@ namespace ZhuangGouJian
             // When layer 0 already has this count, the method returns before Rebuild and before
             // the settings write. Every layer is set to the same value, so layer 0 stands for all
             // of them.
-            if (kuang.Geometry.Layers[0].Divisions == list[0])
+            if (kuang.Geometry.Points[0].width == list[0])
                 return;
             // 设置本壳层值
-            for (int i = 0; i < kuang.Geometry.Layers.Length; i++)
-                kuang.Geometry.Layers[i].Divisions = (byte)list[0];
-            kuang.Geometry.Rebuild();
+            for (int i = 0; i < kuang.Geometry.Points.Length; i++)
+                kuang.Geometry.Points[i].width = (byte)list[0];
+            kuang.Geometry.NormalizeOutline();
             // 保存用户参数
             Properties.Settings.Default.ScaleDivisions = list[0];
             Properties.Settings.Default.Save();
@@ -342,9 +342,9 @@ namespace ZhuangGouJian
             // resource string, or when no component was loaded.
             if (form == null || this.Text == StringTable.ResourceStrings.GetString(5188) || this.CurrentFigureSet == null) return;
             // 记录魔盒构建，稍后通知父窗体，触发关闭和魔盒建造
-            DrawingDefaults.DrawingSettings.Figures = this.CurrentFigureSet.Copy();
-            DrawingDefaults.DrawingSettings.Figures.SerialId = XlhID.Text;
-            DrawingDefaults.DrawingSettings.Figures.Title = this.Text;
+            DrawingDefaults.DrawingSettings.Figures = this.CurrentFigureSet.CopyFigure();
+            DrawingDefaults.DrawingSettings.Figures.Content = XlhID.Text;
+            DrawingDefaults.DrawingSettings.Figures.Id = this.Text;
             this.Close();
             form.Command(DrawCommands.DrawCommands2.DrawPolylineCommand, true);
         }
@@ -432,10 +432,10 @@ namespace ZhuangGouJian
                         if (xlhForming.Entitys.Equals(B.File))
                             return;
                     }
-                    B.File.PreviewMode = true;
+                    B.File.IsPrint = true;
                     // 存放图元
                     xlhForming.Entitys.Clear();
-                    xlhForming.Entitys.AddRange(B.File.GetFigures());
+                    xlhForming.Entitys.AddRange(B.File.GetList());
                     // 展示图元
                     this.ShowXLHDropDown();
                     xlhForming.ShowAll(0f);
@@ -493,7 +493,7 @@ namespace ZhuangGouJian
                 {
                     string newPath = t.RootPath + newName + StringTable.ResourceStrings.GetString(5216);
                     TreeNode pn = clickTreeNode.Parent;
-                    string oldPath = t.File.FilePath;
+                    string oldPath = t.File.ModelName;
                     if (pn != null)
                     {
                         CacheNode p = (CacheNode)pn.Tag;
@@ -503,8 +503,8 @@ namespace ZhuangGouJian
                         oldPath = p.RootPath + p.GetName() + "\\" + t.GetName() + StringTable.ResourceStrings.GetString(5236);
                     }
                     File.Move(oldPath, newPath);
-                    t.File.Title = newName;
-                    t.File.FilePath = newPath;
+                    t.File.Id = newName;
+                    t.File.ModelName = newPath;
                 }
                 clickTreeNode.Tag = t;
             }
@@ -555,7 +555,7 @@ namespace ZhuangGouJian
                 Directory.Delete(B.RootPath + B.DirectoryName, true);
             }
             else
-                File.Delete(B.File.FilePath);
+                File.Delete(B.File.ModelName);
             // Only the node is removed; the tree is not reloaded from disk.
             if (t.Parent != null)
             {
@@ -589,7 +589,7 @@ namespace ZhuangGouJian
             // 首次建立零部件目录
             if (!Directory.Exists(DrawingDefaults.DrawingSettings.AppFolder))
                 Directory.CreateDirectory(DrawingDefaults.DrawingSettings.AppFolder);
-            CiviFigureList.ImportFiles(paths, path);
+            CiviFigureList.CopyFiles(paths, path);
             initTreeView();
         }
         private void CopyCPath_Click(object sender, EventArgs e)
@@ -601,7 +601,7 @@ namespace ZhuangGouJian
             if (B.IsDirectory()) path = B.RootPath + B.DirectoryName;
             else
             {
-                path = B.File.FilePath;
+                path = B.File.ModelName;
             }
             StringCollection ss = new StringCollection();
             ss.Add(path);
@@ -640,14 +640,14 @@ namespace ZhuangGouJian
             if (t == null || t.Tag == null) return;
             CacheNode B = (CacheNode)t.Tag;
             if (B.IsDirectory()) return;
-            // Editing works on B.File.Copy(), not on the cached B.File. Title and serial code come
+            // Editing works on B.File.CopyFigure(), not on the cached B.File. Title and serial code come
             // from the loaded component.
-            CurrentFigureSet = B.File.Copy();
+            CurrentFigureSet = B.File.CopyFigure();
             forming.Entitys.Clear();
             forming.Entitys = CurrentFigureSet;
             forming.ShowAll(0f);
             this.Text = B.GetName();
-            XlhID.Text = CurrentFigureSet.SerialId;
+            XlhID.Text = CurrentFigureSet.Content;
         }
         private void TreeView_DragDrop(object sender, DragEventArgs e)
         {

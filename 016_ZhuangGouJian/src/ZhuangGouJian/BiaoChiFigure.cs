@@ -47,7 +47,7 @@ namespace ZhuangGouJian
             if (list == null)
                 return;
 
-            rs =list.GetLineList(rs,isX,ref bclist, ref self);
+            rs =list.GetDm(rs,isX,ref bclist, ref self);
             if(rs==null||rs.Length==0)
                 return;
             Vectorf normv = isX ? Vectorf.XAxis : Vectorf.YAxis; 
@@ -87,12 +87,12 @@ namespace ZhuangGouJian
                 // reports that nothing was applied.
                 if (Math.Abs(this.rs[index + 1] - this.rs[index] - rs[0]) < 1)
                     return false;
-                list.ChangeLineD(this.rs[index], this.rs[index + 1], rs[0], isX);
+                list.initPoints(this.rs[index], this.rs[index + 1], rs[0], isX);
                 return true;
             }
             else
             {
-                list.ChangeLineS(index, value,isX);
+                list.SetGuJinBc(index, value,isX);
                 return true;
             }
         }

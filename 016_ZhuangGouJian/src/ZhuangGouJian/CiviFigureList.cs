@@ -302,9 +302,9 @@ namespace ZhuangGouJian
                 //先获取实际的描点
                 List<int> pds = new List<int>();
                 bcs = new List<BiaoChi>();
-                KuangFigure.Geometry.VDKoT1hyVr(0, pds, isError);
+                KuangFigure.Geometry.CollectUniqueIndices(0, pds, isError);
                 List<int> ptXKJD = new List<int>();
-                KuangFigure.Geometry.VDKoT1hyVr(0, ptXKJD, !isError);
+                KuangFigure.Geometry.CollectUniqueIndices(0, ptXKJD, !isError);
                 mny = ptXKJD[0];
 
                 return pds.ToArray();
@@ -345,7 +345,7 @@ namespace ZhuangGouJian
                 pt.Distance = -1;
                 foreach (var bz in jkbdzs)
                 {
-                    if (bz.TryAttach(pt, 45 - bz.gGkYXOmasM)) break;
+                    if (bz.TryAttach(pt, 45 - bz.Tolerance)) break;
                 }
             }
 
@@ -356,9 +356,9 @@ namespace ZhuangGouJian
 
             // Every bar figure rebuilds from its moved points, and this has to happen after all
             // segment ends have shifted.
-            foreach (var sz in liJins) sz.Model.QhSM95xBk8(false);
+            foreach (var sz in liJins) sz.Model.RefreshLayout(false);
             foreach (var sz in liJinJJs) sz.Body.UpdateOrientation(false);
-            foreach (var sz in guJins) sz.Polyline.dFXoL2Wy1r(false);
+            foreach (var sz in guJins) sz.Polyline.Reposition(false);
         }
 
         /// <summary>
@@ -369,7 +369,7 @@ namespace ZhuangGouJian
             if (KuangFigure == null) return;
             // t picks which of the outline's two scale arrays to change. An index past the end is
             // ignored without error.
-            BiaoChi[] bcs = t ? KuangFigure.Geometry.QpMMpY63g7 : KuangFigure.Geometry.OpTMlu2J9D;
+            BiaoChi[] bcs = t ? KuangFigure.Geometry.FirstMarkers : KuangFigure.Geometry.SecondMarkers;
             if (bcs == null || bcs.Length <= d) return;
             // Setting NeedInit makes the next GetDm recompute instead of returning the cached
             // points.
@@ -385,7 +385,7 @@ namespace ZhuangGouJian
         {
             m.SetColor(DrawingSettings.GridColor);
             foreach (var sz in liJins) sz.DrawSpokes(m);
-            foreach (var sz in liJinJJs) sz.GHNE5aDTH3(m);
+            foreach (var sz in liJinJJs) sz.DrawLin(m);
             foreach (var sz in guJins) sz.DrawClosingLine(m);
         }
 
@@ -427,7 +427,7 @@ namespace ZhuangGouJian
             List<int> pts = new List<int>();
             // Collects only the X coordinate of every vertical bar point, across all bars in
             // order.
-            liJins.ForEach(F => pts.AddRange(F.Model.TcxMBQ6abK.Select(P => P.X).ToList()));
+            liJins.ForEach(F => pts.AddRange(F.Model.Points.Select(P => P.X).ToList()));
             return pts;
         }
 
@@ -562,50 +562,50 @@ namespace ZhuangGouJian
         {
             eimage.SetColor(System.Drawing.Color.Black);
             //保存框线
-            eimage.DrawLines(KuangFigure.Geometry.AnrouBuCpl.Select(I => I.start).ToList(),
-                KuangFigure.Geometry.AnrouBuCpl.Select(I => 0f).ToList(), true);
+            eimage.DrawLines(KuangFigure.Geometry.Points.Select(I => I.start).ToList(),
+                KuangFigure.Geometry.Points.Select(I => 0f).ToList(), true);
             //保存箍筋
             for (int i = 0; i < guJins.Count; i++)
             {
                 var guj = guJins[i];
-                var pts = guj.Polyline.Rl3oyXtlfc.Select(f => new Pointf(f.X, f.Y))
+                var pts = guj.Polyline.Nodes.Select(f => new Pointf(f.X, f.Y))
                     .ToArray();
                 // The two transforms are applied in this order before the stirrup is drawn with
                 // width 2. The width goes back to 1 for the angle line and label.
-                pts = guj.Polyline.vddoCP4FUq(pts);
-                pts = guj.Polyline.ylLotB6iu4(pts);
+                pts = guj.Polyline.ApplyStartMarker(pts);
+                pts = guj.Polyline.ApplyEndMarker(pts);
                 eimage.LineWidth(2);
                 eimage.DrawLines(pts, pts.Select(f => 0f).ToList(), false);
                 eimage.LineWidth(1);
 
-                var ls = guj.Polyline.CPBojaUgRV();//角度线
+                var ls = guj.Polyline.GetLabelLine();//角度线
 
                 eimage.DrawLine((float)ls[0].X, (float)ls[0].Y, (float)ls[1].X, (float)ls[1].Y);
                 // The flag picks which end of the angle line the leader from the stirrup point
                 // goes to.
-                Grand.Point2d pt3 = ls[guj.Polyline.wKHoUoL6ZM ? 0 : 1];
-                eimage.DrawLine((float)guj.Polyline.k4hoFL1xIp().X, (float)guj.Polyline.k4hoFL1xIp().Y, (float)pt3.X, (float)pt3.Y);
+                Grand.Point2d pt3 = ls[guj.Polyline.LabelOnRight ? 0 : 1];
+                eimage.DrawLine((float)guj.Polyline.GetAnchor().X, (float)guj.Polyline.GetAnchor().Y, (float)pt3.X, (float)pt3.Y);
 
                 pt3 = ls[0].Mid(ls[1]);
-                Rain.TextStyle.DrawString(eimage, guj.Polyline.OJlord4tOl(), new Pointf(pt3.X, pt3.Y + 10), (float)DrawingSettings.DefaultTextHeight, 0, 0.7f, 1);
+                Rain.TextStyle.DrawString(eimage, guj.Polyline.GetText(), new Pointf(pt3.X, pt3.Y + 10), (float)DrawingSettings.DefaultTextHeight, 0, 0.7f, 1);
             }
             //保存立筋
             for (int i = 0; i < liJins.Count; i++)
             {
                 var guj = liJins[i].Model;
-                for (int j = 0; j < guj.TcxMBQ6abK.Length; j++)
+                for (int j = 0; j < guj.Points.Length; j++)
                 {
-                    var ddd = guj.TcxMBQ6abK[j].ToPointf();
+                    var ddd = guj.Points[j].ToPointf();
                     eimage.FillCircle(new Pointf(ddd.X, ddd.Y), 12);
                 }
-                var ls = guj.dDfMSpomLE();//左右描点
+                var ls = guj.GetAnchorLine();//左右描点
                 eimage.DrawLine((float)ls[0].X, (float)ls[0].Y, (float)ls[1].X, (float)ls[1].Y);
 
-                var pt1 = GeometryHelpers.ToPointf(ls[guj.OorMeoxN8P ? 0 : 1]);
-                foreach (var sz in guj.TcxMBQ6abK) eimage.DrawLine(pt1.X, pt1.Y, sz.ToPointf().X, sz.ToPointf().Y);
+                var pt1 = GeometryHelpers.ToPointf(ls[guj.m_IsLeft ? 0 : 1]);
+                foreach (var sz in guj.Points) eimage.DrawLine(pt1.X, pt1.Y, sz.ToPointf().X, sz.ToPointf().Y);
 
                 var pt2 = ls[0].Mid(ls[1]);
-                Rain.TextStyle.DrawString(eimage, guj.IjqMHUi5fl(), new Pointf(pt2.X, pt2.Y + 20), (float)DrawingSettings.DefaultTextHeight, 0, 0.7f, 1);
+                Rain.TextStyle.DrawString(eimage, guj.GetLabelText(), new Pointf(pt2.X, pt2.Y + 20), (float)DrawingSettings.DefaultTextHeight, 0, 0.7f, 1);
             }
             //保存立筋井字
             for (int i = 0; i < liJinJJs.Count; i++)

@@ -707,15 +707,15 @@ namespace ZhuangGouJian {
         }
         private RowPileGeometry CreateTopBar(int[] covers) {
             //顶部纵筋
-            if (XBars.Spec.ZJ == 0 ||
+            if (XBars.jbzj.ZJ == 0 ||
                 XBars.Grade == 0) { return null; }
             RowPileGeometry bar = new RowPileGeometry();
             bar.Direction = 0;
-            bar.Position = new Point3d(
+            bar.BasePoint = new Point3d(
                   covers[0],
                   covers[0],
                   VLen - covers[2]);
-            bar.Settings = XBars.Spec;
+            bar.Settings = XBars.jbzj;
             // The run length between length covers, e.g. 3000 - 2*50 = 2900.
             bar.Spacing = XLen - covers[0] * 2;
             bar.Label = "顶部纵筋";
@@ -728,15 +728,15 @@ namespace ZhuangGouJian {
         }
         private RowPileGeometry CreateBottomBar(int[] covers) {
             //底部插筋
-            if (YBars.Spec.ZJ == 0 ||
+            if (YBars.jbzj.ZJ == 0 ||
                 YBars.Grade == 0) { return null; }
             RowPileGeometry bar = new RowPileGeometry();
             bar.Direction = 2;
-            bar.Position = new Point3d(
+            bar.BasePoint = new Point3d(
                   covers[0],
                   covers[0],
                   PileHeadDepth);
-            bar.Settings = YBars.Spec;
+            bar.Settings = YBars.jbzj;
             bar.Spacing = 
                       XLen - covers[0] * 2;
             bar.Label = "底部插筋";
@@ -747,15 +747,15 @@ namespace ZhuangGouJian {
         }
         private RowPileGeometry CreateWaistBar(int[] covers) {
             //腰筋
-            if (VBars.Spec.ZJ == 0 ||
+            if (VBars.jbzj.ZJ == 0 ||
                 VBars.Grade == 0) { return null; }
             RowPileGeometry bar = new RowPileGeometry();
             bar.Direction = 1;
-            bar.Position = new Point3d(
+            bar.BasePoint = new Point3d(
                   covers[0],
                   covers[0],
                   VLen - covers[2]);
-            bar.Settings = VBars.Spec;
+            bar.Settings = VBars.jbzj;
             bar.Spacing = XLen - covers[0] * 2;
             bar.Label = "腰筋";
             bar.Depth = GeometryExtensions.GeometryHelpers.RoundToOneDecimal(
@@ -789,7 +789,7 @@ namespace ZhuangGouJian {
                 StirrupRing.JJ1
                 );
             hoop.Settings = spec;
-            hoop.Position = new Point3d(
+            hoop.BasePoint = new Point3d(
                 covers[0], covers[1], PileHeadDepth);
             items.Add(hoop);
             //拉筋
@@ -804,7 +804,7 @@ namespace ZhuangGouJian {
                 // The available width is the hoop width less two stirrup diameters and one top-bar
                 // diameter.
                 inner.StartIndex = CalcInnerHoopWidth(
-                        width - 2* StirrupRing.JbZj.ZJ1 - (int)XBars.Spec.ZJ, 
+                        width - 2* StirrupRing.JbZj.ZJ1 - (int)XBars.jbzj.ZJ, 
                         InnerHoopCountA
                     );
                 inner.Settings = spec;
@@ -821,7 +821,7 @@ namespace ZhuangGouJian {
                         Label = Resources.LaJinTitle + InnerHoopCountB + Resources.LaJinReduce
                     };
                     innerB.StartIndex = CalcInnerHoopWidth(
-                        width - 2 * StirrupRing.JbZj.ZJ1 - (int)XBars.Spec.ZJ, 
+                        width - 2 * StirrupRing.JbZj.ZJ1 - (int)XBars.jbzj.ZJ, 
                         InnerHoopCountB);
                     innerB.Settings = spec;
                     innerB.Margin = hoop.Margin;
@@ -847,7 +847,7 @@ namespace ZhuangGouJian {
         private PileGeometry CreateTieHook(int[] covers) {
             //拉钩
             if (VBars.Grade == 0 ||
-                VBars.Spec.ZJ == 0 ||
+                VBars.jbzj.ZJ == 0 ||
                 TieHookRing.JJ1 == 0) { return null; }
             PileSettings spec = new PileSettings(TieHookRing.JbZj.JB1,
                 TieHookRing.JbZj.ZJ1);
@@ -905,10 +905,10 @@ namespace ZhuangGouJian {
             foreach (PileGeometry item in items) {
                 a.Start();
                 a.SL = item.Margin;
-                a.SLJBZJ = new LengthSection(item.Margin, item.Settings.JB, item.Settings.ZJ);
+                a.SLJBZJ = new SL_JB_ZJ(item.Margin, item.Settings.JB, item.Settings.ZJ);
                 a.JSL = ComponentCount;
                 a.BeiZhu = item.Label;
-                a.AddBH(item.Describe());
+                a.AddBH(item.GetShapeName());
                 List<int> lengths = item.GetIndices();
                 lengths.ForEach(length=> {
                     a.AddLength(length);

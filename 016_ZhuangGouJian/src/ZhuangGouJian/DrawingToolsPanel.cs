@@ -88,7 +88,7 @@ namespace ZhuangGouJian
             // On cancel, pullTypes keeps the types from the last confirmed dialog.
             if (cordan.ShowDialog() != DialogResult.OK)
                 return;
-            pullTypes = cordan.AMRlAENNaY();
+            pullTypes = cordan.GetValues();
             draw.Command(DrawPullHooks, true);
         }
 

@@ -7,6 +7,7 @@ using Etable;
 using Forming;
 using Grand;
 using Snow;
+using Grip = Snow.Grip;
 using Snowe;
 using ZhuangGouJian.Properties;
 using Color = System.Drawing.Color;

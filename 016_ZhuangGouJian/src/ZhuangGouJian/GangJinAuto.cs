@@ -26,7 +26,7 @@ namespace ZhuangGouJian
 		/// </summary>
 		MPT[] points;
 
-		internal LengthSection RebarSpec;
+		internal SL_JB_ZJ RebarSpec;
 
 		internal string BarNumber;
 
@@ -73,7 +73,7 @@ namespace ZhuangGouJian
 		{
 			points = null;
 
-			RebarSpec = (LengthSection)ResourceStrings.Get(652);
+			RebarSpec = (SL_JB_ZJ)ResourceStrings.Get(652);
 			BarNumber = ResourceStrings.Get(664);
 			RemarkText = "";
 			// This packs 200 into each of the three height fields: (200<<20)|(200<<10)|200.
@@ -87,7 +87,7 @@ namespace ZhuangGouJian
 		{
 			points = null;
 
-			RebarSpec = (LengthSection)ResourceStrings.Get(686);
+			RebarSpec = (SL_JB_ZJ)ResourceStrings.Get(686);
 			BarNumber = ResourceStrings.Get(698);
 			RemarkText = "";
 			TextHeights = 209920200;
@@ -96,7 +96,7 @@ namespace ZhuangGouJian
 			points = new MPT[pts.Count];
 			// Throws on an empty list.
 			Point2d p = pts[0];
-			Bound2d bd = new Bound2d(p);
+			Bound2d bd = new Bound2d(new[] { p });
 			for ( int i = 0; i < pts.Count; i++ )
 			{
 				points[i] = new MPT(pts[i]);
@@ -593,7 +593,7 @@ namespace ZhuangGouJian
 
 			case 1:
 				txt = JB.Replace(txt, true);
-				LengthSection? jb = LengthSection.Extract(ref txt, false);
+				SL_JB_ZJ? jb = SL_JB_ZJ.Extract(ref txt, false);
 				if ( jb == null ) return false;
 				RebarSpec = jb.Value;
 				break;
@@ -624,7 +624,7 @@ namespace ZhuangGouJian
 			// ReadFiele reads the fields in exactly this order. The leading byte is read and
 			// ignored.
 			f.WriteByte(0);
-			f.WriteObject<LengthSection>(RebarSpec);
+			f.WriteObject<SL_JB_ZJ>(RebarSpec);
 			f.WriteText(BarNumber, Encoding.UTF8);
 			f.WriteText(RemarkText, Encoding.UTF8);
 			f.WritePoint2d(HandlePoint);
@@ -648,7 +648,7 @@ namespace ZhuangGouJian
 			base.ReadFiele(f);
 
 			f.ReadByte();
-			RebarSpec = f.ReadObject<LengthSection>();
+			RebarSpec = f.ReadObject<SL_JB_ZJ>();
 			BarNumber = f.ReadText(Encoding.UTF8);
 			RemarkText = f.ReadText(Encoding.UTF8);
 			HandlePoint = f.ReadPoint2d();

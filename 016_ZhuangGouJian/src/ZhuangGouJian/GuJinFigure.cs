@@ -31,9 +31,9 @@ namespace ZhuangGouJian
             g.SetColor(Color);
             g.DrawPolyline(Polyline.BuildPoints(), 5f, false);
 
-            // With controlJudge set on the owning list, only the outline is drawn, without the
+            // With IsPrint set on the owning list, only the outline is drawn, without the
             // label line or text.
-            if (ParentList != null && ParentList.controlJudge)
+            if (ParentList != null && ParentList.IsPrint)
                 return;
 
             Point2d[] p2ds1 = Polyline.GetLabelEnds();
@@ -41,9 +41,9 @@ namespace ZhuangGouJian
             g.DrawLine(GeometryUtils.GeometryHelpers.ToPointf(p2ds1[0]), GeometryUtils.GeometryHelpers.ToPointf(p2ds1[1]));
             Pointf pLine = GeometryUtils.GeometryHelpers.ToPointf(p2ds1[0].Mid(p2ds1[1]));
             g.SetColor(DrawingDefaults.DrawingSettings.WarningColor);
-            g.SetEdit(Polyline.Bian());
+            g.SetEdit(Polyline.GetText());
             // The text is drawn 15 units along Y from the middle of the label line.
-            g.DrawText(Polyline.Bian(), pLine + Vectorf.YAxis * 15, 
+            g.DrawText(Polyline.GetText(), pLine + Vectorf.YAxis * 15, 
                 (float)DrawingDefaults.DrawingSettings.DefaultTextHeight, 0, 1, 1);
             return;
         }
@@ -68,10 +68,10 @@ namespace ZhuangGouJian
                     objs[0] = Polyline.Nodes[i - 1].ToPointf();
                 if (i < Polyline.Nodes.Length - 1)
                     objs[1] = Polyline.Nodes[i + 1].ToPointf();
-                gs.Add(new StringInputGripShapes.IndexedGrip(Polyline.Nodes[i].ToPointf(), objs, new object[] { 0, i }));
+                gs.Add(new StringInputGripShapes.TextGrip(Polyline.Nodes[i].ToPointf(), objs, new object[] { 0, i }));
             }
             Point2d[] p2ds1 = Polyline.GetLabelEnds();
-            gs.Add(new BareGripShapes.EndGrip(GeometryUtils.GeometryHelpers.ToPointf(p2ds1[0]), new object[] { 1 }));
+            gs.Add(new BareGripShapes.Point3DGrip(GeometryUtils.GeometryHelpers.ToPointf(p2ds1[0]), new object[] { 1 }));
             return;
         }
         protected override void MoveGrip(Grip gp, Vectorf v)

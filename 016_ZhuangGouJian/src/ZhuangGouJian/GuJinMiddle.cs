@@ -90,6 +90,12 @@ namespace ZhuangGouJian
             // Reposition runs after Nodes is set because it needs the bounds.
             Reposition(true); 
         }
+        /// <summary>Puts a node at (x, y) before index (index = node count appends) and repositions.</summary>
+        internal void InsertNode(double x, double y, int index)
+        {
+            GeometryExtensions.GeometryHelpers.InsertAt(ref Nodes, index, new Markers.AnnotatedPoint(x, y));
+            Reposition();
+        }
         internal void Reposition(Boolean init = false)
         {
             Grand.Bound2d   bnd2 = GetBounds();
@@ -179,8 +185,8 @@ namespace ZhuangGouJian
             Grand.Vectorf   vect2 = vect.Rotate(radians) * (StartMarker == 4 ? 3 : 5) * (int)Style.ZJ;
             // Marker 4 first inserts a point 10 units off to the side. The hook leg is then drawn
             // from that new first point, not from the original end.
-            if (StartMarker == 4) GeometryExtensions.GeometryHelpers.Insert(ref PersonStructure, 0, PersonStructure[0] + vect.R90 * rightSide * 10);
-            GeometryExtensions.GeometryHelpers.Insert(ref PersonStructure, 0, PersonStructure[0] + vect2);
+            if (StartMarker == 4) GeometryExtensions.GeometryHelpers.InsertAt(ref PersonStructure, 0, PersonStructure[0] + vect.R90 * rightSide * 10);
+            GeometryExtensions.GeometryHelpers.InsertAt(ref PersonStructure, 0, PersonStructure[0] + vect2);
             return PersonStructure;
         }
         internal Grand.Pointf[]    ApplyEndMarker(Grand.Pointf[] PersonStructure)

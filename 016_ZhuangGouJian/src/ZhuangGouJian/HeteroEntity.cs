@@ -654,7 +654,7 @@ namespace ZhuangGouJian
             book.Name = Name;
             // The hook text is evaluated with D set to this direction's bar diameter. It is
             // evaluated again for the Y direction at 619, because the two diameters can differ.
-            int wangou = GeometryExtensions.GeometryHelpers.RoundToTenDecimals(Exp.Eval(Hook, false, new object[] { "D", xRebar.Rebar.ZJ }));
+            int wangou = GeometryExtensions.GeometryHelpers.RoundToTenDecimals(Exp.Eval(Hook, false, new object[] { "D", xRebar.jbzj.ZJ }));
             var Code = GetTJC(wangou);
             Action<List<CandidateGroup>, ZGJClass, string> Xxc= (data, gj, bz) => {
                 // Groups that are not ordered and whose first candidate is shorter than
@@ -669,7 +669,7 @@ namespace ZhuangGouJian
                         gjb =(i + 1).ToString() ?? "";
                     var IT = data[i];
                     book.Start();
-                    book.SLJBZJ = new LengthSection(IT.Candidates.Count, gj.Rebar.JB, gj.Rebar.ZJ);
+                    book.SLJBZJ = new SL_JB_ZJ(IT.Candidates.Count, gj.jbzj.JB, gj.jbzj.ZJ);
                     book.JSL = BarCount;
                     book.BeiZhu = string.Format(bz, gjb);
                     book.AddBH(Code);
@@ -686,7 +686,7 @@ namespace ZhuangGouJian
             // This reads _XGJ and _YGJ as they were last built by DrawLine. GroupSegments reads
             // Count on them, so they must be non-null here.
             Xxc( GroupSegments(_XGJ,xRebar.Level),xRebar, "横向钢筋" + xRebar.Level.ToString());
-            wangou = GeometryExtensions.GeometryHelpers.RoundToTenDecimals(Exp.Eval(Hook, false, new object[] { "D", yRebar.Rebar.ZJ }));
+            wangou = GeometryExtensions.GeometryHelpers.RoundToTenDecimals(Exp.Eval(Hook, false, new object[] { "D", yRebar.jbzj.ZJ }));
             Xxc( GroupSegments(_YGJ,yRebar.Level), yRebar,"纵向钢筋" + yRebar.Level.ToString());
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

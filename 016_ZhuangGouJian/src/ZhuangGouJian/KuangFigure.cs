@@ -37,13 +37,13 @@ namespace ZhuangGouJian
         {
             g.SetColor(System.Drawing.Color.Gold);
             g.DrawPolyline(
-                this.Geometry.Vertices.Select(F => F.start).ToList(),
+                this.Geometry.Points.Select(F => F.start).ToList(),
                 1, true);
-            // While the owning group is recovering, only the start outline is drawn; the end
+            // While the owning group renders its preview (IsPrint), only the start outline is drawn; the end
             // outline and origin marker are skipped.
-            if (this.Group != null && this.Group.IsRecovering) return;
+            if (this.Group != null && this.Group.IsPrint) return;
             g.SetColor(this.Color);
-            g.DrawPolyline(this.Geometry.Vertices.Select(F => F.end).ToList(), 1, true);
+            g.DrawPolyline(this.Geometry.Points.Select(F => F.end).ToList(), 1, true);
 
             g.SetColor(System.Drawing.Color.White);
             // Origin marker is a closed triangle with its apex on the origin and a base 100 units
@@ -59,24 +59,24 @@ namespace ZhuangGouJian
 
         protected override void GetGrips(List<Grip> gs)
         {
-            for (int i = 0; i < this.Geometry.Vertices.Length; i++)
+            for (int i = 0; i < this.Geometry.Points.Length; i++)
             {
 
                 // Grip data is { kind, vertex index, figure }. Kind 0 is a corner, kind 1 is the
                 // midpoint of the edge from vertex i to the next vertex; MoveGrip reads these
                 // positions.
-                gs.Add(new Grip(this.Geometry.Vertices[i].start, new object[] { 0, i, this }, false));
+                gs.Add(new Grip(this.Geometry.Points[i].start, new object[] { 0, i, this }, false));
 
                 // The last vertex pairs with vertex 0, so the closing edge also gets a midpoint
                 // grip.
-                KPoint k2 = i == this.Geometry.Vertices.Length - 1 ? this.Geometry.Vertices[0] : this.Geometry.Vertices[i + 1];
+                KPoint k2 = i == this.Geometry.Points.Length - 1 ? this.Geometry.Points[0] : this.Geometry.Points[i + 1];
 
-                gs.Add(new MidpointGrip(this.Geometry.Vertices[i].start.Middle(k2.start), new object[] { 1, i, this }
-                , this.Geometry.Vertices[i].end.Middle(k2.end)));
+                gs.Add(new MidpointGrip(this.Geometry.Points[i].start.Middle(k2.start), new object[] { 1, i, this }
+                , this.Geometry.Points[i].end.Middle(k2.end)));
 
             }
-            // Its data is null, so MoveGrip must test for CenterGrip before casting Data.
-            gs.Add(new CenterGrip(this.Geometry.Origin, null, this.Geometry.Origin));
+            // Its data is null, so MoveGrip must test for ApexGrip before casting Data.
+            gs.Add(new ApexGrip(this.Geometry.Origin, null, this.Geometry.Origin));
         }
 
         protected override void MoveGrip(Grip gp, Vectorf v)
@@ -85,11 +85,11 @@ namespace ZhuangGouJian
             // Snap tolerance in drawing units. A coordinate within 20 of a reference coordinate is
             // set equal to it.
             int jw = 20;
-            if (gp is CenterGrip)
+            if (gp is ApexGrip)
             {
-                for (int i = 0; i < this.Geometry.Vertices.Length; i++)
+                for (int i = 0; i < this.Geometry.Points.Length; i++)
                 {
-                    var k = this.Geometry.Vertices[i];
+                    var k = this.Geometry.Points[i];
                     // Each vertex is tested against the already snapped point, so a later vertex
                     // can override an earlier snap.
                     if (Math.Abs(p.X - k.start.X) < jw) p.X = k.start.X;
@@ -108,10 +108,10 @@ namespace ZhuangGouJian
                 switch ((int)ok[0])
                 {
                     case 0:
-                        KPoint P1 = jn > 0 ? this.Geometry.Vertices[jn - 1] :
-                            this.Geometry.Vertices.Last();
-                        KPoint P2 = jn < this.Geometry.Vertices.Length - 1 ? this.Geometry.Vertices[jn + 1] :
-                            this.Geometry.Vertices[0];
+                        KPoint P1 = jn > 0 ? this.Geometry.Points[jn - 1] :
+                            this.Geometry.Points.Last();
+                        KPoint P2 = jn < this.Geometry.Points.Length - 1 ? this.Geometry.Points[jn + 1] :
+                            this.Geometry.Points[0];
 
                         // X snaps to the previous neighbour first and tries the next one only if
                         // that fails; Y works the same way. Example: a drag to (105, 300) with the
@@ -134,17 +134,17 @@ namespace ZhuangGouJian
                         {
                             p.Y = P2.start.Y;
                         }
-                        x2 = this.Geometry.Vertices[jn];
+                        x2 = this.Geometry.Points[jn];
                         x2.start = p;
-                        this.Geometry.Vertices[jn] = x2;
+                        this.Geometry.Points[jn] = x2;
                         break;
 
 
                     case 1:
                         MidpointGrip x6 = (MidpointGrip)gp;
-                        var x4 = this.Geometry.Vertices[jn];
-                        KPoint x5 = jn < this.Geometry.Vertices.Length - 1 ? this.Geometry.Vertices[jn + 1] :
-                              this.Geometry.Vertices[0];
+                        var x4 = this.Geometry.Points[jn];
+                        KPoint x5 = jn < this.Geometry.Points.Length - 1 ? this.Geometry.Points[jn + 1] :
+                              this.Geometry.Points[0];
                         if (Math.Abs(p.X - x4.start.X) < jw)
                         {
                             p.X = x4.start.X;
@@ -166,14 +166,14 @@ namespace ZhuangGouJian
                         // Dragging an edge midpoint does not move the edge. It inserts a new
                         // corner at jn + 1 with the width of vertex jn. For the last vertex this
                         // is index Length, which lies on the closing edge.
-                        x2 = new KPoint(p, (int)this.Geometry.Vertices[jn].width);
-                        GeometryExtensions.GeometryHelpers.Insert(ref this.Geometry.Vertices, jn + 1, x2);
+                        x2 = new KPoint(p, (int)this.Geometry.Points[jn].width);
+                        GeometryExtensions.GeometryHelpers.InsertAt(ref this.Geometry.Points, jn + 1, x2);
                         break;
                 }
 
                 this.Geometry.NormalizeOutline();
-                // Only corner and midpoint edits set FExists; origin drags leave it unchanged.
-                if (this.Group != null) this.Group.FExists = true;
+                // Only corner and midpoint edits set NeedInit; origin drags leave it unchanged.
+                if (this.Group != null) this.Group.NeedInit = true;
             }
         }
 
@@ -219,17 +219,17 @@ namespace ZhuangGouJian
         /// </summary>
         internal bool IsSameAs(KuangFigure a1)
         {
-            if (this.Geometry.Vertices.Length !=
-                    a1.Geometry.Vertices.Length)
+            if (this.Geometry.Points.Length !=
+                    a1.Geometry.Points.Length)
                 return false;
 
             if (this.Geometry.Origin != a1.Geometry.Origin)
                 return false;
 
-            int x = this.Geometry.Vertices.Length;
+            int x = this.Geometry.Points.Length;
             for (int oj = 0; oj < x; oj++)
             {
-                if (this.Geometry.Vertices[oj] != a1.Geometry.Vertices[oj])
+                if (this.Geometry.Points[oj] != a1.Geometry.Points[oj])
                     return false;
 
             }
@@ -269,11 +269,11 @@ namespace ZhuangGouJian
 
             g.SetColor(System.Drawing.Color.Gold);
             g.DrawPolyline(
-                jd.Geometry.Vertices.Select(F => F.start).ToList(),
+                jd.Geometry.Points.Select(F => F.start).ToList(),
                 1, true);
 
             g.SetColor(jd.Color);
-            g.DrawPolyline(jd.Geometry.Vertices.Select(F => F.end).ToList(),
+            g.DrawPolyline(jd.Geometry.Points.Select(F => F.end).ToList(),
             1, true);
         }
 

@@ -62,9 +62,9 @@ namespace ZhuangGouJian
                             o0.ToPointf() - Vectorf.YAxis * 15);
             }
 
-            // While recovering, only the markers are drawn; the label and anchor line are skipped.
+            // While the preview is rendered (IsPrint), only the markers are drawn; the label and anchor line are skipped.
             if (this.Group != null
-            && this.Group.IsRecovering)
+            && this.Group.IsPrint)
                 return;
             var jo = this.Model.GetAnchorLine();
             var jx = GeometryUtils.GeometryHelpers.ToPointf(jo[0].Mid(jo[1]));
@@ -94,7 +94,7 @@ namespace ZhuangGouJian
 
             gs.Add(new Grip(jx, new object[] { this, 1 }, false));
 
-            gs.Add(new TextGrip(jx + Vectorf.YAxis * 30, new object[] { this, 2 }));
+            gs.Add(new PointGrip(jx + Vectorf.YAxis * 30, new object[] { this, 2 }));
         }
 
         protected override void MoveGrip(Grip gp, Vectorf v)
@@ -187,7 +187,7 @@ namespace ZhuangGouJian
         {
             var o2 = this.Model.GetAnchorLine();
             // Spokes start at whichever end of the anchor line IsAnchorFirst selects.
-            var o1 = GeometryUtils.GeometryHelpers.ToPointf(o2[this.Model.IsAnchorFirst ? 0 : 1]);
+            var o1 = GeometryUtils.GeometryHelpers.ToPointf(o2[this.Model.m_IsLeft ? 0 : 1]);
             foreach (var p in this.Model.Points)
             {
                 o0.DrawLine(o1, p.ToPointf());

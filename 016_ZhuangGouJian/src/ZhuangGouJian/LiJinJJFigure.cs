@@ -57,9 +57,9 @@ namespace ZhuangGouJian
             g.FillCircle(Body.StartNode.ToPointf(), 11);
             g.FillCircle(Body.EndNode.ToPointf(), 11);
 
-            // With AnZhu set, only the dots and end nodes are drawn; the dimension line and label
+            // With IsPrint set, only the dots and end nodes are drawn; the dimension line and label
             // are skipped. A null Constraints draws everything.
-            if (Constraints != null && Constraints.AnZhu) return;
+            if (Constraints != null && Constraints.IsPrint) return;
 
             g.SetColor(DrawingSettings.GridColor);
             Point2d[] lse = Body.GetEndpoints();

@@ -20,7 +20,8 @@ namespace ZhuangGouJian
         /// -1 means no override, so GetCount falls back to Points.Length.
         /// </summary>
         internal int CountOverride = -1;
-        internal PileSettings Section = 齿距齿高.X420_330_210_150;
+        // The original default (齿距齿高.X420_330_210_150) is declared nowhere: a new section starts with no bar.
+        internal PileSettings Section = PileSettings._;
         internal bool m_IsLeft = false;
         Vector2d m_Offset = new Vector2d();
         public LiJinMiddle()
@@ -65,7 +66,7 @@ namespace ZhuangGouJian
             F.WriteVector2d(m_Offset);
             F.WriteInt32(CountOverride);
         }
-        internal static LengthSection? ParseSpecWithLength(string str, ref int qty)
+        internal static SL_JB_ZJ? ParseSpecWithLength(string str, ref int qty)
         {
             str = JB.Replace(str, true);
             string pat = string.Format(@"^(?<1>\d+)?(?<2>{0})(?<3>\d+(\.\d+)?)(\-(?<5>\d+))?$", JB.Exp, ZJ.Exp);
@@ -79,7 +80,7 @@ namespace ZhuangGouJian
                 // stays.
                 if (!string.IsNullOrEmpty(mch.Groups[5].Value))
                     qty = int.Parse(mch.Groups[5].Value);
-                return new LengthSection(sl, (JB)mch.Groups[2].Value, (ZJ)float.Parse(mch.Groups[3].Value));
+                return new SL_JB_ZJ(sl, (JB)mch.Groups[2].Value, (ZJ)float.Parse(mch.Groups[3].Value));
             }
             else
                 return null;
@@ -106,7 +107,7 @@ namespace ZhuangGouJian
         internal void ParseSpec(string value)
         {
             string num = JB.Replace(value, true);
-            var result = LengthSection.Extract(ref num, false);
+            var result = SL_JB_ZJ.Extract(ref num, false);
             if (result != null)
             {
                 // SL is 0 when the text has no leading count, which clears the override.

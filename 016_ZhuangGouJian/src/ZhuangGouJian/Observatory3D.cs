@@ -52,14 +52,14 @@ namespace ZhuangGouJian
             g.DrawLine(new Point3d(0, entity.YLen, 0), new Point3d(entity.XLen, entity.YLen, 0));
 
 
-            int horizontalOffset = entity.bearInside ? 0 : entity.horizontalRebar.IGxNVg8c54();
+            int horizontalOffset = entity.bearInside ? 0 : entity.horizontalRebar.RoundToFive();
             // Cover comes off both sides: XLen 1000 with cover 50 gives 900.
             int innerWidth = entity.XLen - entity.CoverThickness * 2;
             int innerDepth = entity.YLen - entity.CoverThickness * 2;
-            int baseHeight = entity.PileHeadDepth + Math.Max(entity.xRebar.IGxNVg8c54(), entity.horizontalRebar.IGxNVg8c54()) + horizontalOffset;
+            int baseHeight = entity.PileHeadDepth + Math.Max(entity.xRebar.RoundToFive(), entity.horizontalRebar.RoundToFive()) + horizontalOffset;
             int offset = (entity.CoverThickness + horizontalOffset);
 
-            int gap = entity.yRebar.GpiNrB2XLH;
+            int gap = entity.yRebar.Level;
             // flipped is never reset, so the alternation carries on from one section into the
             // next.
             bool flipped = false;
@@ -83,7 +83,7 @@ namespace ZhuangGouJian
                         // short of innerDepth, mirroring the first 30. With innerDepth 1000,
                         // spacing 100 and Ordinal 5, this runs at i=3: 1000-300-60=640, and
                         // 30+3×100+640=970.
-                        if (i == rebarLabels[0].Ordinal - 2) gap = innerDepth - entity.yRebar.GpiNrB2XLH * i - 60;
+                        if (i == rebarLabels[0].Ordinal - 2) gap = innerDepth - entity.yRebar.Level * i - 60;
                         flipped = !flipped;
                     }
                 }
@@ -94,7 +94,7 @@ namespace ZhuangGouJian
                 g.PushMatrix();
                 {
                     g.Translated(new Point3d(offset, offset, entity.PileHeadDepth));
-                    gap = entity.xRebar.GpiNrB2XLH;
+                    gap = entity.xRebar.Level;
                     Point3d center = new Point3d(0, 0, rebarLabels[1].Position.Y);
 
                     for (int i = 0; i < rebarLabels[1].Ordinal; i++)
@@ -103,7 +103,7 @@ namespace ZhuangGouJian
                         if (flipped) Geometry.DrawGuJing(g, new Point3d(), new Vector3d(0, rebarLabels[1].Position.X, 0), new Vector3d(0, 0, rebarLabels[1].Position.Y), 120, 10, 20);
                         else Geometry.DrawGuJing(g, center, new Vector3d(0, rebarLabels[1].Position.X, 0), new Vector3d(0, 0, -rebarLabels[1].Position.Y), 120, 10, 20);
                         // Same end fit along X: the last group sits 30 short of innerWidth.
-                        if (i == rebarLabels[1].Ordinal - 2) gap = innerWidth - entity.xRebar.GpiNrB2XLH * i - 60;
+                        if (i == rebarLabels[1].Ordinal - 2) gap = innerWidth - entity.xRebar.Level * i - 60;
                         flipped = !flipped;
                     }
                 }
@@ -113,18 +113,18 @@ namespace ZhuangGouJian
             {
                 // offset is replaced here. When bearInside is set, this group is inset by twice
                 // the larger of the two values.
-                offset = entity.CoverThickness + (entity.bearInside ? Math.Max(entity.xRebar.IGxNVg8c54(), entity.horizontalRebar.IGxNVg8c54()) * 2 : 0);
+                offset = entity.CoverThickness + (entity.bearInside ? Math.Max(entity.xRebar.RoundToFive(), entity.horizontalRebar.RoundToFive()) * 2 : 0);
 
                 g.PushMatrix();
                 {
                     g.Translated(new Point3d(offset, offset, entity.PileHeadDepth));
-                    gap = entity.horizontalRebar.GpiNrB2XLH;
+                    gap = entity.horizontalRebar.Level;
                     Point3d center = new Point3d(rebarLabels[2].Position.X, 0, 0);
 
                     for (int i = 0; i < rebarLabels[2].Ordinal; i++)
                     {
                         // The first group rises only 7. After that each step is the full spacing.
-                        g.Translated(new Point3d(0, 0, i == 0 ? 7 : entity.horizontalRebar.GpiNrB2XLH));
+                        g.Translated(new Point3d(0, 0, i == 0 ? 7 : entity.horizontalRebar.Level));
                         if (flipped) Geometry.DrawGuJing(g, new Point3d(), new Vector3d(rebarLabels[2].Position.X, 0, 0), new Vector3d(0, rebarLabels[2].Position.Y, 0), 120, 10, 20);
                         else Geometry.DrawGuJing(g, center, new Vector3d(-rebarLabels[2].Position.X, 0, 0), new Vector3d(0, rebarLabels[2].Position.Y, 0), 120, 10, 20);
                         flipped = !flipped;

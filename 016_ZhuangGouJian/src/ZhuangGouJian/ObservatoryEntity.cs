@@ -50,23 +50,23 @@ namespace ZhuangGouJian
         {
             get
             {
-                return xRebar.Length;
+                return xRebar.OffsetDist;
             }
             set
             {
                 // Dimensions below 500 are raised to 500, never rejected.
                 if (value < 500) value = 500;
-                xRebar.Length = value;
+                xRebar.OffsetDist = value;
             }
         }
         [DisplayName("宽")]
         [Category("单桩承台")]
         [Entity(Matching = true)]
-        public int YLen { get => yRebar.Length;
+        public int YLen { get => yRebar.OffsetDist;
             set
             {
                 if (value < 500) value = 500;
-                yRebar.Length = value;
+                yRebar.OffsetDist = value;
             }
         }
         [DisplayName("高度")]
@@ -74,11 +74,11 @@ namespace ZhuangGouJian
         [Entity(Matching = true)]
         public int VLen
         {
-            get => horizontalRebar.Length;
+            get => horizontalRebar.OffsetDist;
             set
             {
                 if (value < 500) value = 500;
-                horizontalRebar.Length = value;
+                horizontalRebar.OffsetDist = value;
             }
         }
         [Entity(Matching = true)]
@@ -377,7 +377,7 @@ new Point2d (K,Origin.Y)
             var Xf = new PointLabel
             {
                 Ordinal = CountBars(Y, xRebar.Level),
-                Style = xRebar.Style,
+                Style = xRebar.jbzj,
                 Mode = 0,
                 Suffix = "X向. G" + xRebar.Level.ToString(),
                 Position = new Point2d(xLength, yHeight),
@@ -396,7 +396,7 @@ new Point2d (K,Origin.Y)
             var Yf = new PointLabel
             {
                 Ordinal = CountBars(yBarLength, yRebar.Level),
-                Style = yRebar.Style,
+                Style = yRebar.jbzj,
                 Mode = 1,
                 Suffix = "Y向. G" + yRebar.Level.ToString(),
                 Position = new Point2d(yBarWidth, yBarHeight),
@@ -413,7 +413,7 @@ new Point2d (K,Origin.Y)
             var Zf = new PointLabel
             {
                 Ordinal = CountBars(hBarHeight, horizontalRebar.Level),
-                Style = horizontalRebar.Style,
+                Style = horizontalRebar.jbzj,
                 Mode = 2,
                 Suffix = "H向. H" + horizontalRebar.Level,
                 Position = new Point2d(hBarLength, hBarWidth),

@@ -166,7 +166,7 @@ namespace ZhuangGouJian
 			// Needs at least two points. Points and figureList must be set before RebuildOffsets,
 			// which reads both.
 			Points = pts.ToArray();
-			name = cdata.cHVZZQg32s.Replace(DrawingSettings.DefaultLabel, "");
+			name = cdata.Id.Replace(DrawingSettings.DefaultLabel, "");
 			figureList = cdata;
 			Vector2d vector = Points[1] - Points[0];
 			vector = vector.Normal();
@@ -245,11 +245,11 @@ namespace ZhuangGouJian
 		}
 		public override bool DoubleClickEdit(DoubleClickEntity e)
 		{
-			AirNode airNode = new AirNode(figureList.KAa3Q9blQN());
+			AirNode airNode = new AirNode(figureList.CopyFigure());
 			// figureList is replaced only on OK, and the marks are rebuilt from the new figures.
 			if (airNode.ShowDialog() == DialogResult.OK)
 			{
-				figureList = airNode.CurrentFigureSet.KAa3Q9blQN();
+				figureList = airNode.CurrentFigureSet.CopyFigure();
 				RebuildOffsets(true);
 			}
 			return true;
@@ -287,7 +287,7 @@ namespace ZhuangGouJian
 		private void WriteData(FStream a)
 		{
 			((ArrayStream)a).WriteByte((byte)1);
-			figureList.itl35VRgEg(a);
+			figureList.WriteFile(a);
 			a.WritePoint2dArray(Points);
 			a.WriteText(name, DrawingSettings.TextEncoding);
 			a.WriteBool(GetDrawProjection());
@@ -298,12 +298,12 @@ namespace ZhuangGouJian
 		{
 			int num = ((ArrayStream)a).ReadByte();
 			figureList = new CiviFigureList(null);
-			figureList.fgE3RYelkl(a);
+			figureList.ReadFile(a);
 			Points = a.ReadPoint2dArray();
 			name = a.ReadText(DrawingSettings.TextEncoding);
 			SetDrawProjection(a.ReadBool());
 			// Keeps the figure-list name in step with the line name.
-			figureList.cHVZZQg32s = name;
+			figureList.Id = name;
 			// Version 0 files have no label position, so the angle and the position are derived
 			// from the first segment instead.
 			if (num > 0)
@@ -352,20 +352,20 @@ namespace ZhuangGouJian
 				return;
 			hatchItems = new List<PipeRun>();
 			rebarRows = new List<PipeLabel>();
-			Point2d origin = GeometryUtils.GeometryHelpers.ToPoint2dPrecise(figureList.xxU3ue7Nl7.cSeZacHGGb.a6WoAv0pno);
-			int baseX = GeometryExtensions.GeometryHelpers.RoundToOneDecimal(figureList.xxU3ue7Nl7.cSeZacHGGb.a6WoAv0pno.X);
-			int baseY = GeometryExtensions.GeometryHelpers.RoundToOneDecimal(figureList.xxU3ue7Nl7.cSeZacHGGb.a6WoAv0pno.Y);
+			Point2d origin = GeometryUtils.GeometryHelpers.ToPoint2dPrecise(figureList.KuangFigure.Geometry.Origin);
+			int baseX = GeometryExtensions.GeometryHelpers.RoundToOneDecimal(figureList.KuangFigure.Geometry.Origin.X);
+			int baseY = GeometryExtensions.GeometryHelpers.RoundToOneDecimal(figureList.KuangFigure.Geometry.Origin.Y);
 			List<OffsetSegment> segments = BuildSegments();
-			if (figureList.lomZpXWFc9.Count > 0)
+			if (figureList.guJins.Count > 0)
 			{
 				foreach (OffsetSegment segment in segments)
 				{
 					Point3d start = new Point3d(segment.Start.X, segment.Start.Y + origin.X, 0.0);
 					Point3d end = new Point3d(segment.End.X, segment.End.Y + origin.X, 0.0);
-					for (int v = 0; v < figureList.lomZpXWFc9.Count; v++)
+					for (int v = 0; v < figureList.guJins.Count; v++)
 					{
 						double remaining = segment.SegLength;
-						GuJinMiddle middle = figureList.lomZpXWFc9[v].QuZZyfKyG0;
+						GuJinMiddle middle = figureList.guJins[v].Polyline;
 						// One PipeRun per distribution figure, created while handling the first
 						// segment; later segments append one piece each.
 						if (v > hatchItems.Count - 1)
@@ -390,7 +390,7 @@ namespace ZhuangGouJian
 							Point2d shifted = segment.Start - segment.Normal3 * (double)dx;
 							section.Add(GeometryUtils.GeometryHelpers.AddZ(shifted, dz));
 						}
-						piece.mX1DYWAd8W = section.ToArray();
+						piece.Path = section.ToArray();
 						Vector3d direction = (end - start).Normal();
 						List<Point3d> steps = new List<Point3d>();
 						// Bars are spaced by JJ, with the first at half spacing. Each entry is a
@@ -419,12 +419,12 @@ namespace ZhuangGouJian
 								break;
 							}
 						}
-						piece.hRxDHeHsdr = steps.ToArray();
+						piece.Offsets = steps.ToArray();
 						current.Add(piece);
 					}
 				}
 			}
-			if (figureList.MqV3AlG3aR.Count > 0)
+			if (figureList.liJins.Count > 0)
 			{
 				Vector2d shift = new Vector2d(-Points[0].X, -Points[0].Y);
 				List<Point2d> local = Points.Select(p => p + shift).ToList();
@@ -442,17 +442,17 @@ namespace ZhuangGouJian
 					anchors[0] = parts[0];
 					anchors[1] = parts.Length > 1 && !string.IsNullOrEmpty(parts[1]) ? parts[1] : parts[0];
 				}
-				foreach (LiJinFigure figure in figureList.MqV3AlG3aR)
+				foreach (LiJinFigure figure in figureList.liJins)
 				{
 					PipeLabel label = new PipeLabel();
-					label.Anchor = figure.Model.oUXMGFdY02;
-					label.Index = figure.Model.U2IMoqPu9m();
+					label.Anchor = figure.Model.Section;
+					label.Index = figure.Model.GetCount();
 					label.Paths = new List<Point3d[]>();
 					rebarRows.Add(label);
 					double startExtension = Exp.Eval(anchors[0], false, new object[] { ResourceStrings.phdteOv8Jp(4646), label.Anchor.ZJ });
 					double endExtension = Exp.Eval(anchors[1], false, new object[] { ResourceStrings.phdteOv8Jp(4652), label.Anchor.ZJ });
 					bool done = false;
-					foreach (AnnotatedPoint point in figure.Model.TcxMBQ6abK)
+					foreach (AnnotatedPoint point in figure.Model.Points)
 					{
 						// With firstOnly, each figure turns only its first point into paths.
 						if (firstOnly && done)
@@ -472,7 +472,7 @@ namespace ZhuangGouJian
 					}
 				}
 			}
-			if (figureList.f6F3zsZjhf.Count > 0)
+			if (figureList.liJinJJs.Count > 0)
 			{
 				Vector2d shift = new Vector2d(-Points[0].X, -Points[0].Y);
 				List<Point2d> local = Points.Select(p => p + shift).ToList();
@@ -488,17 +488,17 @@ namespace ZhuangGouJian
 					anchors[0] = parts[0];
 					anchors[1] = parts.Length > 1 && !string.IsNullOrEmpty(parts[1]) ? parts[1] : parts[0];
 				}
-				foreach (LiJinJJFigure figure in figureList.f6F3zsZjhf)
+				foreach (LiJinJJFigure figure in figureList.liJinJJs)
 				{
 					List<Pointf> ticks = figure.ComputeTickPoints();
-					ticks.Add(figure.Body.CvE3CPL3gj.ToPointf());
-					ticks.Add(figure.Body.htV3tBa45U.ToPointf());
+					ticks.Add(figure.Body.StartNode.ToPointf());
+					ticks.Add(figure.Body.EndNode.ToPointf());
 					PipeLabel label = new PipeLabel();
-					label.Anchor = figure.Body.kwj3VZDGob.JBZJ;
+					label.Anchor = figure.Body.Style.JBZJ;
 					// Index counts all ticks, including the two end points added above, even when
 					// firstOnly limits the paths.
 					label.Index = ticks.Count;
-					label.Note = ResourceStrings.phdteOv8Jp(4670) + figure.Body.kwj3VZDGob.JJ.ToString();
+					label.Note = ResourceStrings.phdteOv8Jp(4670) + figure.Body.Style.JJ.ToString();
 					label.Paths = new List<Point3d[]>();
 					rebarRows.Add(label);
 					double startExtension = Exp.Eval(anchors[0], false, new object[] { ResourceStrings.phdteOv8Jp(4676), label.Anchor.ZJ });
@@ -536,7 +536,7 @@ namespace ZhuangGouJian
 			canvas.PushMatrix();
 			// The figure is drawn 150 units right of the caption.
 			canvas.Translate(canvas.Width + 150f, 0f);
-			figureList.aLu3TCZLUq(canvas);
+			figureList.SaveData(canvas);
 			canvas.PopMatrix();
 			EImage result = new EImage();
 			// Scales the preview to 200 units high, but not below 0.17. Example: height 800 gives
@@ -566,7 +566,7 @@ namespace ZhuangGouJian
 				for (int i = 0; i < groups.Count; i++)
 				{
 					// Each line is compared only with the first line of each group.
-					if (groups[i][0].figureList.uax3wAGAAK(line.figureList))
+					if (groups[i][0].figureList.IsSame(line.figureList))
 					{
 						groups[i].Add(line);
 						isNew = false;
@@ -634,8 +634,8 @@ namespace ZhuangGouJian
 				List<MarkPoint> marks = new List<MarkPoint>();
 				// Highlighted marks from the positions come first, then plain marks from the
 				// AnrouBuCpl starts. Offsets are relative to the rounded base X.
-				List<int> positions = a.UQD3W2a6g2();
-				int baseX = GeometryExtensions.GeometryHelpers.RoundToOneDecimal(a.xxU3ue7Nl7.cSeZacHGGb.a6WoAv0pno.X);
+				List<int> positions = a.GetLjList();
+				int baseX = GeometryExtensions.GeometryHelpers.RoundToOneDecimal(a.KuangFigure.Geometry.Origin.X);
 				foreach (int i in positions)
 				{
 					MarkPoint mark = new MarkPoint(i - baseX, true);
@@ -654,7 +654,7 @@ namespace ZhuangGouJian
 						marks.Add(mark);
 				}
 
-				foreach (KPoint i in a.xxU3ue7Nl7.cSeZacHGGb.AnrouBuCpl)
+				foreach (KPoint i in a.KuangFigure.Geometry.Points)
 				{
 					MarkPoint mark = new MarkPoint(GeometryExtensions.GeometryHelpers.RoundToOneDecimal(i.start.X) - baseX, false);
 					bool unique = true;

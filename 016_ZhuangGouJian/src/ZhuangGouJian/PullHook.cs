@@ -41,7 +41,7 @@ namespace ZhuangGouJian
         public string Name { get; set; } = "如工程样";
 
         [DisplayName("数量规格"), Entity(Matching = true), Category("拉钩马凳")]
-        public LengthSection Quantity
+        public SL_JB_ZJ Quantity
         {
             get
             {
@@ -50,12 +50,12 @@ namespace ZhuangGouJian
                 int sl = (int)SL;
                 if (sl == 0)
                     sl = Dians.Count;
-                return new LengthSection(sl, HookConfig.HookKind.JB, HookConfig.HookKind.ZJ);
+                return new SL_JB_ZJ(sl, HookConfig.HookKind.JB, HookConfig.HookKind.ZJ);
             }
             set
             {
                 string JB = value.ToString();
-                LengthSection? x = LengthSection.Extract(ref JB, false);
+                SL_JB_ZJ? x = SL_JB_ZJ.Extract(ref JB, false);
                 if (!x.HasValue) return;
                 SL = 0;
                 // A count equal to the computed point count is stored as 0, so it keeps following
@@ -194,9 +194,9 @@ namespace ZhuangGouJian
 
             Point2d m = Pt + Vx * 0.5 + Vy * 0.5;
             g.EditText(0);
-            g.DrawString(Quantity.RepString, m.To3d(), 200, 0, 0.7, TextStyle.MiddleCenter);
+            g.DrawString(Quantity.RepString, m.To3d(), 200, 0, 0.7, 5); // Rain.TextStyle/DrawString align: x code 1 (centre) | y code 1 (middle) << 2
             string mm = IsSingleShape() ? "DJ" : IsQuadShape() ? "DG" : "";
-            g.DrawString(mm, m.To3d(), 200, 0, 0.7, TextStyle.BottomCenter);
+            g.DrawString(mm, m.To3d(), 200, 0, 0.7, 1); // centre, bottom
 
             // Bit 6 alone decides whether the points are drawn.
             if ((m_bits & 0x40) != 0x40) return;
@@ -243,7 +243,7 @@ namespace ZhuangGouJian
             {
                 case 0:
                     txt = JB.Replace(txt, true);
-                    Quantity = (LengthSection)txt;
+                    Quantity = (SL_JB_ZJ)txt;
                     return true;
             }
             return false;
@@ -303,7 +303,7 @@ namespace ZhuangGouJian
             if (data.Count == 0) return;
             PullHook a = data[0];
             ushort[] WJ = a.WeiJin;
-            LengthSection SJZ = new LengthSection(data.Sum(F => F.Quantity.SL), a.HookConfig.HookKind.JB, a.HookConfig.HookKind.ZJ);
+            SL_JB_ZJ SJZ = new SL_JB_ZJ(data.Sum(F => F.Quantity.SL), a.HookConfig.HookKind.JB, a.HookConfig.HookKind.ZJ);
             int WJLength = WJ == null ? 0 : WJ.Length;
             // A shape flag is written only when the number of lengths matches it: 1 for the single
             // shape, 4 for the quad shape, 5 for the penta shape. Other combinations write

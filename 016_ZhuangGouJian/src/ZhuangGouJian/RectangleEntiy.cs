@@ -11,8 +11,8 @@ using System.ComponentModel;
 namespace ZhuangGouJian
 {
     /// <summary>
-    /// Rectangular pile cap with bars in X and Y. XLen and YLen are stored in XRebar.len and
-    /// YRebar.len, and Level serves as the bar spacing.
+    /// Rectangular pile cap with bars in X and Y. XLen and YLen are stored in XRebar.OffsetDist and
+    /// YRebar.OffsetDist, and Level serves as the bar spacing.
     /// </summary>
     public class RectangleEntiy : Snow.Entity
     {
@@ -89,23 +89,23 @@ namespace ZhuangGouJian
         [Category("矩形承台"), DisplayName("X向长度"), Snow.EntityAttribute(Matching = true)]
         public int XLen
         {
-            get { return XRebar.len; }
+            get { return XRebar.OffsetDist; }
             set
             {
                 // The 200 minimum keeps the span passed to CountBars positive, since each edge
                 // offset is at most 75.
                 if (value < 200) value = 200;
-                XRebar.len = value;
+                XRebar.OffsetDist = value;
             }
         }
         [Category("矩形承台"), DisplayName("Y向长度"), Snow.EntityAttribute(Matching = true)]
         public int YLen
         {
-            get { return YRebar.len; }
+            get { return YRebar.OffsetDist; }
             set
             {
                 if (value < 200) value = 200;
-                YRebar.len = value;
+                YRebar.OffsetDist = value;
             }
         }
         [Category("矩形承台"), DisplayName("保护层"), Snow.EntityAttribute(Matching = true)]
@@ -317,7 +317,7 @@ namespace ZhuangGouJian
                 int num = CountBars(YLen - jiao2 * 2, XRebar.Level);
                 // The hook length is evaluated with len set to the bar diameter. Its sign picks
                 // the hook code, and its absolute value is added at both ends of the bar.
-                int wan = GeometryExtensions.GeometryHelpers.RoundToTenDecimals(Exp.Eval(Hook, false, "len", XRebar.Spec.ZJ));//弯钩数值
+                int wan = GeometryExtensions.GeometryHelpers.RoundToTenDecimals(Exp.Eval(Hook, false, "len", XRebar.jbzj.ZJ));//弯钩数值
                 string wan弯钩jj = HookCode(wan);
                 // When the hook is automatic, shortening is on and XLen is at least 2500, the two
                 // edge bars, which Draw shows full length, get their own entry of 2 bars at XLen
@@ -326,7 +326,7 @@ namespace ZhuangGouJian
                 if (Hook == "自动" && suoJinOrPng && XLen >= 2500)
                 {
                     book.Start();
-                    book.SLJBZJ = new LengthSection(2, XRebar.Spec.JB, XRebar.Spec.ZJ);
+                    book.SLJBZJ = new SL_JB_ZJ(2, XRebar.jbzj.JB, XRebar.jbzj.ZJ);
                     book.JSL = ComponentCount;
                     book.BeiZhu = "(单肢)";
                     book.AddBH(wan弯钩jj);
@@ -337,7 +337,7 @@ namespace ZhuangGouJian
                     num -= 2;
                 }
                 book.Start();
-                book.SLJBZJ = new LengthSection(num, XRebar.Spec.JB, XRebar.Spec.ZJ);
+                book.SLJBZJ = new SL_JB_ZJ(num, XRebar.jbzj.JB, XRebar.jbzj.ZJ);
                 book.JSL = ComponentCount;
                 book.BeiZhu = " X_JG.itv@" + XRebar.Level.ToString();
 
@@ -349,12 +349,12 @@ namespace ZhuangGouJian
             }
             {//Y方向
                 int num = CountBars(XLen - jiao1 * 2, YRebar.Level);
-                int wan = GeometryExtensions.GeometryHelpers.RoundToTenDecimals(Exp.Eval(Hook, false, "len", YRebar.Spec.ZJ));
+                int wan = GeometryExtensions.GeometryHelpers.RoundToTenDecimals(Exp.Eval(Hook, false, "len", YRebar.jbzj.ZJ));
                 string wan弯钩jj = HookCode(wan);
                 if (Hook == "自动" && suoJinOrPng && YLen >= 2500)
                 {
                     book.Start();
-                    book.SLJBZJ = new LengthSection(2, YRebar.Spec.JB, YRebar.Spec.ZJ);
+                    book.SLJBZJ = new SL_JB_ZJ(2, YRebar.jbzj.JB, YRebar.jbzj.ZJ);
                     book.JSL = ComponentCount;
                     book.BeiZhu = "Y_JG.ygj(单肢)";
                     book.AddBH(wan弯钩jj);
@@ -365,7 +365,7 @@ namespace ZhuangGouJian
                     num -= 2;
                 }
                 book.Start();
-                book.SLJBZJ = new LengthSection(num, YRebar.Spec.JB, YRebar.Spec.ZJ);
+                book.SLJBZJ = new SL_JB_ZJ(num, YRebar.jbzj.JB, YRebar.jbzj.ZJ);
                 book.JSL = ComponentCount;
                 book.BeiZhu = "Y_JG.itv@" + YRebar.Level.ToString();
                 book.AddBH(wan弯钩jj);

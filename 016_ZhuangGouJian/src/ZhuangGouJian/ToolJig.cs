@@ -16,6 +16,12 @@ namespace ZhuangGouJian
         /// The last list entry is the moving cursor point, so Count excludes it.
         /// </summary>
         public int Count { get {return this.List.Count-1; } }
+        /// <summary>A copy of the fixed points plus one slot for the cursor.</summary>
+        public ToolJig(System.Collections.Generic.List<Grand.Point2d> list)
+        {
+            this.List = new System.Collections.Generic.List<Grand.Point2d>(list);
+            this.List.Add(list[list.Count - 1]);
+        }
         public override void WorldDraw(Grand.Point3d pt, Geometry e)
         {
             // Nothing is drawn until at least one fixed point exists.

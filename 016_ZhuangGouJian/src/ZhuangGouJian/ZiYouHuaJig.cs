@@ -16,6 +16,12 @@ namespace ZhuangGouJian
         /// </summary>
         public int Count { get { return List.Count - 1; } }
         public int FZType;
+        /// <summary>A copy of the placed points plus the cursor slot, starting at cursor.</summary>
+        public ZiYouHuaJig(List<Point3d> points, Point3d cursor)
+        {
+            List = new List<Point3d>(points);
+            List.Add(cursor);
+        }
         public List<Point2d> GetPoints()
         {
             // This removes the trailing cursor point from List itself, not from a copy.

@@ -16,7 +16,7 @@ namespace PileModel.Jigs
         {
             // Each redraw moves the pile to the cursor in 2D, so the preview follows the cursor
             // while its position is picked.
-            PileEntity.Position = np.To2d();
+            PileEntity.Origin = np.To2d();
             PileEntity.Draw(geom);
         }
     }

@@ -22,7 +22,7 @@ internal sealed class Settings : ApplicationSettingsBase
 	[UserScopedSetting]
 	[DebuggerNonUserCode]
 	[DefaultSettingValue("C14@200")]
-	public string PrimaryGridSpec
+	public string ZhuJin
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
@@ -39,7 +39,7 @@ internal sealed class Settings : ApplicationSettingsBase
 	[DefaultSettingValue("C10")]
 	[DebuggerNonUserCode]
 	[UserScopedSetting]
-	public string SecondaryGridSpec
+	public string FenBuJin
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
@@ -175,7 +175,7 @@ internal sealed class Settings : ApplicationSettingsBase
 	[DefaultSettingValue("C10@150")]
 	[UserScopedSetting]
 	[DebuggerNonUserCode]
-	public string TertiaryGridSpec
+	public string FenBuJinJJ
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
