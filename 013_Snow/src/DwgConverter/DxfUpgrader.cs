@@ -32,7 +32,18 @@ namespace DwgConverter
                     return;
                 }
 
-                DxfModel model = CadReader.Read(sfd.FileName);
+                DxfModel model;
+                try
+                {
+                    model = CadReader.Read(sfd.FileName);
+                }
+                catch (NotSupportedException ex)
+                {
+                    // The drawing library reads ASCII DXF only: a binary DWG is refused with its reason.
+                    MessageBox.Show(ex.Message);
+                    return;
+                }
+
                 // Dxf21 is the target version, so a drawing at or below it has nothing to convert.
                 if (model.Header.AcadVersion <= DxfVersion.Dxf21)
                 {
@@ -45,7 +56,16 @@ namespace DwgConverter
                 // it stands.
                 model.Header.AcadVersion = DxfVersion.Dxf21;
                 ReplaceMissingFonts(model);
-                DwgWriter.Write(path, model);
+                try
+                {
+                    DwgWriter.Write(path, model);
+                }
+                catch (NotSupportedException ex)
+                {
+                    // The drawing library can't write DWG: nothing is written, the user is told why.
+                    MessageBox.Show(ex.Message);
+                    return;
+                }
 
                 MessageBox.Show(StringTable.StringLookup.kKFohySiAA(470) + path);
             }

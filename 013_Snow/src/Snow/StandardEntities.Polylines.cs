@@ -143,6 +143,8 @@ namespace Snow
         public AcPolyline2D(IList<Point2d> pts, double width, bool closed)
             : base(ToPolyPoints(pts), width, closed) { }
 
+        public AcPolyline2D(IList<PolyPoint> pts, double width, bool closed) : base(pts, width, closed) { }
+
         static IEnumerable<PolyPoint> ToPolyPoints(IList<Point2d> pts)
         {
             foreach (Point2d p in pts)
