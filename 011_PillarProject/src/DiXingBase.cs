@@ -10,8 +10,11 @@ namespace PillarProject
     /// Derived terrain types override FaceCount, the indexer and GetBound; the base reports no
     /// faces and throws from the other two.
     /// </summary>
-    class DiXingBase : Entity
+    abstract class DiXingBase : Entity
     {
+        /// <summary>Draws the solid in the 3D view (DiXing3DForm through Frustrum3D).</summary>
+        public abstract void Draw3D(Snow.Geometry g);
+
         virtual internal int FaceCount
         {
             get

@@ -10,7 +10,7 @@ namespace PillarProject
     /// <summary>
     /// Base for walls on a floor; levels are measured from the floor level.
     /// </summary>
-    class WallTypeBase : Entity
+    abstract class WallTypeBase : Entity
     {
         internal PillarFloor mFloor;
         internal string mBianHao;

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Grand;
 using PillarProject;
 using Xunit;
 
@@ -25,6 +27,18 @@ namespace PillarProjectTests
                 Assert.Same(second, grid.SelectedObject);
                 owner.OwnedForms.Single().Close();
             }
+        }
+
+        [Fact]
+        public void RoofHeightFollowsThePlaneOfItsFirstCornersInsideTheOutlineOnly()
+        {
+            // A triangle rising 0.5 per unit of Y: its bound holds (800, 800), the outline does not.
+            StickRoof roof = new StickRoof(new List<Point3d>
+            {
+                new Point3d(0, 0, 3000), new Point3d(1000, 0, 3000), new Point3d(0, 1000, 3500)
+            });
+            Assert.Equal(3100, roof.GetPointAt(new Point2d(200, 200)).Value.Z, 6);
+            Assert.Null(roof.GetPointAt(new Point2d(800, 800)));
         }
     }
 }
