@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Grand;
 using Snowe;
 using Etable;
-using Enchor;
 using PillarOper;
 
 namespace PillarProject

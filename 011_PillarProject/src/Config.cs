@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Text;
-using Enchor;
 using Snow;
 using System.IO;
 using System.Windows.Forms;

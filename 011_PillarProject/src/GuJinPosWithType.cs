@@ -1,7 +1,6 @@
 using Grand;
 using Snowe;
 using PillarOper;
-using Enchor;
 
 namespace PillarProject
 {

@@ -6,17 +6,9 @@ using System.Linq;
 using System.Windows.Forms;
 using Forming;
 using Grand;
-using Enchor;
 using PillarOper;
-using PillarProject.Decoration;
-using PillarProject.RebarCustom;
-using PillarProject.RebarCustom.RabarModelClasses;
 
 using Microsoft.Win32;
-using PillarProject.Steel;
-using PillarProject.SteelCopy;
-using PillarProject.StickPublicClass.H_59;
-using PillarProject.StickPublicClass.H_45d;
 
 namespace PillarProject
 {

@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Snow;
 using System.IO;
-using Enchor;
 using Grand;
 using PillarOper;
 using Etable;

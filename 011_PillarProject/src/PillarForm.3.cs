@@ -9,7 +9,6 @@ using Forming;
 using Snow;
 using PillarOper;
 using Etable;
-using Enchor;
 using Editor = Snow.Editor;
 
 namespace PillarProject

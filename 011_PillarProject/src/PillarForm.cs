@@ -7,16 +7,10 @@ using Grand;
 using System.IO;
 using System.Drawing;
 using Etable;
-using 图纸;
 using Forming;
-using Enchor;
 using System.Text.RegularExpressions;
 using PillarOper;
 using System.Drawing.Drawing2D;
-using 断梁处理.中间件与内核;
-using 构造柱;
-using 断梁处理;
-using 去除构件;
 
 namespace PillarProject
 {

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using Forming;
 using Grand;
-using PillarProject.Common;
 
 namespace PillarProject
 {

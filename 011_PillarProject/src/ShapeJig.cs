@@ -3,7 +3,6 @@ using System.Drawing;
 using Snow;
 using Grand;
 using System.Windows.Forms;
-using XCLR;
 using System.Text.RegularExpressions;
 
 namespace PillarProject

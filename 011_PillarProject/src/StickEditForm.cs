@@ -6,7 +6,6 @@ using Grand;
 using PillarOper;
 using Forming;
 using Snowe;
-using PillarProject.FormExtension;
 using System.Drawing;
 
 namespace PillarProject

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Grand;
 using Forming;
 using System.Drawing;
-using etable;
-using TDMan;
 using System.Windows.Forms;
 namespace PillarProject
 {

@@ -3,7 +3,6 @@ using Snow;
 using Forming;
 using Grand;
 using PillarOper;
-using Enchor;
 
 namespace PillarProject
 {
