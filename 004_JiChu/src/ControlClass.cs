@@ -209,7 +209,7 @@ namespace JiChu
                     // With more than three points the last one is dropped. Three or fewer are kept
                     // as picked.
                     if(pJ.mPts.Count > 3)pJ.mPts.RemoveAt(pJ.mPts.Count-1);
-                    double dtyj = new Polygon(pJ.mPts).Area();
+                    double dtyj = new Snow.Polygon(pJ.mPts).Area();
                     // A negative signed area means the points run the other way. They are reversed
                     // so the clip polygon always has non-negative area.
                     if (dtyj < 0)

@@ -10,6 +10,10 @@ namespace JiChu
     public class LineJig : Snow.DrawJig
     {
         Point2d ptBase;
+        public LineJig(Point2d pt)
+        {
+            ptBase = pt;
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WorldDraw(Point3d pt, Snow.Geometry g)
         {

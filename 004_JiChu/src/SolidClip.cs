@@ -125,7 +125,7 @@ namespace JiChu
             // same side for either input order.
             if (polygon.Area() < 0)
             {
-                mPts = mPts2d.Reverse().ToArray();
+                mPts = Enumerable.Reverse(mPts2d).ToArray();
             }
 
 

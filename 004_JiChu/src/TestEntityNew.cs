@@ -363,7 +363,7 @@ namespace JiChu
                 else if (datas[i] is SolidPolygon)
                 {
                     SolidPolygon sp = (SolidPolygon)datas[i];
-                    PolygonFrustum pf = new PolygonFrustum(sp.mPts, sp.mZxis, (int)sp.mHeight, sp.mOff, 0);
+                    PolygonFrame pf = new PolygonFrame(sp.mPts, sp.mZxis, (int)sp.mHeight, sp.mOff, 0);
                     pf.mPointRotate = sp.mPointRo;
                     pf.mAngRotate = sp.mAngRo;
                     pf.mXJin = sp.mXJin;

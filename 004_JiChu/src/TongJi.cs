@@ -9,7 +9,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using EvroZo;
 using JiChu;
-using irFr1Rreu5VjWZcIxn;
 
 namespace JiChu
 {

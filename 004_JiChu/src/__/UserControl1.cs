@@ -94,7 +94,7 @@ namespace JiChu.基坑
 
         void CombineSolids(Editor ed)
         {
-            var tr = ed.SelectEntityS("Q选择atl③Q", it => it is Frustum || it is PolygonFrustum);
+            var tr = ed.SelectEntityS("Q选择atl③Q", it => it is Frustum || it is PolygonFrame);
             if (tr.Status != PromptStatus.OK) return;
 
             List<SolidData> lts = new List<SolidData>();
@@ -111,9 +111,9 @@ namespace JiChu.基坑
                     es.mYJin = fr.mYJin;
                     lts.Add(es);
                 }
-                else if (item is PolygonFrustum wll)
+                else if (item is PolygonFrame wll)
                 {
-                    var wl = (PolygonFrustum)wll;
+                    var wl = (PolygonFrame)wll;
                     var ww = (SolidPolygon)wl;
                     ww.mPointRo = wll.mPointRotate;
                     ww.mAngRo = wll.mAngRotate;                          //设置 物体 的 角度 。
@@ -546,7 +546,7 @@ namespace JiChu.基坑
             var roundC1 = int.Parse(txtCcj.Text);
             double anch1 = 0;
             // Same right-triangle leg as in DrawFrustum; roundC1 = 2500 and open1 = 1500 give
-            // 2000. At 90 or below anch1 stays 0, and 0 selects the PolygonFrustum constructor
+            // 2000. At 90 or below anch1 stays 0, and 0 selects the PolygonFrame constructor
             // that takes roundC1 instead of anch1.
             if (roundC1 > 90)
                 anch1 = Math.Sqrt(Math.Pow(roundC1, 2) - Math.Pow(open1, 2));
@@ -568,11 +568,11 @@ namespace JiChu.基坑
             if (Math.Abs(l1.X - f1.X) < 1 && Math.Abs(l1.Y - f1.Y) < 1)
                 pj.mPts.RemoveAt(pj.mPts.Count - 1);
 
-            PolygonFrustum es = null;
+            PolygonFrame es = null;
             if (anch1 == 0)
-                es = new PolygonFrustum(pj.mPts, 0, open1, roundC1, 0);
+                es = new PolygonFrame(pj.mPts, 0, open1, roundC1, 0);
             else
-                es = new PolygonFrustum(pj.mPts, 0, open1, 0, anch1);
+                es = new PolygonFrame(pj.mPts, 0, open1, 0, anch1);
 
             es.mXJin = (JB_2ZJ_JJ)txtXJin.Text;
             es.mYJin = (JB_2ZJ_JJ)txtYJin.Text;
@@ -591,7 +591,7 @@ namespace JiChu.基坑
 
         void SetDirection(Editor ed)//设置 闭合矩形 的 方向 。
         {
-            var tr = ed.SelectEntity("X选择一个空心Q", it => it is Frustum || it is PolygonFrustum);
+            var tr = ed.SelectEntity("X选择一个空心Q", it => it is Frustum || it is PolygonFrame);
             if (tr.Status != PromptStatus.OK) return;
             var pr = ed.GetPoint("X第一个点");
             if (pr.Status != PromptStatus.OK) return;
@@ -601,7 +601,7 @@ namespace JiChu.基坑
             if (tr.Value is Frustum)
                 (tr.Value as Frustum).vJin = dd;
             else
-                (tr.Value as PolygonFrustum).vJin = dd;
+                (tr.Value as PolygonFrame).vJin = dd;
         }
 
         void TabShape_Click(object sender, EventArgs e)

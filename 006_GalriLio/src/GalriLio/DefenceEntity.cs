@@ -930,7 +930,7 @@ namespace GalriLio
 				{
 					VerClass.MainView = new View3D();
 				}
-				((Func<string, object, object>)SnowAttribute.Command)("View3D", VerClass.MainView);
+				SnowAttribute.Command("View3D", VerClass.MainView);
 				VerClass.MainView.ShowEntity(this);
 			}
 			else if (!(e.Names[0] is MenKanType))

@@ -33,7 +33,10 @@ namespace GalriLio
         [EnumDescription("丝")]
         Si,
         [EnumDescription("反")]
-        FT
+        FT,
+        /// <summary>Plug joint and cantilever end, set by WallSegment for sleeve-coupled bars; appended so stored values keep their numbers.</summary>
+        插接,
+        悬臂
     }
 
     /// <summary>

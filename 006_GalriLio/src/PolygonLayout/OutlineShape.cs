@@ -41,7 +41,7 @@ namespace PolygonLayout
 			Snow.Polygon pl = new Snow.Polygon(a.Select(F=> GeometryHelpers.ToPoint2dExact(F)).ToList());
             // A negative signed area means the vertices run the other way; reversing gives every
             // polygon the same winding before indices are ordered.
-            if (pl.Area() < 0) a = a.Reverse().ToArray();
+            if (pl.Area() < 0) a = Enumerable.Reverse(a).ToArray();
 			BuildFromPolygon(a,b,e,f);
 			SimplifyOutline();
 		}

@@ -63,7 +63,7 @@ namespace TextMarkers
             SnowDraw T = (SnowDraw)entity.Doc();
             Point3d P = Point + V;
 
-            T.GetEditor.FindEntityAll(P + new Vector3d(-50, -50, 0), P + new Vector3d(50, 50, 0), false, Accepts);
+            T.GetEditor().FindEntityAll(P + new Vector3d(-50, -50, 0), P + new Vector3d(50, 50, 0), false, Accepts);
             if (txt == null) return null;
             else return txt.Text;
         }
