@@ -1,4 +1,3 @@
-using Lorvinia;
 namespace CuttingModel {
 //一根梁的实体对象。
 internal struct CutItem

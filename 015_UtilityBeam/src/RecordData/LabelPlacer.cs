@@ -67,7 +67,7 @@ namespace RecordData
                 {
                 // The anchor is shifted sideways by 0.4 of the first label's height, so a height
                 // of 200 moves it 80.
-                Point2d offsetPoint = labels[i].Anchor +labels[i].get_Direction().Rotate90() * labels[0].Height * 0.4;
+                Point2d offsetPoint = labels[i].Anchor +labels[i].Direction.Rotate90() * labels[0].Height * 0.4;
                AnchorPoint = GeometryHelpers.ToPoint3d(offsetPoint, labels[i].Angle);
                 TextHeight = labels[i].Height;
                 Angle = labels[i].Scale;

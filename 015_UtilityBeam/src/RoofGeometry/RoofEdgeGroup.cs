@@ -7,7 +7,6 @@ using BeamSettings;
 using Grand;
 using Snow;
 using UtilityBeam;
-using V3ntcgx6FUAtpmf4rk;
 
 namespace RoofGeometry
 {

@@ -6,7 +6,7 @@ using Snow;
 
 namespace UtilityBeam
 {
-    public class BaseFocusEntity3D : Entity
+    public abstract class BaseFocusEntity3D : Entity
     {
         internal UtilityViewBase Owner;
         internal IGarvoriaType BeamType;

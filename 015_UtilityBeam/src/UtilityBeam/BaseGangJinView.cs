@@ -17,7 +17,7 @@ namespace UtilityBeam
     /// drives drawing, lengths and joint positions. Joint spans are measured along X, starting from
     /// StartPoint.
     /// </summary>
-    public class BaseGangJinView : Entity
+    public abstract class BaseGangJinView : Entity
     {
         /// <summary>
         /// Length labels sit this far from the segment midpoint, perpendicular to the segment.

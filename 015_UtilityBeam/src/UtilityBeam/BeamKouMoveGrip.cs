@@ -48,7 +48,7 @@ namespace UtilityBeam
 
             // Searches a 100 by 100 square centred on pt, keeping only the first text entity
             // found.
-            doc.GetEditor.FindEntityAll(
+            doc.GetEditor().FindEntityAll(
                 pt+new Vector3d(-50, -50, 0), pt + new Vector3d(50, 50, 0), 
                 false, codeFind);
             return ent;

@@ -2,8 +2,6 @@ using Grand;
 using System.ComponentModel;
 using System.Drawing.Design;
 using System.Runtime.CompilerServices;
-using Grand.Digital.Drawings;
-using Grand.Digital.Common;
 namespace UtilityBeam
 {
     /// <summary>

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using Snow;
 using Grand;
-using Grand.Constraint;
 using System.Text.RegularExpressions;
 using System.Drawing;
 using BeamSettings;

@@ -4,7 +4,7 @@ using Grand;
 using Snow;
 
 namespace UtilityBeam {
-	public class FocusEntity : Snow.Entity {
+	public abstract class FocusEntity : Snow.Entity {
 		internal UtilityViewBase View;
 		internal Point2d Position;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using Grand;
 using Snow;
 using Snow.Forms;
-using Grand.UI;
 using Etable;
 
 namespace UtilityBeam

@@ -5,7 +5,6 @@ namespace UtilityBeam
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using 结施计算书构件施工图自动编辑;
 
     public partial class FrameBeamCompute : BeamComputeBase
     {

@@ -4,7 +4,6 @@ using System.Linq;
 
 namespace UtilityBeam
 {
-    using Mydity;
     using Grand;
     using Snowe;
     using Etable;

@@ -1,10 +1,8 @@
-using Fresh.TableStr4;
 using Grand;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using TableStrDPU.Binary;
 using UtilityBeam;
 namespace UtilityBeam
 {

@@ -1,7 +1,6 @@
 using System;
 using Grand;
 using Snow;
-using UtilityHelper;
 using System.Drawing;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using System;
-using Grand.EnumHelp;
 using Grand;
 namespace UtilityBeam
 {

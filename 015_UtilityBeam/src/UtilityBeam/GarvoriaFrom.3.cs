@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using Grand;
 using Snow;
-using UtilityBeam.UI;
 using UtilityBeam.A常规梁;
 using CadDimensionTools;
 using BeamSettings;

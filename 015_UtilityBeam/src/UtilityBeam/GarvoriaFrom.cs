@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using Grand;
-using Grand.Graphics;
 using Etable;
 using Snowe;
 using Snow;

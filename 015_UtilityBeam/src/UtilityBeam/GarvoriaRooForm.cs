@@ -1,4 +1,3 @@
-using EOP.Etable;
 using Grand;
 using Snow;
 using System;

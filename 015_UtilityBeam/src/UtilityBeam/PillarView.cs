@@ -6,7 +6,6 @@ using System.Linq;
 using Grand;
 using Snow;
 
-using Grand.Shift;
 
 using BeamSettings;
 using ReferenceGrips;

@@ -1,4 +1,3 @@
-using BeamAPI;
 using BeamSettings;
 using Etable;
 using Grand;

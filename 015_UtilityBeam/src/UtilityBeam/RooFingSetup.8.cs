@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using BeamSettings;
-using Domain;
 using Etable;
 using Grand;
 

@@ -6,7 +6,6 @@ using System.Drawing;
 using Snow;
 using Grand;
 using Snow.Forms;
-using Grand.CompMath;
 
 namespace UtilityBeam
 {

@@ -11,7 +11,7 @@ using System.Drawing.Design;
 
 namespace UtilityBeam
 {
-    public class UtilityViewBase : Entity
+    public abstract class UtilityViewBase : Entity
     {
         internal RooBeamFocus beamFocus;
         internal Point3d origin;
