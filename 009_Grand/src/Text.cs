@@ -28,7 +28,7 @@ namespace Grand
         }
 
         /// <summary>Like VB's Val: the number the text starts with (after blanks), 0 when it starts with none; "12.5m" gives 12.5.</summary>
-        public static double Val(string text)
+        public static double Val(this string text)
         {
             Match m = LeadingRx.Match(text ?? "");
             return m.Success ? double.Parse(m.Value.Trim(), CultureInfo.InvariantCulture) : 0;

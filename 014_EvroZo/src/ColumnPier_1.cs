@@ -982,10 +982,10 @@ namespace EvroZo
 			{
 				// Data 1 toggles ties and 3 toggles slash mode. These are shown only when there is
 				// a wing.
-				CheckBoxGrip g = new CheckBoxGrip(_Origin - new Vector2d(-700, _Wing + 800), "______r999457Q4SuTvHfUl1Cd", GridType.G, _HasTie, 1, false);
+				CheckBoxGrip g = new CheckBoxGrip(_Origin - new Vector2d(-700, _Wing + 800), "______r999457Q4SuTvHfUl1Cd", 100, _HasTie, 1, false);
 				grips.Add(g);
 
-				g = new CheckBoxGrip(_Origin - new Vector2d(-700, _Wing + 1000), "______Snyg2w__8Jp", GridType.G, _IsDrawslash, 3, false);
+				g = new CheckBoxGrip(_Origin - new Vector2d(-700, _Wing + 1000), "______Snyg2w__8Jp", 100, _IsDrawslash, 3, false);
 				grips.Add(g);
 			}
 
@@ -993,9 +993,9 @@ namespace EvroZo
 			// sets _Side 2, and unchecking either sets 0.
 			if (_HasTie || _Wing == 0)
 			{
-				CheckBoxGrip g = new CheckBoxGrip(_Origin - new Vector2d((-(_Wing == 0 ? 700 : 1300)), _Wing + 800), "______s4MdBazNJdWglI6GY1", GridType.G, _Side == 1, 2, false);
+				CheckBoxGrip g = new CheckBoxGrip(_Origin - new Vector2d((-(_Wing == 0 ? 700 : 1300)), _Wing + 800), "______s4MdBazNJdWglI6GY1", 100, _Side == 1, 2, false);
 				grips.Add(g);
-				g = new CheckBoxGrip(_Origin - new Vector2d((-(_Wing == 0 ? 1300 : 1900)), _Wing + 800), "______sUkuIe810e", GridType.G, _Side == 2, 4, false);
+				g = new CheckBoxGrip(_Origin - new Vector2d((-(_Wing == 0 ? 1300 : 1900)), _Wing + 800), "______sUkuIe810e", 100, _Side == 2, 4, false);
 				grips.Add(g);
 			}
 		}

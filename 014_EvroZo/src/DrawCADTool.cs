@@ -70,9 +70,9 @@ namespace EvroZo
 
             var geo = new OutGeometry(w, moveP, vs, null);
             geo.SetViewRegion(bd);
-            if (cp != null && cp.StartDraw != null)
+            if (cp != null)
             {
-                cp.StartDraw(geo);
+                cp.DrawStart(geo);
             }
             foreach (var item in a)
             {

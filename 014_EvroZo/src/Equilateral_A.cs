@@ -468,9 +468,9 @@ namespace EvroZo
             // The number given to EditText matches the case in ReceiveInput that edits the value
             // drawn next. Here 1 is dims[0] and 2 is dims[1].
             g.EditText(1);
-            Geometry.DrawRotatedDim(g, "", new Point2d(points[2].X, points[1].Y), points[2], points[2] + dimOffset, "", 1.57079632679);
+            Geometry.DrawRotatedDim(g, null, new Point2d(points[2].X, points[1].Y), points[2], points[2] + dimOffset, "", 1.57079632679);
             g.EditText(2);
-            Geometry.DrawRotatedDim(g, "", points[2], new Point2d(points[2].X, points[3].Y), points[2] + dimOffset, "", 1.57079632679);
+            Geometry.DrawRotatedDim(g, null, points[2], new Point2d(points[2].X, points[3].Y), points[2] + dimOffset, "", 1.57079632679);
 
             SegmentLine2d[] lines;
             var fjs = new List<BarGroup>();

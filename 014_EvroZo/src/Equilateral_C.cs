@@ -223,17 +223,17 @@ namespace EvroZo
             // text; 0, 1 and 2 are mLength[0..2]. These dimensions are vertical (π/2), with the
             // line 600 to the right of the outline.
             g.EditText(0);
-            Snow.Geometry.DrawRotatedDim(g, "", new Grand.Point2d(mData.Points_2[2].X, mData.Points_2[1].Y),
+            Snow.Geometry.DrawRotatedDim(g, null, new Grand.Point2d(mData.Points_2[2].X, mData.Points_2[1].Y),
                 new Grand.Point2d(mData.Points_2[2].X, mData.Points_1[1].Y),
                 new Grand.Point2d(mData.Points_2[2].X + 600, mData.Points_2[1].Y), "", 1.57079632679);
 
             g.EditText(1);
-            Snow.Geometry.DrawRotatedDim(g, "", new Grand.Point2d(mData.Points_2[2].X, mData.Points_1[1].Y),
+            Snow.Geometry.DrawRotatedDim(g, null, new Grand.Point2d(mData.Points_2[2].X, mData.Points_1[1].Y),
                 new Grand.Point2d(mData.Points_2[2].X, mData.Points_1[2].Y),
                 new Grand.Point2d(mData.Points_2[2].X + 600, mData.Points_2[1].Y), "", 1.57079632679);
 
             g.EditText(2);
-            Snow.Geometry.DrawRotatedDim(g, "", new Grand.Point2d(mData.Points_2[2].X, mData.Points_1[2].Y),
+            Snow.Geometry.DrawRotatedDim(g, null, new Grand.Point2d(mData.Points_2[2].X, mData.Points_1[2].Y),
                 new Grand.Point2d(mData.Points_2[2].X, mData.Points_2[3].Y),
                 new Grand.Point2d(mData.Points_2[2].X + 600, mData.Points_2[1].Y), "", 1.57079632679);
         }
@@ -261,7 +261,7 @@ namespace EvroZo
             DrawDim(g);
             // Key 3 is the pile spacing mLength[3], dimensioned 400 below the bottom edge.
             g.EditText(3);
-            Snow.Geometry.DrawRotatedDim(g, "", new Grand.Point2d(mData.Points_1[0].X, mData.Points_2[0].Y),
+            Snow.Geometry.DrawRotatedDim(g, null, new Grand.Point2d(mData.Points_1[0].X, mData.Points_2[0].Y),
                 new Grand.Point2d(mData.Points_1[1].X, mData.Points_2[0].Y),
                 new Grand.Point2d(mData.Points_1[0].X, mData.Points_2[0].Y - 400), "", 0);
 

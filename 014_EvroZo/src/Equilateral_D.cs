@@ -30,15 +30,15 @@ namespace EvroZo
 			g.EditText(0);
 			// Four chained vertical dimensions (π/2), 600 right of the outer edge. Each one
 			// measures mLength[0], the rise, mLength[1] and mLength[2] in turn.
-			Geometry.DrawRotatedDim(g, "", new Point2d(base.mData.Points_2[2].X, base.mData.Points_2[1].Y), new Point2d(base.mData.Points_2[2].X, base.mData.Points_1[1].Y), new Point2d(base.mData.Points_2[2].X + 600.0, base.mData.Points_2[1].Y), "", 1.5707963267948966);
+			Geometry.DrawRotatedDim(g, null, new Point2d(base.mData.Points_2[2].X, base.mData.Points_2[1].Y), new Point2d(base.mData.Points_2[2].X, base.mData.Points_1[1].Y), new Point2d(base.mData.Points_2[2].X + 600.0, base.mData.Points_2[1].Y), "", 1.5707963267948966);
 			g.EditText(9);
 			// The second dimension spans mLength[0] to mLength[0] + rise, so it shows the rise
 			// height; 9 is the same field index ReceiveInput treats as that height.
-			Geometry.DrawRotatedDim(g, "", new Point2d(base.mData.Points_2[2].X, base.mData.Points_1[1].Y), new Point2d(base.mData.Points_2[2].X, base.mData.Points_2[2].Y), new Point2d(base.mData.Points_2[2].X + 600.0, base.mData.Points_2[1].Y), "", 1.5707963267948966);
+			Geometry.DrawRotatedDim(g, null, new Point2d(base.mData.Points_2[2].X, base.mData.Points_1[1].Y), new Point2d(base.mData.Points_2[2].X, base.mData.Points_2[2].Y), new Point2d(base.mData.Points_2[2].X + 600.0, base.mData.Points_2[1].Y), "", 1.5707963267948966);
 			g.EditText(1);
-			Geometry.DrawRotatedDim(g, "", new Point2d(base.mData.Points_2[2].X, base.mData.Points_2[2].Y), new Point2d(base.mData.Points_2[2].X, base.mData.Points_1[2].Y), new Point2d(base.mData.Points_2[2].X + 600.0, base.mData.Points_2[1].Y), "", 1.5707963267948966);
+			Geometry.DrawRotatedDim(g, null, new Point2d(base.mData.Points_2[2].X, base.mData.Points_2[2].Y), new Point2d(base.mData.Points_2[2].X, base.mData.Points_1[2].Y), new Point2d(base.mData.Points_2[2].X + 600.0, base.mData.Points_2[1].Y), "", 1.5707963267948966);
 			g.EditText(2);
-			Geometry.DrawRotatedDim(g, "", new Point2d(base.mData.Points_2[2].X, base.mData.Points_1[2].Y), new Point2d(base.mData.Points_2[2].X, base.mData.Points_2[3].Y), new Point2d(base.mData.Points_2[2].X + 600.0, base.mData.Points_2[1].Y), "", 1.5707963267948966);
+			Geometry.DrawRotatedDim(g, null, new Point2d(base.mData.Points_2[2].X, base.mData.Points_1[2].Y), new Point2d(base.mData.Points_2[2].X, base.mData.Points_2[3].Y), new Point2d(base.mData.Points_2[2].X + 600.0, base.mData.Points_2[1].Y), "", 1.5707963267948966);
 		}
 
 		protected override void CalcData(Point2d[] Points_1, Point2d[] Points_2, Vector2d[] Vector_1, Point2d[] Points_3)

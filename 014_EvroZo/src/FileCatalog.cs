@@ -277,10 +277,10 @@ namespace EvroZo{
             // Text is set here rather than left to the tree after the event, so the save command
             // below already writes the new name.
             e.Node.Text = e.Label;
-            ((Func<string, object, object>)SnowAttribute.Command)("寫入檔案", null);
+            SnowAttribute.Command("寫入檔案", null);
         }
         void ToolStripMenuItem2_Click(Object sender,EventArgs e){
-            string path = (string)((Func<string, object, object>)SnowAttribute.Command)("取得Set圖檔資料夾", null);
+            string path = (string)SnowAttribute.Command("取得Set圖檔資料夾", null);
             if(path == ""){
                 MessageBox.Show("先“開啟舊檔”","提示");
             }else{
@@ -310,7 +310,7 @@ namespace EvroZo{
                     p.EProject.DrawingS.Remove(p);
                 }
                 entityTreeView.Nodes.Remove(treeNode);
-                ((Func<string, object, object>)SnowAttribute.Command)("寫入檔案", null);
+                SnowAttribute.Command("寫入檔案", null);
             }
         }
         void ToolStripMenuItem4_Click(Object sender,EventArgs e){
@@ -521,7 +521,7 @@ namespace EvroZo{
             createNewDrawingToolStripMenuItem.Text = "新增圖檔";
             createNewDrawingToolStripMenuItem.Click += createNewDrawingToolStripMenuItem_Click;
             //+++  imageList1  +++//
-            imageList1.ImageStream = (ImageListStreamer)resources.GetObject("imageList1.ImageStream");
+            imageList1.Images.Add((Image)resources.GetObject("file.png")); // the one picture of the list (no ImageListStreamer in the repository)
             imageList1.TransparentColor = Color.Transparent;
             imageList1.Images.SetKeyName(0, "file.png");
             //+++  contextMenuStrip5  +++//

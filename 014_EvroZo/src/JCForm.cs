@@ -107,7 +107,7 @@ namespace EvroZo
             snowDraw.AddCommand("重绘", Command2);
             // ShowSign runs after each redraw and draws the base point marker and elevation over
             // the drawing.
-            snowDraw.EndDraw = this.ShowSign;
+            snowDraw.EndDraw += this.ShowSign;
 
 
         }

@@ -188,7 +188,7 @@ namespace EvroZo
             pt12 = pt12 + v * rnVal;
             // The hook side vector is flipped when Reading() returns 1, so hooks and text stay on
             // one side.
-            Vector2d vv = v.Rotate90(); if (v.Reading() == 1) vv *= -1;
+            Vector2d vv = v.Rotate90(); if (Vector2d.Reading(v) == 1) vv *= -1;
             List<PolyPoint> list = new List<PolyPoint>();
             if (end1 != null)
             {

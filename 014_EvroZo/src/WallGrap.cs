@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Grand;
+using Snow;
 
 namespace EvroZo
 {

@@ -190,7 +190,7 @@ namespace BasePlate
 			List<SLength> lengths;
 			List<int> angles;
 			Vector2d? lastNormal;
-			public ec2MB9lj5HRqT4JqNc.Tdng1dD1lBKetjxK9a grip;
+			public MultiLineJointGrip grip;
 
 			public LengthCounter(int diameter)
 			{
@@ -301,7 +301,7 @@ namespace BasePlate
 			pl.Collinear();
 			this.points = new PolyPoint[pl.PointCount];
 			Point2d cdPoint = pl.GetVertex(0).Point();
-			Bound2d bd2d = new Bound2d(cdPoint);
+			Bound2d bd2d = new Bound2d(cdPoint, cdPoint);
 			for (int i = 0; i < pl.PointCount; i++)
 			{
 				this.points[i] = (PolyPoint)pl.GetVertex(i);
@@ -541,7 +541,7 @@ namespace BasePlate
 			}
 			else if (g is List<Grip>)
 			{
-				((List<Grip>)g).Add(new axt3LVT7jyprh1Q3RL.xC5uaKjo06DNCYYImY(this, pt + new Vector3d(h1 / 2, -h1 / 2, 0), "p"));
+				((List<Grip>)g).Add(new MultiLineTextGrip(this, pt + new Vector3d(h1 / 2, -h1 / 2, 0), "p"));
 			}
 			if (bianHao != "" && nameTextH > 0)
 			{
@@ -553,7 +553,7 @@ namespace BasePlate
 				else if (g is List<Grip>)
 				{
 					int h2_2 = h2 >> 1;
-					(g as List<Grip>).Add(new axt3LVT7jyprh1Q3RL.xC5uaKjo06DNCYYImY(this, (cdPoint + new Vector2d(h2_2 + 50, h2_2 + 30)).To3d(), "x"));
+					(g as List<Grip>).Add(new MultiLineTextGrip(this, (cdPoint + new Vector2d(h2_2 + 50, h2_2 + 30)).To3d(), "x"));
 				}
 			}
 		}
@@ -654,7 +654,7 @@ namespace BasePlate
 			}
 			// Whatever length is left after the last joint on the bar becomes the value of the
 			// last joint grip.
-			if (jentou != null && jentou.grip != null) jentou.grip.M3yw3BgiSe = jentou.Calculate();
+			if (jentou != null && jentou.grip != null) jentou.grip.Length = jentou.Calculate();
 		}
 
 		void AddJentou(Point2d p0, Point2d p1, double offset, int idx, object g)
@@ -665,7 +665,7 @@ namespace BasePlate
 			normal *= Geometry.Reading(normal);
 			normal = normal.Rotate90();
 			center += normal * offset;
-			((List<Grip>)g).Add(new axt3LVT7jyprh1Q3RL.xC5uaKjo06DNCYYImY(this, center.To3d(), (object)idx));
+			((List<Grip>)g).Add(new MultiLineTextGrip(this, center.To3d(), (object)idx));
 		}
 
 		void DrawInsertData(object g, PolyPoint ppt0, PolyPoint ppt1, int i, LengthCounter jentou)
@@ -745,7 +745,7 @@ namespace BasePlate
 					else if (g is List<Grip>)
 					{
 						jentou.Add1((SLength)curlen1);
-						jentou.grip = new ec2MB9lj5HRqT4JqNc.Tdng1dD1lBKetjxK9a(this, pt.To3d(), normal, i, j, jentou.Calculate());
+						jentou.grip = new MultiLineJointGrip(this, pt.To3d(), normal, i, j, jentou.Calculate());
 						((List<Grip>)g).Add(jentou.grip);
 					}
 					else if (g is BookOutput)
@@ -1099,15 +1099,15 @@ namespace BasePlate
 
 		public override void MoveGripPoints(Grip g, Vector3d offset)
 		{
-			if (g is ec2MB9lj5HRqT4JqNc.Tdng1dD1lBKetjxK9a)
+			if (g is MultiLineJointGrip)
 			{
-				ec2MB9lj5HRqT4JqNc.Tdng1dD1lBKetjxK9a gg = (ec2MB9lj5HRqT4JqNc.Tdng1dD1lBKetjxK9a)g;
-				var ppt0 = points[gg.KYBwfSCIJY];
-				ppt0.RemoveInsert(gg.CrrwGe9Gle);
+				MultiLineJointGrip gg = (MultiLineJointGrip)g;
+				var ppt0 = points[gg.Index];
+				ppt0.RemoveInsert(gg.Joint);
 				Point3d pt = g.Point + offset;
 				AddJeTou(pt.To2d());
 			}
-			else if (g is axt3LVT7jyprh1Q3RL.xC5uaKjo06DNCYYImY)
+			else if (g is MultiLineTextGrip)
 			{
 				if (!g.entity.Equals(this)) return;
 				string txt = PickText(g.Point + offset);
@@ -1323,7 +1323,7 @@ namespace BasePlate
 		{
 			var pl = this.ToDbPolyline();
 			int segIdx = 0;
-			var nearest = pl.Lately(pf, out segIdx);
+			var nearest = pl.Lately(pf, ref segIdx);
 			PolyPoint ppt0 = points[segIdx];
 			PolyPoint ppt1 = points[segIdx + 1];
 			if (ppt0.P.C != 0) return false;

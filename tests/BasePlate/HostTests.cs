@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using BasePlate;
+using OfficeToolStrip;
+using Xunit;
+
+namespace BasePlateTests
+{
+    public class HostTests
+    {
+        static IEnumerable<RibbonItem> Items(Ribbon r, string tab)
+        {
+            return r.Tabs.Where(t => t.Text == tab).SelectMany(t => t.Panels).SelectMany(p => p.Items);
+        }
+
+        static Ribbon NewRibbon()
+        {
+            // The panels read their settings in their constructors; nothing in the host opens the store yet.
+            if (typeof(Grand.ConfigKeeper).GetField("m_Keeper", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null)
+                Grand.ConfigKeeper.Create(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "baseplate_test_config.xml"));
+            var r = new Ribbon();
+            r.Tabs.Add(new RibbonTab("操作"));
+            r.Tabs.Add(new RibbonTab("其他"));
+            return r;
+        }
+
+        [Fact]
+        public void MenuHandle_BuildsItemsFromMarkedPanel_ClickReachesControl()
+        {
+            Ribbon ribbon = NewRibbon();
+            new MenuHandle(ribbon).Load(typeof(EvroZo.FenBuJinControl).Assembly);
+            RibbonItem item = Items(ribbon, "分布筋").First(i => i.Tag is Button && ((Button)i.Tag).Name == "buttonDrawByPoints");
+
+            // The panel's own handler asks the host for the canvas under its key.
+            var keys = new List<string>();
+            var old = Snow.SnowAttribute.Command;
+            Snow.SnowAttribute.Command = (k, v) => { keys.Add(k); return null; };
+            try { item.OnClick(EventArgs.Empty); }
+            finally { Snow.SnowAttribute.Command = old; }
+            Assert.Equal(new[] { "分布筋" }, keys);
+        }
+
+        [Fact]
+        public void PluginPath_LoadsPanelsOfListedDll_SkipsMissingFile()
+        {
+            // The window's constructor stops at the licence check, so the plug-in loader runs on a bare EForm.
+            var form = (EForm)FormatterServices.GetUninitializedObject(typeof(EForm));
+            Ribbon ribbon = NewRibbon();
+            var push = new XPanel.PushPanel();
+            typeof(EForm).GetField("ribbon1", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, ribbon);
+            typeof(EForm).GetField("pushPanel1", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, push);
+            MethodInfo load = typeof(EForm).GetMethod("Loaddll", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string) }, null);
+
+            load.Invoke(form, new object[] { "/no/such/plugin.dll" });
+            Assert.Empty(Items(ribbon, "分布筋"));
+            load.Invoke(form, new object[] { typeof(EvroZo.FenBuJinControl).Assembly.Location });
+            Assert.NotEmpty(Items(ribbon, "分布筋"));
+            Assert.NotEmpty(push.Items);
+        }
+    }
+}
