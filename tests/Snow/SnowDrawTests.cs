@@ -144,7 +144,7 @@ namespace Tests.Snow
         }
 
         [Fact]
-        public void FindPointSnapsToEndThenIntersection()
+        public void FindPointSnapsToEndThenIntersectionThenNearest()
         {
             var d = new Canvas();
             d.AddEntityS(new[] { new Seg(20, 20, 80, 80), new Seg(20, 80, 80, 20) });
@@ -152,6 +152,8 @@ namespace Tests.Snow
             Assert.Equal(new Point3d(20, 20, 0), d.FindPoint());
             d.Move(53, 48);
             Assert.Equal(new Point3d(50, 50, 0), d.FindPoint());
+            d.Move(40, 42);
+            Assert.Equal(new Point3d(41, 59, 0), d.FindPoint());
         }
 
         [Fact]

@@ -274,7 +274,8 @@ namespace Snow
 
         /// <summary>
         /// The drawing point under the cursor: with AllowFindPoint snapped to the nearest end or
-        /// middle point of a piece drawn near it, else to an intersection of two pieces; unsnapped
+        /// middle point of a piece drawn near it, else to an intersection of two pieces, else to the
+        /// nearest point on a piece; unsnapped
         /// and Orthogonal, kept horizontal or vertical from the base point.
         /// </summary>
         public Point3d FindPoint()
@@ -298,6 +299,8 @@ namespace Snow
                             Point2d? x = Cross(sc.Pieces[i], sc.Pieces[j]);
                             if (x != null) Nearer(x.Value, m, ref best, ref bd);
                         }
+                if (best == null)
+                    foreach (Point2d[] s in sc.Pieces) Nearer(Foot(s, m), m, ref best, ref bd);
                 if (best != null)
                 {
                     snapped = Unproject(best.Value);
@@ -317,6 +320,14 @@ namespace Snow
         {
             double d = (c.X - m.X) * (c.X - m.X) + (c.Y - m.Y) * (c.Y - m.Y);
             if (d <= bd) { bd = d; best = c; }
+        }
+
+        /// <summary>The point of piece s nearest m.</summary>
+        static Point2d Foot(Point2d[] s, Point2d m)
+        {
+            Vector2d u = s[1] - s[0];
+            double l = u * u, t = l == 0 ? 0 : Math.Max(0, Math.Min(1, ((m - s[0]) * u) / l));
+            return new Point2d(s[0].X + u.X * t, s[0].Y + u.Y * t);
         }
 
         static Point2d? Cross(Point2d[] a, Point2d[] b)
