@@ -75,9 +75,9 @@ namespace CadCommands
         {
             // A copy of the template is placed, so the template itself is never changed by the jig
             // or by settings.
-            GalriLio.DefenceEntity entity = (GalriLio.DefenceEntity)GalriLio.VerClass.TemplateEntity.Copy();
-            entity.ResetState();
-            entity.ApplySettings(Settings.UserSettings.Current);
+            GalriLio.DefenceEntity entity = (GalriLio.DefenceEntity)GalriLio.VerClass.SelectedDefence.Copy();
+            entity.ResetMarkers();
+            entity.ApplyParameters(Settings.UserSettings.Current);
             EntityJigs.EntityPositionJig TianXianXiaojig = new EntityJigs.EntityPositionJig(entity);
             Snow.PromptPointResult result = edit.GetPoint(Resources.StringTable.Get(8648), TianXianXiaojig);
 
@@ -101,11 +101,11 @@ namespace CadCommands
             {
                 return;
             }
-            RowData.TableRow mStyle = GalriLio.VerClass.StyleTable.Rows[GalriLio.VerClass.StyleIndex];
+            RowData.TableRow mStyle = GalriLio.VerClass.ActiveState.Rows[GalriLio.VerClass.NoSelectionIndex];
 
             foreach (Snow.Entity entity in result.Value)
             {
-                ((GalriLio.DefenceEntity)entity).ApplyStyle(mStyle);
+                ((GalriLio.DefenceEntity)entity).LoadFromSource(mStyle);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -214,7 +214,7 @@ namespace CadCommands
 
                         if (ent.IsMarkerless())
                         {
-                            ent.Route = null;
+                            ent.Outlines = null;
                         }
                         break;
                     }
@@ -238,7 +238,7 @@ namespace CadCommands
                         // The undo record is taken before the change, so it holds the entity's
                         // prior state.
                         revokes.Add(new Snow.RevokeModify(ent));
-                        ((GalriLio.DefenceEntity)ent).ApplyModification();
+                        ((GalriLio.DefenceEntity)ent).ClearSegments();
                     }
                 }
             }
@@ -271,7 +271,7 @@ namespace CadCommands
                     if (ent is GalriLio.DefenceEntity)
                     {
                         revokes.Add(new Snow.RevokeModify(ent));
-                        ((GalriLio.DefenceEntity)ent).ApplyModification();
+                        ((GalriLio.DefenceEntity)ent).ClearSegments();
                     }
                 }
                 act();
@@ -293,7 +293,7 @@ namespace CadCommands
         {
             // The form gets a copy with its points cleared, so edits in the list do not touch the
             // drawing entity.
-            if (!Settings.UserSettings.Current.IsListEnabled()) return;
+            if (!Settings.UserSettings.Current.EnsureNoNewListOpen()) return;
             DrawingStorage.DrawingFile tianpp = new DrawingStorage.DrawingFile((GalriLio.DefenceEntity)entity.Copy());
             tianpp.Entity.Markers = null;
             GalriLio.NewListForm f = new GalriLio.NewListForm(tianpp);
@@ -515,7 +515,7 @@ namespace CadCommands
             }
             else
             {
-                lPoints = GeometryHelpers.NormalizePolygon(lPoints.ToArray(), true).ToList();
+                lPoints = GeometryHelpers.StraightenPoints(lPoints.ToArray(), true).ToList();
             }
 
             // An outline needs at least two points. With fewer, nothing is sent to the form.
@@ -584,7 +584,7 @@ namespace CadCommands
                 foreach (GalriLio.DefenceEntity ent in result.Value)
                 {
                     edit.AddRecord(new Snow.RevokeModify(ent));
-                    ent.SetFlagInBound(result.Bound, on);
+                    ent.SelectWithin(result.Bound, on);
                 }
                 edit.EndRecord();
             }
@@ -647,7 +647,7 @@ namespace CadCommands
                 // figure at index 1.
                 object[] arrays = (object[])PendingTextEdit;
                 GalriLio.BiaoChiFigure biao = (GalriLio.BiaoChiFigure)arrays[1];
-                biao.SetValue((string)arrays[0], s.ToString() ?? "");
+                biao.EditTextAndLevel((string)arrays[0], s.ToString() ?? "");
             }
             PendingTextEdit = null;
         }

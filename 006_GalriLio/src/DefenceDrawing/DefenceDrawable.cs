@@ -44,7 +44,7 @@ namespace DefenceDrawing
 			a.PushMatrix();
 			a.Translated(new Grand.Point3d(this.Placement.X, this.Placement.Y, 0.0));
 			a.Rotated(Grand.Vector3d.ZAxis, this.Placement.Z);
-			this.entity.DrawParts(a, this.visibleParts);
+			this.entity.DrawSides(a, this.visibleParts);
 			a.PopMatrix();
 		}
 	}

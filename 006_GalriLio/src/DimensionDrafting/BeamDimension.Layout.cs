@@ -44,7 +44,7 @@ namespace DimensionDrafting
 			// The label span grows linearly with character count, e.g. 5 characters give 5 times
 			// the per-character width.
 			Grand.Point2d c1 = c0 + Grand.Vector2d.XAxis *
-				GetLabelText().Length * VerClass.SYV6Trw0L5;
+				GetLabelText().Length * VerClass.DefaultTextSize;
 			return new Grand.Point2d[] {c0, c1};
 		}
 		

@@ -171,7 +171,7 @@ namespace DimensionDrafting
 					var pt1 = (tdimMode ? org.ToPoint3dWithZ(path[1]) :
 						org.ToPoint3dRotated(path[1]));
 					var seg = new WallSegments.WallSegment(pt0,
-						pt1, this.Model.cFxvwEnlxN());
+						pt1, this.Model.ToKey());
 					if(tdimMode)
 					{
 						Grand.Vector2d rVec = SnapLine.SnapDirectionOrDefault(

@@ -21,7 +21,7 @@ namespace DrawingStorage
         /// Folder that holds the saved barrier diagrams. Save, LoadAll and DeleteByName all build
         /// their file names from this same base.
         /// </summary>
-        static readonly string path = $@"{VerClass.DataFolder}\防撞墙示意图";
+        static readonly string path = $@"{VerClass.StartupFolder}\防撞墙示意图";
 
         internal DrawingFile()
         {
@@ -58,7 +58,7 @@ namespace DrawingStorage
         {
             if (!Directory.Exists(path)) Directory.CreateDirectory(path);
             Name = na;
-            string file = path + na;
+            string file = path + "\\" + na;
 
             SnowFile T = new SnowFile();
             // The header text followed by a zero byte must match what Load reads back. Load
@@ -77,7 +77,7 @@ namespace DrawingStorage
             List<DrawingFile> F = new List<DrawingFile>();
             // A placeholder "无" entry with a default entity is always first, so the list is never
             // empty, even when the folder has no files.
-            F.Add(new DrawingFile{ Name = "无",  Entity = DefenceEntity.Default(new Point2d())});
+            F.Add(new DrawingFile{ Name = "无",  Entity = DefenceEntity.CreateDoorEntity(new Point2d())});
 
             if (!Directory.Exists(path)) Directory.CreateDirectory(path);
             DirectoryInfo info = new DirectoryInfo(path);
@@ -104,7 +104,7 @@ namespace DrawingStorage
         internal static bool DeleteByName(string n)
         {
             if (!Directory.Exists(path)) return false;
-            string file = path + n + "防撞墙示意图.qkdat";
+            string file = path + "\\" + n + "防撞墙示意图.qkdat";
 
             if (!File.Exists(file)) return false;
             File.Delete(file);
@@ -141,7 +141,7 @@ namespace DrawingStorage
                 FileInfo F = new FileInfo(un[i]); string a = path + F.Name;
                 // Asks before overwriting an existing file. Answering No skips that file, and the
                 // rest are still processed.
-                if (File.Exists(a) && MessageBox.Show(UserSettings.Current.GetOwnerWindow(), "目标含有[" + F.Name + "]是否替换, 注: 防撞墙示意图只能用原版CAD. ", "替换确认",
+                if (File.Exists(a) && MessageBox.Show(UserSettings.Current.FindNewListForm(), "目标含有[" + F.Name + "]是否替换, 注: 防撞墙示意图只能用原版CAD. ", "替换确认",
                     MessageBoxButtons.YesNo) == DialogResult.No) continue;
 
                 F.CopyTo(a, true);

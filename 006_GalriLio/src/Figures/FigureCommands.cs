@@ -105,7 +105,7 @@ namespace Figures
         {
             Forming.PointResult pt = null;
 
-            polylineModel = GalriLio.StructModel.Parse(Settings.UserSettings.Current.Specification, polylineModel.DefaultValue);
+            polylineModel = GalriLio.StructModel.Parse(Settings.UserSettings.Current.Subtitle, polylineModel.DefaultValue);
 
             // Mode 0 closes after a single segment; mode 1 keeps adding vertices until the user
             // ends input.
@@ -126,7 +126,7 @@ namespace Figures
                     {
                         polylineModel = GalriLio.StructModel.Parse(((Forming.Result)pt).InPutText, polylineModel.DefaultValue);
 
-                        Settings.UserSettings.Current.Specification = polylineModel.FullTxt;
+                        Settings.UserSettings.Current.Subtitle = polylineModel.FullTxt;
                         Settings.UserSettings.Current.Save( );
                     }
                 }
@@ -253,7 +253,7 @@ namespace Figures
                         // the remaining points.
                         FigureList list = (FigureList)editor.Entitys;
                         KuangFigure kuangFigure2 = (KuangFigure)list[2];
-                        Pointf[] pfs = kuangFigure2.Intersect(laGouJiggle.FirstPoint.Value, laGouJiggle.SecondPoint.Value);
+                        Pointf[] pfs = kuangFigure2.TrimToGap(laGouJiggle.FirstPoint.Value, laGouJiggle.SecondPoint.Value);
                         if (pfs == null)
                             return;
                         laGouJiggle.AddPoint(pfs[0]);
@@ -322,7 +322,7 @@ namespace Figures
                 editor.Add(temp);
                 editor.Draw();
                 // Rebuild runs after the rebar has been added and drawn.
-                temp.Rebuild();
+                temp.AlignPoints();
             }
             else
                 return;

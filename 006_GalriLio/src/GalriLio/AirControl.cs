@@ -15,7 +15,7 @@ namespace GalriLio
         public AirControl()
         {
             InitializeComponent();
-            UserSettings.UpdateCadVar();
+            UserSettings.Load();
         }
 
         private void Button_VertList_Click(object sender, EventArgs e)
@@ -50,7 +50,7 @@ namespace GalriLio
             else
             {
                 // When NewProject returns false, no list form is opened.
-                if (!UserSettings.GalriLio.NewProject())
+                if (!UserSettings.Current.EnsureNoNewListOpen())
                 {
                     return;
                 }
@@ -108,7 +108,7 @@ namespace GalriLio
 
         private void Button_RibVert_Click(object sender, EventArgs e)
         {
-            if (!UserSettings.GalriLio.NewProject())
+            if (!UserSettings.Current.EnsureNoNewListOpen())
             {
                 return;
             }
@@ -132,7 +132,7 @@ namespace GalriLio
         {
             SetupForm f = new SetupForm();
             // The ribbon item owns this modal dialog.
-            f.ShowDialog(UserSettings.GalriLio.GetRibbonItem());
+            f.ShowDialog(this);
         }
 
         private void RibClear_Click(object sender, EventArgs e)

@@ -139,7 +139,7 @@ namespace GalriLio
 			SnowDraw a=EditorCommands.PickSnowDraw();
 			if (a == null)
 				return;
-			a.Command(new SnowDraw.CommandVoid(EditorCommands.ApplyAttributes), true);
+			a.Command(new SnowDraw.CommandVoid(EditorCommands.ApplyRowStyle), true);
 		}
 
 		void BsaveToolStripMenuItem_Click(object sender, EventArgs e)

@@ -126,12 +126,12 @@ namespace GalriLio
             {
                 case 0:
                     var g = Beam.GetCorner(e);
-                    Beam.SetCorner(e, a);
+                    Beam.MoveCorner(e, a);
                     // A corner move that leaves the bounds under 10 wide or high is undone. The
                     // method returns before the vertices or the label are touched.
                     if (Beam.GetBounds().Width < 10 || Beam.GetBounds().Height < 10)
                     {
-                        Beam.SetCorner(e, g);
+                        Beam.MoveCorner(e, g);
                         return;
                     }
                     break;

@@ -40,7 +40,7 @@ namespace GalriLio
 		internal void RebuildPositions()
 		{
 			FigureList list = GetFigureList();
-			if (list == null || list.Frame == null || list.Frame.ZongDuanMian == null)
+			if (list == null || list.Frame == null || list.Frame.Outline == null)
 				return;
 			_xBiaoChi = list.GetSegmentIndices(_xBiaoChi, _isX, ref _pgs, ref _y);
 		}

@@ -255,7 +255,7 @@ namespace GalriLio
 		{
 			get
 			{
-				return this.topBeam.Outline.GetThickness();
+				return this.topBeam.Outline.GetFirstEdgeLength();
 			}
 		}
 
@@ -266,7 +266,7 @@ namespace GalriLio
 		{
 			get
 			{
-				return this.sill.Outline.GetThickness();
+				return this.sill.Outline.GetFirstEdgeLength();
 			}
 		}
 
@@ -1001,10 +1001,10 @@ namespace GalriLio
 					// enables it.
 					if ((this.EditHandler == null ? true : this.EditCallback == null))
 					{
-						if (UserSettings.Current.IsDetachedDoubleClickEnabled())
+						if (UserSettings.Current.EnsureNoNewListOpen())
 						{
 							newListForm = new NewListForm(copy, nodeHandler);
-							newListForm.Show(e.Handle);
+							newListForm.Show(this.Doc());
 						}
 					}
 					else
@@ -1138,7 +1138,7 @@ namespace GalriLio
 			{
 				return txt;
 			}
-			return VerClass.ActiveState.LookupValue(this.Name, txt.TrimStart(new char[] { '?' }));
+			return VerClass.ActiveState.FindValue(this.Name, txt.TrimStart(new char[] { '?' }));
 		}
 
 		public override void GetGripPoints(List<Grip> grips)
@@ -1457,7 +1457,7 @@ namespace GalriLio
 
 		internal void LoadFromSource(TableRow row)
 		{
-			this.Name = row.GetCell(0).Value;
+			this.Name = row[0].text;
 			string value = row.FindValueByName(this.xRecords.Where((FileRecord F) => F.Code == -1).ToArray<FileRecord>()[0].Text);
 			if (value != null)
 			{
@@ -1506,8 +1506,8 @@ namespace GalriLio
 				// and bottom measured from the lowest stop.
 				sides = new int[] { sides[0], sides[1], this.yStops[this.ySplitIndex + 1] - this.yStops[0], this.yStops[this.ySplitIndex] - this.yStops[0] };
 			}
-			int leftWidth = this.leftColumn.Outline.GetThickness();
-			int rightWidth = this.rightColumn.Outline.GetThickness();
+			int leftWidth = this.leftColumn.Outline.GetFirstEdgeLength();
+			int rightWidth = this.rightColumn.Outline.GetFirstEdgeLength();
 			// SideToggle is static, so it is set right before each call that reads it, rather than
 			// carried over from the previous call.
 			WallSegment.SideToggle = 1;
@@ -1523,7 +1523,7 @@ namespace GalriLio
 			}
 			else if (type == OutType.上部 || type == OutType.门柱)
 			{
-				resetColumns = UserSettings.Current.ColumnCurvesEnabled();
+				resetColumns = UserSettings.Current.IsLimitDisabled();
 			}
 			else
 			{
@@ -1615,7 +1615,7 @@ namespace GalriLio
 				this.topBeam.TrimIntervals(leftPolygon, rightPolygon);
 				this.sill.TrimIntervals(leftPolygon, rightPolygon);
 			}
-			covers = Text.ToIntS(UserSettings.Current.BeamCover);
+			covers = Text.ToIntS(UserSettings.Current.ProjectName);
 			int[] thicknesses = new int[] { this.BanHouTop, this.BanHou };
 			this.leftColumn.UpdateDimensionStrings(this.TopLaf, this.TWG, this.BottomLaf, this.BWG, thicknesses, covers);
 			this.rightColumn.UpdateDimensionStrings(this.TopLaf, this.TWG, this.BottomLaf, this.BWG, thicknesses, covers);
@@ -1663,7 +1663,7 @@ namespace GalriLio
 				eImage2.SetColor(System.Drawing.Color.Black);
 				Rain.TextStyle.DrawString(eImage2, "构件名" + this.Name, new Grand.Pointf(), 120f, 0f, 0.7f, 0);
 				Rain.TextStyle.DrawString(eImage2, "门洞宽度" + Math.Abs(this.yStops[1] - this.yStops[this.yStops.Count - 1]).ToString(), new Grand.Pointf(0f, -140f), 120f, 0f, 0.7f, 0);
-				Rain.TextStyle.DrawString(eImage2, "门洞高度" + (GeometryHelpers.RoundToTenth(this.sill.Outline.GetBounds().Height) - this.sill.Outline.GetThickness()).ToString(), new Grand.Pointf(0f, -280f), 120f, 0f, 0.7f, 0);
+				Rain.TextStyle.DrawString(eImage2, "门洞高度" + (GeometryHelpers.RoundToTenth(this.sill.Outline.GetBounds().Height) - this.sill.Outline.GetFirstEdgeLength()).ToString(), new Grand.Pointf(0f, -280f), 120f, 0f, 0.7f, 0);
 				List<int> nums = this.sill.GetDimensionValues(false, new List<FileRecord>(), true).ToList<int>();
 				List<int> nums1 = this.topBeam.GetDimensionValues(false, new List<FileRecord>(), true).ToList<int>();
 				List<int> nums2 = this.leftColumn.GetDimensionValues(true, new List<FileRecord>(), true).ToList<int>();
@@ -1707,7 +1707,7 @@ namespace GalriLio
 				this.LayoutForOutput(FT);
 				this.sill.ApplyOutType(FT, 0);
 				this.topBeam.ApplyOutType(FT, 0);
-				List<int> ints = Text.ToIntS(UserSettings.Current.BeamCover);
+				List<int> ints = Text.ToIntS(UserSettings.Current.ProjectName);
 				// The column offset is the bottom thickness less the beam cover, e.g. 500 - 40 =
 				// 460, using the second cover value if given.
 				int num = this.BanHou - (ints.Count > 1 ? ints[1] : ints[0]);

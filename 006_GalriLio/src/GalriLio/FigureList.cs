@@ -299,8 +299,8 @@ namespace GalriLio
             {
                 List<int> n = new List<int>();
                 t_cstcs = new List<FileRecord>();
-                n = Frame.Outline.CollectDivisions(t_cstcs, HorV, Side);
-                ed = Frame.Outline.GetExtent(!HorV, Side);
+                n = Frame.Outline.BuildTicks(t_cstcs, HorV, Side);
+                ed = Frame.Outline.GetEdgeCoordinate(!HorV, Side);
                 return n.ToArray();
             }
         }
@@ -372,7 +372,7 @@ namespace GalriLio
             // asking for the current length moves nothing.
             vt = vt * (size - Math.Abs(startp - endp));
             int at = endp + (int)(HorV ? vt.X : vt.Y);
-            Frame.Outline.MoveEdge(startp, endp, HorV, vt);
+            Frame.Outline.ShiftBoundaryPoints(startp, endp, HorV, vt);
             editBiao.AttachNearestSegments();
             editBiao.ShiftNodesAlongAxis(startp, endp, at, HorV);
             var tp = SkeletonBuilder.ComputeOffsetCorners(Frame.Outline.BoundaryPoints);
@@ -404,7 +404,7 @@ namespace GalriLio
                     editBiao.Accept(((BeamFigure)fig).Beam);
                 return false;
             });
-            Frame.Outline.Offset(vt);
+            Frame.Outline.TranslatePoints(vt);
             editBiao.AttachNearestSegments();
             editBiao.ShiftNodesAlongAxis(starti, endi, size, lr);
             var tp = SkeletonBuilder.ComputeOffsetCorners(Frame.Outline.BoundaryPoints);
@@ -417,7 +417,7 @@ namespace GalriLio
                 return;
             // Every label carrying the code gets the text. A null array also takes the append
             // path.
-            var e = f ? Frame.Outline.HorizontalLabels : Frame.Outline.VerticalLabels;
+            var e = f ? Frame.Outline.XTags : Frame.Outline.YTags;
             if (e != null && e.Count(F => F.Code == starti) > 0)
             {
                 for (int i = 0; i < e.Length; i++)
@@ -432,9 +432,9 @@ namespace GalriLio
                 // outline property.
                 GeometryHelpers.AppendItem(ref e, new FileRecord(starti, str));
                 if (f)
-                    Frame.Outline.HorizontalLabels = e;
+                    Frame.Outline.XTags = e;
                 else
-                    Frame.Outline.VerticalLabels = e;
+                    Frame.Outline.YTags = e;
             }
         }
         internal void DrawContents(Forming.Monitor g)
@@ -496,7 +496,7 @@ namespace GalriLio
                     _polylines.RemoveAt(i--);
                 }
                 else
-                    s.polylineData.Recalculate(false);
+                    s.polylineData.SetTruss(false);
             }
             for (int i = 0; i < _dimensionFigures.Count; i++)
             {
@@ -751,7 +751,7 @@ namespace GalriLio
             NeedsRefresh = false;
             _horizontalRuler.ResetPositions();
             _verticalRuler.ResetPositions();
-            Frame.Outline.MirrorAcross(vt, v);
+            Frame.Outline.TransformPoints(vt, v);
             if (_rebarFigures != null)
                 _rebarFigures.ForEach(F => F.Model.Transform(vt, v));
             if (_dimensionFigures != null)
@@ -783,7 +783,7 @@ namespace GalriLio
                 if (File.Exists(nPath))
                 {
                     // An existing file is overwritten only after the user answers Yes.
-                    if (MessageBox.Show(UserSettings.Current.GetOwnerWindow(), StringTable.GetString(1734) + fi.Name + StringTable.GetString(1740), StringTable.GetString(1766), MessageBoxButtons.YesNo) == DialogResult.No)
+                    if (MessageBox.Show(UserSettings.Current.FindNewListForm(), StringTable.GetString(1734) + fi.Name + StringTable.GetString(1740), StringTable.GetString(1766), MessageBoxButtons.YesNo) == DialogResult.No)
                     {
                         continue;
                     }

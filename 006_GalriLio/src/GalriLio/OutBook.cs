@@ -65,7 +65,7 @@ namespace GalriLio
             InitializeComponent();
             //参数赋初值
             st_LocUnReb1.Text = UserSettings.Current.MinLimit.ToString() ?? "";
-            st_EvNum2.Text    = UserSettings.Current.EvNum2.ToString() ?? "";
+            st_EvNum2.Text    = UserSettings.Current.MaxLimit.ToString() ?? "";
             rb_UsePlBr.Checked   = UserSettings.Current.IsUnrestricted;
             cb_FramUnReb.Checked = UserSettings.Current.UseAlternate;
             rB_ou0.Checked       = UserSettings.Current.ShowHeader;
@@ -105,7 +105,7 @@ namespace GalriLio
             // The text must parse as an unsigned number, and the box is configured for 0 to 3000.
             // If parsing throws, DialogResult is never set.
             UserSettings.Current.MinLimit = uint.Parse(st_LocUnReb1.Text);
-            UserSettings.Current.EvNum2  = uint.Parse(st_EvNum2.Text);
+            UserSettings.Current.MaxLimit  = uint.Parse(st_EvNum2.Text);
             UserSettings.Current.IsUnrestricted = rb_UsePlBr.Checked;
             UserSettings.Current.UseAlternate = cb_FramUnReb.Checked;
             UserSettings.Current.ShowHeader = rB_ou0.Checked;
@@ -119,7 +119,7 @@ namespace GalriLio
             UserSettings.Current.Offset= int.Parse(st_AscLift.Text);
             UserSettings.Current.Precision = int.Parse(st_anchLenFactor.Text);
             // Saved once, after every field has been assigned.
-            UserSettings.Current.SaveSet();
+            UserSettings.Current.Save();
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace GalriLio
                 foreach (Point3d dot3d in def.Markers)
                 {
                     DefenceEntity defp = (DefenceEntity)def.Copy();
-                    defp.ClearPoint();
+                    defp.ResetMarkers();
                     defp.LayoutForOutput(OutType.全部);
                     defp.RefreshSideSegments();
                     DefenceDrawing.DefenceDrawable fc = new DefenceDrawing.DefenceDrawable(defp, this.IsShows);

@@ -165,7 +165,7 @@ namespace Grid
             // Without an owner there is no table to look up, so null is returned.
             if (GetOwner() == null)
                 return null;
-            return GetOwner().ihOTAmXWSF(GetIndex(), a);
+            return GetOwner()[GetIndex(), a];
         }
         internal int GetIndex() => index;
         internal void SetIndex(int a)

@@ -33,7 +33,7 @@ namespace MarkerGrips
             this.ContentChange(0);
             // The payload is handed over before the command runs so the command can find it.
             CadCommands.EditorCommands.PendingTextEdit = this.Payload;
-            draw.Command(new SnowDraw.CommandVoid(CadCommands.EditorCommands.AASY8h8tB9), true);
+            draw.Command(new SnowDraw.CommandVoid(CadCommands.EditorCommands.SumDimensionTexts), true);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WorldDraw(Grap a)

@@ -184,7 +184,7 @@ namespace MaterialTakeoff
                 // Rank is used as the length of an extra first segment.
                 bool n = m.Rank == int.MaxValue;
                 //有起点延伸参数时，直接使用指定的起点延伸参数
-                if (n && m.StartSegment != null) output.SetLwg(m.StartSegment.ToLabel());
+                if (n && m.StartSegment != null) output.SetLwg(m.StartSegment.DisplayText);
                 else if (m.StartExtension > 0) output.SetLwg(Resources.StringTable.GetString(9480), m.StartExtension);
                 else if (m.StartExtension < 0) output.SetLwg(Resources.StringTable.GetString(9486), -m.StartExtension);
                 output.SLJBZJ = new SlotJoinOptions(count, m.Category.JB, m.Category.ZJ);
@@ -193,7 +193,7 @@ namespace MaterialTakeoff
                 {
                     Vector3d l = (m.StartPoint - m.EndPoint).Normal();
                     output.AddLength(m.Rank);
-                    output.AddJentou(m.EndSegment.ToLabel(), 0);
+                    output.AddJentou(m.EndSegment.DisplayText, 0);
                     // The second length runs from the start to the end point pushed back toward
                     // the start by Rank along the member direction, with an end label between the
                     // two lengths.
@@ -201,7 +201,7 @@ namespace MaterialTakeoff
                 }
                 else output.AddLength((m.EndPoint - m.StartPoint).Length());
 
-                if (n && m.EndSegment != null) output.SetRwg(m.EndSegment.ToLabel());
+                if (n && m.EndSegment != null) output.SetRwg(m.EndSegment.DisplayText);
                 else if (m.EndExtension > 0) output.SetRwg(Resources.StringTable.GetString(9492), m.EndExtension);
                 else if (m.EndExtension < 0) output.SetRwg(Resources.StringTable.GetString(9498), -m.EndExtension);
                 output.End();

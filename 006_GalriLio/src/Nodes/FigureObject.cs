@@ -238,7 +238,7 @@ namespace Nodes
                 image.EditText(new Int32[] { (byte)Side, 4, i, 1, leg });
                 image.DrawString(tickLabels[i].Text, (text + nL * 80 * (IsDoor() ? -1 : 1)).To3d(), 100, isH ? 0 : 1.57079, 0.7, 5);
             }
-            image.SetColor(VerClass.r766jOvfXR);
+            image.SetColor(VerClass.PrimaryRed);
             for (Int32 i = 0; i < Brackets.Count; ++i)
             {
                 PlateProfile juan = Brackets[i];
@@ -247,14 +247,14 @@ namespace Nodes
                 image.SetColor(VerClass.NeutralGray);
                 image.DrawLine(l[0], l[1]);
                 image.DrawLine(juan.GetLabelAnchor(), juan.FacesRight ? l[0] : l[1]);
-                image.SetColor(VerClass.eUh6D3U8rc);
+                image.SetColor(VerClass.WarningRed);
                 image.EditText(new Int32[] { (byte)Side, 7, i });
                 image.DrawString(juan.GetLabelText(), (l[0].Mid(l[1]) + Vector2d.YAxis * 30).To3d(), VerClass.DefaultTextSize, 0, 0.7, 1);
             }
             for (Int32 i = 0; i < Arcs.Count; ++i)
             {
                 StructureLine huo = Arcs[i];
-                image.SetColor(VerClass.r766jOvfXR);
+                image.SetColor(VerClass.PrimaryRed);
                 Snow.Geometry.DrawAround(image, huo.Vertices.Select(p => new Snow.PolyPoint(p.X, p.Y)).ToList(), (Int32)huo.StartKind, (Int32)huo.EndKind, 15, 6);
                 Point2d[] l = huo.LeaderPoints;
                 image.SetColor(VerClass.NeutralGray);
@@ -298,7 +298,7 @@ namespace Nodes
                             image.DrawString(suo.IsFixedY ? StringTable.nLo2e2GlSd(8340) : StringTable.nLo2e2GlSd(8334), new Point3d(currP.X + 10, currP.Y, 0), 30, 0, 0.7, 4);
                             isFirst = false;
                         }
-                        image.SetColor(VerClass.AZF6MxWyJi);
+                        image.SetColor(VerClass.MagentaHighlight);
                         image.FillCircle(currP.To3d(), 5);
                         len -= boff;
                     }
@@ -317,7 +317,7 @@ namespace Nodes
             for (Int32 i = 0; i < Stretches.Count; ++i)
             {
                 StructuralMember huikou = Stretches[i];
-                image.SetColor(VerClass.r766jOvfXR);
+                image.SetColor(VerClass.PrimaryRed);
                 Snow.Geometry.DrawAround(image, new Snow.PolyPoint[] { new Snow.PolyPoint(huikou.StartPoint.X, huikou.StartPoint.Y, 0), new Snow.PolyPoint(huikou.EndPoint.X, huikou.EndPoint.Y, 0) }, (Int32)huikou.StartConnection, (Int32)huikou.EndConnection, 15, 6);
                 Point2d[] posP = huikou.GetLabelSegment();
                 image.EditText(new Int32[] { (byte)Side, 3, i });
@@ -1031,15 +1031,15 @@ namespace Nodes
         internal void SetShow(Boolean value)
         {
             if (Beams != null && Beams.Count > 0)
-                Beams.ForEach(i => i.Model.smpvrDtXUh = value);
+                Beams.ForEach(i => i.Model.HasNote = value);
             if (Posts != null && Posts.Count > 0)
-                Posts.ForEach(i => i.Struct.smpvrDtXUh = value);
+                Posts.ForEach(i => i.Struct.HasNote = value);
             if (Arcs != null && Arcs.Count > 0)
-                Arcs.ForEach(i => i.Structure.smpvrDtXUh = value);
+                Arcs.ForEach(i => i.Structure.HasNote = value);
             if (Stretches != null && Stretches.Count > 0)
-                Stretches.ForEach(i => i.Section.smpvrDtXUh = value);
+                Stretches.ForEach(i => i.Section.HasNote = value);
             if (Brackets != null && Brackets.Count > 0)
-                Brackets.ForEach(i => i.Model.smpvrDtXUh = value);
+                Brackets.ForEach(i => i.Model.HasNote = value);
         }
         /// <summary>
         /// 克隆
@@ -1225,12 +1225,12 @@ namespace Nodes
         {
             FigureList cv = new FigureList();
             cv.Side = this.Side;
-            cv.Add(new KuangFigure { Color = VerClass.pE86IanOw1, Outline = this.Outline });
+            cv.Add(new KuangFigure { Color = VerClass.ExtensionGreen, Outline = this.Outline });
             this.Beams.ForEach(i => cv.Add(new GangJinJJGDI { Color = VerClass.MagentaHighlight, dimensionData = i.Clone() }));
             this.Posts.ForEach(i => cv.Add(new GangJinGDI { Color = VerClass.MagentaHighlight, Model = i.Clone() }));
-            this.Arcs.ForEach(i => cv.Add(new GuJinGDI { Color = VerClass.r766jOvfXR, Polyline = i.Duplicate() }));
-            this.Stretches.ForEach(i => cv.Add(new LaGouGDI { Color = VerClass.r766jOvfXR, Member = i.Clone() }));
-            this.Brackets.ForEach(i => cv.Add(new KaiKouGDI { Color = VerClass.r766jOvfXR, Profile = i.Clone() }));
+            this.Arcs.ForEach(i => cv.Add(new GuJinGDI { Color = VerClass.PrimaryRed, Polyline = i.Duplicate() }));
+            this.Stretches.ForEach(i => cv.Add(new LaGouGDI { Color = VerClass.PrimaryRed, Member = i.Clone() }));
+            this.Brackets.ForEach(i => cv.Add(new KaiKouGDI { Color = VerClass.PrimaryRed, Profile = i.Clone() }));
             return cv;
         }
         internal void ClearItemPoints()
@@ -1451,31 +1451,31 @@ namespace Nodes
             {
                 // Only items that pass this check take their value from the row. The value is
                 // looked up by the item's own name.
-                if (i.Struct.WoLvZ8T0mb())
+                if (i.Struct.IsZero())
                     i.ParseSpec(airRow.FindValueByName(i.Struct.Note));
             }
                 );
             Beams.ForEach(i =>
             {
-                if (i.Model.WoLvZ8T0mb())
+                if (i.Model.IsZero())
                     i.LoadModel(airRow.FindValueByName(i.Model.Note));
             }
                 );
             Arcs.ForEach(i =>
             {
-                if (i.Structure.WoLvZ8T0mb())
+                if (i.Structure.IsZero())
                     i.Label = airRow.FindValueByName(i.Structure.Note);
             }
                 );
             Stretches.ForEach(i =>
             {
-                if (i.Section.WoLvZ8T0mb())
+                if (i.Section.IsZero())
                     i.SetSectionName(airRow.FindValueByName(i.Section.Note));
             }
                 );
             Brackets.ForEach(i =>
             {
-                if (i.Model.WoLvZ8T0mb())
+                if (i.Model.IsZero())
                     i.SetModelText(airRow.FindValueByName(i.Model.Note));
             }
                 );
@@ -1862,7 +1862,7 @@ namespace Nodes
                 WallSegment cg = cgs[i];
                 Point3d leftP = cg.StartPoint + cuts;
                 Point3d rghtP = cg.EndPoint + cuts;
-                Int32 length = UserSettings.SJZcB6jFww(a, cg.Category);
+                Int32 length = UserSettings.EvaluateBaseLength(a, cg.Category);
                 //计算左边的点
                 Vector3d v = cg.Orientation() * length;
                 List<Tuple<PlanarRegion, Point3d, Point3d, Int32>> leftL = null;
@@ -1873,7 +1873,7 @@ namespace Nodes
                     Int32 hods = length;
                     if (!Zdg3ndiVMe.IsFixedX)
                     {
-                        cg.StartExtension = UserSettings.ALQcJ9l2OY(b, a, cg.Category, s);
+                        cg.StartExtension = UserSettings.EvaluateMinimumLength(b, a, cg.Category, s);
                         hods = s;
                     }
                     leftP -= cg.Orientation() * hods;
@@ -1899,7 +1899,7 @@ namespace Nodes
                             {
                                 Int32 offsetValue = GeometryHelpers.RoundToTenth((leftL.Last().Item3 - leftL[0].Item3).Length());
                                 leftP = leftL[0].Item3;
-                                cg.StartExtension = UserSettings.ALQcJ9l2OY(b, a, cg.Category, offsetValue);
+                                cg.StartExtension = UserSettings.EvaluateMinimumLength(b, a, cg.Category, offsetValue);
                             }
                         }
                     }
@@ -1909,7 +1909,7 @@ namespace Nodes
                         // When nothing is hit, the extension is capped at s.
                         if (length > s)
                         {
-                            cg.StartExtension = UserSettings.ALQcJ9l2OY(b, a, cg.Category, s);
+                            cg.StartExtension = UserSettings.EvaluateMinimumLength(b, a, cg.Category, s);
                             hods = s;
                         }
                         leftP -= cg.Orientation() * hods;
@@ -1921,7 +1921,7 @@ namespace Nodes
                     Int32 hods = length;
                     if (!Zdg3ndiVMe.IsFixedY)
                     {
-                        cg.EndExtension = UserSettings.ALQcJ9l2OY(b, a, cg.Category, e);
+                        cg.EndExtension = UserSettings.EvaluateMinimumLength(b, a, cg.Category, e);
                         hods = e;
                     }
                     rghtP += cg.Orientation() * hods;
@@ -1946,7 +1946,7 @@ namespace Nodes
                             {
                                 rghtP = rghtL[0].Item3;
                                 Int32 offsetValue = GeometryHelpers.RoundToTenth((rghtL.Last().Item3 - rghtL[0].Item3).Length());
-                                cg.EndExtension = (UserSettings.ALQcJ9l2OY(b, a, cg.Category, offsetValue));
+                                cg.EndExtension = (UserSettings.EvaluateMinimumLength(b, a, cg.Category, offsetValue));
                             }
                         }
                     }
@@ -1955,7 +1955,7 @@ namespace Nodes
                         Int32 hods = length;
                         if (length > e)
                         {
-                            cg.EndExtension = UserSettings.ALQcJ9l2OY(b, a, cg.Category, e);
+                            cg.EndExtension = UserSettings.EvaluateMinimumLength(b, a, cg.Category, e);
                             hods = e;
                         }
                         rghtP += cg.Orientation() * hods;
@@ -2048,8 +2048,8 @@ namespace Nodes
             for (Int32 i = 0; i < cgs.Length; ++i)
             {
                 WallSegment HADOOP1 = cgs[i];
-                Int32 value1 = UserSettings.DeecggdEBh(d, c, HADOOP1.Category, wind);
-                Int32 value2 = UserSettings.DeecggdEBh(b, a, HADOOP1.Category, door);
+                Int32 value1 = UserSettings.EvaluateLength(d, c, HADOOP1.Category, wind);
+                Int32 value2 = UserSettings.EvaluateLength(b, a, HADOOP1.Category, door);
                 HADOOP1.StartPoint -= HADOOP1.Orientation() * door;
                 HADOOP1.EndPoint += HADOOP1.Orientation() * wind;
                 HADOOP1.StartExtension = value1;
@@ -2063,8 +2063,8 @@ namespace Nodes
         {
             // Every post and beam segment goes to the takeoff list. A null segment array would
             // throw here, so ResetCurves sets empty arrays instead of null.
-            Posts.ForEach(i => i.Segments.ToList().ForEach(j => TakeoffWriter.Instance.mtevA0a6YE(j.AdjustForOutType(type, BanHou), this.Side, "", i.Struct.Note)));
-            Beams.ForEach(i => i.Segments.ToList().ForEach(j => TakeoffWriter.Instance.mtevA0a6YE(j.AdjustForOutType(type, BanHou), this.Side, i.Model.Rank.ToString(), i.Model.Note)));
+            Posts.ForEach(i => i.Segments.ToList().ForEach(j => TakeoffWriter.Instance.AddOpening(j.AdjustForOutType(type, BanHou), this.Side, "", i.Struct.Note)));
+            Beams.ForEach(i => i.Segments.ToList().ForEach(j => TakeoffWriter.Instance.AddOpening(j.AdjustForOutType(type, BanHou), this.Side, i.Model.Rank.ToString(), i.Model.Note)));
             Int32 offset = 0;
             // Only Left and Right change the count. One group of types adds the configured offset,
             // another replaces the count with the configured precision, and every other type keeps
@@ -2098,10 +2098,10 @@ namespace Nodes
                     // When the split flag is set and there is more than one piece, the count is
                     // halved into a styled copy. For 5 pieces, 2 go to the copy and 3 stay.
                     // Brackets split only when offset is 1.
-                    if ((offset == 0 || offset == 1) && Arcs[i].Structure.wYIv0eGvG8 != 0 && offsetValue > 1)
+                    if ((offset == 0 || offset == 1) && Arcs[i].Structure.Count != 0 && offsetValue > 1)
                     {
                         FigureModel hk = Fc.Clone();
-                        hk.Style = Arcs[i].Structure.utmvW5Qrhw();
+                        hk.Style = Arcs[i].Structure.BuildKey();
                         Int32 mi = offsetValue / 2;
                         offsetValue -= mi;
                         // The first argument sets the takeoff group: 0 for arcs, 1 for stretches
@@ -2127,10 +2127,10 @@ namespace Nodes
                         offsetValue += UserSettings.Current.Offset;
                     if (offsetValue < 1)
                         continue;
-                    if ((offset == 0 || offset == 1) && Stretches[i].Section.wYIv0eGvG8 != 0 && offsetValue > 1)
+                    if ((offset == 0 || offset == 1) && Stretches[i].Section.Count != 0 && offsetValue > 1)
                     {
                         FigureModel hk = Fc.Clone();
-                        hk.Style = Stretches[i].Section.utmvW5Qrhw();
+                        hk.Style = Stretches[i].Section.BuildKey();
                         Int32 mi = offsetValue / 2;
                         offsetValue -= mi;
                         TakeoffWriter.Instance.AddLine(1, hk, mi, Stretches[i].Section.Rank, this.Side, Stretches[i].Section.Note);
@@ -2150,10 +2150,10 @@ namespace Nodes
                     offsetValue += UserSettings.Current.Offset;
                 if (offsetValue < 1)
                     continue;
-                if (offset == 1 && Brackets[i].Model.wYIv0eGvG8 != 0 && offsetValue > 1)
+                if (offset == 1 && Brackets[i].Model.Count != 0 && offsetValue > 1)
                 {
                     FigureModel hk = yai.Clone();
-                    hk.Style = Brackets[i].Model.utmvW5Qrhw();
+                    hk.Style = Brackets[i].Model.BuildKey();
                     Int32 mi = offsetValue / 2;
                     offsetValue -= mi;
                     TakeoffWriter.Instance.AddLine(2, hk, mi, Brackets[i].Model.Rank, this.Side, Brackets[i].Model.Note);

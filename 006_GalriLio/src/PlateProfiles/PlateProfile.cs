@@ -214,9 +214,9 @@ namespace PlateProfiles {
         internal void SetModelText(string text) {
             // The model is rebuilt from the text but keeps its old category. Its joint is then
             // reset to the default.
-            Model = GalriLio.StructModel.FromText(text, Model.Category);
-            if (Model.Joint != default(Grand.ZJ))
-                Model.Joint = default(Grand.ZJ);
+            Model = GalriLio.StructModel.Parse(text, Model.DefaultValue);
+            if (Model.Count != default(Grand.ZJ))
+                Model.Count = default(Grand.ZJ);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [System.Runtime.CompilerServices.SpecialName]
@@ -242,7 +242,7 @@ namespace PlateProfiles {
             var p0 = center + labelShift;
             // The line is as wide as the text. For example, 5 characters with a CharWidth of 10
             // give a line 50 long, starting at the bounds centre plus labelShift.
-            var p1 = p0 + Grand.Vector2d.XAxis * (double)GetLabelText().Length * (double)GalriLio.VerClass.CharWidth;
+            var p1 = p0 + Grand.Vector2d.XAxis * (double)GetLabelText().Length * (double)GalriLio.VerClass.DefaultTextSize;
             return new[] {p0, p1};
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -394,7 +394,7 @@ namespace PlateProfiles {
         internal void BuildOutline() {
             // Every corner is given the same -15 value before the skeleton corner calculation.
             var ps = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(Corners(), F => new GalriLio.BPoint(F, -15)));
-            var npts = StraightSkeleton.SkeletonBuilder.ComputeCorners(ps);
+            var npts = StraightSkeleton.SkeletonBuilder.ComputeOffsetCorners(ps);
             int count = npts.Length;
             int neps = 20;
             var sd = (npts[0] - npts[1]).Normal();
@@ -528,7 +528,7 @@ namespace PlateProfiles {
             var pewLe = findHit(i1, i2);
             if (pewLe == null)
                 return null;
-            var profile = new PlateProfile(new[] {cpt0.Value, cpt1.Value, pewLs.Value, pewLe.Value}, new GalriLio.StructModel {Category = "玻璃幕墙"});
+            var profile = new PlateProfile(new[] {cpt0.Value, cpt1.Value, pewLs.Value, pewLe.Value}, new GalriLio.StructModel {DefaultValue = "玻璃幕墙"});
             profile.SetStartBend(-1);
             profile.SetEndBend(-1);
             return profile;
@@ -617,11 +617,11 @@ namespace PlateProfiles {
             int startIndex, endIndex;
             // A positive return length builds the outline from the corners and cut line. Otherwise
             // the bent profile points are used.
-            if (Model.ReturnLength.ToInt32() > 0) {
+            if (Model.Count.ToInt32() > 0) {
                 ps = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(Corners(), F => App.Geometry.Extensions.GeometryHelpers.ToPoint2dExact(F)));
                 var cline = new Grand.Line2d(ps[0], ps[1]);
                 var pt = cutLine.Intersect(cline);
-                var t0 = Settings.UserSettings.GetAnchorLength(Label, Model.GetJoinOptions());
+                var t0 = Settings.UserSettings.EvaluateBaseLength(Label, Model.ToKey());
                 int t1 = t0;
                 // The cut is applied only when it falls ahead of corner 0 along the first edge.
                 // Corner 3 is then rebuilt to keep the same length.
@@ -637,7 +637,7 @@ namespace PlateProfiles {
                         t0 = cutLength;
                     }
                     int neps = 15;
-                    var plus = (neps * Model.GetJoinOptions().ZJ.ToInt32());
+                    var plus = (neps * Model.ToKey().ZJ.ToInt32());
                     // The leg is never shorter than 15 times the joint value.
                     t1 = System.Math.Max(plus, t1);
                     ps[0] = ps[0] - cline.Vector * t0;
@@ -664,7 +664,7 @@ namespace PlateProfiles {
                 startIndex = indices[2];
                 endIndex = indices[3];
             }
-            Section = new FigureLayouts.FigureModel(ps, Model.GetJoinOptions(), flag, startIndex, endIndex, GetStartBend(), GetEndBend());
+            Section = new FigureLayouts.FigureModel(ps, Model.ToKey(), flag, startIndex, endIndex, GetStartBend(), GetEndBend());
         }
         private class PointSlot : Points.OffsetPointSolver {
             private PlateProfile owner;

@@ -94,7 +94,7 @@ namespace PolyPathJigs
 			{
 				array = this.GetFirstSegment();
 			}
-			monitor.SetColor(VerClass.View);
+			monitor.SetColor(VerClass.PrimaryRed);
 			monitor.Around(array, 3, 3, 5f, 8f);
 			bool flag2 = !this.ThirdPoint.HasValue;
 			if (flag2)

@@ -119,7 +119,7 @@ namespace PolylineJigs
 				}
 				this.Vertices[this.Vertices.Length - 1] = new VertexF(pointf, 0f);
 			}
-			monitor.SetColor(VerClass.View);
+			monitor.SetColor(VerClass.PrimaryRed);
 			// A width of 1 draws a plain line; any other width goes through Around.
 			bool flag6 = this.LineWidth == 1;
 			if (flag6)

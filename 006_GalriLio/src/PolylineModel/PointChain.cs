@@ -63,7 +63,7 @@ namespace PolylineModel
 		internal string BuildLabel()
 		{
 			// A literal structure shows only its text, with no count in front.
-			if (Struct.IsLiteral())
+			if (Struct.IsZero())
 				return Struct.RepString;
 			// FixedLength of -1 means the count follows the number of points; for example, 4
 			// points and no fixed length give "4" followed by RepString.
@@ -107,7 +107,7 @@ namespace PolylineModel
 			Grand.Point2d L = GetPointsBounds().MPoint + labelOffset;
 			// The label width grows with its text: 3 characters give a line 3 × CharWidth long,
 			// starting at the bounds centre plus the offset.
-			Grand.Point2d R = L + Grand.Vector2d.XAxis * (double)BuildLabel().Length * (double)VerClass.CharWidth;
+			Grand.Point2d R = L + Grand.Vector2d.XAxis * (double)BuildLabel().Length * (double)VerClass.DefaultTextSize;
 			return new Grand.Point2d[] { L, R };
 		}
 
@@ -133,7 +133,7 @@ namespace PolylineModel
 		/// </summary>
 		internal Grand.JoinOptions GetStructOptions()
 		{
-			return Struct.GetJoinOptions();
+			return Struct.ToKey();
 		}
 
 
@@ -389,7 +389,7 @@ namespace PolylineModel
 				if (InstanceType)
 				{
 					Grand.Vector2d normal = SnapLine.SnapDirectionOrDefault(lines, point, mode == 1 ? 1 : -1);
-					segment.Normal = normal.To3d();
+					segment.ExtensionDirection = normal.To3d();
 				}
 				App.Geometry.Extensions.GeometryHelpers.AppendItem<WallSegment>(ref Segments, segment);
 			}

@@ -49,7 +49,7 @@ namespace RectangleJigs
 
 		public override void WorldDraw(Pointf pointf, Monitor monitor)
 		{
-			monitor.SetColor(VerClass.View);
+			monitor.SetColor(VerClass.PrimaryRed);
 			monitor.DrawPolyline((from F in this.GetCorners(pointf)
 			select F.ToVertexF()).ToList(), 5f, true);
 		}

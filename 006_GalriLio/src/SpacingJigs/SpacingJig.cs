@@ -40,14 +40,14 @@ namespace SpacingJigs
 			}
 			// endPoint is only set here, so Result reflects the last drawn cursor position.
 			this.endPoint = pointf;
-			monitor.SetColor(VerClass.VerContent);
+			monitor.SetColor(VerClass.MagentaHighlight);
 			monitor.FillCircle(this.startPoint, 10f);
 			monitor.FillCircle(this.endPoint, 10f);
 			int num = 100;
 			bool flag3 = num > 0;
 			if (flag3)
 			{
-				monitor.SetColor(VerClass.ColPost);
+				monitor.SetColor(VerClass.MagentaHighlight);
 				Pointf pointf2 = this.startPoint;
 				Vectorf vectorf = (this.endPoint - pointf2).Normal();
 				// num2 is the bar length, the unit direction projected onto the bar. For a length

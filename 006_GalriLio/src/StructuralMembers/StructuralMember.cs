@@ -111,7 +111,7 @@ namespace StructuralMembers
 			Point2d? center = new Point2d?(GetBounds().MPoint);
 			Point2d leaderStart = center.Value + leaderOffset;
 			// The leader length grows with the label's character count.
-			Point2d leaderEnd = leaderStart + Vector2d.XAxis * (double)LabelText().Length * (double)GalriLio.VerClass.SYV6Trw0L5;
+			Point2d leaderEnd = leaderStart + Vector2d.XAxis * (double)LabelText().Length * (double)GalriLio.VerClass.DefaultTextSize;
 			return new Point2d[]
 			{
 				leaderStart,
@@ -333,7 +333,7 @@ namespace StructuralMembers
 				{
 					GeometryHelpers.ToPoint2dExact(sideA + shift),
 					GeometryHelpers.ToPoint2dExact(sideB + shift)
-				}, Section.cFxvwEnlxN(), option, firstCode, secondCode, (int)StartConnection, (int)EndConnection);
+				}, Section.ToKey(), option, firstCode, secondCode, (int)StartConnection, (int)EndConnection);
 				GeometryHelpers.AppendItem(ref panels, panel);
 			}
 		}

@@ -72,7 +72,7 @@ namespace StructureLines
                 var sp = (Point2d)Bounds.MPoint + textOffset;
                 // The label's span grows with character count times the zoom factor, so a
                 // 4-character label at zoom 2 is 8 units wide.
-                Point2d ep = sp + Vector2d.XAxis * Label.Length * VerClass.m_Zoomin;
+                Point2d ep = sp + Vector2d.XAxis * Label.Length * VerClass.DefaultTextSize;
                 return new Point2d[] { sp, ep };
             }
         }
@@ -274,7 +274,7 @@ namespace StructureLines
                 nRenderType = sp[2];
                 nBaseWidth = sp[3];
             }
-            Outline = new FigureModel(Vertices.Select(F => GeometryHelpers.ToPoint2dExact(F)).ToArray(), Structure.DesignArea, chkHasBd, nRenderType, nBaseWidth, (int)StartKind, (int)EndKind);
+            Outline = new FigureModel(Vertices.Select(F => GeometryHelpers.ToPoint2dExact(F)).ToArray(), Structure.ToKey(), chkHasBd, nRenderType, nBaseWidth, (int)StartKind, (int)EndKind);
         }
 
         /// <summary>

@@ -128,12 +128,12 @@ namespace WallSegments {
 			}
 			else {
 				int num = (int)(this.useMinLimit ? Settings.UserSettings.Current.MinLimit : Settings.UserSettings.Current.MaxLimit);
-				LabelModels.LabelEntry x = Settings.UserSettings.Current.GetLabel(Category);
+				LabelModels.LabelEntry x = Settings.UserSettings.Current.GetSpliceLabel(Category);
 				if (a == GalriLio.OutType.下部) {
-					if (Settings.UserSettings.Current.IsSplitMode() && Settings.UserSettings.Current.UseAlternate) {
+					if (Settings.UserSettings.Current.IsLimitDisabled() && Settings.UserSettings.Current.UseAlternate) {
 						StartExtension = -StartExtension;
 					}
-					else if (!Settings.UserSettings.Current.IsSplitMode()) {
+					else if (!Settings.UserSettings.Current.IsLimitDisabled()) {
 						EndExtension = 0;
 						Grand.Vector3d v = (StartPoint - EndPoint).Normal();
 						// StartPoint is moved to sit num plus b from EndPoint, back along the
