@@ -33,4 +33,10 @@ namespace Snow
         bool Colsed { get; }
         double Width { get; }
     }
+
+    /// <summary>A corner handed to MeshSub.Subdivision; the triangles keep these same objects.</summary>
+    public interface IMeshPoint
+    {
+        Point3d GetPoint();
+    }
 }

@@ -4,3 +4,4 @@ namespace Snowe { internal static class NamespaceMark { } }
 namespace Snowe.JpbClass { internal static class NamespaceMark { } }
 namespace SnowOp { internal static class NamespaceMark { } }
 namespace Snow.Forms { internal static class NamespaceMark { } }
+namespace Grand.Ectric { internal static class NamespaceMark { } }
