@@ -44,6 +44,12 @@ namespace JiChu
 		/// </summary>
 		public int Height { get{return mLeft[1];} }
 
+		/// <summary>
+		/// Layout of the widths that ReadFile expects. The stream holds no mark of its own, and WriteFile writes
+		/// the Int32 widths of version 1, so that is the one read; version 0 (UInt16 widths) marks older data.
+		/// </summary>
+		int mVersion = 1;
+
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SolidKen()

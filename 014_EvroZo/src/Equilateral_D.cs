@@ -60,10 +60,10 @@ namespace EvroZo
 			Points_2[4] = new Point2d(-Points_2[3].X, Points_2[3].Y);
 			Points_2[5] = new Point2d(-num - num2, num2 + (double)this.mRiseHeight);
 			// Inner outline: the outer one offset inward by BF.
-			Points_3[0] = new Point2d(-num - num2 + (double)Equilateral_A.BF, (double)Equilateral_A.BF);
-			Points_3[1] = new Point2d(num + num2 - (double)Equilateral_A.BF, (double)Equilateral_A.BF);
-			Points_3[2] = new Line2d(Vector2d.YAxis, Points_3[1]).IntersectPoint(new Line2d(Vector_1[1], Points_2[2] - Vector_1[1].Rotate90() * (double)Equilateral_A.BF));
-			Points_3[3] = new Line2d(Vector2d.XAxis, new Point2d(0.0, Points_1[2].Y + (double)this.mLength[2] - (double)Equilateral_A.BF)).IntersectPoint(new Line2d(Vector_1[1], Points_3[2]));
+			Points_3[0] = new Point2d(-num - num2 + (double)BF, (double)BF);
+			Points_3[1] = new Point2d(num + num2 - (double)BF, (double)BF);
+			Points_3[2] = new Line2d(Vector2d.YAxis, Points_3[1]).IntersectPoint(new Line2d(Vector_1[1], Points_2[2] - Vector_1[1].Rotate90() * (double)BF));
+			Points_3[3] = new Line2d(Vector2d.XAxis, new Point2d(0.0, Points_1[2].Y + (double)this.mLength[2] - (double)BF)).IntersectPoint(new Line2d(Vector_1[1], Points_3[2]));
 			Points_3[4] = new Point2d(-Points_3[3].X, Points_3[3].Y);
 			Points_3[5] = new Point2d(-Points_3[2].X, Points_3[2].Y);
 		}

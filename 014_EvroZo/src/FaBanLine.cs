@@ -22,6 +22,13 @@ namespace EvroZo
 		public FaBanLine()
 		{
 		}
+		public FaBanLine(Point2d sp, Point2d ep, string layer, JB_ZJ jb, SteelEnd lEnd, SteelEnd rEnd) : base(sp.To3d(), ep.To3d())
+		{
+			this.Layer = layer;
+			this.JB = jb;
+			this.LEnd = lEnd;
+			this.REnd = rEnd;
+		}
 		public override void WriteFiele(SnowFile f)
 		{
 			base.WriteFiele(f);

@@ -156,7 +156,7 @@ namespace EvroZo
         /// Same count as CountWithTail, with the tail added as one more stirrup. Example: 1000 at
         /// 150 gives 8. A length under one spacing gives 0, or 1 when the tail rule adds it.
         /// </summary>
-        private static Int32 CountRoundUp(Int32 length, Int32 spacing)
+        internal static Int32 CountRoundUp(Int32 length, Int32 spacing)
         {
             Int32 rest = length % spacing;
             length -= rest;

@@ -2386,7 +2386,7 @@ namespace EvroZo
     
         int StirrupWidth2() => (int)(CustomLen_1 >> 16);
 
-        bool IsStirrup() => ( flags >> 31 ) == 1;
+        internal bool IsStirrup() => ( flags >> 31 ) == 1;
 
         uint StirrupKind() => ( flags >> 23 ) & 255;
 

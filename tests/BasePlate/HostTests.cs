@@ -61,5 +61,30 @@ namespace BasePlateTests
             Assert.NotEmpty(Items(ribbon, "分布筋"));
             Assert.NotEmpty(push.Items);
         }
+
+        [Fact]
+        public void HostWindow_OpensWithRibbonFromPanelsAndPushPages()
+        {
+            // EForm's constructor and Load stop at the licence check, so a plain window holds what its
+            // loader builds from 014: the ribbon items and the push panel pages (钢筋修改 is XuGaiControl).
+            var form = (EForm)FormatterServices.GetUninitializedObject(typeof(EForm));
+            Ribbon ribbon = NewRibbon();
+            var push = new XPanel.PushPanel { Dock = DockStyle.Left };
+            typeof(EForm).GetField("ribbon1", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, ribbon);
+            typeof(EForm).GetField("pushPanel1", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, push);
+            typeof(EForm).GetMethod("Loaddll", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(Assembly) }, null)
+                .Invoke(form, new object[] { typeof(EvroZo.XuGaiControl).Assembly });
+            using (var host = new Form())
+            {
+                ribbon.Dock = DockStyle.Top;
+                host.Controls.Add(push);
+                host.Controls.Add(ribbon);
+                host.Show();
+                Application.DoEvents();
+                Assert.True(ribbon.IsHandleCreated && push.IsHandleCreated);
+                Assert.NotEmpty(Items(ribbon, "分布筋"));
+                Assert.Contains(push.Items, i => i.Text == "钢筋修改");
+            }
+        }
     }
 }

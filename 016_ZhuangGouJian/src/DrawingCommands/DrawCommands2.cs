@@ -170,7 +170,7 @@ namespace DrawingCommands
                 EntityResult result = ed.SelectEntity("", f => f is GuJinFigure);
                 if (result.Status != ResultStatus.OK) return;
                 GuJinFigure figure = (GuJinFigure)result.Value;
-                figure.SetOffset(result.Point, OffsetValue);
+                figure.Polyline.SetMarkerAt(result.Point.X, result.Point.Y, OffsetValue);
                 ed.Draw();
             }
         }

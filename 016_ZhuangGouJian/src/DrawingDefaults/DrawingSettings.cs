@@ -47,6 +47,14 @@ namespace DrawingDefaults
 
       internal static readonly Color WarningColor = Color.FromArgb(254, 55, 55);
 
+      internal static readonly Color DimGray = Color.DimGray;
+
+      /// <summary>
+      /// Colour of the 立筋 figures (LiJinFigure). Its original value is declared nowhere: they take the
+      /// colour of the 立筋井字 figures (DimGray), which stands apart from the white cross drawn on each dot.
+      /// </summary>
+      internal static readonly Color TextColor = DimGray;
+
       internal static readonly int DefaultFontSize = 72;
 
       internal static readonly int DefaultTextHeight = 80;

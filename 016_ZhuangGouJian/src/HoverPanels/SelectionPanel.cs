@@ -18,7 +18,9 @@ namespace HoverPanels
 			// Minus one means no row is hovered.
 			hoverIndex = -1;
 			rowHeight = 30;
-			Alignment = GripAlignment.Right | GripAlignment.Down;
+			// GripAlignment.Right | Down (declared nowhere): the panel opens right of and below Location,
+			// in Snow's codes left edge (0) | top edge (2 << 2).
+			Alignment = 2 << 2;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -58,7 +60,7 @@ namespace HoverPanels
 
 					geometry.SetColor(Color.White);
 					geometry.SetColor(Color.White);
-					geometry.DrawString(row == 0 ? StringTable.ResourceStrings.GetString(2636) : StringTable.ResourceStrings.GetString(2626), new Point3d(35, -rowHeight * (row + 0.5), 0), 20, 0, 0.8, AlignmentType.BC);
+					geometry.DrawString(row == 0 ? StringTable.ResourceStrings.GetString(2636) : StringTable.ResourceStrings.GetString(2626), new Point3d(35, -rowHeight * (row + 0.5), 0), 20, 0, 0.8, 1 /* AlignmentType.BC: bottom centre */);
 				}
 
 				geometry.SetColor(Color.Lime);

@@ -57,7 +57,9 @@ namespace PointProximity
       [MethodImpl(MethodImplOptions.NoInlining)]
       public PointLabel()
       {
-         this.Style = PileSettings.ZheZi;
+         // The original default (PileSettings.ZheZi) is declared nowhere: a new label starts with no bar;
+         // every creator sets Style.
+         this.Style = PileSettings._;
       }
    }
 }

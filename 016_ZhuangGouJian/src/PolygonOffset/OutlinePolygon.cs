@@ -34,7 +34,7 @@ namespace PolygonOffset
             Polygon polygon=new Polygon(points.Select(F=>F.ToPoint2dPrecise()).ToList());
             // A negative area means the points run the other way, so they are reversed to keep one
             // consistent winding before corners are built.
-            if(polygon.Area() < 0) points=points.Reverse().ToArray();
+            if(polygon.Area() < 0) points=Enumerable.Reverse(points).ToArray();
             Points=points.Select(F=>new KPoint(F,ZhuangGouJian.Properties.Settings.Default.ScaleDivisions)).ToArray();
             // The results are added to fresh lists that are thrown away, so these two calls leave
             // no state behind.

@@ -127,7 +127,7 @@ namespace ZhuangGouJian
             SnowDraw sd = DrawCommands2.GetActiveDrawing();
             if (sd == null) return;
 
-            sd.Command(new SnowDraw.CommandVoid(DrawCommands2.RemoveChengtaiElem), true);
+            sd.Command(new SnowDraw.CommandVoid(DrawCommands2.DrawHeteroOutline), true);
         }
 
     }

@@ -88,6 +88,11 @@ namespace ZhuangGouJian
         /// </summary>
         internal bool IsPrint = false;
 
+        /// <summary>
+        /// 锚固: anchorage text of the line profile (ProLineEntity) using this list; not written to the file.
+        /// </summary>
+        internal string Anchorage;
+
         #endregion
 
         #region 构造函数 / 初始化

@@ -65,11 +65,11 @@ namespace ZhuangGouJian
 		{
 			get
 			{
-				return figureList.J3KZDrsLXL;
+				return figureList.Anchorage;
 			}
 			set
 			{
-				figureList.J3KZDrsLXL = value;
+				figureList.Anchorage = value;
 			}
 		}
 		/// <summary>

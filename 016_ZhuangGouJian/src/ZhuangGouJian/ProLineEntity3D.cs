@@ -23,14 +23,14 @@ namespace ZhuangGouJian
             List<Point3d> ps0 = new List<Point3d>();
             List<Point3d> ps1 = new List<Point3d>();
 
-            int dx = GeometryExtensions.GeometryHelpers.RoundToOneDecimal(ent.figureList.parentBuilding.pipeManager.drawFrameExp.X);
-            int dy = GeometryExtensions.GeometryHelpers.RoundToOneDecimal(ent.figureList.parentBuilding.pipeManager.drawFrameExp.Y);
+            int dx = GeometryExtensions.GeometryHelpers.RoundToOneDecimal(ent.figureList.KuangFigure.Geometry.Origin.X);
+            int dy = GeometryExtensions.GeometryHelpers.RoundToOneDecimal(ent.figureList.KuangFigure.Geometry.Origin.Y);
 
             // The outline is shifted so its first point sits at the origin; Draw translates back
             // by basePoint, so contours stay relative to that point.
             Vector2d v = new Vector2d(-ent.Points[0].X, -ent.Points[0].Y);
             var ps_02d = ent.Points.Select(F => F + v).ToList();
-            foreach (var kp in ent.figureList.parentBuilding.pipeManager.drawingPipeLines)
+            foreach (var kp in ent.figureList.KuangFigure.Geometry.Points)
             {
                 // Each pipe line's start is measured from the drawing frame: X gives the sideways
                 // offset and Y the height. For example, start X 150 with frame X 100 gives an
@@ -65,7 +65,7 @@ namespace ZhuangGouJian
             }
             foreach (var v in ent.rebarRows)
             {
-                v.Draw(g);
+                v.DrawPaths(g);
             }
             foreach (var v in ent.hatchItems)
             {

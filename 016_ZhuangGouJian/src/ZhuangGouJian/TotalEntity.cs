@@ -128,7 +128,7 @@ namespace ZhuangGouJian
 
         public override void GetGripPoints(List<Grip> grips)
         {
-            grips.Add(new Grip(Origin));
+            grips.Add(new Grip(Origin, null));
         }
         public override void MoveGripPoints(Grip g, Vector3d offset)
         {

@@ -205,6 +205,18 @@ internal class Resources
 		}
 	}
 
+	// Texts of DoublePileEntity (hoop kinds, default specs, command key, schedule labels), read by their names as
+	// generated accessors do. The texts are lost with the .resx: like the bitmaps', the reads fail without it.
+	internal static string WGShun => ResourceManager.GetString("WGShun", _cultureInfo);
+	internal static string WGCircle => ResourceManager.GetString("WGCircle", _cultureInfo);
+	internal static string WgJDoubleHGJ => ResourceManager.GetString("WgJDoubleHGJ", _cultureInfo);
+	internal static string WgJDoubleHLaGou => ResourceManager.GetString("WgJDoubleHLaGou", _cultureInfo);
+	internal static string CmdCAPTriPileEdit => ResourceManager.GetString("CmdCAPTriPileEdit", _cultureInfo);
+	internal static string cdzk => ResourceManager.GetString("cdzk", _cultureInfo);
+	internal static string LaJinTitle => ResourceManager.GetString("LaJinTitle", _cultureInfo);
+	internal static string LaJinReduce => ResourceManager.GetString("LaJinReduce", _cultureInfo);
+	internal static string LaGouTitle => ResourceManager.GetString("LaGouTitle", _cultureInfo);
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	internal Resources()
 	{

@@ -1,0 +1,45 @@
+using System.Linq;
+using Grand;
+using PointProximity;
+using Reports;
+using Xunit;
+using ZhuangGouJian;
+
+namespace Tests.ZhuangGouJian
+{
+    public class HookAndReportTests
+    {
+        [Fact]
+        public void HookClickSetsTheNearerEndAndAddsItsLegs()
+        {
+            // The 材质分配 command (SetOffsetOnFigures) puts the picked hook kind on the end clicked.
+            var bar = new GuJinMiddle(new[] { new Pointf(0, 0), new Pointf(1000, 0) });
+            bar.SetMarkerAt(500, 200, 2);   // 200 off the bar: ignored
+            Assert.Equal(0, bar.StartMarker + bar.EndMarker);
+            bar.SetMarkerAt(100, -10, 2);   // first half: start, 90°
+            bar.SetMarkerAt(900, 10, 4);    // second half: end, 180°
+            Assert.Equal(2, bar.StartMarker);
+            Assert.Equal(4, bar.EndMarker);
+            // 90° adds one leg point, 180° an offset point and a leg point.
+            Assert.Equal(5, bar.BuildPoints().Length);
+        }
+
+        [Fact]
+        public void SectionsOfTheSameOrSwappedSizeShareOneScheduleRow()
+        {
+            ReportWriter.ResetGroups();
+            ReportWriter.AddSection(new PointLabel { Position = new Point2d(2000, 1500), Ordinal = 6, Style = "C12", Mode = 0, Suffix = "X" });
+            ReportWriter.AddSection(new PointLabel { Position = new Point2d(1502, 1998), Ordinal = 4, Style = "C14", Mode = 1, Suffix = "Y" });
+            ReportWriter.AddSection(new PointLabel { Position = new Point2d(900, 900), Ordinal = 5, Style = "C10", Mode = 2, Suffix = "H" });
+            var book = new BookOutputF();
+            ReportWriter.WriteSections(book, 2);
+            var rows = book.ToList().Cast<string[]>().ToList();
+
+            Assert.Equal(2, rows.Count);
+            // Counts add up; spec and lengths come from the first section of the group.
+            string[] r = rows[0];
+            Assert.Equal(new[] { "C12", "2000 1500", "10", "2", "20", "点到边(距离：X、单立柱柱心到边(距离：Y、" }, new[] { r[1], r[3], r[4], r[5], r[6], r[7] });
+            Assert.Equal(new[] { "C10", "900 900", "5" }, new[] { rows[1][1], rows[1][3], rows[1][4] });
+        }
+    }
+}
