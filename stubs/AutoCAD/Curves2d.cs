@@ -97,6 +97,7 @@ namespace Autodesk.AutoCAD.Geometry
 
     public class LineSegment2d : LinearEntity2d
     {
+        public LineSegment2d() : base(new Point2d(0, 0), new Point2d(1, 0)) { }
         public LineSegment2d(Point2d a, Point2d b) : base(a, b) { }
         public override Point2d StartPoint => p0;
         public override Point2d EndPoint => p1;

@@ -143,7 +143,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     string app = (string)section[0].Value;
                     db?.RegisterApp(app);
                     var rest = Sections(xdata.ToArray()).Where(s => (string)s[0].Value != app).SelectMany(s => s).ToList();
-                    if (section.Count > 1) rest.AddRange(section);
+                    if (section.Count > 1) rest.AddRange(section.Select(Stored));
                     xdata = rest;
                 }
             }
@@ -153,6 +153,18 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             var s = Sections(xdata.ToArray()).FirstOrDefault(x => string.Equals((string)x[0].Value, app, StringComparison.OrdinalIgnoreCase));
             return s == null ? null : new ResultBuffer(s.ToArray());
+        }
+
+        /// <summary>The value as the drawing keeps it: 1070 a short, 1071 an int, 1040–1042 a double (as AutoCAD converts on storing).</summary>
+        private static TypedValue Stored(TypedValue tv)
+        {
+            switch (tv.TypeCode)
+            {
+                case 1070: return new TypedValue(1070, Convert.ToInt16(tv.Value));
+                case 1071: return new TypedValue(1071, Convert.ToInt32(tv.Value));
+                case 1040: case 1041: case 1042: return new TypedValue(tv.TypeCode, Convert.ToDouble(tv.Value));
+                default: return tv;
+            }
         }
 
         private static IEnumerable<List<TypedValue>> Sections(TypedValue[] tvs)

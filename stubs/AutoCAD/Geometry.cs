@@ -76,6 +76,8 @@ namespace Autodesk.AutoCAD.Geometry
     public struct Point3d
     {
         public Point3d(double x, double y, double z) { X = x; Y = y; Z = z; }
+        /// <summary>The plane point with in-plane coordinates p.</summary>
+        public Point3d(Plane plane, Point2d p) : this(0, 0, 0) { this = plane.Origin + plane.XAxis * p.X + plane.YAxis * p.Y; }
         public double X { get; }
         public double Y { get; }
         public double Z { get; }
@@ -103,6 +105,8 @@ namespace Autodesk.AutoCAD.Geometry
     public struct Vector3d
     {
         public Vector3d(double x, double y, double z) { X = x; Y = y; Z = z; }
+        /// <summary>The plane vector with in-plane components v.</summary>
+        public Vector3d(Plane plane, Vector2d v) : this(0, 0, 0) { this = plane.XAxis * v.X + plane.YAxis * v.Y; }
         public double X { get; }
         public double Y { get; }
         public double Z { get; }

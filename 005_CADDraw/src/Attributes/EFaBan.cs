@@ -1,10 +1,6 @@
-using CADDraw.Extensions;
-using CADDraw.Utils;
-using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
-using System.Windows.Forms;
 
 namespace CADDraw.Attributes
 {

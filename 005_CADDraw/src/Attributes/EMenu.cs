@@ -181,7 +181,7 @@ namespace CADDraw.Attributes
         /// formula on the bar diameter, and any other text gives 0.
         /// </summary>
         [Browsable(false)]
-        public int JtLength(string zj)
+        public int JtLength(string zj = "")
         {
             int result = 0;
             if (Regex.IsMatch(EMenu.Current.Jtcd, "^[0-9]{1,}$"))

@@ -1,7 +1,6 @@
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using CADDraw.Control;
-using CADDraw.LE;
 using CADDraw.Tool;
 using Microsoft.CSharp;
 using System;

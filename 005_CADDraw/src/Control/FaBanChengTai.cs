@@ -1,7 +1,6 @@
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Runtime;
-using CADDraw.AcadEntity.Steel;
 using CADDraw.Attributes;
 using CADDraw.Shape;
 using CADDraw.Tool;

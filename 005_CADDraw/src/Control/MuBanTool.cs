@@ -3,7 +3,6 @@ using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 using CADDraw.DrawRule;
-using CADDraw.IOExcel;
 using CADDraw.MoBan;
 using CADDraw.Tool;
 using System;

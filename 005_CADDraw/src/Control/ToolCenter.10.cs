@@ -2,10 +2,6 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
-using CADDraw.Analysis;
-using CADDraw.Excels;
-using CADDraw.MyForm;
-using CADDraw.Properties;
 using CADDraw.Shape;
 using CADDraw.Tool;
 using System;
@@ -16,9 +12,7 @@ using Exception = System.Exception;
 using Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 using Point3dCollection = Autodesk.AutoCAD.Geometry.Point3dCollection;
 
-using System.Speech.Synthesis;
 using Autodesk.AutoCAD.Colors;
-using SumCount;
 
 namespace CADDraw.Control
 {

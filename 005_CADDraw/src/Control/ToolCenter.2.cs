@@ -3,7 +3,6 @@ using System.Text;
 using System.Windows.Forms;
 using CADDraw.Shape;
 using CADDraw.Forms;
-using CADGround.Function;
 
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
@@ -11,8 +10,6 @@ using CADDraw.Tool;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.ApplicationServices;
-using CADDraw.Shape.LanGan;
-using CADDraw.KnowledgeUtils;
 using System.Data;
 using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 
@@ -25,7 +22,7 @@ namespace CADDraw.Control
         {
             // The filter keeps only entities carrying extended data registered under this
             // application's name (DXF group 1001), so untagged geometry cannot be picked.
-            SelectionFilter sf = new SelectionFilter(new TypedValue[] { new TypedValue(1001, CADGround.AutoDraw.AppName) });
+            SelectionFilter sf = new SelectionFilter(new TypedValue[] { new TypedValue(1001, AutoDraw.AppName) });
             PromptSelectionOptions pso = new PromptSelectionOptions();
             pso.MessageForAdding = "选择属性图元：\n";
             pso.SingleOnly = true;
@@ -38,7 +35,7 @@ namespace CADDraw.Control
                     // Opened for write because several branches recolour the entity or let the
                     // dialog edit it inside this transaction.
                     DBObject dbo = ta.GetObject(so.ObjectId, OpenMode.ForWrite);
-                    ResultBuffer rb = dbo.GetXDataForApplication(CADGround.AutoDraw.AppName);
+                    ResultBuffer rb = dbo.GetXDataForApplication(AutoDraw.AppName);
                     if (rb != null)
                     {
                         // Index 1 of the xdata array is taken as the shape code; index 0 is the

@@ -3,7 +3,6 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
-using CADDraw.ZhucaiDll;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -12,15 +11,11 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using CADDraw.Shape;
 using CADDraw.Tool;
-using NPOI.HSSF.UserModel;
 using Autodesk.AutoCAD.ApplicationServices;
-using NPOI.SS.UserModel;
-using NPOI.XSSF.UserModel;
 using System.Text.RegularExpressions;
 using CADDraw.Control;
 using System.Security.Cryptography;
 using System.Management;
-using CADDraw.Xiangmu;
 
 namespace CADDraw.Control
 {

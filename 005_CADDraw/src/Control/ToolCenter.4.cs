@@ -11,27 +11,12 @@ using CADDraw.Shape;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Windows;
 using CADDraw.Attributes;
-using CADDraw.Scale;
-using CADDraw.EyeDropper;
 using CADDraw.DrawRule;
 using System.Web.Script.Serialization;
-using CADDraw.Document;
-using CADDraw.Document.Column;
-using Autodesk.AutoCAD.Internal;
-using CADDraw.print;
-using Test;
 using System.Windows;
-using CADDraw.Construction.Zdata;
-using CADDraw.Scale.Steelby;
 using Autodesk.AutoCAD.Colors;
-using NPOI.Util;
-using Http;
-using CADDraw.Scale.V2;
-using CADDraw.Control.ExcelControl;
 using System.Drawing.Printing;
 
-using Autodesk.AutoCAD.BoundaryRepresentation;
-using CADDraw.Results;
 
 namespace CADDraw.Control
 {

@@ -12,8 +12,6 @@ using CADDraw.Shape;
 using System.Text.RegularExpressions;
 using CADDraw.Tool;
 using CADDraw.Attributes;
-using CADDraw.Test;
-using CADDraw.Database.Cad;
 
 namespace CADDraw.Control
 {

@@ -305,15 +305,15 @@ namespace CADDraw.Control
         [CommandMethod("ShowAllLayer")]
         public static void ShowAllLayer()
         {
-            // Goes through the COM object model late-bound via dynamic. Item takes a zero-based
-            // index here, running 0..Count-1.
+            // Goes through the COM object model late-bound via dynamic and turns every layer on. Item
+            // takes a zero-based index here, running 0..Count-1.
             dynamic docs1 = AcApplication.AcadApplication;
             dynamic layers = docs1.ActiveDocument.Layers;
 
             int ln = layers.Count;
             for (int i = 0; i < ln; i++)
             {
-                layers.Item(i).IsOff = true;
+                layers.Item(i).IsOff = false;
             }
         }
 

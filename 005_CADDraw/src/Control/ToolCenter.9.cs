@@ -7,15 +7,11 @@ using System.Drawing;
 using CADDraw.Attributes;
 using CADDraw.DrawRule;
 using CADDraw.Forms;
-using CADDraw.Helper;
 using CADDraw.MoBan;
-using CADDraw.Parameter;
 using CADDraw.Shape;
 using CADDraw.Tool;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
-using Autodesk.AutoCAD.GraphicsSystem;
-using Autodesk.AutoCAD.Internal;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.Geometry;
 using Transaction = Autodesk.AutoCAD.DatabaseServices.Transaction;
@@ -495,9 +491,9 @@ namespace CADDraw.Control
         protected override void Dispose(bool disposing)
         {
             // The member is released only on explicit disposal, not from the finalizer path.
-            if (disposing && XQbhW26V5J != null)
+            if (disposing && components != null)
             {
-                XQbhW26V5J.Dispose();
+                components.Dispose();
             }
             base.Dispose(disposing);
         }

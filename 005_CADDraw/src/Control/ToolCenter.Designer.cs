@@ -16,6 +16,8 @@ namespace CADDraw.Control
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeComponent()
         {
+            // The handlers of button24..button70 and label60 are lost (their texts are hidden strings and no
+            // ToolCenter command matches them), so those controls are left unwired.
             components = new System.ComponentModel.Container();
             button34 = new System.Windows.Forms.Button();
             button33 = new System.Windows.Forms.Button();
@@ -34,7 +36,7 @@ namespace CADDraw.Control
             button63 = new System.Windows.Forms.Button();
             button65 = new System.Windows.Forms.Button();
             button66 = new System.Windows.Forms.Button();
-            textBox52 = new System.Windows.Forms.TextBox();
+            tb_GSLZJ = new System.Windows.Forms.TextBox();
             button61 = new System.Windows.Forms.Button();
             button59 = new System.Windows.Forms.Button();
             button39 = new System.Windows.Forms.Button();
@@ -56,7 +58,6 @@ namespace CADDraw.Control
             button34.TabIndex = 34;
             button34.Text = StringLookup.StringCatalog.GetString(88194);
             button34.UseVisualStyleBackColor = true;
-            button34.Click += new System.EventHandler(button34_Click);
             // 
             // button33
             // 
@@ -67,7 +68,6 @@ namespace CADDraw.Control
             button33.TabIndex = 33;
             button33.Text = StringLookup.StringCatalog.GetString(88236);
             button33.UseVisualStyleBackColor = false;
-            button33.MouseDown += new System.Windows.Forms.MouseEventHandler(button33_MouseDown);
             // 
             // button26
             // 
@@ -77,7 +77,6 @@ namespace CADDraw.Control
             button26.TabIndex = 26;
             button26.Text = StringLookup.StringCatalog.GetString(88270);
             button26.UseVisualStyleBackColor = true;
-            button26.Click += new System.EventHandler(button26_Click);
             // 
             // button30
             // 
@@ -87,7 +86,6 @@ namespace CADDraw.Control
             button30.TabIndex = 30;
             button30.Text = StringLookup.StringCatalog.GetString(88308);
             button30.UseVisualStyleBackColor = true;
-            button30.Click += new System.EventHandler(button30_Click);
             // 
             // button25
             // 
@@ -98,7 +96,6 @@ namespace CADDraw.Control
             button25.TabIndex = 25;
             button25.Text = StringLookup.StringCatalog.GetString(88350);
             button25.UseVisualStyleBackColor = false;
-            button25.Click += new System.EventHandler(button25_Click);
             // 
             // button31
             // 
@@ -108,7 +105,6 @@ namespace CADDraw.Control
             button31.TabIndex = 31;
             button31.Text = StringLookup.StringCatalog.GetString(88384);
             button31.UseVisualStyleBackColor = true;
-            button31.Click += new System.EventHandler(button31_Click);
             // 
             // button24
             // 
@@ -118,7 +114,6 @@ namespace CADDraw.Control
             button24.TabIndex = 24;
             button24.Text = StringLookup.StringCatalog.GetString(88418);
             button24.UseVisualStyleBackColor = true;
-            button24.Click += new System.EventHandler(button24_Click);
             // 
             // button32
             // 
@@ -128,7 +123,6 @@ namespace CADDraw.Control
             button32.TabIndex = 32;
             button32.Text = StringLookup.StringCatalog.GetString(88456);
             button32.UseVisualStyleBackColor = true;
-            button32.Click += new System.EventHandler(button32_Click);
             // 
             // button27
             // 
@@ -138,7 +132,6 @@ namespace CADDraw.Control
             button27.TabIndex = 27;
             button27.Text = StringLookup.StringCatalog.GetString(88492);
             button27.UseVisualStyleBackColor = true;
-            button27.MouseDown += new System.Windows.Forms.MouseEventHandler(button27_MouseDown);
             // 
             // button29
             // 
@@ -148,7 +141,6 @@ namespace CADDraw.Control
             button29.TabIndex = 29;
             button29.Text = StringLookup.StringCatalog.GetString(88524);
             button29.UseVisualStyleBackColor = true;
-            button29.Click += new System.EventHandler(button29_Click);
             // 
             // button28
             // 
@@ -160,7 +152,6 @@ namespace CADDraw.Control
             button28.Text = StringLookup.StringCatalog.GetString(88554);
             toolTip1.SetToolTip(button28, StringLookup.StringCatalog.GetString(88568));
             button28.UseVisualStyleBackColor = false;
-            button28.MouseDown += new System.Windows.Forms.MouseEventHandler(button28_MouseDown);
             // 
             // button35
             // 
@@ -170,7 +161,6 @@ namespace CADDraw.Control
             button35.TabIndex = 35;
             button35.Text = StringLookup.StringCatalog.GetString(88620);
             button35.UseVisualStyleBackColor = true;
-            button35.Click += new System.EventHandler(button35_Click);
             // 
             // button51
             // 
@@ -181,7 +171,6 @@ namespace CADDraw.Control
             button51.Text = StringLookup.StringCatalog.GetString(88652);
             toolTip1.SetToolTip(button51, StringLookup.StringCatalog.GetString(88666));
             button51.UseVisualStyleBackColor = true;
-            button51.MouseDown += new System.Windows.Forms.MouseEventHandler(button51_MouseDown);
             // 
             // button63
             // 
@@ -204,7 +193,6 @@ namespace CADDraw.Control
             button65.Text = StringLookup.StringCatalog.GetString(88834);
             toolTip1.SetToolTip(button65, StringLookup.StringCatalog.GetString(88842));
             button65.UseVisualStyleBackColor = true;
-            button65.Click += new System.EventHandler(button65_Click);
             // 
             // button66
             // 
@@ -215,18 +203,17 @@ namespace CADDraw.Control
             button66.Text = StringLookup.StringCatalog.GetString(88896);
             toolTip1.SetToolTip(button66, StringLookup.StringCatalog.GetString(88910));
             button66.UseVisualStyleBackColor = true;
-            button66.Click += new System.EventHandler(button66_Click);
             // 
-            // textBox52
+            // tb_GSLZJ
             // 
-            textBox52.CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
-            textBox52.Location = new System.Drawing.Point(3, 195);
-            textBox52.Name = StringLookup.StringCatalog.GetString(89002);
-            textBox52.Size = new System.Drawing.Size(78, 21);
-            textBox52.TabIndex = 52;
-            textBox52.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
-            toolTip1.SetToolTip(textBox52, StringLookup.StringCatalog.GetString(89020));
-            textBox52.TextChanged += new System.EventHandler(textBox52_TextChanged);
+            tb_GSLZJ.CharacterCasing = System.Windows.Forms.CharacterCasing.Upper;
+            tb_GSLZJ.Location = new System.Drawing.Point(3, 195);
+            tb_GSLZJ.Name = StringLookup.StringCatalog.GetString(89002);
+            tb_GSLZJ.Size = new System.Drawing.Size(78, 21);
+            tb_GSLZJ.TabIndex = 52;
+            tb_GSLZJ.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
+            toolTip1.SetToolTip(tb_GSLZJ, StringLookup.StringCatalog.GetString(89020));
+            tb_GSLZJ.TextChanged += new System.EventHandler(tb_GSLZJ_TextChanged);
             // 
             // button61
             // 
@@ -247,7 +234,6 @@ namespace CADDraw.Control
             button59.TabIndex = 59;
             button59.Text = StringLookup.StringCatalog.GetString(89316);
             button59.UseVisualStyleBackColor = true;
-            button59.MouseDown += new System.Windows.Forms.MouseEventHandler(button59_MouseDown);
             // 
             // button39
             // 
@@ -257,7 +243,6 @@ namespace CADDraw.Control
             button39.TabIndex = 39;
             button39.Text = StringLookup.StringCatalog.GetString(89344);
             button39.UseVisualStyleBackColor = true;
-            button39.Click += new System.EventHandler(button39_Click);
             // 
             // cb_JTLX
             // 
@@ -266,7 +251,7 @@ namespace CADDraw.Control
             cb_JTLX.Name = StringLookup.StringCatalog.GetString(89356);
             cb_JTLX.Size = new System.Drawing.Size(55, 20);
             cb_JTLX.TabIndex = 53;
-            cb_JTLX.SelectedIndexChanged += new System.EventHandler(cb_JTLX_SelectedIndexChanged);
+            cb_JTLX.TextChanged += new System.EventHandler(cb_JTLX_TextChanged);
             // 
             // tb_JTCD
             // 
@@ -296,7 +281,6 @@ namespace CADDraw.Control
             button57.TabIndex = 57;
             button57.Text = StringLookup.StringCatalog.GetString(89472);
             button57.UseVisualStyleBackColor = true;
-            button57.Click += new System.EventHandler(button57_Click);
             // 
             // label60
             // 
@@ -306,7 +290,6 @@ namespace CADDraw.Control
             label60.Size = new System.Drawing.Size(17, 12);
             label60.TabIndex = 60;
             label60.Text = StringLookup.StringCatalog.GetString(89504);
-            label60.Click += new System.EventHandler(label60_Click);
             // 
             // button67
             // 
@@ -316,7 +299,6 @@ namespace CADDraw.Control
             button67.TabIndex = 67;
             button67.Text = StringLookup.StringCatalog.GetString(89526);
             button67.Visible = false;
-            button67.Click += new System.EventHandler(button67_Click);
             // 
             // button69
             // 
@@ -326,7 +308,6 @@ namespace CADDraw.Control
             button69.TabIndex = 69;
             button69.Text = StringLookup.StringCatalog.GetString(89554);
             button69.UseVisualStyleBackColor = true;
-            button69.Click += new System.EventHandler(button69_Click);
             // 
             // button70
             // 
@@ -336,7 +317,6 @@ namespace CADDraw.Control
             button70.TabIndex = 70;
             button70.Text = StringLookup.StringCatalog.GetString(89582);
             button70.UseVisualStyleBackColor = true;
-            button70.Click += new System.EventHandler(button70_Click);
             // 
             // ToolCenter
             // 
@@ -356,7 +336,7 @@ namespace CADDraw.Control
             Controls.Add(cb_YCCD);
             Controls.Add(tb_JTCD);
             Controls.Add(cb_JTLX);
-            Controls.Add(textBox52);
+            Controls.Add(tb_GSLZJ);
             Controls.Add(button51);
             Controls.Add(button39);
             Controls.Add(button35);

@@ -196,7 +196,7 @@ namespace CADDraw.Forms
                 // laGou must be assigned before the command string is sent. The command runs after
                 // this handler returns and reads only the static field.
                 LaGouForm.laGou = new LaGou(this.bhTextBox.Text, this.pjComboBox.Text, data, this.bjfsComboBox.Text, this.zyqdComboBox.Text, this.sxqdComboBox.Text);
-                Tools.WorkingDocument.SendStringToExecute("JiSuanLaGou ", false, false, false);
+                Tools.WorkingDocument.SendStringToExecute("JiSuangLaGou ", false, false, false);
             }
             else
             {

@@ -93,7 +93,7 @@ namespace CADDraw.Forms
                     r_s.SL = int.Parse(this.textBox3.Text);
                 }
                 // The polyline path returns here and skips the length and joint handling below.
-                polyline.UpdateShape(true, false);
+                polyline.getEntity(true, false);
                 this.DialogResult = DialogResult.OK;
                 return;
             }

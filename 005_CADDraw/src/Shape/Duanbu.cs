@@ -214,7 +214,7 @@ namespace CADDraw.Shape
         /// <param name="poly"></param>
         /// <param name="wd"></param>
         /// <param name="entitySet"></param>
-        public void AddToPoly(Polyline poly, WorldDraw wd, DBObjectCollection entitySet = null)
+        public void AddToPoly(Polyline poly, WorldDraw wd = null, DBObjectCollection entitySet = null)
         {
 
             try

@@ -48,6 +48,10 @@ namespace CADDraw.Shape
             o.jb = jb; o.zj1 = zj1; o.zj2 = zj2; o.jj1 = jj1; o.jj2 = jj2; o.gs = gs;
         }
 
+        /// <summary>The spec as drawn: the grade as its CAD glyph (Tools.ToSymbol), the spacing only when asked.</summary>
+        public string ToSymbolString(bool spacing) =>
+            CADDraw.Tool.Tools.ToSymbol(jb) + zj1 + (zj2 > 0 ? "/" + zj2 : "") + (spacing && jj1 > 0 ? "@" + jj1 + (jj2 > 0 ? "/" + jj2 : "") : "");
+
         public override string ToString() =>
             (gs > 0 ? gs.ToString() : "") + jb + zj1 + (zj2 > 0 ? "/" + zj2 : "") + (jj1 > 0 ? "@" + jj1 + (jj2 > 0 ? "/" + jj2 : "") : "");
     }

@@ -53,9 +53,9 @@ namespace CADDraw.Shape
             // the starting choice, and any later segment strictly longer than it replaces it.
             if (pts.Count > 1)
             {
-                this.B1Ybww9ypU = pts[0];
-                this.XiYbjkfXgi = pts[1];
-                double tmpLength = (this.XiYbjkfXgi - this.B1Ybww9ypU).Length;
+                this.B1 = pts[0];
+                this.Start = pts[1];
+                double tmpLength = (this.Start - this.B1).Length;
                 for (int i = 0; i < pts.Count; i++)
                 {
                     vectors.Add(new PolyVector(pts[i], b[i]));
@@ -64,8 +64,8 @@ namespace CADDraw.Shape
                         if ((pts[i]-pts[i-1]).Length > tmpLength)
                         {
                             tmpLength = (pts[i] - pts[i - 1]).Length;
-                            this.B1Ybww9ypU = pts[i - 1];
-                            this.XiYbjkfXgi = pts[i];
+                            this.B1 = pts[i - 1];
+                            this.Start = pts[i];
                         }
                     }
                 }
@@ -107,12 +107,12 @@ namespace CADDraw.Shape
                         maxindex = i;
                     }
                 }
-                this.B1Ybww9ypU = p.GetPoint3dAt(maxindex - 1);
-                this.XiYbjkfXgi = p.GetPoint3dAt(maxindex);
+                this.B1 = p.GetPoint3dAt(maxindex - 1);
+                this.Start = p.GetPoint3dAt(maxindex);
                 // vector2 points from the longer segment's end back to its start, and vector3 is
                 // derived from it for text placement.
-                this.vector2 = (B1Ybww9ypU.hDmpZ9qw1K() - XiYbjkfXgi.hDmpZ9qw1K()).GetNormal();
-                this.vector3 = Tools.FLyp1UBPPA(this.vector2);
+                this.vector2 = (B1.hDmpZ9qw1K() - Start.hDmpZ9qw1K()).GetNormal();
+                this.vector3 = Tools.ToVector3d(this.vector2);
                 this.mPoly = p;
                 this.startPoint = p.StartPoint;
                 // Index 0 holds the registered application name, as written by SaveXData.
@@ -174,8 +174,8 @@ namespace CADDraw.Shape
                     }
                     else if (Version == 1)
                     {
-                        this.gNs5Fx7pii((Point3d)xData[8].Value, (Point3d)xData[10].Value, (string)xData[12].Value, true);
-                        this.gNs5Fx7pii((Point3d)xData[9].Value, (Point3d)xData[11].Value, (string)xData[13].Value, false);
+                        this.SetEnd((Point3d)xData[8].Value, (Point3d)xData[10].Value, (string)xData[12].Value, true);
+                        this.SetEnd((Point3d)xData[9].Value, (Point3d)xData[11].Value, (string)xData[13].Value, false);
 
                         this.SPJType = (string)xData[14].Value;
                         this.JbZj = new GangJinS((string)xData[15].Value);
@@ -189,9 +189,9 @@ namespace CADDraw.Shape
                             double bg = p.GetBulgeAt(i);
                             PolyVector pv = new PolyVector(pt, bg);
                             pv.SuoChi = (int)xData[xi].Value;
-                            if (pv.SuoChi != 0 && !this.Lfnbd1EGKM)
+                            if (pv.SuoChi != 0 && !this.HasSuoChi)
                             {
-                                this.Lfnbd1EGKM = true;
+                                this.HasSuoChi = true;
                             }
                             xi++;
                             int jtvc = (int)xData[xi].Value;
@@ -209,7 +209,7 @@ namespace CADDraw.Shape
 
                 // The text styles are rebuilt from ZG after every load path, so DrawShape does not
                 // have to build them first.
-                this.ke1bNuhIG9 = ZiGao(this.ZG);
+                this.TextStyles = ZiGao(this.ZG);
             }
             catch (System.Exception ex)
             {
@@ -225,8 +225,8 @@ namespace CADDraw.Shape
             this.Ywz = (string)xData[6].Value;
             this.LDbJT = (string)xData[7].Value;
             this.RDbJT = (string)xData[8].Value;
-            awD5MIDdKP(Zwz, LDbJT, true);
-            awD5MIDdKP(Ywz, RDbJT, false);
+            SetJieTou(Zwz, LDbJT, true);
+            SetJieTou(Ywz, RDbJT, false);
             this.JYB = (Point3d)xData[9].Value;
             this.SL = (int)xData[10].Value;
             this.BZ = (string)xData[11].Value;
@@ -264,9 +264,9 @@ namespace CADDraw.Shape
                 if (xi < xData.Length)
                 {
                     pv.SuoChi = (int)xData[xi].Value;
-                    if (pv.SuoChi != 0 && !this.Lfnbd1EGKM)
+                    if (pv.SuoChi != 0 && !this.HasSuoChi)
                     {
-                        this.Lfnbd1EGKM = true;
+                        this.HasSuoChi = true;
                     }
                     xi++;
                     // This assumes the joint count follows SuoChi, so a buffer cut off between the
@@ -360,12 +360,12 @@ namespace CADDraw.Shape
             {
                 if (EMenu.Current.Zwz.Length > 1)
                 {
-                    awD5MIDdKP(this.Zwz, this.LDbJT, true);
+                    SetJieTou(this.Zwz, this.LDbJT, true);
                 }
 
                 if (EMenu.Current.Ywz.Length > 1)
                 {
-                    awD5MIDdKP(this.Ywz, this.RDbJT, false);
+                    SetJieTou(this.Ywz, this.RDbJT, false);
                 }
             }
         }
@@ -426,7 +426,7 @@ namespace CADDraw.Shape
         /// </summary>
         private Point3d RotateEndPoint(int l, Point3d p)
         {
-            Point3d pt = Tools.T8xpStF3dN(this.vectors[0].Pt.X, this.vectors[0].Pt.Y, this.vectors[1].Pt.X, this.vectors[1].Pt.Y, this.vectors[0].Bulge);
+            Point3d pt = Tools.GetArcCenter(this.vectors[0].Pt.X, this.vectors[0].Pt.Y, this.vectors[1].Pt.X, this.vectors[1].Pt.Y, this.vectors[0].Bulge);
             Vector3d v = p - pt;
             double x = p.DistanceTo(pt);
             // l / 2 is integer division, so an odd l loses half a unit. If |l| is greater than 2x,
@@ -500,9 +500,9 @@ namespace CADDraw.Shape
         {
             try
             {
-                if (this.ke1bNuhIG9 == null)
+                if (this.TextStyles == null)
                 {
-                    this.ke1bNuhIG9 = ZiGao(this.ZG);
+                    this.TextStyles = ZiGao(this.ZG);
                 }
                 Autodesk.AutoCAD.DatabaseServices.Polyline dbPoly;  // 线实体
                 // 这里建立多段线
@@ -517,7 +517,7 @@ namespace CADDraw.Shape
                 // 增加小钩
                 if (this.Zwz.Length > 1 || this.LDbJT.Length >1)
                 {
-                    Duanbu d = new Duanbu(v4Obkx9bh6, JhCblhIGZh, gIHboRFh6J, LDbJT, true);
+                    Duanbu d = new Duanbu(LDb, LDbAngle, LDbType, LDbJT, true);
 
                     d.ShapeType = 17;
                     d.vector = this.vector2;
@@ -532,7 +532,7 @@ namespace CADDraw.Shape
                 }
                 if (this.Ywz.Length > 1 || this.RDbJT.Length > 1)
                 {
-                    Duanbu d = new Duanbu(FaFbT6k04G, nhjbXJc5dc, WQXbKMZKJG, RDbJT, false);
+                    Duanbu d = new Duanbu(RDb, RDbAngle, RDbType, RDbJT, false);
                     d.ShapeType = 17;
                     d.vector = this.vector2;
                     if (dBObjects == null)
@@ -587,11 +587,11 @@ namespace CADDraw.Shape
                     LText lt = new LText(tpptMid, s, (this.vectors[i + 1].Pt - this.vectors[i].Pt).GetNormal(), Autodesk.AutoCAD.DatabaseServices.TextHorizontalMode.TextMid, Autodesk.AutoCAD.DatabaseServices.TextVerticalMode.TextTop);
                     if (dBObjects == null)
                     {
-                        lt.DrawText(wd, this.ke1bNuhIG9[2],2);
+                        lt.DrawText(wd, this.TextStyles[2],2);
                     }
                     else
                     {
-                        lt.C6r6I8qHcn(dBObjects, this.ke1bNuhIG9[2],2);
+                        lt.AddToEntities(dBObjects, this.TextStyles[2],2);
                     }
 
                 }
@@ -629,7 +629,7 @@ namespace CADDraw.Shape
                             Vector3d currentLength = this.vectors[i + 1].Pt - this.vectors[i].Pt;
                             Vector3d vector3d = currentLength.GetNormal();
                             Point3d p1 = this.vectors[i].Pt;
-                            Point3d centerPt = Tools.T8xpStF3dN(this.vectors[i].Pt.X, this.vectors[i].Pt.Y, this.vectors[i + 1].Pt.X, this.vectors[i + 1].Pt.Y, this.vectors[i].Bulge);
+                            Point3d centerPt = Tools.GetArcCenter(this.vectors[i].Pt.X, this.vectors[i].Pt.Y, this.vectors[i + 1].Pt.X, this.vectors[i + 1].Pt.Y, this.vectors[i].Bulge);
                             vector3d = p1 - centerPt;
                             for (int j = 0; j < this.vectors[i].jietous.Count; j++)
                             {
@@ -680,12 +680,12 @@ namespace CADDraw.Shape
                 // 绘制标注
                 if (this.BH != "")
                 {
-                    this.DrawText(0, this.BH, tpptMid, this.ke1bNuhIG9, wd, dBObjects);
+                    this.DrawText(0, this.BH, tpptMid, this.TextStyles, wd, dBObjects);
                 }
 
                 if (this.JbZj.zj1 > 0)
                 {
-                    this.DrawText(1, this.SL.ToString()+ this.JbZj.ToSymbolString(true), tpptMid, this.ke1bNuhIG9, wd, dBObjects);
+                    this.DrawText(1, this.SL.ToString()+ this.JbZj.ToSymbolString(true), tpptMid, this.TextStyles, wd, dBObjects);
                 }
 
                 if (dBObjects == null)
@@ -724,7 +724,7 @@ namespace CADDraw.Shape
             }
             else
             {
-                l.C6r6I8qHcn(dBObjects, ts[index], index == 0 ? 2 : 10);
+                l.AddToEntities(dBObjects, ts[index], index == 0 ? 2 : 10);
             }
         }
         /// <summary>
@@ -745,8 +745,8 @@ namespace CADDraw.Shape
             {
                 ht.Add(Menu.OwB5N7S9Ch("8案"), this.BH);//构件编号
             }
-            ht.Add(Menu.OwB5N7S9Ch("9案"), this.JbZj.N3Gbn8Mr5C());//构件规格
-            ht.Add(Menu.OwB5N7S9Ch("10案"), this.SL.ToString() + (this.EenbyyuOag > 1 ? ("_"+this.EenbyyuOag.ToString()) : "")); //数量
+            ht.Add(Menu.OwB5N7S9Ch("9案"), this.JbZj.ToString());//构件规格
+            ht.Add(Menu.OwB5N7S9Ch("10案"), this.SL.ToString() + (this.SL1 > 1 ? ("_"+this.SL1.ToString()) : "")); //数量
 
             // A JYB.X greater than 1 marks a spliced bar. It is written as a bar-type row with two
             // or three leg lengths, and only 3 or 4 vertices get leg entries.
@@ -904,7 +904,7 @@ namespace CADDraw.Shape
 
                 if (this.Zwz.Length > 1)
                 {
-                    Duanbu db = new Duanbu(v4Obkx9bh6, JhCblhIGZh, gIHboRFh6J, LDbJT, true);
+                    Duanbu db = new Duanbu(LDb, LDbAngle, LDbType, LDbJT, true);
                     Autodesk.AutoCAD.DatabaseServices.Polyline dbpl1 = new Autodesk.AutoCAD.DatabaseServices.Polyline();
 
                     for (int i = 0; i < this.vectors.Count; i++)
@@ -977,7 +977,7 @@ namespace CADDraw.Shape
                             if (this.vectors[i].Bulge != 0)
                             {
                                 var l = Tools.getArcLength(this.vectors[i].Pt, this.vectors[i + 1].Pt, this.vectors[i].Bulge);
-                                Point3d centerPt = Tools.T8xpStF3dN(this.vectors[i].Pt.X, this.vectors[i].Pt.Y, this.vectors[i + 1].Pt.X, this.vectors[i + 1].Pt.Y, this.vectors[i].Bulge);
+                                Point3d centerPt = Tools.GetArcCenter(this.vectors[i].Pt.X, this.vectors[i].Pt.Y, this.vectors[i + 1].Pt.X, this.vectors[i + 1].Pt.Y, this.vectors[i].Bulge);
                                 vector3d = p1 - centerPt;
                                 for (int j = 0; j < this.vectors[i].jietous.Count; j++)
                                 {
@@ -1093,7 +1093,7 @@ namespace CADDraw.Shape
                     {
                         dbpl1.AddVertexAt(i, vectors[i].Pt.hDmpZ9qw1K(), 0, 0, 0);
                     }
-                    new Duanbu(FaFbT6k04G, nhjbXJc5dc, WQXbKMZKJG, RDbJT, false).AddToPoly(dbpl1);
+                    new Duanbu(RDb, RDbAngle, RDbType, RDbJT, false).AddToPoly(dbpl1);
                     // The right hook vertices come after the bar. The first leg is measured from
                     // the last bar vertex.
                     for (int i = this.vectors.Count; i < dbpl1.NumberOfVertices; i++)
@@ -1291,8 +1291,8 @@ namespace CADDraw.Shape
 
         internal void MoveGrips(Autodesk.AutoCAD.DatabaseServices.GripDataCollection grips, Vector3d v)
         {
-            base.VIgb1Gnlg5(grips, v);
-            if (base.M2UbYk7OBp)
+            base.MoveGripPointsAt(grips, v);
+            if (base.EndMoved)
             {
                 Jietou.ComputeJt_pl(this, false);
                 this.getEntity(true, false);
@@ -1306,7 +1306,7 @@ namespace CADDraw.Shape
         /// <returns></returns>
         internal bool IsSameAs(PolyLineShape ent)
         {
-            if (!this.W32bERJCM7(ent) || this.mPoly.NumberOfVertices != ent.mPoly.NumberOfVertices)
+            if (!this.SameAttributes(ent) || this.mPoly.NumberOfVertices != ent.mPoly.NumberOfVertices)
             {
                 return false;
             }
@@ -1326,7 +1326,7 @@ namespace CADDraw.Shape
             }
             else
             {
-                if (Lfnbd1EGKM)
+                if (HasSuoChi)
                 {
                     if (Math.Abs(vectors[0].SuoChi - ent.vectors[0].SuoChi) > 10)
                     {
@@ -1348,7 +1348,7 @@ namespace CADDraw.Shape
                     if (vectors[i].jietous.Count > 0)
                     {
                         Point3d p1 = vectors[i].Pt;
-                        Point3d centerPt = Tools.T8xpStF3dN(vectors[i].Pt.X, vectors[i].Pt.Y, vectors[i + 1].Pt.X, vectors[i + 1].Pt.Y, vectors[i].Bulge);
+                        Point3d centerPt = Tools.GetArcCenter(vectors[i].Pt.X, vectors[i].Pt.Y, vectors[i + 1].Pt.X, vectors[i + 1].Pt.Y, vectors[i].Bulge);
                         Vector3d v = p1 - centerPt;
                         for (int j = 0; j < vectors[i].jietous.Count; j++)
                         {
@@ -1371,7 +1371,7 @@ namespace CADDraw.Shape
                 }
                 else
                 {
-                    var res = Tools.i5MpJKb7Z3(p, this.vectors[i].Pt, this.vectors[i + 1].Pt, 5);
+                    var res = Tools.GetFootAndDistance(p, this.vectors[i].Pt, this.vectors[i + 1].Pt, 5);
                     if (res.Item2 < 80)
                     {
                         double l1 = p.DistanceTo(this.vectors[i].Pt);

@@ -106,7 +106,7 @@ namespace CADDraw.Shape
                     Spec = (PartSpec)(string)xData[9].Value;
                     // Only this branch fills BarDiameterValue and jianJu; version-1 shapes leave
                     // them at 0.
-                    BarDiameterValue = (int)Spec.Diameter;
+                    BarDiameterValue = (int)Spec.First;
                     jianJu = Spec.Repeats;
                     Vertices.Clear();
                     Bugles.Clear();
@@ -1085,10 +1085,10 @@ namespace CADDraw.Shape
             // together with a positive Diameter.
             if (bhs > 0)
                 this.Quantity = bhs;
-            if (bh_bhs.Diameter > 0)
+            if (bh_bhs.First > 0)
             {
                 this.Spec.Head = bh_bhs.Head;
-                this.Spec.Diameter = bh_bhs.Diameter;
+                this.Spec.First = bh_bhs.First;
                 if (bh_bhs.Second > 0)
                 {
                     this.Spec.Second = bh_bhs.Second;

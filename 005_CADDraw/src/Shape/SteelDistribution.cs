@@ -182,10 +182,10 @@ namespace CADDraw.Shape
             {
                 Amount = a;
             }
-            if (b.J1 > 0)
+            if (b.First > 0)
             {
                 Spec.Head = b.Head;
-                Spec.J1 = b.J1;
+                Spec.First = b.First;
             }
             if (b.Repeats > 0)
             {

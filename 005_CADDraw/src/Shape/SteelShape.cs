@@ -22,8 +22,6 @@ namespace CADDraw.Shape
     {
         const short version = 3;
 
-        public short ShapeType = 1;
-        public short Version = version;
         public string BH = "";
         public GangJinS JbZj = new GangJinS();
         public string Zwz = "";
@@ -55,12 +53,31 @@ namespace CADDraw.Shape
         /// <summary>The line the bar is read from or written to.</summary>
         public Line AssLine;
 
+        /// <summary>The start end (Zwz) as Duanbu draws it: its legs, the angle of the first leg and the kind (Duanbu.type).</summary>
+        public int[] LDb = new int[0];
+        public int LDbAngle;
+        public int LDbType;
+        /// <summary>The other end (Ywz), as LDb.</summary>
+        public int[] RDb = new int[0];
+        public int RDbAngle;
+        public int RDbType;
+        /// <summary>Label styles (number, spec, length) from ZG; built on the first draw.</summary>
+        public TextStyle[] TextStyles;
+        /// <summary>Width the bar is drawn with; the joint symbols are sized from it.</summary>
+        public int LineWidth = 20;
+        /// <summary>Whether a segment has a varying length (缩尺, PolyLineShape's SuoChi).</summary>
+        public bool HasSuoChi;
+        /// <summary>Set by MoveGripPointsAt when an end was moved (the joints then need computing again).</summary>
+        public bool EndMoved;
+
         public SteelShape()
         {
+            ShapeType = 1;
+            Version = version;
         }
 
         /// <summary>A new bar from a to b with the current settings of EMenu.</summary>
-        public SteelShape(Point3d a, Point3d b)
+        public SteelShape(Point3d a, Point3d b) : this()
         {
             B1 = a;
             Start = b;
@@ -73,6 +90,8 @@ namespace CADDraw.Shape
             LDbJT = m.LDbJT;
             RDbJT = m.RDbJT;
             ZG = m.ZG;
+            SetJieTou(Zwz, LDbJT, true);
+            SetJieTou(Ywz, RDbJT, false);
         }
 
         /// <summary>The bar stored on a line; xData is the line's buffer for AutoDraw.AppName.</summary>
@@ -107,6 +126,8 @@ namespace CADDraw.Shape
             {
                 JieTous.Add(new Jietou((Point3d)xData[23 + i].Value));
             }
+            SetJieTou(Zwz, LDbJT, true);
+            SetJieTou(Ywz, RDbJT, false);
         }
 
         public Line SourceLine => AssLine;
@@ -124,6 +145,17 @@ namespace CADDraw.Shape
         /// <summary>Developed length of the start end's bend (Zwz), which the joints are counted from.</summary>
         public int StartLength => BendLength(Zwz);
 
+        /// <summary>The bends of both ends added up (the developed length is Length + MTypeL).</summary>
+        public int MTypeL => BendLength(Zwz) + BendLength(Ywz);
+
+        /// <summary>Lengthens the layout range (Bjfw_s to Bjfw_e) by n at its far end, as when bars are added at the spacing.</summary>
+        public void AddLength(double n)
+        {
+            var range = Bjfw_e - Bjfw_s;
+            if (range.Length > 0)
+                Bjfw_e += range.GetNormal() * n;
+        }
+
         /// <summary>
         /// The lengths of an end bend added up: "200" (a leg of 200), "90 200" (angle, leg),
         /// "90 200 500" (angle, two legs), "15*d" (a formula on the diameter); "" is no bend.
@@ -134,10 +166,14 @@ namespace CADDraw.Shape
             double sum = 0;
             for (int i = parts.Length > 1 ? 1 : 0; i < parts.Length; i++)
             {
-                sum += Regex.IsMatch(parts[i], "^[0-9.]+$") ? double.Parse(parts[i]) : parts[i].Replace("d", JbZj.zj).CalcByJs();
+                sum += EndValue(parts[i]);
             }
             return (int)Math.Round(sum);
         }
+
+        /// <summary>One number of an end text: a number or a formula on the diameter d.</summary>
+        double EndValue(string part) =>
+            Regex.IsMatch(part, "^-?[0-9.]+$") ? double.Parse(part, System.Globalization.CultureInfo.InvariantCulture) : part.Replace("d", JbZj.zj).CalcByJs();
 
         /// <summary>
         /// Where the joints sit, measured from the bar start including StartLength: the running sum of
@@ -207,23 +243,67 @@ namespace CADDraw.Shape
             return true;
         }
 
-        /// <summary>Sets the bend and joint of one end: the start end (Zwz, LDbJT) when atB1, else the other.</summary>
+        /// <summary>
+        /// Sets the bend and joint of one end: the start end (Zwz, LDbJT) when atB1, else the other;
+        /// the bend is also split into its Duanbu parts: "200" one leg square to the bar (kind 1),
+        /// "90 200" angle and leg (2), "90 200 500" and a leg along the bar (3), "90 200 100 500"
+        /// angle, leg, a leg square to the bar and one along it (4); "" none (0).
+        /// </summary>
         public void SetJieTou(string wz, string jt, bool atB1)
         {
+            var parts = (wz ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            var db = parts.Skip(parts.Length > 1 ? 1 : 0).Select(x => (int)Math.Round(EndValue(x))).ToArray();
+            int angle = parts.Length > 1 ? (int)Math.Round(EndValue(parts[0])) : 90;
+            int type = Math.Min(parts.Length, 4);
             if (atB1)
             {
                 Zwz = wz;
                 LDbJT = jt;
+                LDb = db; LDbAngle = angle; LDbType = type;
             }
             else
             {
                 Ywz = wz;
                 RDbJT = jt;
+                RDb = db; RDbAngle = angle; RDbType = type;
             }
         }
 
+        /// <summary>
+        /// Sets an end from data of layout version 1, where an end was kept as two points: the
+        /// angle and the legs are their coordinates in order (d, then d2), zeros left out.
+        /// </summary>
+        public void SetEnd(Point3d d, Point3d d2, string jt, bool atB1)
+        {
+            var nums = new[] { d.X, d.Y, d.Z, d2.X, d2.Y, d2.Z }.Where(v => v != 0).Select(v => ((int)Math.Round(v)).ToString());
+            SetJieTou(string.Join(" ", nums), jt, atB1);
+        }
+
+        /// <summary>Moves the ends lying on a dragged grip by the offset; EndMoved tells whether one did.</summary>
+        public void MoveGripPointsAt(GripDataCollection grips, Vector3d offset)
+        {
+            EndMoved = false;
+            foreach (var g in grips)
+            {
+                if (g.GripPoint.IsEqualTo(B1))
+                {
+                    B1 += offset;
+                    EndMoved = true;
+                }
+                else if (g.GripPoint.IsEqualTo(Start))
+                {
+                    Start += offset;
+                    EndMoved = true;
+                }
+            }
+        }
+
+        /// <summary>Same bar data: spec, ends and joints at the ends, and lengths within 9.</summary>
+        public bool SameAttributes(SteelShape o) =>
+            JbZj.Equal(o.JbZj) && Zwz == o.Zwz && Ywz == o.Ywz && LDbJT == o.LDbJT && RDbJT == o.RDbJT && Math.Abs(Length - o.Length) <= 9;
+
         /// <summary>Whether a pick hits the bar: within 50 of its line.</summary>
-        public virtual bool IsSelSteel(Point3d p)
+        public override bool IsSelSteel(Point3d p)
         {
             double t = Math.Max(0, Math.Min(Length, (p - B1).DotProduct(Normal)));
             return p.DistanceTo(B1 + Normal * t) <= 50;
@@ -287,7 +367,7 @@ namespace CADDraw.Shape
         }
 
         /// <summary>Draws the bar: its line, the end bends square to it and the joint symbols.</summary>
-        public virtual bool WorldDraw(WorldDraw wd)
+        public override bool WorldDraw(WorldDraw wd)
         {
             wd.Geometry.WorldLine(B1, Start);
             var side = Normal.RotateBy(Math.PI / 2, Vector3d.ZAxis);
@@ -298,7 +378,7 @@ namespace CADDraw.Shape
             var positions = JointPositions();
             for (int i = 0; i < JieTous.Count; i++)
             {
-                JieTous[i].Draw(wd, B1 + Normal * (positions[i] - StartLength), Normal, 20);
+                JieTous[i].Draw(wd, B1 + Normal * (positions[i] - StartLength), Normal, LineWidth);
             }
             return true;
         }

@@ -190,9 +190,9 @@ namespace CADDraw.Shape
                 textStyle4.TextSize = (double)int.Parse(array[2]);
             }
             Point3d point3d2 = Tools.MidPoint(StartPoint, EndPoint);
-            // The label is added only when the first value's Sg37ogJecT is positive. WorldDraw
+            // The label is added only when the first diameter is positive. WorldDraw
             // tests >= 0, so a zero value shows there but not here.
-            if (SteelSpec.FirstValue.Sg37ogJecT > 0)
+            if (SteelSpec.FirstValue.Value > 0)
             {
                 string text = "";
                 // A zero count is left out so only the spec text remains. Example: 15 bars give
@@ -478,7 +478,7 @@ namespace CADDraw.Shape
                 textStyle4.TextSize = double.Parse(array[2]);
             }
             Point3d point3d2 = Tools.MidPoint(StartPoint, EndPoint);
-            if (SteelSpec.FirstValue.Sg37ogJecT >= 0)
+            if (SteelSpec.FirstValue.Value >= 0)
             {
                 string text = "";
                 if (SegmentCount != 0)

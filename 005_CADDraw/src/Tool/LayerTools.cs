@@ -31,5 +31,15 @@ namespace CADDraw.Tool
                 return id;
             }
         }
+
+        /// <summary>Turns the layer off, hiding what lies on it.</summary>
+        public static void HiddenLayer(ObjectId layerId)
+        {
+            using (Transaction tr = Tools.WorkingTransaction())
+            {
+                ((LayerTableRecord)tr.GetObject(layerId, OpenMode.ForWrite)).IsOff = true;
+                tr.Commit();
+            }
+        }
     }
 }

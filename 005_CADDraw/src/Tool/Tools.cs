@@ -13,7 +13,7 @@ namespace CADDraw.Tool
     /// Shared helpers of the plug-in: the working document and its database, entity creation and
     /// the small point and vector conversions the commands use.
     /// </summary>
-    public static class Tools
+    public static partial class Tools
     {
         public static Document WorkingDocument => AcApplication.DocumentManager.MdiActiveDocument;
 
@@ -187,6 +187,38 @@ namespace CADDraw.Tool
             int i = 1;
             while (angle > a[i]) i++;
             return k[i - 1] + (k[i] - k[i - 1]) * (angle - a[i - 1]) / (a[i] - a[i - 1]);
+        }
+
+        /// <summary>
+        /// The CAD glyph of a bar grade letter (A %%130, B %%131 ... F %%135, the common CAD grade
+        /// codes, as 009's JB); other text is returned as it is.
+        /// </summary>
+        public static string ToSymbol(string grade) =>
+            grade != null && grade.Length == 1 && grade[0] >= 'A' && grade[0] <= 'F' ? "%%13" + (grade[0] - 'A') : grade;
+
+        /// <summary>
+        /// Number of bars laid at the spacing over a run of the given length, the first and last
+        /// bar the start distance (起步距) in from the ends: ceil((length - 2·start) / spacing) + 1;
+        /// 0 for no spacing or a run shorter than the two start distances.
+        /// </summary>
+        public static int GetQuantity(double length, int spacing, int start)
+        {
+            double span = length - 2 * start;
+            if (spacing <= 0 || span < 0)
+                return 0;
+            return (int)Math.Ceiling(span / spacing - 1e-9) + 1;
+        }
+
+        /// <summary>
+        /// The point of segment a–b nearest to p and its distance from p. The callers' int (5, 701)
+        /// shows no use from them and is not read.
+        /// </summary>
+        public static (Point3d, double) GetFootAndDistance(Point3d p, Point3d a, Point3d b, int key)
+        {
+            Vector3d ab = b - a;
+            double t = ab.Length == 0 ? 0 : Math.Max(0, Math.Min(1, (p - a).DotProduct(ab) / ab.DotProduct(ab)));
+            Point3d foot = a + ab * t;
+            return (foot, p.DistanceTo(foot));
         }
 
         /// <summary>The overrules started by StartOverRule, with the entity class each one was added for.</summary>

@@ -1,0 +1,38 @@
+using Autodesk.AutoCAD.Geometry;
+
+namespace CADDraw.Tool
+{
+    public static partial class Tools
+    {
+        /// <summary>Shows the plug-in's palette set (ToolCenter's Tool_Click).</summary>
+        public static void StartTool() => Palettes.Show();
+
+        public static Point2d Point3dTo2d(Point3d pt) => new Point2d(pt.X, pt.Y);
+
+        public static Point2d Point3dTOPoint2d(Point3d pt) => new Point2d(pt.X, pt.Y);
+
+        public static Point3d Point2dTo3d(Point2d pt) => new Point3d(pt.X, pt.Y, 0);
+
+        public static Vector3d Vector2dTo3d(Vector2d v) => new Vector3d(v.X, v.Y, 0);
+
+        /// <summary>The vector turned a quarter turn counter-clockwise (to its left).</summary>
+        public static Vector2d PerpendicularVector(Vector2d v) => new Vector2d(-v.Y, v.X);
+
+        /// <summary>
+        /// The foot of the perpendicular from the point on the line through the segment; it may lie beyond the
+        /// segment's ends (JoinSteel stretches one bar to the other bar's outer end so).
+        /// </summary>
+        public static Point2d ProjectToSegment(Point2d pt, LineSegment2d segment)
+        {
+            Vector2d dir = segment.Direction;
+            return segment.StartPoint + dir * dir.DotProduct(pt - segment.StartPoint);
+        }
+
+        /// <summary>Whether the point lies within the distance of the segment from start to end (plan view, Z dropped).</summary>
+        public static bool PointOnLine(Point3d pt, Point3d start, Point3d end, double distance)
+        {
+            var segment = new LineSegment2d(Point3dTo2d(start), Point3dTo2d(end));
+            return segment.GetDistanceTo(Point3dTo2d(pt)) <= distance;
+        }
+    }
+}
