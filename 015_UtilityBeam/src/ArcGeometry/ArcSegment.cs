@@ -17,8 +17,8 @@ namespace ArcGeometry
 		{
 			Bound2d bounds = base.GetBounds();
 			double halfLength = Length2 * 0.5;
-			bounds.Add(HMRixs9ukE() + Perpendicular * halfLength);
-			bounds.Add(HMRixs9ukE() - Perpendicular * halfLength);
+			bounds.Add(GetMiddle() + Perpendicular * halfLength);
+			bounds.Add(GetMiddle() - Perpendicular * halfLength);
 			return bounds;
 		}
 
@@ -29,7 +29,7 @@ namespace ArcGeometry
 		internal Circle2d? GetCircle()
 		{
 			if (!IsFullCircle()) return null;
-			return new Circle2d(HMRixs9ukE(), Length2 * 0.5);
+			return new Circle2d(GetMiddle(), Length2 * 0.5);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -100,7 +100,7 @@ namespace ArcGeometry
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal bool TryMerge(ArcSegment other)
 		{
-			if (!BeamSettings.GeometryHelpers.IsNear2d(HMRixs9ukE(), other.HMRixs9ukE(), 10)) return false;
+			if (!BeamSettings.GeometryHelpers.IsNear2d(GetMiddle(), other.GetMiddle(), 10)) return false;
 			if (Math.Abs(other.Radius - Radius) > 50) return false;
 			// Both coefficients must differ, so the two half-arcs are complementary. Only this
 			// segment becomes a full circle; other is left unchanged.

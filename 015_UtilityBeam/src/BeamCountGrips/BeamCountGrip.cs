@@ -58,7 +58,7 @@ namespace BeamCountGrips
         private bool ApplyInput(Entity ent, Grip grip, string text, Point3d point)
         {
             var view = (ChangGangJinView)ent;
-            JB_ZJ spec = Direction == -1 ? view.GetStartSpec() : view.GetEndSpec();
+            JB_ZJ spec = Direction == -1 ? view.GetStartSpec() : view.GetSpec();
             var doc = (SnowDraw)grip.entity.Doc();
             // The formula can use two named variables: the spec's ZJ value and the computed Lae.
             // The result is rounded with RoundToTenth.

@@ -66,7 +66,7 @@ namespace BeamEditor
             if (withCode.Count > 1) withCode.Sort((a, b) => Grand.Text.SortText(a.Details.BianHao, b.Details.BianHao));
             List<UtilityBeam.EModel> withoutCode = Beams.Where(V => string.IsNullOrEmpty(V.Details.BianHao)).ToList();
             if (withoutCode.Count > 1)
-                withoutCode = withoutCode.OrderBy(V => V.Details.beamFocus.i5ctwTonOl()).ToList();
+                withoutCode = withoutCode.OrderBy(V => V.Details.beamFocus.GetSortKey()).ToList();
             withCode.AddRange(withoutCode);
             Beams = withCode.ToList();
         }

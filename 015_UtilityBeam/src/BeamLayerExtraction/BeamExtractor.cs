@@ -203,7 +203,7 @@ namespace BeamLayerExtraction {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void MatchLabels() {
             for (int a = 0; a < LabelTexts.Count;) {
-                if (string.IsNullOrEmpty(LabelTexts[a].Code)) {
+                if (string.IsNullOrEmpty(LabelTexts[a].Name)) {
                     //没有编号的洞口标注先跳过最后处理
                     a++;
                     continue;
@@ -213,12 +213,12 @@ namespace BeamLayerExtraction {
                 LabelTexts[a].FindNumberText(PlainTexts);
                 //如果有设置的尺寸信息 匹配相同编号的洞口的中标高和上标高
                 Regex cleaner = new Regex(@"[\*★C@#\\s]*", RegexOptions.IgnoreCase);
-                string code = cleaner.Replace(LabelTexts[a].Code.ToUpper(), "");
+                string code = cleaner.Replace(LabelTexts[a].Name.ToUpper(), "");
                 // Reference heights are used only when the label has no mid level of its own. The
                 // first reference with the same code wins.
-                if (ReferenceLabels != null && ReferenceLabels.Count > 0 && LabelTexts[a].MidLevel == 0 && TextSnapping.TextSegment.CodePattern.IsMatch(code)) {
+                if (ReferenceLabels != null && ReferenceLabels.Count > 0 && LabelTexts[a].MidLevel == 0 && TextSnapping.TextSegment.NamePattern.IsMatch(code)) {
                     foreach (var reference in ReferenceLabels) {
-                        if (reference.Code.ToUpper() == code) {
+                        if (reference.Name.ToUpper() == code) {
                             LabelTexts[a].ApplySize(reference.Size);
                             // Levels are copied only if still zero after ApplySize.
                             if (LabelTexts[a].MidLevel == 0) {

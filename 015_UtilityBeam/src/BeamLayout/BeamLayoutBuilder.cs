@@ -207,7 +207,7 @@ namespace BeamLayout
             {
                 var fData = FindData[x];
                 if (fData.Kind == HitKind.Main) // 纵梁数据。
-                    fData.Offset = (fData.Line.GetMidPoint() - fK.GetStart()) * fK.Direction;
+                    fData.Offset = (fData.Line.GetMiddle() - fK.GetStart()) * fK.Direction;
                 else // 横梁数据。
                     fData.Offset = (fData.Line.GetLine().IntersectPoint(fK.GetLine()) - fK.GetStart()) * fK.Direction;
             }
@@ -276,7 +276,7 @@ namespace BeamLayout
                 for(int f=0;f< lFindData.Count- 1;f++)
                 {
                     ((Beam)lFindData[0].Line).MergeWith((Beam)lFindData[f + 1].Line) ;
-                    lFindData[0].Offset = (lFindData[0].Line.GetMidPoint() - fK.GetStart()) * fK.Direction;
+                    lFindData[0].Offset = (lFindData[0].Line.GetMiddle() - fK.GetStart()) * fK.Direction;
 
                     FindData.Remove(lFindData[f + 1]);
                     lFindData.RemoveAt(f + 1);
@@ -777,7 +777,7 @@ namespace BeamLayout
                 beam.origin = (ridge.Start + normal * (double)ridge.Length * 0.3 + normal.Rotate90() * 1000).To3d();
                 beam.origin.Z = normal.Angle();
 
-                beam.Color = UtilityBeam.VerClass.ErrorColor;
+                beam.Color = UtilityBeam.VerClass.RedWarning;
                 beam.ErrorMsg = "文本属性设置有误！";
             }
             else
@@ -788,13 +788,13 @@ namespace BeamLayout
                 beam.origin.Z = label.Angle;
                 beam.TextHeight = GeometryHelpers.RoundToTenth(label.Height);
                 beam.TextScale = label.Scale;
-                beam.ValidateCount(label.Text);
+                beam.ValidateCount(label.FullText);
                 // A label whose size could not be read leaves Width 0. A default of twice the
                 // widest width by 400 is then set and the error message is appended.
                 if (beam.Size.Width == 0)
                 {
                     beam.beamFocus.Size = new Grand.BeamSize((GeometryHelpers.RoundToTenth(maxWidth) * 2), 400);
-                    beam.Color = UtilityBeam.VerClass.ErrorColor;
+                    beam.Color = UtilityBeam.VerClass.RedWarning;
                     beam.ErrorMsg += (!string.IsNullOrEmpty(beam.ErrorMsg) ? Environment.NewLine : "") + "文本属性写入错误！";
                 }
             }
@@ -811,7 +811,7 @@ namespace BeamLayout
             // Result holds the beam reference, so the later steps still show in it.
             AddHangerOpenings(beam);
 
-            Result.Add(new Tuple<RooGarvoria, string, int>(beam, label == null ? "" : label.Text, cont));
+            Result.Add(new Tuple<RooGarvoria, string, int>(beam, label == null ? "" : label.FullText, cont));
             beam.ResetOrigin();
             Func<UtilityBeam.Ridge, RidgeLinePlanner> planner = CreatePlanner;
 
@@ -863,17 +863,17 @@ namespace BeamLayout
                         double jj = (F.Line as Beam).Width;
                         UtilityBeam.Ridge target = ridge;
                         // The opening runs from Width plus 50 before the crossing to the same
-                        // distance past it. For example, Offset 2000 and width 100 give Position
-                        // 1850 and Width 300. The UInt16 cast wraps past 65535 in an unchecked
+                        // distance past it. For example, Offset 2000 and width 100 give dibaTheta
+                        // 1850 and Id 300. The UInt16 cast wraps past 65535 in an unchecked
                         // context.
                         UtilityBeam.BeamKou opening = new UtilityBeam.BeamKou
                         {
-                            Position = GeometryHelpers.RoundToTenth(F.Offset - jj - 50),
-                            Width = (UInt16)GeometryHelpers.RoundToTenth(jj * 2 + 100),
+                            dibaTheta = GeometryHelpers.RoundToTenth(F.Offset - jj - 50),
+                            Id = (UInt16)GeometryHelpers.RoundToTenth(jj * 2 + 100),
                         };
                         // The hanging rebar flag is true only when GJ_AddDiaoJin is on. With only
                         // GJ_AddDiaoGu on, it is false.
-                        opening.SetHangingRebar(GeometryHelpers.Setup.GJ_AddDiaoJin);
+                        opening.SetRestraint(GeometryHelpers.Setup.GJ_AddDiaoJin);
                         target.AddOpening(opening, -1);
                         
                     });
@@ -901,7 +901,7 @@ namespace BeamLayout
             if (atStart)
                 N = N.R();
 
-            var box = GeometryHelpers.Inflate(new Grand.Bound2d(basePoint, beam.GetMidPoint()), State.ComputeMaxLevel());
+            var box = GeometryHelpers.Inflate(new Grand.Bound2d(basePoint, beam.GetMiddle()), State.ComputeMaxLevel());
 
             // 查找范围相符的梁线，求得最近的交叉点并移动线段。
             var aGarvoriaLines = State.PillarSegments.Where(F => GeometryHelpers.BoundsOverlap(F.GetBounds(), box, 5) && Math.Abs(F.Direction * beam.Direction) < 0.8).ToList(); // 获取可以相交的梁。
@@ -948,7 +948,7 @@ namespace BeamLayout
             if (atStart)
                 N = N.R();
 
-            var box = GeometryHelpers.Inflate(new Grand.Bound2d(basePoint, beam.GetMidPoint()), State.ComputeMaxLevel());
+            var box = GeometryHelpers.Inflate(new Grand.Bound2d(basePoint, beam.GetMiddle()), State.ComputeMaxLevel());
 
             // 查找范围相符的梁线，求得最近的交叉点并移动线段。
             var aGarvoriaLines = State.PillarSegments.Where(F => GeometryHelpers.BoundsOverlap(F.GetBounds(), box, 5) && Math.Abs(F.Direction * beam.Direction) < 0.8).ToList(); // 获取处于梁中的梁线。
@@ -1041,7 +1041,7 @@ namespace BeamLayout
                 beam.TryAddHit(kua);
             }
 
-            if (GeometryHelpers.Setup.IsJCL)
+            if (GeometryHelpers.Setup.IsJclEnabled)
                 beam.ResolveForwardHits();
             else
                 beam.ResolveBackwardHits();

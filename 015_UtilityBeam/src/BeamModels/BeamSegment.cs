@@ -449,7 +449,7 @@ namespace BeamModels
         internal static List<BeamSegment> CreateTopBars(BeamLayerSet layers, object startOwner, object endOwner, ToolWeiZhiEnum startPosition, ToolWeiZhiEnum endPosition, int top, int width, int height)
         {
             List<BeamSegment> list = new List<BeamSegment>();
-            int[] array = GeometryHelpers.Setup.GetCoverOffsets(width, height);
+            int[] array = GeometryHelpers.Setup.GetMainBarOffsets(width, height);
             int num = width - array[0] * 2;
             double num2 = ((double)num) * 0.5;
             double num3 = (double)(top - array[1]);
@@ -481,7 +481,7 @@ namespace BeamModels
         }
         internal static List<BeamSegment> CreateBottomBars(BeamLayerSet layers, object startOwner, object endOwner, int top, int width, int height)
         {
-            int[] array = GeometryHelpers.Setup.GetCoverOffsets(width, height);
+            int[] array = GeometryHelpers.Setup.GetMainBarOffsets(width, height);
             int num = width - array[0] * 2;
             double num2 = ((double)num) * 0.5;
             double num3 = (double)(top - height + array[1]);
@@ -511,7 +511,7 @@ namespace BeamModels
             {
                 return new List<BeamSegment>();
             }
-            int num = GeometryHelpers.Setup.YJ_BH + GeometryHelpers.Setup.GJ_ZJ_ZhuJin;
+            int num = GeometryHelpers.Setup.YJ_BH + GeometryHelpers.Setup.MainStepSize;
             int num2 = (num > 0) ? num : (num * 2);
             num2 = height - num2;
             int num3 = 0;
@@ -526,7 +526,7 @@ namespace BeamModels
                 num3 = (int)Math.Round((double)(num2 / twist.SL) - 0.85);
             }
             num2 /= num3 + 1;
-            int[] array = GeometryHelpers.Setup.GetCoverOffsets(width, height);
+            int[] array = GeometryHelpers.Setup.GetMainBarOffsets(width, height);
             int num4 = width - array[0] * 2;
             double y = (double)num4 * 0.5;
             double y2 = (double)(-(double)num4 * 0.5);

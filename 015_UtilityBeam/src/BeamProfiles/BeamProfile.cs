@@ -838,7 +838,7 @@ namespace BeamProfiles
         {
             // With state set and WM_IsPoKou on, the raw polylines are used. Otherwise the faces
             // are offset strips along OutlinePoints.
-            if (state && GeometryHelpers.UserSettings.WM_IsPoKou) return Polylines.Select(F => new UtilityBeam.Area3D(F)).ToList();
+            if (state && GeometryHelpers.UserSettings.IsPoKouEnabled) return Polylines.Select(F => new UtilityBeam.Area3D(F)).ToList();
 
             return BuildOffsetAreas(width,OutlinePoints);
         }
@@ -1020,7 +1020,7 @@ namespace BeamProfiles
         /// </summary>
         internal List<UtilityBeam.Area3D> BuildStraightAreas(int width)
         {
-            if (GeometryHelpers.UserSettings.WM_IsPoKou) return Polylines.Select(F => new UtilityBeam.Area3D(F)).ToList();
+            if (GeometryHelpers.UserSettings.IsPoKouEnabled) return Polylines.Select(F => new UtilityBeam.Area3D(F)).ToList();
 
             List<UtilityBeam.Area3D> rData = new List<UtilityBeam.Area3D>();
 

@@ -116,7 +116,7 @@ namespace BeamRebarDrafting {
                     if (res != null) {
                         List<RingJinView> existinglist = BeamDrawing2.CollectRingJins(editor);
                         if (existinglist != null && existinglist.Count > 0) {
-                            res[1] = GeometryHelpers.Setup.GJ_DJ_JianJu;
+                            res[1] = GeometryHelpers.Setup.RebarSpacing;
                             foreach (var r in existinglist) {
                                 Snow.RevokeModify revokeModify2 = new Snow.RevokeModify(r);
                                 // Each ring's undo entry is created before HitTestRange and added
@@ -227,7 +227,7 @@ namespace BeamRebarDrafting {
                     }
                     Snow.Entity entity = selection.Value;
                     BaseGangJinView baseRebar = (BaseGangJinView)entity;
-                    if (baseRebar.RebarType != BeamGangJinType.未知) {
+                    if (baseRebar.GetCategory() != BeamGangJinType.未知) {
                         List<Tuple<int, int, int, bool, bool>> wanggou_Params = new List<Tuple<int, int, int, bool, bool>>();
                         int checkSX = baseRebar.StartPoint.X, checkEX = baseRebar.EndPoint.X;
                         foreach (RidgeView rv in ridgeViews) {
@@ -583,7 +583,7 @@ namespace BeamRebarDrafting {
                     // The left piece ends the anchorage past the pillar start. For example, end
                     // 5000, pillar 2000–2500 and anchorage 450 give a trim of 2550 and an end at
                     // 2450.
-                    gangJin.TrimEnd(gangJin.EndPoint.X - start_end[0] - changdu);
+                    gangJin.TrimTail(gangJin.EndPoint.X - start_end[0] - changdu);
                     gangJin.RefreshSegments();
                     // Connection points are reapplied after the trim, and the cut end gets no end
                     // connectors.
@@ -605,7 +605,7 @@ namespace BeamRebarDrafting {
                     fushi.SetConnPointArray(fushi.joints);
                     // The right copy starts the anchorage before the pillar end, so the two pieces
                     // overlap inside the pillar.
-                    fushi.TrimStart(start_end[1] - fushi.StartPoint.X - changdu, true);
+                    fushi.TrimHead(start_end[1] - fushi.StartPoint.X - changdu, true);
                     fushi.StartConnectors = null;
                     // The right copy is lowered by two line widths so the overlapping pieces are
                     // not drawn on one line.
@@ -618,19 +618,19 @@ namespace BeamRebarDrafting {
                         // Left piece ends at BSX and the right copy starts at BEX. Only a plain
                         // split, where BSX equals BEX, lowers the copy, because the third-point
                         // case leaves a gap instead.
-                        gangJin.TrimEnd(gangJin.EndPoint.X - BSX);
+                        gangJin.TrimTail(gangJin.EndPoint.X - BSX);
                         gangJin.RefreshSegments();
                         gangJin.SetConnPointArray(gangJin.joints);
                         gangJin.EndConnectors = null;
                         int specIndex = -1;
                         fushi.GetSpecAt(BEX, ref specIndex);
-                        fushi.TrimStart(BEX - fushi.StartPoint.X, true);
+                        fushi.TrimHead(BEX - fushi.StartPoint.X, true);
                         fushi.StartConnectors = null;
                         if (BSX == BEX) fushi.Offset.Y -= fushi.LineWidth * 2;
                         fushi.SetConnPointArray(fushi.joints);
                         editor.AddEntity(fushi, true);
                         // The left piece is removed when nothing drawable is left after the trim.
-                        if (gangJin.Segments == null || gangJin.Segments.Length == 0 || gangJin.Segments[0].Length < 2) editor.Remove(gangJin);
+                        if (gangJin.bars == null || gangJin.bars.Length == 0 || gangJin.bars[0].Length < 2) editor.Remove(gangJin);
                     };
                     if (type == BeamGangJinType.上部筋) {
                         int[] wPoints = ridge.GetSpanRange();
@@ -646,13 +646,13 @@ namespace BeamRebarDrafting {
                             if (garvoriaAllCopy) {
                                 ChangGangJinView editorGangjin2 = (ChangGangJinView)gangJin.Copy();
                                 if (gangJin.EndPoint.X > wEX) {
-                                    editorGangjin2.TrimEnd(gangJin.EndPoint.X - wEX);
+                                    editorGangjin2.TrimTail(gangJin.EndPoint.X - wEX);
                                     editorGangjin2.RefreshSegments();
                                 }
                                 if (gangJin.StartPoint.X < wSX) {
                                     int lenM = -1;
                                     editorGangjin2.GetSpecAt(wSX, ref lenM);
-                                    editorGangjin2.TrimStart(wSX - editorGangjin2.StartPoint.X, true);
+                                    editorGangjin2.TrimHead(wSX - editorGangjin2.StartPoint.X, true);
                                 }
                                 editorGangjin2.StartConnectors = null;
                                 editorGangjin2.EndConnectors = null;
@@ -708,7 +708,7 @@ namespace BeamRebarDrafting {
                         left.JoinWith(right);
                         // The joined piece's slot in its owning view is cleared before it is
                         // removed.
-                        right.View.Segments[right.SegmentIndex] = null;
+                        right.View.bars[right.SegmentIndex] = null;
                         // A joined result shorter than 50 is removed as well.
                         if (left.points.Last().X - left.points[0].X < 50) editor.Remove(left);
                         editor.Remove(right);
@@ -798,7 +798,7 @@ namespace BeamRebarDrafting {
                         } else {
                             RingJinView gj = (RingJinView)F;
                             if (gj.Origin.Y > y) return false; //附加的上侧
-                            double sx1 = Math.Max(gj.RingData.GetStartX(), sx), ex1 = Math.Min(gj.RingData.EX, ex);
+                            double sx1 = Math.Max(gj.RingData.GetBaseOffset(), sx), ex1 = Math.Min(gj.RingData.TotalLength, ex);
                             if (ex1 < sx1) return false;
                             return true;
                         }
@@ -969,38 +969,38 @@ namespace BeamRebarDrafting {
                     // Offset per layer: 0 for 左腰筋, otherwise Pai times the top or bottom SuoJin.
                     // For example, Pai 2 with SuoJin 25 gives 50.
                     int l = type == BeamGangJinType.左腰筋 ? 0 : rebar.Pai
-                        * (type == BeamGangJinType.上部筋 ? GeometryHelpers.Setup.MJ_SuoJin : GeometryHelpers.Setup.DJ_SuoJin);
+                        * (type == BeamGangJinType.上部筋 ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
                     // The hook angle is 90 unless a bottom bar sits in a 非框架梁 or 外伸梁 pillar and
                     // the DJ_WG_L_135 setting is on.
                     int wg = 90;
                     if (type == BeamGangJinType.下部筋 &&
                         (pillar.PillarData.view.BeamType == BeamType.非框架梁 || pillar.PillarData.view.BeamType == BeamType.外伸梁)
-                        && GeometryHelpers.Setup.DJ_WG_L_135) wg = 135;
+                        && GeometryHelpers.Setup.BottomBar135Hook) wg = 135;
                     if (IsStart) {
                         // Hook text is the signed angle, "//", then the length. With a direction
                         // sign of -1, angle 90 and length 180 it reads "-90//180". Nothing is
                         // written when the length is 0 or less.
-                        if (five > 0) rebar.StartHook = (HookModel.GetDirectionSign(rebar.RebarType) * wg).ToString() + "//" + five.ToString();
+                        if (five > 0) rebar.StartHook = (HookModel.GetDirectionSign(rebar.GetCategory()) * wg).ToString() + "//" + five.ToString();
                         if (!hasHook) { //更正起点位置
                             // Trimming by this amount puts the start at the pillar start plus the
                             // cover from GetLaeBaoHu plus l. For example, start 900, pillar start
                             // 1000, cover 30 and l 50 trim 180, leaving the start at 1080. The bar
                             // is moved only when it had no hook.
                             int changdu = zz[0] - rebar.StartPoint.X
-                                + GeometryHelpers.Setup.GetLaeBaoHu(pillar.PillarData.Length, type)
+                                + GeometryHelpers.Setup.GetAnchorCoverLength(pillar.PillarData.Length, type)
                         + l;
-                            rebar.TrimStart(changdu, true);
+                            rebar.TrimHead(changdu, true);
                         }
                     }
                     else {
-                        if (five > 0) rebar.EndHook = (HookModel.GetDirectionSign(rebar.RebarType) * wg).ToString() + "//" + five.ToString();
+                        if (five > 0) rebar.EndHook = (HookModel.GetDirectionSign(rebar.GetCategory()) * wg).ToString() + "//" + five.ToString();
                         if (!hasHook) {    //更正终点位置
                             // Mirror of the start case: the end lands at the pillar end minus
                             // cover and l.
                             int changdu = rebar.EndPoint.X - zz[1]
-                                         + GeometryHelpers.Setup.GetLaeBaoHu(pillar.PillarData.Length, type)
+                                         + GeometryHelpers.Setup.GetAnchorCoverLength(pillar.PillarData.Length, type)
                         + l;
-                            rebar.TrimEnd(changdu);
+                            rebar.TrimTail(changdu);
                         }
                     }
                 }
@@ -1032,13 +1032,13 @@ namespace BeamRebarDrafting {
                         // anchorage 400 puts the start at 1100. The hook note is cleared because
                         // this path anchors straight.
                         changdu = zz[1] - rebar.StartPoint.X - changdu;
-                        rebar.TrimStart(changdu, true);
+                        rebar.TrimHead(changdu, true);
                     }
                     else {
                         rebar.EndHook = "";
                         // Mirror: the end lands at the pillar's near edge plus the anchorage.
                         changdu = rebar.EndPoint.X - zz[0] - changdu;
-                        rebar.TrimEnd(changdu);
+                        rebar.TrimTail(changdu);
                     }
                 }
                 editor.FinishRecord();
@@ -1149,13 +1149,13 @@ namespace BeamRebarDrafting {
                                            , beam.Width, beam.MaxHeight, pillar.PillarData.Length, garvoriaZ, sfbn, false);
                     else five = GeometryHelpers.RoundDoubledHalf(Exp.Eval(rz, false, "d", size.ZJ.ToInt32(), "lae", mj));
                     int l = type == BeamGangJinType.左腰筋 ? 0 : gangFuJ.View.Pai
-                    * (type == BeamGangJinType.上部筋 ? GeometryHelpers.Setup.MJ_SuoJin : GeometryHelpers.Setup.DJ_SuoJin);
+                    * (type == BeamGangJinType.上部筋 ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
                     if (IsStart) {
                         // Unlike the ChangGangJinView variant, the hook angle here is always 90.
-                        if (five > 0) gangFuJ.StartHook = (HookModel.GetDirectionSign(gangFuJ.View.RebarType) * 90).ToString() + "//" + five.ToString();
+                        if (five > 0) gangFuJ.StartHook = (HookModel.GetDirectionSign(gangFuJ.View.GetCategory()) * 90).ToString() + "//" + five.ToString();
                         if (!hasHook) { //更正起点位置
                             int changdu = zz[0] - gangFuJ.FirstPoint().X
-                                + GeometryHelpers.Setup.GetLaeBaoHu(pillar.PillarData.Length, type)
+                                + GeometryHelpers.Setup.GetAnchorCoverLength(pillar.PillarData.Length, type)
                         + l;
                             // Positive amounts trim the head. The start ends at pillar start plus
                             // cover plus the layer offset.
@@ -1163,10 +1163,10 @@ namespace BeamRebarDrafting {
                         }
                     }
                     else {
-                        if (five > 0) gangFuJ.EndHook = (HookModel.GetDirectionSign(gangFuJ.View.RebarType) * 90).ToString() + "//" + five.ToString();
+                        if (five > 0) gangFuJ.EndHook = (HookModel.GetDirectionSign(gangFuJ.View.GetCategory()) * 90).ToString() + "//" + five.ToString();
                         if (!hasHook) {    //更正终点位置
                             int changdu = gangFuJ.LastPoint().X - zz[1]
-                                         + GeometryHelpers.Setup.GetLaeBaoHu(pillar.PillarData.Length, type)
+                                         + GeometryHelpers.Setup.GetAnchorCoverLength(pillar.PillarData.Length, type)
                         + l;
                             GangJinPoint.TrimTailInPlace(ref gangFuJ.points, changdu);
                         }
@@ -1496,7 +1496,7 @@ namespace BeamRebarDrafting {
                 var youzuo = rebar.GetPositionZone(selection.Point);
                 if (youzuo == ToolWeiZhiEnum.中间) continue;
                 bool isStartX = (youzuo == ToolWeiZhiEnum.开始);
-                JB_ZJ spec = isStartX ? rebar.GetStartSpec() : rebar.GetEndSpec();
+                JB_ZJ spec = isStartX ? rebar.GetStartSpec() : rebar.GetSpec();
                 int ChongTu = 0;
                 if (oldJG == "") {
                     var fsType = rebar.GetRebarType();
@@ -1664,7 +1664,7 @@ namespace BeamRebarDrafting {
                 editor.AddRecord(new Snow.RevokeModify(rebar));
                 // TrimStart and TrimEnd take the same sign: positive shortens and negative
                 // lengthens.
-                if (isStartX) rebar.TrimStart(ChongTu, true); else rebar.TrimEnd(ChongTu);
+                if (isStartX) rebar.TrimHead(ChongTu, true); else rebar.TrimTail(ChongTu);
                 if (rebar.IsTooShort()) editor.Remove(rebar);
                 editor.FinishRecord();
             }
@@ -1783,22 +1783,22 @@ namespace BeamRebarDrafting {
                 RingJinStruct? existinSt = RingJinView.FindRingStruct(existinglist
                     , GeometryHelpers.RoundToTenth(selection.Point.X));
                 BeamKou beamKou = new BeamKou();
-                beamKou.RingSpec = (SL_JB_ZJ)GeometryHelpers.Setup.DJ_PeiZhi;
+                beamKou.RingSpec = (SL_JB_ZJ)GeometryHelpers.Setup.ConfigurationText;
                 // This command adds a dense hanger. EditRingSpacing adds a non-dense one for
                 // ridges.
                 beamKou.SetDense(true);
-                beamKou.SetCount(0);
+                beamKou.Tesuri = 0;
                 GuJinData Ring_Data = rdg.ridge.Ring;
                 // Spacing is the larger of JJ1 and JJ2 unless a ring at the pick X supplies its
                 // own spacing.
                 int HH = Math.Max(Ring_Data.JJ1, Ring_Data.JJ2);
                 if (existinSt.HasValue) HH = existinSt.Value.Spacing;
                 SL_JB_ZJ jbzj = GeometryHelpers.Setup.GetRingSpec(HH);
-                beamKou.SetCount(jbzj.SL);
+                beamKou.Tesuri = jbzj.SL;
                 beamKou.Spec = new JB_ZJ(jbzj.JB, jbzj.ZJ);
 
                 // The opening is 100 wider than the stored width, so 200 gives 300.
-                beamKou.Width = (ushort)(GeometryHelpers.Setup.Main_GarvoriaKouWidth + 100);
+                beamKou.Id = (ushort)(GeometryHelpers.Setup.Main_GarvoriaKouWidth + 100);
                 editor.StartRecord();
                 editor.AddRecord(new Snow.RevokeModify(rdg));
                 rdg.AddHanger(beamKou, selection.Point);
@@ -1834,14 +1834,14 @@ namespace BeamRebarDrafting {
                                                    , GeometryHelpers.RoundToTenth(selection.Point.X));
                     BeamKou beamKou = new BeamKou();
                     beamKou.SetDense(false);
-                    beamKou.SetCount(0);
+                    beamKou.Tesuri = 0;
                     GuJinData Ring_Data = ridgeView.ridge.Ring;
                     int HH = Math.Max(Ring_Data.JJ1, Ring_Data.JJ2);
                     if (existinSt.HasValue) HH = existinSt.Value.Spacing;
                     SL_JB_ZJ jbzj = GeometryHelpers.Setup.GetRingSpec(HH);
-                    beamKou.SetCount(jbzj.SL);
+                    beamKou.Tesuri = jbzj.SL;
                     beamKou.Spec = new JB_ZJ(jbzj.JB, jbzj.ZJ);
-                    beamKou.Width = (ushort)(GeometryHelpers.Setup.Main_GarvoriaKouWidth + 100);
+                    beamKou.Id = (ushort)(GeometryHelpers.Setup.Main_GarvoriaKouWidth + 100);
                     ridgeView.AddHanger(beamKou, selection.Point);
                     editor.FinishRecord();
                     continue;
@@ -1861,7 +1861,7 @@ namespace BeamRebarDrafting {
                         int n = conn.Value.Length;
                         dlist_AN = new int[3] {
                             GeometryHelpers.RoundToTenth(hitPoint.X - n * 0.5),
-                            GeometryHelpers.Setup.GJ_DJ_JianJu, n
+                            GeometryHelpers.Setup.RebarSpacing, n
                         };//起点偏移 间距 疏密部分长度
                     }
                 }
@@ -1874,10 +1874,10 @@ namespace BeamRebarDrafting {
                     BaseGangJinView neighbor = (BaseGangJinView)ss.Value;
                     dlist_AN = neighbor.GetOverlapRange(newadd);
                     if (dlist_AN == null) continue;
-                    dlist_AN[1] = GeometryHelpers.Setup.GJ_DJ_JianJu;
+                    dlist_AN[1] = GeometryHelpers.Setup.RebarSpacing;
                 }
                 // A range shorter than one spacing is skipped.
-                if (dlist_AN[2] < GeometryHelpers.Setup.GJ_DJ_JianJu)
+                if (dlist_AN[2] < GeometryHelpers.Setup.RebarSpacing)
                     continue;
 
                 Snow.RevokeModify rewriteRm = new Snow.RevokeModify(ring);
@@ -1928,7 +1928,7 @@ namespace BeamRebarDrafting {
                 if (source.Status != Snow.PromptStatus.OK) return;
                 sourceView = (BaseGangJinView)source.Value;
                 // A source of unknown type is refused and the prompt repeats.
-                if (sourceView.RebarType == BeamGangJinType.未知) continue;
+                if (sourceView.GetCategory() == BeamGangJinType.未知) continue;
                 break;
             }
             while (true) {
@@ -1936,7 +1936,7 @@ namespace BeamRebarDrafting {
                     F => (F is BaseGangJinView));
                 if (target.Status != Snow.PromptStatus.OK) return;
                 BaseGangJinView targetView = (BaseGangJinView)target.Value;
-                if (targetView.RebarType == BeamGangJinType.未知) continue;
+                if (targetView.GetCategory() == BeamGangJinType.未知) continue;
                 editor.StartRecord();
                 editor.AddRecord(new Snow.RevokeModify(targetView));
                 targetView.CopyFrom(sourceView);
@@ -2083,7 +2083,7 @@ namespace BeamRebarDrafting {
                 // Only modes 1 to 8 build a note. Mode 0 enters this block but matches no case and
                 // keeps the default text.
                 if (HookTextMode <= 8) {
-                    JB_ZJ size = isStartX ? gangJin.GetStartSpec() : gangJin.GetEndSpec();
+                    JB_ZJ size = isStartX ? gangJin.GetStartSpec() : gangJin.GetSpec();
                     Ridge ridgef = FindNearestRidge(ridgeViews.ToList(), gangJin.StartPoint.X, gangJin.EndPoint.X, isStartX);
                     BeamSize beam = ridgef != null ? ridgef.JieMian : new BeamSize();
                     // Top bars get no prefix and all others get "1".
@@ -2122,7 +2122,7 @@ namespace BeamRebarDrafting {
                                 if (beam.Height2 != 0)
                                     weiHeight = Math.Min(beam.Height1, beam.Height2);
                                 if (weiHeight > 800) gjLJ = 60;
-                                CRH_cr = GeometryHelpers.Setup.XTL(weiHeight, gjLJ);
+                                CRH_cr = GeometryHelpers.Setup.ComputeSpan(weiHeight, gjLJ);
                             }
                             hookStr = string.Format(mohu + gjLJ + ";a=200;r=();c=80;code=r", CRH_cr);
                             break;
@@ -2132,7 +2132,7 @@ namespace BeamRebarDrafting {
                                 if (beam.Height2 != 0) weiHeight = Math.Min(beam.Height1,
                                     beam.Height2);
                                 if (weiHeight > 800) gjLJ = 60;
-                                XTLw = GeometryHelpers.Setup.XTL(weiHeight, gjLJ);
+                                XTLw = GeometryHelpers.Setup.ComputeSpan(weiHeight, gjLJ);
                             }
                             hookStr = mohu + gjLJ + ";* 0.5代;d=r="
                                 + gjLJ + ";a=200;code=r,;* 0.5代;d=r-" + GeometryHelpers.Setup.MJ_0_Height_Bottom;
@@ -2148,10 +2148,10 @@ namespace BeamRebarDrafting {
                                 if (weiHeight > 800) gjLJ = 60;
                                 // Other bars use XTL of the height less the layer offset. For
                                 // example, Pai 2 with SuoJin 25 subtracts 50.
-                                shenR4 = GeometryHelpers.Setup.XTL(weiHeight, gjLJ, true)
+                                shenR4 = GeometryHelpers.Setup.ComputeSpan(weiHeight, gjLJ, true)
                                     - gangJin.Pai
                                     * (type == BeamGangJinType.上部筋 ?
-                                    GeometryHelpers.Setup.MJ_SuoJin : GeometryHelpers.Setup.DJ_SuoJin);
+                                    GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
                             }
                             hookStr = mohu + ";a=0.4i;* 0.5代;code=r,a=;代;code=r-" + GeometryHelpers.Setup.MJ_0_Height_Bottom;
                             hookStr = string.Format(hookStr, shenR4);
@@ -2164,10 +2164,10 @@ namespace BeamRebarDrafting {
                             else {
                                 if (beam.Height2 != 0) weiHeight = Math.Min(beam.Height1, beam.Height2);
                                 if (weiHeight > 800) gjLJ = 60;
-                                shenR5 = GeometryHelpers.Setup.XTL(weiHeight, gjLJ, true)
+                                shenR5 = GeometryHelpers.Setup.ComputeSpan(weiHeight, gjLJ, true)
                                     - gangJin.Pai
                                     * (type == BeamGangJinType.上部筋 ?
-                                    GeometryHelpers.Setup.MJ_SuoJin : GeometryHelpers.Setup.DJ_SuoJin);
+                                    GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
                             }
                             hookStr = mohu + ";a=0.4i;* 0.5代;code=r,a=;代;code=r" + GeometryHelpers.Setup.MJ_0_Height_Bottom;
                             hookStr = string.Format(hookStr, shenR5);
@@ -2180,10 +2180,10 @@ namespace BeamRebarDrafting {
                             else {
                                 if (beam.Height2 != 0) weiHeight = Math.Min(beam.Height1, beam.Height2);
                                 if (weiHeight > 800) gjLJ = 60;
-                                shenR6 = GeometryHelpers.Setup.XTL(weiHeight, gjLJ, true)
+                                shenR6 = GeometryHelpers.Setup.ComputeSpan(weiHeight, gjLJ, true)
                                     - gangJin.Pai
                                     * (type == BeamGangJinType.上部筋 ?
-                                    GeometryHelpers.Setup.MJ_SuoJin : GeometryHelpers.Setup.DJ_SuoJin);
+                                    GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
                             }
                             hookStr = mohu + ";1/3;96;code=r,a=" + GeometryHelpers.Setup.MJ_0_Height_Bottom + ";代;code=r";
                             hookStr = string.Format(hookStr, shenR6, shenR6 - 70);
@@ -2194,10 +2194,10 @@ namespace BeamRebarDrafting {
                             else {
                                 if (beam.Height2 != 0) weiHeight = Math.Min(beam.Height1, beam.Height2);
                                 if (weiHeight > 800) gjLJ = 60;
-                                shenR7 = GeometryHelpers.Setup.XTL(weiHeight, gjLJ, true)
+                                shenR7 = GeometryHelpers.Setup.ComputeSpan(weiHeight, gjLJ, true)
                                     - gangJin.Pai
                                     * (type == BeamGangJinType.上部筋 ?
-                                    GeometryHelpers.Setup.MJ_SuoJin : GeometryHelpers.Setup.DJ_SuoJin);
+                                    GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
                             }
                             hookStr = mohu + ";0.25a;7.5d;39d+175d;* 0.5代;code=r,a=;代;code=r-" + GeometryHelpers.Setup.MJ_0_Height_Bottom +
                              ";min{{39d,300}}+max{{cm,175}}+,300}};";
@@ -2211,15 +2211,15 @@ namespace BeamRebarDrafting {
                             else {
                                 if (beam.Height2 != 0) weiHeight = Math.Min(beam.Height1, beam.Height2);
                                 if (weiHeight > 800) gjLJ = 60;
-                                jiA3 = GeometryHelpers.Setup.XTL(weiHeight, gjLJ, true)
+                                jiA3 = GeometryHelpers.Setup.ComputeSpan(weiHeight, gjLJ, true)
                                     - gangJin.Pai
                                     * (type == BeamGangJinType.上部筋 ?
-                                    GeometryHelpers.Setup.MJ_SuoJin : GeometryHelpers.Setup.DJ_SuoJin);
+                                    GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
                             }
                             hookStr = mohu + "15d+10d+" + GeometryHelpers.Setup.MJ_0_Height_Bottom + "锚入"
                                 + gjLJ + ";"
                                 + gjLJ + ";250a心高拉筋";
-                            int xgLJ = GeometryHelpers.Setup.XTL(jiA3, gjLJ);
+                            int xgLJ = GeometryHelpers.Setup.ComputeSpan(jiA3, gjLJ);
                             hookStr = string.Format(hookStr, jiA3, xgLJ
                                 , 20 * size.ZJ.ToInt32());
                             break;
@@ -2275,7 +2275,7 @@ namespace BeamRebarDrafting {
                 editor.StartRecord();
                 editor.AddRecord(new Snow.RevokeModify(gangJin));
                 if (HookTextMode <= 8) {
-                    JB_ZJ size = isStartX ? gangJin.GetStartSpec() : gangJin.GetEndSpec();
+                    JB_ZJ size = isStartX ? gangJin.GetStartSpec() : gangJin.GetSpec();
                     Ridge ridgef = FindNearestRidge(ridgeViews.ToList(), gangJin.StartPoint.X, gangJin.EndPoint.X, isStartX);
                     BeamSize beam = ridgef != null ? ridgef.JieMian : new BeamSize();
                     string mohu = type == BeamGangJinType.上部筋 ? "" : "1";
@@ -2308,7 +2308,7 @@ namespace BeamRebarDrafting {
                                 if (beam.Height2 != 0)
                                     weiHeight = Math.Min(beam.Height1, beam.Height2);
                                 if (weiHeight > 800) gjLJ = 60;
-                                CRH_cr = GeometryHelpers.Setup.XTL(weiHeight, gjLJ);
+                                CRH_cr = GeometryHelpers.Setup.ComputeSpan(weiHeight, gjLJ);
                             }
                             hookStr = string.Format(mohu + gjLJ + ";a=200;r=();c=80;code=r", CRH_cr);
                             break;
@@ -2318,7 +2318,7 @@ namespace BeamRebarDrafting {
                                 if (beam.Height2 != 0) weiHeight = Math.Min(beam.Height1,
                                     beam.Height2);
                                 if (weiHeight > 800) gjLJ = 60;
-                                XTLw = GeometryHelpers.Setup.XTL(weiHeight, gjLJ);
+                                XTLw = GeometryHelpers.Setup.ComputeSpan(weiHeight, gjLJ);
                             }
                             // Verbatim strings here keep the doubled backslashes in the note text.
                             hookStr = mohu + gjLJ + @";*\\0.5代;d=r="
@@ -2331,10 +2331,10 @@ namespace BeamRebarDrafting {
                             else {
                                 if (beam.Height2 != 0) weiHeight = Math.Min(beam.Height1, beam.Height2);
                                 if (weiHeight > 800) gjLJ = 60;
-                                shenR4 = GeometryHelpers.Setup.XTL(weiHeight, gjLJ, true)
+                                shenR4 = GeometryHelpers.Setup.ComputeSpan(weiHeight, gjLJ, true)
                                     - gangJin.Pai
                                     * (type == BeamGangJinType.上部筋 ?
-                                    GeometryHelpers.Setup.MJ_SuoJin : GeometryHelpers.Setup.DJ_SuoJin);
+                                    GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
                             }
                             hookStr = mohu + @";0.4i;*\\0.5代;code=r,a=;代;code=r-" + GeometryHelpers.Setup.MJ_0_Height_Bottom;
                             hookStr = string.Format(hookStr, shenR4);
@@ -2347,10 +2347,10 @@ namespace BeamRebarDrafting {
                             else {
                                 if (beam.Height2 != 0) weiHeight = Math.Min(beam.Height1, beam.Height2);
                                 if (weiHeight > 800) gjLJ = 60;
-                                shenR5 = GeometryHelpers.Setup.XTL(weiHeight, gjLJ, true)
+                                shenR5 = GeometryHelpers.Setup.ComputeSpan(weiHeight, gjLJ, true)
                                     - gangJin.Pai
                                     * (type == BeamGangJinType.上部筋 ?
-                                    GeometryHelpers.Setup.MJ_SuoJin : GeometryHelpers.Setup.DJ_SuoJin);
+                                    GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
                             }
                             hookStr = mohu + @";0.4i;*\\0.5代;code=a,;代;code=r" + GeometryHelpers.Setup.MJ_0_Height_Bottom;
                             hookStr = string.Format(hookStr, shenR5);
@@ -2363,10 +2363,10 @@ namespace BeamRebarDrafting {
                             else {
                                 if (beam.Height2 != 0) weiHeight = Math.Min(beam.Height1, beam.Height2);
                                 if (weiHeight > 800) gjLJ = 60;
-                                shenR6 = GeometryHelpers.Setup.XTL(weiHeight, gjLJ, true)
+                                shenR6 = GeometryHelpers.Setup.ComputeSpan(weiHeight, gjLJ, true)
                                     - gangJin.Pai
                                     * (type == BeamGangJinType.上部筋 ?
-                                    GeometryHelpers.Setup.MJ_SuoJin : GeometryHelpers.Setup.DJ_SuoJin);
+                                    GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
                             }
                             hookStr = mohu + @";1/3;96;code=r,a=" + GeometryHelpers.Setup.MJ_0_Height_Bottom + ";代;code=r";
                             hookStr = string.Format(hookStr, shenR6, shenR6 - 70);
@@ -2377,10 +2377,10 @@ namespace BeamRebarDrafting {
                             else {
                                 if (beam.Height2 != 0) weiHeight = Math.Min(beam.Height1, beam.Height2);
                                 if (weiHeight > 800) gjLJ = 60;
-                                shenR7 = GeometryHelpers.Setup.XTL(weiHeight, gjLJ, true)
+                                shenR7 = GeometryHelpers.Setup.ComputeSpan(weiHeight, gjLJ, true)
                                     - gangJin.Pai
                                     * (type == BeamGangJinType.上部筋 ?
-                                    GeometryHelpers.Setup.MJ_SuoJin : GeometryHelpers.Setup.DJ_SuoJin);
+                                    GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
                             }
                             hookStr = mohu + @";0.25a;7.5d;39d+175d;*\\0.5代;code=r,a=;代;code=r-" + GeometryHelpers.Setup.MJ_0_Height_Bottom +
                              ";min{{39d,300}}+max{{cm,175}}+,300}};";
@@ -2392,15 +2392,15 @@ namespace BeamRebarDrafting {
                             else {
                                 if (beam.Height2 != 0) weiHeight = Math.Min(beam.Height1, beam.Height2);
                                 if (weiHeight > 800) gjLJ = 60;
-                                jiA3 = GeometryHelpers.Setup.XTL(weiHeight, gjLJ, true)
+                                jiA3 = GeometryHelpers.Setup.ComputeSpan(weiHeight, gjLJ, true)
                                     - gangJin.Pai
                                     * (type == BeamGangJinType.上部筋 ?
-                                    GeometryHelpers.Setup.MJ_SuoJin : GeometryHelpers.Setup.DJ_SuoJin);
+                                    GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
                             }
                             hookStr = mohu + "15d+10d+" + GeometryHelpers.Setup.MJ_0_Height_Bottom + @"锚入"
                                 + gjLJ + ";"
                                 + gjLJ + @";Max(Max(s/2-10d,75+d),50)";
-                            int xgLJ = GeometryHelpers.Setup.XTL(jiA3, gjLJ);
+                            int xgLJ = GeometryHelpers.Setup.ComputeSpan(jiA3, gjLJ);
                             hookStr = string.Format(hookStr, jiA3, xgLJ
                                 , 20 * size.ZJ.ToInt32());
                             break;

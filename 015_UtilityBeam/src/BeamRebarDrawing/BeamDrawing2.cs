@@ -1469,7 +1469,7 @@ namespace BeamRebarDrawing
 			if (collection.Count > 1)
             {
 				collection = (from F in collection
-				orderby F.beamFocus.i5ctwTonOl()
+				orderby F.beamFocus.GetSortKey()
 				select F).ToList<RooGarvoria>();
             }
 			tempGarvoria.AddRange(collection);

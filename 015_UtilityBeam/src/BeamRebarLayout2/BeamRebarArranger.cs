@@ -126,7 +126,7 @@ namespace BeamRebarLayout2
 
 		private void AddToBarGroup(ChangGangJinView View)
 		{
-			BeamGangJinType bGangJinType = View.GetBarType();
+			BeamGangJinType bGangJinType = View.GetCategory();
 			bool isOther = bGangJinType == BeamGangJinType.未知 || bGangJinType == BeamGangJinType.垂直加腋筋 || View.IsCopyOrZiYouHua() || bGangJinType == BeamGangJinType.左腰筋;
 			if (!isOther)
 			{
@@ -138,7 +138,7 @@ namespace BeamRebarLayout2
 						{
 							// A bar joins the first group with any aligned member. Groups are
 							// never merged, so the result depends on entity order.
-							if (Top.IsAlignedWith(View, GeometryHelpers.Setup.MJ_SuoJin))
+							if (Top.IsAlignedWith(View, GeometryHelpers.Setup.ContractionAllowance))
 							{
 								current.Add(View);
 								return;
@@ -161,7 +161,7 @@ namespace BeamRebarLayout2
 					{
 						foreach (ChangGangJinView Bottom in current2)
 						{
-							if (Bottom.IsAlignedWith(View, GeometryHelpers.Setup.DJ_SuoJin))
+							if (Bottom.IsAlignedWith(View, GeometryHelpers.Setup.ZoomStep))
 							{
 								current2.Add(View);
 								return;

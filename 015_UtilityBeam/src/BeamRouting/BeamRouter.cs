@@ -1,4 +1,5 @@
 using System;
+using Segment = SegmentModel.Segment;
 using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;

@@ -510,7 +510,7 @@ internal class BeamCommands {
 			// caller sees the next values.
 			consts[5] = (int.Parse(consts[5]) + int.Parse(consts[4])).ToString();
 			Grand.Overt.SetProperty(textbox [0].Tag, "梁楼层编号 ", consts[5]);
-            BeamSettings.GeometryHelpers.Setup.From_LDZBH_QSBH = int.Parse(consts[5]);
+            BeamSettings.GeometryHelpers.Setup.FromColumnBarStartNo = int.Parse(consts[5]);
             BeamSettings.GeometryHelpers.Setup.Save();
 
             // The automatic counter always advances by one.

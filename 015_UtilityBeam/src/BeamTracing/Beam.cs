@@ -63,7 +63,7 @@ namespace BeamTracing
         internal int GetLabelRank() {
             // 9 is the rank used when the beam has no anchor.
             if (Anchor == null) return 9;
-            else return Anchor.vcC44TpaYrr();
+            else return Anchor.GetPrefixRank();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -74,7 +74,7 @@ namespace BeamTracing
             else
             {
                 int code = 900;
-                string text = Anchor.BmY445L9OjR.ToUpper();
+                string text = Anchor.Name.ToUpper();
                 text = System.Text.RegularExpressions.Regex.Replace(text, @"^\d+(\.|-|/)?", "");
                 text = text.Replace("--", "").Replace("same as", "");
                 text = text.Replace("THE SAME AS", "").Replace(" SAME", "");
@@ -108,7 +108,7 @@ namespace BeamTracing
             if (Anchor == null) return 10000;
             else
             {
-                string text = Anchor.BmY445L9OjR.ToUpper();
+                string text = Anchor.Name.ToUpper();
                 text = System.Text.RegularExpressions.Regex.Replace(text, @"^(\s)*\d+(\s)*(\.|-)*(\s)*", "");
                 text = text.Replace("SAME(A)", "");
                 // This takes the run of characters up to the first letter or line break. For
@@ -128,7 +128,7 @@ namespace BeamTracing
                 int digits = 900;
                 // This reads the leading digits of the raw text, without ToUpper or stripping. For
                 // example, "12B" gives 12.
-                string text = System.Text.RegularExpressions.Regex.Match(Anchor.BmY445L9OjR, @"^\d+").Value;
+                string text = System.Text.RegularExpressions.Regex.Match(Anchor.Name, @"^\d+").Value;
                 if (text.Length > 0) digits = int.Parse(text);
                 return digits;
             }
@@ -225,7 +225,7 @@ namespace BeamTracing
             // Only the first text that matches is taken, and it is removed from the caller's list.
             // A text therefore anchors at most one beam, and the order of the beams decides which
             // one gets it.
-            for (int i = 0; i < texts.Count; i++) if (texts[i].BHo44a0StP8(this))
+            for (int i = 0; i < texts.Count; i++) if (texts[i].AttachToBeam(this))
                 {
                     Anchor = texts[i];
                     texts.RemoveAt(i);

@@ -114,7 +114,7 @@ namespace CadDimensionTools {
                     return;
                 } else {
                     // CAD is maximised when it was minimised, and always when SQ_ZXH is off.
-                    if (cad.WindowState == AcWindowState.acMin || !BeamSettings.GeometryHelpers.Setup.SQ_ZXH)
+                    if (cad.WindowState == AcWindowState.acMin || !BeamSettings.GeometryHelpers.Setup.ZxhEnabled)
                         cad.WindowState = AcWindowState.acMax;
                     if (cad.ActiveDocument == null) return;
                     if (cad.ActiveDocument.Utility == null) return;
@@ -133,7 +133,7 @@ namespace CadDimensionTools {
             if (cad == null) return;
             // With SQ_ZXH off, CAD is minimised again before the beam form opens, undoing the
             // maximise done by ConnectCad.
-            if (!BeamSettings.GeometryHelpers.Setup.SQ_ZXH) cad.WindowState = AcWindowState.acMin;
+            if (!BeamSettings.GeometryHelpers.Setup.ZxhEnabled) cad.WindowState = AcWindowState.acMin;
             CadPickCommands.ApplyPicks();
         }
 
@@ -193,7 +193,7 @@ namespace CadDimensionTools {
         /// only for a non-empty AutoCAD selection.
         /// </summary>
         internal static bool PickEntitiesForType(UtilityBeam.ShiQuType a) {
-            if (BeamSettings.GeometryHelpers.Setup.SQ_KQYY) CadPickCommands.PlayPrompt(a.GetDescription());
+            if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled) CadPickCommands.PlayPrompt(a.GetDescription());
             ConnectCad();
             if (CadPickCommands.acadUtility == null) {
                 if (isAcadMode) return false;
@@ -213,7 +213,7 @@ namespace CadDimensionTools {
         }
         internal static bool PickPolylinePoints() {
             UtilityBeam.ShiQuType a = UtilityBeam.ShiQuType.量取尺寸;
-            if (BeamSettings.GeometryHelpers.Setup.SQ_KQYY) CadPickCommands.PlayPrompt(a.GetDescription());
+            if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled) CadPickCommands.PlayPrompt(a.GetDescription());
             ConnectCad();
             if (CadPickCommands.acadUtility == null) {
                 if (isAcadMode) return false;
@@ -240,7 +240,7 @@ namespace CadDimensionTools {
         }
 
         internal static bool PickLabeledPoints(UtilityBeam.ShiQuType a) {
-            if (BeamSettings.GeometryHelpers.Setup.SQ_KQYY) CadPickCommands.PlayPrompt(a.GetDescription());
+            if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled) CadPickCommands.PlayPrompt(a.GetDescription());
             ConnectCad();
             if (CadPickCommands.acadUtility == null) {
                 if (isAcadMode) return false;
@@ -432,23 +432,23 @@ namespace CadDimensionTools {
             switch (CadPickCommands.currentType) {
                 case UtilityBeam.ShiQuType.量取尺寸:
                     if (CadPickCommands.pickState == 1) CadPickCommands.currentType = UtilityBeam.ShiQuType.支座原位;
-                    if (!BeamSettings.GeometryHelpers.Setup.SQ_ZZYW) skipSelect = true;
+                    if (!BeamSettings.GeometryHelpers.Setup.ZzywEnabled) skipSelect = true;
                     break;
                 case UtilityBeam.ShiQuType.支座原位:
                     if (CadPickCommands.pickState == 1) CadPickCommands.currentType = UtilityBeam.ShiQuType.下部原位;
-                    if (!BeamSettings.GeometryHelpers.Setup.SQ_XBYW) skipSelect = true;
+                    if (!BeamSettings.GeometryHelpers.Setup.XbywEnabled) skipSelect = true;
                     break;
                 case UtilityBeam.ShiQuType.下部原位:
                     if (CadPickCommands.pickState == 1) CadPickCommands.currentType = UtilityBeam.ShiQuType.上中原位;
-                    if (!BeamSettings.GeometryHelpers.Setup.SQ_SZYW) skipSelect = true;
+                    if (!BeamSettings.GeometryHelpers.Setup.SzywEnabled) skipSelect = true;
                     break;
                 case UtilityBeam.ShiQuType.吊筋位置:
                     if (CadPickCommands.pickState == 1) CadPickCommands.currentType = UtilityBeam.ShiQuType.吊筋标注;
-                    if (!BeamSettings.GeometryHelpers.Setup.SQ_DJBZ) skipSelect = true;
+                    if (!BeamSettings.GeometryHelpers.Setup.DjbzEnabled) skipSelect = true;
                     break;
             }
             if (!skipSelect) {
-                if (CadPickCommands.pickState == 1 && CadPickCommands.currentType != UtilityBeam.ShiQuType.集中标注 && BeamSettings.GeometryHelpers.Setup.SQ_KQYY)
+                if (CadPickCommands.pickState == 1 && CadPickCommands.currentType != UtilityBeam.ShiQuType.集中标注 && BeamSettings.GeometryHelpers.Setup.KqyyEnabled)
                     CadPickCommands.PlayPrompt(CadPickCommands.currentType.GetDescription());
 
                 Snow.PromptEntitySResult ptEs = a.SelectEntityS(CadPickCommands.currentType.GetDescription(), F => F is IText);
@@ -495,8 +495,8 @@ namespace CadDimensionTools {
             // In the chain the measure step runs only when SQ_ChiCun is set. A single measure pick
             // always asks for points.
             if (CadPickCommands.pickState != 1 //三个同时选择
-                || BeamSettings.GeometryHelpers.Setup.SQ_ChiCun) {
-                if (CadPickCommands.pickState == 1 && BeamSettings.GeometryHelpers.Setup.SQ_KQYY)
+                || BeamSettings.GeometryHelpers.Setup.SizeCheck) {
+                if (CadPickCommands.pickState == 1 && BeamSettings.GeometryHelpers.Setup.KqyyEnabled)
                     CadPickCommands.PlayPrompt(CadPickCommands.currentType.GetDescription());
                 List<Grand.Point3d> li = new List<Grand.Point3d>();
                 while (true)//右键取消
@@ -531,8 +531,8 @@ namespace CadDimensionTools {
         private static void PickHangerPoints(Snow.Editor a) {
             CadPickCommands.currentType = UtilityBeam.ShiQuType.吊筋位置;
             if (CadPickCommands.pickState != 1 //三个同时选择
-                || BeamSettings.GeometryHelpers.Setup.SQ_DJWZ) {
-                if (CadPickCommands.pickState == 1 && BeamSettings.GeometryHelpers.Setup.SQ_KQYY)
+                || BeamSettings.GeometryHelpers.Setup.DjwzEnabled) {
+                if (CadPickCommands.pickState == 1 && BeamSettings.GeometryHelpers.Setup.KqyyEnabled)
                     CadPickCommands.PlayPrompt(CadPickCommands.currentType.GetDescription());
                 // li and ssEntitys stay index-aligned, with null where no text point or no text
                 // was picked.
@@ -695,7 +695,7 @@ namespace CadDimensionTools {
                     // without showing the dialog.
                     if (qq.ObjectName != "AcDbText") return;
                     var rr = new TextSnapping.TextSegment(Grand.JB.Replace(qq.TextString));
-                    if (!string.IsNullOrEmpty(rr.BmY445L9OjR)) {
+                    if (!string.IsNullOrEmpty(rr.Name)) {
                         anli.Add(rr);
                         rr.Height = qq.Height;
                         rr.Angle = qq.Angle;
@@ -990,7 +990,7 @@ namespace CadDimensionTools {
             if (CadPickCommands.currentType == UtilityBeam.ShiQuType.拾取标高) {
                 if (a == null) CadPickCommands.PickElevationInCad(); else CadPickCommands.PickElevationInEditor((Snow.Editor)a);
             } else {
-                if (BeamSettings.GeometryHelpers.Setup.SQ_KQYY) CadPickCommands.PlayPrompt(CadPickCommands.currentType.GetDescription());
+                if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled) CadPickCommands.PlayPrompt(CadPickCommands.currentType.GetDescription());
                 if (jbbb) {
                     if (a == null) CadPickCommands.PickCentralTextInCad(); else CadPickCommands.PickCentralTextInEditor((Snow.Editor)a);
                 } else {
@@ -1000,7 +1000,7 @@ namespace CadDimensionTools {
         }
 
         private static void PickCentralTextInCad() {
-            if (BeamSettings.GeometryHelpers.Setup.SQ_KQYY
+            if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled
                        && CadPickCommands.currentType == UtilityBeam.ShiQuType.集中标注) CadPickCommands.PlayPrompt(CadPickCommands.currentType.GetDescription());
             var ss = CadPickCommands.acadUtility.SelectEntityS(selectionFilter);
             if (ss.Count > 0) {
@@ -1011,7 +1011,7 @@ namespace CadDimensionTools {
         }
 
         private static void PickElevationInCad() {
-            if (BeamSettings.GeometryHelpers.Setup.SQ_KQYY) CadPickCommands.PlayPrompt("轴线1");
+            if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled) CadPickCommands.PlayPrompt("轴线1");
             var cad = CadPickCommands.acadUtility.SelectEntityS(selectionFilter);
             if (cad.Count != 1) return;
 
@@ -1021,15 +1021,15 @@ namespace CadDimensionTools {
             var tupTS = new List<Tuple<Grand.Point2d, Grand.CAD.AcadEntity>>();
             tupTS.Add(new Tuple<Grand.Point2d, Grand.CAD.AcadEntity>(new Grand.Point2d(), cad[0]));
             for (int i = 0; i < 2; i++) {
-                if (BeamSettings.GeometryHelpers.Setup.SQ_KQYY) CadPickCommands.PlayPrompt("标注位置");
+                if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled) CadPickCommands.PlayPrompt("标注位置");
                 var ld = CadPickCommands.acadUtility.GetPoint("指取2个点为当前比例标注位置");
                 if (!ld.HasValue) break;
-                if (BeamSettings.GeometryHelpers.Setup.SQ_KQYY) CadPickCommands.PlayPrompt("轴线2");
+                if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled) CadPickCommands.PlayPrompt("轴线2");
                 cad = CadPickCommands.acadUtility.SelectEntityS(selectionFilter);
                 tupTS.Add(new Tuple<Grand.Point2d, Grand.CAD.AcadEntity>(ld.Value.To2d(), cad == null ? null : cad[0]));
             }
             if (tupTS.Count == 0) return;
-            if (BeamSettings.GeometryHelpers.Setup.SQ_KQYY) CadPickCommands.PlayPrompt("轴线3");
+            if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled) CadPickCommands.PlayPrompt("轴线3");
             cad = CadPickCommands.acadUtility.SelectEntityS(selectionFilter);
             if (cad.Count != 1) return;
             tupTS.Add(new Tuple<Grand.Point2d, Grand.CAD.AcadEntity>(new Grand.Point2d(), cad[0]));
@@ -1065,7 +1065,7 @@ namespace CadDimensionTools {
         }
 
         private static void PickCentralTextInEditor(Snow.Editor a) {
-            if (BeamSettings.GeometryHelpers.Setup.SQ_KQYY && CadPickCommands.currentType == UtilityBeam.ShiQuType.集中标注)
+            if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled && CadPickCommands.currentType == UtilityBeam.ShiQuType.集中标注)
                 CadPickCommands.PlayPrompt(CadPickCommands.currentType.GetDescription());
             Snow.PromptEntitySResult ptEs = a.SelectEntityS(CadPickCommands.currentType.GetDescription(), F => F is IText);
             if (ptEs.Status == Snow.PromptStatus.OK) {
@@ -1094,22 +1094,22 @@ namespace CadDimensionTools {
         }
 
         private static void PickElevationInEditor(Snow.Editor a) {
-            if (BeamSettings.GeometryHelpers.Setup.SQ_KQYY) CadPickCommands.PlayPrompt("标高位置");
+            if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled) CadPickCommands.PlayPrompt("标高位置");
 
             Snow.PromptEntityResult ptEs = a.SelectEntity("拾取标高标注,限定标高位置", F => F is IText);
             if (ptEs.Status != Snow.PromptStatus.OK) return;
             var tps = new List<Tuple<Grand.Point2d, Snow.Entity>>();
             tps.Add(new Tuple<Grand.Point2d, Snow.Entity>(new Grand.Point2d(), ptEs.Value));
             for (int i = 0; i < 2; i++) {
-                if (BeamSettings.GeometryHelpers.Setup.SQ_KQYY) CadPickCommands.PlayPrompt("标高文字");
+                if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled) CadPickCommands.PlayPrompt("标高文字");
                 var pp = a.GetPoint("首先拾取标高,再拾取标高位置");
                 if (pp.Status != Snow.PromptStatus.OK) break;
-                if (BeamSettings.GeometryHelpers.Setup.SQ_KQYY) CadPickCommands.PlayPrompt("标高图块");
+                if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled) CadPickCommands.PlayPrompt("标高图块");
                 ptEs = a.SelectEntity("首先拾取标高,再拾取标高图块", F => F is IText);
                 tps.Add(new Tuple<Grand.Point2d, Snow.Entity>(pp.Value.To2d(), ptEs.Status == Snow.PromptStatus.OK ? ptEs.Value : null));
             }
             if (tps.Count == 0) return;
-            if (BeamSettings.GeometryHelpers.Setup.SQ_KQYY) CadPickCommands.PlayPrompt("默认标高");
+            if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled) CadPickCommands.PlayPrompt("默认标高");
             ptEs = a.SelectEntity("首先拾取标高,再拾取标高图块", F => F is IText);
             if (ptEs.Status != Snow.PromptStatus.OK) return;
             tps.Add(new Tuple<Grand.Point2d, Snow.Entity>(new Grand.Point2d(), ptEs.Value));

@@ -177,8 +177,8 @@ namespace LineMerging
                 for (int n = 0; n < LNames.Count; n++)
                 {
                     var pNames = LNames[n];
-                    SegmentModel.Segment line = pNames.jis44jgbeq5 ? pNames.fVy448febqq[0] : pNames.fVy448febqq.Last();
-                    var box = BeamSettings.GeometryHelpers.Inflate(new Bound2d(pNames.jis44jgbeq5 ? line.GetStart() : line.GetEnd()), maxSpacing);
+                    SegmentModel.Segment line = pNames.LeaderAtStart ? pNames.LeaderSegments[0] : pNames.LeaderSegments.Last();
+                    var box = BeamSettings.GeometryHelpers.Inflate(new Bound2d(pNames.LeaderAtStart ? line.GetStart() : line.GetEnd()), maxSpacing);
                     List<BeamTracing.Beam> candidates = Segments.Where(F => F.Anchor == null && BeamSettings.GeometryHelpers.BoundsOverlap(F.GetBounds(), box, 5)).ToList();
                     if (candidates.Count == 0)
                         continue;
@@ -213,7 +213,7 @@ namespace LineMerging
                 chain.Add(beam);
                 // Puts the pieces in order along this beam's direction, so neighbours in the list
                 // are neighbours on the drawing.
-                chain = chain.OrderBy(F => (F.HMRixs9ukE() - beam.GetStart()) * beam.Direction).ToList();
+                chain = chain.OrderBy(F => (F.GetMiddle() - beam.GetStart()) * beam.Direction).ToList();
                 for (int n = 0; n < chain.Count - 1; n++)
                     if (chain[n].HasAnyEndTouched() && !chain[n].HasAnyEndBlocked() && !chain[n + 1].HasAnyEndTouched() && chain[n + 1].HasAnyEndBlocked())
                     {
@@ -257,7 +257,7 @@ namespace LineMerging
             // With fewer than two beams there is nothing to sort.
             if (Segments.Count < 2) return;
             var first = Segments[0];
-            var bpoint = first.HMRixs9ukE();
+            var bpoint = first.GetMiddle();
             Segments.Sort((x, y) => ((x.GetStart() - bpoint) * first.Direction).CompareTo((y.GetStart() - bpoint) * first.Direction));
         }
         internal Bound2d GetBounds(double margin = 0)

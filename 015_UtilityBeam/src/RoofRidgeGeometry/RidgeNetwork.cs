@@ -322,7 +322,7 @@ namespace RoofRidgeGeometry
             {
                 #region 初始化 筛选出挨着的线段
                 Bound2d box = Bound2d.Infinity;
-                box.Add(Line.HMRixs9ukE());
+                box.Add(Line.GetMiddle());
                 // The search window runs 2000 past the start (a = true) or past the end (a =
                 // false).
                 if (a) box.Add(Line.GetStart()-Line.Direction*2000);
@@ -734,10 +734,10 @@ namespace RoofRidgeGeometry
                     var item2 = ordered[i];
                     // A dot product above 0.99996 (within about 0.5°) means the segment already
                     // runs with its predecessor, so it is left alone. Otherwise it is reversed
-                    // when its HMRixs9ukE lies behind the previous end along its own direction,
+                    // when its GetMiddle() lies behind the previous end along its own direction,
                     // with a tolerance of 1.
                     if (item.Item1.Line.Direction * item2.Item1.Line.Direction > 0.99996) continue;
-                    Vector2d gap = item2.Item1.Line.HMRixs9ukE() - item.Item1.Line.GetEnd();
+                    Vector2d gap = item2.Item1.Line.GetMiddle() - item.Item1.Line.GetEnd();
                     int sign = GeometryHelpers.SignWithTolerance(gap * item2.Item1.Line.Direction, 1);
                     if (sign == -1)
                         item2.Item1.Line.Reverse();

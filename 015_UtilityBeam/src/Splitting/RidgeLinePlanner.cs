@@ -75,14 +75,14 @@ namespace Splitting
             list1.ForEach(j =>
             {
                 // The opening reaches 50 past each side of the pair. With a = 0 and Distance 1200,
-                // Position is 1150; Size is Length2 plus 100.
+                // dibaTheta is 1150; Id is Length2 plus 100.
                 UtilityBeam.BeamKou info = new UtilityBeam.BeamKou()
                 {
-                    Position = j.Distance + a -50,
-                    Size = (ushort)GeometryHelpers.RoundToTenth(j.Line.Length2 + 100d)
+                    dibaTheta = j.Distance + a -50,
+                    Id = (ushort)GeometryHelpers.RoundToTenth(j.Line.Length2 + 100d)
                 };
 
-                info.SetHanger(GeometryHelpers.Setup.GJ_AddDiaoJin);
+                info.SetRestraint(GeometryHelpers.Setup.GJ_AddDiaoJin);
                 this.LS.AddKou(info ,-1);
             }
                 );

@@ -78,7 +78,7 @@ namespace UtilityBeam
             g.DrawPolyline(new Point2d[] { new Point2d(RingData.GetBaseOffset(), 0), new Point2d(zhongdian, 0) }, VerClass.LabelSpacing, false);
             //画 鼓筋大街
             if (RingData.Joints != null)
-                RingData.Joints.a8dAfHxm5l(g, new Point2d(RingData.GetBaseOffset(), 0), null);
+                RingData.Joints.Draw(g, new Point2d(RingData.GetBaseOffset(), 0), null);
 
             //文字
             LinkedListNode<RingJinStruct> strend = RingData.FindLongestNode();
@@ -101,7 +101,7 @@ namespace UtilityBeam
                 bool isend = strend == null || strend.Equals(ge);
                 // isend is true for the node FindLongestNode returns, or for every node when it
                 // returns null. Only an isend node gets the count, grade and coordinate text.
-                var strs = ge.Value.H3xxVNQpyT(isend);
+                var strs = ge.Value.GetLabels(isend);
                 // MDAxirLa9X is always appended. DUrxE96iVW is appended only when positive, and
                 // "(" plus SingleLegCount only when it is above 1. With MDAxirLa9X 3, DUrxE96iVW 0 and
                 // SingleLegCount 2, the text gains "\n3(2".
@@ -210,7 +210,7 @@ namespace UtilityBeam
                     RingJinDaJie rj = RingData.Joints[i];
                     // One removal panel per joint, 300 above Origin.Y, centred on the joint and
                     // tagged with its index.
-                    panels.Add(new Widgets.RingRemovePanel(new Point2d(rj.IKAAYvvwmF + rj.XtQA1g9dco / 2, Origin.Y + 300), i));
+                    panels.Add(new Widgets.RingRemovePanel(new Point2d(rj.Start + rj.Length / 2, Origin.Y + 300), i));
                 }
             }
         }
@@ -428,8 +428,8 @@ namespace UtilityBeam
         {
             int GarvoriaSL = NumK;
             BeamType beamType = ListView[0].ridge.zUTWwfDaIZ.gPKCJTopKt;
-            bool isXz2 = (VerClass.IsSupportBeamType(beamType) && GeometryHelpers.UserSettings.GJ_JCL_5d)
-                || ((beamType == BeamType.墙梁 || beamType == BeamType.墙柱) && GeometryHelpers.UserSettings.GJ_L_5d);
+            bool isXz2 = (VerClass.IsSupportBeamType(beamType) && GeometryHelpers.UserSettings.FiveDimensionCheckEnabled)
+                || ((beamType == BeamType.墙梁 || beamType == BeamType.墙柱) && GeometryHelpers.UserSettings.FiveDimensionFlagEnabled);
             string xz1 = isXz2 ? "翼墙2" : "翼墙";
 
             int qidian = RingData.GetBaseOffset();
@@ -501,7 +501,7 @@ namespace UtilityBeam
                         foreach (var item in ListRingW)
                         {
                             var Second = item[0];
-                            if (!Second.mXVx6vEkv8(R, IsWaiGu && !RingData.IsClosed)) continue;
+                            if (!Second.CanMerge(R, IsWaiGu && !RingData.IsClosed)) continue;
                             item.Add(R);
                             isFound = true;
                             break;
@@ -536,7 +536,7 @@ namespace UtilityBeam
                         foreach (var item in ListRingN)
                         {
                             var Second = item[0];
-                            if (!Second.mXVx6vEkv8(R, IsWaiGu)) continue;
+                            if (!Second.CanMerge(R, IsWaiGu)) continue;
                             item.Add(R);
                             isFound = true;
                             break;
@@ -582,41 +582,41 @@ namespace UtilityBeam
                             // kou carries its own grade. Otherwise its count is merged into the
                             // node's entry through GJDistanceToB_W.
                             if ((rjs_Ri.oOpxWPgUsH.Height2 == 0 && rjs_Ri.USsxUKfEQL == 0)
-                                || qiao_bi.BpMVpiBpSo.ZJ != 0)
+                                || qiao_bi.Repellent.ZJ != 0)
                             {
-                                rjs_Ri.Spec.SL = qiao_bi.NBAVofUBpy();
+                                rjs_Ri.Spec.SL = qiao_bi.Tesuri;
                                 rjs_Ri.Length = 0;
-                                if (qiao_bi.BpMVpiBpSo.ZJ != 0)
+                                if (qiao_bi.Repellent.ZJ != 0)
                                 {
-                                    rjs_Ri.Spec.JB = qiao_bi.BpMVpiBpSo.JB;
-                                    rjs_Ri.Spec.ZJ = qiao_bi.BpMVpiBpSo.ZJ;
+                                    rjs_Ri.Spec.JB = qiao_bi.Repellent.JB;
+                                    rjs_Ri.Spec.ZJ = qiao_bi.Repellent.ZJ;
                                 }
                                 Add_OutLines(rjs_Ri, true);
                             }
                             else
-                                GJDistanceToB_W += qiao_bi.NBAVofUBpy();
+                                GJDistanceToB_W += qiao_bi.Tesuri;
 
                             // This starts again from the unmodified node, so the outer entry's
                             // changes do not leak into the inner one.
                             rjs_Ri = ge.Value;
                             if ((rjs_Ri.O08xCbfn56.Height2 == 0 && rjs_Ri.gPyxxqbBsW == 0)
-                                || qiao_bi.BpMVpiBpSo.ZJ != 0)
+                                || qiao_bi.Repellent.ZJ != 0)
                             {
-                                rjs_Ri.Spec.SL = qiao_bi.NBAVofUBpy();
+                                rjs_Ri.Spec.SL = qiao_bi.Tesuri;
                                 rjs_Ri.Length = 0;
-                                if (qiao_bi.BpMVpiBpSo.ZJ != 0)
+                                if (qiao_bi.Repellent.ZJ != 0)
                                 {
-                                    rjs_Ri.Spec.JB = qiao_bi.BpMVpiBpSo.JB;
-                                    rjs_Ri.Spec.ZJ = qiao_bi.BpMVpiBpSo.ZJ;
+                                    rjs_Ri.Spec.JB = qiao_bi.Repellent.JB;
+                                    rjs_Ri.Spec.ZJ = qiao_bi.Repellent.ZJ;
                                 }
                                 Add_OutLines(rjs_Ri, false);
                             }
                             else
-                                GJDistanceToB_N += qiao_bi.NBAVofUBpy();
+                                GJDistanceToB_N += qiao_bi.Tesuri;
 
-                            if (qiao_bi.jD6VwG13XZ())
+                            if (qiao_bi.IsRestraint())
                             {
-                                qiao_bi.NmNVaUKtmI();
+                                qiao_bi.CalUp();
 
                                 int hou = GeometryHelpers.UserSettings.nu9EJeaCIt(view.ridge.JieMian.MaxHeight);
 
@@ -627,11 +627,11 @@ namespace UtilityBeam
                                 info.Grade = new JB_ZJ(qiao_bi.Length.JB, qiao_bi.Length.ZJ);
                                 info.Length = GarvoriaSL;
                                 info.Quantity = qiao_bi.Length.SL;
-                                info.Size = new BeamSize((int)qiao_bi.wMrVDoaLRR, hou, qiao_bi.tUxVuhd4kB());
+                                info.Size = new BeamSize((int)qiao_bi.Id, hou, qiao_bi.AngleCor);
                                 // The remark is hou over the sine of the kou angle. A hou of 300
                                 // at 30° gives 600 before RoundToTenth.
-                                string gjnotes = GeometryHelpers.RoundToTenth(hou / Math.Sin(qiao_bi.tUxVuhd4kB() * Math.PI / 180)).ToString() + "L,尾";
-                                var hi = qiao_bi.MRwV3mdVOf;
+                                string gjnotes = GeometryHelpers.RoundToTenth(hou / Math.Sin(qiao_bi.AngleCor * Math.PI / 180)).ToString() + "L,尾";
+                                var hi = qiao_bi.Slide;
                                 gjnotes += hi + "距支";
                                 info.Remark = gjnotes;
 
@@ -677,10 +677,10 @@ namespace UtilityBeam
             }
             #endregion
 
-            bool use_jiantu2 = GeometryHelpers.UserSettings.GJ_L_5d
+            bool use_jiantu2 = GeometryHelpers.UserSettings.FiveDimensionFlagEnabled
                 && view.ridge.zUTWwfDaIZ.gPKCJTopKt == BeamType.墙梁
                 && !view.ridge.Twist.IsN;
-            if (!use_jiantu2 && view.ridge.o6dWak55ug().zUTWwfDaIZ.pCyCssLD8y && GeometryHelpers.UserSettings.GJ_JCL_5d) use_jiantu2 = true;
+            if (!use_jiantu2 && view.ridge.o6dWak55ug().zUTWwfDaIZ.pCyCssLD8y && GeometryHelpers.UserSettings.FiveDimensionCheckEnabled) use_jiantu2 = true;
 
             Action<List<RingJinStruct>> 加Removetgjmx = F =>
             {

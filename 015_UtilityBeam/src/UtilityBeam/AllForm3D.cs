@@ -109,12 +109,12 @@ namespace UtilityBeam
             double[] ZS = new double[] { double.MinValue, double.MaxValue };
             {
                 // Beams with a code come first, in SortText order. Beams without one follow,
-                // ordered by GetOrder. List.Sort is not stable, so beams that compare equal may
+                // ordered by GetSortKey. List.Sort is not stable, so beams that compare equal may
                 // swap places.
                 List<RooGarvoria> ls = garvoriaData.Where(F => !string.IsNullOrEmpty(F.BianHao)).ToList();
                 if (ls.Count > 1) ls.Sort(delegate (RooGarvoria a, RooGarvoria b) { return Grand.Text.SortText(a.BianHao, b.BianHao); });
                 List<RooGarvoria> ls2 = garvoriaData.Where(F => string.IsNullOrEmpty(F.BianHao)).ToList();
-                if (ls2.Count > 1) ls2 = ls2.OrderBy(F => F.beamFocus.GetOrder()).ToList();
+                if (ls2.Count > 1) ls2 = ls2.OrderBy(F => F.beamFocus.GetSortKey()).ToList();
                 ls.AddRange(ls2);
 
                 foreach (RooGarvoria r in ls)
@@ -282,12 +282,12 @@ namespace UtilityBeam
                     BaseFocusEntity3D b = focusEntities[index];
                     // When the source has an editor target, a new entity is built from that
                     // target, and its BeamType picks the editor.
-                    if (b.Source.editor != null && b.Source.editor.Target != null)
+                    if (b.Owner.editor != null && b.Owner.editor.SplitBeam != null)
                     {
-                        b = new FocusEntity3D((RooGarvoria)b.Source.editor.Target, default(Point3d), true);
+                        b = new FocusEntity3D((RooGarvoria)b.Owner.editor.SplitBeam, default(Point3d), true);
                     }
                     IGarvoriaType type = b.BeamType;
-                    b.Source.GetEditEntitys(type);
+                    b.Owner.GetEditEntitys(type);
                     // Only these three types open an editor. For any other type, including 弧形梁,
                     // the double-click stops after GetEditEntitys.
                     switch (b.BeamType)
@@ -297,17 +297,17 @@ namespace UtilityBeam
                             // only after it has been closed or disposed.
                             if (VerClass.FlatBeamForm3DWindow == null || VerClass.FlatBeamForm3DWindow.IsDisposed) VerClass.FlatBeamForm3DWindow = new PingGarvoriaForm3D();
                             SnowAttribute.Command("CommandForm", VerClass.FlatBeamForm3DWindow);
-                            VerClass.FlatBeamForm3DWindow.ShowEntity(b.Source);
+                            VerClass.FlatBeamForm3DWindow.ShowEntity(b.Owner);
                             break;
                         case IGarvoriaType.屋面折梁:
                             if (VerClass.RoofBeamForm3DWindow == null || VerClass.RoofBeamForm3DWindow.IsDisposed) VerClass.RoofBeamForm3DWindow = new RooGarvoriaForm3D();
                             SnowAttribute.Command("CommandForm", VerClass.RoofBeamForm3DWindow);
-                            VerClass.RoofBeamForm3DWindow.LoadModel(b.Source);
+                            VerClass.RoofBeamForm3DWindow.LoadModel(b.Owner);
                             break;
                         case IGarvoriaType.常规梁:
                             if (VerClass.BeamForm3DWindow == null || VerClass.BeamForm3DWindow.IsDisposed) VerClass.BeamForm3DWindow = new GarvoriaForm3D();
                             SnowAttribute.Command("CommandForm", VerClass.BeamForm3DWindow);
-                            VerClass.BeamForm3DWindow.ShowUtilityView(b.Source, null);
+                            VerClass.BeamForm3DWindow.ShowUtilityView(b.Owner, null);
                             break;
                     }
                 }

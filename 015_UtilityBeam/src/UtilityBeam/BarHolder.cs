@@ -164,7 +164,7 @@ namespace UtilityBeam
                 if (index >= layers.Count)
                     return array;
                 var layer = layers.FindLayer(index);
-                var list = (left ? kr14SYUD25o : RightBars).Where((bar) => (bar.Index == index) && (bar.Anchor == zone)).ToList();
+                var list = (left ? LeftBars : RightBars).Where((bar) => (bar.Index == index) && (bar.Anchor == zone)).ToList();
                 array[0] = list.Count;
                 array[1] = list.Count(bar => bar.EndX() - bar.StartX > 5);
                 if (layer[0].Key.Pair == zone) array[2]++;
@@ -181,7 +181,7 @@ namespace UtilityBeam
                 var layers = left ? LeftLayers : EndLayers;
                 if (index >= layers.Count)
                     return array;
-                var list = (left ? kr14SYUD25o : RightBars).Where((bar) =>
+                var list = (left ? LeftBars : RightBars).Where((bar) =>
                         (bar.Index == index) && (bar.Anchor == zone)
                     )
                     .ToList();
@@ -212,7 +212,7 @@ namespace UtilityBeam
                 var flag = Child.StartPoint.Y > Parent.StartPoint.Y;
                 for (var i = 0; i < num; i++)
                 {
-                    var list = BarGroup.GroupByLevel(kr14SYUD25o, i, false);
+                    var list = BarGroup.GroupByLevel(LeftBars, i, false);
                     var list2 = BarGroup.GroupByLevel(RightBars, i, false);
                     if (list != null && list2 != null)
                         for (var j = 0; j < list.Count; j++)
@@ -277,7 +277,7 @@ namespace UtilityBeam
 
                         for (var i = 0; i < num; i++)
                         {
-                            var list = BarGroup.GroupByLevel(kr14SYUD25o.Where((bar) => bar.MatchesParity(flag2)).ToList(), i, false);
+                            var list = BarGroup.GroupByLevel(LeftBars.Where((bar) => bar.MatchesParity(flag2)).ToList(), i, false);
                             // Stops at the first level with no left bars of matching parity.
                             if (list == null || list.Count == 0)
                                 break;
@@ -323,8 +323,8 @@ namespace UtilityBeam
                 // beams are aligned too, and hooks come last so they follow the aligned lines.
                 if (RightBars.Count > 0)
                     AlignLines(RightBars, true, false);
-                if (kr14SYUD25o.Count > 0)
-                    AlignLines(kr14SYUD25o, false, false);
+                if (LeftBars.Count > 0)
+                    AlignLines(LeftBars, false, false);
                 if (Parent == null && Child != null)
                     AlignLines((Child as BeamFrameBarCalc).PendingBeams, true, true);
                 if (Child == null && Parent != null)

@@ -61,7 +61,7 @@ namespace UtilityBeam
             // focus elevation.
             if (BeamType != IGarvoriaType.屋面折梁) //折梁标高特殊处理
             {
-                Origin.Z = Owner.beamFocus.Elevation * 1000;
+                Origin.Z = Owner.beamFocus.Weight * 1000;
             }
             var temp = GetMaxAndMin();
             var max = Origin.Z;

@@ -506,7 +506,7 @@ namespace UtilityBeam
             }
         }
 
-        private void ExtendEnd(int amount)
+        internal void ExtendEnd(int amount)
         {
             foreach (var at in bars)
             {

@@ -786,7 +786,7 @@ namespace UtilityBeam {
             textBoxOriginalH.Text = GeometryHelpers.Setup.From_BiaoGao.ToString()??"";
             textBoxOriginalH.Validated += 标高与正交图原始标高Txt_Validated;
 
-            this.b1JCLBtn.Checked = GeometryHelpers.Setup.IsJCL;
+            this.b1JCLBtn.Checked = GeometryHelpers.Setup.IsJclEnabled;
             this.b1JCLBtn.CheckedChanged += new System.EventHandler(this.checkBoxJCL_CheckedChanged);
 
             this.b1ZBtn.Checked = GeometryHelpers.Setup.AutoBiaoZhuKua;
@@ -797,7 +797,7 @@ namespace UtilityBeam {
         /// Every toggle saves at once, so the setting persists without a separate confirm.
         /// </summary>
         void checkBoxJCL_CheckedChanged(object sender, EventArgs e) {
-            GeometryHelpers.Setup.IsJCL = b1JCLBtn.Checked;
+            GeometryHelpers.Setup.IsJclEnabled = b1JCLBtn.Checked;
             GeometryHelpers.Setup.Save();
         }
 

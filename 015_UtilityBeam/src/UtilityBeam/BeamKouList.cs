@@ -40,7 +40,7 @@ namespace UtilityBeam
 				// Position is a distance along the ridge chain. With lengths 3000 and 2000,
 				// position 4000 lands 1000 into the second ridge. If the chain ends first, the
 				// opening starts at the last ridge's end.
-				double remaining = kou.Position;
+				double remaining = kou.dibaTheta;
 				Point2d start = default(Point2d);
 				while (remaining > 0 && ridge != null)
 				{
@@ -63,7 +63,7 @@ namespace UtilityBeam
 				if (ridge == null) continue;
 				Vector2d axis = ridge.GetNormal();
 				Vector2d side = axis.Rotate90() * ridge.Width * 0.5;
-				Point2d end = start + axis * kou.Span;
+				Point2d end = start + axis * kou.Id;
 				//绘制
 				for (int step = 0; step < 3; step++)
 				{
@@ -72,7 +72,7 @@ namespace UtilityBeam
 					geometry.DrawPolyline(new Point2d[] { startMark + side, startMark - side }, 4);
 					geometry.DrawPolyline(new Point2d[] { endMark + side, endMark - side }, 4);
 				}
-				if (kou.HasRebar())
+				if (kou.IsRestraint())
 				{
 					side = axis.Rotate90() * (ridge.Width * 0.5 - 10);
 					Point2d innerStart = start - side;
@@ -82,9 +82,9 @@ namespace UtilityBeam
 					// before the bend. That gives six points: anchor, bend, start, end, bend,
 					// anchor.
 					points.Insert(0, innerStart - axis * 100 + side * 2);
-					points.Insert(0, points[0] - axis * kou.AnchorLength);
+					points.Insert(0, points[0] - axis * kou.Slide);
 					points.Add(innerEnd + axis * 100 + side * 2);
-					points.Add(points.Last() + axis * kou.AnchorLength);
+					points.Add(points.Last() + axis * kou.Slide);
 					geometry.DrawPolyline(points, 4);
 					// points[4] and points[5] are the end bend and end anchor. The leader starts
 					// from the middle of that leg.
@@ -94,13 +94,13 @@ namespace UtilityBeam
 					geometry.DrawPolyline(points, 2);
 					// The tag layout is object index, -2, field, text, item index. ApplyEdit reads
 					// field from slot 2 and item from slot 4.
-					geometry.EditText(new object[] { objectIndex, -2, 0, kou.Rebar.ToString(), index });
-					Geometry.DrawLineString(geometry, kou.Rebar.RepString, points[1], points[2], 150, 10, VerClass.EffectiveScale());
+					geometry.EditText(new object[] { objectIndex, -2, 0, kou.Length.ToString(), index });
+					Geometry.DrawLineString(geometry, kou.Length.RepString, points[1], points[2], 150, 10, VerClass.EffectiveScale());
 				}
 				geometry.EditText(new object[] { objectIndex, -2, 1, kou.GetSpanText(), index });
 				Point3d textPoint = start.Mid(end).To3d();
-				geometry.DrawString(kou.GetLabel() ?? "", textPoint, 150, axis.Angle(), VerClass.EffectiveScale(), kou.HasRebar() ? 5 : 1);
-				if (!kou.HasRebar())
+				geometry.DrawString(kou.GetLabel() ?? "", textPoint, 150, axis.Angle(), VerClass.EffectiveScale(), kou.IsRestraint() ? 5 : 1);
+				if (!kou.IsRestraint())
 				{
 					geometry.EditText(new object[] { objectIndex, -2, 2, "箭头向内", index });
 					geometry.DrawString("箭头向内", textPoint, 150, axis.Angle(), VerClass.EffectiveScale(), 9);
@@ -127,15 +127,15 @@ namespace UtilityBeam
 				case 0:
 					if (text == "最近24M")
 					{
-						kou.Rebar = default(SL_JB_ZJ);
+						kou.Length = default(SL_JB_ZJ);
 					}
 					else
 					{
-						kou.Rebar = (SL_JB_ZJ)text;
+						kou.Length = (SL_JB_ZJ)text;
 					}
 					// A zero SL means no rebar, so the rebar flag is cleared.
-					if (kou.Rebar.SL == 0) kou.SetHasRebar(false);
-					kou.UpdateAnchorLength();
+					if (kou.Length.SL == 0) kou.SetRestraint(false);
+					kou.CalUp();
 					break;
 				case 1:
 					// Text of the form "1-N" sets the span to N directly. Any other text goes to
@@ -147,10 +147,10 @@ namespace UtilityBeam
 						int value = int.Parse(match.Groups[1].Value);
 						if (value < 0)
 						{
-							kou.Position += kou.Span + value;
+							kou.dibaTheta += kou.Id + value;
 							value = Math.Abs(value);
 						}
-						kou.Span = (ushort)value;
+						kou.Id = (ushort)value;
 					}
 					else
 					{
@@ -170,9 +170,9 @@ namespace UtilityBeam
 						SL_JB_ZJ spec = (SL_JB_ZJ)text;
 						if (spec.SL > 0 && spec.ZJ.ToInt32() != 0)
 						{
-							kou.Rebar = spec;
-							kou.SetHasRebar(true);
-							kou.UpdateAnchorLength();
+							kou.Length = spec;
+							kou.SetRestraint(true);
+							kou.CalUp();
 						}
 					}
 					break;
@@ -194,7 +194,7 @@ namespace UtilityBeam
 			{
 				BeamKou kou = this[index];
 				Ridge ridge = firstRidge;
-				double remaining = kou.Position;
+				double remaining = kou.dibaTheta;
 				Point2d start = default(Point2d);
 				while (remaining > 0 && ridge != null)
 				{
@@ -216,10 +216,10 @@ namespace UtilityBeam
 				if (ridge == null) continue;
 				Vector2d axis = ridge.GetNormal();
 				Vector2d side = axis.Rotate90() * ridge.Width * 0.5;
-				Point2d end = start + axis * kou.Span;
-				if (kou.HasRebar())
+				Point2d end = start + axis * kou.Id;
+				if (kou.IsRestraint())
 				{
-					Point2d gripPoint = end + side + axis * (double)kou.AnchorLength * 0.5 + axis.Rotate(Math.PI * 0.3) * 200 + axis * 200;
+					Point2d gripPoint = end + side + axis * (double)kou.Slide * 0.5 + axis.Rotate(Math.PI * 0.3) * 200 + axis * 200;
 					list.Add(new BeamKouMoveGrip(gripPoint.To3d(), objectIndex, index));
 				}
 			}
@@ -235,7 +235,7 @@ namespace UtilityBeam
 			{
 				BeamKou kou = this[index];
 				// Only openings with rebar take the section.
-				if (!kou.HasRebar()) continue;
+				if (!kou.IsRestraint()) continue;
 				kou.SetSection(GeometryHelpers.UserSettings.GetSection(value));
 				this[index] = kou;
 			}

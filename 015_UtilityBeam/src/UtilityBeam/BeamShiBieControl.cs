@@ -103,7 +103,7 @@ namespace UtilityBeam
         /// </summary>
         private void 拾取集中标注_Click(object sender, EventArgs e)
         {
-            if (CadPickCommands.PickEntitiesForType(ShiQuType.集中标注) && GeometryHelpers.Setup.SQ_ChiCun)
+            if (CadPickCommands.PickEntitiesForType(ShiQuType.集中标注) && GeometryHelpers.Setup.SizeCheck)
             {
                 bt尺寸点取_Click(null, null);
             }
@@ -116,7 +116,7 @@ namespace UtilityBeam
         private void bt尺寸点取_Click(object a, EventArgs e)
         {
             bool state = false;
-            if (a == null && !GeometryHelpers.Setup.SQ_ChiCun)
+            if (a == null && !GeometryHelpers.Setup.SizeCheck)
             {
 
             }
@@ -135,7 +135,7 @@ namespace UtilityBeam
         {
             // Each chained step is skipped when its Setup flag is off. The chain still goes on to
             // the next step.
-            if (a == null && !GeometryHelpers.Setup.SQ_ZZYW)
+            if (a == null && !GeometryHelpers.Setup.ZzywEnabled)
             {
             }
             else CadPickCommands.PickEntitiesForType(ShiQuType.支座原位);
@@ -151,7 +151,7 @@ namespace UtilityBeam
 
         private void bt下部原位_Click(object a, EventArgs e)
         {
-            if (a == null && !GeometryHelpers.Setup.SQ_XBYW)
+            if (a == null && !GeometryHelpers.Setup.XbywEnabled)
             {
             }
             else CadPickCommands.PickEntitiesForType(ShiQuType.下部原位);
@@ -162,7 +162,7 @@ namespace UtilityBeam
 
         private void bt上中原位_Click(object a, EventArgs e)
         {
-            if (a == null && !GeometryHelpers.Setup.SQ_SZYW)
+            if (a == null && !GeometryHelpers.Setup.SzywEnabled)
             {
             }
             else CadPickCommands.PickEntitiesForType(ShiQuType.上中原位);
@@ -182,7 +182,7 @@ namespace UtilityBeam
 
         private void local吊筋位置_Click(object a, EventArgs e)
         {
-            if (a == null && !GeometryHelpers.Setup.SQ_DJWZ)
+            if (a == null && !GeometryHelpers.Setup.DjwzEnabled)
             {
             }
             else CadPickCommands.PickLabeledPoints(ShiQuType.吊筋位置);
@@ -200,7 +200,7 @@ namespace UtilityBeam
         /// </summary>
         private void 吊筋标注_Click(object a, EventArgs e)
         {
-            if (a == null && !GeometryHelpers.Setup.SQ_DJBZ)
+            if (a == null && !GeometryHelpers.Setup.DjbzEnabled)
             {
             }
             else CadPickCommands.PickEntitiesForType(ShiQuType.吊筋标注);

@@ -63,7 +63,7 @@ namespace UtilityBeam
 		//////////////////////////////////////////////////////////////////////////////
 		internal override int TotalLength {
 			get {
-				double Length = startHookLen() + endHookLen();
+				double Length = GetStartHookLength() + GetEndHookLength();
 				if (barType == BeamGangJinType.未知) {
 					for (int i = 0; i < pData.Length - 1; i++)
 						Length += (pData [i] - pData [i + 1]).Length ();
@@ -99,8 +99,8 @@ namespace UtilityBeam
 				g.SetColor (Color);
 				var A1_Data = new List<Point2d> ();
 				A1_Data = pData.Select (F => F.To2d ()).ToList ();
-				drawLen (g, SL + TextXinKouHongJinBuDai.RepString, 0, startHookLen (), endHookLen (), -1, A1_Data, LengthHeight, SJZHeight, LineWidth, true);
-				DrawHookLine (A1_Data, g);
+				drawLen (g, SL + Spec.RepString, 0, GetStartHookLength(), GetEndHookLength(), -1, A1_Data, LengthHeight, SJZHeight, LineWidth, true);
+				ApplyHooks(A1_Data, g);
 				g.DrawPolyline (A1_Data, LineWidth,false);
 			}
 
@@ -137,7 +137,7 @@ namespace UtilityBeam
 					var sjz = SL_JB_ZJ.Extract (ref txt, false);
 					if (sjz.HasValue) {
                         this.SL = sjz.Value.SL;
-                        TextXinKouHongJinBuDai = new JB_ZJ(sjz.Value.JB, sjz.Value.ZJ);
+                        Spec = new JB_ZJ(sjz.Value.JB, sjz.Value.ZJ);
 					}
 					return true;
 				}
@@ -247,7 +247,7 @@ namespace UtilityBeam
             List<RidgeView> rData = Doc().Where(F => F is RidgeView).Select(F => (RidgeView)F).ToList();
             List<FocusEntity> fData = Doc().Where(F => F is FocusEntity).Select(F => (FocusEntity)F).ToList();
             var gLvdType = BeamType.梁;
-            if (fData.Count > 0) gLvdType = fData [0].View.Type;
+            if (fData.Count > 0) gLvdType = fData [0].View.CurrentBeamType;
             Ridge bRidge = BeamRebarDrafting.BeamRebarCommands.GetRidgeX(rData.ToList(), StartPoint.X, EndPoint.X, true);
             panels.Add(new BeamRebar.Ui.HookSelectorPanel(new Point2d(StartPoint.X, StartPoint.Y + 200),bRidge,gLvdType, -1));
             bRidge = BeamRebarDrafting.BeamRebarCommands.GetRidgeX(rData.ToList(), StartPoint.X, EndPoint.X, false);
@@ -289,7 +289,7 @@ namespace UtilityBeam
                 int Max = 9000;
 
                 int YunYu = 20;
-                JB_ZJ JB = joints[Pai].ResolveFitting(TextXinKouHongJinBuDai);
+                JB_ZJ JB = joints[Pai].ResolveFitting(Spec);
                 if (JB.ZJ.ToInt32()>0)
                 {
                     YunYu = JB.ZJ.ToInt32();
@@ -302,7 +302,7 @@ namespace UtilityBeam
                     Nm.IsRight = true;
                     var K45 = GeometryHelpers.Setup.RoundToStep(offset.X);
 
-                    var gggggggg = Pai == JointCount - 1 ? endHookLen () : 0;
+                    var gggggggg = Pai == JointCount - 1 ? GetEndHookLength() : 0;
                     var gggggggg2 = Pai < JointCount - 1 ? joints[Pai + 1].Length / 2 : 0;
 
                     // Right piece = next joint X minus dragged joint X, plus the end hook if this
@@ -317,7 +317,7 @@ namespace UtilityBeam
                 {
                     Nm.IsRight = false;
                     var K45 = GeometryHelpers.Setup.RoundToStep(offset.X);
-                    var gggggggg = Pai == 0 ? startHookLen () : 0;
+                    var gggggggg = Pai == 0 ? GetStartHookLength() : 0;
                     var gggggggg2 = Pai >0 ? joints[Pai - 1].Length / 2 : 0;
 
                     // Left piece, e.g. data {0,1000,4000,6500}, no drag, start hook 150 and half
@@ -725,7 +725,7 @@ namespace UtilityBeam
 				// coordinates.
 				Point2d MoveVec = pData [0].To2d ();
 
-				bookOut.SLJBZJ = (SL_JB_ZJ)(JB.ToString () + TextXinKouHongJinBuDai.ToString ());
+				bookOut.SLJBZJ = (SL_JB_ZJ)(JB.ToString () + Spec.ToString ());
 				bookOut.JSL = GHTJ;
 				if (LenS != null)
 					bookOut.AddLength (GeometryHelpers.RoundIntToFive (LenS.Last ()),0);
@@ -744,8 +744,8 @@ namespace UtilityBeam
 					int CCss = joints [i].Length / 2;
 					if (i > 0)
 						CCss += joints [i - 1].Length / 2;
-					var MM = joints[i].ResolveFitting(TextXinKouHongJinBuDai);
-					var NN = TextXinKouHongJinBuDai ;
+					var MM = joints[i].ResolveFitting(Spec);
+					var NN = Spec ;
 					if (i < JointCount - 1)
 						NN = joints [i + 1].ResolveFitting (NN);
 
@@ -863,8 +863,8 @@ namespace UtilityBeam
                 {
 					bookOut.Start();
                     var p = pData.Select(F=>F.To2d()).ToList();
-                    DrawHookLine(p, null);
-                    bookOut.SLJBZJ = (SL_JB_ZJ)(GangJinCount.ToString() + TextXinKouHongJinBuDai.ToString());
+                    ApplyHooks(p, null);
+                    bookOut.SLJBZJ = (SL_JB_ZJ)(GangJinCount.ToString() + Spec.ToString());
                     if (fConcreteDesignInfo!=null && fConcreteDesignInfo[0] == "硬度" && fConcreteDesignInfo[1] != null)
                     {
 							bookOut.AddJentou(fConcreteDesignInfo[1], 0);
@@ -914,7 +914,7 @@ namespace UtilityBeam
                             bookRemark.Add("180°弯钩/");
                     }
                     int LastX = StartPoint.X;
-                    bookOut.SLJBZJ = (SL_JB_ZJ)(GangJinCount.ToString() + TextXinKouHongJinBuDai.ToString());
+                    bookOut.SLJBZJ = (SL_JB_ZJ)(GangJinCount.ToString() + Spec.ToString());
                     bookOut.JSL = GarvoriaSL;
                     for (int i = 0; i < JointCount; i++)
                     {
@@ -923,8 +923,8 @@ namespace UtilityBeam
                             CCss += joints[i - 1].Length / 2;
 
 
-                        JB_ZJ PP = joints[i].ResolveFitting(TextXinKouHongJinBuDai);
-                        var NN = TextXinKouHongJinBuDai;
+                        JB_ZJ PP = joints[i].ResolveFitting(Spec);
+                        var NN = Spec;
                         if (i < JointCount - 1)
                             NN = joints[i + 1].ResolveFitting(NN);
 
@@ -1134,8 +1134,8 @@ namespace UtilityBeam
                                     {
                                         if (CS.GetJointType() == BeamJieTouEnum.套筒)
                                         {
-                                            var cTaPo = CS.ResolveFitting(TextXinKouHongJinBuDai);
-                                            var jbZJ = JointCount > 0 ? joints[0].ResolveFitting(TextXinKouHongJinBuDai) : TextXinKouHongJinBuDai;
+                                            var cTaPo = CS.ResolveFitting(Spec);
+                                            var jbZJ = JointCount > 0 ? joints[0].ResolveFitting(Spec) : Spec;
                                             if (cTaPo.ZJ != jbZJ.ZJ)
                                                 base.StartHook = "换径套筒" + cTaPo.ZJ.ToInt32().ToString();
                                             else
@@ -1158,8 +1158,8 @@ namespace UtilityBeam
                                 }
                                 else
                                 {
-                                    var cTaPo = CS.ResolveFitting(TextXinKouHongJinBuDai);
-                                    var jbZJ = i87 == JointCount - 1 ? TextXinKouHongJinBuDai : joints[i87 + 1].ResolveFitting(TextXinKouHongJinBuDai);
+                                    var cTaPo = CS.ResolveFitting(Spec);
+                                    var jbZJ = i87 == JointCount - 1 ? Spec : joints[i87 + 1].ResolveFitting(Spec);
 
                                     // i87 becomes the number of joints from the cut joint to the
                                     // last one. All of them are removed from the end of the list.
@@ -1207,16 +1207,16 @@ namespace UtilityBeam
                                     // resolves to the same spec as before.
                                     if (JointCount == 0)
                                     {
-                                        TextXinKouHongJinBuDai = cTaPo;
+                                        Spec = cTaPo;
                                     }
                                     else
                                     {
-                                        if (cTaPo != TextXinKouHongJinBuDai)
+                                        if (cTaPo != Spec)
                                         {
                                             for (int JB_TS = 0; JB_TS < JointCount; JB_TS++)
                                             {
                                                 CS = joints[JB_TS];
-                                                var gggggg = CS.ResolveFitting(TextXinKouHongJinBuDai);
+                                                var gggggg = CS.ResolveFitting(Spec);
                                                 CS.SetHasFitting(gggggg != cTaPo);
 
                                                 if (!CS.HasFitting())
@@ -1229,7 +1229,7 @@ namespace UtilityBeam
                                                 }
                                                 joints[JB_TS] = CS;
                                             }
-                                            TextXinKouHongJinBuDai = cTaPo;
+                                            Spec = cTaPo;
                                         }
 
                                     }
@@ -1527,7 +1527,7 @@ namespace UtilityBeam
 
 
 
-                var LK4 = GeometryHelpers.Setup.GetYuanCai(SH.ResolveFitting(TextXinKouHongJinBuDai).ZJ.ToInt32());
+                var LK4 = GeometryHelpers.Setup.GetYuanCai(SH.ResolveFitting(Spec).ZJ.ToInt32());
 
 
 

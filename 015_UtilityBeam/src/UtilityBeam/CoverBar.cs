@@ -301,11 +301,11 @@ namespace UtilityBeam
                     Polygon pls = fg.KongJianMian.ToPolygon();
                     if (linePts[0].Z == double.MinValue && pls.PointInPolygon(barLine.StartPoint) != 0)
                     {
-                        linePts[0] = fg.KongJianMian.ProjectPoint(barLine.StartPoint);
+                        linePts[0] = fg.KongJianMian.LiftToPlane(barLine.StartPoint);
                     }
                     if (linePts[1].Z == double.MinValue && pls.PointInPolygon(barLine.EndPoint) != 0)
                     {
-                        linePts[1] = fg.KongJianMian.ProjectPoint(barLine.EndPoint);
+                        linePts[1] = fg.KongJianMian.LiftToPlane(barLine.EndPoint);
                     }
                     List<SegmentLine2d> sgs = StaticDebugClass.PointsToSegmentLines(pls, true, 0);
                     foreach (SegmentLine2d sg in sgs)
@@ -316,7 +316,7 @@ namespace UtilityBeam
                         {
                             continue;
                         }
-                        Point3d pt = fg.KongJianMian.ProjectPoint(pts[0]);
+                        Point3d pt = fg.KongJianMian.LiftToPlane(pts[0]);
                         // Distance along the bar from its start, used to sort the crossings into
                         // drawing order before they go between the two ends.
                         double len = (pt.To2d() - barLine.StartPoint) * norV; //从起点处绘制
@@ -429,7 +429,7 @@ namespace UtilityBeam
                 // at the middle of sr.
                 barLine = new SegmentLine2d(line1.IntersectPoint(line3) + sr.Direction * sr.Length2 / 2,
                     line2.IntersectPoint(line3) + sr.Direction * sr.Length2 / 2);
-                result.BianHao = RooBuJinData.NewNumber();
+                result.BianHao = RooBuJinData.TakePanelNumber();
                 result.StartPoint = sr.GetStart();
                 result.EndPoint = sr.GetEnd();
                 Regex reg = new Regex(StringResources.StringTable.GetString2(86114));

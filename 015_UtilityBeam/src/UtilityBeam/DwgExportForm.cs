@@ -226,11 +226,11 @@ namespace UtilityBeam
                 return;
             }
             // Beams with a code come first, in text order. Beams without a code follow, in order
-            // of beamFocus.GetIndex().
+            // of beamFocus.GetSortKey().
             var tempGarvoria = luomao.Where(F => !string.IsNullOrEmpty(F.BianHao)).ToList();
             if (tempGarvoria.Count > 1) tempGarvoria.Sort((a, b) => { return Grand.Text.SortText(a.BianHao, b.BianHao); });
             var tempGarvoria2 = luomao.Where(F => string.IsNullOrEmpty(F.BianHao)).ToList();
-            if (tempGarvoria2.Count > 1) tempGarvoria2 = tempGarvoria2.OrderBy(F => F.beamFocus.GetIndex()).ToList();
+            if (tempGarvoria2.Count > 1) tempGarvoria2 = tempGarvoria2.OrderBy(F => F.beamFocus.GetSortKey()).ToList();
             tempGarvoria.AddRange(tempGarvoria2);
 
             Snow.Geometry geo = Snow.Geometry.Get_DWG_Geometry();

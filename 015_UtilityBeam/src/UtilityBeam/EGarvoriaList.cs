@@ -219,7 +219,7 @@ namespace UtilityBeam
             // openFile
             // 
             this.openFile.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.openFile.Image = ((System.Drawing.Image)(UtilityBeam.Properties.Resources.OpenFileImage()));
+            this.openFile.Image = ((System.Drawing.Image)(UtilityBeam.Properties.Resources.OpenFileImage));
             this.openFile.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.openFile.Name = "openFile";
             this.openFile.Size = new System.Drawing.Size(23, 22);
@@ -229,7 +229,7 @@ namespace UtilityBeam
             // saveFile
             // 
             this.saveFile.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.saveFile.Image = ((System.Drawing.Image)(UtilityBeam.Properties.Resources.SaveFileImage()));
+            this.saveFile.Image = ((System.Drawing.Image)(UtilityBeam.Properties.Resources.SaveFileImage));
             this.saveFile.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.saveFile.Name = "saveFile";
             this.saveFile.Size = new System.Drawing.Size(23, 22);
@@ -244,7 +244,7 @@ namespace UtilityBeam
             // getBeam
             // 
             this.getBeam.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.getBeam.Image = ((System.Drawing.Image)(UtilityBeam.Properties.Resources.GetBeamImage()));
+            this.getBeam.Image = ((System.Drawing.Image)(UtilityBeam.Properties.Resources.GetBeamImage));
             this.getBeam.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.getBeam.Name = "getBeam";
             this.getBeam.Size = new System.Drawing.Size(23, 22);
@@ -254,7 +254,7 @@ namespace UtilityBeam
             // delete
             // 
             this.delete.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.delete.Image = ((System.Drawing.Image)(UtilityBeam.Properties.Resources.DeleteImage()));
+            this.delete.Image = ((System.Drawing.Image)(UtilityBeam.Properties.Resources.DeleteImage));
             this.delete.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.delete.Name = "delete";
             this.delete.Size = new System.Drawing.Size(23, 22);
@@ -264,7 +264,7 @@ namespace UtilityBeam
             // toDwg
             // 
             this.toDwg.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.toDwg.Image = ((System.Drawing.Image)(UtilityBeam.Properties.Resources.ToDwgImage()));
+            this.toDwg.Image = ((System.Drawing.Image)(UtilityBeam.Properties.Resources.ToDwgImage));
             this.toDwg.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.toDwg.Name = "toDwg";
             this.toDwg.Size = new System.Drawing.Size(23, 22);
@@ -274,7 +274,7 @@ namespace UtilityBeam
             // toList
             // 
             this.toList.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.toList.Image = ((System.Drawing.Image)(UtilityBeam.Properties.Resources.ToListImage()));
+            this.toList.Image = ((System.Drawing.Image)(UtilityBeam.Properties.Resources.ToListImage));
             this.toList.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.toList.Name = "toList";
             this.toList.Size = new System.Drawing.Size(23, 22);
@@ -324,7 +324,7 @@ namespace UtilityBeam
                     MessageBox.Show("????ʧ?ܣ?????", "????????", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
-                if (apption.WindowState == Grand.CAD.AcWindowState.acMin || BeamSettings.GeometryHelpers.Setup.SQ_ZXH == false)
+                if (apption.WindowState == Grand.CAD.AcWindowState.acMin || BeamSettings.GeometryHelpers.Setup.ZxhEnabled == false)
                     apption.WindowState = Grand.CAD.AcWindowState.acMax;
 
                 apption.ForegroundWindow();
@@ -337,13 +337,13 @@ namespace UtilityBeam
                 {
                     // Passes this window's handle so the CAD-side command can address its reply to
                     // this form. The trailing newline ends the command line.
-                    apption.ActiveDocument.SendCommand("ShowSyneTroGiRebar " + this.Handle.ToInt32().ToString() + " " + BeamSettings.GeometryHelpers.Setup.SQ_BS.ToString() + " \n");
+                    apption.ActiveDocument.SendCommand("ShowSyneTroGiRebar " + this.Handle.ToInt32().ToString() + " " + BeamSettings.GeometryHelpers.Setup.LevelIndex.ToString() + " \n");
 
                 }
                 catch { }
 
                 // Undoes the maximize above when SQ_ZXH is false.
-                if (BeamSettings.GeometryHelpers.Setup.SQ_ZXH == false)
+                if (BeamSettings.GeometryHelpers.Setup.ZxhEnabled == false)
                     apption.WindowState = Grand.CAD.AcWindowState.acMin;
                 API.SetForegroundWindow(this.Handle.ToInt32());
             }

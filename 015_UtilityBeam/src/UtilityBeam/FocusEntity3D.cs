@@ -94,7 +94,7 @@ namespace UtilityBeam
             StartLevelPoint = new Point3d();
             RotationZ = 0;
 
-            yTAchrtoui = Garvoria;
+            Owner = Garvoria;
             BeamType = IGarvoriaType.常规梁;
             //获取图形数组
             List<Snow.Entity> data = Garvoria.GetGarvoriaDataEntity(BeamType);
@@ -108,8 +108,8 @@ namespace UtilityBeam
 
             if (Garvoria.editor != null)
             {
-                ChangGangJins = Garvoria.editor.GJvqMIHH9l().Where(F => F is ChangGangJinView).Select(F => (ChangGangJinView)F).ToList();
-                ringJinDatas = Garvoria.editor.GJvqMIHH9l().Where(F => F is RingJinView).Select(F => ((RingJinView)F).RingData).ToList();
+                ChangGangJins = Garvoria.editor.GetEntities().Where(F => F is ChangGangJinView).Select(F => (ChangGangJinView)F).ToList();
+                ringJinDatas = Garvoria.editor.GetEntities().Where(F => F is RingJinView).Select(F => ((RingJinView)F).RingData).ToList();
             }
             //校正环筋数组
             SyncRingRidges();
@@ -182,7 +182,7 @@ namespace UtilityBeam
             ChangGangJins = new List<ChangGangJinView>();
             if (a.editor != null)
             {
-                data = a.editor.GJvqMIHH9l();
+                data = a.editor.GetEntities();
                 //取里面的暗梁
                 Ridges = data.Where(F => F is RidgeView).Select(F => (RidgeView)F).ToList();
                 Pillars = data.Where(F => F is PillarView).Select(F => (PillarView)F).ToList();
@@ -205,12 +205,12 @@ namespace UtilityBeam
                 if ((F.startHook != null && F.startHook.Le9QWJ101n) || (F.endHook != null && F.endHook.Le9QWJ101n))
                 {
                     //根据第一点坐标排序
-                    Vector2d baseP = (F.GD7H33FxJi[0][0] - F.GD7H33FxJi[0][1]).Normal().To2d().Rotate90();
-                    GangJinPoint basePoint = F.GD7H33FxJi[0][0];
+                    Vector2d baseP = (F.bars[0][0] - F.bars[0][1]).Normal().To2d().Rotate90();
+                    GangJinPoint basePoint = F.bars[0][0];
                     // Sorts the bar groups by how far their first point lies across the direction
                     // of the first group's first segment. The first group therefore needs at least
                     // two points.
-                    F.GD7H33FxJi = F.GD7H33FxJi.OrderBy(FF => (FF[0] - basePoint).To2d() * baseP).ToArray();
+                    F.bars = F.bars.OrderBy(FF => (FF[0] - basePoint).To2d() * baseP).ToArray();
                 }
             });
             //校正环筋数组
@@ -315,7 +315,7 @@ namespace UtilityBeam
                         if (firstLeft && r.ridge.LeftPillar != null)
                         {
                             //输出名称
-                            List<string> tagLines = System.Text.RegularExpressions.Regex.Split(yTAchrtoui.FouceTag, StringResources.StringTable.GetString2(30394)).ToList();
+                            List<string> tagLines = System.Text.RegularExpressions.Regex.Split(Owner.FouceTag, StringResources.StringTable.GetString2(30394)).ToList();
                             // The block starts line count × 160 above y + 700 and steps down 160
                             // per non-empty line. Example: three lines with y = 0 give 1180, 1020
                             // and 860. Empty lines take no space.
@@ -334,7 +334,7 @@ namespace UtilityBeam
                         // When the flag is false, BottomText goes under the bottom edge and the
                         // remark with UpText goes above. When it is true, the remark with
                         // BottomText goes above and UpText goes under.
-                        if (!yTAchrtoui.pCyCssLD8y)
+                        if (!Owner.pCyCssLD8y)
                         {
                             //墙下梁
                             DrawTextLines(g, r.BottomText, xx + xd, y2 - 170);
@@ -547,9 +547,9 @@ namespace UtilityBeam
 
                 g.SetColor(VerClass.GetRebarColor(pw, !BarFlags[1], HasBarType(pw), f.Pai + 1));
                 int uy2 = 0;
-                while (uy2 < f.GD7H33FxJi.Length)
+                while (uy2 < f.bars.Length)
                 {
-                    if (f.GD7H33FxJi[uy2].Length != 0)
+                    if (f.bars[uy2].Length != 0)
                     {
                         var h1 = f.BO067Rf0w5(uy2);
                         if (h1 != null && h1.Count > 1)
@@ -621,10 +621,10 @@ namespace UtilityBeam
                         if (r11.ridge.RightPillar == null)
                         {
                             changdu = -changdu;
-                            qidian = -size.Height2 + BeamSettings.GeometryHelpers.UserSettings.GJ_ZJ_ZhuJin;
+                            qidian = -size.Height2 + BeamSettings.GeometryHelpers.UserSettings.MainStepSize;
                         }
                     }
-                    double zzz = point.Z - gzhd[1] + BeamSettings.GeometryHelpers.UserSettings.GJ_ZJ_ZhuJin;
+                    double zzz = point.Z - gzhd[1] + BeamSettings.GeometryHelpers.UserSettings.MainStepSize;
                     var size2 = r3.O08xCbfn56;
                     bool hasInt2 = size2.Width > 0;
                     double PP12 = hasInt2 ? point.Y + size2.Width / 2 : 0;

@@ -102,7 +102,7 @@ namespace UtilityBeam
             };
 
             // Searches a square reaching 50 units from pt on each side.
-            doc.GetEditor.FindEntityAll(pt + new Vector3d(-50, -50, 0), pt + new Vector3d(50, 50, 0), false, func);
+            doc.GetEditor().FindEntityAll(pt + new Vector3d(-50, -50, 0), pt + new Vector3d(50, 50, 0), false, func);
             return closedText;
 
         }

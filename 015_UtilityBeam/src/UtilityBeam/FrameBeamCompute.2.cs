@@ -14,7 +14,7 @@ namespace UtilityBeam
             {
                 LeftLayers = new BeamLayerSet();
                 EndLayers = new BeamLayerSet();
-                kr14SYUD25o = new List<BeamBar>();
+                LeftBars = new List<BeamBar>();
                 RightBars = new List<BeamBar>();
                 BottomStartLayers = new BeamLayerSet();
                 BottomEndLayers = new BeamLayerSet();
@@ -38,11 +38,11 @@ namespace UtilityBeam
                 // both neighbours exist, 0 otherwise.
                 int g = ((a ? (Child != null && Child.Child == null) : (Parent != null && Parent.Parent == null)) ? 1 : !e ? 2 : 0);
                 int[] h = new int[2];
-                int i = Owner.Settin.GetZhiZuoBHC(this.Length, BeamGangJinType.下部筋);
+                int i = Owner.Settin.GetFabricationBendingCount(this.Length, BeamGangJinType.下部筋);
                 if (!e)
                 {
                     BeamFrameBarCalc k = (BeamFrameBarCalc)(a ? Parent : Child);
-                    h = Owner.Settin.GetBHC(k.Width, k.SectionHeight);
+                    h = Owner.Settin.GetBendingCount(k.Width, k.SectionHeight);
                 }
                 foreach (BeamBar m in lineSet)
                 {
@@ -69,7 +69,7 @@ namespace UtilityBeam
                                 {
                                     if (o[0] > c - 25)
                                     {
-                                        int w = Owner.Settin.IsCalcJCL ? Owner.Settin.JCLWanGou(Owner.BeamType, m.Anchor, true, false) : Owner.Settin.WanGouDiJin
+                                        int w = Owner.Settin.IsCalcJCL ? Owner.Settin.JclBend(Owner.BeamType, m.Anchor, true, false) : Owner.Settin.BendBottomBar
            (Owner.BeamType, m.Anchor, p, b.Width, b.SectionHeight, c, g, b.BeamTwist.IsN);
                                         HookModel x = new HookModel
                                         {
@@ -77,13 +77,13 @@ namespace UtilityBeam
                                         };
                                         // Each row steps back by bSuoJin; with c 600, i 40,
                                         // bSuoJin 25 and FrameIndex 2, p is 600 - 40 - 50 = 510.
-                                        p = c - i - Owner.Settin.bSuoJin * m.FrameIndex;
+                                        p = c - i - Owner.Settin.BottomLockLength * m.FrameIndex;
 
                                         int y = 90;
 
                                         // A 135 degree hook is used only for 框扁梁L and 框扁梁Ln with
                                         // Is135 set and IsN false; all others get 90.
-                                        if ((Owner.BeamType == BeamType.框扁梁L || Owner.BeamType == BeamType.框扁梁Ln) && Owner.Settin.Is135 && !b.BeamTwist.IsN)
+                                        if ((Owner.BeamType == BeamType.框扁梁L || Owner.BeamType == BeamType.框扁梁Ln) && Owner.Settin.IsAngle135 && !b.BeamTwist.IsN)
                                             y = 135;
                                         x.AddAdjusted(y, w, BeamGangJinType.下部筋);
 
@@ -118,17 +118,17 @@ namespace UtilityBeam
                                 {
                                     if (bs[0] > c - 25)
                                     {
-                                        int es = Owner.Settin.IsCalcJCL ? Owner.Settin.JCLWanGou(Owner.BeamType, m.Anchor, true, false) : Owner.Settin.WanGouDiJin
+                                        int es = Owner.Settin.IsCalcJCL ? Owner.Settin.JclBend(Owner.BeamType, m.Anchor, true, false) : Owner.Settin.BendBottomBar
               (Owner.BeamType, m.Anchor, by, b.Width, b.SectionHeight, c, g, b.BeamTwist.IsN);
                                         HookModel ex = new HookModel
                                         {
                                             PlaneNormal = new Vector3d(0, 1, 0),
                                         };
-                                        by = c - i - Owner.Settin.bSuoJin * m.FrameIndex;
+                                        by = c - i - Owner.Settin.BottomLockLength * m.FrameIndex;
 
                                         int fs = 90;
 
-                                        if ((Owner.BeamType == BeamType.框扁梁L || Owner.BeamType == BeamType.框扁梁Ln) && Owner.Settin.Is135 && !b.BeamTwist.IsN)
+                                        if ((Owner.BeamType == BeamType.框扁梁L || Owner.BeamType == BeamType.框扁梁Ln) && Owner.Settin.IsAngle135 && !b.BeamTwist.IsN)
                                             fs = 135;
                                         ex.AddAdjusted(fs, es, BeamGangJinType.下部筋);
 
@@ -215,11 +215,11 @@ namespace UtilityBeam
                 bool d = (a && Parent == null) || (!a && Child == null);
                 bool e = (a ? (Child != null && Child.Child == null) : (Parent != null && Parent.Parent == null));
                 int[] f = new int[2];
-                int g = Owner.Settin.GetZhiZuoBHC(this.Length, BeamGangJinType.左腰筋);
+                int g = Owner.Settin.GetFabricationBendingCount(this.Length, BeamGangJinType.左腰筋);
                 if (!d)
                 {
                     BeamFrameBarCalc k = (BeamFrameBarCalc)(a ? Parent : Child);
-                    f = Owner.Settin.GetBHC(k.Width, k.SectionHeight);
+                    f = Owner.Settin.GetBendingCount(k.Width, k.SectionHeight);
                 }
                 // 0 with no parent, 1 when the parent is the chain's first node, 2 otherwise; i
                 // below does the same on the child side.
@@ -252,7 +252,7 @@ namespace UtilityBeam
                             }
                             else
                             {
-                                int z = Owner.Settin.WanGouYaoJin(Owner.BeamType, F.Anchor, h);
+                                int z = Owner.Settin.BendWaistBar(Owner.BeamType, F.Anchor, h);
                                 // The straight part is cut back to b - g even when no hook is
                                 // added; with b 600 and g 40 it is 560.
                                 p = b - g;
@@ -292,7 +292,7 @@ namespace UtilityBeam
                             }
                             else
                             {
-                                int fs = Owner.Settin.WanGouYaoJin(Owner.BeamType, F.Anchor, i);
+                                int fs = Owner.Settin.BendWaistBar(Owner.BeamType, F.Anchor, i);
                                 @do = b - g;
                                 if (fs > 0)
                                 {
@@ -313,11 +313,11 @@ namespace UtilityBeam
             {
                 if (c == BeamGangJinType.上部筋)
                 {
-                    if (kr14SYUD25o.IndexOf(b) > -1)
+                    if (LeftBars.IndexOf(b) > -1)
                     {
                         // Remove then Add moves the replacement to the end of the list, not into
                         // b's old position.
-                        kr14SYUD25o.Remove(b); kr14SYUD25o.Add(a);
+                        LeftBars.Remove(b); LeftBars.Add(a);
                     }
                     if (RightBars.IndexOf(b) > -1)
                     {
@@ -332,7 +332,7 @@ namespace UtilityBeam
                 // two lists go out as 下部筋 and haunch lines are skipped.
                 if (Owner.Settin.IsCalcJCL) BarType = BeamGangJinType.下部筋;
                 else BarType = BeamGangJinType.上部筋;
-                BuildHookedBars(Data, kr14SYUD25o, action);
+                BuildHookedBars(Data, LeftBars, action);
                 BuildHookedBars(Data, RightBars, action);
                 if (!Owner.Settin.IsCalcJCL)
                 {

@@ -233,13 +233,13 @@ namespace UtilityBeam
                 // when they have error text.
                 if (this.Owner.Settin.IsCalcJCL)
                 {//左右对调
-                    if (this.TopLayers != null && this.TopLayers.ErrorText != "") VerClass.CurrentSelection.AddWarning($"{this.Remark}计算配筋要素 {this.TopLayers.ErrorText}", LogType.Warning);
-                    if (this.BottomLayers != null && this.BottomLayers.ErrorText != "") VerClass.CurrentSelection.AddWarning($"{this.Remark}计算配筋要素 {this.BottomLayers.ErrorText}", LogType.Warning);
+                    if (this.TopLayers != null && this.TopLayers.AllSteel != "") VerClass.CurrentSelection.AddWarning($"{this.Remark}计算配筋要素 {this.TopLayers.AllSteel}", LogType.Warning);
+                    if (this.BottomLayers != null && this.BottomLayers.AllSteel != "") VerClass.CurrentSelection.AddWarning($"{this.Remark}计算配筋要素 {this.BottomLayers.AllSteel}", LogType.Warning);
                 }
                 else
                 {
-                    if (this.BottomLayers != null && this.BottomLayers.ErrorText != "") VerClass.CurrentSelection.AddWarning($"{this.Remark}计算配筋要素 {this.BottomLayers.ErrorText}", LogType.Warning);
-                    if (this.TopLayers != null && this.TopLayers.ErrorText != "") VerClass.CurrentSelection.AddWarning($"{this.Remark}计算配筋要素 {this.TopLayers.ErrorText}", LogType.Warning);
+                    if (this.BottomLayers != null && this.BottomLayers.AllSteel != "") VerClass.CurrentSelection.AddWarning($"{this.Remark}计算配筋要素 {this.BottomLayers.AllSteel}", LogType.Warning);
+                    if (this.TopLayers != null && this.TopLayers.AllSteel != "") VerClass.CurrentSelection.AddWarning($"{this.Remark}计算配筋要素 {this.TopLayers.AllSteel}", LogType.Warning);
                 }
                 // End and side construction layers are parsed only for the roof beam types.
                 if (VerClass.IsRoofBeamType(this.Owner.BeamType))
@@ -284,7 +284,7 @@ namespace UtilityBeam
                 var jins = new List<BeamBar>();
                 if (YeSize.Type == BeamYeType.矩形) return jins;
 
-                var BHC = this.Owner.Settin.GetBHC(this.Width, this.SectionHeight);
+                var BHC = this.Owner.Settin.GetBendingCount(this.Width, this.SectionHeight);
 
                 // The end-side branch reads Child.StartPoint, so it needs a non-null Child.
                 var Xa = (isBegin ? this.StartPoint.X : this.Child.StartPoint.X - YeSize.Width);

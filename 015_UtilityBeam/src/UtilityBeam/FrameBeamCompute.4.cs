@@ -64,7 +64,7 @@ namespace UtilityBeam
             void ApplyEndHook(BeamBar a, bool b, bool c, int d)
             {
                 BeamXTLType type = Owner.Settin.XtlType;
-                HookModel hm = new HookModel(type: HooKType.弯锚) { PlaneNormal = new Vector3d(0, 1, 0) };
+                HookModel hm = new HookModel(BeamHooKEnum._弯锚) { PlaneNormal = new Vector3d(0, 1, 0) };
                 int height = 0;
                 int wan1 = 0;
                 int jiaodu = 45;
@@ -76,7 +76,7 @@ namespace UtilityBeam
                 // 主要顾及梁底标高问题
                 if (Owner.Settin.IsCalcJCL)
                 {
-                    wan1 = Owner.Settin.JCLWanGou(Owner.BeamType, a.Anchor, false, true);
+                    wan1 = Owner.Settin.JclBend(Owner.BeamType, a.Anchor, false, true);
                     type = BeamXTLType.直勾;
                 }
                 else
@@ -96,7 +96,7 @@ namespace UtilityBeam
                         // Each frame index lowers the bend height by 50. For example,
                         // SectionHeight 600 with FrameIndex 1 gives 550.
                         height = (Section.Height2 > 0 ? Math.Min(SectionHeight, Section.Height2) : SectionHeight) - a.FrameIndex * 50;
-                        if (Owner.Settin.XTL_PeiJin)
+                        if (Owner.Settin.HasXtlCompensation)
                         {
                             type = BeamXTLType.负筋下弯;
                         }
@@ -166,10 +166,10 @@ namespace UtilityBeam
                     }
                     // Inner straight-hook bars are pulled back by one wSuoJin per frame index. For
                     // example, FrameIndex 2 gives XtlBhc + 2·wSuoJin.
-                    cLen = Owner.Settin.XtlBhc;
+                    cLen = Owner.Settin.XtlBendingCount;
                     if (type == BeamXTLType.直勾 && a.FrameIndex > 0)
                     {
-                        cLen += a.FrameIndex * Owner.Settin.wSuoJin;
+                        cLen += a.FrameIndex * Owner.Settin.WidthLockLength;
                     }
 
                     // This reduces to "c, or IsCalcJCL, or type is 直勾". Only a non-c bar outside
@@ -197,10 +197,10 @@ namespace UtilityBeam
                         // If the bent leg plus cover reaches the span length, the bar falls back
                         // to a straight hook. The HookModel must be replaced because segments were
                         // already added to it.
-                        if (gjLen + GeometryHelpers.Setup.XtlBhc >= Length)
+                        if (gjLen + GeometryHelpers.Setup.XtlBendingCount >= Length)
                         {
                             type = BeamXTLType.直勾;
-                            hm = new HookModel(type: HooKType.弯锚) { PlaneNormal = new Vector3d(0, 1, 0) };
+                            hm = new HookModel(BeamHooKEnum._弯锚) { PlaneNormal = new Vector3d(0, 1, 0) };
                             continue;
                         }
                         // For example, with Length 4000, cc is 3000. With gjLen 800, t is 3800 <
@@ -244,11 +244,11 @@ namespace UtilityBeam
                     base.ReleaseChain();
                     return;
                 }
-                var jmBHC = Owner.Settin.GetBHC(Width, SectionHeight);// 腰筋构造比较
+                var jmBHC = Owner.Settin.GetBendingCount(Width, SectionHeight);// 腰筋构造比较
                 bool leftWC = Parent == null;//左端支座外侧
                 bool rightWC = Child == null;//右端支座外侧
                 int lianxuHeight = SectionHeight;
-                int yaoBHHouDu = Owner.Settin.YaoJinBanHou;
+                int yaoBHHouDu = Owner.Settin.WaistBarThickness;
                 var zcBanHD = yaoBHHouDu > 0 ? jmBHC[1] : 2 * jmBHC[1];
                 // For example, SectionHeight 600, jmBHC[1] 25 and YaoJinBanHou 100 give 600 − 25 −
                 // 100 = 475. When YaoJinBanHou is 0, the cover is doubled instead.
@@ -272,10 +272,10 @@ namespace UtilityBeam
                 BeamBar jbjs1 = new BeamBar(jm2, 3, this, BeamSide.Left, this, BeamSide.Right);
                 BeamBar jbjs2 = new BeamBar(jm2, 4, this, BeamSide.Left, this, BeamSide.Right);
                 // End cover is taken off only at outer supports.
-                var q1 = new GangJinPoint(StartPoint.X + (leftWC ? Owner.Settin.XtlBhc : 0), jmSY, yaoZjZBG);
-                var z1 = new GangJinPoint(StartPoint.X + Length - (rightWC ? Owner.Settin.XtlBhc : 0), jmSY, yaoZjZBG);
-                var q2 = new GangJinPoint(StartPoint.X + (leftWC ? Owner.Settin.XtlBhc : 0), jmXY, yaoZjZBG);
-                var z2 = new GangJinPoint(StartPoint.X + Length - (rightWC ? Owner.Settin.XtlBhc : 0), jmXY, yaoZjZBG);
+                var q1 = new GangJinPoint(StartPoint.X + (leftWC ? Owner.Settin.XtlBendingCount : 0), jmSY, yaoZjZBG);
+                var z1 = new GangJinPoint(StartPoint.X + Length - (rightWC ? Owner.Settin.XtlBendingCount : 0), jmSY, yaoZjZBG);
+                var q2 = new GangJinPoint(StartPoint.X + (leftWC ? Owner.Settin.XtlBendingCount : 0), jmXY, yaoZjZBG);
+                var z2 = new GangJinPoint(StartPoint.X + Length - (rightWC ? Owner.Settin.XtlBendingCount : 0), jmXY, yaoZjZBG);
                 GangJinPoint[] lPt = new GangJinPoint[] { q1, z1 };
                 GangJinPoint[] rPt = new GangJinPoint[] { q2, z2 };
                 jbjs1.Points = lPt.ToList();
@@ -338,32 +338,32 @@ namespace UtilityBeam
                             }
                             else
                             {
-                                XPosL += leftWC ? Owner.Settin.XtlBhc : 0;
-                                XPosR -= rightWC ? Owner.Settin.XtlBhc : 0;
+                                XPosL += leftWC ? Owner.Settin.XtlBendingCount : 0;
+                                XPosR -= rightWC ? Owner.Settin.XtlBendingCount : 0;
                                 if (Owner.Settin.IsCalcJCL)
                                 {
                                     if (leftWC)
                                     {
-                                        var wgNeiEdgeLen = Owner.Settin.JCLWanGou(Owner.BeamType, D.Anchor, true, true);
+                                        var wgNeiEdgeLen = Owner.Settin.JclBend(Owner.BeamType, D.Anchor, true, true);
                                         var hm = new HookModel() { PlaneNormal = new Vector3d(0, 1, 0) };//法向量
                                         hm.AddAdjusted(90, wgNeiEdgeLen, BeamGangJinType.下部筋);
                                         // A non-positive length leaves this end without a hook.
                                         D.StartHook = wgNeiEdgeLen <= 0 ? null : hm;
                                         if (adjustIndex > 0)
                                         {
-                                            XPosL += adjustIndex * Owner.Settin.wSuoJin;
+                                            XPosL += adjustIndex * Owner.Settin.WidthLockLength;
                                         }
                                     }
 
                                     if (rightWC)
                                     {
-                                        var wgNeiEdgeLen = Owner.Settin.JCLWanGou(Owner.BeamType, D.Anchor, true, true);
+                                        var wgNeiEdgeLen = Owner.Settin.JclBend(Owner.BeamType, D.Anchor, true, true);
                                         var hm = new HookModel() { PlaneNormal = new Vector3d(0, 1, 0) };//法向量
                                         hm.AddAdjusted(90, wgNeiEdgeLen, BeamGangJinType.下部筋);
                                         D.EndHook = wgNeiEdgeLen <= 0 ? null : hm;
                                         if (adjustIndex > 0)
                                         {
-                                            XPosR -= adjustIndex * Owner.Settin.wSuoJin;
+                                            XPosR -= adjustIndex * Owner.Settin.WidthLockLength;
                                         }
                                     }
                                 }
@@ -401,14 +401,14 @@ namespace UtilityBeam
                 if (Parent != null)
                 {
                     if (Parent.Parent == null)
-                        bLen_left = Math.Min(((BarHolder)Parent).MaxLeftAnchor, Parent.Length - Owner.Settin.GetZhiZuoBHC(Parent.Length, BeamGangJinType.上部筋));
+                        bLen_left = Math.Min(((BarHolder)Parent).MaxLeftAnchor, Parent.Length - Owner.Settin.GetFabricationBendingCount(Parent.Length, BeamGangJinType.上部筋));
                     else
                         bLen_left = Math.Min(((BarHolder)Parent).MaxLeftAnchor, Parent.Length / 2);
                 }
                 if (Child != null)
                 {
                     if (Child.Child == null)
-                        bLen_right = Math.Min(((BarHolder)Child).MaxRightAnchor, Child.Length - Owner.Settin.GetZhiZuoBHC(Child.Length, BeamGangJinType.上部筋));
+                        bLen_right = Math.Min(((BarHolder)Child).MaxRightAnchor, Child.Length - Owner.Settin.GetFabricationBendingCount(Child.Length, BeamGangJinType.上部筋));
                     else
                     {
                         bLen_right = ((BarHolder)Child).MaxRightAnchor;
@@ -424,7 +424,7 @@ namespace UtilityBeam
                 var jbM = new
                 {
                     X = StartPoint.X + (Parent != null ? 0 : 50),
-                    BHC = Owner.Settin.GetGuJinBHC(Width, SectionHeight),
+                    BHC = Owner.Settin.GetRebarBendingCount(Width, SectionHeight),
                     JianJu = Ring.JJ1,
                 };
                 int buCnt = Length;
@@ -547,9 +547,9 @@ namespace UtilityBeam
                 if (bJin.First.Value.IsValid())
                 {
                     // 计算所有拉钩长度
-                    var jmBHC = Owner.Settin.GetBHC(Width, SectionHeight);// 腰筋构造比较
+                    var jmBHC = Owner.Settin.GetBendingCount(Width, SectionHeight);// 腰筋构造比较
                     int lianxuHeight = SectionHeight;
-                    int yaoBHHouDu = Owner.Settin.YaoJinBanHou;
+                    int yaoBHHouDu = Owner.Settin.WaistBarThickness;
                     double zcBanHD = yaoBHHouDu > 0 ? jmBHC[1] : 2 * jmBHC[1];
                     double bhLen = lianxuHeight - zcBanHD - yaoBHHouDu;
                     bhLen = bhLen / (lCnt + 1);

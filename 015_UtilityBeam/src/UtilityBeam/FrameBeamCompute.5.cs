@@ -237,7 +237,7 @@ namespace UtilityBeam
                             continue;
                         }
 
-                        this.BeamRing.RecordTriple(num2, num3, Owner.Settin.DaJieJiaMiJJ);
+                        this.BeamRing.RecordTriple(num2, num3, Owner.Settin.LapJointSpacing);
                         // A range that touches this span is removed whole, even if part of it lies
                         // beyond the end. The i-- keeps the loop from skipping the next entry.
                         DaJieArray.RemoveAt(i--);
@@ -260,12 +260,12 @@ namespace UtilityBeam
             {
                 // The rectangle is inset by b[0] from each side and by b[1] from the top and
                 // bottom, then widened by GJ_ZJ_ZhuJin. It returns true for points inside it.
-                double num = ((StartPoint.Y + (this.Width * 0.5)) - b[0]) + BeamSettings.GeometryHelpers.Setup.GJ_ZJ_ZhuJin;
-                double num2 = ((StartPoint.Y - (this.Width * 0.5)) + b[0]) - BeamSettings.GeometryHelpers.Setup.GJ_ZJ_ZhuJin;
+                double num = ((StartPoint.Y + (this.Width * 0.5)) - b[0]) + BeamSettings.GeometryHelpers.Setup.MainStepSize;
+                double num2 = ((StartPoint.Y - (this.Width * 0.5)) + b[0]) - BeamSettings.GeometryHelpers.Setup.MainStepSize;
                 RooBound2d d = new RooBound2d();
-                double[] vh73ydprkOn = new double[] { num, (StartPoint.Z - b[1]) + BeamSettings.GeometryHelpers.Setup.GJ_ZJ_ZhuJin };
+                double[] vh73ydprkOn = new double[] { num, (StartPoint.Z - b[1]) + BeamSettings.GeometryHelpers.Setup.MainStepSize };
                 d.AddCoordinates(vh73ydprkOn);
-                double[] array = new double[] { num2, ((StartPoint.Z - this.Section.MaxHeight) + b[1]) - BeamSettings.GeometryHelpers.Setup.GJ_ZJ_ZhuJin };
+                double[] array = new double[] { num2, ((StartPoint.Z - this.Section.MaxHeight) + b[1]) - BeamSettings.GeometryHelpers.Setup.MainStepSize };
                 d.AddCoordinates(array);
                 double[] pt = new double[] { a.Y, a.Z };
                 return d.InSide(pt, 0.0);

@@ -32,7 +32,7 @@ namespace UtilityBeam
 				{
 					// cover[0] is taken off each side of the width and cover[1] off the top and
 					// bottom.
-					int[] cover = Owner.Settin.GetBHC(Width, SectionHeight);
+					int[] cover = Owner.Settin.GetBendingCount(Width, SectionHeight);
 					int innerWidth = Width - cover[0] * 2;
 					double centerY = StartPoint.Y + (double)innerWidth * 0.5;
 					double startX = StartPoint.X;
@@ -55,8 +55,8 @@ namespace UtilityBeam
 					}
 					ExtraEntity = new XieLaEntity(JBZJ, JBZJ2);
 					int duiZheLa = Owner.Settin.GetDuiZheLa(JBZJ);
-					int zhiZuoBHC = Owner.Settin.GetZhiZuoBHC(Parent.Length, BeamGangJinType.上部筋);
-					int zhiZuoBHC2 = Owner.Settin.GetZhiZuoBHC(Child.Length, BeamGangJinType.上部筋);
+					int zhiZuoBHC = Owner.Settin.GetFabricationBendingCount(Parent.Length, BeamGangJinType.上部筋);
+					int zhiZuoBHC2 = Owner.Settin.GetFabricationBendingCount(Child.Length, BeamGangJinType.上部筋);
 					for (int i = 0; i < LeftSupportLayers.Count; i++)
 					{
 						BeamLayer beamLayer = LeftSupportLayers[i];
@@ -144,7 +144,7 @@ namespace UtilityBeam
 						if (fallingLeftAngle != 0.0)
 						{
 							ExtraEntity.LeftUpHook = new HookModel();
-							int leftUpLen = Owner.Settin.WanGou(Owner.BeamType, JBZJ, 0, duiZheLa, Width, SectionHeight, Parent.Length, 0, 0);
+							int leftUpLen = Owner.Settin.Bend(Owner.BeamType, JBZJ, 0, duiZheLa, Width, SectionHeight, Parent.Length, 0, 0);
 							// The falling bar slopes the other way from the rising one, so its
 							// hook uses the supplement π − angle.
 							ExtraEntity.LeftUpHook.Add(GeometryHelpers.RoundToTenth(StaticDebugClass.ToDegrees(3.1415926535897931 - fallingLeftAngle)), leftUpLen);
@@ -152,19 +152,19 @@ namespace UtilityBeam
 						if (risingLeftAngle != 0.0)
 						{
 							ExtraEntity.LeftBoHook = new HookModel();
-							int leftBoLen = Owner.Settin.WanGou(Owner.BeamType, JBZJ, 0, duiZheLa, Width, SectionHeight, Parent.Length, 0, 0);
+							int leftBoLen = Owner.Settin.Bend(Owner.BeamType, JBZJ, 0, duiZheLa, Width, SectionHeight, Parent.Length, 0, 0);
 							ExtraEntity.LeftBoHook.Add(GeometryHelpers.RoundToTenth(StaticDebugClass.ToDegrees(risingLeftAngle)), leftBoLen);
 						}
 						if (fallingRightAngle != 0.0)
 						{
 							ExtraEntity.RightBoHook = new HookModel();
-							int rightBoLen = Owner.Settin.WanGou(Owner.BeamType, JBZJ, 0, duiZheLa, Width, SectionHeight, Child.Length, 0, 0);
+							int rightBoLen = Owner.Settin.Bend(Owner.BeamType, JBZJ, 0, duiZheLa, Width, SectionHeight, Child.Length, 0, 0);
 							ExtraEntity.RightBoHook.Add(GeometryHelpers.RoundToTenth(StaticDebugClass.ToDegrees(fallingRightAngle)), rightBoLen);
 						}
 						if (risingRightAngle != 0.0)
 						{
 							ExtraEntity.RightUpHook = new HookModel();
-							int rightUpLen = Owner.Settin.WanGou(Owner.BeamType, JBZJ, 0, duiZheLa, Width, SectionHeight, Child.Length, 0, 0);
+							int rightUpLen = Owner.Settin.Bend(Owner.BeamType, JBZJ, 0, duiZheLa, Width, SectionHeight, Child.Length, 0, 0);
 							ExtraEntity.RightUpHook.Add(GeometryHelpers.RoundToTenth(StaticDebugClass.ToDegrees(3.1415926535897931 - risingRightAngle)), rightUpLen);
 						}
 					}
@@ -254,7 +254,7 @@ namespace UtilityBeam
 						if (leftStraightAngle != 0.0)
 						{
 							ExtraEntity.LeftStraightHook = new HookModel();
-							int leftStraightLen = Owner.Settin.WanGou(Owner.BeamType, JBZJ2, 0, duiZheLa, Width, SectionHeight, Parent.Length, 0, 0);
+							int leftStraightLen = Owner.Settin.Bend(Owner.BeamType, JBZJ2, 0, duiZheLa, Width, SectionHeight, Parent.Length, 0, 0);
 							// Straight ends meet the vertical face square, so the hook angle is
 							// fixed at 90.
 							ExtraEntity.LeftStraightHook.Add(90, leftStraightLen);
@@ -262,19 +262,19 @@ namespace UtilityBeam
 						if (rightStraightAngle != 0.0)
 						{
 							ExtraEntity.RightStraightHook = new HookModel();
-							int rightStraightLen = Owner.Settin.WanGou(Owner.BeamType, JBZJ2, 0, duiZheLa, Width, SectionHeight, Child.Length, 0, 0);
+							int rightStraightLen = Owner.Settin.Bend(Owner.BeamType, JBZJ2, 0, duiZheLa, Width, SectionHeight, Child.Length, 0, 0);
 							ExtraEntity.RightStraightHook.Add(90, rightStraightLen);
 						}
 						if (leftSlantAngle != 0.0)
 						{
 							ExtraEntity.LeftSlantHook = new HookModel();
-							int leftSlantLen = Owner.Settin.WanGou(Owner.BeamType, JBZJ2, 0, duiZheLa, Width, SectionHeight, Parent.Length, 0, 0);
+							int leftSlantLen = Owner.Settin.Bend(Owner.BeamType, JBZJ2, 0, duiZheLa, Width, SectionHeight, Parent.Length, 0, 0);
 							ExtraEntity.LeftSlantHook.Add(GeometryHelpers.RoundToTenth(StaticDebugClass.ToDegrees(leftSlantAngle)), leftSlantLen);
 						}
 						if (rightSlantAngle != 0.0)
 						{
 							ExtraEntity.RightSlantHook = new HookModel();
-							int rightSlantLen = Owner.Settin.WanGou(Owner.BeamType, JBZJ2, 0, duiZheLa, Width, SectionHeight, Child.Length, 0, 0);
+							int rightSlantLen = Owner.Settin.Bend(Owner.BeamType, JBZJ2, 0, duiZheLa, Width, SectionHeight, Child.Length, 0, 0);
 							ExtraEntity.RightSlantHook.Add(GeometryHelpers.RoundToTenth(StaticDebugClass.ToDegrees(3.1415926535897931 - rightSlantAngle)), rightSlantLen);
 						}
 					}

@@ -67,7 +67,7 @@ namespace UtilityBeam
             {
                 // BH is the width left after the cover on both sides, and Y1 is the first bar's
                 // edge. With b 300 and bhc[0] 25, BH is 250 and Y1 is d.Y+125.
-                int[] bhc = this.Owner.Settin.GetBHC(b, c);
+                int[] bhc = this.Owner.Settin.GetBendingCount(b, c);
                 double BH = (double)(b - bhc[0] * 2);
                 double Y1 = (double)d.Y + BH * 0.5;
                 // In IsCalcJCL mode layers stack upward by 50 from d.Z - c + bhc[1]. This branch
@@ -116,7 +116,7 @@ namespace UtilityBeam
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected void LayoutLayersRight(BeamLayerSet a, int b, int c, GangJinPoint d)
             {
-                int[] bhc = this.Owner.Settin.GetBHC(b, c);
+                int[] bhc = this.Owner.Settin.GetBendingCount(b, c);
                 double BH = (double)(b - bhc[0] * 2);
                 double Y = (double)d.Y + BH * 0.5;
                 // Max throws on an empty layer set. The base Z here is the reverse of
@@ -191,12 +191,12 @@ namespace UtilityBeam
                         // end moved.
                         if (type == BeamGangJinType.下部筋 && !this.Owner.Settin.IsCalcJCL)
                         {
-                            if (BeamSettings.GeometryHelpers.Setup.DJ_ZhiMaoXT && bar.FrameIndex > 0 && BeamSettings.GeometryHelpers.Setup.DJ_SuoJin != 0 &&
+                            if (BeamSettings.GeometryHelpers.Setup.VerticalLineEnabled && bar.FrameIndex > 0 && BeamSettings.GeometryHelpers.Setup.ZoomStep != 0 &&
                                 ((hooks[0] != null && hooks[1] == null) || (hooks[0] == null && hooks[1] != null)))
                             {
                                 // The offset grows with FrameIndex. For example, DJ_SuoJin -25
                                 // with FrameIndex 2 gives PL -50.
-                                int PL = BeamSettings.GeometryHelpers.Setup.DJ_SuoJin * bar.FrameIndex;
+                                int PL = BeamSettings.GeometryHelpers.Setup.ZoomStep * bar.FrameIndex;
                                 if (hooks[0] != null)
                                 {
                                     // The end without a hook moves along its own end segment by

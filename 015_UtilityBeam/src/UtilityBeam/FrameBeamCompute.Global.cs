@@ -47,7 +47,7 @@ namespace UtilityBeam
                 var lhs = new int[2];
 
                 //支座内梁上部设防距离  主筋面 面水平段
-                var zuoShangJin = this.Owner.Settin.GetZhiZuoBHC(this.Length, BeamGangJinType.上部筋);
+                var zuoShangJin = this.Owner.Settin.GetFabricationBendingCount(this.Length, BeamGangJinType.上部筋);
                 
                 //搜寻支座内保护层
                 if (!无左边左边)
@@ -55,7 +55,7 @@ namespace UtilityBeam
                     var 左柱子 = (BeamFrameBarCalc)(a ? Parent : Child);
                     if (左柱子 != null)
                     {
-                        lhs = Owner.Settin.GetBHC(左柱子.Width, 左柱子.SectionHeight);
+                        lhs = Owner.Settin.GetBendingCount(左柱子.Width, 左柱子.SectionHeight);
                     }
                 }
                 var safeSpace = 25;
@@ -110,7 +110,7 @@ namespace UtilityBeam
                                 // On the start side only a negative dif, taken as its size,
                                 // shortens the hook; the end side uses a positive dif.
                                 if ((type == BeamType.悬挑板梁 || type == BeamType.层间梁 || type == BeamType.坡道梁) && dif < 0) retract = System.Math.Abs(dif);
-                                var 挑耳型端长度 = this.Owner.Settin.IsCalcJCL ? this.Owner.Settin.JCLWanGou(type, one.Anchor, false, false) : this.Owner.Settin.WanGou(type, one.Anchor, one.FrameIndex, mianShang, 梁.Width, 梁.SectionHeight, 梁宽, 左右支座连接形式, retract);
+                                var 挑耳型端长度 = this.Owner.Settin.IsCalcJCL ? this.Owner.Settin.JclBend(type, one.Anchor, false, false) : this.Owner.Settin.Bend(type, one.Anchor, one.FrameIndex, mianShang, 梁.Width, 梁.SectionHeight, 梁宽, 左右支座连接形式, retract);
                                 var hook = new HookModel();
                                 hook.PlaneNormal = new Vector3d(0.0, 1.0, 0.0);
                                 var hookAnchor = new HookAnchor();
@@ -127,7 +127,7 @@ namespace UtilityBeam
                                 // With a hook the straight part runs to the support face less
                                 // cover and layer setback; e.g. width 500, cover 30, wSuoJin 25
                                 // and FrameIndex 1 give 445.
-                                if (nowType == 1) mianShang = 梁宽 - zuoShangJin - this.Owner.Settin.wSuoJin * one.FrameIndex;
+                                if (nowType == 1) mianShang = 梁宽 - zuoShangJin - this.Owner.Settin.WidthLockLength * one.FrameIndex;
                                 hook.AddAdjusted(90, 挑耳型端长度, BeamGangJinType.上部筋);
                                 // A hook length of zero or less leaves no hook.
                                 one.StartHook = 挑耳型端长度 <= 0 ? null : hook;
@@ -163,7 +163,7 @@ namespace UtilityBeam
                                 #region 创建挑耳
                                 var retract = 0;
                                 if ((type == BeamType.悬挑板梁 || type == BeamType.层间梁 || type == BeamType.坡道梁) && dif > 0) retract = dif;
-                                var 挑耳型端长度 = this.Owner.Settin.IsCalcJCL ? this.Owner.Settin.JCLWanGou(type, one.Anchor, false, false) : this.Owner.Settin.WanGou(type, one.Anchor, one.FrameIndex, mianXia, 梁.Width, 梁.SectionHeight, 梁宽, 左右支座连接形式, retract);
+                                var 挑耳型端长度 = this.Owner.Settin.IsCalcJCL ? this.Owner.Settin.JclBend(type, one.Anchor, false, false) : this.Owner.Settin.Bend(type, one.Anchor, one.FrameIndex, mianXia, 梁.Width, 梁.SectionHeight, 梁宽, 左右支座连接形式, retract);
                                 var hook = new HookModel();
                                 hook.PlaneNormal = new Vector3d(0.0, 1.0, 0.0);
                                 if (one.Points.Last().X > StartPoint.X)
@@ -175,7 +175,7 @@ namespace UtilityBeam
                                     // before it indexes the last two points below.
                                     lastIdx = one.Points.Count;
                                 }
-                                if (nowType == 1) mianXia = 梁宽 - zuoShangJin - this.Owner.Settin.wSuoJin * one.FrameIndex;
+                                if (nowType == 1) mianXia = 梁宽 - zuoShangJin - this.Owner.Settin.WidthLockLength * one.FrameIndex;
                                 hook.AddAdjusted(90, 挑耳型端长度, BeamGangJinType.上部筋);
                                 one.EndHook = 挑耳型端长度 <= 0 ? null : hook;
                                 #endregion
@@ -212,8 +212,8 @@ namespace UtilityBeam
                 {
                     var 左支座 = (BeamFrameBarCalc)this.Parent;
                     var 加腋高度 = this.Owner.Settin.GetLaeJiaYe(HaunchStartLines[0].Anchor, 左支座.Width, 左支座.SectionHeight);
-                    var lhs = this.Owner.Settin.GetBHC(左支座.Width, 左支座.SectionHeight);
-                    var zuoShangJin = this.Owner.Settin.GetZhiZuoBHC(this.Length, BeamGangJinType.上部筋);
+                    var lhs = this.Owner.Settin.GetBendingCount(左支座.Width, 左支座.SectionHeight);
+                    var zuoShangJin = this.Owner.Settin.GetFabricationBendingCount(this.Length, BeamGangJinType.上部筋);
                     var one = HaunchStartLines[0];
                     double dh = 左支座.SectionHeight - zuoShangJin;
                     // Template width over height sets the haunch slope; dh and dw below are kept
@@ -277,7 +277,7 @@ namespace UtilityBeam
                 {
                     var 右支座 = (BeamFrameBarCalc)this.Child;
                     var 加腋高度 = this.Owner.Settin.GetLaeJiaYe(HaunchEndLines[0].Anchor, 右支座.Width, 右支座.SectionHeight);
-                    var lhs = this.Owner.Settin.GetBHC(右支座.Width, 右支座.SectionHeight);
+                    var lhs = this.Owner.Settin.GetBendingCount(右支座.Width, 右支座.SectionHeight);
 
                     var one = HaunchEndLines[0];
                     GangJinPoint longSe;

@@ -92,9 +92,9 @@ namespace UtilityBeam
                     LeftLayers = new BeamLayerSet(textWithoutCache, false);
                     // A parse error is logged as a warning, but the parsed layers are still kept
                     // and used.
-                    if (LeftLayers.ErrorText != "")
+                    if (LeftLayers.AllSteel != "")
                     {
-                        VerClass.CurrentSelection.AddWarning(Remark + StringResources.StringTable.GetString2(85916) + LeftLayers.ErrorText, LogType.Warning);
+                        VerClass.CurrentSelection.AddWarning(Remark + StringResources.StringTable.GetString2(85916) + LeftLayers.AllSteel, LogType.Warning);
                     }
                     // Support layers are reversed when IsCalcJCL is set, but the haunch layers
                     // below are not.
@@ -106,9 +106,9 @@ namespace UtilityBeam
                 if (!string.IsNullOrWhiteSpace(textWithoutCache2))
                 {
                     EndLayers = new BeamLayerSet(textWithoutCache2, false);
-                    if (EndLayers.ErrorText != "")
+                    if (EndLayers.AllSteel != "")
                     {
-                        VerClass.CurrentSelection.AddWarning(Remark + StringResources.StringTable.GetString2(85924) + EndLayers.ErrorText, LogType.Warning);
+                        VerClass.CurrentSelection.AddWarning(Remark + StringResources.StringTable.GetString2(85924) + EndLayers.AllSteel, LogType.Warning);
                     }
                     if (Owner.Settin.IsCalcJCL)
                     {

@@ -36,7 +36,7 @@ namespace UtilityBeam
 		{
 			set
 			{
-				var jinType = View.MianJin;
+				var jinType = View.Spec;
 				StartHookModel = HookModel.ParseBarShape(value, View.BeamGangJinType, jinType, false);
 			}
 		}
@@ -55,7 +55,7 @@ namespace UtilityBeam
 		{
 			set
 			{
-				var jinType = View.MianJin;
+				var jinType = View.Spec;
 				EndHookModel = HookModel.ParseBarShape(value, View.BeamGangJinType, jinType, false);
 			}
 		}
@@ -75,23 +75,23 @@ namespace UtilityBeam
 		public GangJinFuShi(ChangGangJinView gangjin, int position, int movey)
 		{
 			View = gangjin;
-			points = gangjin.fuShiDatas[position].ToArray();
+			points = gangjin.bars[position].ToArray();
 			Posintion = position;
-			if (gangjin.ConnCount == 0)
+			if (gangjin.JointCount == 0)
 			{
 				Connectors = null;
 			}
 			else
 			{
-				Connectors = gangjin.connPointArray.Duplicate();
+				Connectors = gangjin.joints.Duplicate();
 			}
 			this.YOffset = movey;
 			width = gangjin.LineWidth;
-			BaseSpec = View.MianJin;
+			BaseSpec = View.Spec;
 			movY =gangjin.GetMovY();
 			EndYRMovY = gangjin.GetEndYRMovY();
-			StartHookModel = gangjin.QiDianGouShi == null ? null : gangjin.QiDianGouShi.Copy();
-			EndHookModel = gangjin.ZhongDianGouShi == null ? null : gangjin.ZhongDianGouShi.Copy();
+			StartHookModel = gangjin.startHook == null ? null : gangjin.startHook.Copy();
+			EndHookModel = gangjin.endHook == null ? null : gangjin.endHook.Copy();
 			Color = VerClass.GangJin_Color;
 			this.Layer = gangjin.GetBeamGangJinType().ToString() ?? "";
 		}
@@ -769,7 +769,7 @@ namespace UtilityBeam
 					}
 					int vl;
 
-					vl = GeometryHelpers.Setup.GetLae(GarvoriaFrom.CurrentView.GarvoriaType, col.GetSpecWithConnector(), false, true, false);
+					vl = GeometryHelpers.Setup.GetLae(GarvoriaFrom.CurrentView.CurrentBeamType, col.GetSpecWithConnector(), false, true, false);
 					// A negative trim moves the start outward by vl. The first Span grows by the
 					// same vl so existing joints keep their X.
 					GangJinPoint.TrimHeadInPlace(ref col.points, -vl);
@@ -780,7 +780,7 @@ namespace UtilityBeam
 						col.Connectors[0] = t;
 					}
 
-					vl = GeometryHelpers.Setup.GetLae(GarvoriaFrom.CurrentView.GarvoriaType, coron.BaseSpec, false, true, false);
+					vl = GeometryHelpers.Setup.GetLae(GarvoriaFrom.CurrentView.CurrentBeamType, coron.BaseSpec, false, true, false);
 					GangJinPoint.TrimTailInPlace(ref coron.points, -vl);
 					// s2 must be removed from the document after the merge. Its geometry now lives
 					// in s1.
@@ -794,7 +794,7 @@ namespace UtilityBeam
 					{
 						if (a.Equals(s2))
 						{
-							Db.GetEditor.Remove(s2);
+							Db.GetEditor().Remove(s2);
 							break;
 						}
 					}
@@ -820,7 +820,7 @@ namespace UtilityBeam
 			var fuzhu = ((SnowDraw)base.Doc()).Where(e => e is FocusEntity).Select(e => (FocusEntity)e).ToList();
 			var beamType = default(BeamType);
 			if (fuzhu.Count > 0)
-				beamType = fuzhu[0].View.GarvoriaType;
+				beamType = fuzhu[0].View.CurrentBeamType;
 
 			var line1 = BeamRebarCommands.FindRidge(ridgelines.ToList(), GeometryHelpers.RoundToTenth(pointys[0].X), GeometryHelpers.RoundToTenth(pointys.Last().X), true);
 
@@ -1076,7 +1076,7 @@ namespace UtilityBeam
 						continue;
 
 					ac.SetHasFitting(true);
-					ac.Fitting = View.MianJin;
+					ac.Fitting = View.Spec;
 					ArrCp[i] = ac;
 				}
 				ConnPoint acp = new ConnPoint();
@@ -1089,7 +1089,7 @@ namespace UtilityBeam
 				bool iszuow = View.GetBeamGangJinType() == BeamGangJinType.左腰筋;
 				bool isyoow = (iszuow && View.Position.T == 1);
 
-				acp.Length = (ushort)GeometryHelpers.Setup.GetJointLength(jieType, GarvoriaFrom.CurrentView.GarvoriaType, iszuow, isyoow, om);
+				acp.Length = (ushort)GeometryHelpers.Setup.GetJointLength(jieType, GarvoriaFrom.CurrentView.CurrentBeamType, iszuow, isyoow, om);
 
 				acp.Span = (uint)(newjin.FirstPoint().X - GetXPos(ConnectorCount));
 
@@ -1156,7 +1156,7 @@ namespace UtilityBeam
 		internal bool HasHook(bool IsStart, ref JB_ZJ GangJinZJ)
 		{
 			var shi = IsStart ? StartHookModel : EndHookModel;
-			GangJinZJ = View.MianJin;
+			GangJinZJ = View.Spec;
 			if (IsStart) GangJinZJ = GetSpecWithConnector();
 			if (shi == null)
 				return false;
@@ -1415,20 +1415,20 @@ namespace UtilityBeam
 			if (View == null) return false;
 			// Length may differ from the view's by up to 5.
 			if (Math.Abs(points.Last().X - points[0].X - View.EndPoint.X + View.StartPoint.X) > 5) return false;
-			if (BaseSpec != View.MianJin) return false;
-			if (!HookModel.AreEqual(StartHookModel, View.QiDianGouShi)) return false;
-			if (!HookModel.AreEqual(EndHookModel, View.ZhongDianGouShi)) return false;
-			if (ConnectorCount != View.ConnCount) return false;
-			if (Posintion > View.fuShiDatas.Length) return false;
+			if (BaseSpec != View.Spec) return false;
+			if (!HookModel.AreEqual(StartHookModel, View.startHook)) return false;
+			if (!HookModel.AreEqual(EndHookModel, View.endHook)) return false;
+			if (ConnectorCount != View.JointCount) return false;
+			if (Posintion > View.bars.Length) return false;
 			for (int i = 0; i < ConnectorCount; i++)
 			{
 				var myc = Connectors[i];
-				var yc = View.connPointArray[i];
+				var yc = View.joints[i];
 				if (!myc.MatchesPoint(yc)) return false;
 
 				var myc1 = BaseSpec;
 				myc1 = myc.ResolveFitting(myc1);
-				var yc1=View.MianJin;
+				var yc1=View.Spec;
 				yc1 = yc.ResolveFitting(yc1);
 				if (myc1 != yc1) return false;
 			}

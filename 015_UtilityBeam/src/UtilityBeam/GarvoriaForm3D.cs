@@ -78,7 +78,7 @@ namespace UtilityBeam
             if (sourceDraw != null) sourceDraw.ForEach((Entity F) => { if (F is GangJinFuShi) ListFuShi.Add((GangJinFuShi)F); });
 
             this.focusEntity = new FocusEntity3D();
-            this.focusEntity.yTAchrtoui = view;
+            this.focusEntity.Owner = view;
             this.focusEntity.ApplyView(view, ListFuShi);
             // Flags are reset before the array is handed over, so each new view starts from the
             // default display.
@@ -128,25 +128,25 @@ namespace UtilityBeam
             this.displayFlags[14] = true;
             this.displayFlags[15] = true;
 
-            this.tankButton.Image = Properties.Resources.u4B4fawXkXu();
-            this.centerLineButton.Image = Properties.Resources.u4B4fawXkXu();
-            this.couplingButton.Image = Properties.Resources.u4B4fawXkXu();
-            this.liftingLugButton.Image = Properties.Resources.u4B4fawXkXu();
-            this.supportRibButton.Image = Properties.Resources.u4B4fawXkXu();
-            this.rainRingButton.Image = Properties.Resources.u4B4fawXkXu();
-            this.groundingLugButton.Image = Properties.Resources.u4B4fawXkXu();
+            this.tankButton.Image = Properties.Resources.u4B4fawXkXu;
+            this.centerLineButton.Image = Properties.Resources.u4B4fawXkXu;
+            this.couplingButton.Image = Properties.Resources.u4B4fawXkXu;
+            this.liftingLugButton.Image = Properties.Resources.u4B4fawXkXu;
+            this.supportRibButton.Image = Properties.Resources.u4B4fawXkXu;
+            this.rainRingButton.Image = Properties.Resources.u4B4fawXkXu;
+            this.groundingLugButton.Image = Properties.Resources.u4B4fawXkXu;
 
-            this.translucentButton.Image = Properties.Resources.wXA4fPoXpmj();
-            this.sightWindowButton.Image = Properties.Resources.wXA4fPoXpmj();
-            this.inletButton.Image = Properties.Resources.wXA4fPoXpmj();
-            this.outletButton.Image = Properties.Resources.wXA4fPoXpmj();
-            this.leftLocatorSeatButton.Image = Properties.Resources.wXA4fPoXpmj();
-            this.rightLocatorSeatButton.Image = Properties.Resources.wXA4fPoXpmj();
+            this.translucentButton.Image = Properties.Resources.wXA4fPoXpmj;
+            this.sightWindowButton.Image = Properties.Resources.wXA4fPoXpmj;
+            this.inletButton.Image = Properties.Resources.wXA4fPoXpmj;
+            this.outletButton.Image = Properties.Resources.wXA4fPoXpmj;
+            this.leftLocatorSeatButton.Image = Properties.Resources.wXA4fPoXpmj;
+            this.rightLocatorSeatButton.Image = Properties.Resources.wXA4fPoXpmj;
 
-            this.soapPieceButton.Image = Properties.Resources.u4B4fawXkXu();
-            this.leftBaseRibButton.Image = Properties.Resources.u4B4fawXkXu();
-            this.rightBaseRibButton.Image = Properties.Resources.u4B4fawXkXu();
-            this.resetButton.Image = Properties.Resources.dRL4Kf5Edoq();
+            this.soapPieceButton.Image = Properties.Resources.u4B4fawXkXu;
+            this.leftBaseRibButton.Image = Properties.Resources.u4B4fawXkXu;
+            this.rightBaseRibButton.Image = Properties.Resources.u4B4fawXkXu;
+            this.resetButton.Image = Properties.Resources.dRL4Kf5Edoq;
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace UtilityBeam
             ToolStripButton button = (ToolStripButton)sender;
             int index = int.Parse(button.Tag.ToString());
             this.displayFlags[index] = !this.displayFlags[index];
-            button.Image = this.displayFlags[index] ? Properties.Resources.u4B4fawXkXu() : Properties.Resources.fJT4fySwtAq();
+            button.Image = this.displayFlags[index] ? Properties.Resources.u4B4fawXkXu : Properties.Resources.fJT4fySwtAq;
 
             // The view holds no copy of the flags, so after any flag change it is rebuilt with
             // Created(null) and then redrawn.
@@ -185,12 +185,12 @@ namespace UtilityBeam
             this.displayFlags[index] = wasOn;
 
             this.displayFlags[index] = !this.displayFlags[index];
-            this.translucentButton.Image = this.displayFlags[7] ? Properties.Resources.WMh4fOIFDKm() : Properties.Resources.wXA4fPoXpmj();
-            this.sightWindowButton.Image = this.displayFlags[8] ? Properties.Resources.WMh4fOIFDKm() : Properties.Resources.wXA4fPoXpmj();
-            this.inletButton.Image = this.displayFlags[9] ? Properties.Resources.WMh4fOIFDKm() : Properties.Resources.wXA4fPoXpmj();
-            this.outletButton.Image = this.displayFlags[10] ? Properties.Resources.WMh4fOIFDKm() : Properties.Resources.wXA4fPoXpmj();
-            this.leftLocatorSeatButton.Image = this.displayFlags[11] ? Properties.Resources.WMh4fOIFDKm() : Properties.Resources.wXA4fPoXpmj();
-            this.rightLocatorSeatButton.Image = this.displayFlags[12] ? Properties.Resources.WMh4fOIFDKm() : Properties.Resources.wXA4fPoXpmj();
+            this.translucentButton.Image = this.displayFlags[7] ? Properties.Resources.WMh4fOIFDKm : Properties.Resources.wXA4fPoXpmj;
+            this.sightWindowButton.Image = this.displayFlags[8] ? Properties.Resources.WMh4fOIFDKm : Properties.Resources.wXA4fPoXpmj;
+            this.inletButton.Image = this.displayFlags[9] ? Properties.Resources.WMh4fOIFDKm : Properties.Resources.wXA4fPoXpmj;
+            this.outletButton.Image = this.displayFlags[10] ? Properties.Resources.WMh4fOIFDKm : Properties.Resources.wXA4fPoXpmj;
+            this.leftLocatorSeatButton.Image = this.displayFlags[11] ? Properties.Resources.WMh4fOIFDKm : Properties.Resources.wXA4fPoXpmj;
+            this.rightLocatorSeatButton.Image = this.displayFlags[12] ? Properties.Resources.WMh4fOIFDKm : Properties.Resources.wXA4fPoXpmj;
 
             this.drawView.Created(null);
             this.drawView.Draw();
@@ -201,33 +201,33 @@ namespace UtilityBeam
             // Index 5 is used for the isometric item and for any text not listed below.
             int index = 5;
 
-            Image image = Properties.Resources.klG4fqSL5QT();
+            Image image = Properties.Resources.klG4fqSL5QT;
             // Matches on the item's display text, so renaming a menu item changes which view it
             // selects.
             switch (e.ClickedItem.Text)
             {
                 case "前视图":
-                    image = Properties.Resources.Qxi4fM7KGg4();
+                    image = Properties.Resources.Qxi4fM7KGg4;
                     index = 6;
                     break;
 
                 case "左视图":
-                    image = Properties.Resources.sUM4ft75yVO();
+                    image = Properties.Resources.sUM4ft75yVO;
                     index = 7;
                     break;
 
                 case "俯视图":
-                    image = Properties.Resources.YWY4fLc31dB();
+                    image = Properties.Resources.YWY4fLc31dB;
                     index = 8;
                     break;
 
                 case "右视图":
-                    image = Properties.Resources.Xpy4fHlwWlF();
+                    image = Properties.Resources.Xpy4fHlwWlF;
                     index = 9;
                     break;
 
                 case "后视图":
-                    image = Properties.Resources.hok4fUoYOhv();
+                    image = Properties.Resources.hok4fUoYOhv;
                     index = 10;
                     break;
             }
@@ -334,7 +334,7 @@ namespace UtilityBeam
                 this.topViewMenuItem,
                 this.isometricViewMenuItem
             });
-            this.viewDropDownButton.Image = Properties.Resources.klG4fqSL5QT();
+            this.viewDropDownButton.Image = Properties.Resources.klG4fqSL5QT;
             this.viewDropDownButton.ImageTransparentColor = Color.Magenta;
             this.viewDropDownButton.Name = "DCPIHxveKb";
             this.viewDropDownButton.Size = new Size(61, 21);
@@ -360,7 +360,7 @@ namespace UtilityBeam
             this.isometricViewMenuItem.Text = "轴测图";
             this.separator1.Name = "KoQVeJjXVQ";
             this.separator1.Size = new Size(6, 23);
-            this.tankButton.Image = Properties.Resources.fJT4fySwtAq();
+            this.tankButton.Image = Properties.Resources.fJT4fySwtAq;
             this.tankButton.ImageTransparentColor = Color.Magenta;
             this.tankButton.Name = "QA7ei0eBid";
             this.tankButton.Size = new Size(52, 21);
@@ -368,7 +368,7 @@ namespace UtilityBeam
             this.tankButton.Text = "罐体";
             this.tankButton.ToolTipText = "显示或隐藏罐体";
             this.tankButton.Click += new EventHandler(this.ToggleButton_Click);
-            this.centerLineButton.Image = Properties.Resources.fJT4fySwtAq();
+            this.centerLineButton.Image = Properties.Resources.fJT4fySwtAq;
             this.centerLineButton.ImageTransparentColor = Color.Magenta;
             this.centerLineButton.Name = "qGyeOdbvEV";
             this.centerLineButton.Size = new Size(52, 21);
@@ -376,7 +376,7 @@ namespace UtilityBeam
             this.centerLineButton.Text = "中心线";
             this.centerLineButton.ToolTipText = "显示或隐藏中心线";
             this.centerLineButton.Click += new EventHandler(this.ToggleButton_Click);
-            this.couplingButton.Image = Properties.Resources.fJT4fySwtAq();
+            this.couplingButton.Image = Properties.Resources.fJT4fySwtAq;
             this.couplingButton.ImageTransparentColor = Color.Magenta;
             this.couplingButton.Name = "VkOeDTnxKq";
             this.couplingButton.Size = new Size(52, 21);
@@ -384,7 +384,7 @@ namespace UtilityBeam
             this.couplingButton.Text = "管箍";
             this.couplingButton.ToolTipText = "显示或隐藏管箍";
             this.couplingButton.Click += new EventHandler(this.ToggleButton_Click);
-            this.soapPieceButton.Image = Properties.Resources.fJT4fySwtAq();
+            this.soapPieceButton.Image = Properties.Resources.fJT4fySwtAq;
             this.soapPieceButton.ImageTransparentColor = Color.Magenta;
             this.soapPieceButton.Name = "mi8eEM1423";
             this.soapPieceButton.Size = new Size(52, 21);
@@ -394,7 +394,7 @@ namespace UtilityBeam
             this.soapPieceButton.Click += new EventHandler(this.ToggleButton_Click);
             this.separator2.Name = "kIteYjdYuV";
             this.separator2.Size = new Size(6, 23);
-            this.liftingLugButton.Image = Properties.Resources.fJT4fySwtAq();
+            this.liftingLugButton.Image = Properties.Resources.fJT4fySwtAq;
             this.liftingLugButton.ImageTransparentColor = Color.Magenta;
             this.liftingLugButton.Name = "ucJeOidYCk";
             this.liftingLugButton.Size = new Size(52, 21);
@@ -402,7 +402,7 @@ namespace UtilityBeam
             this.liftingLugButton.Text = "被吊臂";
             this.liftingLugButton.ToolTipText = "显示或隐藏被吊臂";
             this.liftingLugButton.Click += new EventHandler(this.ToggleButton_Click);
-            this.supportRibButton.Image = Properties.Resources.fJT4fySwtAq();
+            this.supportRibButton.Image = Properties.Resources.fJT4fySwtAq;
             this.supportRibButton.ImageTransparentColor = Color.Magenta;
             this.supportRibButton.Name = "7yKeL7ptKC";
             this.supportRibButton.Size = new Size(52, 21);
@@ -410,7 +410,7 @@ namespace UtilityBeam
             this.supportRibButton.Text = "支座肋板";
             this.supportRibButton.ToolTipText = "显示或隐藏支座肋板";
             this.supportRibButton.Click += new EventHandler(this.ToggleButton_Click);
-            this.rainRingButton.Image = Properties.Resources.fJT4fySwtAq();
+            this.rainRingButton.Image = Properties.Resources.fJT4fySwtAq;
             this.rainRingButton.ImageTransparentColor = Color.Magenta;
             this.rainRingButton.Name = "Xjfegkgljd";
             this.rainRingButton.Size = new Size(52, 21);
@@ -418,7 +418,7 @@ namespace UtilityBeam
             this.rainRingButton.Text = "防雨圈";
             this.rainRingButton.ToolTipText = "显示或隐藏防雨圈";
             this.rainRingButton.Click += new EventHandler(this.ToggleButton_Click);
-            this.groundingLugButton.Image = Properties.Resources.fJT4fySwtAq();
+            this.groundingLugButton.Image = Properties.Resources.fJT4fySwtAq;
             this.groundingLugButton.ImageTransparentColor = Color.Magenta;
             this.groundingLugButton.Name = "7rSetFarGC";
             this.groundingLugButton.Size = new Size(52, 21);
@@ -426,7 +426,7 @@ namespace UtilityBeam
             this.groundingLugButton.Text = "接地耳";
             this.groundingLugButton.ToolTipText = "显示或隐藏接地耳";
             this.groundingLugButton.Click += new EventHandler(this.ToggleButton_Click);
-            this.leftBaseRibButton.Image = Properties.Resources.fJT4fySwtAq();
+            this.leftBaseRibButton.Image = Properties.Resources.fJT4fySwtAq;
             this.leftBaseRibButton.ImageTransparentColor = Color.Magenta;
             this.leftBaseRibButton.Name = "pMDeM9eafa";
             this.leftBaseRibButton.Size = new Size(64, 21);
@@ -434,7 +434,7 @@ namespace UtilityBeam
             this.leftBaseRibButton.Text = "左底座肋板";
             this.leftBaseRibButton.ToolTipText = "显示或隐藏左底座肋板";
             this.leftBaseRibButton.Click += new EventHandler(this.ToggleButton_Click);
-            this.rightBaseRibButton.Image = Properties.Resources.fJT4fySwtAq();
+            this.rightBaseRibButton.Image = Properties.Resources.fJT4fySwtAq;
             this.rightBaseRibButton.ImageTransparentColor = Color.Magenta;
             this.rightBaseRibButton.Name = "Gpzeg5bS6z";
             this.rightBaseRibButton.Size = new Size(64, 21);
@@ -444,7 +444,7 @@ namespace UtilityBeam
             this.rightBaseRibButton.Click += new EventHandler(this.ToggleButton_Click);
             this.separator3.Name = "ZYfenQA6oq";
             this.separator3.Size = new Size(6, 23);
-            this.translucentButton.Image = Properties.Resources.wXA4fPoXpmj();
+            this.translucentButton.Image = Properties.Resources.wXA4fPoXpmj;
             this.translucentButton.ImageTransparentColor = Color.Magenta;
             this.translucentButton.Name = "BjregTWuE5";
             this.translucentButton.Size = new Size(52, 21);
@@ -452,7 +452,7 @@ namespace UtilityBeam
             this.translucentButton.Text = "半透明";
             this.translucentButton.ToolTipText = "显示或隐藏半透明";
             this.translucentButton.Click += new EventHandler(this.ExclusiveButton_Click);
-            this.sightWindowButton.Image = Properties.Resources.wXA4fPoXpmj();
+            this.sightWindowButton.Image = Properties.Resources.wXA4fPoXpmj;
             this.sightWindowButton.ImageTransparentColor = Color.Magenta;
             this.sightWindowButton.Name = "NgTeh6CKgZ";
             this.sightWindowButton.Size = new Size(52, 21);
@@ -460,7 +460,7 @@ namespace UtilityBeam
             this.sightWindowButton.Text = "管镜开窗";
             this.sightWindowButton.ToolTipText = "显示或隐藏管镜开窗";
             this.sightWindowButton.Click += new EventHandler(this.ExclusiveButton_Click);
-            this.inletButton.Image = Properties.Resources.wXA4fPoXpmj();
+            this.inletButton.Image = Properties.Resources.wXA4fPoXpmj;
             this.inletButton.ImageTransparentColor = Color.Magenta;
             this.inletButton.Name = "YuBeJFilUU";
             this.inletButton.Size = new Size(52, 21);
@@ -468,7 +468,7 @@ namespace UtilityBeam
             this.inletButton.Text = "进气口";
             this.inletButton.ToolTipText = "显示或隐藏进气口";
             this.inletButton.Click += new EventHandler(this.ExclusiveButton_Click);
-            this.outletButton.Image = Properties.Resources.wXA4fPoXpmj();
+            this.outletButton.Image = Properties.Resources.wXA4fPoXpmj;
             this.outletButton.ImageTransparentColor = Color.Magenta;
             this.outletButton.Name = "KqReAJvBiT";
             this.outletButton.Size = new Size(52, 21);
@@ -476,7 +476,7 @@ namespace UtilityBeam
             this.outletButton.Text = "排气口";
             this.outletButton.ToolTipText = "显示或隐藏排气口";
             this.outletButton.Click += new EventHandler(this.ExclusiveButton_Click);
-            this.leftLocatorSeatButton.Image = Properties.Resources.wXA4fPoXpmj();
+            this.leftLocatorSeatButton.Image = Properties.Resources.wXA4fPoXpmj;
             this.leftLocatorSeatButton.ImageTransparentColor = Color.Magenta;
             this.leftLocatorSeatButton.Name = "1c4Cv90m3K";
             this.leftLocatorSeatButton.Size = new Size(64, 21);
@@ -484,7 +484,7 @@ namespace UtilityBeam
             this.leftLocatorSeatButton.Text = "左定位杆座";
             this.leftLocatorSeatButton.ToolTipText = "显示或隐藏左定位杆座";
             this.leftLocatorSeatButton.Click += new EventHandler(this.ExclusiveButton_Click);
-            this.rightLocatorSeatButton.Image = Properties.Resources.wXA4fPoXpmj();
+            this.rightLocatorSeatButton.Image = Properties.Resources.wXA4fPoXpmj;
             this.rightLocatorSeatButton.ImageTransparentColor = Color.Magenta;
             this.rightLocatorSeatButton.Name = "UiI0i4e8Th";
             this.rightLocatorSeatButton.Size = new Size(64, 21);
@@ -492,7 +492,7 @@ namespace UtilityBeam
             this.rightLocatorSeatButton.Text = "右定位杆座";
             this.rightLocatorSeatButton.ToolTipText = "显示或隐藏右定位杆座";
             this.rightLocatorSeatButton.Click += new EventHandler(this.ExclusiveButton_Click);
-            this.resetButton.Image = Properties.Resources.dRL4Kf5Edoq();
+            this.resetButton.Image = Properties.Resources.dRL4Kf5Edoq;
             this.resetButton.ImageTransparentColor = Color.Magenta;
             this.resetButton.Name = "kuDehgpkSY";
             this.resetButton.Size = new Size(52, 21);

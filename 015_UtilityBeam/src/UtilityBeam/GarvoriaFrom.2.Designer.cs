@@ -39,7 +39,7 @@ namespace UtilityBeam
             this.printMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.helpMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.alignMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.optionsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.arrangeMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.exitMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.mainSeparator = new System.Windows.Forms.ToolStripSeparator();
             this.layerButton = new System.Windows.Forms.ToolStripButton();
@@ -121,7 +121,7 @@ namespace UtilityBeam
             this.pdfMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.dwgMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.excelMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.otherFormatMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.otherReportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.zoomWindowButton = new System.Windows.Forms.ToolStripButton();
             this.mainToolStrip2.SuspendLayout();
             this.mainToolStrip.SuspendLayout();
@@ -195,7 +195,7 @@ namespace UtilityBeam
                 this.elementMenuItem, this.beamMenuItem, this.columnMenuItem, this.wallMenuItem,
                 this.slabMenuItem, this.stairMenuItem, this.roofMenuItem, this.openingMenuItem,
                 this.viewMenuItem, this.exportMenuItem, this.importMenuItem, this.printMenuItem,
-                this.helpMenuItem, this.alignMenuItem, this.optionsMenuItem, this.exitMenuItem });
+                this.helpMenuItem, this.alignMenuItem, this.arrangeMenuItem, this.exitMenuItem });
             this.shapeDropDown.Image = (System.Drawing.Image)resources.GetObject(StringTable.GetString2(1292));
             this.shapeDropDown.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.shapeDropDown.Name = StringTable.GetString2(1334);
@@ -230,8 +230,8 @@ namespace UtilityBeam
             this.helpMenuItem.Size = new System.Drawing.Size(68, 22);
             this.alignMenuItem.Name = StringTable.GetString2(1906);
             this.alignMenuItem.Size = new System.Drawing.Size(68, 22);
-            this.optionsMenuItem.Name = StringTable.GetString2(1946);
-            this.optionsMenuItem.Size = new System.Drawing.Size(68, 22);
+            this.arrangeMenuItem.Name = StringTable.GetString2(1946);
+            this.arrangeMenuItem.Size = new System.Drawing.Size(68, 22);
             this.exitMenuItem.Name = StringTable.GetString2(1988);
             this.exitMenuItem.Size = new System.Drawing.Size(68, 22);
             this.mainSeparator.Name = StringTable.GetString2(2030);
@@ -1018,7 +1018,7 @@ namespace UtilityBeam
             // reportDropDownButton
             // 
             this.reportDropDownButton.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-                this.pdfMenuItem, this.dwgMenuItem, this.excelMenuItem, this.otherFormatMenuItem });
+                this.pdfMenuItem, this.dwgMenuItem, this.excelMenuItem, this.otherReportMenuItem });
             this.reportDropDownButton.Image = (System.Drawing.Image)resources.GetObject(StringTable.GetString2(7178));
             this.reportDropDownButton.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.reportDropDownButton.ImageTransparentColor = System.Drawing.Color.Magenta;
@@ -1041,11 +1041,11 @@ namespace UtilityBeam
             this.excelMenuItem.Tag = StringTable.GetString2(7460);
             this.excelMenuItem.Text = StringTable.GetString2(7466);
             this.excelMenuItem.Click += new System.EventHandler(this.OnBottomBarCalcClick);
-            this.otherFormatMenuItem.Name = StringTable.GetString2(7474);
-            this.otherFormatMenuItem.Size = new System.Drawing.Size(100, 22);
-            this.otherFormatMenuItem.Tag = StringTable.GetString2(7516);
-            this.otherFormatMenuItem.Text = StringTable.GetString2(7522);
-            this.otherFormatMenuItem.Click += new System.EventHandler(this.OnStirrupCalcClick);
+            this.otherReportMenuItem.Name = StringTable.GetString2(7474);
+            this.otherReportMenuItem.Size = new System.Drawing.Size(100, 22);
+            this.otherReportMenuItem.Tag = StringTable.GetString2(7516);
+            this.otherReportMenuItem.Text = StringTable.GetString2(7522);
+            this.otherReportMenuItem.Click += new System.EventHandler(this.OnStirrupCalcClick);
             // 
             // zoomWindowButton
             // 

@@ -1,4 +1,5 @@
 using Grand;
+using Segment = SegmentModel.Segment;
 using BeamSettings;
 using BeamRebarDrafting;
 using SegmentModel;
@@ -36,7 +37,7 @@ namespace UtilityBeam {
                     foreach (RingJinView garvoria_jin_ in RingJinS) {
                         // Clicks count only near a ring beam: 1000 past either end in X, 500 above
                         // and 1000 below its origin in Y.
-                        int x1 = garvoria_jin_.RingData.开始点X坐标 - 1000; int x2 = garvoria_jin_.RingData.EX + 1000;
+                        int x1 = garvoria_jin_.RingData.GetBaseOffset() - 1000; int x2 = garvoria_jin_.RingData.TotalLength + 1000;
                         double y1 = garvoria_jin_.Origin.Y + 500; double y2 = garvoria_jin_.Origin.Y - 1000;
                         Bound.Add(new Point2d(x1, y1)); Bound.Add(new Point2d(x2, y2)); //设定环梁范围
                     }
@@ -62,12 +63,12 @@ namespace UtilityBeam {
                         // e picks the ranges stored on the ring instead of lengths computed from
                         // the column. It needs the setup flag and one of the listed beam kinds,
                         // and two of those kinds also need CY_KLTOLLK.
-                        bool e = GeometryHelpers.Setup.GJ_DingCengLL && (柱.PillarData.view.BeamKind == BeamType.独立坡脊连体 || 柱.PillarData.view.BeamKind == BeamType.独立中跨坡脊一体 || ((柱.PillarData.view.BeamKind == BeamType.独立连体 || 柱.PillarData.view.BeamKind == BeamType.独立边跨坡脊一体) && GeometryHelpers.Setup.CY_KLTOLLK == true));
+                        bool e = GeometryHelpers.Setup.GJ_DingCengLL && (柱.PillarData.view.CurrentBeamType == BeamType.独立坡脊连体 || 柱.PillarData.view.CurrentBeamType == BeamType.独立中跨坡脊一体 || ((柱.PillarData.view.CurrentBeamType == BeamType.独立连体 || 柱.PillarData.view.CurrentBeamType == BeamType.独立边跨坡脊一体) && GeometryHelpers.Setup.CY_KLTOLLK == true));
                         if (柱.PillarData.LeftRidge != null) {
                             int[] r = { 范围[0] - 柱.PillarData.LeftRidge.ILength, 范围[0] };
                             foreach (RingJinView i in RingJinS) {
-                                int r2 = i.RingData.EX;
-                                int big = Math.Max(r[0], i.RingData.开始点X坐标);
+                                int r2 = i.RingData.TotalLength;
+                                int big = Math.Max(r[0], i.RingData.GetBaseOffset());
                                 int small = Math.Min(r[1], r2);
                                 // The two X ranges overlap when the larger start is not past the
                                 // smaller end. Ranges that only touch also count as a conflict.
@@ -101,8 +102,8 @@ namespace UtilityBeam {
                         if (柱.PillarData.RightRidge != null) {
                             int[] r = { 范围[1], 范围[0] + 柱.PillarData.RightRidge.ILength };
                             foreach (RingJinView i in RingJinS) {
-                                int r2 = i.RingData.开始点X坐标;
-                                int big = Math.Max(r[0], r2); int small = Math.Min(r[1], i.RingData.EX);
+                                int r2 = i.RingData.GetBaseOffset();
+                                int big = Math.Max(r[0], r2); int small = Math.Min(r[1], i.RingData.TotalLength);
                                 if (big <= small) {//判断于右坡位置是否有冲突
                                     LinkedListNode<RingJinStruct> ki = i.RingData.First;
                                     // This mirrors the left slope on the ring's first segment,
@@ -118,7 +119,7 @@ namespace UtilityBeam {
                                     // span end 6400 gives a new start of 6400 and a length of
                                     // 1100, and the end stays at 7500.
                                     r2 += (int)c.Length;
-                                    i.RingData.SetStartX(new范围);
+                                    i.RingData.SetBaseOffset(new范围);
                                     c.Length = (uint)(r2 - new范围);
                                     ki.Value = c;
                                     i.RingData.Rebuild(true);
@@ -464,7 +465,7 @@ namespace UtilityBeam {
         private void OpenRebarSettings(object a, EventArgs b) { // 配筋设置
             // Any open rebar size form is closed before the settings form is shown.
             if (this.rebarSizeForm != null) this.rebarSizeForm.Close();  //窗体保护机制
-            VerClass.ShowSettingsForm(1, this);
+            VerClass.ReopenEditForm(1, this);
         }
     }
 }

@@ -23,11 +23,11 @@ namespace UtilityBeam
         /// </summary>
         public void SetGuDing()
         {
-            this.simpleToolButton.Image = GeometryHelpers.Setup.FormShowModel.GetToolImage();
-            this.simpleToolButton.Text = GeometryHelpers.Setup.FormShowModel.GetToolText();
+            this.simpleToolButton.Image = GeometryHelpers.Setup.FormShowModel.GetIconImage();
+            this.simpleToolButton.Text = GeometryHelpers.Setup.FormShowModel.GetOrientationName();
             this.simpleToolButton.ToolTipText =  "此功能用于检查图中是否有被识别成大写的‘KL’，或者是带有XN、CZ等参数的不同构件";
 
-            bool lMI27iLtf7QDP9aSbER = GeometryHelpers.Setup.FormShowModel.IsCompactMode;
+            bool lMI27iLtf7QDP9aSbER = GeometryHelpers.Setup.FormShowModel.IsLandscape;
             // Compact mode uses a 47-high strip, 23 otherwise. It hides the edit strip and the
             // detailed pick buttons and shows the drawing, join, explode and draw menu buttons
             // instead.
@@ -92,7 +92,7 @@ BeamControl.ShowSetupDialog();
         {
             // The rest of the sequence starts only when the concentrated pick succeeds and
             // SQ_ChiCun is on. Otherwise none of the later in-place, hanger or size picks run.
-            if (CadPickCommands.PickEntitiesForType(ShiQuType.集中标注) && GeometryHelpers.Setup.SQ_ChiCun)
+            if (CadPickCommands.PickEntitiesForType(ShiQuType.集中标注) && GeometryHelpers.Setup.SizeCheck)
                 OnMarkSequenceStart(null, null);
             else
                 CadPickCommands.RestoreCadWindow();
@@ -103,7 +103,7 @@ BeamControl.ShowSetupDialog();
             bool isChuLi = false;
             // When reached through the chain (a is null), the polyline pick runs only if SQ_ChiCun
             // is on. A button click always runs it.
-            if (!(a == null && !GeometryHelpers.Setup.SQ_ChiCun))
+            if (!(a == null && !GeometryHelpers.Setup.SizeCheck))
             isChuLi= CadPickCommands.PickPolylinePoints();
             // The non-short-circuit & still evaluates both sides. The chain continues only for a
             // chained call whose polyline pick succeeded. A click, or a failed or skipped pick,
@@ -118,7 +118,7 @@ BeamControl.ShowSetupDialog();
         {
             // Each chained step skips its own pick when its setup flag is off but still hands on
             // to the next step. A direct click always picks and then stops.
-            if (!(a == null && !GeometryHelpers.Setup.SQ_ZZYW))
+            if (!(a == null && !GeometryHelpers.Setup.ZzywEnabled))
             CadPickCommands.PickEntitiesForType(ShiQuType.支座原位);
 // Only a chained call moves on. A click restores the window instead.
 if(a==null)
@@ -131,7 +131,7 @@ if(a==null)
         /// </summary>
         private void OnBottomInSituMarkClicked(object a, System.EventArgs b)
         {
-            if (!(a == null && !GeometryHelpers.Setup.SQ_XBYW))
+            if (!(a == null && !GeometryHelpers.Setup.XbywEnabled))
             CadPickCommands.PickEntitiesForType(ShiQuType.下部原位);
 if(a==null)
             OnMiddleTopInSituMarkClicked(null, null);
@@ -143,7 +143,7 @@ if(a==null)
         /// </summary>
         private void OnMiddleTopInSituMarkClicked(object a, System.EventArgs b)
         {
-            if (!(a == null && !GeometryHelpers.Setup.SQ_SZYW))
+            if (!(a == null && !GeometryHelpers.Setup.SzywEnabled))
             CadPickCommands.PickEntitiesForType(ShiQuType.上中原位);
 if(a==null)
             OnHangerBarPositionClicked(null, null);
@@ -155,7 +155,7 @@ if(a==null)
         /// </summary>
         private void OnHangerBarPositionClicked(object a, System.EventArgs b)
         {
-            if (!(a == null && !GeometryHelpers.Setup.SQ_DJWZ))
+            if (!(a == null && !GeometryHelpers.Setup.DjwzEnabled))
             CadPickCommands.PickLabeledPoints(ShiQuType.吊筋位置);
 if(a==null)
             OnHangerBarMarkClicked(null, null);
@@ -165,7 +165,7 @@ if(a==null)
 
         private void OnHangerBarMarkClicked(object a, System.EventArgs b)
         {
-            if (!(a == null && !GeometryHelpers.Setup.SQ_DJBZ))
+            if (!(a == null && !GeometryHelpers.Setup.DjbzEnabled))
             CadPickCommands.PickEntitiesForType(ShiQuType.吊筋标注);
             // Last step of the chain, so the window is restored whether this was reached by a
             // click or by the chain.

@@ -126,7 +126,7 @@ namespace UtilityBeam
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal bool IsTopBarEntity(ChangGangJinView F)
 			{
-				return F.GetBarType() == BeamGangJinType.上部筋;
+				return F.GetCategory() == BeamGangJinType.上部筋;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -140,7 +140,7 @@ namespace UtilityBeam
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal bool IsWaistBarEntity(ChangGangJinView F)
 			{
-				return F.GetBarType() == BeamGangJinType.左腰筋;
+				return F.GetCategory() == BeamGangJinType.左腰筋;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -152,7 +152,7 @@ namespace UtilityBeam
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal bool IsBottomBarEntity(ChangGangJinView F)
 			{
-				return F.GetBarType() == BeamGangJinType.下部筋;
+				return F.GetCategory() == BeamGangJinType.下部筋;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -430,7 +430,7 @@ namespace UtilityBeam
 					Action<int, int, ConnPointArray, int, int, int> ceShi = DimensionAction;
 					spec = changGangJinView.GetStartSpec();
 					int zJ = spec.ZJ.ToInt32();
-					spec = changGangJinView.GetEndSpec();
+					spec = changGangJinView.GetSpec();
 					ceShi(zJ, spec.ZJ.ToInt32(), changGangJinView.joints, changGangJinView.StartPoint.X, changGangJinView.EndPoint.X, y);
 				}
 				else if (F is RingJinView)
@@ -439,7 +439,7 @@ namespace UtilityBeam
 					double y2 = ringJinView.Origin.Y;
 					Geometry.SetColor(Color.DarkSlateBlue);
 					LinkedListNode<RingJinStruct> linkedListNode = ringJinView.RingData.First;
-					int startX = ringJinView.RingData.GetStartX();
+					int startX = ringJinView.RingData.GetBaseOffset();
 					while (linkedListNode != null)
 					{
 						// The cast truncates a fractional Spacing. From startX 1000 with Spacing

@@ -68,7 +68,7 @@ namespace UtilityBeam
             if (CurrentData == null) return;
             if (CurrentData.editor == null) return;
             if (CurrentData.editor.GetEntities().Count(d => d is RooRingJinView || d is RooGangJinView) == 0) return;
-            CurrentData.editor.OutputBook(book);
+            CurrentData.editor.BuildRooBook(book);
         }
 
         #region 事件响应
@@ -203,7 +203,7 @@ namespace UtilityBeam
             // Each button takes its checked state from the matching setup flag.
             GarvoriaFrom.SetButtonState(but_yaojin, GeometryHelpers.Setup.Main_YaoJinTongChang, false);
             GarvoriaFrom.SetButtonState(but_dijin, GeometryHelpers.Setup.Main_DiJinTongChang, false);
-            GarvoriaFrom.SetButtonState(but_poutu, GeometryHelpers.Setup.WM_IsPoKou, false);
+            GarvoriaFrom.SetButtonState(but_poutu, GeometryHelpers.Setup.IsPoKouEnabled, false);
         }
         /// <summary>
         /// 计算
@@ -561,7 +561,7 @@ namespace UtilityBeam
             if (CurrentData == null) return;
             if (CurrentData.editor == null) return;
             if (CurrentData.editor.GetEntities().Count(d => d is RooRingJinView || d is RooGangJinView) == 0) return;
-            CurrentData.editor.OutputBook(null);
+            CurrentData.editor.BuildRooBook(null);
         }
         /// <summary>
         /// 单切
@@ -668,8 +668,8 @@ namespace UtilityBeam
         private void but_poutu_Click(object a, EventArgs b)
         {
             // Global setting, flipped and mirrored on the button the same way as the one above.
-            GeometryHelpers.Setup.WM_IsPoKou = !GeometryHelpers.Setup.WM_IsPoKou;
-            GarvoriaFrom.SetButtonState(but_poutu, GeometryHelpers.Setup.WM_IsPoKou, true);
+            GeometryHelpers.Setup.IsPoKouEnabled = !GeometryHelpers.Setup.IsPoKouEnabled;
+            GarvoriaFrom.SetButtonState(but_poutu, GeometryHelpers.Setup.IsPoKouEnabled, true);
         }
         /// <summary>
         /// 获取焦点时
@@ -722,9 +722,9 @@ namespace UtilityBeam
         {
             // Image, text and the note button all follow FormShowModel. The note button is shown
             // only when the mode is not fixed.
-            but_gudin.Image = GeometryHelpers.Setup.FormShowModel.GetImage();
-            but_gudin.Text = GeometryHelpers.Setup.FormShowModel.GetText();
-            noteToolButton.Visible = !GeometryHelpers.Setup.FormShowModel.IsFixed;
+            but_gudin.Image = GeometryHelpers.Setup.FormShowModel.GetIconImage();
+            but_gudin.Text = GeometryHelpers.Setup.FormShowModel.GetOrientationName();
+            noteToolButton.Visible = !GeometryHelpers.Setup.FormShowModel.IsLandscape;
         }
         /// <summary>
         /// 用于悬浮窗体使用
@@ -740,7 +740,7 @@ namespace UtilityBeam
         /// <param name="b"></param>
         private void but_gudin_Click(object a, EventArgs b)
         {
-            VerClass.SwitchShowMode(2, this);
+            VerClass.ReopenEditForm(2, this);
         }
         /// <summary>
         /// 锁定构件
@@ -1026,7 +1026,7 @@ namespace UtilityBeam
             // 
             // but_copyGangJin
             // 
-            this.but_copyGangJin.Image = global::UtilityBeam.Properties.Resources.PlaceRebar();
+            this.but_copyGangJin.Image = global::UtilityBeam.Properties.Resources.PlaceRebar;
             this.but_copyGangJin.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.but_copyGangJin.ImageTransparentColor = System.Drawing.Color.Transparent;
             this.but_copyGangJin.Name = "tLXF9V9gM8";
@@ -1037,7 +1037,7 @@ namespace UtilityBeam
             // 
             // but_gudin
             // 
-            this.but_gudin.Image = global::UtilityBeam.Properties.Resources.Pin();
+            this.but_gudin.Image = global::UtilityBeam.Properties.Resources.Pin;
             this.but_gudin.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.but_gudin.Name = "VB8wmcpdTM";
             this.but_gudin.Size = new System.Drawing.Size(36, 37);
@@ -1047,7 +1047,7 @@ namespace UtilityBeam
             // 
             // lockToolButton
             // 
-            this.lockToolButton.Image = global::UtilityBeam.Properties.Resources.Unlocked();
+            this.lockToolButton.Image = global::UtilityBeam.Properties.Resources.Unlocked;
             this.lockToolButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.lockToolButton.Name = "AtFwSE9SrE";
             this.lockToolButton.Size = new System.Drawing.Size(36, 37);
@@ -1063,7 +1063,7 @@ namespace UtilityBeam
             // 
             // but_yaojin
             // 
-            this.but_yaojin.Image = global::UtilityBeam.Properties.Resources.Toggle();
+            this.but_yaojin.Image = global::UtilityBeam.Properties.Resources.Toggle;
             this.but_yaojin.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.but_yaojin.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.but_yaojin.Name = "pRYwXXodeT";
@@ -1075,7 +1075,7 @@ namespace UtilityBeam
             // 
             // but_dijin
             // 
-            this.but_dijin.Image = global::UtilityBeam.Properties.Resources.Toggle();
+            this.but_dijin.Image = global::UtilityBeam.Properties.Resources.Toggle;
             this.but_dijin.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.but_dijin.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.but_dijin.Name = "iQEw4EeMWw";
@@ -1087,7 +1087,7 @@ namespace UtilityBeam
             // 
             // but_poutu
             // 
-            this.but_poutu.Image = global::UtilityBeam.Properties.Resources.Toggle();
+            this.but_poutu.Image = global::UtilityBeam.Properties.Resources.Toggle;
             this.but_poutu.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.but_poutu.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.but_poutu.Name = "FZRwkXu3It";
@@ -1099,7 +1099,7 @@ namespace UtilityBeam
             // 
             // DanQie
             // 
-            this.DanQie.Image = global::UtilityBeam.Properties.Resources.SingleCut();
+            this.DanQie.Image = global::UtilityBeam.Properties.Resources.SingleCut;
             this.DanQie.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.DanQie.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.DanQie.Name = "rKtFDoAyeH";
@@ -1110,7 +1110,7 @@ namespace UtilityBeam
             // 
             // ShuangQie
             // 
-            this.ShuangQie.Image = global::UtilityBeam.Properties.Resources.DoubleCut();
+            this.ShuangQie.Image = global::UtilityBeam.Properties.Resources.DoubleCut;
             this.ShuangQie.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.ShuangQie.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.ShuangQie.Name = "PJpFjXOxGi";
@@ -1121,7 +1121,7 @@ namespace UtilityBeam
             // 
             // SanQie
             // 
-            this.SanQie.Image = global::UtilityBeam.Properties.Resources.TripleCut();
+            this.SanQie.Image = global::UtilityBeam.Properties.Resources.TripleCut;
             this.SanQie.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.SanQie.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.SanQie.Name = "DCOFl3bWOR";
@@ -1132,7 +1132,7 @@ namespace UtilityBeam
             // 
             // but_biaogao
             // 
-            this.but_biaogao.Image = global::UtilityBeam.Properties.Resources.Elevation();
+            this.but_biaogao.Image = global::UtilityBeam.Properties.Resources.Elevation;
             this.but_biaogao.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.but_biaogao.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.but_biaogao.Name = "A6mF86a0qm";
@@ -1144,7 +1144,7 @@ namespace UtilityBeam
             // 
             // but_look
             // 
-            this.but_look.Image = global::UtilityBeam.Properties.Resources.LocalUpdate();
+            this.but_look.Image = global::UtilityBeam.Properties.Resources.LocalUpdate;
             this.but_look.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.but_look.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.but_look.Name = "Me1FvF9gqH";
@@ -1155,7 +1155,7 @@ namespace UtilityBeam
             // 
             // but_huizhiliang
             // 
-            this.but_huizhiliang.Image = global::UtilityBeam.Properties.Resources.DrawBeam();
+            this.but_huizhiliang.Image = global::UtilityBeam.Properties.Resources.DrawBeam;
             this.but_huizhiliang.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.but_huizhiliang.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.but_huizhiliang.Name = "CAAF5TNHvj";
@@ -1166,7 +1166,7 @@ namespace UtilityBeam
             // 
             // button_jisuan
             // 
-            this.button_jisuan.Image = global::UtilityBeam.Properties.Resources.Calculate();
+            this.button_jisuan.Image = global::UtilityBeam.Properties.Resources.Calculate;
             this.button_jisuan.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.button_jisuan.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.button_jisuan.Name = "aeXwfQLXT7";
@@ -1178,7 +1178,7 @@ namespace UtilityBeam
             // 
             // noteToolButton
             // 
-            this.noteToolButton.Image = global::UtilityBeam.Properties.Resources.CheckRebar();
+            this.noteToolButton.Image = global::UtilityBeam.Properties.Resources.CheckRebar;
             this.noteToolButton.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.noteToolButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.noteToolButton.Name = "eE4wYRFOUj";

@@ -87,7 +87,7 @@ namespace UtilityBeam
             // silently skipped.
             if (CurrentView.editor.GetEntities().Count(F => F is PingRingJinView || F is PingGangJinView) == 0) return;
 
-            CurrentView.editor.OutputBook(book);
+            CurrentView.editor.BuildZheBook(book);
         }
 
         public GarvoriaZheForm()
@@ -220,9 +220,9 @@ namespace UtilityBeam
         {
             if (CurrentView == null) return;
             if (CurrentView.editor == null) return;
-            // Uses the same guard as OutBook, then calls OutputBook with no book.
+            // Uses the same guard as OutBook, then calls BuildZheBook with no book.
             if (CurrentView.editor.GetEntities().Count(F => F is PingRingJinView || F is PingGangJinView) == 0) return;
-            CurrentView.editor.OutputBook(null);
+            CurrentView.editor.BuildZheBook(null);
         }
 
         void toolStripButton清空Paint_Click(object sender, EventArgs e)
@@ -757,22 +757,22 @@ namespace UtilityBeam
         void toolButtonShowMode_Click(object sender, EventArgs e)
         {
             // Switches the show model for this window. The rest is handled by VerClass.
-            VerClass.SwitchShowModel(3, this);
+            VerClass.ReopenEditForm(3, this);
         }
 
         /// <summary>
         /// Floating mode is detected by comparing the button text with a resource string. It only
-        /// works while SetGuDing sets the text from FormShowModel.GetText and that text matches the
+        /// works while SetGuDing sets the text from FormShowModel.GetOrientationName and that text matches the
         /// string exactly.
         /// </summary>
         public bool IsFloatingMode => toolButtonShowMode.Text == StringResources.StringTable.GetString2(47690);
 
         public void SetGuDing()
         {
-            toolButtonShowMode.Image = GeometryHelpers.Setup.FormShowModel.GetImage();
-            toolButtonShowMode.Text = GeometryHelpers.Setup.FormShowModel.GetText();
+            toolButtonShowMode.Image = GeometryHelpers.Setup.FormShowModel.GetIconImage();
+            toolButtonShowMode.Text = GeometryHelpers.Setup.FormShowModel.GetOrientationName();
             // The fixed-state button is shown only when the current show model is not fixed.
-            toolButtonFixedState.Visible = !GeometryHelpers.Setup.FormShowModel.IsFixed;
+            toolButtonFixedState.Visible = !GeometryHelpers.Setup.FormShowModel.IsLandscape;
         }
 
         public SnowDraw XuanFuName => snowDraw1;

@@ -1160,7 +1160,7 @@ namespace UtilityBeam
             Vector3d A = (PtB - PtA).Normal();
             // The two ends are mapped through the area. When the mapped points lie within 2 of
             // each other, the bar has no direction there, so B points to a spot 100 below instead.
-            Point3d PtA_ = area.STZy20EERC(PtA), PtB_ = area.STZy20EERC(PtB);
+            Point3d PtA_ = area.ProjectPointToPlane(PtA), PtB_ = area.ProjectPointToPlane(PtB);
             Vector3d B = (PtB_ - PtA_).Normal(); bool IsPing = GeometryHelpers.IsNear3d(PtA_, PtB_, 2);
             if(IsPing) //如果平行
             {
@@ -1203,7 +1203,7 @@ namespace UtilityBeam
         {
             HookModel af = new HookModel();
             Vector3d A = (PtB - PtA).Normal();
-            Point3d PtA_ = area.STZy20EERC(PtA), PtB_ = area.STZy20EERC(PtB);
+            Point3d PtA_ = area.ProjectPointToPlane(PtA), PtB_ = area.ProjectPointToPlane(PtB);
             Vector3d B = (PtB_ - PtA_).Normal(); bool IsPing = GeometryHelpers.IsNear3d(PtA_, PtB_, 2);
             if (IsPing) //如果平行
             {

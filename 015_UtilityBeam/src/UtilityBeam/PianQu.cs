@@ -210,7 +210,7 @@ namespace UtilityBeam
             IText txt = null;
             // The box is 100 by 100 around b. txt keeps only the first text or multiline text hit,
             // because later hits fail the null check.
-            a.GetEditor.FindEntityAll(b + new Vector3d(-50.0, -50.0, 0.0), b + new Vector3d(50.0, 50.0, 0.0), false, (Entity ent) => (txt == null && (ent is IText || ent is Snow.DbMText)) && (txt = (IText)ent) != null);
+            a.GetEditor().FindEntityAll(b + new Vector3d(-50.0, -50.0, 0.0), b + new Vector3d(50.0, 50.0, 0.0), false, (Entity ent) => (txt == null && (ent is IText || ent is Snow.DbMText)) && (txt = (IText)ent) != null);
             return txt;
         }
         private string CollectText()
@@ -244,7 +244,7 @@ namespace UtilityBeam
                     double ymax = this.Point.Y + hangJu;
                     // A dot product below 0.97 means the text is more than about 14° off
                     // horizontal. The stacked lines then spread along Y.
-                    if (Math.Abs(textEntity.get_Direction() * Vector2d.XAxis) < 0.97)
+                    if (Math.Abs(textEntity.Direction * Vector2d.XAxis) < 0.97)
                     {
                         // Each line takes its height plus a 30 gap. For example, height 300 with
                         // HangShu 2 widens the box by 660 on each side.

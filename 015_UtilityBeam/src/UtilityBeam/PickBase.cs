@@ -29,7 +29,7 @@ public class PickBase
 		{
 			Content = Grand.JB.Replace(acadEntity.TextString, true)
 		};
-		acadEntity.Color = BeamSettings.GeometryHelpers.UserSettings.SQ_BS;
+		acadEntity.Color = BeamSettings.GeometryHelpers.UserSettings.LevelIndex;
 		text.Height = acadEntity.Height;
 		text.Angle = acadEntity.Angle;
 		text.Anchor = acadEntity.GetBoundingBox().MPoint;
@@ -37,7 +37,7 @@ public class PickBase
 		// Measures the normalised Content, so this must follow the Height and Scale assignments.
 		text.Width = Snow.Geometry.GetStringWidth(text.Content, text.Height, text.Scale);
 		// Left at SQ_BS + 1 on return; an exception above leaves it at SQ_BS.
-		acadEntity.Color = BeamSettings.GeometryHelpers.UserSettings.SQ_BS + 1;
+		acadEntity.Color = BeamSettings.GeometryHelpers.UserSettings.LevelIndex + 1;
 		return text;
 	}
 }

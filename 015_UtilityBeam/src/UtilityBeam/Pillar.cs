@@ -541,7 +541,7 @@ namespace UtilityBeam
         }
 
         /// <summary>
-        /// Start cut line: perpendicular to the first pillar, rotated by mStart.Angle. A zero angle
+        /// Start cut line: perpendicular to the first pillar, rotated by startPoint.Angle. A zero angle
         /// gives a square end.
         /// </summary>
         public override Line2d SLine
@@ -554,7 +554,7 @@ namespace UtilityBeam
                 v2 = pi.End - pi.Start;
                 v2 = v2.Normal();
                 v2 = v2.Rotate90();
-                v1 = v2.Rotate(pi.mStart.Angle);
+                v1 = v2.Rotate(pi.startPoint.Angle);
                 return new Line2d(pi.Start, v1);
             }
         }
@@ -607,7 +607,7 @@ namespace UtilityBeam
                     // other side when DuanQiangGu is set. With an angled end it is slid along the
                     // span onto SLine.
                     Point2d pt = Start + v1 * Width * (zy ? -1 : 1);
-                    if (mStart.Angle != 0)
+                    if (startPoint.Angle != 0)
                     {
                         Line2d L1 = new Line2d(pt, v0);
                         Line2d L2 = SLine;
@@ -651,7 +651,7 @@ namespace UtilityBeam
                     double angle = v0.Angle();
                     double Width = RRC.Width * 0.5;
                     Point2d pt = RRC.Start + v1 * Width * (zy ? -1 : 1);
-                    if (RRC.mStart.Angle != 0)
+                    if (RRC.startPoint.Angle != 0)
                     {
                         Line2d L1 = new Line2d(pt, v0);
                         Line2d L2 = RRC.SLine;
@@ -752,7 +752,7 @@ namespace UtilityBeam
             // With more than one pillar, an end is trimmed only when its angle is non-zero.
             if (ipt.Count > 2)
             {
-                if (FP.mStart.Angle != 0)
+                if (FP.startPoint.Angle != 0)
                 {
                     Act_RT(pc, FP.SLine);
                     Act_RT(nx, FP.SLine);
@@ -876,7 +876,7 @@ namespace UtilityBeam
         /// </summary>
         internal void ReadGeometry(SnowFile f, ref Point2d pt)
         {
-            mStart = new BasePoint(pt);
+            startPoint = new BasePoint(pt);
             int len = f.ReadInt32();
             pt = pt + Vector2d.XAxis * len;
             mZuoTxt = f.ReadText(VerClass.TextEncoding);
@@ -929,10 +929,10 @@ namespace UtilityBeam
             int i = 0;
             while (true)
             {
-                var bp = Run.mStart;
+                var bp = Run.startPoint;
                 bp.Point = ipts[i];
                 // Writing bp back keeps the change even if BasePoint is a value type.
-                Run.mStart = bp;
+                Run.startPoint = bp;
                 i++;
                 if (Run.RightObject is BasePoint)
                 {
@@ -1003,7 +1003,7 @@ namespace UtilityBeam
                 Vector2d v1 = v0.Rotate90();
                 double Width = RRD.Width * 0.5;
                 Point2d pt = Start + v1 * Width * (zy ? -1 : 1);
-                if (mStart.Angle != 0)
+                if (startPoint.Angle != 0)
                 {
                     Line2d L1 = new Line2d(pt, v0);
                     Line2d L2 = SLine;
@@ -1031,7 +1031,7 @@ namespace UtilityBeam
                 Vector2d v1 = v0.Rotate90();
                 double Width = RRC.Width * 0.5;
                 Point2d pt = RRC.Start + v1 * Width * (zy ? -1 : 1);
-                if (RRC.mStart.Angle != 0)
+                if (RRC.startPoint.Angle != 0)
                 {
                     Line2d L1 = new Line2d(pt, v0);
                     Line2d L2 = RRC.SLine;
@@ -1100,7 +1100,7 @@ namespace UtilityBeam
                     if (IsEnd)
                         r.RightObject = r.mEnd.Copy(g.Point);
                     else
-                        r.mStart = r.mStart.Copy(g.Point);
+                        r.startPoint = r.startPoint.Copy(g.Point);
                     // A vertex that lands within 5 of a neighbour, or that leaves adjacent
                     // segments within about 5 degrees of collinear (0.996), is then removed by
                     // relinking around it.
@@ -1113,7 +1113,7 @@ namespace UtilityBeam
                         if (GeometryHelpers.IsNear2d(sp, g.Point, 5))
                         {
                             r = (RooBase)r.LeftObject;
-                            r.RightObject = mStart;
+                            r.RightObject = startPoint;
                         }
                         else if (r.LeftObject is Pillar)
                         {
@@ -1143,7 +1143,7 @@ namespace UtilityBeam
                             {
                                 var L = (Pillar)r.RightObject;
                                 if (Math.Abs(L.GetNormal() * (g.Point - ep).Normal()) > 0.996)
-                                    L.RightObject = r.mStart;
+                                    L.RightObject = r.startPoint;
                             }
 
                         }
@@ -1166,7 +1166,7 @@ namespace UtilityBeam
                             else if (r.RightObject is Pillar && Math.Abs(((RooBase)r.RightObject).GetNormal() * r.GetNormal()) > 0.996)
                             {
                                 RooBase r_n = (RooBase)r.RightObject;
-                                r_n.mStart = r.mStart;
+                                r_n.startPoint = r.startPoint;
                                 rb.RightObject = r_n;
                                 r_n.LeftObject = rb;
                             }
@@ -1186,7 +1186,7 @@ namespace UtilityBeam
                     var fp = FristPillar;
                     var v1 = (g.Point - fp.Start).Normal();
                     double ag = v.Rotate90() % v1;
-                    FristPillar.mStart = FristPillar.mStart.Copy(ag);
+                    FristPillar.startPoint = FristPillar.startPoint.Copy(ag);
                     break;
                 case 3:
                     var lp1 = LastPillar;

@@ -44,10 +44,10 @@ namespace UtilityBeam
             this.Origin3 = point;
             if (Garvoria.editor != null)
             {
-                this.gangJinViews = (from F in Garvoria.editor.GJvqMIHH9l()
+                this.gangJinViews = (from F in Garvoria.editor.GetEntities()
                                      where F is PingGangJinView
                                      select (PingGangJinView)F).ToList<PingGangJinView>();
-                this.ringJinViews = (from F in Garvoria.editor.GJvqMIHH9l()
+                this.ringJinViews = (from F in Garvoria.editor.GetEntities()
                                      where F is PingRingJinView
                                      select (PingRingJinView)F).ToList<PingRingJinView>();
             }
@@ -89,7 +89,7 @@ namespace UtilityBeam
             // With no editor, the previously collected view lists are kept as they are.
             if (a.editor != null)
             {
-                list = a.editor.GJvqMIHH9l();
+                list = a.editor.GetEntities();
                 this.ridgeViews = (from F in list
                                    where F is ZheRidgeView
                                    select (ZheRidgeView)F).ToList<ZheRidgeView>();

@@ -203,7 +203,7 @@ namespace UtilityBeam
             BeamType GangJinLeiXing = ListRidge[0].beam.AnalysisParams.GangJinLeiXing;
             // && binds tighter than ||, so this reads as (support type and GJ_JCL_5d) or ((G梁 or
             // 基础梁) and GJ_L_5d).
-            string YuZhi = VerClass.IsSupportBeamType(GangJinLeiXing) && GeometryHelpers.Setup.GJ_JCL_5d || ((GangJinLeiXing == BeamType.G梁 || GangJinLeiXing == BeamType.基础梁) && GeometryHelpers.Setup.GJ_L_5d) ? "25" : "35";
+            string YuZhi = VerClass.IsSupportBeamType(GangJinLeiXing) && GeometryHelpers.Setup.FiveDimensionCheckEnabled || ((GangJinLeiXing == BeamType.G梁 || GangJinLeiXing == BeamType.基础梁) && GeometryHelpers.Setup.FiveDimensionFlagEnabled) ? "25" : "35";
 
             if (Rings.Pitch != 0)
             {
@@ -305,24 +305,24 @@ namespace UtilityBeam
                         // for the remarks built below.
                         if (RRX.TopSize.Height2 == 0)
                         {
-                            RRX.Load.SL = RR.BarCount() * iD;
+                            RRX.Load.SL = RR.Tesuri * iD;
                             RRX.Segments = null;
                             Fun2(RRX, true);
                         }
                         else
                         {
-                            n1 += RR.BarCount();
+                            n1 += RR.Tesuri;
                         }
                         RRX = nd.Value;
                         if (RRX.BottomSize.Height2 == 0)
                         {
-                            RRX.Load.SL = RR.BarCount() * iD;
+                            RRX.Load.SL = RR.Tesuri * iD;
                             RRX.Segments = null;
                             Fun2(RRX, false);
                         }
                         else
                         {
-                            n2 += RR.BarCount();
+                            n2 += RR.Tesuri;
                         }
                         if (RR.NeedsBookEntry())
                         {
@@ -335,11 +335,11 @@ namespace UtilityBeam
                             {
                                 Note = BeiZhu,
                                 Kind = "13",
-                                Grade = new JB_ZJ(RR.Bars.JB, RR.Bars.ZJ),
+                                Grade = new JB_ZJ(RR.Length.JB, RR.Length.ZJ),
                                 Length = Garvoria,
-                                Quantity = RR.Bars.SL,
-                                Size = new BeamSize((int)RR.Length, bendHeight, RR.Angle()),
-                                Remark = GeometryHelpers.RoundToTenth(bendHeight / Math.Sin(RR.Angle() * Math.PI / 180)).ToString() + "×" + RR.Spacing.ToString()
+                                Quantity = RR.Length.SL,
+                                Size = new BeamSize((int)RR.Length, bendHeight, RR.AngleCor),
+                                Remark = GeometryHelpers.RoundToTenth(bendHeight / Math.Sin(RR.AngleCor * Math.PI / 180)).ToString() + "×" + RR.Spacing.ToString()
                             };
                             bool succ = false;
                             foreach (var group in listjzg)
@@ -370,8 +370,8 @@ namespace UtilityBeam
                 nd = nd.Next;
                 if (nd == null) break;
             }
-            bool use_jiantu2 = GeometryHelpers.Setup.GJ_L_5d && ShuangLu.beam.AnalysisParams.GangJinLeiXing == BeamType.G梁 && !ShuangLu.beam.Twist.IsN;
-            if (!use_jiantu2 && ShuangLu.beam.IsHYAndZhuXing().AnalysisParams.Use_JianTu_Method2 && GeometryHelpers.Setup.GJ_JCL_5d)
+            bool use_jiantu2 = GeometryHelpers.Setup.FiveDimensionFlagEnabled && ShuangLu.beam.AnalysisParams.GangJinLeiXing == BeamType.G梁 && !ShuangLu.beam.Twist.IsN;
+            if (!use_jiantu2 && ShuangLu.beam.IsHYAndZhuXing().AnalysisParams.Use_JianTu_Method2 && GeometryHelpers.Setup.FiveDimensionCheckEnabled)
                 use_jiantu2 = true;
             ListRingW.ForEach(F =>
             {

@@ -374,7 +374,7 @@ namespace UtilityBeam
         internal void SetBottomRingText(string value)
         {
             Ridge first = GetFirstRidge();
-            var t = GuJinData.dIctLKNjl6(ref value, false);
+            var t = GuJinData.FromString(ref value, false);
             if (first.mTop != null)
             {
                 this.mBottom.Ring = t ?? new GuJinData();
@@ -430,7 +430,7 @@ namespace UtilityBeam
                 // truncates, so 3.2509 gives 3250. A stored 0 counts as unset and falls back to
                 // the focus value.
                 int val = (int)(this.GetTopElevation() * 1000);
-                if (val == 0) val = GeometryHelpers.RoundToTenth(view.beamFocus.miKt8ZAng3 * 1000);
+                if (val == 0) val = GeometryHelpers.RoundToTenth(view.beamFocus.Weight * 1000);
                 if (view.pCyCssLD8y && GeometryHelpers.Setup.Jcl_IsDiPing)
                 {
                     Ridge bottomRidge = FindRidge();
@@ -531,7 +531,7 @@ namespace UtilityBeam
                 if (bottomRidge.mBottom != null && bottomRidge.mBottom.Ring.JJ1 > 0) return bottomRidge.mBottom.Ring;
                 if (view.Stirrup.JJ1 > 0) return view.Stirrup;
                 string value = GeometryHelpers.Setup.GetGujinTable(this.JieMian.MaxHeight, this.Width, view.LTypeString);
-                GuJinData? gujinData = GuJinData.dIctLKNjl6(ref value, false);
+                GuJinData? gujinData = GuJinData.FromString(ref value, false);
                 if (!gujinData.HasValue) return default(GuJinData);
                 return gujinData.Value;
             }
@@ -546,7 +546,7 @@ namespace UtilityBeam
             get
             {
                 Ridge bottomRidge = GetFirstRidge();
-                return bottomRidge.view.beamFocus.fXItj3Hwms;
+                return bottomRidge.view.beamFocus.SlantBrace;
             }
         }
 
@@ -559,7 +559,7 @@ namespace UtilityBeam
             get
             {
                 Ridge bottomRidge = GetFirstRidge();
-                return bottomRidge.view.beamFocus.fd3tDm2GAe;
+                return bottomRidge.view.beamFocus.FoldBrace;
             }
         }
 
@@ -726,7 +726,7 @@ namespace UtilityBeam
 
                         for (int i = 0; i < par.Polylines.Count; i++)
                         {
-                            var pt = par.W3s2UhnlY3(i);
+                            var pt = par[i];
                             var ds = GeometryHelpers.SignWithTolerance((line.GetStart() - pt[0]) * line.Direction, 1);
                             var ds2 = GeometryHelpers.SignWithTolerance((line.GetEnd() - pt[0]) * line.Direction, 1);
                             if (ds == ds2) continue;
@@ -742,9 +742,9 @@ namespace UtilityBeam
                             // within 0..65535.
                             var Len = (ushort)(x2 ? GeometryHelpers.RoundToTenth((pt[1] - pt[0]) * line.Direction) + 100 : 200);
                             var beamKou = new BeamKou();
-                            beamKou.HCAVjubDXX = JuLi - (x2 ? 50 : 0);
-                            beamKou.wMrVDoaLRR = Len;
-                            beamKou.FnrVIWVXyU(x2);
+                            beamKou.dibaTheta = JuLi - (x2 ? 50 : 0);
+                            beamKou.Id = Len;
+                            beamKou.SetRestraint(x2);
                             //如果说有单独吊筋型号的
                             if (pt.Count == 2 && !string.IsNullOrEmpty(par.Texts[i]))
                             {
@@ -767,7 +767,7 @@ namespace UtilityBeam
                             // Bars are sorted by position and labels by their projection along the
                             // beam, so the k-th label inside the span goes to the k-th unused bar
                             // that has the jD6VwG13XZ flag.
-                            GetFirstRidge().hangingBars.Sort((a, b) => a.HCAVjubDXX.CompareTo(b.HCAVjubDXX));
+                            GetFirstRidge().hangingBars.Sort((a, b) => a.dibaTheta.CompareTo(b.dibaTheta));
                             var par = (SelectionEntities.EntitySelectionPick)pickBase;
                             par.Entities.ForEach(a => a.LateralOffset = line.Direction * (a.Anchor - line.GetStart()));
                             par.Entities.Sort((a, b) => a.LateralOffset.CompareTo(b.LateralOffset));
@@ -786,7 +786,7 @@ namespace UtilityBeam
                                     for (int index = 0; index < this.hangingBars.Count; index++)
                                     {
                                         var kou = this.hangingBars[index];
-                                        if (!kou.jD6VwG13XZ()) continue;
+                                        if (!kou.IsRestraint()) continue;
                                         // usedList keeps one bar from receiving two labels.
                                         if (usedList.Contains(index)) continue;
                                         usedList.Add(index);
@@ -808,9 +808,9 @@ namespace UtilityBeam
                         var par = (PickData.PolylineBuilderPick)pickBase;
                         for (int i = 0; i < par.Polylines.Count; i++)
                         {
-                            for (int j = 0; j < par.W3s2UhnlY3(i).Count; j++)
+                            for (int j = 0; j < par[i].Count; j++)
                             {
-                                var pt = par.W3s2UhnlY3(i)[j];
+                                var pt = par[i][j];
                                 var dd = GeometryHelpers.SignWithTolerance((line.GetStart() - pt) * line.Direction, 1);
                                 var dd1 = GeometryHelpers.SignWithTolerance((line.GetEnd() - pt) * line.Direction, 1);
                                 // Only points strictly between the two ends count; a point level
@@ -898,9 +898,9 @@ namespace UtilityBeam
                             // Only the first polyline edge whose crossing lies on the beam
                             // segment, within a tolerance of 2, is used. Its distance from the
                             // beam start plus start becomes the reference position.
-                            for (int index = 1; index < par.W3s2UhnlY3(inde).Count; index++)
+                            for (int index = 1; index < par[inde].Count; index++)
                             {
-                                var l6 = new Grand.Line2d(par.W3s2UhnlY3(inde)[index - 1], par.W3s2UhnlY3(inde)[index]);
+                                var l6 = new Grand.Line2d(par[inde][index - 1], par[inde][index]);
                                 //求出两个线是否相交
                                 if (!l6.isIntersect(lineQ)) continue;
                                 //求出交点，交点可能是线外的因为一定是两条直线
@@ -1346,12 +1346,12 @@ namespace UtilityBeam
             while (kou9 > 0)
             {
                 var kou = new BeamKou();
-                kou.HCAVjubDXX = a.ReadInt32();
-                kou.wMrVDoaLRR = (ushort)a.ReadInt32();
+                kou.dibaTheta = a.ReadInt32();
+                kou.Id = (ushort)a.ReadInt32();
                 var text = a.ReadText(VerClass.TextEncoding);
                 //如果说有单独吊筋型号的
-                if (string.IsNullOrEmpty(text)) kou.FnrVIWVXyU(false);
-                else { kou.FnrVIWVXyU(true); kou.Length = (Grand.SL_JB_ZJ)text; }
+                if (string.IsNullOrEmpty(text)) kou.SetRestraint(false);
+                else { kou.SetRestraint(true); kou.Length = (Grand.SL_JB_ZJ)text; }
                 // The stored length is passed on so the dense-zone test does not depend on a chain
                 // that is not linked yet.
                 AddHangingBar(kou, length);
@@ -2217,37 +2217,37 @@ namespace UtilityBeam
             if (G.JJ2 > 0)
             {
                 var ms = GeometryHelpers.Setup.GetJmqLen(Width, Height, b);
-                if (a.HCAVjubDXX > ms && a.HCAVjubDXX < b - ms)
+                if (a.dibaTheta > ms && a.dibaTheta < b - ms)
                     Jmql = G.JJ2;
             }
 
             var SS_B = GeometryHelpers.Setup.rhjEI1xDZc(Jmql);
-            a.KD9VvKtOQl(SS_B.SL);
-            a.BpMVpiBpSo = new Grand.JB_ZJ(SS_B.JB, SS_B.ZJ);
-            if (a.jD6VwG13XZ())
+            a.Tesuri = SS_B.SL;
+            a.Repellent = new Grand.JB_ZJ(SS_B.JB, SS_B.ZJ);
+            if (a.IsRestraint())
             {
                 var height2 = first.JieMian.MaxHeight;
-                a.JdDVGrybtx(GeometryHelpers.Setup.g5NEGNLKud(height2));
+                a.SetYei(GeometryHelpers.Setup.g5NEGNLKud(height2));
                 a.iKKVPTHK6H = GeometryHelpers.Setup.nu9EJeaCIt(height2);
-                if (a.Length.SL == 0) a.Length = (Grand.SL_JB_ZJ)GeometryHelpers.Setup.DJ_PeiZhi;
-                a.NmNVaUKtmI();
+                if (a.Length.SL == 0) a.Length = (Grand.SL_JB_ZJ)GeometryHelpers.Setup.ConfigurationText;
+                a.CalUp();
             }
 
             // Any existing bar closer than half the beam width to the new position is treated as
             // the same bar and replaced. For example, with a width of 300, bars within 150 of it
             // are replaced.
-            var kouArray = (first.hangingBars.Where(F => Math.Abs(F.HCAVjubDXX - a.HCAVjubDXX) < this.Width * 0.5)).ToList();
+            var kouArray = (first.hangingBars.Where(F => Math.Abs(F.dibaTheta - a.dibaTheta) < this.Width * 0.5)).ToList();
             if (kouArray.Count != 0)
             {
                 kouArray.ForEach(F => first.hangingBars.Remove(F));
                 // If the incoming bar lacks the jD6VwG13XZ flag but a replaced one had it, the
                 // first flagged old bar is kept instead, so a plain pick does not wipe a flagged
                 // bar.
-                if (!a.jD6VwG13XZ() && kouArray.Count(F => F.jD6VwG13XZ()) != 0)
+                if (!a.IsRestraint() && kouArray.Count(F => F.IsRestraint()) != 0)
                 {
                     foreach (var kou in kouArray)
                     {
-                        if (kou.jD6VwG13XZ())
+                        if (kou.IsRestraint())
                         {
                             a = kou;
                             break;
@@ -2268,13 +2268,13 @@ namespace UtilityBeam
             // the part up to the meeting point and stops. b walks from the start against face
             // list[2]; otherwise it walks from the end against face list[3]. beamModel must be
             // set.
-            var list = this.beamModel.RidgeEdge.ej9eQwf8Wg(this.JieMian);
+            var list = this.beamModel.RidgeEdge.BuildEndAreas(this.JieMian);
             if (b)
             {
                 var t = list[2][0];
                 for (int i = 0; i < a.Length - 1; i++)
                 {
-                    var r = t.dcay8IE4Ua(a[i].To3d(), a[i + 1].To3d());
+                    var r = t.GetIntersection(a[i].To3d(), a[i + 1].To3d());
                     if (r == null) c += (a[i] - a[i + 1]).Length();
                     else
                     {
@@ -2290,7 +2290,7 @@ namespace UtilityBeam
                 var t = list[3][0];
                 for (int i = a.Length - 1; i >= 1; i--)
                 {
-                    var r = t.dcay8IE4Ua(a[i].To3d(), a[i - 1].To3d());
+                    var r = t.GetIntersection(a[i].To3d(), a[i - 1].To3d());
                     if (r == null) c += (a[i] - a[i - 1]).Length();
                     else
                     {
@@ -2315,7 +2315,7 @@ namespace UtilityBeam
             List<Area3D>[] list = null;
             if (b)
             {
-                list = this.beamModel.LeftPillarEdge.ej9eQwf8Wg(this.JieMian);
+                list = this.beamModel.LeftPillarEdge.BuildEndAreas(this.JieMian);
                 d = list[2][0];
                 for (int i = 0; i < a.Length - 1; i++)
                 {
@@ -2333,11 +2333,11 @@ namespace UtilityBeam
             }
             else
             {
-                list = this.beamModel.RightPillarEdge.ej9eQwf8Wg(this.JieMian);
+                list = this.beamModel.RightPillarEdge.BuildEndAreas(this.JieMian);
                 var t = list[3][0];
                 for (int i = a.Length - 1; i > 1; i--)
                 {
-                    var r = t.dcay8IE4Ua(a[i].To3d(), a[i - 1].To3d());
+                    var r = t.GetIntersection(a[i].To3d(), a[i - 1].To3d());
                     if (r == null) sum1 += (a[i] - a[i - 1]).Length();
                     else
                     {
@@ -2589,10 +2589,10 @@ namespace UtilityBeam
                     for (int i0 = 0; i0 < list.Count; i0++)
                     {
                         BeamKou kou = list[i0];
-                        if (kou.HCAVjubDXX < len2) list1.Add(kou);
-                        else if (kou.HCAVjubDXX - count > 0)
+                        if (kou.dibaTheta < len2) list1.Add(kou);
+                        else if (kou.dibaTheta - count > 0)
                         {
-                            kou.HCAVjubDXX -= count;
+                            kou.dibaTheta -= count;
                             list2.Add(kou);
                         }
                     }

@@ -232,10 +232,10 @@ namespace UtilityBeam
             {
                 var hanger = ridge.hangingBars[i];
                 // The bottom edge plus half the width puts the hanger on the beam's centreline.
-                Point2d startPoint = new Point2d(j + hanger.HCAVjubDXX, outline[3].Y + r);
+                Point2d startPoint = new Point2d(j + hanger.dibaTheta, outline[3].Y + r);
                 var axis = Vector2d.XAxis;
                 var offset = axis.Rotate90() * r;
-                Point2d endPoint = startPoint + axis * hanger.wMrVDoaLRR;
+                Point2d endPoint = startPoint + axis * hanger.Id;
                 // Three full-width ticks are drawn at 0, 50 and 100 outward from each end of the
                 // hanger.
                 for (int o = 0; o < 3; o++)
@@ -247,16 +247,16 @@ namespace UtilityBeam
                 }
                 // The bent bar runs 10 inside one edge between the ends. At each end it crosses
                 // over 100 to 10 inside the other edge, then continues MRwV3mdVOf further.
-                if (hanger.jD6VwG13XZ())
+                if (hanger.IsRestraint())
                 {
                     offset = axis.Rotate90() * (r - 10.0);
                     var left = startPoint - offset;
                     var right = endPoint - offset;
                     var tst = new List<Point2d>() { left, right };
                     tst.Insert(0, left - axis * 100 + offset * 2);
-                    tst.Insert(0, tst[0] - axis * hanger.MRwV3mdVOf);
+                    tst.Insert(0, tst[0] - axis * hanger.Slide);
                     tst.Add(right + axis * 100 + offset * 2);
-                    tst.Add(tst.Last() + axis * hanger.MRwV3mdVOf);
+                    tst.Add(tst.Last() + axis * hanger.Slide);
                     g.DrawPolyline(tst, 4, false);
                     // Points 4 and 5 are the right-hand outer run, and its midpoint starts the
                     // leader. The leader rises 200 at a fixed angle, then runs 300 along the axis
@@ -271,12 +271,12 @@ namespace UtilityBeam
                     Snow.Geometry.DrawLineString(g, hanger.Length.RepString, tst[1], tst[2],
                         150, 10, VerClass.EffectiveScale());
                 }
-                g.EditText(new object[] { 0, -2, 1, hanger.NBAVofUBpy(), i });
+                g.EditText(new object[] { 0, -2, 1, hanger.Tesuri, i });
                 var center = startPoint.Mid(endPoint).To3d();
-                g.DrawString(hanger.xidV2ITQN5(), center, 150,
+                g.DrawString(hanger.Tesuri1, center, 150,
                   axis.Angle(),
-                  VerClass.EffectiveScale(), hanger.jD6VwG13XZ() ? 5 : 1);
-                if (!hanger.jD6VwG13XZ())
+                  VerClass.EffectiveScale(), hanger.IsRestraint() ? 5 : 1);
+                if (!hanger.IsRestraint())
                 {
                     g.EditText(new object[] { 0, -2, 2, "Ⅰ", i });
                     g.DrawString("Ⅰ", center, 150, 0,
@@ -774,19 +774,19 @@ namespace UtilityBeam
         {
             // Bars with jD6VwG13XZ true take their settings from Setup, based on the section's
             // maximum height.
-            if (hanger.jD6VwG13XZ())
+            if (hanger.IsRestraint())
             {
                 int maxh = ridge.JieMian.MaxHeight;
-                hanger.JdDVGrybtx(BeamSettings.GeometryHelpers.Setup.g5NEGNLKud(maxh));
+                hanger.SetYei(BeamSettings.GeometryHelpers.Setup.g5NEGNLKud(maxh));
                 hanger.iKKVPTHK6H = BeamSettings.GeometryHelpers.Setup.nu9EJeaCIt(maxh);
-                hanger.NmNVaUKtmI();
+                hanger.CalUp();
             }
             BeamKouList bkl = GarvoriaKou;
             if (bkl == null)
                 bkl = new BeamKouList();
             // The position is stored as an offset from the span's start, the origin that
             // DrawHangers and GetHangersInRange add back.
-            hanger.HCAVjubDXX = BeamSettings.GeometryHelpers.RoundToTenth(point.X - this.GetSpanRange()[0]);
+            hanger.dibaTheta = BeamSettings.GeometryHelpers.RoundToTenth(point.X - this.GetSpanRange()[0]);
             bkl.Add(hanger);
             // Assigning back attaches a newly created list when the span had none.
             GarvoriaKou = bkl;
@@ -807,9 +807,9 @@ namespace UtilityBeam
             List<BeamKou> result = new List<BeamKou>();
             foreach (var item in ridge.hangingBars)
             {
-                // A bar counts at its start offset plus a third of wMrVDoaLRR, using integer
+                // A bar counts at its start offset plus a third of Id, using integer
                 // division, and the range is half-open.
-                int x1 = low + item.HCAVjubDXX + item.wMrVDoaLRR / 3;
+                int x1 = low + item.dibaTheta + item.Id / 3;
                 if (rangeStart <= x1 && x1 < rangeEnd)
                 {
                     result.Add(item);

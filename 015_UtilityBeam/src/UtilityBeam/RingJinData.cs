@@ -186,7 +186,7 @@ namespace UtilityBeam
             while (t != null)
             {
                 var dat = t.Value;
-                dat.MinDis = guJinDanZhiLen;
+                dat.SingleLegLength = guJinDanZhiLen;
                 dat.GuJinWidth = Multiplier;
                 t.Value = dat;
                 t = t.Next;
@@ -194,9 +194,9 @@ namespace UtilityBeam
         }
 
         /// <summary>
-        /// bs holds start, angle and length. The joint is clipped to the layout's range, and End
+        /// bs holds start, angle and length. The joint is clipped to the layout's range, and Length
         /// stores the clipped length, not a position. Example: layout 100..5100 and bs {4800, 90,
-        /// 600} give Begin 4800, End 300. Returns false when there is no overlap.
+        /// 600} give Start 4800, Length 300. Returns false when there is no overlap.
         /// </summary>
         internal bool AddJoint(int[] bs)
         {
@@ -212,9 +212,9 @@ namespace UtilityBeam
                 Joints = new RingJinDaJieArray();
             Joints.Add(new RingJinDaJie()
             {
-                Begin = curPos,
-                End = (ushort)(curEnd - curPos),
-                Angle = (ushort)bs[1]
+                Start = curPos,
+                Length = (ushort)(curEnd - curPos),
+                Spacing = (ushort)bs[1]
             });
             // Joints are ordered before the zones are recomputed from them.
             Joints.OrderByRange();
@@ -304,9 +304,9 @@ namespace UtilityBeam
                     if (exnum == null)
                         return false;
                     // A changed SL marks the node as scanned.
-                    if (val.ZJ_Info.SL != exnum.Value.SL)
+                    if (val.Spec.SL != exnum.Value.SL)
                         val.IsScanned = true;
-                    val.ZJ_Info = exnum.Value;
+                    val.Spec = exnum.Value;
                     node.Value = val;
                     return true;
                 case 2:
@@ -339,10 +339,10 @@ namespace UtilityBeam
                     var posic2 = GeometryHelpers.TryParseBeamSize(ref text, ref posic, true);
                     if (posic2 != null)
                     {
-                        val.GuJinWaiXian = posic2.Value;
-                        val.WaiXianJiaoMi = (ushort)posic;
+                        val.OuterSize = posic2.Value;
+                        val.OuterPrefix = (ushort)posic;
                         var r3 = new Regex(GeometryHelpers.BeamSizePattern + @"([\d\.]+)");
-                        val.ShiJiGuJin = default(BeamSize);
+                        val.InnerSize = default(BeamSize);
                         if (r3.IsMatch(text))
                         {
                             var ms = r3.Match(text);
@@ -351,17 +351,17 @@ namespace UtilityBeam
                             var ee1 = int.Parse(ms.Groups[3].Value);
                             var ee3 = int.Parse(ms.Groups[4].Value);
                             var ee4 = ms.Groups[6].Value == "" ? 0 : int.Parse(ms.Groups[6].Value);
-                            val.SaveNum_First = (ushort)(ms.Groups[2].Value == "" ? 0 : int.Parse(ms.Groups[2].Value));
+                            val.InnerPrefix = (ushort)(ms.Groups[2].Value == "" ? 0 : int.Parse(ms.Groups[2].Value));
                             // A first count equal to the main count is dropped. A larger one is
                             // swapped with it so ee1 keeps the larger. Example: ee1 8 and first 10
                             // end as ee1 10, first 8.
-                            if (val.SaveNum_First == ee1 && ee1 > 0)
-                                val.SaveNum_First = 0;
-                            else if (ee1 < val.SaveNum_First && val.SaveNum_First > 0)
+                            if (val.InnerPrefix == ee1 && ee1 > 0)
+                                val.InnerPrefix = 0;
+                            else if (ee1 < val.InnerPrefix && val.InnerPrefix > 0)
                             {
-                                ee1 = ee1 + val.SaveNum_First;
-                                val.SaveNum_First = (ushort)(ee1 - val.SaveNum_First);
-                                ee1 = ee1 - val.SaveNum_First;
+                                ee1 = ee1 + val.InnerPrefix;
+                                val.InnerPrefix = (ushort)(ee1 - val.InnerPrefix);
+                                ee1 = ee1 - val.InnerPrefix;
                             }
 
                             // Swaps without a temporary so that ee3 is never greater than a
@@ -372,12 +372,12 @@ namespace UtilityBeam
                                 ee4 = ee3 - ee4;
                                 ee3 = ee3 - ee4;
                             }
-                            val.ShiJiGuJin = new BeamSize(ee1, ee3, ee4);
-                            // SaveNum_Last defaults to 1 when the trailing part is absent.
+                            val.InnerSize = new BeamSize(ee1, ee3, ee4);
+                            // InnerCount defaults to 1 when the trailing part is absent.
                             if (ms.Groups[7].Value != "")
-                                val.SaveNum_Last = byte.Parse(ms.Groups[8].Value);
+                                val.InnerCount = byte.Parse(ms.Groups[8].Value);
                             else
-                                val.SaveNum_Last = 1;
+                                val.InnerCount = 1;
                         }
                     }
                     var r4 = new Regex("([LR] 号拉钩 )(\\d+) 号绑扎");
@@ -388,23 +388,23 @@ namespace UtilityBeam
                         JbType = (JB_ZJ)mx.Groups[1].Value;
                     }
 
-                    // Without a 绑扎 figure, Adjust_ZhuCiGu is cleared to 0.
+                    // Without a 绑扎 figure, SingleLegCount is cleared to 0.
                     var r2 = new Regex(@"(\d+) *绑扎");
                     if (r2.IsMatch(text))
                     {
                         var mx = r2.Match(text);
-                        val.MinDis = ushort.Parse(mx.Groups[1].Value);
+                        val.SingleLegLength = ushort.Parse(mx.Groups[1].Value);
                         val.ZhenXingNum_2_jinju = 0;
                         if (!string.IsNullOrEmpty(mx.Groups[3].Value))
                             val.ZhenXingNum_2_jinju = ushort.Parse(mx.Groups[3].Value);
                         text = r2.Replace(text, "", 1);
                         if (!string.IsNullOrEmpty(mx.Groups[5].Value) && mx.Groups[5].Value != "o")
-                            val.Adjust_ZhuCiGu = byte.Parse(mx.Groups[5].Value);
+                            val.SingleLegCount = byte.Parse(mx.Groups[5].Value);
                         else
-                            val.Adjust_ZhuCiGu = 1;
+                            val.SingleLegCount = 1;
                     }
                     else
-                        val.Adjust_ZhuCiGu = 0;
+                        val.SingleLegCount = 0;
                     node.Value = val;
                     // Only a changed ZhenXingNum triggers recalculation of the zones.
                     if (needRefreshSTR) Recalculate(true);
@@ -414,7 +414,7 @@ namespace UtilityBeam
         }
 
         /// <summary>
-        /// Gives every node the same actual size and clears SaveNum_First. Text without a size
+        /// Gives every node the same actual size and clears InnerPrefix. Text without a size
         /// changes nothing and returns false.
         /// </summary>
         internal bool ApplySizeToAll(string text)
@@ -433,8 +433,8 @@ namespace UtilityBeam
                 while (t != null)
                 {
                     var v = t.Value;
-                    v.ShiJiGuJin = Info;
-                    v.SaveNum_First = 0;
+                    v.InnerSize = Info;
+                    v.InnerPrefix = 0;
                     i++;
                     t.Value = v;
                     t = t.Next;
@@ -461,12 +461,12 @@ namespace UtilityBeam
             var t = BR.First;
             while (t != null)
             {
-                RingJinStruct ndat = RingJinStruct.CreateFormCode(t.Value);
+                RingJinStruct ndat = RingJinStruct.FromBeamRing(t.Value);
                 data.AddLast(ndat);
                 t = t.Next;
             }
             data.IsClosed = BR.First.Value.IsWide();
-            data.Joints = RingJinDaJieArray.FromRecords(BR.Records);
+            data.Joints = RingJinDaJieArray.FromData(BR.Records);
             data.Multiplier = (byte)BR.lagou_beishu;
             data.GroupCount = (ushort)BR.lagou_num;
             data.BaseLength = (ushort)BR.lagou_len;
@@ -688,9 +688,9 @@ namespace UtilityBeam
                 return false;
             for (int i = 0; i < Count; i++)
             {
-                if (!GetNodeAt(i).Value.DoAppend(RJinData.GetNodeAt(i).Value, false))
+                if (!GetNodeAt(i).Value.CanMerge(RJinData.GetNodeAt(i).Value, false))
                     return false;
-                if (!GetNodeAt(i).Value.DoAppend(RJinData.GetNodeAt(i).Value, true))
+                if (!GetNodeAt(i).Value.CanMerge(RJinData.GetNodeAt(i).Value, true))
                     return false;
             }
             return true;
@@ -754,7 +754,7 @@ namespace UtilityBeam
                                 return a > fsx && a <= RPX1;
                             });
                             var val = TempStart.Value;
-                            val.ZJ_Info.SL = sl;
+                            val.Spec.SL = sl;
                             // Deleting left removes all earlier nodes and moves the base offset to
                             // the cut. Otherwise all later nodes are removed and this node ends at
                             // the cut.
@@ -873,7 +873,7 @@ namespace UtilityBeam
         public static RingJinData ReadFile(SnowFile file)
         {
             // Older files differ. Below version 4 an extra flag follows GroupCount and is applied
-            // to every node's Adjust_ZhuCiGu. Version 1 has two unused ints instead of the bounds,
+            // to every node's SingleLegCount. Version 1 has two unused ints instead of the bounds,
             // which keep their constructor values. Below version 3, IsClosed and SegmentLengths
             // are absent.
             int fileVersion = file.ReadByte();
@@ -905,7 +905,7 @@ namespace UtilityBeam
                 RingJinStruct rs = new RingJinStruct();
                 rs.Read(file);
                 if (fileVersion < 4)
-                    rs.Adjust_ZhuCiGu = isTKConst;
+                    rs.SingleLegCount = isTKConst;
                 RJinData.AddLast(rs);
                 added = file.ReadBool();
             }

@@ -148,7 +148,7 @@ namespace UtilityBeam
             var ys = BeamYeSize.Extract(ref txt);
             var s = BeamSize.Extract(ref txt);
 
-            var _GuJinData = GuJinData.dIctLKNjl6(ref txt);
+            var _GuJinData = GuJinData.FromString(ref txt);
 
             var main1 = BeamFocus.Extract(ref txt, true);
             var main2 = BeamFocus.Extract(ref txt, true);
@@ -268,7 +268,7 @@ namespace UtilityBeam
                     Rachel = _rachel.Value;
                     break;
                 case SetFoucsType.Ring:
-                    var _GuJinData = GuJinData.dIctLKNjl6(ref value, false);
+                    var _GuJinData = GuJinData.FromString(ref value, false);
                     if (!_GuJinData.HasValue)
                         return;
                     RingInfo = _GuJinData.Value;
@@ -317,15 +317,15 @@ namespace UtilityBeam
             if (string.IsNullOrEmpty(Name))
                 return;
 
-            var dt = TextSnapping.TextSegment.UmX44ObI179(BeamSettings.GeometryHelpers.Setup.LL_Table);
+            var dt = TextSnapping.TextSegment.ParseList(BeamSettings.GeometryHelpers.Setup.LL_Table);
 
             var name = new Regex(@"型钢补?\d?", RegexOptions.IgnoreCase).Replace(Name.ToUpper(), "");
 
             foreach (var item in dt)
             {
-                if (item.BmY445L9OjR.ToUpper() == name)
+                if (item.Name.ToUpper() == name)
                 {
-                    MergeDefaults(new RooBeamFocus(item.aMK44FVtWpp()));
+                    MergeDefaults(new RooBeamFocus(item.SortedText));
                     break;
                 }
             }

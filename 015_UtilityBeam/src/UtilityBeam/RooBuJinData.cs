@@ -1,6 +1,7 @@
 namespace UtilityBeam
 {
     using System;
+    using Segment = SegmentModel.Segment;
     using System.Collections.Generic;
     using System.Data;
     using System.Drawing;

@@ -332,7 +332,7 @@ namespace UtilityBeam
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int[] GetBendingCount(int Width, int Height)
         {
-            return XQuMaoGu(Width, Height);
+            return GetMainBarOffsets(Width, Height);
         }
         /// <summary>
         /// 获取直座保护层

@@ -52,8 +52,8 @@ namespace UtilityBeam
             // that before use.
             if (Garvoria.editor != null)
             {
-                HengxiangView = Garvoria.editor.GJvqMIHH9l().Where(F => F is RooGangJinGroupView).Select(F => (RooGangJinGroupView)F).ToList();
-                RingView = Garvoria.editor.GJvqMIHH9l().Where(F => F is RooRingJinView).Select(F => (RooRingJinView)F).ToList();
+                HengxiangView = Garvoria.editor.GetEntities().Where(F => F is RooGangJinGroupView).Select(F => (RooGangJinGroupView)F).ToList();
+                RingView = Garvoria.editor.GetEntities().Where(F => F is RooRingJinView).Select(F => (RooRingJinView)F).ToList();
             }
 
             this.MultiplyMode = true;
@@ -90,7 +90,7 @@ namespace UtilityBeam
             List<Snow.Entity> view = new List<Snow.Entity>();
             if (source.editor != null)
             {
-                view = source.editor.GJvqMIHH9l();
+                view = source.editor.GetEntities();
                 MyView = view.Where(F => F is RooRidgeView).Select(F => (RooRidgeView)F).ToList();
                 HengxiangView = view.Where(F => F is RooGangJinGroupView).Select(F => (RooGangJinGroupView)F).ToList();
                 RingView = view.Where(F => F is RooRingJinView).Select(F => (RooRingJinView)F).ToList();
@@ -126,7 +126,7 @@ namespace UtilityBeam
             foreach (var data in MyView)
             {
                 var size = data.beamData.JieMian;
-                var areas = data.beamData.beamModel.RidgeEdge.ej9eQwf8Wg(size);
+                var areas = data.beamData.beamModel.RidgeEdge.BuildEndAreas(size);
                 var top_point = areas[3][0].Points;
                 var bottom_point = areas[2][0].Points;
 
@@ -136,9 +136,9 @@ namespace UtilityBeam
                     g.DrawPolyline(top_point, true);
                     g.DrawPolyline(bottom_point, true);
 
-                    var side_points1 = data.beamData.beamModel.RidgeEdge.xlWeAVCRiu(size.Width, size.MaxHeight, false);
+                    var side_points1 = data.beamData.beamModel.RidgeEdge.GetSideAreas(size.Width, size.MaxHeight, false);
                     foreach (var p in side_points1) g.DrawPolyline(p.Points, true);
-                    var side_points2 = data.beamData.beamModel.RidgeEdge.xlWeAVCRiu(size.Width, size.MaxHeight, true);
+                    var side_points2 = data.beamData.beamModel.RidgeEdge.GetSideAreas(size.Width, size.MaxHeight, true);
                     foreach (var p in side_points2) g.DrawPolyline(p.Points, true);
                     // Outline mode skips the fill for this segment only. Rebar is still drawn
                     // after the loop.
@@ -162,8 +162,8 @@ namespace UtilityBeam
                     g.FillPolyline(top_point);
                     g.FillPolyline(bottom_point);
 
-                    var side_points1 = data.beamData.beamModel.RidgeEdge.xlWeAVCRiu(size.Width, size.MaxHeight, false);
-                    var side_points2 = data.beamData.beamModel.RidgeEdge.xlWeAVCRiu(size.Width, size.MaxHeight, true);
+                    var side_points1 = data.beamData.beamModel.RidgeEdge.GetSideAreas(size.Width, size.MaxHeight, false);
+                    var side_points2 = data.beamData.beamModel.RidgeEdge.GetSideAreas(size.Width, size.MaxHeight, true);
                     // side_points1 and side_points2 are indexed in step, so they must have the
                     // same count and the same point count.
                     for (int i = 0; i < side_points1.Count; i++)

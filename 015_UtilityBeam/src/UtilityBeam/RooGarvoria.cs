@@ -48,7 +48,7 @@ namespace UtilityBeam
                     g.EditText(new object[] { -1, txt });
                     g.DrawMString(txt, p, TextHeight, origin.Z, TextScale, 8);
                     // 如果包含对齐元素，则绘制出对齐点水平线
-                    if (beamFocus.IsMirrored())
+                    if (beamFocus.IsMirrored)
                     {
                          g.SetColor(Color.White);
                          // Unit vector perpendicular to the text direction. The line drawn along
@@ -183,7 +183,7 @@ namespace UtilityBeam
             if (!GetFlagOne()) return;
             // Asking for grips clears the mirrored state, so the white alignment line drawn in
             // Draw disappears once the beam shows its grips.
-            if (beamFocus.IsMirrored()) beamFocus.IsMirrored(false);
+            if (beamFocus.IsMirrored) beamFocus.IsMirrored = false;
             RooBase r = head;
             //原位标注参照点
             Point3d p = r.Start.To3d() + new Vector3d(origin.X, origin.Y, 0);
@@ -572,7 +572,7 @@ namespace UtilityBeam
                     // and only a new one is passed to XLAEUEWXrG.
                     b1 = VerClass.FoldedBeamFormWindow == null || VerClass.FoldedBeamFormWindow.IsDisposed;
                     if (b1) VerClass.FoldedBeamFormWindow = new GarvoriaZheForm();
-                    if (BeamSettings.GeometryHelpers.Setup.FormShowModel.XhKER2MBqY)
+                    if (BeamSettings.GeometryHelpers.Setup.FormShowModel.IsLandscape)
                     {
                         SnowAttribute.Command("#BeamPlugin", VerClass.FoldedBeamFormWindow);
                         VerClass.ActiveForm = null;
@@ -583,14 +583,14 @@ namespace UtilityBeam
                         // closed first.
                         if (VerClass.ActiveForm != null) VerClass.ActiveForm.Close();
                         VerClass.ActiveForm = VerClass.FoldedBeamFormWindow;
-                        if (b1) BeamSettings.GeometryHelpers.Setup.FormShowModel.XLAEUEWXrG(VerClass.ActiveForm);
+                        if (b1) BeamSettings.GeometryHelpers.Setup.FormShowModel.ApplyToForm(VerClass.ActiveForm);
                     }
                     VerClass.FoldedBeamFormWindow.AddEntity(this);
                     break;
                 case IGarvoriaType.屋面折梁:
                     b1 = VerClass.RoofBeamFormWindow == null || VerClass.RoofBeamFormWindow.IsDisposed;
                     if (b1) VerClass.RoofBeamFormWindow = new GarvoriaRooForm();
-                    if (BeamSettings.GeometryHelpers.Setup.FormShowModel.XhKER2MBqY)
+                    if (BeamSettings.GeometryHelpers.Setup.FormShowModel.IsLandscape)
                     {
                         SnowAttribute.Command("#BeamPlugin", VerClass.RoofBeamFormWindow);
                         VerClass.ActiveForm = null;
@@ -599,7 +599,7 @@ namespace UtilityBeam
                     {
                         if (VerClass.ActiveForm != null) VerClass.ActiveForm.Close();
                         VerClass.ActiveForm = VerClass.RoofBeamFormWindow;
-                        if (b1) BeamSettings.GeometryHelpers.Setup.FormShowModel.XLAEUEWXrG(VerClass.ActiveForm);
+                        if (b1) BeamSettings.GeometryHelpers.Setup.FormShowModel.ApplyToForm(VerClass.ActiveForm);
                     }
                     // Roof bounds are recomputed before the beam is handed to the window; passing
                     // dotB false skips this step.
@@ -1076,7 +1076,7 @@ namespace UtilityBeam
                         {
                             var item = pr.hangingBars[i];
                             //反过来，要用梁长度减去开口到左边的距离才是开口到右边的距离，再加上开口宽度才是开口终点距离
-                            item.HCAVjubDXX = nwidth - item.HCAVjubDXX - item.wMrVDoaLRR;
+                            item.dibaTheta = nwidth - item.dibaTheta - item.Id;
                             p.hangingBars.Add(item);
                         }
                     }

@@ -246,7 +246,7 @@ namespace UtilityBeam
 
             List<Point2d> lp = null; List<Point2d> rp = null;
             Line2d? sl = null, el = null;
-            if (pillarData.mStart.Angle != 0d)
+            if (pillarData.startPoint.Angle != 0d)
                 sl = _P(pillarData.SLine);
             Pillar ep = pillarData.LastPillar;
             if (ep.mEnd.Angle != 0d)
@@ -546,7 +546,7 @@ namespace UtilityBeam
 
 
             //锚固长度 包括弯起计算
-            int Lae = GeometryHelpers.Setup.GetLaeBaoHu(ZhuLen, GjType);
+            int Lae = GeometryHelpers.Setup.GetAnchorCoverLength(ZhuLen, GjType);
             //输入钢筋
 
             for (int i = 0; i < Lines.Count; i++)
@@ -569,12 +569,12 @@ namespace UtilityBeam
                         {
                             // Each level below the first adds one setup shrink step: Lae 500 at
                             // Level 3 with MJ_SuoJin 25 gives 550. Waist bars keep Lae.
-                            b[0] = Lae + (rGangJin.Level - 1) * GeometryHelpers.Setup.MJ_SuoJin;
+                            b[0] = Lae + (rGangJin.Level - 1) * GeometryHelpers.Setup.ContractionAllowance;
                             break;
                         }
                     case BeamGangJinType.下部筋:
                         {
-                            b[0] = Lae + (rGangJin.Level - 1) * GeometryHelpers.Setup.DJ_SuoJin;
+                            b[0] = Lae + (rGangJin.Level - 1) * GeometryHelpers.Setup.ZoomStep;
                             break;
                         }
                 }
@@ -609,7 +609,7 @@ namespace UtilityBeam
             };
 
             //锚固长度 包括弯起计算
-            int Lae = GeometryHelpers.Setup.GetLaeBaoHu(ZhuLen, GjType);
+            int Lae = GeometryHelpers.Setup.GetAnchorCoverLength(ZhuLen, GjType);
             //输入钢筋
 
             for (int i = 0; i < Lines.Count; i++)
@@ -631,12 +631,12 @@ namespace UtilityBeam
                 {
                     case BeamGangJinType.上部筋:
                         {
-                            b[0] = Lae + (rGangJin.Level - 1) * GeometryHelpers.Setup.MJ_SuoJin;
+                            b[0] = Lae + (rGangJin.Level - 1) * GeometryHelpers.Setup.ContractionAllowance;
                             break;
                         }
                     case BeamGangJinType.下部筋:
                         {
-                            b[0] = Lae + (rGangJin.Level - 1) * GeometryHelpers.Setup.DJ_SuoJin;
+                            b[0] = Lae + (rGangJin.Level - 1) * GeometryHelpers.Setup.ZoomStep;
                             break;
                         }
                 }

@@ -253,7 +253,7 @@ namespace UtilityBeam
 			this.LoadTopRebar();
 			this.LoadBottomRebar();
 			this.Thickness = (ushort)RooBuJinData.SlabThickness;
-			this.BianHao = RooBuJinData.GetNextNumber();
+			this.BianHao = RooBuJinData.TakePanelNumber();
 			this.slabArea = area.Clone();
 			Vector3d vector3d = this.slabArea.GetOrientationVector();
 			Vector2d vector2d = vector3d.To2d();
@@ -332,7 +332,7 @@ namespace UtilityBeam
 			rooBuJinData.Amount = this.topXBar.Amount;
 			rooBuJinData.PrimaryType = this.topXBar.First;
 			rooBuJinData.SecondaryType = this.topXBar.Second;
-			if (c == BanCalcEnum.Both || c == BanCalcEnum.Mian)
+			if (c == BanCalcEnum.All || c == BanCalcEnum.Mian)
 			{
 				array = rooBuJinData.BuildFirstLinePlates();
 				rooBuJinData.Amount = this.topYBar.Amount;
@@ -340,7 +340,7 @@ namespace UtilityBeam
 				rooBuJinData.SecondaryType = this.topYBar.Second;
 				array2 = rooBuJinData.BuildSecondLinePlates();
 			}
-			if (c == BanCalcEnum.Both || c == BanCalcEnum.Bottom)
+			if (c == BanCalcEnum.All || c == BanCalcEnum.Bottom)
 			{
 				// The bottom layer is cut on the plane offset by Thickness minus Cover. With 150
 				// and 25 that is 125, while the top layer uses the offset of 25 from the array
@@ -415,10 +415,10 @@ namespace UtilityBeam
 			{
 				plateTrimmer.PositiveCandidates = new List<PlateTrimmer.TrimCandidate>();
 				plateTrimmer.NegativeCandidates = new List<PlateTrimmer.TrimCandidate>();
-				plateTrimmer.AddRebars(GangJin[0], true);
-				plateTrimmer.AddRebars(GangJin[1], true);
-				plateTrimmer.AddRebars(GangJin[2], false);
-				plateTrimmer.AddRebars(GangJin[3], false);
+				plateTrimmer.AddCandidates(GangJin[0], true);
+				plateTrimmer.AddCandidates(GangJin[1], true);
+				plateTrimmer.AddCandidates(GangJin[2], false);
+				plateTrimmer.AddCandidates(GangJin[3], false);
 				plateTrimmer.TrimBothSides();
 			}
 			RooArea3D a3 = this.slabArea.Offset((int)(this.Thickness - this.StartDistance));

@@ -131,7 +131,7 @@ namespace UtilityBeam
             // start offset and specs. ClipAreas must run before LayoutAllBars, which needs
             // Areas3D.
             this.Outline = new Polygon(pol.ToArray());
-            BianHao = RooBuJinData.kigdNkYngd();
+            BianHao = RooBuJinData.TakePanelNumber();
             BanHou = (ushort)RooBuJinData.SlabThickness;
             QiBuJu = ushort.Parse(RooBuJinData.SlabStartOffset);
             CoverThickness = (ushort)RooBuJinData.GetSectionGap();

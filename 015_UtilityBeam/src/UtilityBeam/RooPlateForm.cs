@@ -186,7 +186,7 @@ namespace UtilityBeam
                     break;
             }
             showFlags[c] = !showFlags[c];
-            d.Image = showFlags[c] ? global::UtilityBeam.Properties.Resources.LayerOnIcon() : global::UtilityBeam.Properties.Resources.LayerOffIcon();
+            d.Image = showFlags[c] ? global::UtilityBeam.Properties.Resources.LayerOnIcon : global::UtilityBeam.Properties.Resources.LayerOffIcon;
             draw3D.Created(null);
             draw3D.Draw();
         }
@@ -204,16 +204,16 @@ namespace UtilityBeam
             showFlags[7] = false;
             showFlags[8] = false;
 
-            structureLineButton.Image = global::UtilityBeam.Properties.Resources.LayerOnIcon();
-            gangJinButton.Image = global::UtilityBeam.Properties.Resources.LayerOnIcon();
-            shearWallButton.Image = global::UtilityBeam.Properties.Resources.LayerOnIcon();
-            steelPlateWallButton.Image = global::UtilityBeam.Properties.Resources.LayerOnIcon();
-            beamButton.Image = global::UtilityBeam.Properties.Resources.LayerOnIcon();
-            subPlateOverlapButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon();
-            supportOverlapButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon();
-            crossPlateButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon();
-            throughBarButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon();
-            clearButton.Image = global::UtilityBeam.Properties.Resources.ClearIcon();
+            structureLineButton.Image = global::UtilityBeam.Properties.Resources.LayerOnIcon;
+            gangJinButton.Image = global::UtilityBeam.Properties.Resources.LayerOnIcon;
+            shearWallButton.Image = global::UtilityBeam.Properties.Resources.LayerOnIcon;
+            steelPlateWallButton.Image = global::UtilityBeam.Properties.Resources.LayerOnIcon;
+            beamButton.Image = global::UtilityBeam.Properties.Resources.LayerOnIcon;
+            subPlateOverlapButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon;
+            supportOverlapButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon;
+            crossPlateButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon;
+            throughBarButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon;
+            clearButton.Image = global::UtilityBeam.Properties.Resources.ClearIcon;
         }
         /// <summary>
         /// The region buttons act as a radio group that can also be fully off.
@@ -248,39 +248,39 @@ namespace UtilityBeam
             showFlags[c] = e;
             showFlags[c] = !showFlags[c];
 
-            subPlateOverlapButton.Image = showFlags[5] ? global::UtilityBeam.Properties.Resources.RegionOnIcon() : global::UtilityBeam.Properties.Resources.RegionOffIcon();
-            supportOverlapButton.Image = showFlags[6] ? global::UtilityBeam.Properties.Resources.RegionOnIcon() : global::UtilityBeam.Properties.Resources.RegionOffIcon();
-            crossPlateButton.Image = showFlags[7] ? global::UtilityBeam.Properties.Resources.RegionOnIcon() : global::UtilityBeam.Properties.Resources.RegionOffIcon();
-            throughBarButton.Image = showFlags[8] ? global::UtilityBeam.Properties.Resources.RegionOnIcon() : global::UtilityBeam.Properties.Resources.RegionOffIcon();
+            subPlateOverlapButton.Image = showFlags[5] ? global::UtilityBeam.Properties.Resources.RegionOnIcon : global::UtilityBeam.Properties.Resources.RegionOffIcon;
+            supportOverlapButton.Image = showFlags[6] ? global::UtilityBeam.Properties.Resources.RegionOnIcon : global::UtilityBeam.Properties.Resources.RegionOffIcon;
+            crossPlateButton.Image = showFlags[7] ? global::UtilityBeam.Properties.Resources.RegionOnIcon : global::UtilityBeam.Properties.Resources.RegionOffIcon;
+            throughBarButton.Image = showFlags[8] ? global::UtilityBeam.Properties.Resources.RegionOnIcon : global::UtilityBeam.Properties.Resources.RegionOffIcon;
             draw3D.Created(null);
             draw3D.Draw();
         }
         private void ViewDropDown_ItemClicked(object a, ToolStripItemClickedEventArgs b)
         {
             int c = 5;
-            Image d = global::UtilityBeam.Properties.Resources.PerspectiveViewIcon();
+            Image d = global::UtilityBeam.Properties.Resources.PerspectiveViewIcon;
             // Matches on the menu text, so renaming a menu label sends that item to the
             // perspective default (5). Codes 6 to 10 are the fixed views.
             switch (b.ClickedItem.Text)
             {
                 case "俯视":
-                    d = global::UtilityBeam.Properties.Resources.TopViewIcon();
+                    d = global::UtilityBeam.Properties.Resources.TopViewIcon;
                     c = 6;
                     break;
                 case "正面":
-                    d = global::UtilityBeam.Properties.Resources.FrontViewIcon();
+                    d = global::UtilityBeam.Properties.Resources.FrontViewIcon;
                     c = 7;
                     break;
                 case "背面":
-                    d = global::UtilityBeam.Properties.Resources.BackViewIcon();
+                    d = global::UtilityBeam.Properties.Resources.BackViewIcon;
                     c = 8;
                     break;
                 case "左面":
-                    d = global::UtilityBeam.Properties.Resources.LeftViewIcon();
+                    d = global::UtilityBeam.Properties.Resources.LeftViewIcon;
                     c = 9;
                     break;
                 case "右面":
-                    d = global::UtilityBeam.Properties.Resources.RightViewIcon();
+                    d = global::UtilityBeam.Properties.Resources.RightViewIcon;
                     c = 10;
                     break;
             }
@@ -349,7 +349,7 @@ namespace UtilityBeam
             this.leftViewMenuItem,
             this.rightViewMenuItem,
             this.perspectiveViewMenuItem});
-            this.viewDropDownButton.Image = global::UtilityBeam.Properties.Resources.PerspectiveViewIcon();
+            this.viewDropDownButton.Image = global::UtilityBeam.Properties.Resources.PerspectiveViewIcon;
             this.viewDropDownButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.viewDropDownButton.Name = "viewDropDownButton";
             this.viewDropDownButton.Size = new System.Drawing.Size(61, 21);
@@ -400,7 +400,7 @@ namespace UtilityBeam
             //
             // structureLineButton
             //
-            this.structureLineButton.Image = global::UtilityBeam.Properties.Resources.LayerOffIcon();
+            this.structureLineButton.Image = global::UtilityBeam.Properties.Resources.LayerOffIcon;
             this.structureLineButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.structureLineButton.Name = "structureLineButton";
             this.structureLineButton.Size = new System.Drawing.Size(72, 21);
@@ -410,7 +410,7 @@ namespace UtilityBeam
             //
             // gangJinButton
             //
-            this.gangJinButton.Image = global::UtilityBeam.Properties.Resources.LayerOffIcon();
+            this.gangJinButton.Image = global::UtilityBeam.Properties.Resources.LayerOffIcon;
             this.gangJinButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.gangJinButton.Name = "gangJinButton";
             this.gangJinButton.Size = new System.Drawing.Size(71, 21);
@@ -425,7 +425,7 @@ namespace UtilityBeam
             //
             // shearWallButton
             //
-            this.shearWallButton.Image = global::UtilityBeam.Properties.Resources.LayerOffIcon();
+            this.shearWallButton.Image = global::UtilityBeam.Properties.Resources.LayerOffIcon;
             this.shearWallButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.shearWallButton.Name = "shearWallButton";
             this.shearWallButton.Size = new System.Drawing.Size(72, 21);
@@ -440,7 +440,7 @@ namespace UtilityBeam
             //
             // steelPlateWallButton
             //
-            this.steelPlateWallButton.Image = global::UtilityBeam.Properties.Resources.LayerOffIcon();
+            this.steelPlateWallButton.Image = global::UtilityBeam.Properties.Resources.LayerOffIcon;
             this.steelPlateWallButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.steelPlateWallButton.Name = "steelPlateWallButton";
             this.steelPlateWallButton.Size = new System.Drawing.Size(71, 21);
@@ -484,7 +484,7 @@ namespace UtilityBeam
             //
             // beamButton
             //
-            this.beamButton.Image = global::UtilityBeam.Properties.Resources.LayerOffIcon();
+            this.beamButton.Image = global::UtilityBeam.Properties.Resources.LayerOffIcon;
             this.beamButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.beamButton.Name = "beamButton";
             this.beamButton.Size = new System.Drawing.Size(52, 21);
@@ -500,7 +500,7 @@ namespace UtilityBeam
             //
             // subPlateOverlapButton
             //
-            this.subPlateOverlapButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon();
+            this.subPlateOverlapButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon;
             this.subPlateOverlapButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.subPlateOverlapButton.Name = "subPlateOverlapButton";
             this.subPlateOverlapButton.Size = new System.Drawing.Size(72, 21);
@@ -511,7 +511,7 @@ namespace UtilityBeam
             //
             // supportOverlapButton
             //
-            this.supportOverlapButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon();
+            this.supportOverlapButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon;
             this.supportOverlapButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.supportOverlapButton.Name = "supportOverlapButton";
             this.supportOverlapButton.Size = new System.Drawing.Size(71, 21);
@@ -522,7 +522,7 @@ namespace UtilityBeam
             //
             // crossPlateButton
             //
-            this.crossPlateButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon();
+            this.crossPlateButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon;
             this.crossPlateButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.crossPlateButton.Name = "crossPlateButton";
             this.crossPlateButton.Size = new System.Drawing.Size(72, 21);
@@ -533,7 +533,7 @@ namespace UtilityBeam
             //
             // throughBarButton
             //
-            this.throughBarButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon();
+            this.throughBarButton.Image = global::UtilityBeam.Properties.Resources.RegionOffIcon;
             this.throughBarButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.throughBarButton.Name = "throughBarButton";
             this.throughBarButton.Size = new System.Drawing.Size(71, 21);
@@ -544,7 +544,7 @@ namespace UtilityBeam
             //
             // clearButton
             //
-            this.clearButton.Image = global::UtilityBeam.Properties.Resources.ClearIcon();
+            this.clearButton.Image = global::UtilityBeam.Properties.Resources.ClearIcon;
             this.clearButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.clearButton.Name = "clearButton";
             this.clearButton.Size = new System.Drawing.Size(52, 21);

@@ -306,7 +306,7 @@ namespace UtilityBeam
                 var c = (b[1] - b[0]).Normal();
                 var cd = beamData.hangingBars[i];
                 var fr = b[0];
-                double len = cd.HCAVjubDXX;
+                double len = cd.dibaTheta;
                 // Finds the centreline segment holding the bar's position. len is reduced by each
                 // segment length until it fits within the next segment, with a tolerance of 1. fr
                 // and c become that segment's start and direction.
@@ -328,7 +328,7 @@ namespace UtilityBeam
                     }
                 var n = c.Rotate90() * wid;
                 var p1 = fr + c * len;
-                var p2 = p1 + c * cd.wMrVDoaLRR;
+                var p2 = p1 + c * cd.Id;
                 // Draws three ticks across the width at each end, 50 apart, stepping outward.
                 for (int j = 0; j < 3; j++)
                 {
@@ -338,16 +338,16 @@ namespace UtilityBeam
                     a.DrawPolyline(new[] { pp2 + n, pp2 - n }, 4, false);
                 }
 
-                if (cd.jD6VwG13XZ())
+                if (cd.IsRestraint())
                 {
                     n = c.Rotate90() * (wid - 10);
                     var hg = p1 - n;
                     var f1f = p2 - n;
                     var arrs = new List<Point2d> { hg, f1f };
                     arrs.Insert(0, hg - c * 100 + n * 2);
-                    arrs.Insert(0, arrs[0] - c * cd.MRwV3mdVOf);
+                    arrs.Insert(0, arrs[0] - c * cd.Slide);
                     arrs.Add(f1f + c * 100 + n * 2);
-                    arrs.Add(arrs.Last() + c * cd.MRwV3mdVOf);
+                    arrs.Add(arrs.Last() + c * cd.Slide);
                     a.DrawPolyline(arrs, 4, false);
                     arrs = new List<Point2d> { arrs[4].Mid(arrs[5]) };
                     // The leader starts at the middle of the last leg, runs 200 at 0.3π (54°) from
@@ -361,11 +361,11 @@ namespace UtilityBeam
                     Snow.Geometry.DrawLineString(a, cd.Length.RepString, arrs[1], arrs[2], 150, 10, VerClass.EffectiveScale());
                 }
 
-                a.EditText(new object[] { 0, -2, 1, cd.NBAVofUBpy(), i });
+                a.EditText(new object[] { 0, -2, 1, cd.Tesuri, i });
                 var ps = p1.Mid(p2).To3d();
-                a.DrawString(cd.xidV2ITQN5(), ps, 150, c.Angle(), VerClass.EffectiveScale(),
-                    cd.jD6VwG13XZ() ? 5 : 1);
-                if (!cd.jD6VwG13XZ())
+                a.DrawString(cd.Tesuri1, ps, 150, c.Angle(), VerClass.EffectiveScale(),
+                    cd.IsRestraint() ? 5 : 1);
+                if (!cd.IsRestraint())
                 {
 
                     a.EditText(new object[] { 0, -2, 2, StringResources.StringTable.GetString2(30242), i });
@@ -1685,14 +1685,14 @@ namespace UtilityBeam
         /// </summary>
         void FitToAreas(List<BeamStrand> ListData, List<Area3D> RooAreaList, List<Tuple<Area3D, Grand.SegmentLine2d>> AreaLineData)
         {
-            // Strands for which IsReversed() is true are passed over. Each strand is flagged with
+            // Strands for which IsReversed is true are passed over. Each strand is flagged with
             // IsReversed(true) before any of its points change.
-            if (ListData.Count(d => !d.IsReversed()) == 0) return;
+            if (ListData.Count(d => !d.IsReversed) == 0) return;
             foreach (var gangjin in ListData)
             {
 
-                if (gangjin.IsReversed()) continue;
-                gangjin.IsReversed(true);
+                if (gangjin.IsReversed) continue;
+                gangjin.IsReversed = true;
                 var lulit = new List<GangJinPoint>();
                 for (int i = 0; i < gangjin.Points.Count - 1; i++)
                 {
@@ -1909,10 +1909,10 @@ namespace UtilityBeam
             for (int i = 0; i < ListData.Count; i++)
             {
                 var ap = ListData[i];
-                // Strands for which IsMerged() is true are skipped. Both the pieces made by
+                // Strands for which IsMerged is true are skipped. Both the pieces made by
                 // ApplySlopeBreaks and strands without a qualifying bend get flagged, so later
                 // calls pass them over.
-                if (ap.IsMerged())
+                if (ap.IsMerged)
                 {
                     continue;
                 }
@@ -1947,16 +1947,16 @@ namespace UtilityBeam
                     pt.Add(new[] { lastIndex, ap.Points.Count, lastLR, -1 });
                 if (pt.Count > 0)
                     qxLeRAData.Add(new Tuple<BeamStrand, List<int[]>>(ap, pt));
-                else ap.IsMerged(true);
+                else ap.IsMerged = true;
             }
             var sz = beamData.JieMian;
-            var roo = beamData.beamModel.RidgeEdge.xlWeAVCRiu(sz.Width, sz.MaxHeight, up);
+            var roo = beamData.beamModel.RidgeEdge.GetSideAreas(sz.Width, sz.MaxHeight, up);
             qxLeRAData.ForEach(d => ApplySlopeBreaks(d.Item1, d.Item2, roo, a));
         }
 
         /// <summary>
         /// Each piece is flagged merged and cut with RemovePoints. At a cut end (side not -1), the
-        /// end is pushed out by the inner anchor length. uvHeRf581S is then searched on this span,
+        /// end is pushed out by the inner anchor length. FindHitArea is then searched on this span,
         /// next on the span past the support, and last on LeftPillarEdge or RightPillarEdge. A hit adds a
         /// hook.
         /// </summary>
@@ -1982,7 +1982,7 @@ namespace UtilityBeam
             {
                 var cc = breakData[i];
                 var newLine = A.Clone();
-                newLine.IsMerged(true);
+                newLine.IsMerged = true;
                 newLine.RemovePoints(cc);
 
                 switch (Type)
@@ -2025,7 +2025,7 @@ namespace UtilityBeam
                     var vv2 = newLine.PointAt(0).To3d();
                     byte amg2 = 0xCC; Point3d? nullPoint = null;
                     if (!huan) amg2 |= 16;
-                    Area3D bPt = beamData.beamModel.RidgeEdge.uvHeRf581S(newLine.PointAt(1).To3d(), ref vv2,
+                    Area3D bPt = beamData.beamModel.RidgeEdge.FindHitArea(newLine.PointAt(1).To3d(), ref vv2,
                         beamData.JieMian, amg2, new[] { 45, 45 }, false, null, ref nullPoint, ref outValue);
 
 
@@ -2046,7 +2046,7 @@ namespace UtilityBeam
                             amg2 = 16;
                             var vv22 = newLine.PointAt(0).To3d();
 
-                            bPt = zzf.beamModel.RidgeEdge.uvHeRf581S(newLine.PointAt(1).To3d(), ref vv22,
+                            bPt = zzf.beamModel.RidgeEdge.FindHitArea(newLine.PointAt(1).To3d(), ref vv22,
                                 zzf.JieMian, amg2, new int[2], false, null, ref nullPoint, ref outValue);
 
 
@@ -2055,7 +2055,7 @@ namespace UtilityBeam
                             {
                                 amg2 = 236;
                                 vv22 = newLine.PointAt(0).To3d();
-                                bPt = zzf.beamModel.RidgeEdge.uvHeRf581S(newLine.PointAt(1).To3d(), ref vv22,
+                                bPt = zzf.beamModel.RidgeEdge.FindHitArea(newLine.PointAt(1).To3d(), ref vv22,
                                     zzf.JieMian, amg2, new[] { 45, 45 }, false, null, ref nullPoint, ref outValue);
                                 if (bPt != null)
                                 {
@@ -2076,7 +2076,7 @@ namespace UtilityBeam
 
                             bPt = null;
                             if (beamData.beamModel.LeftPillarEdge != null)
-                                bPt = beamData.beamModel.LeftPillarEdge.uvHeRf581S(newLine.PointAt(1).To3d(), ref vv2,
+                                bPt = beamData.beamModel.LeftPillarEdge.FindHitArea(newLine.PointAt(1).To3d(), ref vv2,
                             beamData.JieMian, amg2, new[] { 45, 45 }, true, null, ref nullPoint, ref outValue);
                             if (bPt != null || nullPoint != null)
                             {
@@ -2093,7 +2093,7 @@ namespace UtilityBeam
 
                         var ap1 = (newLine.PointAt(0) - newLine.PointAt(1)).Normal();
                         var nsc = newLine.PointAt(0).To3d();
-                        var xsc = bPt.STZy20EERC(newLine.PointAt(1).To3d());
+                        var xsc = bPt.ProjectPointToPlane(newLine.PointAt(1).To3d());
                         var xdpothh = (xsc - nsc).Normal();
                         double jiaodu = ap1.Angle(xdpothh);
 
@@ -2149,7 +2149,7 @@ namespace UtilityBeam
                     var vv2 = newLine.PointAt(-1).To3d();
                     byte amg2 = 0xCC;
                     if (!huan) amg2 |= 16;
-                    var outTPPPT = beamData.beamModel.RidgeEdge.uvHeRf581S(newLine.PointAt(-2).To3d(), ref vv2,
+                    var outTPPPT = beamData.beamModel.RidgeEdge.FindHitArea(newLine.PointAt(-2).To3d(), ref vv2,
                         beamData.JieMian, amg2, new[] { 45, 45 }, false, null, ref nullPoint, ref outValue);
 
 
@@ -2169,7 +2169,7 @@ namespace UtilityBeam
                             amg2 = 32;
                             var vv22 = newLine.PointAt(-1).To3d();
 
-                            outTPPPT = zzf.beamModel.RidgeEdge.uvHeRf581S(newLine.PointAt(-2).To3d(), ref vv22,
+                            outTPPPT = zzf.beamModel.RidgeEdge.FindHitArea(newLine.PointAt(-2).To3d(), ref vv22,
                                 zzf.JieMian, amg2, new int[2], false, null, ref nullPoint, ref outValue);
 
 
@@ -2178,7 +2178,7 @@ namespace UtilityBeam
                             {
                                 amg2 = 220;
                                 vv22 = newLine.PointAt(-1).To3d();
-                                outTPPPT = zzf.beamModel.RidgeEdge.uvHeRf581S(newLine.PointAt(-2).To3d(), ref vv22,
+                                outTPPPT = zzf.beamModel.RidgeEdge.FindHitArea(newLine.PointAt(-2).To3d(), ref vv22,
                                     zzf.JieMian, amg2, new[] { 45, 45 }, false, null, ref nullPoint, ref outValue);
                                 if (outTPPPT != null)
                                 {
@@ -2200,7 +2200,7 @@ namespace UtilityBeam
 
                             outTPPPT = null;
                             if (beamData.beamModel.RightPillarEdge != null)
-                                outTPPPT = beamData.beamModel.RightPillarEdge.uvHeRf581S(newLine.PointAt(-2).To3d(), ref vv2,
+                                outTPPPT = beamData.beamModel.RightPillarEdge.FindHitArea(newLine.PointAt(-2).To3d(), ref vv2,
                             beamData.JieMian, amg2, new[] { 45, 45 }, true, null, ref nullPoint, ref outValue);
                             if (outTPPPT != null || nullPoint != null)
                             {
@@ -2215,7 +2215,7 @@ namespace UtilityBeam
                         var hook = new HookModel();
                         int hookLen = GeometryHelpers.Setup.ComputeOuterLength(kk != 0 ? kk : Toong, length, A.Profile);
                         var ap1 = (newLine.PointAt(-1) - newLine.PointAt(-2)).Normal();
-                        var nsc = outTPPPT.STZy20EERC(newLine.PointAt(-2).To3d());
+                        var nsc = outTPPPT.ProjectPointToPlane(newLine.PointAt(-2).To3d());
                         var xsc = newLine.PointAt(-1).To3d();
                         var xdpothh = (xsc - nsc).Normal();
                         double jiaodu = ap1.Angle(xdpothh);
@@ -2570,13 +2570,13 @@ namespace UtilityBeam
                     if (noLeftPillar)
                     {
                         item.StartHook = catheter;
-                        item.IsStartCut(false);
+                        item.IsStartCut = false;
                     }
 
                     else
                     {
                         item.EndHook = catheter;
-                        item.IsEndCut(false);
+                        item.IsEndCut = false;
                     }
 
                 }
@@ -2634,9 +2634,9 @@ namespace UtilityBeam
             // The end has already been moved by WhileL when these early returns happen, so the
             // strand keeps the extended end.
             if (beamData.beamModel.RightPillarEdge == null) return;
-            var groupRoo3d = beamData.beamModel.RightPillarEdge.ej9eQwf8Wg(this.beamData.JieMian);
+            var groupRoo3d = beamData.beamModel.RightPillarEdge.BuildEndAreas(this.beamData.JieMian);
             if (beamData.beamModel.RightPillarEdge != null)
-                bPt = beamData.beamModel.RightPillarEdge.uvHeRf581S(point, ref vv2,
+                bPt = beamData.beamModel.RightPillarEdge.FindHitArea(point, ref vv2,
               beamData.JieMian, amg2, Raias, true, groupRoo3d, ref nullPoint, ref outRR2);
 
             if (bPt == null) return;
@@ -2650,8 +2650,8 @@ namespace UtilityBeam
             {
                 amg2 = 252;
                 var st = outLine.PointAt(-1).To3d();
-                var d3 = ridge.beamData.beamModel.RidgeEdge.ej9eQwf8Wg(ridge.beamData.JieMian);
-                var data111 = ridge.beamData.beamModel.RidgeEdge.uvHeRf581S(point, ref st,
+                var d3 = ridge.beamData.beamModel.RidgeEdge.BuildEndAreas(ridge.beamData.JieMian);
+                var data111 = ridge.beamData.beamModel.RidgeEdge.FindHitArea(point, ref st,
                     ridge.beamData.JieMian, amg2, new[] { 45, 45 }, true, d3, ref nullPoint, ref outRR2);
                 if (data111 == null) return;
 
@@ -2670,8 +2670,8 @@ namespace UtilityBeam
                     new GangJinPoint(st));
                     var hook = new HookModel();
                     var ap1 = (outLine.PointAt(-1) - outLine.PointAt(-2)).Normal();
-                    var nsc = data111.STZy20EERC(outLine.PointAt(-2).To3d());
-                    var xsc = data111.STZy20EERC(outLine.PointAt(-1).To3d());
+                    var nsc = data111.ProjectPointToPlane(outLine.PointAt(-2).To3d());
+                    var xsc = data111.ProjectPointToPlane(outLine.PointAt(-1).To3d());
                     var xdpothh = (xsc - nsc).Normal();
                     double jiaodu = ap1.Angle(xdpothh);
                     var zhd = GeometryHelpers.RoundToTenth(StaticDebugClass.ToDegrees(jiaodu));
@@ -2722,11 +2722,11 @@ namespace UtilityBeam
 
             // As on the right side, an early return here keeps the end already moved by WhileL.
             if (beamData.beamModel.LeftPillarEdge == null) return;
-            var groupRoo = beamData.beamModel.LeftPillarEdge.ej9eQwf8Wg(this.beamData.JieMian);
+            var groupRoo = beamData.beamModel.LeftPillarEdge.BuildEndAreas(this.beamData.JieMian);
 
 
             if (beamData.beamModel.LeftPillarEdge != null)
-                bPt = beamData.beamModel.LeftPillarEdge.uvHeRf581S(point, ref vv2,
+                bPt = beamData.beamModel.LeftPillarEdge.FindHitArea(point, ref vv2,
               beamData.JieMian, amg2, Raias, true, groupRoo, ref nullPoint,
               ref outRR2);
 
@@ -2741,8 +2741,8 @@ namespace UtilityBeam
             {
                 var st = outLine.PointAt(0).To3d();
                 amg2 = 220;
-                var pw = ridge.beamData.beamModel.RidgeEdge.ej9eQwf8Wg(ridge.beamData.JieMian);
-                var data111 = ridge.beamData.beamModel.RidgeEdge.uvHeRf581S(outLine.PointAt(1).To3d(), ref st,
+                var pw = ridge.beamData.beamModel.RidgeEdge.BuildEndAreas(ridge.beamData.JieMian);
+                var data111 = ridge.beamData.beamModel.RidgeEdge.FindHitArea(outLine.PointAt(1).To3d(), ref st,
                    ridge.beamData.JieMian, amg2, new[] { 45, 45 }, true, pw, ref nullPoint, ref outRR2);
                 if (data111 == null) return;
 
@@ -2762,8 +2762,8 @@ namespace UtilityBeam
                        new GangJinPoint(st));
                     var hook = new HookModel();
                     var ap1 = (outLine.PointAt(0) - outLine.PointAt(1)).Normal();
-                    var nsc = data111.STZy20EERC(outLine.PointAt(0).To3d());
-                    var xsc = data111.STZy20EERC(outLine.PointAt(1).To3d());
+                    var nsc = data111.ProjectPointToPlane(outLine.PointAt(0).To3d());
+                    var xsc = data111.ProjectPointToPlane(outLine.PointAt(1).To3d());
                     var xdpothh = (xsc - nsc).Normal();
                     double jiaodu = ap1.Angle(xdpothh);
 
@@ -2815,7 +2815,7 @@ namespace UtilityBeam
             var rData = new List<BeamKou>();
             beamData.hangingBars.ForEach(k =>
             {
-                if (k.HCAVjubDXX >= start && k.HCAVjubDXX <= end) rData.Add(k);
+                if (k.dibaTheta >= start && k.dibaTheta <= end) rData.Add(k);
             });
             return rData.Count == 0 ? null : rData;
         }

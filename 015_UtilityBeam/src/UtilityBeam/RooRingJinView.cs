@@ -437,7 +437,7 @@ namespace UtilityBeam
 
             // && binds tighter than ||, so this is (support beam and GJ_JCL_5d) or
             // (WaiFu/ChangCheng and GJ_L_5d).
-            var JingJiLin = VerClass.IsSupportBeamType(QQY) && GeometryHelpers.Setup.GJ_JCL_5d || (QQY == BeamType.WaiFu || QQY == BeamType.ChangCheng) && GeometryHelpers.Setup.GJ_L_5d ? " -JCL5D " : " -L5D ";
+            var JingJiLin = VerClass.IsSupportBeamType(QQY) && GeometryHelpers.Setup.FiveDimensionCheckEnabled || (QQY == BeamType.WaiFu || QQY == BeamType.ChangCheng) && GeometryHelpers.Setup.FiveDimensionFlagEnabled ? " -JCL5D " : " -L5D ";
 
 
             // This is a single row for all interval bars, with quantity interval times rowCount.
@@ -723,7 +723,7 @@ namespace UtilityBeam
 
                                 // Each piece takes the count from ab times Cnt2; for example 6
                                 // from ab with barCount 2 gives 12.
-                                SB1.Multiplicity = ab.NBAVofUBpy() * Cnt2;
+                                SB1.Multiplicity = ab.Tesuri * Cnt2;
 
                                 AddFlag2.Add(SB1);
                             }
@@ -738,11 +738,11 @@ namespace UtilityBeam
                         // span's own outer entry after the loop.
                         if (B2.mainSize.Height2 == 0 | use_ma)
                         {
-                            B2.sectionSpec.SL = ab.NBAVofUBpy() * Cnt2;
+                            B2.sectionSpec.SL = ab.Tesuri * Cnt2;
                             B2.isSpecial = true;
                             AddToList(B2, true);
                         }
-                        else LSum += ab.NBAVofUBpy();
+                        else LSum += ab.Tesuri;
 
 
                         // B2 is reloaded from the span before the inner pass so the SL and
@@ -755,7 +755,7 @@ namespace UtilityBeam
                             {
                                 var SB1 = B2.pieces[i];
 
-                                SB1.Multiplicity = ab.NBAVofUBpy() * Cnt2;
+                                SB1.Multiplicity = ab.Tesuri * Cnt2;
                                 AddFlag2.Add(SB1);
                             }
                             B2.pieces = AddFlag2;
@@ -764,16 +764,16 @@ namespace UtilityBeam
                         // This is the same rule for the inner bars, with QSum in place of LSum.
                         if (B2.secondarySize.Height2 == 0 | use_ma)
                         {
-                            B2.sectionSpec.SL = ab.NBAVofUBpy() * Cnt2;
+                            B2.sectionSpec.SL = ab.Tesuri * Cnt2;
                             B2.isSpecial = true;
                             AddToList(B2, false);
                             B2 = ffff.Value;
                         }
-                        else QSum += ab.NBAVofUBpy();
+                        else QSum += ab.Tesuri;
 
-                        if (ab.jD6VwG13XZ())
+                        if (ab.IsRestraint())
                         {
-                            ab.NmNVaUKtmI();
+                            ab.CalUp();
 
                             int t5 = GeometryHelpers.Setup.nu9EJeaCIt(RidgeG.beamData.JieMian.MaxHeight);
                             CuttingModel.CutItem ssE = new CuttingModel.CutItem()
@@ -783,10 +783,10 @@ namespace UtilityBeam
                                 Grade = new JB_ZJ(ab.Length.JB, ab.Length.ZJ),
                                 Length = GarvoriaSL,
                                 Quantity = ab.Length.SL,
-                                Size = new BeamSize(ab.wMrVDoaLRR, t5, ab.tUxVuhd4kB()),
+                                Size = new BeamSize(ab.Id, t5, ab.AngleCor),
                                 Remark = ""
-                 + GeometryHelpers.RoundToTenth(t5 / Math.Sin((double)ab.tUxVuhd4kB() * Math.PI / 180)).ToString() + "x"
-                 + ab.MRwV3mdVOf.ToString() + "°"
+                 + GeometryHelpers.RoundToTenth(t5 / Math.Sin((double)ab.AngleCor * Math.PI / 180)).ToString() + "x"
+                 + ab.Slide.ToString() + "°"
                             };
 
 
@@ -842,7 +842,7 @@ namespace UtilityBeam
 
             // The J-prefixed kinds are used only for WaiFu beams with GJ_L_5d set and Twist.IsN
             // false.
-            var use_jiantu2 = GeometryHelpers.Setup.GJ_L_5d == true && RidgeG.beamData.zUTWwfDaIZ.gPKCJTopKt == BeamType.WaiFu && !RidgeG.beamData.Twist.IsN;
+            var use_jiantu2 = GeometryHelpers.Setup.FiveDimensionFlagEnabled == true && RidgeG.beamData.zUTWwfDaIZ.gPKCJTopKt == BeamType.WaiFu && !RidgeG.beamData.Twist.IsN;
 
 
 

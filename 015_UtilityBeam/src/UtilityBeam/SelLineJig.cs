@@ -54,6 +54,12 @@ namespace UtilityBeam
             this.GarvoriaWidth = lw;
         }
 
+        /// <summary>A jig started at P (as ReSet), for a width of 0.</summary>
+        public SelLineJig(Point3d P) : this(0) { ReSet(P); }
+
+        /// <summary>A jig over the given points, the last one being the cursor.</summary>
+        public SelLineJig(List<Point3d> list) : this(0) { this.List = list; }
+
         public override void WorldDraw(Point3d pt, Geometry e)
         {
             Point2d point3;

@@ -17,8 +17,8 @@ namespace UtilityBeam
 		private void SaveSetup()
 		{
 			GeometryHelpers.Setup.CY_KLTOLLK = KLTOLLK.Checked;
-			GeometryHelpers.Setup.CY_Lea_KZQZ = label_lae_kzt1.Text;
-			GeometryHelpers.Setup.CY_Lea_KZLB = label_lae_kzt2.Text;
+			GeometryHelpers.Setup.AnchorColumnFormula = label_lae_kzt1.Text;
+			GeometryHelpers.Setup.AnchorBeamFormula = label_lae_kzt2.Text;
 			GeometryHelpers.Setup.CY_JinYongLaeTable = cb_JinYong.Checked;
 			// While the table option is checked, the two text overrides are not read, and their
 			// saved values stay as they were.
@@ -28,9 +28,9 @@ namespace UtilityBeam
 				GeometryHelpers.Setup.CY_Lea_KZLB_Str = textBox_lae_lb.Text;
 			}
 			int num = GeometryHelpers.ParseFirstInt(LaeFuJiaBox.Text);
-			GeometryHelpers.Setup.CY_Lae_FuJia = num;
-			GeometryHelpers.Setup.CY_Lae_JiaYe = LaeJiaYeBox.Text;
-			GeometryHelpers.Setup.CY_WG_JiaYe = SettingBox16.Text;
+			GeometryHelpers.Setup.AdditionalOffset = num;
+			GeometryHelpers.Setup.HaunchLapFormula = LaeJiaYeBox.Text;
+			GeometryHelpers.Setup.HaunchBendFormula = SettingBox16.Text;
 			num = GeometryHelpers.ParseFirstInt(MinLaeBox.Text);
 			GeometryHelpers.Setup.CY_Min_Lae = num;
 			GeometryHelpers.Setup.CY_DaJieChangDu = DaJieChangDuBox.Text;
@@ -51,17 +51,17 @@ namespace UtilityBeam
 			GeometryHelpers.Setup.CY_ZhiZuoBaoHuCeng2 = SettingBox09.Text;
 			num = GeometryHelpers.ParseFirstInt(SettingBox11.Text);
 			GeometryHelpers.Setup.CY_XTLBaoHuCeng = num;
-			GeometryHelpers.Setup.MJ_WG_KL_LL_L = MjWgKlLlLBox.Text;
-			GeometryHelpers.Setup.MJ_WG_WKL_ZhiZuo = MjWgWklZhiZuoBox.Text;
+			GeometryHelpers.Setup.TopBarBendFormula = MjWgKlLlLBox.Text;
+			GeometryHelpers.Setup.TopBarStraightBendFormula = MjWgWklZhiZuoBox.Text;
 			GeometryHelpers.Setup.MJ_WG_WKL_ZhongZhiZuo = MjWgWklZhongZhiZuoBox.Text;
-			GeometryHelpers.Setup.MJ_WG_KZL = MjWgKzlBox.Text;
-			GeometryHelpers.Setup.MJ_WG_XTL = MjWgXtlBox.Text;
+			GeometryHelpers.Setup.TopBarSupportFormula = MjWgKzlBox.Text;
+			GeometryHelpers.Setup.TopBarSideFormula = MjWgXtlBox.Text;
 			GeometryHelpers.Setup.MJ_0_Height = MjHeightBox.Text;
 			GeometryHelpers.Setup.MJ_0_Height_Bottom = int.Parse(MjHeightBottomBox.Text);
-			GeometryHelpers.Setup.MJ_SuoJin = int.Parse(MjSuoJinBox.Text);
-			GeometryHelpers.Setup.MJ_XTL_MaoGu = MjXtlMaoGuBox.Text;
+			GeometryHelpers.Setup.ContractionAllowance = int.Parse(MjSuoJinBox.Text);
+			GeometryHelpers.Setup.AnchorageFormula = MjXtlMaoGuBox.Text;
 			GeometryHelpers.Setup.MJ_XTL_Type = int.Parse(comboBox_tiaoliang_type.Text);
-			GeometryHelpers.Setup.MJ_XTL_PeiJin = checkBox_isTiaoGarvoriaPeiJin.Checked;
+			GeometryHelpers.Setup.XtlMatched = checkBox_isTiaoGarvoriaPeiJin.Checked;
 			GeometryHelpers.Setup.MJ_ZhiZuoYanShen = checkBox_isLbianYanshen5.Checked;
 			// A disabled box leaves the stored length unchanged rather than saving its text.
 			if(textBox_yanshenLen_1.Enabled)
@@ -76,48 +76,48 @@ namespace UtilityBeam
 			{
 				GeometryHelpers.Setup.MJ_YanShenN = textBox_yanshenLen_n.Text;
 			}
-			GeometryHelpers.Setup.DJ_WG_L_135 = checkBox_L_wangou_135.Checked;
-			GeometryHelpers.Setup.DJ_KZL_WL = checkBox_KZL_wangou.Checked;
-			GeometryHelpers.Setup.DJ_WG_KL_WKL = DjWgKlWklBox.Text;
-			GeometryHelpers.Setup.DJ_WG_JZL = DjWgJzlBox.Text;
+			GeometryHelpers.Setup.BottomBar135Hook = checkBox_L_wangou_135.Checked;
+			GeometryHelpers.Setup.BottomSupportOuterFlag = checkBox_KZL_wangou.Checked;
+			GeometryHelpers.Setup.BottomBarBendFormula = DjWgKlWklBox.Text;
+			GeometryHelpers.Setup.BottomBarMidFormula = DjWgJzlBox.Text;
 			num = GeometryHelpers.ParseFirstInt(DjSuoJinBox.Text);
 			// The value is capped at 100 and has no lower bound. For example, 150 stores 100 and
 			// -5 stores -5.
 			if(num >= 100)
 			{
-				GeometryHelpers.Setup.DJ_SuoJin = 100;
+				GeometryHelpers.Setup.ZoomStep = 100;
 			}
 			else
 			{
-				GeometryHelpers.Setup.DJ_SuoJin = num;
+				GeometryHelpers.Setup.ZoomStep = num;
 			}
-			GeometryHelpers.Setup.DJ_ZhiMaoXT = DjZhiMaoXtCheck.Checked;
-			GeometryHelpers.Setup.DJ_MG_L_JZL = DjMgLJzlBox.Text;
-			GeometryHelpers.Setup.DJ_MG_XTL = DjMgXtlBox.Text;
+			GeometryHelpers.Setup.VerticalLineEnabled = DjZhiMaoXtCheck.Checked;
+			GeometryHelpers.Setup.BottomAnchorFormula = DjMgLJzlBox.Text;
+			GeometryHelpers.Setup.BottomAnchorSideFormula = DjMgXtlBox.Text;
 			SL_JB_ZJ beamSpec = (SL_JB_ZJ)textBox_bottom_peizhi.Text;
 			// The spec is stored only if it has a positive count and diameter. Otherwise the
 			// previous DJ_PeiZhi stays.
 			if(beamSpec.SL > 0 && beamSpec.ZJ > 0.0)
 			{
-				GeometryHelpers.Setup.DJ_PeiZhi = beamSpec.ToString();
+				GeometryHelpers.Setup.ConfigurationText = beamSpec.ToString();
 			}
 			GeometryHelpers.Setup.DJ_ShangPing = DjShangPingBox.Text;
-			GeometryHelpers.Setup.DJ_GaoDu = DjGaoDuBox.Text;
+			GeometryHelpers.Setup.BottomHeightFormula = DjGaoDuBox.Text;
 			// SelectedIndex is zero-based and the stored value is one-based. With no selection the
 			// index is -1, so 0 is stored.
-			GeometryHelpers.Setup.DJ_JiaoDu = BevelAngleCombo.SelectedIndex + 1;
-			GeometryHelpers.Setup.YJ_WG = SettingBox31.Text;
-			GeometryHelpers.Setup.YJ_MG_G = SettingBox33.Text;
-			GeometryHelpers.Setup.YJ_MG_N = SettingBox32.Text;
-			GeometryHelpers.Setup.YJ_LL_600 = OptionCheck.Checked;
-			GeometryHelpers.Setup.YJ_DJ_G = SettingBox37.Text;
-			GeometryHelpers.Setup.YJ_DJ_N = SettingBox34.Text;
+			GeometryHelpers.Setup.AngleMode = BevelAngleCombo.SelectedIndex + 1;
+			GeometryHelpers.Setup.SideBarBendFormula = SettingBox31.Text;
+			GeometryHelpers.Setup.SideAnchorFormula = SettingBox33.Text;
+			GeometryHelpers.Setup.SideAnchorNFormula = SettingBox32.Text;
+			GeometryHelpers.Setup.SideMin600Flag = OptionCheck.Checked;
+			GeometryHelpers.Setup.WaistLapFormulaG = SettingBox37.Text;
+			GeometryHelpers.Setup.WaistLapFormulaN = SettingBox34.Text;
 			num = GeometryHelpers.ParseFirstInt(SettingBox36.Text);
 			GeometryHelpers.Setup.YG_FB_H = num;
-			GeometryHelpers.Setup.YJ_Yj = SettingBox65.Text;
+			GeometryHelpers.Setup.WaistTableCode = SettingBox65.Text;
 			num = GeometryHelpers.ParseFirstInt(SettingBox35.Text);
 			GeometryHelpers.Setup.YJ_BH = num;
-			GeometryHelpers.Setup.YJ_JY = AutoSwitchCheck.Checked;
+			GeometryHelpers.Setup.WaistTableDisabled = AutoSwitchCheck.Checked;
 			// The table is saved as its string form, or as an empty string when no table exists.
 			GeometryHelpers.Setup.YJ_Table = ((GeometryHelpers.Setup.yj_Table != null) ? GeometryHelpers.Setup.yj_Table.ToString() : "");
 			GeometryHelpers.Setup.GJ_MiLeGarvoria = checkBox_GuJin_MLL.Checked;
@@ -127,11 +127,11 @@ namespace UtilityBeam
 			GeometryHelpers.Setup.GJ_DanZhiLen = GuJinDanZhiLenBox.Text;
 			GeometryHelpers.Setup.GJ_LaGouLen = GuJinLaGouLenBox.Text;
 			GeometryHelpers.Setup.GJ_LL_KouJian = (int)Utility.Val(GuJinLlKouJianBox.Text);
-			GeometryHelpers.Setup.GJ_ZJ_ZhuJin = GeometryHelpers.ParseFirstInt(GuJinZjZhuJinBox.Text);
-			GeometryHelpers.Setup.GJ_DJ_JianJu = (int)Utility.Val(GuJinDjJianJuBox.Text);
-			GeometryHelpers.Setup.GJ_JiaMiQu = GuJinJiaMiQuBox.Text;
+			GeometryHelpers.Setup.MainStepSize = GeometryHelpers.ParseFirstInt(GuJinZjZhuJinBox.Text);
+			GeometryHelpers.Setup.RebarSpacing = (int)Utility.Val(GuJinDjJianJuBox.Text);
+			GeometryHelpers.Setup.RebarDenseZone = GuJinJiaMiQuBox.Text;
 			// Stored one-based in the same way as the bevel angle.
-			GeometryHelpers.Setup.GJ_NeiGuJunFen = comboBox_gujin_neigujunfen.SelectedIndex + 1;
+			GeometryHelpers.Setup.InnerBoneDivision = comboBox_gujin_neigujunfen.SelectedIndex + 1;
 			GeometryHelpers.Setup.GJ_UseZhi = cbox_Lagou.Checked;
 			// An empty rounding list is refilled with the default text, so the user sees the value
 			// that gets used.
@@ -165,19 +165,19 @@ namespace UtilityBeam
 				GeometryHelpers.Setup.GJ_NG_QuZhengMoShu = array2;
 			}
 			GeometryHelpers.Setup.GJ_NG_WidthAdd = (int)Utility.Val(GuJinNgWidthAddBox.Text);
-			GeometryHelpers.Setup.GJ_LG_ZhiJin = textBox_lagou_zhijing.Text;
+			GeometryHelpers.Setup.HookStraightRebarList = textBox_lagou_zhijing.Text;
 			GeometryHelpers.Setup.GJ_AutoDaJie = checkBox_autoDajie.Checked;
 			GeometryHelpers.Setup.LaGouTongGuJin = checkBox_lagouTongGujin.Checked;
-			GeometryHelpers.Setup.GJ_JCL_5d = checkBox_JCLgujin_5d.Checked;
-			GeometryHelpers.Setup.GJ_L_5d = checkBox_Lgujin_5d.Checked;
+			GeometryHelpers.Setup.FiveDimensionCheckEnabled = checkBox_JCLgujin_5d.Checked;
+			GeometryHelpers.Setup.FiveDimensionFlagEnabled = checkBox_Lgujin_5d.Checked;
 			GeometryHelpers.Setup.GJ_JinYong = cb_JinYongGuJin.Checked;
 			// Saved the same way as YJ_Table.
 			GeometryHelpers.Setup.GJ_Table = ((GeometryHelpers.Setup.gj_Table != null) ? GeometryHelpers.Setup.gj_Table.ToString() : "");
 			GeometryHelpers.Setup.GJ_DiaoJin_Num = textBox_diaojin_num.Text;
 			GeometryHelpers.Setup.GJ_AddDiaoJin = AutoCloseCheck.Checked;
 			GeometryHelpers.Setup.GJ_AddDiaoGu = GuJinAddDiaoGuCheck.Checked;
-			GeometryHelpers.Setup.GJ_ZDDiJiao = AdvancedCheck.Checked;
-			GeometryHelpers.Setup.GJ_ZDDiJiaoStr = GuJinZdDiJiaoStrBox.Text;
+			GeometryHelpers.Setup.AutoBottomAngle = AdvancedCheck.Checked;
+			GeometryHelpers.Setup.AutoBottomAngleText = GuJinZdDiJiaoStrBox.Text;
 			GeometryHelpers.Setup.GJ_DingCengLL_JJ = int.Parse(GuJinDingCengLlJjBox.Text);
 			GeometryHelpers.Setup.GJ_DingCengLL = checkBox_GuJin_TLL.Checked;
 			List<string> list2 = new List<string>();
@@ -205,15 +205,15 @@ namespace UtilityBeam
 				array3[5] = dataGridViewRow.Cells[5].Value.ToString();
 				lines.Add(string.Format(lineFormat, array3));
 			}
-			GeometryHelpers.Setup.Jcl_MJ_WG_JL = JclMjWgJlBox.Text;
-			GeometryHelpers.Setup.Jcl_MJ_WG_JCL = JclMjWgJclBox.Text;
-			GeometryHelpers.Setup.Jcl_MJ_WG_CTL = JclMjWgCtlBox.Text;
-			GeometryHelpers.Setup.Jcl_MJ_WG_XTL = JclMjWgXtlBox.Text;
-			GeometryHelpers.Setup.Jcl_BJ_WG_JL = JclBjWgJlBox.Text;
-			GeometryHelpers.Setup.Jcl_BJ_WG_JCL = JclBjWgJclBox.Text;
-			GeometryHelpers.Setup.Jcl_BJ_WG_CTL = JclBjWgCtlBox.Text;
-			GeometryHelpers.Setup.Jcl_BJ_WG_XTL = JclBjWgXtlBox.Text;
-			GeometryHelpers.Setup.Jcl_IsZhiMao = ExtraOptionB.Checked;
+			GeometryHelpers.Setup.MjHookSpacing = JclMjWgJlBox.Text;
+			GeometryHelpers.Setup.MjHookCount = JclMjWgJclBox.Text;
+			GeometryHelpers.Setup.MjHookTopLength = JclMjWgCtlBox.Text;
+			GeometryHelpers.Setup.MjHookBottomLength = JclMjWgXtlBox.Text;
+			GeometryHelpers.Setup.BjHookSpacing = JclBjWgJlBox.Text;
+			GeometryHelpers.Setup.BjHookCount = JclBjWgJclBox.Text;
+			GeometryHelpers.Setup.BjHookTopLength = JclBjWgCtlBox.Text;
+			GeometryHelpers.Setup.BjHookBottomLength = JclBjWgXtlBox.Text;
+			GeometryHelpers.Setup.IsStraightHook = ExtraOptionB.Checked;
 			GeometryHelpers.Setup.Jcl_IsDiPing = ExtraOptionA.Checked;
 			// As above, only enabled boxes overwrite the stored values.
 			if(textBox_jcl_yanshenLen_1.Enabled)
@@ -239,7 +239,7 @@ namespace UtilityBeam
 			GeometryHelpers.Setup.QT_WG_Angle = num;
 			GeometryHelpers.Setup.QT_WG_Len = (QtWgLenBox.Text ?? "");
 			GeometryHelpers.Setup.QT_SR_Len = QtSrLenBox.Text;
-			GeometryHelpers.Setup.QT_SR_QZ = LagouTipCheck.Checked;
+			GeometryHelpers.Setup.SideRebarStart = LagouTipCheck.Checked;
 			GeometryHelpers.Setup.QT_IsCalDiantie = MergeEnableCheck.Checked;
 			GeometryHelpers.Setup.QT_DianTie_SLen1 = GeometryHelpers.ParseFirstInt(MergeOffsetBox.Text);
 			GeometryHelpers.Setup.QT_DianTie_SLen2 = GeometryHelpers.ParseFirstInt(MergeStepBox.Text);
@@ -250,16 +250,16 @@ namespace UtilityBeam
 			GeometryHelpers.Setup.QT_DianTie_GenShu = DianTieGenShuCombo.SelectedIndex;
 			// Assigned only after the grid loop has built every line.
 			GeometryHelpers.Setup.YuanCaiChangDu = list2.ToArray();
-			GeometryHelpers.Setup.SQ_JZBZ = ParamLockCheck.Checked;
-			GeometryHelpers.Setup.SQ_ChiCun = ParamFlipCheck.Checked;
-			GeometryHelpers.Setup.SQ_ZZYW = ParamMirrorCheck.Checked;
-			GeometryHelpers.Setup.SQ_XBYW = ParamAutoCheck.Checked;
-			GeometryHelpers.Setup.SQ_SZYW = ParamResetCheck.Checked;
-			GeometryHelpers.Setup.SQ_DJWZ = ParamHoldCheck.Checked;
-			GeometryHelpers.Setup.SQ_DJBZ = ParamStepCheck.Checked;
-			GeometryHelpers.Setup.SQ_ZXH = ParamBreakCheck.Checked;
-			GeometryHelpers.Setup.SQ_KQYY = ParamEnableCheck.Checked;
-			GeometryHelpers.Setup.SQ_BS = ParamCombo.SelectedIndex;
+			GeometryHelpers.Setup.JzbzEnabled = ParamLockCheck.Checked;
+			GeometryHelpers.Setup.SizeCheck = ParamFlipCheck.Checked;
+			GeometryHelpers.Setup.ZzywEnabled = ParamMirrorCheck.Checked;
+			GeometryHelpers.Setup.XbywEnabled = ParamAutoCheck.Checked;
+			GeometryHelpers.Setup.SzywEnabled = ParamResetCheck.Checked;
+			GeometryHelpers.Setup.DjwzEnabled = ParamHoldCheck.Checked;
+			GeometryHelpers.Setup.DjbzEnabled = ParamStepCheck.Checked;
+			GeometryHelpers.Setup.ZxhEnabled = ParamBreakCheck.Checked;
+			GeometryHelpers.Setup.KqyyEnabled = ParamEnableCheck.Checked;
+			GeometryHelpers.Setup.LevelIndex = ParamCombo.SelectedIndex;
 			// The setup and the application settings are saved separately. ShowSet lives only in
 			// the application settings.
 			GeometryHelpers.Setup.Save();

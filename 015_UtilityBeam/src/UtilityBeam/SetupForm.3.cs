@@ -561,8 +561,8 @@ namespace UtilityBeam
             }
             else
             {
-                this.textBox_lae_zq.Text = FormatLapValue(BeamSettings.GeometryHelpers.Setup.CY_Lea_KZQZ);
-                this.textBox_lae_lb.Text = FormatLapValue(BeamSettings.GeometryHelpers.Setup.CY_Lea_KZLB);
+                this.textBox_lae_zq.Text = FormatLapValue(BeamSettings.GeometryHelpers.Setup.AnchorColumnFormula);
+                this.textBox_lae_lb.Text = FormatLapValue(BeamSettings.GeometryHelpers.Setup.AnchorBeamFormula);
             }
         }
 

@@ -186,7 +186,7 @@ namespace UtilityBeam
             head = null;
             beamType = BeamType.UnKown;
             editor = null;
-            markColor = VerClass.mainLCj6bG;
+            markColor = VerClass.MainRed;
             errorText = "";
             Layer = "3_梁";
             Color = VerClass.WhiteBackground;
@@ -202,7 +202,7 @@ namespace UtilityBeam
             head = null;
             beamType = BeamType.UnKown;
             editor = null;
-            markColor = VerClass.mainLCj6bG;
+            markColor = VerClass.MainRed;
             errorText = "";
             Layer = "3_梁";
             Color = VerClass.WhiteBackground;
@@ -373,12 +373,12 @@ namespace UtilityBeam
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return beamFocus.uOutIR3wTR();
+                return beamFocus.Quantity;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                beamFocus.Quantity(value);
+                beamFocus.Quantity = value;
             }
         }
         /// <summary> 梁编号 </summary>
@@ -424,12 +424,12 @@ namespace UtilityBeam
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return beamFocus.WeightText();
+                return beamFocus.WeightText;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                beamFocus.BianHao = value;
+                beamFocus.WeightText = value;
             }
         }
         /// <summary> 梁截面 </summary>
@@ -790,7 +790,7 @@ namespace UtilityBeam
             }
             // With the foundation-beam setting on, any beam not already a support type becomes a
             // foundation beam before texts are resolved.
-            if (!IsSupportType) if (BeamSettings.GeometryHelpers.Setup.IsJCL) CurrentBeamType = BeamType.JiChuL;
+            if (!IsSupportType) if (BeamSettings.GeometryHelpers.Setup.IsJclEnabled) CurrentBeamType = BeamType.JiChuL;
             Boolean IsYiXing = IsSupportType;
             RooBase temp = head;
             while (true)
@@ -1037,18 +1037,18 @@ namespace UtilityBeam
                                     {
                                         BeamKou pendingKou = new BeamKou()
                                         {
-                                            HCAVjubDXX = index + num2,
-                                            wMrVDoaLRR = (ushort)EndPos
+                                            dibaTheta = index + num2,
+                                            Id = (ushort)EndPos
                                         };
-                                        pendingKou.FnrVIWVXyU(true);
+                                        pendingKou.SetRestraint(true);
                                         garvoria.WEvAlxsHPC(pendingKou, -1);
                                         continue;
                                     }
                                 }
                                 // The length is cast to ushort, so it must stay within 0–65535 to
                                 // be kept as is.
-                                BeamKou kou = new BeamKou() { HCAVjubDXX = index + StartPos, wMrVDoaLRR = (ushort)(EndPos - StartPos) };
-                                kou.FnrVIWVXyU(true);
+                                BeamKou kou = new BeamKou() { dibaTheta = index + StartPos, Id = (ushort)(EndPos - StartPos) };
+                                kou.SetRestraint(true);
                                 garvoria.WEvAlxsHPC(kou, -1);
                             }
                         }
@@ -1068,16 +1068,16 @@ namespace UtilityBeam
                                     {
                                         BeamKou pendingKou = new BeamKou()
                                         {
-                                            HCAVjubDXX = index + num2,
-                                            wMrVDoaLRR = (ushort)EndPos
+                                            dibaTheta = index + num2,
+                                            Id = (ushort)EndPos
                                         };
-                                        pendingKou.FnrVIWVXyU(false);
+                                        pendingKou.SetRestraint(false);
                                         garvoria.WEvAlxsHPC(pendingKou, -1);
                                         continue;
                                     }
                                 }
-                                BeamKou kou = new BeamKou() { HCAVjubDXX = index + StartPos, wMrVDoaLRR = (ushort)(EndPos - StartPos) };
-                                kou.FnrVIWVXyU(false);
+                                BeamKou kou = new BeamKou() { dibaTheta = index + StartPos, Id = (ushort)(EndPos - StartPos) };
+                                kou.SetRestraint(false);
                                 garvoria.WEvAlxsHPC(kou, -1);
                             }
                         }
@@ -1532,30 +1532,30 @@ namespace UtilityBeam
                     Reset();
                     PickData.PolylineBuilderPick d = (PickData.PolylineBuilderPick)p;
                     SbEnum kuaType = SbEnum.Auto;
-                    AlignToMainAxis(d.W3s2UhnlY3(0));
-                    Point2d TempPt = d.W3s2UhnlY3(0)[1];
-                    Point2d StartPt = d.W3s2UhnlY3(0)[0];
+                    AlignToMainAxis(d[0]);
+                    Point2d TempPt = d[0][1];
+                    Point2d StartPt = d[0][0];
                     Vector2d TxLength = (TempPt - StartPt).Normal();
                     // Three points default to span first. If Reading reports -1 for the direction,
                     // the points are reversed and a pillar comes first. Four points start with a
                     // pillar. Any other count uses the auto-detect setting.
-                    if (d.W3s2UhnlY3(0).Count == 3)
+                    if (d[0].Count == 3)
                     {
                         kuaType = SbEnum.Kua;
                         if (Vector2d.Reading(TxLength) == -1)
                         {
-                            d.W3s2UhnlY3(0).Reverse();
+                            d[0].Reverse();
                             kuaType = SbEnum.Zhu;
                             TxLength = TxLength.R();
                         }
                     }
-                    else if (d.W3s2UhnlY3(0).Count == 4) kuaType = SbEnum.Zhu;
+                    else if (d[0].Count == 4) kuaType = SbEnum.Zhu;
                     if (kuaType == SbEnum.Auto) kuaType = (SbEnum)BeamSettings.GeometryHelpers.Setup.Main_ZiDongShiBie;
 
                     List<SegmentModel.Segment> SL = new List<SegmentModel.Segment>();
-                    for (int i = 1; i < d.W3s2UhnlY3(0).Count; i++)
+                    for (int i = 1; i < d[0].Count; i++)
                     {
-                        SegmentModel.Segment Sv = new SegmentModel.Segment(d.W3s2UhnlY3(0)[i - 1], d.W3s2UhnlY3(0)[i], false);
+                        SegmentModel.Segment Sv = new SegmentModel.Segment(d[0][i - 1], d[0][i], false);
                         SL.Add(Sv);
                     }
                     if (kuaType == SbEnum.Auto)
@@ -1613,27 +1613,27 @@ namespace UtilityBeam
                     PickData.PolylineBuilderPick d = (PickData.PolylineBuilderPick)p;
                     Vector2d vfangxiang = Vector2d.XAxis;
                     SbEnum kuaType = SbEnum.Auto;
-                    Point2d TempPt = d.W3s2UhnlY3(0)[1];
-                    Point2d sp = d.W3s2UhnlY3(0)[0];
-                    Vector2d sortDir = (d.W3s2UhnlY3(0)[1] - d.W3s2UhnlY3(0)[0]).Normal();
+                    Point2d TempPt = d[0][1];
+                    Point2d sp = d[0][0];
+                    Vector2d sortDir = (d[0][1] - d[0][0]).Normal();
                     // Points are sorted along the first segment before the pillar/span start is
                     // decided.
-                    d.W3s2UhnlY3(0).Sort((a, b) => ((a - sp) * sortDir).CompareTo((b - sp) * sortDir));
-                    if (d.W3s2UhnlY3(0).Count == 3)
+                    d[0].Sort((a, b) => ((a - sp) * sortDir).CompareTo((b - sp) * sortDir));
+                    if (d[0].Count == 3)
                     {
                         kuaType = SbEnum.Kua;
                         if (Vector2d.Reading(sortDir) == -1)
                         {
-                            d.W3s2UhnlY3(0).Reverse();
+                            d[0].Reverse();
                             kuaType = SbEnum.Zhu;
                         }
                     }
-                    else if (d.W3s2UhnlY3(0).Count == 4) kuaType = SbEnum.Zhu;
+                    else if (d[0].Count == 4) kuaType = SbEnum.Zhu;
                     if (kuaType == SbEnum.Auto) kuaType = (SbEnum)BeamSettings.GeometryHelpers.Setup.Main_ZiDongShiBie;
                     List<SegmentModel.Segment> SL = new List<SegmentModel.Segment>();
                     if (BeamSettings.GeometryHelpers.Setup.Main_FeiZhengJiao)
                     {
-                        for (int i = 1; i < d.W3s2UhnlY3(0).Count; i++) SL.Add(new SegmentModel.Segment(d.W3s2UhnlY3(0)[i - 1], d.W3s2UhnlY3(0)[i], false));
+                        for (int i = 1; i < d[0].Count; i++) SL.Add(new SegmentModel.Segment(d[0][i - 1], d[0][i], false));
                         vfangxiang = (TempPt - sp).Normal();
                     }
                     else
@@ -1644,10 +1644,10 @@ namespace UtilityBeam
                         double abs_x = Math.Abs(TempPt.X - sp.X);
                         double abs_y = Math.Abs(TempPt.Y - sp.Y);
                         if (abs_y > abs_x) vfangxiang = Vector2d.YAxis;
-                        for (int i = 1; i < d.W3s2UhnlY3(0).Count; i++)
+                        for (int i = 1; i < d[0].Count; i++)
                         {
-                            Point2d pt = d.W3s2UhnlY3(0)[i - 1];
-                            Point2d npt = d.W3s2UhnlY3(0)[i];
+                            Point2d pt = d[0][i - 1];
+                            Point2d npt = d[0][i];
                             Point2d pd = sp + vfangxiang * (vfangxiang * (pt - sp));
                             Point2d np = sp + vfangxiang * (vfangxiang * (npt - sp));
                             SL.Add(new SegmentModel.Segment(pd, np, false));

@@ -318,7 +318,7 @@ namespace UtilityBeam
 			{
 				VerClass.BeamDrawFormWindow = new GarvoriaFrom();
 			}
-			if (BeamSettings.GeometryHelpers.Setup.FormShowModel.IsEmbedded)
+			if (BeamSettings.GeometryHelpers.Setup.FormShowModel.IsLandscape)
 			{
 				SnowAttribute.Command(StringResources.StringTable.GetString2(47358), VerClass.BeamDrawFormWindow);
 				// A docked window is not tracked as the active form.
@@ -335,7 +335,7 @@ namespace UtilityBeam
 				VerClass.ActiveForm = VerClass.BeamDrawFormWindow;
 				if (flag)
 				{
-					BeamSettings.GeometryHelpers.Setup.FormShowModel.ShowFloating(VerClass.BeamDrawFormWindow);
+					BeamSettings.GeometryHelpers.Setup.FormShowModel.ApplyToForm(VerClass.BeamDrawFormWindow);
 				}
 			}
 			if (GarvoriaFrom.CurrentView == null)
@@ -366,7 +366,7 @@ namespace UtilityBeam
 			{
 				RooFingSetup.RefreshSetupPaths();
 			}
-			if (BeamSettings.GeometryHelpers.Setup.FormShowModel.IsEmbedded)
+			if (BeamSettings.GeometryHelpers.Setup.FormShowModel.IsLandscape)
 			{
 				SnowAttribute.Command(StringResources.StringTable.GetString2(47376), VerClass.BeamDrawFormWindow);
 				VerClass.ActiveForm = null;
@@ -380,7 +380,7 @@ namespace UtilityBeam
 				VerClass.ActiveForm = VerClass.BeamDrawFormWindow;
 				if (flag)
 				{
-					BeamSettings.GeometryHelpers.Setup.FormShowModel.ShowFloating(VerClass.BeamDrawFormWindow);
+					BeamSettings.GeometryHelpers.Setup.FormShowModel.ApplyToForm(VerClass.BeamDrawFormWindow);
 				}
 			}
 			VerClass.BeamDrawFormWindow.LoadView(view, source);
@@ -404,11 +404,11 @@ namespace UtilityBeam
 				VerClass.BeamDrawFormWindow.Close();
 				VerClass.BeamDrawFormWindow.Dispose();
 				Thread.Sleep(100);
-				if (rooGarvoria.editor != null && rooGarvoria.editor.SourceView != null)
+				if (rooGarvoria.editor != null && rooGarvoria.editor.SplitBeam != null)
 				{
 					// When the editor has a source view, the form is reopened on that source with
 					// the current view passed as source.
-					VerClass.OpenBeamForm(rooGarvoria.editor.SourceView, num, rooGarvoria);
+					VerClass.OpenBeamForm(rooGarvoria.editor.SplitBeam, num, rooGarvoria);
 					return;
 				}
 				rooGarvoria.ShowEditForm(rooGarvoria.CreateGarvoria(null), num, true);
@@ -442,14 +442,14 @@ namespace UtilityBeam
 		{
 			if (toggle)
 			{
-				BeamSettings.GeometryHelpers.Setup.FormShowModel.IsEmbedded = !BeamSettings.GeometryHelpers.Setup.FormShowModel.IsEmbedded;
+				BeamSettings.GeometryHelpers.Setup.FormShowModel.IsLandscape = !BeamSettings.GeometryHelpers.Setup.FormShowModel.IsLandscape;
 			}
 			// The size is stored only when the form is not floating, so the saved width and height
 			// are the docked size. The form must implement IShow, or the cast throws.
 			if (!((IShow)form).IsFloatingMode)
 			{
-				BeamSettings.GeometryHelpers.Setup.FormShowModel.FormWidth = form.Width;
-				BeamSettings.GeometryHelpers.Setup.FormShowModel.FormHeight = form.Height;
+				BeamSettings.GeometryHelpers.Setup.FormShowModel.Width = form.Width;
+				BeamSettings.GeometryHelpers.Setup.FormShowModel.Height = form.Height;
 			}
 			BeamSettings.GeometryHelpers.Setup.FormShowStr = BeamSettings.GeometryHelpers.Setup.FormShowModel.ToString();
 			// The new setup carries only the display string before it is saved.

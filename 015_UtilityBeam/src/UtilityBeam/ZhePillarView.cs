@@ -343,7 +343,7 @@ namespace UtilityBeam
             var ridge2 = GetRihgdeView(ents, true);
             if (ridge != null)
             {
-                lc = GeometryHelpers.Setup.GetCoverThickness(ridge.beam.Width, ridge.beam.Height)[0];
+                lc = GeometryHelpers.Setup.GetMainBarOffsets(ridge.beam.Width, ridge.beam.Height)[0];
                 lLen = ridge.beam.GetTotalLength();
                 p2[0] = ridge.beam.BiaoGao;
                 p2[1] = ridge.beam.BiaoGao - ridge.beam.Height;
@@ -352,7 +352,7 @@ namespace UtilityBeam
             }
             if (ridge2 != null)
             {
-                rc = GeometryHelpers.Setup.GetCoverThickness(ridge2.beam.Width, ridge2.beam.Height)[0];
+                rc = GeometryHelpers.Setup.GetMainBarOffsets(ridge2.beam.Width, ridge2.beam.Height)[0];
                 rLen = ridge2.beam.GetTotalLength();
                 p[0] = ridge2.beam.BiaoGao;
                 p[1] = ridge2.beam.BiaoGao - ridge2.beam.Height;
@@ -474,9 +474,9 @@ namespace UtilityBeam
         {
             if (f.EndHook != null) return;
             if (f.EndPosition != ToolWeiZhiEnum.结束) return;
-            if (f.EndObject == null) return;
-            if (f.EndObject is Ridge) return;
-            if (!(f.EndObject as Pillar).FristPillar.Equals(PillarData.FristPillar)) return;
+            if (f.EndOwner == null) return;
+            if (f.EndOwner is Ridge) return;
+            if (!(f.EndOwner as Pillar).FristPillar.Equals(PillarData.FristPillar)) return;
 
             int lx = 2;
             if (PillarData.RightRidge == null) lx = 0; else if (PillarData.RightRidge.RightPillar == null) lx = 1;
@@ -579,7 +579,7 @@ namespace UtilityBeam
                         case BeamGangJinType.左腰筋:
                             if (f.Row % 2 == 1) m.PlaneNormal = Vector3d.ZAxis;
                                 else m.PlaneNormal = new Vector3d(0, 0, -1);
-                            f.SetEndFlag(true);
+                            f.SetEndAnchored(true);
                             break;
                     }
                     m.Add(f1 * 90, KongShu);
@@ -599,10 +599,10 @@ namespace UtilityBeam
         private void AnchorStart(BeamSegment f, BeamGangJinType pianJin, int lc, int lLen, int[] p)
         {
             if (f.StartHook != null) return;
-            if (f.StartPosition != ToolWeiZhiEnum.起点) return;
-            if (f.StartObject == null) return;
-            if (f.StartObject is Ridge) return;
-            if (!(f.StartObject as Pillar).FristPillar.Equals(PillarData.FristPillar)) return;
+            if (f.StartPosition != ToolWeiZhiEnum.开始) return;
+            if (f.StartOwner == null) return;
+            if (f.StartOwner is Ridge) return;
+            if (!(f.StartOwner as Pillar).FristPillar.Equals(PillarData.FristPillar)) return;
             int lx = 2;
             if (PillarData.LeftRidge == null) lx = 0; else if (PillarData.LeftRidge.LeftPillar == null) lx = 1;
             int juli = 25;
@@ -689,7 +689,7 @@ namespace UtilityBeam
                         case BeamGangJinType.左腰筋:
                             if (f.Row % 2 == 1) m.PlaneNormal = Vector3d.ZAxis;
                             else m.PlaneNormal = new Vector3d(0, 0, -1);
-                            f.SetStartFlag(true);
+                            f.SetStartAnchored(true);
                             break;
                     }
                     m.Add(f1 * 90, KongShu);

@@ -299,7 +299,7 @@ namespace UtilityBeam
                 var SP = b[0];
                 // Walks the centerline until the remaining distance falls within 1 of a run's
                 // length. The bar is then placed on that run.
-                var Jl = Line.HCAVjubDXX;
+                double Jl = Line.dibaTheta;
                 if (b.Length > 2)
                 {
                     for (int ai = 0; ai < b.Length - 1; ai++)
@@ -315,7 +315,7 @@ namespace UtilityBeam
                 }
                 Vector2d aDirection2 = aDirection.Rotate90() * TT;
                 Point2d p1 = SP + aDirection * Jl;
-                Point2d p2 = p1 + aDirection * (double)Line.wMrVDoaLRR;
+                Point2d p2 = p1 + aDirection * (double)Line.Id;
 
                 //绘制边线
                 for (int ai = 0; ai < 3; ai++)
@@ -326,16 +326,16 @@ namespace UtilityBeam
                     a.DrawPolyline(new Point2d[] { ep + aDirection2, ep - aDirection2 }, 4, false);
                 }
                 //绘制拉钩
-                if (Line.jD6VwG13XZ())
+                if (Line.IsRestraint())
                 {
                     aDirection2 = aDirection.Rotate90() * (TT - 10);
                     var ss1 = p1 - aDirection2;
                     var ss2 = p2 - aDirection2;
                     List<Point2d> LGPts = new List<Point2d>() { ss1, ss2 };
                     LGPts.Insert(0, ss1 - aDirection * 100 + aDirection2 * 2);
-                    LGPts.Insert(0, LGPts[0] - aDirection * Line.MRwV3mdVOf);
+                    LGPts.Insert(0, LGPts[0] - aDirection * Line.Slide);
                     LGPts.Add(ss2 + aDirection * 100 + aDirection2 * 2);
-                    LGPts.Add(LGPts.Last() + aDirection * Line.MRwV3mdVOf);
+                    LGPts.Add(LGPts.Last() + aDirection * Line.Slide);
                     a.DrawPolyline(LGPts, 4, false);
                     LGPts = new List<Point2d>() { LGPts[4].Mid(LGPts[5]) };
                     LGPts.Add(LGPts[0] + aDirection.Rotate(0.94247778) * 200);
@@ -347,10 +347,10 @@ namespace UtilityBeam
                     a.EditText(new object[] { 0, -2, 0, Line.Length.ToString(), i });
                     Geometry.DrawLineString(a, Line.Length.RepString, LGPts[1], LGPts[2], 150, 10, VerClass.EffectiveScale());
                 }
-                a.EditText(new object[] { 0, -2, 1, Line.NBAVofUBpy(), i });
+                a.EditText(new object[] { 0, -2, 1, Line.Tesuri, i });
                 var ptt = p1.Mid(p2).To3d();
-                a.DrawString(Line.xidV2ITQN5(), ptt, 150, aDirection.Angle(), VerClass.EffectiveScale(), Line.jD6VwG13XZ() ? 5 : 1);
-                if (!Line.jD6VwG13XZ())
+                a.DrawString(Line.Tesuri1, ptt, 150, aDirection.Angle(), VerClass.EffectiveScale(), Line.IsRestraint() ? 5 : 1);
+                if (!Line.IsRestraint())
                 {
                     a.EditText(new object[] { 0, -2, 2, "编辑加密范围", i });
                     a.DrawString("下部加密范围:", ptt, 150, aDirection.Angle(), VerClass.EffectiveScale(), 9);
@@ -446,7 +446,7 @@ namespace UtilityBeam
 
                     // With no bottom text, BottomBars keeps its earlier value. The warning then
                     // shows only if that value is empty.
-                    BottomBars = BeamSegment.QhtltfGN5V(FF, LeftPillar ?? (object)beam, RightPillar ?? (object)beam, beam.BiaoGao, W, H);
+                    BottomBars = BeamSegment.CreateBottomBars(FF, LeftPillar ?? (object)beam, RightPillar ?? (object)beam, beam.BiaoGao, W, H);
                 }
                 if (BottomBars == null || BottomBars.Count == 0)
                 {
@@ -457,7 +457,7 @@ namespace UtilityBeam
             //跨左腰
             if (GjType == BeamGangJinType.左腰筋 || GjType == BeamGangJinType.未知)
             {
-                WaistBars = BeamSegment.K9Ulnlvndd(beam.Twist, beam.BiaoGao, W, H, LeftPillar ?? (object)beam, RightPillar ?? (object)beam);
+                WaistBars = BeamSegment.CreateSideBars(beam.Twist, beam.BiaoGao, W, H, LeftPillar ?? (object)beam, RightPillar ?? (object)beam);
             }
             //检查配箍是否有数据
             if (GjType == BeamGangJinType.箍筋 || GjType == BeamGangJinType.未知)
@@ -494,7 +494,7 @@ namespace UtilityBeam
                     if (RightPillar == null)
                     {
                         //右侧无柱
-                        TopBars = BeamSegment.J2UlV0Z8ZA(FF_L, LeftPillar, beam, ToolWeiZhiEnum.开始, ToolWeiZhiEnum.结束, beam.BiaoGao, W, H);
+                        TopBars = BeamSegment.CreateTopBars(FF_L, LeftPillar, beam, ToolWeiZhiEnum.开始, ToolWeiZhiEnum.结束, beam.BiaoGao, W, H);
                         if (TopBars == null || TopBars.Count == 0)
                         {
                             var ll = string.Format(EnumHelper.GetDescription(CalcType.MJ), BeiZhu);
@@ -511,7 +511,7 @@ namespace UtilityBeam
                 if (LeftPillar == null)
                 {
                     //左侧无柱
-                    RightBars = BeamSegment.J2UlV0Z8ZA(FF_R, beam, RightPillar, ToolWeiZhiEnum.开始, ToolWeiZhiEnum.结束, beam.BiaoGao, W, H);
+                    RightBars = BeamSegment.CreateTopBars(FF_R, beam, RightPillar, ToolWeiZhiEnum.开始, ToolWeiZhiEnum.结束, beam.BiaoGao, W, H);
                     if (RightBars == null || RightBars.Count == 0)
                     {
                         var ll = string.Format(EnumHelper.GetDescription(CalcType.MJ), BeiZhu);
@@ -529,7 +529,7 @@ namespace UtilityBeam
                 // With middle text and no support text, only the middle bars are built.
                 if (FF_L.Count == 0 && FF_R.Count == 0)
                 {
-                    MidBars = BeamSegment.J2UlV0Z8ZA(FF_M, beam, beam, ToolWeiZhiEnum.中间, ToolWeiZhiEnum.中间, beam.BiaoGao, W, H);
+                    MidBars = BeamSegment.CreateTopBars(FF_M, beam, beam, ToolWeiZhiEnum.中间, ToolWeiZhiEnum.中间, beam.BiaoGao, W, H);
                     return;
                 }
 
@@ -638,11 +638,11 @@ namespace UtilityBeam
                 }
             }
             //支座上筋
-            TopBars = BeamSegment.J2UlV0Z8ZA(FF_L, LeftPillar, beam, ToolWeiZhiEnum.开始, ToolWeiZhiEnum.柱, beam.BiaoGao, W, H);
+            TopBars = BeamSegment.CreateTopBars(FF_L, LeftPillar, beam, ToolWeiZhiEnum.开始, ToolWeiZhiEnum.柱, beam.BiaoGao, W, H);
             //跨中上筋
-            MidBars = BeamSegment.J2UlV0Z8ZA(FF_M, beam, beam, ToolWeiZhiEnum.中间, ToolWeiZhiEnum.中间, beam.BiaoGao, W, H);
+            MidBars = BeamSegment.CreateTopBars(FF_M, beam, beam, ToolWeiZhiEnum.中间, ToolWeiZhiEnum.中间, beam.BiaoGao, W, H);
             //支座上筋
-            RightBars = BeamSegment.J2UlV0Z8ZA(FF_R, beam, RightPillar, ToolWeiZhiEnum.柱, ToolWeiZhiEnum.结束, beam.BiaoGao, W, H);
+            RightBars = BeamSegment.CreateTopBars(FF_R, beam, RightPillar, ToolWeiZhiEnum.柱, ToolWeiZhiEnum.结束, beam.BiaoGao, W, H);
 
             // A warning is logged only when all three top lists are empty.
             if ((TopBars == null || TopBars.Count == 0) &&
@@ -768,7 +768,7 @@ namespace UtilityBeam
             //首先判断是否相同
             if (a.Equals(b))
             {
-                if (a.fT0l29OW5s() < 50)//这里给一个最小值,如果小于这个值认为不存在.
+                if (a.GetLength() < 50)//这里给一个最小值,如果小于这个值认为不存在.
                     List.Remove(b);
             }
             else
@@ -805,8 +805,8 @@ namespace UtilityBeam
                 int Width = beam.Width; int Height = beam.Height;
                 foreach (var line in d)
                 {
-                    // Index is the rxMlixkZLt of the first bar present in the group.
-                    int Index = line.Item1[0] != null ? line.Item1[0].rxMlixkZLt : line.Item1[1] != null ? line.Item1[1].rxMlixkZLt : line.Item1[2].rxMlixkZLt;
+                    // Index is the Number of the first bar present in the group.
+                    int Index = line.Item1[0] != null ? line.Item1[0].Number : line.Item1[1] != null ? line.Item1[1].Number : line.Item1[2].Number;
                     //判断是否需要将支座配筋放置到外部(加宽)
                     int JiaL = 0, JiaR = 0;
                     // The JiaLiJin length is taken off only for first-row groups that have a
@@ -815,11 +815,11 @@ namespace UtilityBeam
                     {
                         if (line.Item1[0] == null)
                         {
-                            JiaL = BeamSettings.GeometryHelpers.Setup.GetJiaLiJin(beam.view.BeamType, new LayerKey(line.Item1[1].Spec, (int)line.Item1[1].UwGlhmX0hR));
+                            JiaL = BeamSettings.GeometryHelpers.Setup.GetJiaLiJin(beam.view.BeamType, new LayerKey(line.Item1[1].Spec, (int)line.Item1[1].StartTier));
                         }
                         if (line.Item1[2] == null)
                         {
-                            JiaR = BeamSettings.GeometryHelpers.Setup.GetJiaLiJin(beam.view.BeamType, new LayerKey(line.Item1[1].Spec, (int)line.Item1[1].qtql7B6inJ));
+                            JiaR = BeamSettings.GeometryHelpers.Setup.GetJiaLiJin(beam.view.BeamType, new LayerKey(line.Item1[1].Spec, (int)line.Item1[1].EndTier));
                         }
                     }
                     //获取钢筋规格
@@ -850,9 +850,9 @@ namespace UtilityBeam
                             MaxLen0 = MaxLen - MaxLen1;
                         }
                     }
-                    var L1 = line1.VTKl6Tb87o();
-                    line1.OEElylQuwF(MaxLen0, false);
-                    L1.JXWlpJqRaa(MaxLen1, false);
+                    var L1 = line1.Clone();
+                    line1.TrimStart(MaxLen0, false);
+                    L1.TrimEnd(MaxLen1, false);
                     // If either cut leaves fewer than two points, there is no usable cut line, and
                     // the group is skipped.
                     if (line1.Points.Count < 2) continue;
@@ -871,25 +871,25 @@ namespace UtilityBeam
                         if (line.Item1[1] == null)
                         {
                             //全通长
-                            if (MaxLen0 >= MaxLen) { nLine.JxcjKYx0f1 = ToolWeiZhiEnum.结束; nLine.XbsjXuShWy = RightPillar == null ? (object)beam : RightPillar; }
-                            else nLine.cpvlqPx6m4(line3, true);
+                            if (MaxLen0 >= MaxLen) { nLine.EndPosition = ToolWeiZhiEnum.结束; nLine.EndOwner = RightPillar == null ? (object)beam : RightPillar; }
+                            else nLine.CutStartAt(line3, true);
                         }
-                        else { nLine.JxcjKYx0f1 = ToolWeiZhiEnum.结束; nLine.XbsjXuShWy = RightPillar == null ? (object)beam : RightPillar; }
+                        else { nLine.EndPosition = ToolWeiZhiEnum.结束; nLine.EndOwner = RightPillar == null ? (object)beam : RightPillar; }
                     }
                     else if (line.Item2 == 1)
                     {
                         nLine = line.Item1[0]; ExpandToPolyline(nLine, lines);
-                        nLine.hOBlBnHpJ5(line4, false);
+                        nLine.CutEndAt(line4, false);
                         if (line.Item1[2] != null)
                         {
                             ExpandToPolyline(line.Item1[2], lines);
-                            line.Item1[2].hOBlBnHpJ5(line4, true);
-                            nLine.Q79lM9IIPY(line.Item1[2]);
+                            line.Item1[2].CutEndAt(line4, true);
+                            nLine.ConnectWith(line.Item1[2]);
                         }
                         else
                         {
-                            nLine.JxcjKYx0f1 = line.Item1[1].JxcjKYx0f1;
-                            nLine.XbsjXuShWy = line.Item1[1].XbsjXuShWy;
+                            nLine.EndPosition = line.Item1[1].EndPosition;
+                            nLine.EndOwner = line.Item1[1].EndOwner;
                         }
                     }
                     else if (line.Item2 == 2)
@@ -897,24 +897,24 @@ namespace UtilityBeam
                         nLine = line.Item1[1]; ExpandToPolyline(nLine, lines);
                         if (line.Item1[2] == null)
                         {
-                            nLine.hOBlBnHpJ5(line4, false);
+                            nLine.CutEndAt(line4, false);
                         }
                         else
                         { //体现右边
-                            nLine.cpvlqPx6m4(line3, false);
-                            nLine.JxcjKYx0f1 = line.Item1[2].JxcjKYx0f1;
-                            nLine.XbsjXuShWy = line.Item1[2].XbsjXuShWy;
+                            nLine.CutStartAt(line3, false);
+                            nLine.EndPosition = line.Item1[2].EndPosition;
+                            nLine.EndOwner = line.Item1[2].EndOwner;
                         }
                         if (line.Item1[0] != null)
                         {
                             ExpandToPolyline(line.Item1[0], lines);
-                            line.Item1[0].cpvlqPx6m4(line3, true);
-                            line.Item1[0].Q79lM9IIPY(nLine);
+                            line.Item1[0].CutStartAt(line3, true);
+                            line.Item1[0].ConnectWith(nLine);
                             nLine = line.Item1[0];
                         }
                         else
                         {
-                            nLine.cpvlqPx6m4(line3, false);
+                            nLine.CutStartAt(line3, false);
                         }
                     }
                     else
@@ -924,7 +924,7 @@ namespace UtilityBeam
                         if (line.Item1[0] != null)
                         {
                             ExpandToPolyline(line.Item1[0], lines);
-                            line.Item1[0].cpvlqPx6m4(line3, true);
+                            line.Item1[0].CutStartAt(line3, true);
                             nLine = line.Item1[0];
                         }
 
@@ -932,20 +932,20 @@ namespace UtilityBeam
                         if (line.Item1[1] != null)
                         {
                             ExpandToPolyline(line.Item1[1], lines);
-                            line.Item1[1].cpvlqPx6m4(line3, false);
-                            line.Item1[1].hOBlBnHpJ5(line4, false);
+                            line.Item1[1].CutStartAt(line3, false);
+                            line.Item1[1].CutEndAt(line4, false);
 
                             if (nLine == null) nLine = line.Item1[1];
-                            else nLine.Q79lM9IIPY(line.Item1[1]);
+                            else nLine.ConnectWith(line.Item1[1]);
                         }
                         //右
                         if (line.Item1[2] != null)
                         {
                             ExpandToPolyline(line.Item1[2], lines);
-                            line.Item1[2].hOBlBnHpJ5(line4, true);
+                            line.Item1[2].CutEndAt(line4, true);
 
                             if (nLine == null) nLine = line.Item1[2];
-                            else nLine.Q79lM9IIPY(line.Item1[2]);
+                            else nLine.ConnectWith(line.Item1[2]);
                         }
 
                     }
@@ -961,16 +961,16 @@ namespace UtilityBeam
                     // These counts are read by the inner stirrup rule and stay as set until this
                     // runs again. With supports at both ends LeftPillar is set, so TopBars is the
                     // list that is counted.
-                    if (BeamSettings.GeometryHelpers.Setup.InnerBoneDivision == 4) mainLegCount = (LeftPillar == null ? RightBars : TopBars).Count(s => (int)s.ImSj4nW6fq == 0 && s.JxcjKYx0f1 == ToolWeiZhiEnum.结束 && s.rxMlixkZLt == 1);
+                    if (BeamSettings.GeometryHelpers.Setup.InnerBoneDivision == 4) mainLegCount = (LeftPillar == null ? RightBars : TopBars).Count(s => (int)s.ImSj4nW6fq == 0 && s.EndPosition == ToolWeiZhiEnum.结束 && s.Number == 1);
                     else
                     {
                         if (ExistZhuZuo)
-                            topLegCount = (LeftPillar == null ? RightBars : TopBars).Count(s => s.rxMlixkZLt == 1);
+                            topLegCount = (LeftPillar == null ? RightBars : TopBars).Count(s => s.Number == 1);
                         else
                         {
                             // Example: a span of 6000 counts only first-row bars longer than 1000.
                             int _Len = MaxLen / 6;//跨长的六分之一
-                            topLegCount = Math.Max(RightBars.Count(s => s.rxMlixkZLt == 1 && s.fT0l29OW5s() > _Len), TopBars.Count(s => s.rxMlixkZLt == 1 && s.fT0l29OW5s() > _Len));
+                            topLegCount = Math.Max(RightBars.Count(s => s.Number == 1 && s.GetLength() > _Len), TopBars.Count(s => s.Number == 1 && s.GetLength() > _Len));
                         }
                     }
                 }
@@ -992,21 +992,21 @@ namespace UtilityBeam
                         // 100 for row 2. Waist bars below use a fixed 50.
                         if (LeftPillar == null)
                         {
-                            K_Line.OEElylQuwF(f.rxMlixkZLt * 50, false);
+                            K_Line.TrimStart(f.Number * 50, false);
                             var _Line = new Line2d(K_Line.GetPoint(0).To2d(), (K_Line.GetPoint(0).To2d() - K_Line.GetPoint(1).To2d()).Rotate90());
-                            f.cpvlqPx6m4(_Line, false);
+                            f.CutStartAt(_Line, false);
                         }
                         else
                         {
-                            K_Line.JXWlpJqRaa(f.rxMlixkZLt * 50, false);
+                            K_Line.TrimEnd(f.Number * 50, false);
                             var _Line = new Line2d(K_Line.GetPoint(-1).To2d(), (K_Line.GetPoint(-2).To2d() - K_Line.GetPoint(-1).To2d()).Rotate90());
-                            f.hOBlBnHpJ5(_Line, false);
+                            f.CutEndAt(_Line, false);
                         }
                     }
                 }
                 BreakAtBends(BottomBars, BeamGangJinType.下部筋);
                 if (BeamSettings.GeometryHelpers.Setup.InnerBoneDivision == 2 || BeamSettings.GeometryHelpers.Setup.InnerBoneDivision == 3)
-                    mainLegCount = BottomBars.Count(x => x.rxMlixkZLt == 1);
+                    mainLegCount = BottomBars.Count(x => x.Number == 1);
             }
             if ((GjType == BeamGangJinType.左腰筋 || GjType == BeamGangJinType.未知) && WaistBars != null && WaistBars.Count > 0)
             {
@@ -1021,15 +1021,15 @@ namespace UtilityBeam
 
                         if (LeftPillar == null)
                         {
-                            K_Line.OEElylQuwF(50, false);
+                            K_Line.TrimStart(50, false);
                             var _Line = new Line2d(K_Line.GetPoint(0).To2d(), (K_Line.GetPoint(0).To2d() - K_Line.GetPoint(1).To2d()).Rotate90());
-                            f.cpvlqPx6m4(_Line, false);
+                            f.CutStartAt(_Line, false);
                         }
                         else
                         {
-                            K_Line.JXWlpJqRaa(50, false);
+                            K_Line.TrimEnd(50, false);
                             var _Line = new Line2d(K_Line.GetPoint(-1).To2d(), (K_Line.GetPoint(-2).To2d() - K_Line.GetPoint(-1).To2d()).Rotate90());
-                            f.hOBlBnHpJ5(_Line, false);
+                            f.CutEndAt(_Line, false);
                         }
                     }
                 }
@@ -1082,7 +1082,7 @@ namespace UtilityBeam
             List<BeamSegment> list = is_Left ? RightBars : TopBars;
             if (list == null || list.Count == 0) return;
 
-            List<BeamSegment> Zlist = list.Where(a => a.rxMlixkZLt == 1).ToList();
+            List<BeamSegment> Zlist = list.Where(a => a.Number == 1).ToList();
             //取第一排第一根筋的起点作为基准
             Point2d basePt = Zlist[0].GetPoint(0).To2d();
 
@@ -1117,9 +1117,9 @@ namespace UtilityBeam
             foreach (var f in list)
             {
                 // Each row after the first sits 50 lower, for example 600, 550 and 500.
-                int Z = minHeight - (f.rxMlixkZLt - 1) * 50;
+                int Z = minHeight - (f.Number - 1) * 50;
                 int DX = 2;
-                if (f.rxMlixkZLt == 1)
+                if (f.Number == 1)
                 {
                     var ris = Zlist.IndexOf(f);
                     // Only first-row bars can get the DX 0 hook. Other rows always use DX 2.
@@ -1148,11 +1148,11 @@ namespace UtilityBeam
                     }
                     else
                     {
-                        int factor = f.rxMlixkZLt == 1 ? 4 : 5;
+                        int factor = f.Number == 1 ? 4 : 5;
                         // Example: a span of 5000 with a height of 600 on row 1 passes 5000 > 3000
                         // and 5000 >= 2400, so the bar bends down unless 0 < Z <= 100. A span of
                         // 2000 always gets a straight hook here.
-                        bool useStraight = (mMm > 3000 || f.rxMlixkZLt <= 0) && mMm >= factor * section.Height1
+                        bool useStraight = (mMm > 3000 || f.Number <= 0) && mMm >= factor * section.Height1
                             ? Z <= 100 && Z > 0
                             : true;
                         xtlType = useStraight ? BeamXTLType.直勾 : BeamXTLType.负筋下弯;
@@ -1202,43 +1202,43 @@ namespace UtilityBeam
 
                     int V_Len = BeamSettings.GeometryHelpers.RoundToTenth((ZJ)10 * f.Spec.ZJ);
 
-                    int V_Len2 = BeamSettings.GeometryHelpers.Setup.ComputeSpan(Z, angle, false) + V_Len + BeamSettings.GeometryHelpers.Setup.CY_XTLBaoHuCeng + (f.rxMlixkZLt - 1) * BeamSettings.GeometryHelpers.Setup.ContractionAllowance;
+                    int V_Len2 = BeamSettings.GeometryHelpers.Setup.ComputeSpan(Z, angle, false) + V_Len + BeamSettings.GeometryHelpers.Setup.CY_XTLBaoHuCeng + (f.Number - 1) * BeamSettings.GeometryHelpers.Setup.ContractionAllowance;
 
                     // Example: span 6000, row 2 and V_Len2 500 give 4500 + 500 = 5000, and the bar
                     // is cut at 4500. For row 1, 6000 + 500 exceeds the span, so 6000 - 500 -
                     // cover is used.
-                    int V_MaxLen = (f.rxMlixkZLt > 1 ? BeamSettings.GeometryHelpers.RoundToTenth(mMm * 0.75) : mMm) + V_Len2;
+                    int V_MaxLen = (f.Number > 1 ? BeamSettings.GeometryHelpers.RoundToTenth(mMm * 0.75) : mMm) + V_Len2;
                     if (V_MaxLen > mMm)
                         V_MaxLen = mMm - V_Len2 - BeamSettings.GeometryHelpers.Setup.CY_XTLBaoHuCeng;
-                    else if (f.rxMlixkZLt > 1) V_MaxLen = BeamSettings.GeometryHelpers.RoundToTenth(mMm * 0.75);
+                    else if (f.Number > 1) V_MaxLen = BeamSettings.GeometryHelpers.RoundToTenth(mMm * 0.75);
                     // The cut line is taken from a fresh template bar, so bar f itself is only cut
                     // once.
                     if (is_Left)
                     {
-                        B1.JXWlpJqRaa(V_MaxLen, true);
+                        B1.TrimEnd(V_MaxLen, true);
                         var P1 = B1.GetPoint(0).To2d();
                         vv = B1.GetPoint(0).To2d() - B1.GetPoint(1).To2d();
                         Line = new Line2d(P1, vv.Rotate90());//新对象打断处理
-                        f.hOBlBnHpJ5(Line, true);
+                        f.CutEndAt(Line, true);
                     }
                     else
                     {
-                        B1.OEElylQuwF(V_MaxLen, false);
+                        B1.TrimStart(V_MaxLen, false);
                         var P1 = B1.GetPoint(0).To2d();
                         vv = B1.GetPoint(0).To2d() - B1.GetPoint(1).To2d();
                         Line = new Line2d(P1, vv.Rotate90());//新对象打断处理
-                        f.cpvlqPx6m4(Line, true);
+                        f.CutStartAt(Line, true);
                     }
                 }
                 if (is_Left)
                 {
-                    f.htlj1wS6U5 = hook;
-                    f.pLhlUaZ3ew(false);
+                    f.StartHook = hook;
+                    f.SetStartAnchored(false);
                 }
                 else
                 {
-                    f.xEBj0sm65p = hook;
-                    f.IwtlgvjgvZ(false);
+                    f.EndHook = hook;
+                    f.SetEndAnchored(false);
                 }
             }
         }
@@ -1262,27 +1262,27 @@ namespace UtilityBeam
                 switch (a)
                 {
                     case BeamGangJinType.上部筋:
-                        GangL = new PingGangJinView(points.ToArray(), f.rxMlixkZLt - 1, a, new LayerKey(f.Spec.JB, f.Spec.ZJ, 0), f.mAxjYhInRR);
-                        GangL.startHookModel = f.htlj1wS6U5;
-                        GangL.endHookModel = f.xEBj0sm65p;
+                        GangL = new PingGangJinView(points.ToArray(), f.Number - 1, a, new LayerKey(f.Spec.JB, f.Spec.ZJ, 0), f.mAxjYhInRR);
+                        GangL.startHookModel = f.StartHook;
+                        GangL.endHookModel = f.EndHook;
                         break;
                     case BeamGangJinType.下部筋:
-                        GangL = new PingGangJinView(points.ToArray(), f.rxMlixkZLt - 1, a, new LayerKey(f.Spec.JB, f.Spec.ZJ, 0), f.mAxjYhInRR);
+                        GangL = new PingGangJinView(points.ToArray(), f.Number - 1, a, new LayerKey(f.Spec.JB, f.Spec.ZJ, 0), f.mAxjYhInRR);
                         // Bottom bars are moved down by QT_FuShiJianJun for each row.
-                        GangL.MovePoint = new Point3d(0, -BeamSettings.GeometryHelpers.Setup.QT_FuShiJianJun * f.rxMlixkZLt, 0);
-                        GangL.startHookModel = f.htlj1wS6U5;
-                        GangL.endHookModel = f.xEBj0sm65p;
+                        GangL.MovePoint = new Point3d(0, -BeamSettings.GeometryHelpers.Setup.QT_FuShiJianJun * f.Number, 0);
+                        GangL.startHookModel = f.StartHook;
+                        GangL.endHookModel = f.EndHook;
                         break;
                     case BeamGangJinType.左腰筋:
                         var je = BeamGangJinType.右腰筋;
                         // Odd rows go to the left side and even rows to the right. Rows 1 and 2
                         // are number 1 on each side, and rows 3 and 4 are number 2.
-                        int NNum = f.rxMlixkZLt / 2;
-                        if (f.rxMlixkZLt % 2 == 1) { je = BeamGangJinType.左腰筋; NNum++; }
-                        GangL = new PingGangJinView(points.ToArray(), NNum, je, new LayerKey(f.Spec.JB, f.Spec.ZJ, (int)f.UwGlhmX0hR), f.mAxjYhInRR);
-                        GangL.MovePoint = new Point3d(0, -BeamSettings.GeometryHelpers.Setup.QT_FuShiJianJun * f.rxMlixkZLt, 0);
-                        GangL.startHookModel = f.htlj1wS6U5;
-                        GangL.endHookModel = f.xEBj0sm65p;
+                        int NNum = f.Number / 2;
+                        if (f.Number % 2 == 1) { je = BeamGangJinType.左腰筋; NNum++; }
+                        GangL = new PingGangJinView(points.ToArray(), NNum, je, new LayerKey(f.Spec.JB, f.Spec.ZJ, (int)f.StartTier), f.mAxjYhInRR);
+                        GangL.MovePoint = new Point3d(0, -BeamSettings.GeometryHelpers.Setup.QT_FuShiJianJun * f.Number, 0);
+                        GangL.startHookModel = f.StartHook;
+                        GangL.endHookModel = f.EndHook;
                         break;
                 }
 
@@ -1353,7 +1353,7 @@ namespace UtilityBeam
             {
                 return;
             }
-            int maxZhi = ListData.Max(s => s.rxMlixkZLt);
+            int maxZhi = ListData.Max(s => s.Number);
             int pai = 1;
             while (pai < maxZhi + 1)
             {
@@ -1361,10 +1361,10 @@ namespace UtilityBeam
                 // Waist bars are taken two rows at a time, and pai then moves on twice each pass.
                 if (GjType == BeamGangJinType.左腰筋)
                 {
-                    list = ListData.Where(s => s.rxMlixkZLt == pai || s.rxMlixkZLt == pai + 1).ToList();
+                    list = ListData.Where(s => s.Number == pai || s.Number == pai + 1).ToList();
                     pai++;
                 }
-                else list = ListData.Where(s => s.rxMlixkZLt == pai).ToList();
+                else list = ListData.Where(s => s.Number == pai).ToList();
                 if (list.Count >= 2)
                 {
                     GangJinPoint start = list[0].GetPoint(0);
@@ -1380,7 +1380,7 @@ namespace UtilityBeam
                         if (p.Points.Count < 3) continue;
                         // Only bars with 3 or more points, an ImSj4nW6fq of 0 and an end set to 结束
                         // are broken.
-                        if ((int)p.ImSj4nW6fq != 0 || p.JxcjKYx0f1 != ToolWeiZhiEnum.结束) continue;
+                        if ((int)p.ImSj4nW6fq != 0 || p.EndPosition != ToolWeiZhiEnum.结束) continue;
                         List<int[]> breakData = new List<int[]>();
                         int startIdx = 0;
                         int side = -1;
@@ -1457,7 +1457,7 @@ namespace UtilityBeam
 
                 // Each entry is {start index, end index, start side, end side}, and -1 marks a bar
                 // end that was not broken.
-                BeamSegment Af = f.VTKl6Tb87o(); Af.dkAlLnmDZm(d);
+                BeamSegment Af = f.Clone(); Af.dkAlLnmDZm(d);
 
                 switch (GjType)
                 {
@@ -1481,13 +1481,13 @@ namespace UtilityBeam
                     Point2d PT = L1.IntersectPoint(L2); double LL = (PT - Af.GetPoint(0).To2d()).Length();
                     // If the side lies at least the straight-run length away, the piece is only
                     // extended back by that length and gets no hook.
-                    if (LL >= anchorLen - 1) Af.kEZlC3jr0u(0, Af.GetPoint(0) - L1.Vector.To3d() * anchorLen); //说明没有碰到外边
+                    if (LL >= anchorLen - 1) Af.SetPoint(0, Af.GetPoint(0) - L1.Vector.To3d() * anchorLen); //说明没有碰到外边
                     else
                     {
-                        Af.kEZlC3jr0u(0, new GangJinPoint(PT.X, PT.Y, Af.GetPoint(0).Z));
-                        Af.htlj1wS6U5 = new HookModel();
-                        Af.pLhlUaZ3ew(true);
-                        Af.htlj1wS6U5.PlaneNormal = new Vector3d(0, 0, -1);
+                        Af.SetPoint(0, new GangJinPoint(PT.X, PT.Y, Af.GetPoint(0).Z));
+                        Af.StartHook = new HookModel();
+                        Af.SetStartAnchored(true);
+                        Af.StartHook.PlaneNormal = new Vector3d(0, 0, -1);
                         var mC1 = L1.Vector % L2.Vector.R();
                         // The hook angle is the negative of the angle between the leg and the side
                         // segment, rounded. The sign is then flipped for a right angle or for the
@@ -1496,7 +1496,7 @@ namespace UtilityBeam
                         Vector2d yy1 = L1.Vector + (L2.Vector.R());
                         if (urn == -90 && mC1 > 0) urn = 90; else if ((yy1.X > 0 || yy1.Y > 0) && mC1 > 0) urn = -urn;
 
-                        Af.htlj1wS6U5.Add(urn, BeamSettings.GeometryHelpers.Setup.ComputeOuterLength(presetLen != 0 ? presetLen : anchorLen, LL, f.Spec));
+                        Af.StartHook.Add(urn, BeamSettings.GeometryHelpers.Setup.ComputeOuterLength(presetLen != 0 ? presetLen : anchorLen, LL, f.Spec));
                     }
 
                 }
@@ -1508,17 +1508,17 @@ namespace UtilityBeam
                     Point2d PT = L1.IntersectPoint(L2); double LL = (PT - Af.GetPoint(-1).To2d()).Length();
                     // This is the same rule for the end of the piece. There the angle is measured
                     // as 180 minus the angle between the vectors.
-                    if (LL >= anchorLen - 1) Af.kEZlC3jr0u(-1, Af.GetPoint(-1) - L1.Vector.To3d() * anchorLen); //说明没有碰到外边
+                    if (LL >= anchorLen - 1) Af.SetPoint(-1, Af.GetPoint(-1) - L1.Vector.To3d() * anchorLen); //说明没有碰到外边
                     else
                     {
-                        Af.kEZlC3jr0u(-1, new GangJinPoint(PT.X, PT.Y, Af.GetPoint(0).Z));
-                        Af.xEBj0sm65p = new HookModel();
-                        Af.IwtlgvjgvZ(true);
+                        Af.SetPoint(-1, new GangJinPoint(PT.X, PT.Y, Af.GetPoint(0).Z));
+                        Af.EndHook = new HookModel();
+                        Af.SetEndAnchored(true);
                         var mC1 = L1.Vector % L2.Vector.R();
                         int urn = 180 - BeamSettings.GeometryHelpers.RoundToTenth(StaticDebugClass.ToDegrees(Math.Acos(L1.Vector * L2.Vector)));
                         Vector2d yy1 = L1.Vector + (L2.Vector.R());
                         if (urn == 90 && mC1 > 0) urn = -90; else if ((yy1.X <= 0 || yy1.Y <= 0) && mC1 > 0 && urn != 90) urn = -urn;
-                        Af.xEBj0sm65p.Add(urn, BeamSettings.GeometryHelpers.Setup.ComputeOuterLength(presetLen != 0 ? presetLen : anchorLen, LL, f.Spec));
+                        Af.EndHook.Add(urn, BeamSettings.GeometryHelpers.Setup.ComputeOuterLength(presetLen != 0 ? presetLen : anchorLen, LL, f.Spec));
                     }
                 }
 
@@ -2034,7 +2034,7 @@ namespace UtilityBeam
             List<BeamKou> rData = new List<BeamKou>();
             beam.hangingBars.ForEach(b =>
             {
-                if (b.HCAVjubDXX >= StartLen && b.HCAVjubDXX <= StartLen1) rData.Add(b);
+                if (b.dibaTheta >= StartLen && b.dibaTheta <= StartLen1) rData.Add(b);
             });
             return rData.Count == 0 ? null : rData;
         }

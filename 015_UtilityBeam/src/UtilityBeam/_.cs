@@ -156,7 +156,7 @@ namespace UtilityBeam
             }
         }
 
-        public virtual void SetText(string Value, int ValueType, bool IsNull)
+        public virtual void SetText(string Value, int ValueType, bool IsNull = true)
         {
 
         }
@@ -636,6 +636,8 @@ namespace UtilityBeam
             angle = 0;
             Bulge = c;
         }
+
+        public static implicit operator BasePoint(Grand.Point2d p) => new BasePoint(p);
 
         public BasePoint(Grand.Point2d p)
         {

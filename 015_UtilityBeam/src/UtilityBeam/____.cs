@@ -340,7 +340,7 @@ public struct RooRingJinStruct
       }
       else
         num3 = num6;
-      if (GeometryHelpers.Setup.WM_IsPoKou)
+      if (GeometryHelpers.Setup.IsPoKouEnabled)
       {
         BeamPlacement placement = new BeamPlacement(this);
         placement.Multiplicity = num7;

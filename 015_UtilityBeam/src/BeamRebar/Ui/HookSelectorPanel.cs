@@ -196,7 +196,7 @@ namespace BeamRebar.Ui
 			}
 
 			UtilityBeam.BeamGangJinType gangJinType = changGangJinView.GetGangJinType();
-			Grand.JB_ZJ beam = isStart ? changGangJinView.GetStartSpec() : changGangJinView.GetEndSpec();
+			Grand.JB_ZJ beam = isStart ? changGangJinView.GetStartSpec() : changGangJinView.GetSpec();
 			Grand.BeamSize beamSize = _Ridge != null ? _Ridge.JieMian : new Grand.BeamSize();
 			// Top bars get no prefix; every other bar type starts with string 34724.
 			string huanPai = gangJinType == UtilityBeam.BeamGangJinType.上部筋 ? "" : StringResources.StringTable.GetString2(34724);
@@ -252,7 +252,7 @@ namespace BeamRebar.Ui
 						// also written into the text.
 						if (height > 800) anchorRatio = 60;
 						length2 =
-							BeamSettings.GeometryHelpers.UserSettings.XTL(height, anchorRatio);
+							BeamSettings.GeometryHelpers.UserSettings.ComputeSpan(height, anchorRatio);
 					}
 
 					// The prefix, ratio and string 34752 are joined first, and then the {0} slot
@@ -272,7 +272,7 @@ namespace BeamRebar.Ui
 
 						if (height > 800) anchorRatio = 60;
 						length3 =
-							BeamSettings.GeometryHelpers.UserSettings.XTL(height, anchorRatio);
+							BeamSettings.GeometryHelpers.UserSettings.ComputeSpan(height, anchorRatio);
 					}
 
 					hook = huanPai + anchorRatio +
@@ -299,11 +299,11 @@ namespace BeamRebar.Ui
 						// The base length is reduced by Pai times a shrink: MJ_SuoJin for top bars
 						// and DJ_SuoJin otherwise. For example, Pai 2 and a shrink of 25 remove
 						// 50.
-						length4 = BeamSettings.GeometryHelpers.UserSettings.XTL(height, anchorRatio,
+						length4 = BeamSettings.GeometryHelpers.UserSettings.ComputeSpan(height, anchorRatio,
 							          true) -
 						          changGangJinView.Pai * (gangJinType == UtilityBeam.BeamGangJinType.上部筋
-							          ? BeamSettings.GeometryHelpers.UserSettings.MJ_SuoJin
-							          : BeamSettings.GeometryHelpers.UserSettings.DJ_SuoJin);
+							          ? BeamSettings.GeometryHelpers.UserSettings.ContractionAllowance
+							          : BeamSettings.GeometryHelpers.UserSettings.ZoomStep);
 					}
 
 					hook = huanPai + StringResources.StringTable.GetString2(34786) + BeamSettings.GeometryHelpers.UserSettings.MJ_0_Height_Bottom;
@@ -323,11 +323,11 @@ namespace BeamRebar.Ui
 						}
 
 						if (height > 800) anchorRatio = 60;
-						length5 = BeamSettings.GeometryHelpers.UserSettings.XTL(height, anchorRatio,
+						length5 = BeamSettings.GeometryHelpers.UserSettings.ComputeSpan(height, anchorRatio,
 							          true) -
 						          changGangJinView.Pai * (gangJinType == UtilityBeam.BeamGangJinType.上部筋
-							          ? BeamSettings.GeometryHelpers.UserSettings.MJ_SuoJin
-							          : BeamSettings.GeometryHelpers.UserSettings.DJ_SuoJin);
+							          ? BeamSettings.GeometryHelpers.UserSettings.ContractionAllowance
+							          : BeamSettings.GeometryHelpers.UserSettings.ZoomStep);
 					}
 
 					hook = huanPai + StringResources.StringTable.GetString2(34814) + BeamSettings.GeometryHelpers.UserSettings.MJ_0_Height_Bottom;
@@ -347,11 +347,11 @@ namespace BeamRebar.Ui
 						}
 
 						if (height > 800) anchorRatio = 60;
-						length6 = BeamSettings.GeometryHelpers.UserSettings.XTL(height, anchorRatio,
+						length6 = BeamSettings.GeometryHelpers.UserSettings.ComputeSpan(height, anchorRatio,
 							          true) -
 						          changGangJinView.Pai * (gangJinType == UtilityBeam.BeamGangJinType.上部筋
-							          ? BeamSettings.GeometryHelpers.UserSettings.MJ_SuoJin
-							          : BeamSettings.GeometryHelpers.UserSettings.DJ_SuoJin);
+							          ? BeamSettings.GeometryHelpers.UserSettings.ContractionAllowance
+							          : BeamSettings.GeometryHelpers.UserSettings.ZoomStep);
 					}
 
 					hook = huanPai + StringResources.StringTable.GetString2(34840) + BeamSettings.GeometryHelpers.UserSettings.MJ_0_Height_Bottom +
@@ -371,11 +371,11 @@ namespace BeamRebar.Ui
 						}
 
 						if (height > 800) anchorRatio = 60;
-						length7 = BeamSettings.GeometryHelpers.UserSettings.XTL(height, anchorRatio,
+						length7 = BeamSettings.GeometryHelpers.UserSettings.ComputeSpan(height, anchorRatio,
 							          true) -
 						          changGangJinView.Pai * (gangJinType == UtilityBeam.BeamGangJinType.上部筋
-							          ? BeamSettings.GeometryHelpers.UserSettings.MJ_SuoJin
-							          : BeamSettings.GeometryHelpers.UserSettings.DJ_SuoJin);
+							          ? BeamSettings.GeometryHelpers.UserSettings.ContractionAllowance
+							          : BeamSettings.GeometryHelpers.UserSettings.ZoomStep);
 					}
 
 					hook = huanPai + StringResources.StringTable.GetString2(34890) + BeamSettings.GeometryHelpers.UserSettings.MJ_0_Height_Bottom +
@@ -395,11 +395,11 @@ namespace BeamRebar.Ui
 						}
 
 						if (height > 800) anchorRatio = 60;
-						length8 = BeamSettings.GeometryHelpers.UserSettings.XTL(height, anchorRatio,
+						length8 = BeamSettings.GeometryHelpers.UserSettings.ComputeSpan(height, anchorRatio,
 							          true) -
 						          changGangJinView.Pai * (gangJinType == UtilityBeam.BeamGangJinType.上部筋
-							          ? BeamSettings.GeometryHelpers.UserSettings.MJ_SuoJin
-							          : BeamSettings.GeometryHelpers.UserSettings.DJ_SuoJin);
+							          ? BeamSettings.GeometryHelpers.UserSettings.ContractionAllowance
+							          : BeamSettings.GeometryHelpers.UserSettings.ZoomStep);
 					}
 
 					hook = huanPai + StringResources.StringTable.GetString2(34956) + BeamSettings.GeometryHelpers.UserSettings.MJ_0_Height_Bottom +
@@ -407,7 +407,7 @@ namespace BeamRebar.Ui
 					       StringResources.StringTable.GetString2(35010);
 					// Here XTL is fed the computed length8 rather than a section height.
 					int innerLength =
-						BeamSettings.GeometryHelpers.UserSettings.XTL(length8,
+						BeamSettings.GeometryHelpers.UserSettings.ComputeSpan(length8,
 							anchorRatio);
 					hook = string.Format(hook, length8, innerLength,
 						(20 * beam.ZJ.ToInt32()));

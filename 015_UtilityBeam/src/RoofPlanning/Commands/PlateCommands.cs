@@ -606,7 +606,7 @@ namespace RoofPlanning.Commands
 							}
 						}
 					}
-					string BianHao = RooBuJinData.kigdNkYngd();
+					string BianHao = RooBuJinData.TakePanelNumber();
 					Grand.Overt.SetProperty(PlateCommands.TagBox.Tag, StringTable.GetString2(20066), RooBuJinData.BanBianHao);
 					int startNumber = 1;
 					foreach (var group in gangJinGroups)

@@ -106,7 +106,7 @@ namespace UtilityBeam.A常规梁
                     else if (e is RingJinView)
                     {
                         var s = (RingJinView)e;
-                        var str = s.RingData.First().DjHxtpeeZS();
+                        var str = s.RingData.First().GetInnerLabel();
                         if (!string.IsNullOrWhiteSpace(str))
                             rings.Add(new RingItem() { ring = s, text = str });
                     }
@@ -140,9 +140,9 @@ namespace UtilityBeam.A常规梁
                     var h = d.GetCategory();
                     w.Cells[0].Value = rowCounter++ + StringResources.StringTable.GetString2(86918) + EnumHelper.GetDescription(d.barType)[0].ToString() + "筋";
                     w.Cells[1].Value = d.JBZJ;
-                    w.Cells[2].Value = d.startHook == null ? "" : d.startHook.wBWQogDRov().ToString() ?? "";
-                    w.Cells[3].Value = d.HKwHmE4YFw(false).ToString() ?? "";
-                    w.Cells[4].Value = d.endHook == null ? "" : d.endHook.wBWQogDRov().ToString() ?? "";
+                    w.Cells[2].Value = d.startHook == null ? "" : d.startHook.GetHookLength().ToString() ?? "";
+                    w.Cells[3].Value = d.GetLength(false).ToString() ?? "";
+                    w.Cells[4].Value = d.endHook == null ? "" : d.endHook.GetHookLength().ToString() ?? "";
                     w.Tag = d;
                     dgvRebars.Rows.Add(w);
                     // The row colour comes from the bar's own Color and is set after the row is
@@ -287,35 +287,35 @@ namespace UtilityBeam.A常规梁
                     // -1 or 1.
                     if (cell.ColumnIndex == 3)
                     {
-                        if ((jin.HKwHmE4YFw(false).ToString() ?? "") == str)
+                        if ((jin.GetLength(false).ToString() ?? "") == str)
                             e = false;
                         else
                         {
-                            var argd = new object[] { 1, -1, jin.HKwHmE4YFw(false) };
-                            jin.eCW6QCLb5H(str, argd, IGarvoriaType.常规梁);
+                            var argd = new object[] { 1, -1, jin.GetLength(false) };
+                            jin.ApplyEdit(str, argd, IGarvoriaType.常规梁);
                         }
                     }
                     else if (cell.ColumnIndex == 2)
                     {
-                        var vslast = jin.startHook != null ? jin.startHook.wBWQogDRov() : 0;
+                        var vslast = jin.startHook != null ? jin.startHook.GetHookLength() : 0;
                         // A left count of 0 means the bar has none there, so the edit is refused.
                         if (vslast == 0 || (vslast.ToString() ?? "") == str)
                             e = false;
                         else
                         {
                             var argd = new object[] { 2, 0, -1, vslast };
-                            jin.eCW6QCLb5H(str, argd, IGarvoriaType.常规梁);
+                            jin.ApplyEdit(str, argd, IGarvoriaType.常规梁);
                         }
                     }
                     else if (cell.ColumnIndex == 4)
                     {
-                        var vslast = jin.endHook != null ? jin.endHook.wBWQogDRov() : 0;
+                        var vslast = jin.endHook != null ? jin.endHook.GetHookLength() : 0;
                         if (vslast == 0 || (vslast.ToString() ?? "") == str)
                             e = false;
                         else
                         {
                             var argd = new object[] { 2, 0, 1, vslast };
-                            jin.eCW6QCLb5H(str, argd, IGarvoriaType.常规梁);
+                            jin.ApplyEdit(str, argd, IGarvoriaType.常规梁);
                         }
                     }
                 }
@@ -325,11 +325,11 @@ namespace UtilityBeam.A常规梁
                 {
                     int vs = 0;
                     if (cell.ColumnIndex == 3)
-                        vs = jin.HKwHmE4YFw(false);
+                        vs = jin.GetLength(false);
                     else if (cell.ColumnIndex == 2)
-                        vs = jin.startHook != null ? jin.startHook.wBWQogDRov() : 0;
+                        vs = jin.startHook != null ? jin.startHook.GetHookLength() : 0;
                     else if (cell.ColumnIndex == 4)
-                        vs = jin.endHook != null ? jin.endHook.wBWQogDRov() : 0;
+                        vs = jin.endHook != null ? jin.endHook.GetHookLength() : 0;
                     // A zero count is shown as blank.
                     row.Cells[cell.ColumnIndex].Value = vs != 0 ? vs.ToString() ?? "" : "";
                 }
