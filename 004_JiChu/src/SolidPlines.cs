@@ -107,11 +107,13 @@ namespace JiChu
                     {
                         pTmp = SolidKernel.BooleanOperate(rslt, pTx, 1);
                     }
+                    if (rslt != ptr) SolidKernel.DeleteSolid(rslt); // a copy made below on the step before
                     // The last result becomes mPtr directly; only intermediate results are copied
                     // and released.
                     if (i == datas.Count - 1)
                     {
                         SolidKernel.DeleteSolid(ptr);
+                        SolidKernel.DeleteSolid(pTx);
                         mPtr = pTmp;
                         return;
                     }

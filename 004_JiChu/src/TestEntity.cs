@@ -214,32 +214,34 @@ namespace JiChu
         {
             Point3d[] tops = mSolids[0].GetTops();
             Point3d[] bots = mSolids[0].GetBots();
-            IntPtr result = c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.e5THRL4hL(tops, bots, tops.Length);
+            IntPtr result = SolidKernel.CreateSolid(tops, bots, tops.Length);
             IntPtr ptr2 = result;
             // The first solid seeds the chain. Each later solid is combined with the running
-            // result through VuCth3YeT, passing 0 for Opr 1 and 1 for Opr 2.
+            // result through BooleanOp, passing 0 for Opr 1 and 1 for Opr 2.
             for (int i = 1; i < mSolids.Length; i++)
             {
                 IntPtr ptr4 = IntPtr.Zero;
                 Point3d[] pTopData = mSolids[i].GetTops();
                 Point3d[] pBotData = mSolids[i].GetBots();
-                IntPtr ptr5 = c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.e5THRL4hL(pTopData, pBotData, pTopData.Length);
+                IntPtr ptr5 = SolidKernel.CreateSolid(pTopData, pBotData, pTopData.Length);
                 if (mSolids[i].Opr == 1)
-                    ptr4 = c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.VuCth3YeT(ptr2, ptr5, 0);
+                    ptr4 = SolidKernel.BooleanOp(ptr2, ptr5, 0);
                 else if (mSolids[i].Opr == 2)
-                    ptr4 = c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.VuCth3YeT(ptr2, ptr5, 1);
+                    ptr4 = SolidKernel.BooleanOp(ptr2, ptr5, 1);
+                if (ptr2 != result) SolidKernel.ReleaseSolid(ptr2); // a copy made below on the step before
                 // On the last solid the combined result is returned directly, without going
-                // through E2OrmDTsr.
+                // through CreateFromResult.
                 if (i == (mSolids.Length - 1))
                 {
-                    c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.pvLGhU0hB(result);
+                    SolidKernel.ReleaseSolid(result);
+                    SolidKernel.ReleaseSolid(ptr5);
                     return ptr4;
                 }
-                ptr2 = c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.E2OrmDTsr(ptr4);
-                c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.pvLGhU0hB(ptr5);
-                c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.p4Ywg08SF(ptr4);
+                ptr2 = SolidKernel.CreateFromResult(ptr4);
+                SolidKernel.ReleaseSolid(ptr5);
+                SolidKernel.ReleaseResult(ptr4);
             }
-            c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.pvLGhU0hB(result);
+            SolidKernel.ReleaseSolid(result);
             return ptr2;
         }
         
@@ -380,20 +382,20 @@ namespace JiChu
                 // caller rebuild on its next call.
                 if (entid == IntPtr.Zero)
                 {
-                    c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.p4Ywg08SF(entid);
+                    SolidKernel.ReleaseResult(entid);
                     return list;
                 }
                 IntPtr sold = entid;
-                int _loopCout = c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.g6OLiNnoM(sold);
-                int faceCount = c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.WO0FvyZky(sold);
+                int _loopCout = SolidKernel.GetVertexCount(sold);
+                int faceCount = SolidKernel.GetFaceCount(sold);
                 for (int i = 0; i < faceCount; i++)
                 {
-                    int looptCount = c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.Rc2Is8KyE(sold, i);
+                    int looptCount = SolidKernel.GetFaceVertexCount(sold, i);
                     Point3d[] points12 = new Point3d[looptCount];
                     for (int j = 0; j < looptCount; j++)
                     {
-                        int pointCount = c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.RihQXk3j1(sold, i, j);
-                        c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.KifTdwHob(
+                        int pointCount = SolidKernel.GetFaceVertex(sold, i, j);
+                        SolidKernel.GetVertex(
                             sold,
                             pointCount,
                             ref points12[j].X,
@@ -402,7 +404,7 @@ namespace JiChu
                     }
                     list.Add(points12);
                 }
-                c8S1yC19aEgCLavcFY.jmPW8WZAowOI89LPq3.p4Ywg08SF(entid);
+                SolidKernel.ReleaseResult(entid);
             }
             return list;
         }

@@ -401,12 +401,14 @@ namespace JiChu
                 if (datas[i].Opr == 1) op = SolidKernel.BooleanOp(otherSolid, solid2, 0);
                 //差:
                 else if (datas[i].Opr == 2) op = SolidKernel.BooleanOp(otherSolid, solid2, 1);
+                if (otherSolid != solid) SolidKernel.ReleaseSolid(otherSolid); // a copy made below on the step before
 
                 // On the last item the boolean result itself is returned instead of being copied
                 // into a new solid.
                 if (i == datas.Length - 1)
                 {
                     SolidKernel.ReleaseSolid(solid);
+                    SolidKernel.ReleaseSolid(solid2);
                     return op;
                 }
 
@@ -706,8 +708,8 @@ namespace JiChu
                     {
                         int m2 = ra[j].lines[0].mMaoGu2;
                         int m1 = ra[j].lines[0].mMaoGu;
-                        short s1 = ra[j].lines[0].mShuiPingZhe;
-                        short s2 = ra[j].lines[0].mShuiPingZhe2;
+                        short s1 = (short)ra[j].lines[0].mShuiPingZhe;
+                        short s2 = (short)ra[j].lines[0].mShuiPingZhe2;
                         if (m2 == 0)
                         {
                             mao1 = m1;
@@ -726,8 +728,8 @@ namespace JiChu
                     {
                         int m2 = ra[j].lines[0].mMaoGu2;
                         int m1 = ra[j].lines[0].mMaoGu;
-                        short s1 = ra[j].lines[0].mShuiPingZhe;
-                        short s2 = ra[j].lines[0].mShuiPingZhe2;
+                        short s1 = (short)ra[j].lines[0].mShuiPingZhe;
+                        short s2 = (short)ra[j].lines[0].mShuiPingZhe2;
                         if (m2 == 0)
                         {
                             mao1 = m1;
