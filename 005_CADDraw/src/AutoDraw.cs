@@ -1,17 +1,9 @@
-using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Runtime;
-using System.Windows.Forms;
-using Autodesk.AutoCAD.EditorInput;
 using CADDraw.Tool;
 using Autodesk.AutoCAD.DatabaseServices;
 using CADDraw.DrawRule;
-using Autodesk.AutoCAD.Colors;
-using Autodesk.AutoCAD.Geometry;
-using CADDraw.Shape;
 using CADDraw.Attributes;
 using CADDraw.MoBan;
-using Autodesk.AutoCAD.GraphicsInterface;
-using Autodesk.AutoCAD.Windows;
 using CoreApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 namespace CADDraw

@@ -104,6 +104,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public static DocumentCollection DocumentManager => Core.Application.DocumentManager;
         public static Window MainWindow => Core.Application.MainWindow;
         public static Window NonInPlaceMainWindow => Core.Application.MainWindow;
+        public static event EventHandler Idle { add => Core.Application.Idle += value; remove => Core.Application.Idle -= value; }
         public static object AcadApplication { get; } = new AcadApplicationObject();
         public static object MenuGroups { get; } = new AcadMenuGroups();
         public static object GetSystemVariable(string name) => Core.Application.GetSystemVariable(name);
@@ -121,6 +122,10 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
     {
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
         public static Window MainWindow { get; } = new Window();
+        /// <summary>Raised when AutoCAD waits for input (the stand-in's host raises it after loading and after each command).</summary>
+        public static event EventHandler Idle;
+        /// <summary>Stand-in only: raises Idle, as AutoCAD does once it has nothing to do.</summary>
+        public static void RaiseIdle() => Idle?.Invoke(null, EventArgs.Empty);
 
         // Known variables with AutoCAD's defaults; CLAYER and CTAB come from the active drawing.
         private static readonly Dictionary<string, object> vars = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)

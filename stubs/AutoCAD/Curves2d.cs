@@ -84,6 +84,8 @@ namespace Autodesk.AutoCAD.Geometry
         public bool IsColinearTo(LinearEntity2d o) => IsColinearTo(o, Tolerance.Global);
         public bool IsColinearTo(LinearEntity2d o, Tolerance t) => IsParallelTo(o, t) && new Line2d(p0, p1).GetDistanceTo(o.PointOnLine) <= Math.Max(t.EqualPoint, 1e-9);
         internal override Point2d EvaluatePoint(double t) => p0 + (p1 - p0) * t;
+        /// <summary>Moves the ends by the matrix (in place, as AutoCAD does) and returns the entity.</summary>
+        public Entity2d TransformBy(Matrix2d m) { p0 = m.Apply(p0); p1 = m.Apply(p1); return this; }
         internal double RawParam(Point2d p) { Vector2d d = p1 - p0; double l = d.LengthSqrd; return l == 0 ? 0 : (p - p0).DotProduct(d) / l; }
     }
 

@@ -221,6 +221,37 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public override Point3d EndPoint => closed ? StartPoint : GetPoint3dAt(vertices.Count - 1);
         private int Segments => closed ? vertices.Count : Math.Max(0, vertices.Count - 1);
 
+        /// <summary>
+        /// The polyline offset by the distance, to the right of its direction for a positive one:
+        /// each segment moved square to itself, the moved segments joined at their crossings.
+        /// Stand-in: bulges are taken as straight segments.
+        /// </summary>
+        public DBObjectCollection GetOffsetCurves(double distance)
+        {
+            var res = new DBObjectCollection();
+            int n = Segments;
+            if (n == 0) return res;
+            var lines = new List<Line2d>();
+            for (int i = 0; i < n; i++)
+            {
+                var sg = GetLineSegment2dAt(i);
+                Vector2d off = -sg.Direction.GetPerpendicularVector() * distance;
+                lines.Add(new Line2d(sg.StartPoint + off, sg.EndPoint + off));
+            }
+            var pl = new Polyline { Closed = closed, Elevation = Elevation };
+            for (int i = 0; i < vertices.Count; i++)
+            {
+                Point2d p;
+                bool hasPrev = closed || i > 0, hasNext = closed || i < n;
+                Line2d prev = hasPrev ? lines[(i - 1 + n) % n] : null, next = hasNext ? lines[i % n] : null;
+                Point2d[] x = prev != null && next != null ? prev.IntersectWith(next) : null;
+                if (x != null) p = x[0];
+                else { var l = next ?? prev; p = l.GetClosestPointTo(At(i).P).Point; }
+                pl.AddVertexAt(i, p, 0, 0, 0);
+            }
+            res.Add(pl);
+            return res;
+        }
         public LineSegment2d GetLineSegment2dAt(int i) => new LineSegment2d(At(i).P, At((i + 1) % vertices.Count).P);
         public LineSegment3d GetLineSegmentAt(int i) => new LineSegment3d(GetPoint3dAt(i), GetPoint3dAt((i + 1) % vertices.Count));
         /// <summary>The arc of a bulged segment (bulge = tan(θ/4), positive counter-clockwise).</summary>

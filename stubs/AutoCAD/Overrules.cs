@@ -51,12 +51,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal override string DxfName => "3DSOLID";
     }
 
-    public class DrawableOverrule : Overrule
-    {
-        /// <summary>Default: the object draws itself.</summary>
-        public virtual bool WorldDraw(Drawable drawable, WorldDraw wd) => wd.Geometry.Draw(drawable);
-    }
-
     public class GripOverrule : Overrule
     {
         /// <summary>Default: the entity's standard grips (line ends and middle, vertices, centres, insertion points).</summary>
@@ -99,6 +93,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 default: return new List<Point3d>();
             }
         }
+    }
+
+    public class TransformOverrule : Overrule
+    {
+        /// <summary>Default: the entity's own explode.</summary>
+        public virtual void Explode(Entity entity, DBObjectCollection entitySet) => entity.Explode(entitySet);
     }
 
     public class ObjectOverrule : Overrule
@@ -171,6 +171,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
 namespace Autodesk.AutoCAD.GraphicsInterface
 {
+    /// <summary>Display overrule (in GraphicsInterface, as in AutoCAD).</summary>
+    public class DrawableOverrule : Autodesk.AutoCAD.DatabaseServices.Overrule
+    {
+        /// <summary>Default: the object draws itself.</summary>
+        public virtual bool WorldDraw(Drawable drawable, WorldDraw wd) => wd.Geometry.Draw(drawable);
+    }
+
     /// <summary>A text style for drawing text in WorldDraw.</summary>
     public class TextStyle
     {

@@ -1,6 +1,7 @@
 using System.Linq;
 using AcadHost;
 using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.Windows;
 using CADDraw.DrawRule;

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Autodesk.AutoCAD.Geometry;
+using CADDraw.Tool;
 
 namespace CADDraw.Control
 {
@@ -10,5 +12,14 @@ namespace CADDraw.Control
 
         /// <summary>Bottom-bar (底筋) layers: lines on them longer than 250 are read as bottom bars.</summary>
         public static List<string> DJlayerNames = new List<string>();
+
+        /// <summary>Set while top bars (面筋) are laid: the bars then take the top-bar cover, hook and layer.</summary>
+        public static bool IsMJ;
+
+        /// <summary>孤岛探测: draws the outline of the region around the point (AutoCAD's BOUNDARY), to show the user where it failed.</summary>
+        public static void GuDaoTangCe(Point3d pt)
+        {
+            Tools.WorkingDocument.SendStringToExecute("_-BOUNDARY " + pt.X + "," + pt.Y + "\n\n", true, false, false);
+        }
     }
 }

@@ -7,8 +7,6 @@ using Autodesk.AutoCAD.EditorInput;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.Geometry;
 using System.ComponentModel;
-using System.Drawing;
-using System.Linq;
 using System.Text;
 using Autodesk.AutoCAD.ApplicationServices;
 

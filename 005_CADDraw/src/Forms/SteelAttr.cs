@@ -7,7 +7,6 @@ namespace CADDraw.Forms
     using System.Text.RegularExpressions;
     using System.Windows.Forms;
 
-    using Autodesk.AutoCAD.Geometry;
 
     using CADDraw.Attributes;
     using CADDraw.Shape;

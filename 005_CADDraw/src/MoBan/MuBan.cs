@@ -1,4 +1,3 @@
-using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using CADDraw.Tool;
 using System;
@@ -11,6 +10,7 @@ using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using HttpHelper;
 
 namespace CADDraw.MoBan
 {

@@ -2,16 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
-using CADDraw;
 using CADDraw.Attributes;
 using CADDraw.Attributes.CADExStrVar;
 using CADDraw.Control;
-using CADDraw.DrawRule;
 using CADDraw.Tool;
 
 namespace CADDraw.Shape

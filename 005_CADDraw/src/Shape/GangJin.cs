@@ -43,6 +43,12 @@ namespace CADDraw.Shape
         /// <summary>Same grade, diameters and spacings (the count is not compared).</summary>
         public bool Equal(GangJinS o) => o != null && jb == o.jb && zj1 == o.zj1 && zj2 == o.zj2 && jj1 == o.jj1 && jj2 == o.jj2;
 
+        /// <summary>
+        /// The grade and diameter(s) as plain text (C12, C8/10): the column the quantity tables of
+        /// GuJin put between the size and the count.
+        /// </summary>
+        public string GetLength() => jb + zj1 + (zj2 > 0 ? "/" + zj2 : "");
+
         public void CopyTo(GangJinS o)
         {
             o.jb = jb; o.zj1 = zj1; o.zj2 = zj2; o.jj1 = jj1; o.jj2 = jj2; o.gs = gs;
@@ -56,16 +62,23 @@ namespace CADDraw.Shape
             (gs > 0 ? gs.ToString() : "") + jb + zj1 + (zj2 > 0 ? "/" + zj2 : "") + (jj1 > 0 ? "@" + jj1 + (jj2 > 0 ? "/" + jj2 : "") : "");
     }
 
-    /// <summary>The diameter of a bar spec: zj as text, zj1 as number (0 for text that is no spec).</summary>
+    /// <summary>The diameter of a bar spec: zj as text, zj1 as number (0 for text that is no spec), and its count gs.</summary>
     public class GangJin
     {
         public string zj;
         public int zj1;
+        public int gs;
+        readonly GangJinS spec;
 
         public GangJin(string spec)
         {
-            zj1 = new GangJinS(spec).zj1;
+            this.spec = new GangJinS(spec);
+            zj1 = this.spec.zj1;
             zj = zj1.ToString();
+            gs = this.spec.gs;
         }
+
+        /// <summary>Grade and diameter as GangJinS.GetLength gives them.</summary>
+        public string GetLength() => spec.GetLength();
     }
 }

@@ -43,6 +43,9 @@ namespace CADDraw.Shape
             wd.Geometry.Text(Position, Vector3d.ZAxis, Direction, Text, true, style);
         }
 
+        /// <summary>The label as a DBText added to the set (drawing into entities instead of the screen).</summary>
+        public void DrawText(DBObjectCollection entities, TextStyle style, int color) => AddToEntities(entities, style, color);
+
         public void AddToEntities(DBObjectCollection entities, TextStyle style, int color)
         {
             var t = new DBText

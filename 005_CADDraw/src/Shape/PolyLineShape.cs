@@ -2,24 +2,13 @@ using Acad = Autodesk.AutoCAD.ApplicationServices.Application;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.DatabaseServices;
-using Autodesk.AutoCAD.EditorInput;
-using Autodesk.AutoCAD.ApplicationServices;
-using Autodesk.AutoCAD.GraphicsInterface;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using Line = Autodesk.AutoCAD.DatabaseServices.Line;
-using System.Linq;
-using Autodesk.AutoCAD.Windows;
 using CADDraw.Tool;
 using static CADDraw.Tool.Tools;
-using static CADDraw.Tool.MyExtensionMethods;
-using System.Security.Cryptography;
-using Autodesk.AutoCAD.Colors;
-using static System.Windows.Forms.VisualStyles.VisualStyleElement.TrackBar;
-using System.Runtime.InteropServices;
 using CADDraw.Attributes;
 
 

@@ -130,6 +130,35 @@ namespace CADDraw.Shape
             SetJieTou(Ywz, RDbJT, false);
         }
 
+        /// <summary>Id of the plate the bar was laid for (0 when drawn by hand).</summary>
+        public long BanSign;
+
+        public Point3d PtStart { get => B1; set => B1 = value; }
+        public Point3d PtEnd { get => Start; set => Start = value; }
+
+        /// <summary>
+        /// Takes a slab run's data (DiJin): its spec, kind, hooks and rounding step, a varying
+        /// length as the length label, the spreading line as the layout range with the start
+        /// distance, and the bar count over it less the bars shared with a crossing run.
+        /// </summary>
+        public void SetPrpperties(BanJin b)
+        {
+            BanSign = b.BanSign;
+            ShapeType = b.ShapeType;
+            if (b.JbZj != null)
+                b.JbZj.CopyTo(JbZj);
+            BH = EBan.Current.BH_PB ?? "";
+            if (b.TwoGJFBJ > 0)
+                QZ = b.TwoGJFBJ;
+            CD = b.LengthRange;
+            Qbj = b.EdgeDistance;
+            Bjfw_s = Tools.ToPoint3d(b.RebarLocationLine.StartPoint);
+            Bjfw_e = Tools.ToPoint3d(b.RebarLocationLine.EndPoint);
+            SL = Math.Max(1, Tools.GetQuantity(b.RebarLocationLine.Length, JbZj.jj1, Qbj) - b.DeductCount);
+            SetJieTou(b.StartHook, LDbJT, true);
+            SetJieTou(b.EndHook, RDbJT, false);
+        }
+
         public Line SourceLine => AssLine;
         public Point3d StartPt => B1;
         public Point3d EndPt => Start;
@@ -279,13 +308,43 @@ namespace CADDraw.Shape
             SetJieTou(string.Join(" ", nums), jt, atB1);
         }
 
-        /// <summary>Moves the ends lying on a dragged grip by the offset; EndMoved tells whether one did.</summary>
+        /// <summary>The ends as read from the line (before a grip move changes B1/Start).</summary>
+        public Point3d FristPoint => AssLine?.StartPoint ?? B1;
+        public Point3d EndPoint => AssLine?.EndPoint ?? Start;
+
+        /// <summary>A grip of its own on each joint (Tag "JT", index the joint), to slide it along the bar.</summary>
+        public void GetGripPoints(GripDataCollection grips)
+        {
+            var positions = JointPositions();
+            for (int i = 0; i < positions.Count; i++)
+                grips.Add(new EGrip { Tag = "JT", index = i, GripPoint = B1 + Normal * (positions[i] - StartLength), Direction = Normal });
+        }
+
+        /// <summary>The bar was moved as a whole: its layout range goes with it, and the bar is saved.</summary>
+        public void MoveWhole(GripDataCollection grips, Vector3d offset)
+        {
+            Bjfw_s += offset;
+            Bjfw_e += offset;
+            GetLine(true);
+        }
+
+        /// <summary>
+        /// Moves the ends lying on a dragged grip by the offset (EndMoved tells whether one did);
+        /// a dragged joint grip slides its joint along the bar, and the bar is saved.
+        /// </summary>
         public void MoveGripPointsAt(GripDataCollection grips, Vector3d offset)
         {
             EndMoved = false;
             foreach (var g in grips)
             {
-                if (g.GripPoint.IsEqualTo(B1))
+                if (g is EGrip eg && eg.Tag == "JT" && eg.index < JieTous.Count)
+                {
+                    var positions = JointPositions();
+                    positions[eg.index] += offset.DotProduct(Normal);
+                    SetJointPositions(new List<Jietou>(JieTous), positions);
+                    GetLine(true);
+                }
+                else if (g.GripPoint.IsEqualTo(B1))
                 {
                     B1 += offset;
                     EndMoved = true;
@@ -367,18 +426,30 @@ namespace CADDraw.Shape
         }
 
         /// <summary>Draws the bar: its line, the end bends square to it and the joint symbols.</summary>
-        public override bool WorldDraw(WorldDraw wd)
+        public override bool WorldDraw(WorldDraw wd) => Draw(wd, null);
+
+        /// <summary>The bar as entities (what WorldDraw shows), added to the set: the exploded bar.</summary>
+        public void GetLine(DBObjectCollection entities) => Draw(null, entities);
+
+        bool Draw(WorldDraw wd, DBObjectCollection set)
         {
-            wd.Geometry.WorldLine(B1, Start);
             var side = Normal.RotateBy(Math.PI / 2, Vector3d.ZAxis);
+            var lines = new List<Line> { new Line(B1, Start) };
             if (Zwz != "")
-                wd.Geometry.WorldLine(B1, B1 + side * StartLengthLeg(Zwz));
+                lines.Add(new Line(B1, B1 + side * StartLengthLeg(Zwz)));
             if (Ywz != "")
-                wd.Geometry.WorldLine(Start, Start + side * StartLengthLeg(Ywz));
+                lines.Add(new Line(Start, Start + side * StartLengthLeg(Ywz)));
+            foreach (var l in lines)
+            {
+                if (set != null)
+                    set.Add(l);
+                else
+                    wd.Geometry.WorldLine(l.StartPoint, l.EndPoint);
+            }
             var positions = JointPositions();
             for (int i = 0; i < JieTous.Count; i++)
             {
-                JieTous[i].Draw(wd, B1 + Normal * (positions[i] - StartLength), Normal, LineWidth);
+                JieTous[i].Draw(wd, B1 + Normal * (positions[i] - StartLength), Normal, LineWidth, set);
             }
             return true;
         }

@@ -11,5 +11,9 @@ namespace CADDraw.Tool
             BlockTable bt = (BlockTable)trans.GetObject(Tools.WorkingDatabase.BlockTableId, OpenMode.ForRead);
             return (BlockTableRecord)trans.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForRead);
         }
+
+        /// <summary>The block table of the working drawing, opened for read in the given transaction.</summary>
+        public static BlockTable WorkingBlockTable(Transaction trans) =>
+            (BlockTable)trans.GetObject(Tools.WorkingDatabase.BlockTableId, OpenMode.ForRead);
     }
 }

@@ -7,6 +7,42 @@ namespace CADDraw.Tool
         /// <summary>Shows the plug-in's palette set (ToolCenter's Tool_Click).</summary>
         public static void StartTool() => Palettes.Show();
 
+        /// <summary>
+        /// Shows the palette set once AutoCAD has finished loading the module: at its first idle
+        /// after AutoDraw.Initialize (the main window is not ready while Initialize runs).
+        /// </summary>
+        public static void AddModuleFinishHandle() => Autodesk.AutoCAD.ApplicationServices.Core.Application.Idle += OnModuleFinished;
+
+        static void OnModuleFinished(object sender, System.EventArgs e)
+        {
+            Autodesk.AutoCAD.ApplicationServices.Core.Application.Idle -= OnModuleFinished;
+            StartTool();
+        }
+
+        // The settings file's name is unknown; only MuBan.EJMBBBXX saves, and nothing calls it.
+        const string SettingsFile = nameof(SettingsFile);
+
+        /// <summary>
+        /// Saves the property-grid settings (EMenu, EBan, EQiangMenu, EFaBan, MuBan) as
+        /// "Class.Property=text" lines, each value in its grid converter's text, in the user's
+        /// application data folder under the plug-in's name.
+        /// </summary>
+        public static void SaveSettings()
+        {
+            var lines = new System.Collections.Generic.List<string>();
+            foreach (object o in new object[] { CADDraw.Attributes.EMenu.Current, CADDraw.Attributes.EBan.Current, CADDraw.Attributes.EQiangMenu.Current, CADDraw.Attributes.EFaBan.Current, CADDraw.MoBan.MuBan.Current })
+            {
+                foreach (System.ComponentModel.PropertyDescriptor p in System.ComponentModel.TypeDescriptor.GetProperties(o))
+                {
+                    if (!p.IsReadOnly && p.IsBrowsable)
+                        lines.Add(o.GetType().Name + "." + p.Name + "=" + p.Converter.ConvertToInvariantString(p.GetValue(o)));
+                }
+            }
+            string dir = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), typeof(Tools).Assembly.GetName().Name);
+            System.IO.Directory.CreateDirectory(dir);
+            System.IO.File.WriteAllLines(System.IO.Path.Combine(dir, SettingsFile), lines);
+        }
+
         public static Point2d Point3dTo2d(Point3d pt) => new Point2d(pt.X, pt.Y);
 
         public static Point2d Point3dTOPoint2d(Point3d pt) => new Point2d(pt.X, pt.Y);
