@@ -665,18 +665,21 @@ namespace EvroZo
             g.DrawCircle( _drawps.Centers[2].To3d(),  r );
             //画尺寸
             //上面
+            // The dimension style is the one the document names "" (as Snow's dimension entities look it up).
+            DimType dt = null;
+            if ( g.DimTypeS != null ) g.DimTypeS.TryGetValue( "", out dt );
             g.EditText( 0 );
             // Dimensions stand 600 right of the outline's right point and are rotated 90 degrees
             // (in radians). The EditText numbers match the cases in ReceiveInput.
-            Geometry.DrawRotatedDim( g, "", new Point2d( _drawps.Outline[2].X, _drawps.Outline[1].Y ), new Point2d( _drawps.Outline[2].X, _drawps.Centers[1].Y ), new Point2d( _drawps.Outline[2].X+300*2,_drawps.Outline[1].Y), "", 1.57079632679 );
+            Geometry.DrawRotatedDim( g, dt, new Point2d( _drawps.Outline[2].X, _drawps.Outline[1].Y ), new Point2d( _drawps.Outline[2].X, _drawps.Centers[1].Y ), new Point2d( _drawps.Outline[2].X+300*2,_drawps.Outline[1].Y), "", 1.57079632679 );
             //再画中间的一小节
             g.EditText( 1 );
-            Geometry.DrawRotatedDim( g, "", new Point2d( _drawps.Outline[2].X, _drawps.Centers[1].Y ), new Point2d( _drawps.Outline[2].X, _drawps.Centers[2].Y ), new Point2d( _drawps.Outline[2].X+300*2,_drawps.Outline[1].Y), "", 1.57079632679 );
+            Geometry.DrawRotatedDim( g, dt, new Point2d( _drawps.Outline[2].X, _drawps.Centers[1].Y ), new Point2d( _drawps.Outline[2].X, _drawps.Centers[2].Y ), new Point2d( _drawps.Outline[2].X+300*2,_drawps.Outline[1].Y), "", 1.57079632679 );
             g.EditText( 2 );
-            Geometry.DrawRotatedDim( g, "", new Point2d( _drawps.Outline[2].X, _drawps.Centers[2].Y ), new Point2d( _drawps.Outline[2].X, _drawps.Outline[3].Y ), new Point2d( _drawps.Outline[2].X+300*2,_drawps.Outline[1].Y), "", 1.57079632679 );
+            Geometry.DrawRotatedDim( g, dt, new Point2d( _drawps.Outline[2].X, _drawps.Centers[2].Y ), new Point2d( _drawps.Outline[2].X, _drawps.Outline[3].Y ), new Point2d( _drawps.Outline[2].X+300*2,_drawps.Outline[1].Y), "", 1.57079632679 );
             //画底部
             g.EditText( 3 );
-            Geometry.DrawRotatedDim( g, "", new Point2d( _drawps.Centers[0].X, _drawps.Outline[0].Y ), new Point2d( _drawps.Centers[1].X, _drawps.Outline[0].Y ), new Point2d( _drawps.Centers[0].X, _drawps.Outline[0].Y-400 ), "", 0 );
+            Geometry.DrawRotatedDim( g, dt, new Point2d( _drawps.Centers[0].X, _drawps.Outline[0].Y ), new Point2d( _drawps.Centers[1].X, _drawps.Outline[0].Y ), new Point2d( _drawps.Centers[0].X, _drawps.Outline[0].Y-400 ), "", 0 );
 
             g.SetColor( Color.Red );
             DrawBars( g, _drawps.HorizontalBars );
