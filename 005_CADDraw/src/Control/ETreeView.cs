@@ -542,10 +542,10 @@ namespace CADDraw.Control {
 					polshape1.SetBjfw(Tools.Pt2D3D(acln.StartPoint),Tools.Pt2D3D(acln.EndPoint));
 					polshape1.SL = Tools.GetQuantity((polshape1.Bjfw_s - polshape1.Bjfw_e).Length,polshape1.JbZj.jj1,EMenu.Current.QBJ);
 				}
-				polshape1.SetXData(false);
+				polshape1.ApplyMenuSettings(false);
 				Transaction _trans = Tools.WorkingTransaction();
 				try {
-					Tools.AddEntity(_trans,polshape1.JuX(true),AutoDraw.LayerName);
+					Tools.AddEntity(_trans,polshape1.getEntity(true),AutoDraw.LayerName);
 					_trans.Commit();
 				}finally {
 					_trans.Dispose();
@@ -621,8 +621,8 @@ namespace CADDraw.Control {
 									bs.Add(((Polyline)dbl).GetBulgeAt(j));
 								}
 								PolyLineShape pLShape = new PolyLineShape(p3s,bs);
-								pLShape.SetXData(false);
-								Tools.AddEntity(tran,pLShape.JuX(true),AutoDraw.LayerName);
+								pLShape.ApplyMenuSettings(false);
+								Tools.AddEntity(tran,pLShape.getEntity(true),AutoDraw.LayerName);
 							}
                             isAddXd = true;
 						}
@@ -657,15 +657,15 @@ namespace CADDraw.Control {
 						bs.Add(0);
 
 						PolyLineShape pLShape = new PolyLineShape(p3s,bs);
-						pLShape.SetXData(false);
+						pLShape.ApplyMenuSettings(false);
 						if(jingXian.Count>1) {
 							// The dimension gap is half the difference between the rounded longest
 							// and shortest arc lengths.
-							pLShape.SetDimGap(new List<int> { (Tools.ceiling(arcs[ck - 1].Length,5) - Tools.ceiling(arcs[0].Length,5)) / 2 });
+							pLShape.SetSuoChi(new List<int> { (Tools.ceiling(arcs[ck - 1].Length,5) - Tools.ceiling(arcs[0].Length,5)) / 2 });
 						}
 						// The bar count is the number of arcs selected.
 						pLShape.SL = ck;
-						Tools.AddEntity(tran,pLShape.JuX(true),AutoDraw.LayerName);
+						Tools.AddEntity(tran,pLShape.getEntity(true),AutoDraw.LayerName);
 					}
 					else if(lins.Count > 0) {
 						bool isEqual=false;
@@ -689,7 +689,7 @@ namespace CADDraw.Control {
 						}
 						else {
 							// Lines are split into bars with a gap of 2.5 × gjs.jj1.
-							List<SteelShape> sssp = lins[0].SplitGG(lins,"直",null,gjs.jj1*2.5);
+							List<SteelShape> sssp = lins[0].ToSteelShapes(lins,"直",null,gjs.jj1*2.5);
 							for(i = 0;i<sssp.Count;i++) {
 								Tools.AddEntity(tran,sssp[i].GetLine(true),AutoDraw.LayerName);
 							}
@@ -778,7 +778,7 @@ namespace CADDraw.Control {
 								for(int i = 1;i<lin.NumberOfVertices;i++) {
 									double bulge = lin.GetBulgeAt(i-1);
 									if(bulge == 0) {
-										Tuple<Point3d,double> pp = Tools.cTobaDis(pickP0,lin.GetPoint3dAt(i-1),lin.GetPoint3dAt(i),10);
+										Tuple<Point3d,double> pp = Tools.FootAndDistance(pickP0,lin.GetPoint3dAt(i-1),lin.GetPoint3dAt(i),10);
 										dists.Add(pp);
 									}
 									else {
@@ -851,7 +851,7 @@ namespace CADDraw.Control {
 										// chord/2.
 										double r1 = Math.Abs(lvec.Length / 2 / Math.Sin(w1*2));
 										Point3d carP = Tools.MidPoint(p0,p1);
-										Point3d cir_brr = Tools.PointToBulgeCenter(p0.X,p0.Y,p1.X,p1.Y,bulg);
+										Point3d cir_brr = Tools.GetArcCenter(p0.X,p0.Y,p1.X,p1.Y,bulg);
 										PromptPointOptions jigPrted = new PromptPointOptions("\n选选择一侧: ");
 										jigPrted.BasePoint = foot_dist.Item1;
 										jigPrted.UseBasePoint = true;
@@ -1153,7 +1153,7 @@ namespace CADDraw.Control {
 								// Unlike footings, locating bars are matched against the whole
 								// rest of the list without breaking, so equal bars merge even when
 								// they are not adjacent.
-								if(gujins[i].GJequal(gujins[j])) {
+								if(gujins[i].IsSame(gujins[j])) {
 									if(!gujins[i].BH.Contains(gujins[j].BH)) {
 										gujins[i].BH += @"\r" + gujins[j].BH;
 									}
@@ -1161,7 +1161,7 @@ namespace CADDraw.Control {
 									isFirst[j] = true;
 								}
 							}
-							gujins[i].ToTable(arrL);
+							gujins[i].GetEngineeringQuantity(arrL);
 						}
 					}
 				}
@@ -1370,7 +1370,7 @@ namespace CADDraw.Control {
 			// table first.
 			for(var i=1;i<SteelsExtor.Count;i++) {
 				bool wExport = true;
-				if (SteelsExtor[i].BH == firBh && sshp.IsSame (SteelsExtor[i]))
+				if (SteelsExtor[i].BH == firBh && sshp.SameAttributes (SteelsExtor[i]))
 				{
 					// Equal SL values are only counted. When a different SL arrives, the count is
 					// first multiplied out. Example: SL 4, 4, then 6 gives SameCount 2, then SL =
@@ -1430,7 +1430,7 @@ namespace CADDraw.Control {
 		private void PolyExport(List<PolyLineShape> steels,ArrayList a) {
 			if(steels.Count<2) {
 				if(steels.Count > 0) {
-					steels[0].ToTable(a,"");
+					steels[0].CollectData(a,"");
 				}
 				return;
 			}
@@ -1447,7 +1447,7 @@ namespace CADDraw.Control {
 			bool isWei = false;
 			for(var i=1;i<SteelsExtor.Count ;i++) {
 				bool wExport = true;
-				if(SteelsExtor[i].BH == firBh && sshp.IsSame(SteelsExtor[i])) {
+				if(SteelsExtor[i].BH == firBh && sshp.IsSameAs(SteelsExtor[i])) {
 					// Circular outlines are merged by count. Other outlines add their SL.
 					if(sshp.IsCircle ) {
 						sshp.SameCount++;
@@ -1468,7 +1468,7 @@ namespace CADDraw.Control {
 								isKou = true;
 							}
 						}
-						sshp.ToTable(a,"");
+						sshp.CollectData(a,"");
 						sshp = SteelsExtor[i];
 						if(firBh != sshp.BH) {
 							firBh = sshp.BH;
@@ -1700,11 +1700,11 @@ namespace CADDraw.Control {
 							PolyLineShape polyline = new PolyLineShape(dbl as Polyline,xarr);
 							if(Tools.GetPointContainment(pln,(dbl as Polyline).StartPoint)) {
 								polyline.LDbJT = JTWG;
-								polyline.JuX(true,false);
+								polyline.getEntity(true,false);
 							}
 							if(Tools.GetPointContainment(pln,(dbl as Polyline).EndPoint)) {
 								polyline.RDbJT = JTWG;
-								polyline.JuX(true,false);
+								polyline.getEntity(true,false);
 							}
 						}
 					}
@@ -1744,7 +1744,7 @@ namespace CADDraw.Control {
 							if(_xdnu == 1 || _xdnu == 6 || _xdnu == 13 || _xdnu == 14) {
 								Line _LiB1 = _ent as Line;
 								// The pick must be within 200 of the bar.
-								if(Tools.cTobaDis(per2.PickedPoint,_LiB1.StartPoint,_LiB1.EndPoint,25).Item2 < 200) {
+								if(Tools.FootAndDistance(per2.PickedPoint,_LiB1.StartPoint,_LiB1.EndPoint,25).Item2 < 200) {
 									int Qian1Index = 0;
 									SteelShape sshp = new SteelShape(_LiB1,xarr);
 									Point3d p3d = per2.PickedPoint;
@@ -1789,7 +1789,7 @@ namespace CADDraw.Control {
 										if(en != null ) {
 											ResultBuffer outxd = en.GetXDataForApplication(AutoDraw.AppName);
 											SteelShape sshp = new SteelShape(en,outxd.AsArray());
-											if(Tools.cTobaDis(per2.PickedPoint,en.StartPoint.Add(pos),en.EndPoint.Add(pos),25).Item2 < 200) {
+											if(Tools.FootAndDistance(per2.PickedPoint,en.StartPoint.Add(pos),en.EndPoint.Add(pos),25).Item2 < 200) {
 												int Qian1Index = 0;
 												Point3d p3d = per2.PickedPoint;
 												if(p3d.DistanceTo(sshp.StartPt.Add(pos)) < sshp.Length / 3) {
@@ -1851,7 +1851,7 @@ namespace CADDraw.Control {
 						new SteelShape(_ent as Line,xarr).ModifyJtType(JTType,per2.PickedPoint);
 					}
 					else if(_ent is Polyline polyline && _xdnu == 17) {
-						new PolyLineShape(polyline,xarr).ModifyJtType(JTType,per2.PickedPoint);
+						new PolyLineShape(polyline,xarr).ChangeJietouType(JTType,per2.PickedPoint);
 					}
 					else if(_ent is BlockReference _fyRF && _xdnu == 3) {
 						Q_SPJ sbfg = new Q_SPJ(_fyRF,_fyRF.XData.AsArray());
@@ -1867,7 +1867,7 @@ namespace CADDraw.Control {
 								if(en != null ) {
 									ResultBuffer outxd = en.GetXDataForApplication(AutoDraw.AppName);
 									SteelShape sshp = new SteelShape(en,outxd.AsArray());
-									if(Tools.IsNearLine(pos,sshp.StartPt,sshp.EndPt,200)) {
+									if(Tools.IsPointOnLine(pos,sshp.StartPt,sshp.EndPt,200)) {
 										if(sshp.ModifyJtType(JTType,pos)) {
 											sbfg.UpdateBlock(_Trans3);
 										}
@@ -1944,7 +1944,7 @@ namespace CADDraw.Control {
                         }
                         else if (acEnt is Polyline polyline && _xdnu == 17)
                         {
-                            new PolyLineShape(polyline, res.AsArray()).ModifyZG(ZG);
+                            new PolyLineShape(polyline, res.AsArray()).SetZG(ZG);
                         }
                         else if (acEnt is BlockReference acBlkRef)
                         {

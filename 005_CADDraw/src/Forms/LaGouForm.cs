@@ -359,7 +359,7 @@ namespace CADDraw.Forms
                     bool flag10 = !Tools.IsX(lineSegment2dAt, 0);
                     if (flag10)
                     {
-                        vector2d = Tools.yd4pi2SONx(vector2d);
+                        vector2d = Tools.PerpendicularVector(vector2d);
                     }
                     // The direction is flipped so that X is never negative, e.g. (-1,0) becomes
                     // (1,0). The same edge then yields the same vector whichever way the outline
@@ -367,13 +367,13 @@ namespace CADDraw.Forms
                     LaGouForm.laGou.Vector2 = ((vector2d.X < 0.0) ? (-vector2d) : vector2d);
                     LaGouForm.laGou.IsJX = false;
                 }
-                LaGouForm.laGou.kEw3y4n8Jx = polyline;
+                LaGouForm.laGou.Outline = polyline;
                 // The xdata is saved before the entity is added, and both are committed together.
                 Transaction transaction = Tools.WorkingTransaction();
                 try
                 {
                     LaGouForm.laGou.SaveXData();
-                    Tools.AddEntity(transaction, LaGouForm.laGou.kEw3y4n8Jx, AutoDraw.LayerName_GuJin);
+                    Tools.AddEntity(transaction, LaGouForm.laGou.Outline, AutoDraw.LayerName_GuJin);
                     transaction.Commit();
                 }
                 finally
