@@ -58,11 +58,7 @@ namespace CADDraw.Tool
         /// The foot of the perpendicular from the point on the line through the segment; it may lie beyond the
         /// segment's ends (JoinSteel stretches one bar to the other bar's outer end so).
         /// </summary>
-        public static Point2d ProjectToSegment(Point2d pt, LineSegment2d segment)
-        {
-            Vector2d dir = segment.Direction;
-            return segment.StartPoint + dir * dir.DotProduct(pt - segment.StartPoint);
-        }
+        public static Point2d ProjectToSegment(Point2d pt, LineSegment2d segment) => GetFootOfPerpendicular(pt, segment);
 
         /// <summary>Whether the point lies within the distance of the segment from start to end (plan view, Z dropped).</summary>
         public static bool PointOnLine(Point3d pt, Point3d start, Point3d end, double distance)
