@@ -14,6 +14,10 @@ namespace Grand
         // pattern is not in the repo.
         static readonly Regex Rx = new Regex(JB_2ZJ_2JJ.Rx + "(\\((?<Seat>\\d+)\\))?");
 
+        /// <summary>The stirrups of 010's two built-in column templates (square "无", round "圆"); chosen values.</summary>
+        public static readonly JB_2ZJ_2JJ_BTE J = "C8@100/200";
+        public static readonly JB_2ZJ_2JJ_BTE B = "C10@100/200";
+
         public JB JB;
         public ZJ ZJ1, ZJ2;
         public int JJ1, JJ2;

@@ -1,0 +1,2 @@
+// The suite's tests reach 010's internal template list and library reader.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Suite.Tests")]
