@@ -5,8 +5,28 @@ using Grand;
 
 namespace Forming
 {
-    /// <summary>How an Editor request ended: a value was given, it was cancelled, or text was typed instead.</summary>
-    public enum ResultStatus { OK, Cancel, Keyword, Other }
+    /// <summary>
+    /// How an Editor request ended: a value was given, it was cancelled, or text was typed instead.
+    /// Other (also spelt None) is no value: the state before an answer, and a click that hit no figure.
+    /// </summary>
+    public enum ResultStatus { OK, Cancel, Keyword, Other, None = Other }
+
+    /// <summary>Monitor.DrawText alignment codes: bits 1/2 centre/right, 4/8 middle/top (0 is left on the base line).</summary>
+    public static class TextAlignment
+    {
+        public const int Left = 0, Center = 1, Right = 2, Middle = 4, Top = 8;
+        public const int BottomLeft = Left, BottomRight = Right;
+    }
+
+    /// <summary>Mode bits for Monitor.SetMode that callers name.</summary>
+    public static class SceneMode
+    {
+        /// <summary>
+        /// Scenery: what is drawn while this bit is set is shown as drawn, but MonitorBound leaves it out,
+        /// so ShowAll frames the rest.
+        /// </summary>
+        public const uint IdentityPV = 16;
+    }
 
     /// <summary>Mode bits of a Figure (Figure.m_mode).</summary>
     public enum emObject : byte { Select = 4 }

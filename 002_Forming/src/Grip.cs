@@ -36,6 +36,9 @@ namespace Forming
         /// <summary>A click grip: a width × height pixel box, gap pixels right of the point.</summary>
         public Grip(Pointf pt, int width, int height, int gap) { Point = pt; IsClick = true; mWidth = width; mHeight = height; mGap = gap; }
 
+        /// <summary>True while the figure's MoveGrip takes the final move (the drop, an arrow key, typed text), false for the drag preview.</summary>
+        public bool IsEnd { get; private set; }
+
         /// <summary>Where typed lengths and the Shift lock are measured from.</summary>
         public Pointf LPoint { get { return mNeighbour ?? Point; } }
 
@@ -71,6 +74,7 @@ namespace Forming
         public void Move(Forming f, bool final, Pointf pt)
         {
             Vectorf v = pt - Point;
+            IsEnd = final;
             if (!final)
             {
                 Entity2 = Entity.Clone();
@@ -82,9 +86,11 @@ namespace Forming
             Entity.I_MoveGrip(this, v);
         }
 
-        internal void I_KeyDown(KeyEventArgs e)
+        internal void I_KeyDown(KeyEventArgs e) { KeyDown(e); }
+
+        /// <summary>A key went down while this grip is held; an arrow key nudges it by one pixel of the view it was picked in.</summary>
+        protected virtual void KeyDown(KeyEventArgs e)
         {
-            // An arrow key nudges the grip by one pixel of the view it was picked in.
             float px = 1f / (float)Math.Sqrt(Math.Abs(Matrix.M11 * Matrix.M22 - Matrix.M12 * Matrix.M21));
             if (float.IsInfinity(px) || Entity == null || Entity.Doc == null) return;
             Vectorf v = e.KeyCode == Keys.Left ? new Vectorf(-px, 0) : e.KeyCode == Keys.Right ? new Vectorf(px, 0)

@@ -39,7 +39,7 @@ namespace Forming
         /// <summary>Upright text whose size is in screen pixels.</summary>
         public abstract void DrawText2(string text, Pointf pt, float size, int alignment = 0);
         public abstract void DrawPolyline(IList<VertexF> pts, float w, bool closed);
-        public abstract void DrawPolyline(IList<Pointf> pts, float w, bool closed);
+        public abstract void DrawPolyline(IList<Pointf> pts, float w, bool closed = false);
         public abstract void DrawArc(Arcf arc);
         public abstract void DrawArc(Pointf sp, Pointf ep, float bulge);
         public abstract void FillCircle(Pointf pt, float r);
@@ -157,46 +157,49 @@ namespace Forming
         }
     }
 
-    /// <summary>A Monitor that draws nothing and sums the world box of all it is given.</summary>
+    /// <summary>A Monitor that draws nothing and sums the world box of all it is given (less what is drawn in SceneMode.IdentityPV).</summary>
     public class MonitorBound : Monitor
     {
         public Boundf Box = Boundf.Infinity();
 
-        public override void DrawLine(float x1, float y1, float x2, float y2) { Box.Add(new Pointf(x1, y1)); Box.Add(new Pointf(x2, y2)); }
-        public override void DrawLine(Pointf sp, Pointf ep) { Box.Add(sp); Box.Add(ep); }
+        private void Add(Pointf p) { if (GetMode(SceneMode.IdentityPV) == 0) Box.Add(p); }
+        private void Update(Boundf b) { if (GetMode(SceneMode.IdentityPV) == 0) Box.Update(b); }
+
+        public override void DrawLine(float x1, float y1, float x2, float y2) { Add(new Pointf(x1, y1)); Add(new Pointf(x2, y2)); }
+        public override void DrawLine(Pointf sp, Pointf ep) { Add(sp); Add(ep); }
         /// <summary>An unbounded line adds only its base point.</summary>
-        public override void DrawLine(Pointf sp, Vectorf n) { Box.Add(sp); }
+        public override void DrawLine(Pointf sp, Vectorf n) { Add(sp); }
         public override void DrawPath(GraphicsPath path)
         {
             RectangleF r = path.GetBounds();
-            Box.Add(new Pointf(r.Left, r.Top)); Box.Add(new Pointf(r.Right, r.Bottom));
+            Add(new Pointf(r.Left, r.Top)); Add(new Pointf(r.Right, r.Bottom));
         }
         public override void DrawText(string text, Pointf pt, float size, float angle = 0, int alignment = 0, float xscale = 1f)
         {
             WORDROW[] rows; MatrixF m;
             Pointf[] q = TextCorners(text, pt, size, angle, alignment, xscale, out rows, out m);
             if (q == null) return;
-            foreach (Pointf p in q) Box.Add(p);
+            foreach (Pointf p in q) Add(p);
         }
         /// <summary>Screen-sized text has no world size: only its point counts.</summary>
-        public override void DrawText2(string text, Pointf pt, float size, int alignment = 0) { Box.Add(pt); }
+        public override void DrawText2(string text, Pointf pt, float size, int alignment = 0) { Add(pt); }
         public override void DrawPolyline(IList<VertexF> pts, float w, bool closed)
         {
             for (int i = 0; i < pts.Count; i++)
             {
-                Box.Add(pts[i].Point);
+                Add(pts[i].Point);
                 bool last = i == pts.Count - 1;
                 if (pts[i].Bulge != 0 && (!last || closed)) DrawArc(pts[i].Point, pts[last ? 0 : i + 1].Point, pts[i].Bulge);
             }
         }
-        public override void DrawPolyline(IList<Pointf> pts, float w, bool closed) { foreach (Pointf p in pts) Box.Add(p); }
-        public override void DrawArc(Arcf arc) { Box.Update(arc.GetBound()); }
-        public override void DrawArc(Pointf sp, Pointf ep, float bulge) { Box.Update(new Arcf(sp, ep, bulge).GetBound()); }
-        public override void FillCircle(Pointf pt, float r) { Box.Update(new Boundf(pt, r)); }
+        public override void DrawPolyline(IList<Pointf> pts, float w, bool closed) { foreach (Pointf p in pts) Add(p); }
+        public override void DrawArc(Arcf arc) { Update(arc.GetBound()); }
+        public override void DrawArc(Pointf sp, Pointf ep, float bulge) { Update(new Arcf(sp, ep, bulge).GetBound()); }
+        public override void FillCircle(Pointf pt, float r) { Update(new Boundf(pt, r)); }
         public override void Around(IList<VertexF> pts, int swg, int ewg, float r, float w)
         {
             Boundf b = new Around2(pts, swg, ewg, r).GetBound();
-            if (!b.IsEmpty) Box.Update(b);
+            if (!b.IsEmpty) Update(b);
         }
     }
 }

@@ -30,6 +30,9 @@ namespace Grand
             Y2 = Math.Max(a.Y, b.Y);
         }
 
+        /// <summary>The box of one point (no width or height), grown by Add.</summary>
+        public Bound2d(Point2d p) : this(p, p) { }
+
         /// <summary>The box of the points; Infinity when there are none.</summary>
         public Bound2d(IEnumerable<Point2d> pts)
         {

@@ -18,6 +18,9 @@ namespace Grand
         /// <summary>Degrees to radians.</summary>
         public static float TOHU(float angle) { return angle * 0.017453292f; }
 
+        /// <summary>True within Point3d.TOL of zero (a bulge of 0: a straight segment).</summary>
+        public static bool IsEqualZero(this double value) { return Math.Abs(value) <= Point3d.TOL; }
+
         /// <summary>1 above tol, -1 below -tol, 0 within tol of zero (which side of a line a point lies on).</summary>
         public static int ThreeState(double value, double tol)
         {

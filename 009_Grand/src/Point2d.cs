@@ -65,6 +65,8 @@ namespace Grand
 
         public static Vector2d operator -(Point2d a, Point2d b) { return new Vector2d(a.X - b.X, a.Y - b.Y); }
         public static Point2d operator +(Point2d a, Vector2d v) { return new Point2d(a.X + v.X, a.Y + v.Y); }
+        /// <summary>a moved by b taken as the offset from the origin (a local point placed at insertion point b).</summary>
+        public static Point2d operator +(Point2d a, Point2d b) { return new Point2d(a.X + b.X, a.Y + b.Y); }
         public static Point2d operator -(Point2d a, Vector2d v) { return new Point2d(a.X - v.X, a.Y - v.Y); }
         /// <summary>Moved by the plan part of v (Z dropped).</summary>
         public static Point2d operator +(Point2d a, Vector3d v) { return new Point2d(a.X + v.X, a.Y + v.Y); }

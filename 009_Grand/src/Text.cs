@@ -132,4 +132,25 @@ namespace Grand
             return Path.GetFileNameWithoutExtension(path.Substring(path.LastIndexOfAny(new[] { '/', '\\' }) + 1));
         }
     }
+
+    /// <summary>Text helpers under the names the pillar program calls: a match kept in the text, its numbers.</summary>
+    public static class EString
+    {
+        /// <summary>First match of pattern in text, or null; text is left as it is (Text.GetMatch without remove).</summary>
+        public static Match GetMatch(ref string text, string pattern) { return Text.GetMatch(ref text, pattern, false); }
+
+        /// <summary>The first number in the text ("BG12.5" gives 12.5), 0 when there is none.</summary>
+        public static float ToSingle(string text)
+        {
+            List<double> r = Text.ToDoubleS(text);
+            return r.Count > 0 ? (float)r[0] : 0;
+        }
+
+        /// <summary>The first number in the text rounded to an int (as Text.ToIntS), 0 when there is none.</summary>
+        public static int ToInt(string text)
+        {
+            List<int> r = Text.ToIntS(text);
+            return r.Count > 0 ? r[0] : 0;
+        }
+    }
 }

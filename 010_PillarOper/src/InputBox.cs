@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace PillarOper
 {
     /// <summary>One-line text prompt: title, tip and first text; Value is the text when OK was pressed.</summary>
-    class InputBox : Form
+    public class InputBox : Form
     {
         readonly TextBox mBox = new TextBox();
 

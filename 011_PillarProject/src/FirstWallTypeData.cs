@@ -473,11 +473,11 @@ namespace PillarProject
             // ReadFiele must read back this exact sequence, including the text point written
             // twice. Any change must be made on both sides.
             f.WriteByte(0);
-            f.WriteText(mTypeName);
+            f.WriteText(mTypeName, System.Text.Encoding.Default);
             f.WritePoint2d(mTextPoint);
-            f.WriteText(mHorSteelAppear);
-            f.WriteText(mVertSteelAppear);
-            f.WriteText(mChaSteelAppear);
+            f.WriteText(mHorSteelAppear, System.Text.Encoding.Default);
+            f.WriteText(mVertSteelAppear, System.Text.Encoding.Default);
+            f.WriteText(mChaSteelAppear, System.Text.Encoding.Default);
             f.WritePoint2d(mTextPoint);
             // A null array is saved as a count of zero.
             int num = mPoints == null ? 0 : mPoints.Length;

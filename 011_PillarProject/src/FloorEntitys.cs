@@ -30,7 +30,7 @@ namespace PillarProject
             mFloor = floor;
         }
 
-        private static bool IsDwg(Entity e)
+        internal static bool IsDwg(Entity e)
         {
             return e.GetType().Assembly != typeof(FloorEntitys).Assembly;
         }

@@ -6,6 +6,13 @@ namespace PillarProject
 {
     class LinkData
     {
+        /// <summary>Values of GetState().</summary>
+        internal static class State
+        {
+            /// <summary>Nothing set.</summary>
+            internal const int None = 0;
+        }
+
         public byte ID;
         public int LLenght;
         public int HLenght;
@@ -116,8 +123,8 @@ namespace PillarProject
         {
             foreach (var steel in PillarForm.FloorGridView.SignalSteels)
             {
-                // The bar group's hash code is compared with the byte ID.
-                if (steel.JB.GetHashCode() == ID)
+                // The bar group's hash code cut to a byte, as it keys LinkDatas, is compared with the ID.
+                if ((byte)steel.JB.GetHashCode() == ID)
                     return true;
             }
             return false;

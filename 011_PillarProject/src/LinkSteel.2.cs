@@ -314,7 +314,7 @@ namespace PillarProject
                 g.SetColor(Color.White);
                 g.SetEdit(num + "@拉筋" + index + "@拉筋长度");
                 // Shows the length including the joint, the same figure ChangeLength takes.
-                g.DrawText((mLength + mJieLength).ToString(), dimpf, 150, Const.PI * 1.5f, 0, 0.7f);
+                g.DrawText((mLength + mJieLength).ToString(), dimpf, 150, MathUtil.PI270, 0, 0.7f);
             }
             g.SetColor(Color.DodgerBlue);
             int pillarHeight = mY - mFloorLevel;
@@ -322,7 +322,7 @@ namespace PillarProject
             {
                 Pointf pillarHeig = new Pointf(pf1.X + 50, (mFloorLevel + mY) * 0.5);
                 g.SetEdit(num + "@拉筋" + index + "@柱高");
-                g.DrawText(GetZhuangGaoString(), pillarHeig, 150, Const.PI * 1.5f, 9, 0.7f);
+                g.DrawText(GetZhuangGaoString(), pillarHeig, 150, MathUtil.PI270, 9, 0.7f);
             }
             if (mJieLength > 0)
             {
@@ -333,7 +333,7 @@ namespace PillarProject
                     if (dnx < pf1.X) jiepf.X = dnx - 30;
                 }
                 g.SetEdit(num + "@拉筋" + index + "@节长度");
-                if (mJieType == 3) g.DrawText(mJieLength.ToString(), jiepf, 50, Const.PI * 1.5f, 1, 0.7f);
+                if (mJieType == 3) g.DrawText(mJieLength.ToString(), jiepf, 50, MathUtil.PI270, 1, 0.7f);
             }
             g.SetColor(Color.Green);
             if (mChaLength > 0 && mDnSteel == null)
@@ -359,7 +359,7 @@ namespace PillarProject
                 int nian = mChaLength - (mY - mFloorLevel);
                 Pointf youxing = pf1 + Vectorf.YAxis * 0.5f * nian - Vectorf.XAxis * 60;
                 g.SetColor(Color.White);
-                g.DrawText(nian.ToString(), youxing, 100, Const.PI * 1.5f, 5, 0.7f);
+                g.DrawText(nian.ToString(), youxing, 100, MathUtil.PI270, 5, 0.7f);
             }
             g.SetColor(Color.Red);
             if (mJieType == 1)

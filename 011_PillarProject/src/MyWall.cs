@@ -203,8 +203,8 @@ namespace PillarProject
                                         if (l1.Vector * l3.Vector < 0)
                                         {
                                             Point2d pp = l2.Start;
-                                            l2.Start = l2.End;
-                                            l2.End = pp;
+                                            ((AcLine2D)l2).Start = l2.End;
+                                            ((AcLine2D)l2).End = pp;
                                         }
 
                                         // s, p1 and p2 project l's end and l2's ends onto

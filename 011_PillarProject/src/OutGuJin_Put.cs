@@ -48,7 +48,7 @@ namespace PillarProject
 			mJb = jb;
 			fOut = f;
 			mNum = num;
-			JB_2ZJ jB_2ZJ = mAround.GetShape().mJB2;
+			JB_ZJ_JJ? jB_2ZJ = mAround.GetShape().mJB2;
 			sBeiZhu = OutPutGuJin.GetBeiZhuString(mAround.GetShape(), mAround, pos);
 			if (jB_2ZJ.HasValue && pos == GuJinPos.Core)
 			{
@@ -86,7 +86,7 @@ namespace PillarProject
 			mJb = new JB_2ZJ(jb.JB, jb.ZJ, jb.JB, ZJ.Z0);
 			fOut = f;
 			mNum = num;
-			JB_2ZJ jB_2ZJ = mAround.GetShape().mJB2;
+			JB_ZJ_JJ? jB_2ZJ = mAround.GetShape().mJB2;
 			sBeiZhu = OutPutGuJin.GetBeiZhuString(mAround.GetShape(), mAround, pos);
 			if (jB_2ZJ.HasValue && pos == GuJinPos.Core)
 			{
@@ -133,7 +133,7 @@ namespace PillarProject
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void AddGuJinNum(OutGuJin_Put gj)
 		{
-			if (gj.mPos == GuJinPos.Low)
+			if (gj.mPos == GuJinPos.Bot)
 			{
 				PosNums[0]++;
 			}

@@ -719,7 +719,7 @@ namespace PillarProject
                         // the source's vert count. Only bars with DisTop above zero are adjusted.
                         for (int k = 0; k < stick.Shape.mVerts.Length; k++)
                         {
-                            Vert vt = mSticks[i].Shape.mVerts[k];
+                            VertSteel vt = mSticks[i].Shape.mVerts[k];
                             if (vt.DisTop > 0)
                             {
                                 int old = vt.GetLength(mSticks[i]);

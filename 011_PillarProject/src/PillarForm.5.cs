@@ -70,7 +70,7 @@ namespace PillarProject
             while (true)
             {
                 PromptEntitySResult res = e.SelectEntityS("请选择实体进行重连下限:" + _ChongLianDis + ",请调整该参数，修改后再重新选择实体范围.",
-                        (en) => (en is StickEntity) && (((en.EntityFlag & EntFlag.Highlighted) == EntFlag.Transparency) == false));
+                        (en) => (en is StickEntity));
                 if (res.Status == PromptStatus.OK)
                 {
                     RecordStep recordStep = new RecordStep();

@@ -82,7 +82,7 @@ namespace PillarProject
                     // Both presets are replaced together and only when exactly two positive
                     // integers are typed; otherwise the old pair stays. The prompt is then shown
                     // again.
-                    List<int> nums = Text.ToIntS(r.StringResult);
+                    List<int> nums = Grand.Text.ToIntS(r.StringResult);
                     if (nums.Count == 2)
                     {
                         if (nums[0] > 0)

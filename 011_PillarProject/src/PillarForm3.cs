@@ -21,9 +21,10 @@ namespace PillarProject
             var layers = new List<Entity>();
             var floor = GetCurFloor();
             var shapes = GetFloorShapes(floor);
-            // Only column marks can be picked here. Everything below draws its edges and labels
-            // from this selection, not from the whole drawing.
-            var sg = e.SelectEntityS("选择生成柱的标识", etx => etx is ATZ.ZhuBZ);
+            // Only column marks can be picked here: the plan's outlines (lines, polylines, arcs)
+            // and label texts. Everything below draws its edges and labels from this selection,
+            // not from the whole drawing.
+            var sg = e.SelectEntityS("选择生成柱的标识", etx => etx is ISegment2D || etx is IPolyline2D || etx is AcArc2D || etx is AcText);
             if (sg.Status != PromptStatus.OK) return;
 
             var sgs = sg.Value.ToList();
@@ -119,9 +120,9 @@ namespace PillarProject
 
             var godie = new List<string>();
             var ands = new List<string>();
-            // The long/short option is passed negated. ands and godie are out parameters, so the
-            // empty lists made above are replaced.
-            var shines = gzz.GetStickEntitys(floor, mLinkCheckBox.Checked, !mChangDuanBox.Checked, mJiaoMaoBox.Checked, mOtherBox.Checked, out ands, out godie);
+            // The long/short option is passed negated. GetStickEntitys fills ands (outlines with
+            // no single shape, overlaps included) and godie (several matching shapes).
+            var shines = gzz.GetStickEntitys(floor, mLinkCheckBox.Checked, !mChangDuanBox.Checked, mJiaoMaoBox.Checked, mOtherBox.Checked, ands, godie);
             var godstr = "";
             if (godie.Count > 0)
             {
@@ -434,7 +435,7 @@ namespace PillarProject
             var ss = t.GetLastSelectionSet();
             if (ss == null)
             {
-                var se = t.SelectEntityS("请选择要镜像的实体", etx => etx is ATZ.ZhuBZ || etx is Stair || etx is LouTi || etx is AtWindow);
+                var se = t.SelectEntityS("请选择要镜像的实体", etx => etx is StickEntity);
                 if (se.Status != PromptStatus.OK) return;
                 ss = se.Value;
             }
@@ -450,15 +451,13 @@ namespace PillarProject
 
             var entis = ss.Select(etx =>
             {
-                // The clone is taken before the original's matrix changes. The original is then
-                // mirrored in place, and the red transparent clone is added.
-                var c = etx.Clone();
-                etx.Matrax = matrax ^ etx.Matrax;
-                c.EntColor = EntColor.FromArgb(255, 0, 0);
-                c.Transparency = true;
-                c.ForeConstColor = false;
+                // The copy is taken before the original changes. The original is then mirrored in
+                // place, and the red copy is added where it was.
+                var c = etx.Copy();
+                etx.Transform(matrax);
+                c.Color = Color.FromArgb(255, 0, 0);
                 return c;
-            }).ToArray();//对选择的东西进行克隆，并且每个克隆的通明度为true
+            }).ToArray();//对选择的东西进行克隆
 
             t.AddEntitys(entis);//吧克隆的entis加入到文档里
 
@@ -470,8 +469,8 @@ namespace PillarProject
             var ss = t.GetLastSelectionSet();
             if (ss == null)
             {
-                // Unlike MirrorEntity, GExpress items can be picked here.
-                var se = t.SelectEntityS("请选择要镜像的实体", etx => etx is ATZ.ZhuBZ || etx is GExpress || etx is Stair || etx is LouTi || etx is AtWindow);
+                // Unlike MirrorEntity, the plan's own entities are picked here.
+                var se = t.SelectEntityS("请选择要镜像的实体", FloorEntitys.IsDwg);
                 if (se.Status != PromptStatus.OK) return;
                 ss = se.Value;
             }
@@ -487,14 +486,12 @@ namespace PillarProject
 
             var entis = ss.Select(etx =>
             {
-                var c = etx.Clone();
-                // Here the original keeps its matrix and only the clone gets the mirrored one.
-                c.Matrax = matrax ^ etx.Matrax;
-                c.EntColor = EntColor.FromArgb(255, 0, 0);
-                c.Transparency = true;
-                c.ForeConstColor = false;
+                var c = etx.Copy();
+                // Here the original stays and only the red copy is mirrored.
+                c.Transform(matrax);
+                c.Color = Color.FromArgb(255, 0, 0);
                 return c;
-            }).ToArray();//对选择的东西进行克隆，并且每个克隆的通明度为true
+            }).ToArray();//对选择的东西进行克隆
 
             t.AddEntitys(entis);//吧克隆的entis加入到文档里
 

@@ -635,7 +635,7 @@ namespace PillarProject
             }
             if (num > 1)
             {
-                JBZJ = new JB_2ZJ_2JJ(f.ReadText(Encoding.UTF8));
+                JBZJ = (JB_2ZJ_2JJ)f.ReadText(Encoding.UTF8);
             }
             int num2 = f.ReadUInt16();
             if (num2 > 0)

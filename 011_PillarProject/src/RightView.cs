@@ -230,7 +230,7 @@ namespace PillarProject
             g.DrawLine(p4, p2);
             string text = Utilty.DoubleToString(len) + "(m)";
             // The level text is placed at a fixed x, independent of the marker's x.
-            g.DrawText(text, new Pointf(-1000 - 950, p2.Y), textHeight: 100, align: 1, fontWidthRatio: 0.7f);
+            g.DrawText(text, new Pointf(-1000 - 950, p2.Y), size: 100, alignment: 1, xscale: 0.7f);
         }
 
         private void DrawEntFloorName(Monitor g, StickEntity ent, int botHeight, int topHeight)
@@ -240,8 +240,8 @@ namespace PillarProject
             Forming.Monitor.DimRotated(g, this.FloorTextStyle, Vectorf.YAxis, p1, p2, new Pointf(p2.X - 50, p2.Y), "");
 
             g.SetColor(Color.White);
-            g.DrawText(ent.Floor.Name, new Pointf(-1800 , 0.5 * (botHeight + topHeight)), textHeight: 200, align: 1, fontWidthRatio: 0.7f);
-            g.DrawText(ent.Name, new Pointf(-1800, 0.5 * (botHeight + topHeight) - 250), textHeight: 200, align: 1, fontWidthRatio: 0.7f);
+            g.DrawText(ent.Floor.Name, new Pointf(-1800 , 0.5 * (botHeight + topHeight)), size: 200, alignment: 1, xscale: 0.7f);
+            g.DrawText(ent.Name, new Pointf(-1800, 0.5 * (botHeight + topHeight) - 250), size: 200, alignment: 1, xscale: 0.7f);
             
             // Levels are stored in millimetres and shown in metres. Example: 3600 shows as 3.6(m).
             double lit = ent.Level / 1000.0;

@@ -19,6 +19,10 @@ namespace PillarProject
         public int BeamHeigth { get { return this.mBeamHeight; } set { this.mBeamHeight = value; } }
         [System.ComponentModel.DisplayName("编号")]
         public string BianHao { get { return this.mBianHao; } set { this.mBianHao = value; } }
+        /// <summary>The stirrup cover of the column's floor: what G_BF gives for a column's detail.</summary>
+        internal int GBaoHuCengHeigt { get { return this.mShape.Stick.Floor.GuJinBaoHu; } }
+        /// <summary>The tie cover of the column's floor: what L_BF gives for a column's detail.</summary>
+        internal int LBaoHuCengHeigt { get { return this.mShape.Stick.Floor.LaGouBaoHu; } }
         internal ShapePass()
         {
         }

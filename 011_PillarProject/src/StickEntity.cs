@@ -32,6 +32,14 @@ namespace PillarProject
         internal int fDiameterChange;//0-没修改 1-加大1% -1-减小1% -2-减1%且增密1%
         internal ushort mJiamiB;
         internal ushort mJiamiT;
+        /// <summary>
+        /// True when the column carries a mark of a later operation: edited, starters changed, bar
+        /// count or diameter changed against the column below (the marks ClearBiaoJi clears).
+        /// </summary>
+        internal bool ReOper
+        {
+            get { return fEdit || fChaJinChange || fVertCountChange != 0 || fDiameterChange != 0; }
+        }
         internal Bound2d? _Bound;
         internal static int DwgMode;
 

@@ -353,7 +353,7 @@ namespace PillarProject
                 throw new Exception("版本有差异!");
             }
             mGuJinText = f.ReadText(ver < 3 ? Encoding.Default : Encoding.UTF8);
-            mJB = new JB_2ZJ_2JJ_BTE(f.ReadText(ver<3?Encoding.Default:Encoding.UTF8));
+            mJB = (JB_2ZJ_2JJ_BTE)f.ReadText(ver<3?Encoding.Default:Encoding.UTF8);
             this.Stick = ent;
             string s= f.ReadText(ver < 3 ? Encoding.Default : Encoding.UTF8);
             if (s != "")

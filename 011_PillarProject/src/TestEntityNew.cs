@@ -384,7 +384,7 @@ namespace PillarProject
                 Vector3d v = ((tops[1] - tops[0]) % (tops[2] - tops[1]));
                 Vector3d z = v.Normal();
                 loops.Add(new Loop(tops, z));
-                Point3d[] bots2 = bots.Reverse().ToArray();
+                Point3d[] bots2 = Enumerable.Reverse(bots).ToArray();
                 z = ((bots2[1] - bots2[0]) % (bots2[2] - bots2[1])).Normal();
                 loops.Add(new Loop(bots2, z));
 
@@ -454,7 +454,7 @@ namespace PillarProject
                     pfs.Invoke(pt);
                 }
                 pfs.Invoke(tops);
-                Point3d[] bots2 = bots.Reverse().ToArray();
+                Point3d[] bots2 = Enumerable.Reverse(bots).ToArray();
                 pfs.Invoke(bots2);
                 return facesW;
             }

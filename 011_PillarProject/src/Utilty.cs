@@ -101,7 +101,7 @@ namespace PillarProject
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static string FormatDouble2String(double value)
+        internal static string FormatDouble2String(this double value)
         {
             string txt = value.ToString();
             // Cuts to at most three decimals without rounding. 1.23456 gives "1.234", 1.25 gives

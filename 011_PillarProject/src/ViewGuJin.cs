@@ -702,7 +702,7 @@ namespace PillarProject
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             protected override bool InPutString(string txt, Pointf pt)
             {
-                ViewGuJin th = (ViewGuJin)Figure;
+                ViewGuJin th = (ViewGuJin)Entity;
                 int tag = (int)Data;
                 int num = (int)Text.Val(txt);
                 if (tag == 0)

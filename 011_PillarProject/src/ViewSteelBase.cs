@@ -859,10 +859,10 @@ namespace PillarProject
                 g.DrawPolyline(lstPt, 50, false);
 
                 Pointf pt5 = pt0 - Vectorf.YAxis * (ChaLen * 0.5) + Vectorf.XAxis * 20;
-                g.DrawText(mChaJb.RepString + "--", pt5, 100, MathEx.Deg2Rad(270), TextAlignment.BottomLeft, 0.7f);
+                g.DrawText(mChaJb.RepString + "--", pt5, 100, Overt.TOHU(270), TextAlignment.BottomLeft, 0.7f);
 
                 g.SetEdit("长度");
-                g.DrawText(ChaLen.ToString(), pt5, 100, MathEx.Deg2Rad(270), TextAlignment.Top, 0.7f);
+                g.DrawText(ChaLen.ToString(), pt5, 100, Overt.TOHU(270), TextAlignment.Top, 0.7f);
 
                 // The split labels appear only when the storey base lies within the dowel. They
                 // show the part above the dowel's start (Y) and the part below (ChaLen - Y).
@@ -873,10 +873,10 @@ namespace PillarProject
                     Pointf pt8 = pt0 - Vectorf.YAxis * ChaLen;
                     Pointf pt9 = new Pointf((pt0.X + pt7.X) * 0.5, (pt0.Y + pt7.Y) * 0.5) - Vectorf.XAxis * 60;
                     g.SetEdit("高度");
-                    g.DrawText(Y.ToString(), pt9, 50, MathEx.Deg2Rad(270), TextAlignment.Left, 0.7f);
+                    g.DrawText(Y.ToString(), pt9, 50, Overt.TOHU(270), TextAlignment.Left, 0.7f);
                     Pointf pt10 = new Pointf((pt8.X + pt7.X) * 0.5, (pt8.Y + pt7.Y) * 0.5) - Vectorf.XAxis * 60;
                     g.SetEdit("箍筋高度");
-                    g.DrawText((ChaLen - Y).ToString(), pt10, 50, MathEx.Deg2Rad(270), TextAlignment.Left, 0.7f);
+                    g.DrawText((ChaLen - Y).ToString(), pt10, 50, Overt.TOHU(270), TextAlignment.Left, 0.7f);
                 }
             }
 
@@ -885,10 +885,10 @@ namespace PillarProject
 
             if (Length > 0)
             {
-                g.DrawText(mJb.RepString + " --", pt6, 100, MathEx.Deg2Rad(270), TextAlignment.Right, 0.7f);
+                g.DrawText(mJb.RepString + " --", pt6, 100, Overt.TOHU(270), TextAlignment.Right, 0.7f);
 
                 g.SetEdit("总长");
-                g.DrawText((Length + JieLength).ToString(), pt6, 100, MathEx.Deg2Rad(270), TextAlignment.Middle, 0.7f);
+                g.DrawText((Length + JieLength).ToString(), pt6, 100, Overt.TOHU(270), TextAlignment.Middle, 0.7f);
 
                 // When the working reinforcement differs from the original, the original is shown
                 // in magenta.
@@ -896,7 +896,7 @@ namespace PillarProject
                 {
                     pt6.X = pt6.X + 70;
                     g.SetColor(System.Drawing.Color.Magenta);
-                    g.DrawText("配筋：" + mOrignJb.RepString, pt6, 50, MathEx.Deg2Rad(270), TextAlignment.Top, 0.7f);
+                    g.DrawText("配筋：" + mOrignJb.RepString, pt6, 50, Overt.TOHU(270), TextAlignment.Top, 0.7f);
                 }
             }
         }
@@ -1085,7 +1085,7 @@ namespace PillarProject
             {
                 Pointf pt = new Pointf(X - 20, GetY() - JieLength * 0.5);
                 g.SetColor(System.Drawing.Color.Blue);
-                g.DrawText(JieLength.ToString(), pt, 50, MathEx.Deg2Rad(270), TextAlignment.Middle, 0.7f);
+                g.DrawText(JieLength.ToString(), pt, 50, Overt.TOHU(270), TextAlignment.Middle, 0.7f);
             }
             g.SetColor(System.Drawing.Color.Purple);
             pt1 = pt1 + Vectorf.YAxis * (Length + JieLength);

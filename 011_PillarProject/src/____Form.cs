@@ -175,7 +175,7 @@ namespace PillarProject
         //绘造楼层
         void DrawFloorLevel(int lev, Monitor g)
         {
-            Boundf view = g.ViewBound;
+            Boundf view = g.mViewBound;
             g.SetColor(Color.Magenta);
             // Anchored 500 right of the view's left edge so the marker stays in view while
             // panning.
@@ -203,7 +203,7 @@ namespace PillarProject
                 g.DrawLine(new Pointf(0, lv2), Vectorf.XAxis);
                 g.SetMode(4);
                 // Summed as long so that two large int levels cannot overflow before halving.
-                Pointf pt = new Pointf((double)g.ViewBound.X1 + 500, ((long)lv1 + (long)lv2) * 0.5);
+                Pointf pt = new Pointf((double)g.mViewBound.X1 + 500, ((long)lv1 + (long)lv2) * 0.5);
 
                 g.SetColor(Color.White);
                 g.DrawText(PillarForm.FloorGridView[i].Name, pt, 200, 0, 5, 0.7f);

@@ -352,5 +352,13 @@ namespace PillarProject
             return list;
             
         }
+
+        /// <summary>
+        /// The wall's rows of the bar schedule, as WallTypeBase.ToTable: a wall without bars of its
+        /// own writes none; JuniorWall writes its bars.
+        /// </summary>
+        internal virtual void ToTable(Grand.BookOutput book)
+        {
+        }
     }
 }

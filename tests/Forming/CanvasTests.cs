@@ -18,6 +18,7 @@ namespace Suite.Tests.Forming
         {
             public void Press(int x, int y) { OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)); }
             public void Hover(int x, int y) { OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, x, y, 0)); }
+            public void Key(Keys k) { OnKeyDown(new KeyEventArgs(k)); }
             public string ToolName { get { return typeof(global::Forming.Forming).GetField("mTool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this).GetType().Name; } }
         }
 
@@ -93,6 +94,50 @@ namespace Suite.Tests.Forming
                 Assert.Equal(30f, l.End.X, 3);
                 Assert.Equal(40f, l.End.Y, 3);
             }
+        }
+
+        /// <summary>A dot whose grip keeps the last key's Shift state; MoveGrip notes IsEnd (the preview moves a clone).</summary>
+        class Dot : Figure
+        {
+            public static readonly System.Collections.Generic.List<bool> Ends = new System.Collections.Generic.List<bool>();
+            public static bool Shift;
+            class KeyGrip : Grip
+            {
+                public KeyGrip(Pointf p) : base(p, null) { }
+                protected override void KeyDown(KeyEventArgs e) { Shift = e.Shift; }
+            }
+            Pointf P = new Pointf(50, 50);
+            protected override void Draw(global::Forming.Monitor g) { g.FillCircle(P, 5); }
+            protected override void GetGrips(System.Collections.Generic.List<Grip> gs) { gs.Add(new KeyGrip(P)); }
+            protected override void MoveGrip(Grip gp, Vectorf v) { Ends.Add(gp.IsEnd); P = P + v; }
+        }
+
+        [Fact]
+        public void HeldGrip_TakesKeys_AndIsEndOnlyForTheDrop()
+        {
+            using (Form f = new Form())
+            {
+                Canvas c = Open(f);
+                c.Entitys.Add(new Dot());
+                c.Press(110, 190);           // selects the dot at (50,50)
+                c.Press(110, 190);           // takes its grip
+                c.Hover(150, 150);           // preview
+                c.Key(Keys.ShiftKey | Keys.Shift);
+                c.Press(150, 150);           // drop
+                Assert.True(Dot.Shift);
+                Assert.Equal(new[] { false, true }, Dot.Ends);
+            }
+        }
+
+        [Fact]
+        public void MonitorBound_LeavesOutIdentityPV()
+        {
+            MonitorBound mb = new MonitorBound();
+            mb.SetMode(SceneMode.IdentityPV);
+            mb.DrawLine(new Pointf(-5000, 0), new Pointf(5000, 0));
+            mb.SetMode(SceneMode.IdentityPV);
+            mb.DrawLine(new Pointf(0, 0), new Pointf(10, 20));
+            Assert.Equal(new Boundf(new Pointf(0, 0), new Pointf(10, 20)), mb.Box);
         }
 
         [Fact]

@@ -42,6 +42,12 @@ namespace Grand
                 a.DX * b.M11 + a.DY * b.M21 + b.DX, a.DX * b.M12 + a.DY * b.M22 + b.DY);
         }
 
+        /// <summary>The plan part of m (x, y and the XY translation; z dropped).</summary>
+        public static implicit operator MatrixF(Matrax3d m)
+        {
+            return new MatrixF((float)m.V0, (float)m.V1, (float)m.V4, (float)m.V5, (float)m.V12, (float)m.V13);
+        }
+
         public static Pointf operator *(MatrixF m, Pointf p)
         {
             return new Pointf(p.X * m.M11 + p.Y * m.M21 + m.DX, p.X * m.M12 + p.Y * m.M22 + m.DY);

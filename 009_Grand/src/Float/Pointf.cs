@@ -28,6 +28,7 @@ namespace Grand
         public static Vectorf operator -(Pointf a, Pointf b) { return new Vectorf(a.X - b.X, a.Y - b.Y); }
         public static Pointf operator +(Pointf a, Vectorf v) { return new Pointf(a.X + v.X, a.Y + v.Y); }
         public static Pointf operator -(Pointf a, Vectorf v) { return new Pointf(a.X - v.X, a.Y - v.Y); }
+        public static Pointf operator +(Pointf a, Vector2d v) { return new Pointf(a.X + v.X, a.Y + v.Y); }
         public static bool operator ==(Pointf a, Pointf b) { return a.X == b.X && a.Y == b.Y; }
         public static bool operator !=(Pointf a, Pointf b) { return !(a == b); }
 

@@ -466,6 +466,10 @@ namespace Grand
         void IFileObject.Write(IWriteObject f) { Write(f); }
         void IFileObject.Read(IReadObject f) { this = Read(f); }
 
+        /// <summary>C8@200 and C10@200, 011's preset wall tie bars (the names carry the diameter; grade C at 200 as JB.JZJJ).</summary>
+        public static readonly JB_ZJ_JJ S8 = new JB_ZJ_JJ(3, 8, 200);
+        public static readonly JB_ZJ_JJ S10 = new JB_ZJ_JJ(3, 10, 200);
+
         public static explicit operator JB_ZJ(JB_ZJ_JJ v) { return v.JBZJ; }
         public static explicit operator JB_2ZJ_JJ(JB_ZJ_JJ v) { return new JB_2ZJ_JJ(v.jb, v.zj, v.JJ); }
         public static bool operator ==(JB_ZJ_JJ a, JB_ZJ_JJ b) { return a.jb == b.jb && a.zj == b.zj && a.JJ == b.JJ; }

@@ -177,6 +177,9 @@ namespace Snow
 
         public void SetUcsRotate(double a) { doc.Run(new Action<double>(doc.SetUcsRotate), a); }
 
+        /// <summary>Frames every entity (SnowDraw.ShowAll, on the canvas's thread).</summary>
+        public void ShowAll() { doc.Run(new Action(doc.ShowAll)); }
+
         public void Invoke<T1, T2>(Action<T1, T2> f, T1 a, T2 b) { doc.Run(f, a, b); }
 
         public DialogResult MsgBox(string text, string caption = "")

@@ -157,9 +157,10 @@ namespace Rain
     /// <summary>Text on an EImage, with the glyphs and alignment codes of Snow.Geometry.DrawString.</summary>
     public static class TextStyle
     {
-        public static void DrawString(EImage image, string text, Pointf pt, float h, float angle, float xscale, int align)
+        /// <summary>Draws text and returns its width (the widest line, along the text) in the image's units.</summary>
+        public static double DrawString(EImage image, string text, Pointf pt, float h, float angle, float xscale, int align)
         {
-            if (string.IsNullOrEmpty(text)) return;
+            if (string.IsNullOrEmpty(text)) return 0;
             image.PushMatrix();
             image.Translate(pt.X, pt.Y);
             image.Rotate(angle);
@@ -174,6 +175,7 @@ namespace Rain
                 }
             });
             image.PopMatrix();
+            return Snow.GlyphTable.Width(text, h, xscale);
         }
     }
 }

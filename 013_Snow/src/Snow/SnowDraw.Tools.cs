@@ -137,6 +137,19 @@ namespace Snow
             commandThread.Start();
         }
 
+        /// <summary>
+        /// Runs c as Command(c) does, then end with the same Editor on the canvas's thread once c
+        /// has returned, however it ended (done, cancelled, or ended by the next command).
+        /// </summary>
+        public void Command(CommandVoid c, CommandVoid end)
+        {
+            Command(ed =>
+            {
+                try { c(ed); }
+                finally { Run(new Action(() => end(ed))); }
+            });
+        }
+
         /// <summary>The selection there was when the running command started (null: none).</summary>
         internal Entity[] GetLastSelectionSet() { return lastSelection; }
 

@@ -184,6 +184,9 @@ namespace Snow
             else Draw();
         }
 
+        /// <summary>Frames the box with corners p1 and p2 (z dropped).</summary>
+        public void Show(Point3d p1, Point3d p2) { ShowBound(new Bound2d(p1.To2d(), p2.To2d())); }
+
         internal void ShowBound(Bound2d b)
         {
             if (b.Width <= 0 && b.Height <= 0) b = b.Expand(1, 1);

@@ -199,7 +199,7 @@ namespace PillarProject.竖向视图.连接示意图新
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawFloorLevel(float y, int lev, Monitor g)
         {
-            Boundf bound = g.ViewBound;
+            Boundf bound = g.mViewBound;
             g.SetColor(Color.Magenta);
             Pointf pt = new Pointf(bound.X1 + 500f, y);
             g.DrawLine(pt - (Vectorf.XAxis * 100f), pt + (Vectorf.XAxis * 100f));
@@ -265,7 +265,7 @@ namespace PillarProject.竖向视图.连接示意图新
                     g.DrawLine(new Pointf(0f, (num - floor.BeamHeight) - topJiaMi), Vectorf.XAxis);
                 }
                 // The name is drawn at mid-height of the floor, and the height text 250 below it.
-                Pointf pt = new Pointf(g.ViewBound.X1 + 500f, num - (floor.Height / 2));
+                Pointf pt = new Pointf(g.mViewBound.X1 + 500f, num - (floor.Height / 2));
                 g.SetColor(Color.White);
                 g.DrawText(floor.Name, pt, 200f, 0f, 5, 0.7f);
                 string text = Utilty.FormatDouble2String(((double) floor.Height) / 1000.0) + "m";
