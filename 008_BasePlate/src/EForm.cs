@@ -721,6 +721,7 @@ namespace BasePlate
             this.OldVersion = false;
             project = new EvroZo.EProject(false);
             this.FileCatalog.OpenXmlFile(txt);
+            this.FileCatalog.FilePath += "数据集"; // the folder SaveFile2 writes the drawings to
 
             AddPath(txt);
             savePath = txt;
@@ -1064,7 +1065,7 @@ namespace BasePlate
             {
                 return;
             }
-            MethodInfo m = view.GetType().GetMethod("UnDo", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
+            MethodInfo m = view.GetType().GetMethod("PushRecord", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
             if (m == null)
             {
                 return;
@@ -1081,7 +1082,7 @@ namespace BasePlate
             {
                 return;
             }
-            MethodInfo m = view.GetType().GetMethod("ReDo", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
+            MethodInfo m = view.GetType().GetMethod("PopRecord", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
             if (m == null)
             {
                 return;

@@ -543,7 +543,7 @@ namespace BasePlate
                 return;
             }
 
-            MethodInfo mi = f.GetType().GetMethod("XundoE", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public);
+            MethodInfo mi = f.GetType().GetMethod("PushRecord", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public);
 
 
             if (mi == null)
@@ -563,7 +563,7 @@ namespace BasePlate
                 return;
             }
 
-            MethodInfo mi = f.GetType().GetMethod("XredoE", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public);
+            MethodInfo mi = f.GetType().GetMethod("PopRecord", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public);
 
             if (mi == null)
             {

@@ -304,7 +304,7 @@ namespace BasePlate
             {
                 try
                 {
-                    if (Path.GetExtension(file).ToLower() == ".dxf")
+                    if (Path.GetExtension(file).ToLower() == ".eb")
                     {
                         myOpenFile(file);
                     }

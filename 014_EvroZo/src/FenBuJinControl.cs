@@ -1418,11 +1418,11 @@ namespace EvroZo
             this.comboRounding.Font = new System.Drawing.Font("", 10F);
             this.comboRounding.FormattingEnabled = true;
             this.comboRounding.Items.AddRange(new object[] {
-            "",
-            "",
-            "",
-            "",
-            ""});
+            "0",
+            "5",
+            "10",
+            "50",
+            "100"});
             this.comboRounding.Location = new System.Drawing.Point(62, 38);
             this.comboRounding.Name = "comboRounding";
             this.comboRounding.Size = new System.Drawing.Size(52, 21);

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Text;
 using System.Windows.Forms;
 using BasePlate;
 using OfficeToolStrip;
@@ -60,6 +62,31 @@ namespace BasePlateTests
             load.Invoke(form, new object[] { typeof(EvroZo.FenBuJinControl).Assembly.Location });
             Assert.NotEmpty(Items(ribbon, "分布筋"));
             Assert.NotEmpty(push.Items);
+        }
+
+        [Fact]
+        public void ShippedPluginList_EachListedPathLoadsThatPartsPanels()
+        {
+            // The list the build puts beside the program, read as EForm.Loaddll() reads it.
+            string app = Path.GetDirectoryName(new Uri(typeof(EForm).Assembly.CodeBase).LocalPath);
+            List<string> paths = File.ReadAllLines(Path.Combine(app, "插件", "plugins.txt"), Encoding.GetEncoding("GB2312"))
+                .Select(l => l.Trim().Replace("{AppPath}", app)).Where(l => l != "" && !l.StartsWith("#")).ToList();
+            Assert.Equal(new[] { "JiChu.dll", "GalriLio.dll", "ZhuangGouJian.dll" }, paths.Select(p => p.Substring(p.LastIndexOf('\\') + 1)));
+
+            var form = (EForm)FormatterServices.GetUninitializedObject(typeof(EForm));
+            Ribbon ribbon = NewRibbon();
+            var push = new XPanel.PushPanel();
+            typeof(EForm).GetField("ribbon1", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, ribbon);
+            typeof(EForm).GetField("pushPanel1", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, push);
+            MethodInfo load = typeof(EForm).GetMethod("Loaddll", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string) }, null);
+            // A part's panels are ribbon items (006, 016) or push panel pages (004's 基坑计算).
+            Func<int> panels = () => ribbon.Tabs.SelectMany(t => t.Panels).SelectMany(x => x.Items).Count() + push.Items.Count;
+            foreach (string p in paths)
+            {
+                int before = panels();
+                load.Invoke(form, new object[] { p });
+                Assert.True(panels() > before, p);
+            }
         }
 
         [Fact]
