@@ -9,6 +9,7 @@ namespace AcadHost
     public static class Program
     {
         private const string Usage = "usage: AcadHost.exe PLUGIN.dll [--drawing FILE] [--answers FILE] [--save FILE.dxf] COMMAND...\n" +
+            "  COMMAND: a command of the plug-in, or a window class of it (e.g. CageForm): opened, then closed\n" +
             "  --drawing: entities to start with, one a line (LINE x,y x,y | PLINE x,y ... [closed] | CIRCLE x,y r | TEXT x,y h text) [layer=NAME]\n" +
             "  --answers: prompt answers, one a line (point x,y | number | text | empty line = Enter | <cancel> |\n" +
             "             selection all / w x1,y1 x2,y2 / c x1,y1 x2,y2 / h:HANDLE ... / last | entity x,y or h:HANDLE); # starts a comment";

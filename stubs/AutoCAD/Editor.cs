@@ -462,6 +462,18 @@ namespace Autodesk.AutoCAD.EditorInput
         public PromptSelectionResult SelectWindowPolygon(Point3dCollection pts) => SelectWindowPolygon(pts, null);
         public PromptSelectionResult SelectWindowPolygon(Point3dCollection pts, SelectionFilter filter) => Select(e => InPolygon(e, pts.Select(Entity.P2).ToArray(), false), filter);
 
+        /// <summary>The boundary around the point, plainest form: a copy (not in the drawing, without XData) of the smallest
+        /// closed polyline of the current space holding the point, its arcs taken as chords; empty when none does.</summary>
+        public DBObjectCollection TraceBoundary(Point3d seedPoint, bool detectIslands)
+        {
+            var q = new Point2d(seedPoint.X, seedPoint.Y);
+            var around = Space.OfType<Polyline>().Where(p => p.Closed && Inside(q, Enumerable.Range(0, p.NumberOfVertices).Select(p.GetPoint2dAt).ToArray()))
+                .OrderBy(p => Math.Abs(p.Area)).FirstOrDefault();
+            var result = new DBObjectCollection();
+            if (around != null) { var copy = (Polyline)around.Clone(); copy.XData = null; result.Add(copy); }
+            return result;
+        }
+
         /// <summary>Samples one answered point and draws the jig once into TransientGraphics.</summary>
         public PromptResult Drag(DrawJig jig)
         {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using CADDraw.Tool;
 
@@ -20,6 +21,17 @@ namespace CADDraw.Control
         public static void GuDaoTangCe(Point3d pt)
         {
             Tools.WorkingDocument.SendStringToExecute("_-BOUNDARY " + pt.X + "," + pt.Y + "\n\n", true, false, false);
+        }
+
+        /// <summary>孤岛探测 as a polyline: the traced outline of the region around the point (islands detected), not in the drawing; null when none is found.</summary>
+        public static Polyline GuDaoTangCeToPolyline(Point3d pt)
+        {
+            foreach (DBObject o in Tools.WorkingEditor.TraceBoundary(pt, true))
+            {
+                if (o is Polyline pl)
+                    return pl;
+            }
+            return null;
         }
     }
 }

@@ -23,13 +23,19 @@ namespace CADDraw.Control
             PromptSelectionResult promptSelectionResult = Tools.WorkingEditor.GetSelection(promptSelectionOptions, Tools.SelFilter(ClassMTextForAutocad.AutoCodeChineseTranslate(71090)));
             // Any count other than exactly four ends the command silently.
             if (promptSelectionResult.Status != PromptStatus.OK || promptSelectionResult.Value.Count != 4) return;
+            ChangeSPJ_ZD(promptSelectionResult.Value);
+        }
+
+        /// <summary>The merge of ChangeSPJ_ZD on the four selected lines.</summary>
+        public void ChangeSPJ_ZD(SelectionSet selected)
+        {
             Transaction transaction = Tools.WorkingTransaction();
             try
             {
                 List<SteelShape> SteelShapes = new List<SteelShape>();
-                for (int i = 0; i < promptSelectionResult.Value.Count; i++)
+                for (int i = 0; i < selected.Count; i++)
                 {
-                    Line LE = promptSelectionResult.Value[i].ObjectId.GetObject(OpenMode.ForWrite) as Line;
+                    Line LE = selected[i].ObjectId.GetObject(OpenMode.ForWrite) as Line;
                     if ((short)LE.XData.AsArray()[1].Value == (int)ESteel.SPJ)
                     {
                         SteelShape SP = new SteelShape(LE, LE.XData.AsArray());

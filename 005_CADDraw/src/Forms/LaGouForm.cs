@@ -510,7 +510,7 @@ namespace CADDraw.Forms
             this.calculateButton.Name = "Command1";
             this.calculateButton.Size = new Size(62, 28);
             this.calculateButton.TabIndex = 108;
-            this.calculateButton.Text = "计算";
+            this.calculateButton.Text = "开始计算";
             this.calculateButton.UseVisualStyleBackColor = false;
             this.calculateButton.Click += this.CalculateButton_Click;
             this.h2TextBox.BackColor = Color.White;

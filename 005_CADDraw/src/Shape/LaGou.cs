@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.GraphicsInterface;
@@ -43,6 +44,19 @@ namespace CADDraw.Shape
             Vector2 = new Vector2d(v.X, v.Y);
             IsJX = (short)xData[10].Value != 0;
             TextVec = ((Point3d)xData[11].Value).GetAsVector();
+        }
+
+        /// <summary>
+        /// The style data as LaGouForm's edit load reads it: 0 the style code, 1 and 2 empty (read by nothing), then the
+        /// style's values in the order Data (LaGouForm.GetData) holds them.
+        /// </summary>
+        public string[] fJu3nNxJEM
+        {
+            get
+            {
+                string[] d = Data.Split(',');
+                return new[] { d[0], "", "" }.Concat(d.Skip(1)).ToArray();
+            }
         }
 
         /// <summary>Where the label sits: the first vertex of the outline plus the offset.</summary>

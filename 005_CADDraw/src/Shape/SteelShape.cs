@@ -160,6 +160,7 @@ namespace CADDraw.Shape
         }
 
         public Line SourceLine => AssLine;
+        public Line LE => AssLine;
         public Point3d StartPt => B1;
         public Point3d EndPt => Start;
         public Point3d Spt => B1;

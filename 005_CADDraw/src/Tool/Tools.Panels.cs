@@ -38,9 +38,78 @@ namespace CADDraw.Tool
                         lines.Add(o.GetType().Name + "." + p.Name + "=" + p.Converter.ConvertToInvariantString(p.GetValue(o)));
                 }
             }
-            string dir = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), typeof(Tools).Assembly.GetName().Name);
-            System.IO.Directory.CreateDirectory(dir);
-            System.IO.File.WriteAllLines(System.IO.Path.Combine(dir, SettingsFile), lines);
+            System.IO.File.WriteAllLines(System.IO.Path.Combine(SettingsFolder, SettingsFile), lines);
+        }
+
+        /// <summary>The plug-in's settings folder: the user's application data folder under the plug-in's name (made when missing).</summary>
+        static string SettingsFolder
+        {
+            get
+            {
+                string dir = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), typeof(Tools).Assembly.GetName().Name);
+                System.IO.Directory.CreateDirectory(dir);
+                return dir;
+            }
+        }
+
+        /// <summary>
+        /// Saves a dialog's last values in the settings folder under the name, one "control=value" line each: text and
+        /// combo boxes their text, check and radio buttons their state, the controls inside containers too.
+        /// </summary>
+        public static void SaveSetup(System.Windows.Forms.Control.ControlCollection controls, string name)
+        {
+            var lines = new System.Collections.Generic.List<string>();
+            CollectSetup(controls, lines);
+            System.IO.File.WriteAllLines(System.IO.Path.Combine(SettingsFolder, name), lines);
+        }
+
+        static void CollectSetup(System.Windows.Forms.Control.ControlCollection controls, System.Collections.Generic.List<string> lines)
+        {
+            foreach (System.Windows.Forms.Control c in controls)
+            {
+                if (c is System.Windows.Forms.CheckBox cb)
+                    lines.Add(c.Name + "=" + cb.Checked);
+                else if (c is System.Windows.Forms.RadioButton rb)
+                    lines.Add(c.Name + "=" + rb.Checked);
+                else if (c is System.Windows.Forms.TextBox || c is System.Windows.Forms.ComboBox)
+                    lines.Add(c.Name + "=" + c.Text);
+                CollectSetup(c.Controls, lines);
+            }
+        }
+
+        /// <summary>Gives the controls of those names the values SaveSetup saved under the name; without the file nothing changes.</summary>
+        public static void ReadSetup(System.Windows.Forms.Control.ControlCollection controls, string name)
+        {
+            string file = System.IO.Path.Combine(SettingsFolder, name);
+            if (!System.IO.File.Exists(file))
+                return;
+            foreach (string line in System.IO.File.ReadAllLines(file))
+            {
+                int i = line.IndexOf('=');
+                if (i < 0)
+                    continue;
+                string value = line.Substring(i + 1);
+                foreach (System.Windows.Forms.Control c in controls.Find(line.Substring(0, i), true))
+                {
+                    if (c is System.Windows.Forms.CheckBox cb)
+                        cb.Checked = bool.Parse(value);
+                    else if (c is System.Windows.Forms.RadioButton rb)
+                        rb.Checked = bool.Parse(value);
+                    else
+                        c.Text = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sends a window message to a window of this process (7, WM_SETFOCUS: the drawing window takes the focus
+        /// before a pick) through the WinForms window of its handle, as Mono has no user32; 0 for no such window.
+        /// </summary>
+        public static int SendMessage(System.IntPtr hWnd, int msg, System.IntPtr wParam, System.IntPtr lParam)
+        {
+            var m = System.Windows.Forms.Message.Create(hWnd, msg, wParam, lParam);
+            System.Windows.Forms.NativeWindow.FromHandle(hWnd)?.DefWndProc(ref m);
+            return m.Result.ToInt32();
         }
 
         public static Point2d Point3dTo2d(Point3d pt) => new Point2d(pt.X, pt.Y);

@@ -1,5 +1,6 @@
 using System;
 using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 
 namespace CADDraw.Tool
@@ -67,11 +68,7 @@ namespace CADDraw.Tool
         /// </summary>
         public static Polyline DrawBBKpolyline(Transaction tr, int width, Point2d[] pts, string layer = "")
         {
-            var pl = new Polyline();
-            for (int i = 0; i < pts.Length; i++)
-                pl.AddVertexAt(i, pts[i], 0, 0, 0);
-            pl.Closed = true;
-            pl.ConstantWidth = width;
+            var pl = BBKpolyline(width, pts);
             string name = string.IsNullOrEmpty(layer) ? AutoDraw.LayerName_BanBorder : layer;
             if (tr != null)
             {
@@ -84,6 +81,47 @@ namespace CADDraw.Tool
                 own.Commit();
             }
             return pl;
+        }
+
+        /// <summary>A closed polyline of the given width through the points, not in the drawing.</summary>
+        static Polyline BBKpolyline(int width, Point2d[] pts)
+        {
+            var pl = new Polyline();
+            for (int i = 0; i < pts.Length; i++)
+                pl.AddVertexAt(i, pts[i], 0, 0, 0);
+            pl.Closed = true;
+            pl.ConstantWidth = width;
+            return pl;
+        }
+
+        /// <summary>A rectangle of two picked corners as a closed polyline, not in the drawing; null when a pick is cancelled.</summary>
+        public static Polyline GetRecPolyline()
+        {
+            var r1 = WorkingEditor.GetPoint(new PromptPointOptions("\n" + nameof(GetRecPolyline)));
+            if (r1.Status != PromptStatus.OK)
+                return null;
+            var r2 = WorkingEditor.GetCorner(new PromptCornerOptions("\n" + nameof(GetRecPolyline), r1.Value));
+            if (r2.Status != PromptStatus.OK)
+                return null;
+            Point3d a = r1.Value, b = r2.Value;
+            return BBKpolyline(0, new[] { new Point2d(a.X, a.Y), new Point2d(b.X, a.Y), new Point2d(b.X, b.Y), new Point2d(a.X, b.Y) });
+        }
+
+        /// <summary>
+        /// 板边框 drawn by the user: the points picked one after another (each from the last) until Enter or cancel,
+        /// as a closed polyline, not in the drawing; null when no point was picked.
+        /// </summary>
+        public static Polyline DrawBanBianKuan()
+        {
+            var pts = new System.Collections.Generic.List<Point2d>();
+            var o = new PromptPointOptions("\n" + nameof(DrawBanBianKuan)) { AllowNone = true };
+            for (var r = WorkingEditor.GetPoint(o); r.Status == PromptStatus.OK; r = WorkingEditor.GetPoint(o))
+            {
+                pts.Add(new Point2d(r.Value.X, r.Value.Y));
+                o.UseBasePoint = true;
+                o.BasePoint = r.Value;
+            }
+            return pts.Count == 0 ? null : BBKpolyline(0, pts.ToArray());
         }
 
         /// <summary>

@@ -24,6 +24,9 @@ namespace CADDraw.Tool
         /// <summary>Starts a transaction on the working database; the caller commits and disposes it.</summary>
         public static Transaction WorkingTransaction() => WorkingDatabase.TransactionManager.StartTransaction();
 
+        /// <summary>A selection filter on the entity types named (DXF 0: names separated by commas, wildcards allowed).</summary>
+        public static SelectionFilter SelFilter(string types) => new SelectionFilter(new[] { new TypedValue((int)DxfCode.Start, types) });
+
         /// <summary>
         /// Appends the entity to model space on the given layer (created when it does not exist yet)
         /// and returns its id.
