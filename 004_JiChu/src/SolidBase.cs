@@ -105,7 +105,7 @@ namespace JiChu
             // SolidBase declares no finalizer, so native memory is only released through Dispose.
             if (mPtr != IntPtr.Zero)
             {
-                ReleasePlines(mPtr);
+                SolidKernel.ReleasePlines(mPtr);
             }
             mPtr = IntPtr.Zero;
         }

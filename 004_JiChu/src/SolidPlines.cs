@@ -140,7 +140,7 @@ namespace JiChu
                 {
                     if (mPtr == IntPtr.Zero)
                         return 0;
-                    return SolidBase.GetPlineCount(mPtr);
+                    return SolidKernel.GetPlineCount(mPtr);
                 }
             }
         }
@@ -182,21 +182,21 @@ namespace JiChu
                 }
                 else
                 {
-                    int ptCount = SolidBase.GetPlinePointCount(mPtr, index);
+                    int ptCount = SolidKernel.GetPlinePointCount(mPtr, index);
                     Point3d[] pts = new Point3d[ptCount];
                     for (int i = 0; i < ptCount; i++)
                     {
                         // Each loop point is an index into a shared point table, which is then
                         // read for its coordinates.
-                        int ptIndex = SolidBase.GetPlinePoint(mPtr, index, i);
-                        SolidBase.GetPlinesPoint(mPtr, ptIndex,
+                        int ptIndex = SolidKernel.GetPlinePoint(mPtr, index, i);
+                        SolidKernel.GetPlinesPoint(mPtr, ptIndex,
                             ref pts[i].X,
                             ref pts[i].Y,
                             ref pts[i].Z);
                     }
                     Vector3d n;
                     n = new Vector3d();
-                    SolidBase.GetPlineNormal(mPtr, index,
+                    SolidKernel.GetPlineNormal(mPtr, index,
                                       ref n.X,
                                       ref n.Y,
                                       ref n.Z);

@@ -63,6 +63,138 @@ namespace JiChu
             return list;
         }
 
+        /// <summary>One loop of a whole face: vertex indices and the face's outward unit normal.</summary>
+        internal struct Outline
+        {
+            internal int[] Loop;
+            internal Point3d Normal;
+        }
+
+        List<Outline> outlines;
+
+        /// <summary>
+        /// The loops face by face, each face whole: the coplanar pieces of a face are joined (edges
+        /// split where another piece's corner lies on them, the edges two pieces share dropped,
+        /// points on a straight run left out), its outer loops before its holes.
+        /// </summary>
+        internal List<Outline> Outlines()
+        {
+            if (outlines != null) return outlines;
+            var normals = new List<Point3d>();
+            var offsets = new List<double>();
+            var groups = new List<List<int[]>>();
+            foreach (int[][] face in Faces)
+                foreach (int[] loop in face)
+                {
+                    Point3d n = Newell(loop);
+                    double len = Math.Sqrt(Csg.Dot(n, n));
+                    if (len < 1e-9) continue;
+                    n = new Point3d(n.X / len, n.Y / len, n.Z / len);
+                    double d = Csg.Dot(n, Vertices[loop[0]]);
+                    int g = 0;
+                    while (g < normals.Count && !(Csg.Dot(normals[g], n) > 1 - 1e-4 && Math.Abs(offsets[g] - d) < 0.01)) g++;
+                    if (g == normals.Count)
+                    {
+                        normals.Add(n);
+                        offsets.Add(d);
+                        groups.Add(new List<int[]>());
+                    }
+                    groups[g].Add(loop);
+                }
+            outlines = new List<Outline>();
+            for (int g = 0; g < groups.Count; g++)
+            {
+                var loops = JoinPieces(groups[g]);
+                loops.Sort((a, b) => Csg.Dot(Newell(b), normals[g]).CompareTo(Csg.Dot(Newell(a), normals[g])));
+                foreach (int[] loop in loops) outlines.Add(new Outline { Loop = loop, Normal = normals[g] });
+            }
+            return outlines;
+        }
+
+        /// <summary>The boundary loops of coplanar pieces wound alike.</summary>
+        List<int[]> JoinPieces(List<int[]> pieces)
+        {
+            var corners = new HashSet<int>();
+            pieces.ForEach(l => corners.UnionWith(l));
+            var edges = new List<KeyValuePair<int, int>>();
+            var open = new Dictionary<KeyValuePair<int, int>, int>();
+            foreach (int[] piece in pieces)
+                for (int k = 0; k < piece.Length; k++)
+                {
+                    int a = piece[k], b = piece[(k + 1) % piece.Length];
+                    Point3d pa = Vertices[a], ab = Sub(Vertices[b], pa);
+                    double len2 = Csg.Dot(ab, ab);
+                    var on = new List<KeyValuePair<double, int>>();
+                    foreach (int c in corners)
+                    {
+                        Point3d ac = Sub(Vertices[c], pa);
+                        double t = Csg.Dot(ac, ab) / len2;
+                        Point3d off = Csg.Cross(ac, ab);
+                        if (t > 0 && t < 1 && Csg.Dot(off, off) / len2 < 1e-4 && c != a && c != b)
+                            on.Add(new KeyValuePair<double, int>(t, c));
+                    }
+                    on.Sort((x, y) => x.Key.CompareTo(y.Key));
+                    on.Add(new KeyValuePair<double, int>(1, b));
+                    foreach (var c in on)
+                    {
+                        var back = new KeyValuePair<int, int>(c.Value, a);
+                        if (open.TryGetValue(back, out int n) && n > 0) open[back] = n - 1;
+                        else
+                        {
+                            var e = new KeyValuePair<int, int>(a, c.Value);
+                            open[e] = open.TryGetValue(e, out n) ? n + 1 : 1;
+                            edges.Add(e);
+                        }
+                        a = c.Value;
+                    }
+                }
+            var loops = new List<int[]>();
+            foreach (var e in edges)
+            {
+                if (open[e] == 0) continue;
+                var loop = new List<int> { e.Key };
+                open[e]--;
+                int at = e.Value;
+                while (at != e.Key)
+                {
+                    loop.Add(at);
+                    int k = edges.FindIndex(x => x.Key == at && open[x] > 0);
+                    if (k < 0) break;
+                    open[edges[k]]--;
+                    at = edges[k].Value;
+                }
+                if (at != e.Key) continue;
+                // Points on a straight run between their neighbours are left out.
+                for (int k = 0; k < loop.Count && loop.Count > 2;)
+                {
+                    Point3d p = Vertices[loop[k]];
+                    Point3d u = Sub(p, Vertices[loop[(k + loop.Count - 1) % loop.Count]]);
+                    Point3d w = Sub(Vertices[loop[(k + 1) % loop.Count]], p);
+                    Point3d x = Csg.Cross(u, w);
+                    if (Csg.Dot(x, x) < 1e-12 * Csg.Dot(u, u) * Csg.Dot(w, w)) loop.RemoveAt(k);
+                    else k++;
+                }
+                if (loop.Count > 2) loops.Add(loop.ToArray());
+            }
+            return loops;
+        }
+
+        static Point3d Sub(Point3d a, Point3d b) => new Point3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
+
+        /// <summary>Newell's normal of a loop, as long as twice its area.</summary>
+        Point3d Newell(int[] loop)
+        {
+            double x = 0, y = 0, z = 0;
+            for (int i = 0; i < loop.Length; i++)
+            {
+                Point3d c = Vertices[loop[i]], d = Vertices[loop[(i + 1) % loop.Length]];
+                x += (c.Y - d.Y) * (c.Z + d.Z);
+                y += (c.Z - d.Z) * (c.X + d.X);
+                z += (c.X - d.X) * (c.Y + d.Y);
+            }
+            return new Point3d(x, y, z);
+        }
+
         int IndexOf(Point3d p)
         {
             string key = string.Format(CultureInfo.InvariantCulture, "{0:F5},{1:F5},{2:F5}", p.X, p.Y, p.Z);

@@ -1,5 +1,5 @@
 // Stand-in for the managed wrapper SolidKernel around the native solid kernel Arend.dll (not in the
-// project). Only the members 004_JiChu calls (TestEntity, TestEntityNew, SolidPlines). A solid and a
+// project). Only the members 004_JiChu calls (TestEntity, TestEntityNew, SolidPlines, SolidBase.Dispose). A solid and a
 // boolean result are both a managed Polyhedron behind an IntPtr handle; every handle has to be released.
 using System;
 using Grand;
@@ -53,5 +53,27 @@ namespace JiChu
 
         /// <summary>Index into the vertex table of the j-th vertex of the face's outer loop.</summary>
         public static int GetFaceVertex(IntPtr solid, int face, int j) => KernelHandles.Get<Polyhedron>(solid).Faces[face][0][j];
+
+        // The outline reads of a boolean result (SolidPlines): its loops face by face, each face whole
+        // (coplanar pieces joined, outer loops before holes).
+        public static int GetPlineCount(IntPtr result) => KernelHandles.Get<Polyhedron>(result).Outlines().Count;
+
+        public static int GetPlinePointCount(IntPtr result, int i) => KernelHandles.Get<Polyhedron>(result).Outlines()[i].Loop.Length;
+
+        /// <summary>Index into the vertex table of the j-th point of loop i.</summary>
+        public static int GetPlinePoint(IntPtr result, int i, int j) => KernelHandles.Get<Polyhedron>(result).Outlines()[i].Loop[j];
+
+        public static void GetPlinesPoint(IntPtr result, int index, ref double x, ref double y, ref double z) => GetVertex(result, index, ref x, ref y, ref z);
+
+        /// <summary>Outward unit normal of the face loop i lies on.</summary>
+        public static void GetPlineNormal(IntPtr result, int i, ref double x, ref double y, ref double z)
+        {
+            Point3d n = KernelHandles.Get<Polyhedron>(result).Outlines()[i].Normal;
+            x = n.X;
+            y = n.Y;
+            z = n.Z;
+        }
+
+        public static void ReleasePlines(IntPtr result) => KernelHandles.Free(result);
     }
 }

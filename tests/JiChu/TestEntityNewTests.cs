@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Grand;
 using JiChu;
 using Xunit;
@@ -24,6 +26,45 @@ namespace Tests.JiChu
             b = cut.GetBound();
             Assert.Equal(new[] { 0.0, 0, 3000, 3000 }, new[] { b.X1, b.Y1, b.X2, b.Y2 });
             Assert.Equal(new[] { -2100, 100 }, cut.GetMinMax());
+        }
+
+        static SolidKen Pit(int x, int w)
+        {
+            var k = new SolidKen(new Point3d(x, 0, 0), w, 3000, 0, 1000, 0);
+            k.mXJin = k.mYJin = new JB_2ZJ_JJ("C12@200");
+            return k;
+        }
+
+        /// <summary>The X and Y bars laid out with cover 50 at 200, each as its points.</summary>
+        static List<string>[] Bars(params SolidData[] datas)
+        {
+            var x = new List<List<GangJinLine>>();
+            var y = new List<List<GangJinLine>>();
+            new TestEntityNew(datas).BuZhiGangJinB(50, new Vector2d(1, 0), x, y, 200, 200, 200, false);
+            return new[] { x, y }.Select(l => l.SelectMany(g => g).SelectMany(g => g.mGjs)
+                .Select(b => string.Join(" ", b.mPts.Select(p => $"{p.X:F0},{p.Y:F0},{p.Z:F0}"))).OrderBy(b => b).ToList()).ToArray();
+        }
+
+        [Fact]
+        public void JoinedPitsAreLaidOutAsOnePit()
+        {
+            // Overlapping by more than twice the cover, so that the cover models join too: one box 4000 × 3000.
+            List<string>[] one = Bars(Pit(0, 4000)), two = Bars(Pit(0, 2100), Pit(1900, 2100));
+            Assert.Equal(one[0], two[0]);
+            Assert.Equal(one[1], two[1]);
+            Assert.Equal(6 + 6 + 16, one[0].Count);   // two walls of 6 and the bottom's 16
+        }
+
+        [Fact]
+        public void ClippedCornerHoldsNoBarAndBarsEndAtItsWalls()
+        {
+            var clip = new SolidClip(new[] { new Point2d(3000, 2000), new Point2d(5000, 2000), new Point2d(5000, 4000), new Point2d(3000, 4000) }, -1100, 100);
+            List<string>[] bars = Bars(Pit(0, 4000), clip);
+            // Nothing inside the clip's cover model (2950, 1950) and up.
+            Assert.DoesNotContain(bars.SelectMany(b => b).SelectMany(b => b.Split(' ')), p => double.Parse(p.Split(',')[0]) > 2950 && double.Parse(p.Split(',')[1]) > 1950);
+            Assert.Contains("50,2055,0 50,2055,-950 2950,2055,-950 2950,2055,0", bars[0]);      // bottom bar up the clip's wall
+            Assert.Contains("3145,50,0 3145,50,-950 3145,1950,-950 3145,1950,0", bars[1]);
+            Assert.Contains("2950,1950,-20 3930,1950,-20 3930,1950,-20", bars[0]);              // on the clip's wall
         }
     }
 }

@@ -35,6 +35,7 @@ namespace JiChu.基坑
             txtNj.Text = ConfigKeeper.GetValue("JK_NJ", "12_5");
             txtXJin.Text = ConfigKeeper.GetValue("JK_XJ", (JB_2ZJ_2JJ)"JB_DEFAULT").ToString();
             txtYJin.Text = ConfigKeeper.GetValue("JK_YJ", (JB_2ZJ_2JJ)"JB_DEFAULT").ToString();
+            txtPzg.Text = ConfigKeeper.GetValue("JK_PZG", 200).ToString();
 
             // Both statics point at the most recently constructed panel. Reading Handle forces the
             // window handle to be created now.
@@ -543,7 +544,7 @@ namespace JiChu.基坑
                 pj.mPts.RemoveAt(pj.mPts.Count - 1);
 
             var open1 = (int)Grand.Text.Val(txtHd.Text);
-            var roundC1 = int.Parse(txtCcj.Text);
+            var roundC1 = (int)Grand.Text.Val(txtCcj.Text);
             double anch1 = 0;
             // Same right-triangle leg as in DrawFrustum; roundC1 = 2500 and open1 = 1500 give
             // 2000. At 90 or below anch1 stays 0, and 0 selects the PolygonFrame constructor

@@ -60,6 +60,9 @@ namespace Grand
             return v.HasValue ? v.Value : default(JB_2ZJ_2JJ);
         }
 
+        /// <summary>The spec in the text (as ConfigKeeper reads a stored value back); an empty spec when there is none.</summary>
+        public static JB_2ZJ_2JJ Parse(string text) { return text; }
+
         public static bool operator ==(JB_2ZJ_2JJ a, JB_2ZJ_2JJ b) { return a.JB == b.JB && a.ZJ1 == b.ZJ1 && a.ZJ2 == b.ZJ2 && a.JJ1 == b.JJ1 && a.JJ2 == b.JJ2; }
         public static bool operator !=(JB_2ZJ_2JJ a, JB_2ZJ_2JJ b) { return !(a == b); }
         public bool Equals(JB_2ZJ_2JJ other) { return this == other; }
