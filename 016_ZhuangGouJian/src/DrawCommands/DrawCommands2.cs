@@ -19,9 +19,9 @@ namespace DrawCommands
         [MethodImpl(MethodImplOptions.NoInlining)]internal static Snow.SnowDraw GetActiveDrawing()
         {
             var dd = (Snow.SnowDraw)Snow.SnowAttribute.Command(StringTable.ResourceStrings.phdteOv8Jp(9548), null);
-            // Anything other than an object named "snowdraw" is treated as no running drawing, a
-            // warning is shown and null is returned.
-            if ((dd == null) || ((dd != null) && (dd.Name != "snowdraw")))
+            // Anything other than a canvas named "snowdraw" (in any case, as the host reads the key; its
+            // canvas is "snowDraw") is treated as no running drawing, a warning is shown and null is returned.
+            if ((dd == null) || ((dd != null) && !string.Equals(dd.Name, "snowdraw", StringComparison.OrdinalIgnoreCase)))
             {
                 System.Windows.Forms.MessageBox.Show("软件未运行", "提示", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                 return null;

@@ -28,17 +28,17 @@ namespace ZhuangGouJian
         public string RepString { get { return jbzj.RepString + ":" + jj1.ToString() + ":" + jj2.ToString(); } }
         public static HookClass? Extract(string txt)
         {
-            // The group numbers read below (1, 3, 9, 11) count the capture groups inside both
-            // patterns, so editing either pattern shifts them. Only the first match is used.
-            string pt = string.Format(@"({0})|({1})", JB.Exp, ZJ.Exp);
+            // Reads the form ToString writes, grade and diameter then the two spacings ("A8:600:600").
+            // Only the first match is used.
+            string pt = string.Format(@"({0})({1})\s*:\s*(\d+)\s*:\s*(\d+)", JB.Exp, ZJ.Exp);
             Regex reg = new Regex(pt);
 
 
             if (reg.IsMatch(txt))
             {
                 Match m = reg.Match(txt);
-                return new HookClass { FirstIndex = Int32.Parse(m.Groups[1].Value), SecondIndex = Int32.Parse(m.Groups[3].Value),
-                    HookKind = (PileSettings)(m.Groups[9].Value + m.Groups[11].Value) };
+                return new HookClass { FirstIndex = Int32.Parse(m.Groups[3].Value), SecondIndex = Int32.Parse(m.Groups[4].Value),
+                    HookKind = (PileSettings)(m.Groups[1].Value + m.Groups[2].Value) };
             }
             else
                 return null;

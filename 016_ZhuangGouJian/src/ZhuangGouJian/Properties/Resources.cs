@@ -206,7 +206,7 @@ internal class Resources
 	}
 
 	// Texts of DoublePileEntity (hoop kinds, default specs, command key, schedule labels), read by their names as
-	// generated accessors do. The texts are lost with the .resx: like the bitmaps', the reads fail without it.
+	// generated accessors do; Resources.resx holds them.
 	internal static string WGShun => ResourceManager.GetString("WGShun", _cultureInfo);
 	internal static string WGCircle => ResourceManager.GetString("WGCircle", _cultureInfo);
 	internal static string WgJDoubleHGJ => ResourceManager.GetString("WgJDoubleHGJ", _cultureInfo);
