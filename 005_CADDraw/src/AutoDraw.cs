@@ -43,6 +43,8 @@ namespace CADDraw
         public static string LayerName_GaiJin = "AI_盖筋";
         public static string LayerName_FenBuJin = "AI_分布筋";
         public static string LayerName_WenDuJin = "AI_温度筋";
+        /// <summary>Layer of the raft plate (筏板) that FaBan_Line makes sure of, named as the others (AI_ + what it holds), no colour of its own.</summary>
+        public static (string Name, short ColorIndex) DefaultFaBanLayer() => ("AI_筏板", 0);
         /// <summary>
         /// This name is used both to start every overrule and to register the shape application.
         /// </summary>

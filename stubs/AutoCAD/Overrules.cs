@@ -45,12 +45,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void SetXDataFilter(string appName) => XDataFilter = appName;
     }
 
-    /// <summary>A 3D solid; the stand-in keeps no body (no modelling kernel), only the entity's common data.</summary>
-    public class Solid3d : Entity
-    {
-        internal override string DxfName => "3DSOLID";
-    }
-
     public class GripOverrule : Overrule
     {
         /// <summary>Default: the entity's standard grips (line ends and middle, vertices, centres, insertion points).</summary>

@@ -1086,7 +1086,7 @@ namespace CADDraw.Control {
 					// primary and jianju is the final tie-breaker. The summing loop below stops at
 					// the first unequal neighbour, so equal footings must end up adjacent under
 					// this order.
-					jiChus =jiChus.OrderBy(a => a.jianju).OrderBy(a =>a.cd_sum).OrderBy(a =>a.zj).OrderBy(a =>a.bh_int).ToList();
+					jiChus =jiChus.OrderBy(a => a.Spacing).OrderBy(a =>a.cd_sum).OrderBy(a =>a.MainBarSize).OrderBy(a =>a.MarkNumber).ToList();
 					bool[] isFirst = new bool[jiChus.Count];
 					int ii,jj;
 					for(ii = 0;ii<jiChus.Count;ii++) {
@@ -1097,9 +1097,9 @@ namespace CADDraw.Control {
 								// Footings are grouped only while neighbours stay equal. Numbers
 								// are joined with the two characters backslash and r, not a
 								// carriage return.
-								if(jiChus[ii].isEqual_cth(jiChus[jj])) {
-									if(!jiChus[ii].BH.Contains(jiChus[jj].BH)) {
-										jiChus[ii].BH += @"\r"+jiChus[jj].BH;
+								if(jiChus[ii].IsSameAs(jiChus[jj])) {
+									if(!jiChus[ii].Mark.Contains(jiChus[jj].Mark)) {
+										jiChus[ii].Mark += @"\r"+jiChus[jj].Mark;
 									}
 									count++;
 									isFirst[jj] = true;
@@ -1117,7 +1117,7 @@ namespace CADDraw.Control {
 								jiChus[ii].steels[p].BZ = "承台:" + jiChus[ii].steels[p].BH.Replace("承台梁","") + "\r\n\r\n单根重"+ jiChus[ii].steels[p].JbZj.jj1.ToString();//共用一个编号
 								// All steels of one footing share a number. Only the first row
 								// shows it.
-								jiChus[ii].steels[p].BH = p == 0 ? jiChus[ii].BH : ""; //只有一行显示编号
+								jiChus[ii].steels[p].BH = p == 0 ? jiChus[ii].Mark : ""; //只有一行显示编号
 								// count is how many identical footings were folded into this one,
 								// including itself.
 								jiChus[ii].steels[p].SameCount = count;
@@ -1663,7 +1663,7 @@ namespace CADDraw.Control {
 								}
 								else {//承台
 									jiChu = new JC_ChengTai(_fyRF,xarr);
-									blr = jiChu.mBr;
+									blr = jiChu.BlockRef;
 								}
 								if(blr != null) {
 									BlockTable bckTab = BlockTools.WorkingBlockTable(tran);
@@ -1688,7 +1688,7 @@ namespace CADDraw.Control {
 													sbfg.UpdateBlock(tran);
 												}
 												else {
-													jiChu.UpdateBlock(tran);
+													jiChu.WriteXData(tran);
 												}
 											}
 										}
@@ -1778,7 +1778,7 @@ namespace CADDraw.Control {
 								}
 								else {//承台
 									jiChu = new JC_ChengTai(_fyRF,xarr);
-									blr = jiChu.mBr;
+									blr = jiChu.BlockRef;
 								}
 								if(blr != null) {
 									BlockTable bckTab = BlockTools.WorkingBlockTable(_Trans3);
@@ -1807,7 +1807,7 @@ namespace CADDraw.Control {
 														sbfg.UpdateBlock(_Trans3);
 													}
 													else {
-														jiChu.UpdateBlock(_Trans3);
+														jiChu.WriteXData(_Trans3);
 													}
 													_Trans3.Commit();
 													break;
@@ -1956,7 +1956,7 @@ namespace CADDraw.Control {
                             }
                             else if (_xdnu == 6)
                             {
-                                new JC_ChengTai(acBlkRef, res.AsArray()).ModifyZG(ZG);
+                                new JC_ChengTai(acBlkRef, res.AsArray()).UpdateSpecification(ZG);
                             }
                         }
                         else if (_xdnu == 15 || _xdnu == 16)

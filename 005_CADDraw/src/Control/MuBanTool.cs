@@ -159,7 +159,7 @@ namespace CADDraw.Control
 
                     // Takes the leading digits of the section text as the width offset that
                     // CreateRegionPolyline uses to turn a two-point pick into a rectangle.
-                    int num = int.Parse(Regex.Match(check[1], @"^\d+").Groups["num"].Value);
+                    int num = int.Parse(Regex.Match(check[1], @"^(?<num>\d+)").Groups["num"].Value);
                     //画连续pline
                     int i = 1;
                     // The loop keeps drawing beams until the user ends point input, which makes
@@ -190,7 +190,7 @@ namespace CADDraw.Control
                     Tools.BoBao(info);
                     PromptSelectionOptions opts = new PromptSelectionOptions();
                     opts.MessageForAdding = info;
-                    PromptSelectionResult dimResult = Tools.WorkingEditor.GetSelection(opts, Tools.SelFilter("*Text"));
+                    PromptSelectionResult dimResult = Tools.WorkingEditor.GetSelection(opts, Tools.SelFilter("*Text,LWPOLYLINE"));
                     if (dimResult.Status != PromptStatus.OK) return;
                     // More than three objects are needed, which means two edge lines plus at least
                     // two elevation texts.
@@ -235,7 +235,7 @@ namespace CADDraw.Control
                             Point3d ep2 = new Point3d(plines[1].EndPoint.X, plines[1].EndPoint.Y, values[values.Count - 1]);
                             loftPrifiles_width[1] = new LoftProfile(new Line(sp2, ep2));
                             //创建面
-                            var surface = Surface.CreateLoftedSurface
+                            var surface = Autodesk.AutoCAD.DatabaseServices.Surface.CreateLoftedSurface
                                 (loftPrifiles_width, loftPrifiles_contour, null, new LoftOptions());
                             // The surface is thickened by the slab thickness PDBH. The area is
                             // converted from square millimetres to square metres, so 12,340,000

@@ -274,7 +274,7 @@ namespace CADDraw.Control
                         {
                             // The last OrderBy, on State, is the primary key. CompareLength and
                             // then ChengTContopoIjs only break ties.
-                            var lstsort = jiachengs.OrderBy(c => c.ChengTContopoIjs).OrderBy(c => c.CompareLength).OrderBy(c => c.State).ToList();
+                            var lstsort = jiachengs.OrderBy(c => c.Position).OrderBy(c => c.CompareLength).OrderBy(c => c.State).ToList();
                             string[] bzarr = Tools.SplitBianHao(ExBH);
                             int bzbh = Convert.ToInt32(bzarr[1]);
                             bool[] bzbool = new bool[lstsort.Count];
@@ -284,17 +284,17 @@ namespace CADDraw.Control
                             {
                                 if (!bzbool[i])
                                 {
-                                    lstsort[i].BH = bzarr[0] + bzbh + bzarr[3];
-                                    lstsort[i].GetYichangZJC(acTrans, BanColor);
+                                    lstsort[i].Mark = bzarr[0] + bzbh + bzarr[3];
+                                    lstsort[i].Recolor(acTrans, BanColor);
                                     bzbool[i] = true;
                                     for (int j = i + 1; j < lstsort.Count; j++)
                                     {
-                                        if (!lstsort[i].GarvoriaType(lstsort[j]))
+                                        if (!lstsort[i].IsSameAs(lstsort[j]))
                                         {
                                             break;
                                         }
-                                        lstsort[j].BH = bzarr[0] + bzbh + bzarr[3];
-                                        lstsort[j].GetYichangZJC(acTrans, BanColor);
+                                        lstsort[j].Mark = bzarr[0] + bzbh + bzarr[3];
+                                        lstsort[j].Recolor(acTrans, BanColor);
                                         bzbool[j] = true;
                                     }
                                     // The counter is raised after every group, so it already holds
@@ -402,8 +402,8 @@ namespace CADDraw.Control
                         }
                         for (int i = 0; i < jiachengs.Count; i++)
                         {
-                            jiachengs[i].BH = fenwenban;
-                            jiachengs[i].GetYichangZJC(acTrans, BanColor);
+                            jiachengs[i].Mark = fenwenban;
+                            jiachengs[i].Recolor(acTrans, BanColor);
                         }
                         for (int i = 0; i < gujias.Count; i++)
                         {
@@ -526,11 +526,11 @@ namespace CADDraw.Control
                         //优化加撑
                         if (jiachengs.Count > 0)
                         {
-                            var lsts = znum ? jiachengs.OrderBy(c => c.ChengTContopoIjs.X).OrderBy(c => c.ChengTContopoIjs.Y).ToList() : jiachengs;
+                            var lsts = znum ? jiachengs.OrderBy(c => c.Position.X).OrderBy(c => c.Position.Y).ToList() : jiachengs;
                             foreach (var item in lsts)
                             {
-                                item.BH = ss1[0] + (no) + ss1[3];
-                                item.GetYichangZJC(acTrans, BanColor);
+                                item.Mark = ss1[0] + (no) + ss1[3];
+                                item.Recolor(acTrans, BanColor);
                                 no++;
                             }
                         }

@@ -190,8 +190,8 @@ public partial class ToolCenter : UserControl
 
                     for (var i = 0; i < lstJC_ChengTai.Count; i++)
                     {
-                        lstJC_ChengTai[i].BH = index == 1 ? fixString + lstJC_ChengTai[i].BH : (index == 2 ? lstJC_ChengTai[i].BH + fixString : lstJC_ChengTai[i].BH.Replace(fixString, ""));
-                        lstJC_ChengTai[i].Getbh(tr, number);
+                        lstJC_ChengTai[i].Mark = index == 1 ? fixString + lstJC_ChengTai[i].Mark : (index == 2 ? lstJC_ChengTai[i].Mark + fixString : lstJC_ChengTai[i].Mark.Replace(fixString, ""));
+                        lstJC_ChengTai[i].Recolor(tr, number);
                     }
 
                     for (int i = 0; i < lstLine.Count; i++)
@@ -263,7 +263,7 @@ public partial class ToolCenter : UserControl
                             else if (te == (short)BlockNames.柱编号)
                             {
                                 JC_ChengTai cT = new JC_ChengTai(br, xdatas.AsArray());
-                                bref = cT.mBr;
+                                bref = cT.BlockRef;
                             }
 
                             if (bref != null)
@@ -337,8 +337,8 @@ public partial class ToolCenter : UserControl
                                         item.TransformBy(Matrix3d.Displacement(vect));
 
                                     JC_ChengTai cT = new JC_ChengTai(ents_new, originPoint.Add(vect), tempText);
-                                    cT.just_circle();
-                                    cT.Setbrpoint();
+                                    cT.InsertCTBlock();
+                                    cT.InsertBlock();
                                 }
                                 blockbtr.Dispose();
                                 bref.Dispose();

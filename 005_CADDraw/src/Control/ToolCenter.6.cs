@@ -330,7 +330,7 @@ namespace CADDraw.Control
                         else
                         {
                             chengtai = new JC_ChengTai(jybr, rbuff.AsArray());
-                            br = chengtai.mBr;
+                            br = chengtai.BlockRef;
                         }
                         if (br != null)
                         {
@@ -356,7 +356,7 @@ namespace CADDraw.Control
                                         }
                                         else if (type == EbBaoLuo.JCCT)
                                         {
-                                            chengtai.setLineXData(trans);
+                                            chengtai.WriteXData(trans);
                                         }
                                         // Only the first line that accepts the extension is
                                         // changed and committed.

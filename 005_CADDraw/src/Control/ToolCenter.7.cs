@@ -153,7 +153,7 @@ namespace CADDraw.Control
                             else
                             {
                                 jc_ct = new JC_ChengTai(blockReference, buffer.AsArray());
-                                hjBlkRef = jc_ct.BodyBlockRef;
+                                hjBlkRef = jc_ct.BlockRef;
                             }
 
                             if (hjBlkRef != null)
@@ -222,7 +222,7 @@ namespace CADDraw.Control
                                         }
                                         else if (typeCode == 6)
                                         {
-                                            jc_ct.UpdateJoints(trans);
+                                            jc_ct.WriteXData(trans);
                                         }
 
                                         // In single-pick mode, processing stops at the first line

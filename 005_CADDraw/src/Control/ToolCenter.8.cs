@@ -108,7 +108,7 @@ namespace CADDraw.Control
                                 else
                                 {
                                     jc_ChengTai = new JC_ChengTai(blockReference, xdataForApplication.AsArray());
-                                    blockReference2 = jc_ChengTai.mBr;
+                                    blockReference2 = jc_ChengTai.BlockRef;
                                 }
                                 bool flag6 = blockReference2 != null;
                                 if (flag6)
@@ -228,7 +228,7 @@ namespace CADDraw.Control
                                             }
                                             else
                                             {
-                                                jc_ChengTai.UpdateBlock(transaction);
+                                                jc_ChengTai.WriteXData(transaction);
                                             }
                                             transaction.Commit();
                                             // Stops at the first matching bar, so a single pick
@@ -517,7 +517,7 @@ namespace CADDraw.Control
                                 else
                                 {
                                     jc_ChengTai = new JC_ChengTai(blockReference, xdataForApplication.AsArray());
-                                    blockReference2 = jc_ChengTai.mBr;
+                                    blockReference2 = jc_ChengTai.BlockRef;
                                 }
                                 bool flag8 = blockReference2 != null;
                                 if (flag8)
@@ -552,7 +552,7 @@ namespace CADDraw.Control
                                                 }
                                                 else
                                                 {
-                                                    jc_ChengTai.UpdateBlock(transaction);
+                                                    jc_ChengTai.WriteXData(transaction);
                                                 }
                                                 transaction.Commit();
                                                 break;

@@ -25,6 +25,48 @@ namespace CADDraw.MoBan
             data = xData;
         }
 
+        /// <summary>
+        /// Extrudes a copy of the closed outline from the elevation up (down when downward) through the height
+        /// into the solid CreatSolid, of the colour; null when the outline makes no solid (open, too few points).
+        /// </summary>
+        public Solid3d CreateExtrudedSolid(Polyline outline, double elevation, double height, int colorIndex, bool downward)
+        {
+            var profile = (Polyline)outline.Clone();
+            profile.Elevation = elevation;
+            var solid = new Solid3d();
+            try
+            {
+                solid.CreateExtrudedSolid(profile, new Vector3d(0, 0, downward ? -height : height), new SweepOptions());
+            }
+            catch (Autodesk.AutoCAD.Runtime.Exception)
+            {
+                return null;
+            }
+            solid.ColorIndex = colorIndex;
+            return CreatSolid = solid;
+        }
+
+        /// <summary>Makes the solid CreatSolid and writes its XData in the layout above, the label offset zero.</summary>
+        public void SetXData(Solid3d solid, int kind, string name, int n1, int n2, int n3, Vector3d normal, string text, int color)
+        {
+            CreatSolid = solid;
+            data = new[]
+            {
+                new TypedValue((int)DxfCode.ExtendedDataRegAppName, AutoDraw.AppName),
+                new TypedValue((int)DxfCode.ExtendedDataInteger16, (short)CommandEnum.三维管廊),
+                new TypedValue((int)DxfCode.ExtendedDataInteger16, (short)kind),
+                new TypedValue((int)DxfCode.ExtendedDataAsciiString, name ?? ""),
+                new TypedValue((int)DxfCode.ExtendedDataInteger32, n1),
+                new TypedValue((int)DxfCode.ExtendedDataInteger32, n2),
+                new TypedValue((int)DxfCode.ExtendedDataInteger32, n3),
+                new TypedValue((int)DxfCode.ExtendedDataXCoordinate, Point3d.Origin + normal),
+                new TypedValue((int)DxfCode.ExtendedDataAsciiString, text ?? ""),
+                new TypedValue((int)DxfCode.ExtendedDataInteger16, (short)color),
+                new TypedValue((int)DxfCode.ExtendedDataXCoordinate, Point3d.Origin),
+            };
+            solid.XData = new ResultBuffer(data);
+        }
+
         public Vector3d TextVec => data != null && data.Length > 10 ? ((Point3d)data[10].Value).GetAsVector() : new Vector3d();
 
         public Point3d TextPoint => Tools.Centre(CreatSolid.GeometricExtents) + TextVec;

@@ -10,13 +10,14 @@ using System.Linq;
 using Autodesk.AutoCAD.GraphicsInterface;
 using CADDraw.Forms;
 using System.Text.RegularExpressions;
+using PlateAttributes = CADDraw.Attributes.EFaBan;
 
 namespace CADDraw.Shape
 {
     /// <summary>
     /// 承台
     /// </summary>
-    public class ChengTai
+    public class JC_ChengTai
     {
         public ObjectId BlockRecordId;
         public List<Entity> Ents;
@@ -47,7 +48,7 @@ namespace CADDraw.Shape
         /// <summary>
         /// 新建一个空的承台
         /// </summary>
-        public ChengTai()
+        public JC_ChengTai()
         {
             this.Ents = new List<Entity>();
             // A new empty cap takes the specification currently selected in the menu.
@@ -58,12 +59,12 @@ namespace CADDraw.Shape
         /// </summary>
         /// <param name="tr"></param>
         /// <param name="blo"></param>
-        public ChengTai(Transaction tr, BlockReference blo)
+        public JC_ChengTai(Transaction tr, BlockReference blo)
         {
             this.Ents = new List<Entity>();
             BlockRef = blo;
             var btrs = BlockTools.WorkingBlockTable(tr);
-            foreach (var id in (tr.GetObject(btrs[blo.Name], OpenMode.ForWrite) as BlockTableRecord))
+            foreach (ObjectId id in (tr.GetObject(btrs[blo.Name], OpenMode.ForWrite) as BlockTableRecord))
             {
                 var ent = tr.GetObject(id, OpenMode.ForRead) as Entity;
                 if (ent is DBText)
@@ -84,8 +85,8 @@ namespace CADDraw.Shape
                     // Diameter and spacing come from the first Line in the block only.
                     if (MainBarSize == 0)
                     {
-                        MainBarSize = (int)sa.JbZj.Size;
-                        Spacing = sa.JbZj.Repeats;
+                        MainBarSize = sa.JbZj.zj1;
+                        Spacing = sa.JbZj.jj1;
                     }
                 }
 
@@ -96,7 +97,7 @@ namespace CADDraw.Shape
         /// </summary>
         /// <param name="blo">插入图纸的块</param>
         /// <param name="xData">块的扩展数据</param>
-        public ChengTai(BlockReference blo, TypedValue[] xData)
+        public JC_ChengTai(BlockReference blo, TypedValue[] xData)
         {
             // This constructor reads only the label text; steels stays empty and no totals are
             // set.
@@ -105,7 +106,7 @@ namespace CADDraw.Shape
             using (Transaction tr = Tools.WorkingTransaction())
             {
                 var btrs = BlockTools.WorkingBlockTable(tr);
-                foreach (var id in (tr.GetObject(btrs[BlockRef.Name], OpenMode.ForWrite) as BlockTableRecord))
+                foreach (ObjectId id in (tr.GetObject(btrs[BlockRef.Name], OpenMode.ForWrite) as BlockTableRecord))
                 {
                     var ent = tr.GetObject(id, OpenMode.ForRead) as Entity;
                     if (ent is DBText)
@@ -131,7 +132,7 @@ namespace CADDraw.Shape
         /// </summary>
         /// <param name="e"></param>
         /// <param name="pt"></param>
-        public ChengTai(List<Entity> e, Point3d pt,string bh)
+        public JC_ChengTai(List<Entity> e, Point3d pt,string bh)
         {
             this.Ents = new List<Entity>();
             this.Position = pt;
@@ -145,7 +146,7 @@ namespace CADDraw.Shape
         /// </summary>
         /// <param name="a"></param>
         /// <returns>如果长度、数量、款式、方向、搭接一样，就是重复</returns>
-        internal bool IsSameAs(ChengTai a)
+        internal bool IsSameAs(JC_ChengTai a)
         {
             // Total lengths within 10 count as equal. The bars are then compared pairwise by
             // index, so the same bars stored in a different order do not match.
@@ -161,16 +162,16 @@ namespace CADDraw.Shape
                     return false;
                 }
                 //如果长度、数量、款式不一样,返回false
-                if (steels[i].JbZj != s2.JbZj || steels[i].SL != s2.SL)
+                if (!steels[i].JbZj.Equal(s2.JbZj) || steels[i].SL != s2.SL)
                 {
                     return false;
                 }
                 // A bar drawn in the opposite direction still matches when its two end values are
                 // swapped.
-                if (!(steels[i].ZD == s2.ZD && steels[i].YD == s2.YD))
+                if (!(steels[i].Zwz == s2.Zwz && steels[i].Ywz == s2.Ywz))
                 {
                     //判断方向是否正确
-                    if (!(steels[i].ZD == s2.YD && steels[i].YD == s2.ZD))
+                    if (!(steels[i].Zwz == s2.Ywz && steels[i].Ywz == s2.Zwz))
                     {
                         return false;
                     }
@@ -256,7 +257,7 @@ namespace CADDraw.Shape
         internal void Recolor(Transaction tr,int v)
         {
             var btrs = BlockTools.WorkingBlockTable(tr);
-            foreach (var id in (tr.GetObject(btrs[BlockRef.Name], OpenMode.ForWrite) as BlockTableRecord))
+            foreach (ObjectId id in (tr.GetObject(btrs[BlockRef.Name], OpenMode.ForWrite) as BlockTableRecord))
             {
                 var ent = tr.GetObject(id, OpenMode.ForWrite) as Entity;
                 if (ent is DBText)
@@ -293,7 +294,7 @@ namespace CADDraw.Shape
                     {
                         // Rotates each bar about its midpoint by minus its angle so it lies along
                         // the X axis. It is then rebuilt from the rotated line.
-                        var lin = steels[i].GetLine();
+                        var lin = steels[i].GetLine(true, true);
 
                         var angle = Extend.ToVector2d(lin.Delta).Angle;
 
@@ -337,7 +338,7 @@ namespace CADDraw.Shape
                         var sgs1 = new List<SteelShape>();
                         foreach (var item in sgss1)
                         {
-                            if (item.IsSameSteel(s))
+                            if (item.SameAttributes(s))
                             {
                                 s.SL += item.SL;
                             }
@@ -375,7 +376,7 @@ namespace CADDraw.Shape
                         var sgs2 = new List<SteelShape>();
                         foreach (var item in sgss2)
                         {
-                            if (item.IsSameSteel(s))
+                            if (item.SameAttributes(s))
                             {
                                 s.SL += item.SL;
                             }
@@ -411,7 +412,7 @@ namespace CADDraw.Shape
                         // moved down 650 per row. The counter starts at 1, so the first bar sits
                         // 650 below the label; with counter 3 the offset is 1950.
                         matrix = Matrix3d.Displacement((pt.Value - item.Spt) + (-Vector3d.YAxis * 650.0 * counter));
-                        var l = item.GetLine();
+                        var l = item.GetLine(true, true);
                         // Bars shorter than 10 are skipped before the counter advances, so they
                         // leave no empty row in the detail.
                         if (l.Length < 10) continue;
@@ -423,7 +424,7 @@ namespace CADDraw.Shape
                     {
                         item.BH = "上部纵筋" + (sgss2.IndexOf(item) + 1).ToString() + "Φ25";
                         matrix = Matrix3d.Displacement((pt.Value - item.Spt) + (-Vector3d.YAxis * 650.0 * counter));
-                        var l = item.GetLine();
+                        var l = item.GetLine(true, true);
                         if (l.Length < 10) continue;
                         l.TransformBy(matrix);
                         _ents.Add(l);
@@ -432,7 +433,7 @@ namespace CADDraw.Shape
 
                     // The new cap takes the picked point as its position, so the label's point
                     // becomes the block origin.
-                    var ct = new ChengTai(_ents, pt.Value, dbtexts.TextString);
+                    var ct = new JC_ChengTai(_ents, pt.Value, dbtexts.TextString);
                     ct.InsertCTBlock();
 
                     //插入块
@@ -495,7 +496,7 @@ namespace CADDraw.Shape
             using (Transaction tr = Tools.WorkingTransaction())
             {
                 var btrs = BlockTools.WorkingBlockTable(tr);
-                foreach (var id in (tr.GetObject(btrs[BlockRef.Name], OpenMode.ForWrite) as BlockTableRecord))
+                foreach (ObjectId id in (tr.GetObject(btrs[BlockRef.Name], OpenMode.ForWrite) as BlockTableRecord))
                 {
                     var ent = tr.GetObject(id, OpenMode.ForWrite) as Entity;
                     if (ent is Line)
@@ -503,8 +504,8 @@ namespace CADDraw.Shape
                         var l = ent as Line;
                         var xData = l.GetXDataForApplication(AutoDraw.AppName);
                         var steel = new SteelShape(l, xData.AsArray());
-                        steel.UpdateSpecification(zg);
-                        steel.GetLine();
+                        steel.ZG = zg;
+                        steel.GetLine(true);
                     }
                     else if (ent is DBText)
                     {
@@ -530,7 +531,7 @@ namespace CADDraw.Shape
         internal void ApplyBendToSteels(int zj, PartSpec jJ, Transaction tr)
         {
             var btrs = BlockTools.WorkingBlockTable(tr);
-            foreach (var id in (tr.GetObject(btrs[BlockRef.Name], OpenMode.ForWrite) as BlockTableRecord))
+            foreach (ObjectId id in (tr.GetObject(btrs[BlockRef.Name], OpenMode.ForWrite) as BlockTableRecord))
             {
                 var ent = tr.GetObject(id, OpenMode.ForWrite) as Entity;
                 if (ent is Line)

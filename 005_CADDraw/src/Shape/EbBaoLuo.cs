@@ -16,5 +16,7 @@ namespace CADDraw.Shape
         public const short JCCT = 6;
         /// <summary>Polyline bar (PolyLineShape).</summary>
         public const short FKrLineE = 17;
+        /// <summary>Raft plate (PlateShape), kept in memory only; 8 is the lowest code no writer or reader uses.</summary>
+        public const short Fa_Ban = 8;
     }
 }

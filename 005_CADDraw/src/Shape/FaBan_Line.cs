@@ -31,8 +31,7 @@ namespace CADDraw.Shape
         public FaBan_Line()
         {
             //检查图层
-            var db = AcadHelper.Database;
-            var id = db.CheckOrAddLayer(AutoDraw.DefaultFaBanLayer().Name, AutoDraw.DefaultFaBanLayer().ColorIndex);
+            var id = LayerTools.CreateLayer(AutoDraw.DefaultFaBanLayer().Name, AutoDraw.DefaultFaBanLayer().ColorIndex);
         }
 
         /// <summary>
@@ -43,8 +42,7 @@ namespace CADDraw.Shape
         public FaBan_Line(Line l)
         {
             //检查图层
-            var db = AcadHelper.Database;
-            var id = db.CheckOrAddLayer(AutoDraw.DefaultFaBanLayer().Name, AutoDraw.DefaultFaBanLayer().ColorIndex);
+            var id = LayerTools.CreateLayer(AutoDraw.DefaultFaBanLayer().Name, AutoDraw.DefaultFaBanLayer().ColorIndex);
 
             this.StartPoint = l.StartPoint;
             this.EndPoint = l.EndPoint;

@@ -7,6 +7,7 @@ using CADDraw.Bases;
 using CADDraw.Attributes;
 using CADDraw.Tool;
 using Strings;
+using PlateAttributes = CADDraw.Attributes.EFaBan;
 
 namespace CADDraw.Shape
 {
@@ -68,7 +69,7 @@ namespace CADDraw.Shape
 			this.axisX = Vector2d.XAxis;
 			this.axisY = Vector2d.YAxis;
 			this.outline = new Point2dCollection();
-			this.ShapeType = ShapeType.Fa_Ban;
+			this.ShapeType = EbBaoLuo.Fa_Ban;
 			for (int i = 0; i < pts.Count; i++)
 			{
 				this.outline.Add(pts[i].ToPoint2d());
@@ -158,7 +159,7 @@ namespace CADDraw.Shape
 			this.axisX = Vector2d.XAxis;
 			this.axisY = Vector2d.YAxis;
 			this.outline = new Point2dCollection();
-			this.ShapeType = ShapeType.Fa_Ban;
+			this.ShapeType = EbBaoLuo.Fa_Ban;
 			Polyline polyline = new Polyline();
 			for (int i = 0; i < p.NumberOfVertices; i++)
 			{
@@ -277,7 +278,7 @@ namespace CADDraw.Shape
 			this.axisX = Vector2d.XAxis;
 			this.axisY = Vector2d.YAxis;
 			this.outline = new Point2dCollection();
-			this.ShapeType = ShapeType.Fa_Ban;
+			this.ShapeType = EbBaoLuo.Fa_Ban;
 			this.boundary = p;
 			this.axisX = Vector2d.XAxis;
 			this.axisY = Vector2d.YAxis;

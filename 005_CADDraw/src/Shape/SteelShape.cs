@@ -362,6 +362,18 @@ namespace CADDraw.Shape
         public bool SameAttributes(SteelShape o) =>
             JbZj.Equal(o.JbZj) && Zwz == o.Zwz && Ywz == o.Ywz && LDbJT == o.LDbJT && RDbJT == o.RDbJT && Math.Abs(Length - o.Length) <= 9;
 
+        /// <summary>
+        /// Gives the bar the grade and diameter (级别直径) the spec holds at index i (PartSpec's
+        /// indexer: even the first diameter, odd the second) and saves it on its line.
+        /// </summary>
+        public void ApplyBend(int i, CADDraw.Bases.PartSpec spec)
+        {
+            var gd = spec[i];
+            JbZj.jb = gd.Head.ToString();
+            JbZj.zj1 = (int)gd.Diameter.Value;
+            GetLine(true);
+        }
+
         /// <summary>Whether a pick hits the bar: within 50 of its line.</summary>
         public override bool IsSelSteel(Point3d p)
         {

@@ -10,6 +10,14 @@ namespace CADDraw.Tool
     {
         public static Point2d ToPoint2d(Point3d p) => new Point2d(p.X, p.Y);
 
+        /// <summary>A copy of the polyline (not in the drawing), closed when closed is 1, else open.</summary>
+        public static Polyline GetPolyline(Polyline pl, int closed)
+        {
+            var copy = (Polyline)pl.Clone();
+            copy.Closed = closed == 1;
+            return copy;
+        }
+
         /// <summary>
         /// Splits a bar number of the 编号 setting ("1+#为自动递增,无+号不递增", "1+?#"): [0] the text
         /// before the number, [1] the number ("" when none), [2] the increment mark ("+", "+?", "-"
