@@ -1,12 +1,15 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Grand;
 
 namespace EvroZo
 {
     /// <summary>
     /// One row of the bar schedule (料表): number, grade and size, count, the lengths of the bar's segments, its ends and
-    /// joints. The entities fill rows in GetLiaoBiao; WriteList, WriteArrayList and WriteJianTuList put them in the book.
+    /// joints. The bars fill rows in GetLiaoBiao, the members give their sheets (WriteSheet); WriteList, WriteArrayList and
+    /// WriteJianTuList put them in the book.
     /// </summary>
     public class JianTu
     {
@@ -120,25 +123,33 @@ namespace EvroZo
         }
 
         /// <summary>
-        /// Adds rows given as the book's cells (a BookOutputF list): a one-cell row is a group name; a bar row holds number, size,
-        /// shape, segments, count, members, total and remark.
+        /// Adds the rows of a member's sheet (WriteSheet). A row is a string[] of cells, or an ArrayList of the cells, the
+        /// bar's shape points (int[], x and y by turns) and its segment lengths (string[]). Cells: 0 the member's name (a
+        /// new group when set), 1 shape, 2 length, 3 grade and size, 4 count (a second number in it, as in "12@2" or
+        /// "9×3", is the number of members), 5 remark. A one-cell row is a group name.
         /// </summary>
         public static void WriteArrayList(List<object> rows)
         {
             foreach (object o in rows)
             {
-                string[] c = o as string[];
+                ArrayList a = o as ArrayList;
+                string[] c = (a != null && a.Count > 0 ? a[0] : o) as string[];
                 if (c == null || c.Length == 0) continue;
                 if (c.Length == 1) { Book.Name = c[0]; continue; }
-                if (c.Length < 8) continue;
+                if (c.Length < 6) continue;
+                if (c[0] != "") Book.Name = c[0];
                 Book.Start();
-                Book.AddBH(c[0]);
-                Book.JBZJ = c[1];
-                Book.TypeString = c[2];
-                if (c[3] != "") Book.AddText(c[3]);
+                Book.TypeString = c[1];
+                if (c[2] != "") Book.AddText(c[2]);
+                int[] pts = a != null && a.Count > 1 ? a[1] as int[] : null;
+                for (int i = 0; pts != null && i + 1 < pts.Length; i += 2) Book.AddPoint(pts[i], pts[i + 1]);
+                string[] lens = a != null && a.Count > 2 ? a[2] as string[] : null;
+                if (lens != null) foreach (string l in lens) Book.AddText(l);
+                Book.JBZJ = c[3];
                 Book.SL = (int)Text.Val(c[4]);
-                Book.JSL = Math.Max(1, (int)Text.Val(c[5]));
-                Book.BeiZhu = c[7];
+                Match m = Regex.Match(c[4], @"\d+\D+(\d+)");
+                Book.JSL = m.Success ? int.Parse(m.Groups[1].Value) : 1;
+                Book.BeiZhu = c[5];
                 Book.End();
             }
         }

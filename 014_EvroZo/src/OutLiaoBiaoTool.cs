@@ -19,12 +19,12 @@ namespace EvroZo
                 {
                     return true;
                 }
-                // Checked before GetLiaoBiao, in the same order as DrawJs, so a type that has both
+                // Checked before WriteSheet, in the same order as DrawJs, so a type that has both
                 // is only sent to its group report.
                 var a = FindAction(e);
                 if (a != null) return true;
                 var t1 = e.GetType();
-                var m = t1.GetMethod("GetLiaoBiao");
+                var m = t1.GetMethod("WriteSheet");
                 if (m != null && m.ReturnType == typeof(List<object>))
                 {
                     return true;
@@ -57,7 +57,7 @@ namespace EvroZo
             foreach (var r in rs)
             {
                 // Reset for every element. Only elements written through the schedule list or a
-                // GetLiaoBiao method get an undo record and turn white. Wall items and grouped
+                // WriteSheet method get an undo record and turn white. Wall items and grouped
                 // custom types stay unrecorded and keep their colour.
                 un = true;
                 if (r is SteelLine)
@@ -94,7 +94,7 @@ namespace EvroZo
                     }else
                     {
                         var t = r.GetType();
-                        var m = t.GetMethod("GetLiaoBiao");
+                        var m = t.GetMethod("WriteSheet");
                         if (m != null && m.ReturnType == typeof(List<object>))
                         {
                             var os = m.Invoke(r, null);
@@ -140,9 +140,9 @@ namespace EvroZo
 
         public static MethodInfo FindAction(object e)
         {
-            // Matches only a public static void luBiaoJieShuo(Editor, BookOutput, List<object>).
+            // Matches only a public static void OutBook(Editor, BookOutput, List<object>).
             // Because it is static, it is invoked with a null target.
-            var m = e.GetType().GetMethod("luBiaoJieShuo", BindingFlags.Public | BindingFlags.Static, null, new Type[]{ typeof(Editor), typeof(Grand.BookOutput), typeof(List<object>)},null);
+            var m = e.GetType().GetMethod("OutBook", BindingFlags.Public | BindingFlags.Static, null, new Type[]{ typeof(Editor), typeof(Grand.BookOutput), typeof(List<object>)},null);
             if (m != null && m.ReturnType == typeof(void)) return m;
             return null;
         }

@@ -354,7 +354,7 @@ namespace EvroZo
             else
             {
                 var a = new ToolStripMenuItem("无");
-                if (s == "箍筋直径")
+                if (s == "ZJ")
                 {
 
                     a.Text = "修改箍筋直径数量";
@@ -381,12 +381,12 @@ namespace EvroZo
         private bool 修改编号_JZ(Entity[] a, Editor b)
         {
             PropertyInfo p;
-            // NextBH runs once for each entity that has a 钢筋编号 property, so each gets its own
+            // NextBH runs once for each entity that has a NumString property, so each gets its own
             // consecutive mark.
             foreach (var item in a)
             {
 
-                p = item.GetType().GetProperty("钢筋编号");
+                p = item.GetType().GetProperty("NumString");
                 if (p != null)
                 {
                     b.AddRecord(new RevokeModify(item));
@@ -411,7 +411,7 @@ namespace EvroZo
             foreach (var item in a)
             {
 
-                p = item.GetType().GetProperty("编号");
+                p = item.GetType().GetProperty("NumString");
                 if (p != null)
                 {
                     b.AddRecord(new RevokeModify(item));
@@ -431,7 +431,7 @@ namespace EvroZo
 
             void fz(Entity e, string n)
             {
-                PropertyInfo p = e.GetType().GetProperty("编号");
+                PropertyInfo p = e.GetType().GetProperty("NumString");
                 if (p != null)
                 {
                     b.AddRecord(new RevokeModify(e));
