@@ -51,6 +51,11 @@ namespace Snow
         /// </summary>
         internal void duJWjOnSQT(ToolBase t)
         {
+            lock (gate) SetTool(t);
+        }
+
+        void SetTool(ToolBase t)
+        {
             ToolBase old = tool;
             tool = new IdleTool { Doc = this };
             old.LoseFocus();
@@ -155,10 +160,17 @@ namespace Snow
 
         void EndRecordAll() { while (recordDepth > 0) EndRecord(); }
 
+        /// <summary>
+        /// Without a window a command's edits run at once on its own thread; this gate keeps them from
+        /// interleaving with a tool change under way on another thread (whose prompt release wakes the command).
+        /// </summary>
+        readonly object gate = new object();
+
         /// <summary>Runs d on the canvas's thread and waits for it (at once when already there or without a window).</summary>
         internal object Run(Delegate d, params object[] args)
         {
-            return InvokeRequired ? Invoke(d, args) : d.DynamicInvoke(args);
+            if (InvokeRequired) return Invoke(d, args);
+            lock (gate) return d.DynamicInvoke(args);
         }
 
         #endregion
