@@ -134,10 +134,20 @@ namespace Grand
                 return;
             }
 
+            /// <summary>
+            /// The key as an element path: each '/'-separated part made a valid XML name, so a key
+            /// that is none (a hidden-string token such as "#39656") is stored too; plain names stay as they are.
+            /// </summary>
+            static string ElementPath(string key)
+            {
+                return string.Join("/", Array.ConvertAll(key.Split('/'), XmlConvert.EncodeLocalName));
+            }
+
             XmlNode SelectNode(string key)
             {
-                // The key is passed as an XPath expression relative to the root, so only plain
-                // slash-separated element names match the nodes this method creates.
+                key = ElementPath(key);
+                // The encoded key is an XPath expression relative to the root, slash-separated
+                // element names.
                 XmlNode node = m_Root.SelectSingleNode(key);
                 if (node == null)
                 {
@@ -235,7 +245,7 @@ namespace Grand
                 {
                     throw new ArithmeticException("value list is not initialized");
                 }
-                XmlNode node = m_Root.SelectSingleNode(key);
+                XmlNode node = m_Root.SelectSingleNode(ElementPath(key));
                 if (node == null)
                 {
                     return defaultValue;
@@ -249,7 +259,7 @@ namespace Grand
                 {
                     throw new ArithmeticException("value list is not initialized");
                 }
-                XmlNode node = m_Root.SelectSingleNode(key);
+                XmlNode node = m_Root.SelectSingleNode(ElementPath(key));
                 // A missing node or one with no children returns the given default array as it is.
                 if (node == null || node.ChildNodes.Count == 0)
                 {

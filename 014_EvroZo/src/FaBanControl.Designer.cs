@@ -120,17 +120,17 @@ namespace EvroZo
             // straightEndControl
             // 
             this.straightEndControl.Items.AddRange(new object[] {
-            "IIb",
-            "IIc",
-            "IId",
-            "IIe",
-            "IIf",
-            "IIg",
-            "IIh",
-            "IIj",
-            "IIk",
-            "IIm",
-            "IIn"});
+            "Plate_W",
+            "Plate_D",
+            "Plate_DD",
+            "Plate_NDD",
+            "Plate_45D",
+            "Plate_45DD",
+            "EOP_W",
+            "EOP_D",
+            "EOP_DD",
+            "EOP_NDD",
+            "EOP_45DD"});
             this.straightEndControl.Lenght = "";
             this.straightEndControl.Location = new System.Drawing.Point(56, 17);
             this.straightEndControl.Name = "straightEndControl";
@@ -238,17 +238,17 @@ namespace EvroZo
             // slantEndControl
             // 
             this.slantEndControl.Items.AddRange(new object[] {
-            "IIb",
-            "IIc",
-            "IId",
-            "IIe",
-            "IIf",
-            "IIg",
-            "IIh",
-            "IIj",
-            "IIk",
-            "IIm",
-            "IIn"});
+            "Plate_W",
+            "Plate_D",
+            "Plate_DD",
+            "Plate_NDD",
+            "Plate_45D",
+            "Plate_45DD",
+            "EOP_W",
+            "EOP_D",
+            "EOP_DD",
+            "EOP_NDD",
+            "EOP_45DD"});
             this.slantEndControl.Lenght = "";
             this.slantEndControl.Location = new System.Drawing.Point(59, 20);
             this.slantEndControl.Name = "slantEndControl";
@@ -341,17 +341,17 @@ namespace EvroZo
             // 
             this.finishEndControl.Items.AddRange(new object[] {
             "IIa",
-            "IIb",
-            "IIc",
-            "IId",
-            "IIe",
-            "IIf",
-            "IIg",
-            "IIh",
-            "IIj",
-            "IIk",
-            "IIm",
-            "IIn"});
+            "Plate_W",
+            "Plate_D",
+            "Plate_DD",
+            "Plate_NDD",
+            "Plate_45D",
+            "Plate_45DD",
+            "EOP_W",
+            "EOP_D",
+            "EOP_DD",
+            "EOP_NDD",
+            "EOP_45DD"});
             this.finishEndControl.Lenght = "";
             this.finishEndControl.Location = new System.Drawing.Point(59, 116);
             this.finishEndControl.Name = "finishEndControl";
@@ -363,17 +363,17 @@ namespace EvroZo
             // 
             this.startEndControl.Items.AddRange(new object[] {
             "IIa",
-            "IIb",
-            "IIc",
-            "IId",
-            "IIe",
-            "IIf",
-            "IIg",
-            "IIh",
-            "IIj",
-            "IIk",
-            "IIm",
-            "IIn"});
+            "Plate_W",
+            "Plate_D",
+            "Plate_DD",
+            "Plate_NDD",
+            "Plate_45D",
+            "Plate_45DD",
+            "EOP_W",
+            "EOP_D",
+            "EOP_DD",
+            "EOP_NDD",
+            "EOP_45DD"});
             this.startEndControl.Lenght = "";
             this.startEndControl.Location = new System.Drawing.Point(59, 86);
             this.startEndControl.Name = "startEndControl";

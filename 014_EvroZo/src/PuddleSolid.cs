@@ -199,7 +199,7 @@ namespace EvroZo
             {
                 return;
             }
-            List<Tuple<Int32,Int32>> Z = Solid3d.FaceLink.GetLinks(Solid.Faces);
+            List<Tuple<Int32,Int32>> Z = Solid3d.FaceLink.GetLines(Solid.Faces);
             for(int i=0;i<Z.Count;i++)
             {
                 Tuple<Int32, Int32> line = Z[i];
@@ -337,7 +337,8 @@ namespace EvroZo
 
         public bool Qiege(Bound2d b)
         {
-            if (!Bound.Intersect(b))
+            // The plan overlap of the solid and the window.
+            if (!new Bound2d(Bound.LBPoint.To2d(), Bound.RTPoint.To2d()).Intersect(b))
             {
                 return false;
             }

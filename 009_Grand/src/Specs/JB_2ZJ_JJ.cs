@@ -274,6 +274,8 @@ namespace Grand
         /// <summary>C16@200, 011's default wall bars (the names carry the value).</summary>
         public static readonly JB_2ZJ_JJ C16PX200 = new JB_2ZJ_JJ(3, 16, 200);
         public static readonly JB_2ZJ_JJ C16ZX200 = new JB_2ZJ_JJ(3, 16, 200);
+        /// <summary>B16@200, 014's default pit opening bars (the name carries grade B and diameter 16; spacing as C16PX200).</summary>
+        public static readonly JB_2ZJ_JJ HB16 = new JB_2ZJ_JJ(2, 16, 200);
 
         public static explicit operator JB_2ZJ(JB_2ZJ_JJ v) { return v.JB2ZJ; }
         public static bool operator ==(JB_2ZJ_JJ a, JB_2ZJ_JJ b) { return a.jb1 == b.jb1 && a.zj1 == b.zj1 && a.jb2 == b.jb2 && a.zj2 == b.zj2 && a.JJ == b.JJ; }
