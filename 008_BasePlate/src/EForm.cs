@@ -432,6 +432,7 @@ namespace BasePlate
                 case "formclosing":
                     return Program.data;
                 default: // any other key is a tool's command label: the tool asks for the active drawing's SnowDraw
+                    if (val is Form) goto case "addform"; // a window handed under its own key ("View3D", "构件编辑", ...) is shown
                     return eFormMDI1.GetProperty("snowdraw");
             }
             return null;

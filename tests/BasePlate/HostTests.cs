@@ -64,6 +64,33 @@ namespace BasePlateTests
             Assert.NotEmpty(push.Items);
         }
 
+        /// <summary>A drawing window: the host finds its canvas by the property name.</summary>
+        class Drawing : Form { public Snow.SnowDraw SnowDraw { get; } = new Snow.SnowDraw(); }
+
+        /// <summary>A bare window (its constructor stops at the licence check) with its drawing tabs; returns its Command.</summary>
+        internal static Snow.CommandHandler HostCommand(EControls.EFormMDI mdi)
+        {
+            var form = (EForm)FormatterServices.GetUninitializedObject(typeof(EForm));
+            typeof(EForm).GetField("eFormMDI1", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, mdi);
+            typeof(EForm).GetField("PropertyGrid", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, new PropertyGrid());
+            return (Snow.CommandHandler)Delegate.CreateDelegate(typeof(Snow.CommandHandler), form, "Command");
+        }
+
+        [Fact]
+        public void Command_ShowsAFormHandedUnderAnyKey_WithoutFormAnswersTheCanvas()
+        {
+            using (var mdi = new EControls.EFormMDI())
+            {
+                Snow.CommandHandler command = HostCommand(mdi);
+                var drawing = new Drawing();
+                command("addform", drawing);
+                Assert.Same(drawing.SnowDraw, command("人防模板", null));
+                var view = new Form();
+                command("View3D", view);
+                Assert.Same(view, mdi.CurrentForm);
+            }
+        }
+
         [Fact]
         public void ShippedPluginList_EachListedPathLoadsThatPartsPanels()
         {

@@ -92,7 +92,7 @@ namespace Figures
                     // Each opening gets its own copy, so a later change of specification leaves
                     // openings already placed as they were.
                     temp.Model = (GalriLio.StructModel)segmentModel.Copy();//设置型材面板
-                    editor.Add(new GalriLio.KaiKouGDI(temp));
+                    editor.Add(new GalriLio.BeamFigure(temp));
                     editor.Draw();
                 }
                 else
@@ -172,7 +172,7 @@ namespace Figures
                     // The last vertex follows the cursor and was never picked, so it is dropped
                     // before the polyline is built.
                     GeometryHelpers.RemoveAtIndex( ref jiaoGouJiggle.Vertices, jiaoGouJiggle.Vertices.Length - 1);
-                    editor.Add(new GalriLio.GuJinGDI( jiaoGouJiggle.Vertices.Select(F =>F.Point).ToArray(), (GalriLio.StructModel)polylineModel.Copy()));
+                    editor.Add(new GalriLio.PolylineFigure( jiaoGouJiggle.Vertices.Select(F =>F.Point).ToArray(), (GalriLio.StructModel)polylineModel.Copy()));
                     editor.Draw();
                     return;
                 }
@@ -180,7 +180,7 @@ namespace Figures
                 {
                     if (m == 0)
                     {
-                        editor.Add(new GalriLio.GuJinGDI(jiaoGouJiggle.Vertices.Select(F => F.Point).ToArray(), (GalriLio.StructModel)polylineModel.Copy()));
+                        editor.Add(new GalriLio.PolylineFigure(jiaoGouJiggle.Vertices.Select(F => F.Point).ToArray(), (GalriLio.StructModel)polylineModel.Copy()));
                         editor.Draw();
                         return;
                     }
@@ -271,7 +271,7 @@ namespace Figures
 
             // ToStructModel may return null when the points do not match the model; nothing is
             // added then.
-            GalriLio.LaGouGDI temp = laGouJiggle.ToStructModel((GalriLio.StructModel)arcModel.Copy());//匹配型材
+            GalriLio.StructuredLineFigure temp = laGouJiggle.ToStructModel((GalriLio.StructModel)arcModel.Copy());//匹配型材
             if (temp == null)
                 return;
 
@@ -375,14 +375,14 @@ namespace Figures
 
             while ( true)
             {
-                Forming.EntityResult entityResult = editor.SelectEntity( Resources.StringTable.GetString(2092), F => F is GuJinGDI);
+                Forming.EntityResult entityResult = editor.SelectEntity( Resources.StringTable.GetString(2092), F => F is PolylineFigure);
 
                 if ((Forming.ResultStatus.OK == ((Forming.Result)entityResult).Status))
                 {
-                    GuJinGDI play = entityResult.Value as GuJinGDI;
+                    PolylineFigure play = entityResult.Value as PolylineFigure;
                     // Only a picked polyline (status OK) moves the vertex; the loop lets several
                     // polylines be edited in turn.
-                    play.Polyline.MoveVertex(entityResult.Point, VertexIndex);
+                    play.polylineData.MoveVertex(entityResult.Point, VertexIndex);
                     editor.Draw();
                     continue;
                 }

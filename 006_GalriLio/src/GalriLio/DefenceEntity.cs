@@ -1436,6 +1436,15 @@ namespace GalriLio
 			}
 		}
 
+		/// <summary>
+		/// Snow calls this after the saved data is read back (Copy, undo), so the stops and
+		/// corners that ApplyParameters, Draw and the grips index into are rebuilt from it.
+		/// </summary>
+		public override void CreatedEvent()
+		{
+			this.Rebuild();
+		}
+
 		internal void RefreshSideSegments()
 		{
 			int height = this.yStops.Last<int>() - this.yStops[0];

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using App.Geometry.Extensions;
 using CadCommands;
 using DrawingStorage;
+using Figures;
 using Grand;
 using NodeActions;
 using Nodes;
@@ -18,9 +19,12 @@ namespace GalriLio
     /// 模板列表, written from its callers (no designer survived). Without a side it lists the saved
     /// door frames (DrawingFile); 确定 places a copy of the chosen one on the drawing, and a form
     /// opened with a drawing file can save that file into the list. With a side it lists that
-    /// side's part templates; 绘制 picks an outline on the drawing (EditorCommands.DrawScaledLayout)
-    /// and saves it as a new template, and when opened for a part, 确定 hands the chosen template
-    /// to the part's handler.
+    /// side's part templates beside a template editor (a Forming canvas holding a FigureList,
+    /// drawn on with FigureCommands' tools, mirrored with FigureList.FlipSide); a chosen template
+    /// opens in the editor, 保存 saves the editor's template and 绘制 picks an outline on the
+    /// drawing (EditorCommands.DrawScaledLayout) and saves it as a new template. Opened for a
+    /// part, the editor holds the part's figures: 确定 hands them to the part's handler, 取消 hands
+    /// null.
     /// </summary>
     internal class NewListForm : Form
     {
@@ -31,6 +35,8 @@ namespace GalriLio
         private readonly ImageList images = new ImageList { ImageSize = new Size(100, 100), ColorDepth = ColorDepth.Depth24Bit };
         private readonly FlowLayoutPanel bar = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft };
         private readonly Button ok;
+        private readonly Forming.Forming editor;
+        private FigureList template;
         private List<DrawingFile> doors;
         private List<FigureList> parts;
 
@@ -42,15 +48,35 @@ namespace GalriLio
             Text = "模板列表";
             Size = new Size(560, 420);
             list.LargeImageList = images;
-            list.ItemActivate += (s, e) => Apply();
+            list.ItemActivate += (s, e) => { if (side == MenKanType.UnKnown) Apply(); else if (Selected() >= 0) Edit(parts[Selected()]); };
             ok = AddButton("确定", Apply);
             // A side's list is only a library until a part handler is given.
             ok.Enabled = side == MenKanType.UnKnown;
+            AddButton("取消", () => { if (handler != null) handler(null); else Close(); });
             AddButton("删除", DeleteSelected);
             if (side != MenKanType.UnKnown)
             {
                 AddButton("绘制", () => EditorCommands.PickSnowDraw()?.Command(new SnowDraw.CommandVoid(EditorCommands.DrawScaledLayout), true));
+                AddButton("保存", () => { string name = AskName(""); if (name.Length > 0) SaveTemplate(template, name); });
                 EditorCommands.ListForm = this;
+                Size = new Size(960, 560);
+                list.Dock = DockStyle.Left;
+                list.Width = 240;
+                editor = new Forming.Forming { Dock = DockStyle.Fill, BackColor = Color.Black };
+                editor.StartDraw = (f, g) => ((FigureList)f).DrawContents(g);
+                // Openings drawn here are of this side.
+                FigureCommands.PendingKind = side;
+                // No caption survives for the tools: each button is named after its command.
+                ToolStrip tools = new ToolStrip { Dock = DockStyle.Top };
+                foreach (System.Action<Forming.Editor> c in new System.Action<Forming.Editor>[] { FigureCommands.DrawLineSegments,
+                    FigureCommands.DrawPolylineWithOptions, FigureCommands.DrawArc, FigureCommands.DrawSpline, FigureCommands.DrawDoubleLine,
+                    FigureCommands.EditPolylineVertex, FigureCommands.DrawSegmentedFigure, FigureCommands.DrawLineFigure, FigureCommands.DrawOffsetLine })
+                    tools.Items.Add(c.Method.Name, null, (s, e) => editor.Command(c));
+                tools.Items.Add("FlipSide", null, (s, e) => { template.FlipSide(); editor.Refresh(); });
+                Controls.Add(editor);
+                Controls.Add(tools);
+                Load += (s, e) => editor.ShowAll(0.1f);
+                Edit(new FigureList(side));
             }
             Controls.Add(list);
             Controls.Add(bar);
@@ -67,6 +93,16 @@ namespace GalriLio
         {
             this.handler = handler;
             ok.Enabled = true;
+            Edit(node.CreateFigureList());
+        }
+
+        /// <summary>Shows t in the editor.</summary>
+        private void Edit(FigureList t)
+        {
+            template = t;
+            t.RefreshFigures();
+            editor.Entitys = t;
+            if (editor.IsHandleCreated) editor.ShowAll(0.1f);
         }
 
         private Button AddButton(string text, System.Action click)
@@ -108,14 +144,15 @@ namespace GalriLio
 
         private void Apply()
         {
-            int i = Selected();
-            if (i < 0 || !ok.Enabled) return;
+            if (!ok.Enabled) return;
             if (side != MenKanType.UnKnown)
             {
-                // The handler replaces the part and disposes this form.
-                handler(parts[i].ToSnapshot());
+                // The handler replaces the part with the editor's figures and disposes this form.
+                handler(template.ToSnapshot());
                 return;
             }
+            int i = Selected();
+            if (i < 0) return;
             SnowDraw sd = EditorCommands.PickSnowDraw();
             if (sd == null) return;
             // PlaceDefenceEntity places a copy of this template.
@@ -156,10 +193,18 @@ namespace GalriLio
             if (points == null || side == MenKanType.UnKnown) return;
             string name = AskName("");
             if (name.Length == 0) return;
-            FigureList template = new FigureList(side);
-            template.Frame = new KuangFigure(points.Select(p => p.ToPointf()).ToArray(), side);
-            template.Preview = template.CreateThumbnail();
-            template.SaveToFile(Path.Combine(VerClass.StartupFolder + StringTable.GetString(1722) + side.GetDescription(), name + side.GetFileExp()));
+            FigureList picked = new FigureList(side);
+            picked.Frame = new KuangFigure(points.Select(p => p.ToPointf()).ToArray(), side);
+            SaveTemplate(picked, name);
+        }
+
+        /// <summary>Saves t where LoadAllFromFolder reads the templates of its side (a mirrored template's new side).</summary>
+        private void SaveTemplate(FigureList t, string name)
+        {
+            string folder = VerClass.StartupFolder + StringTable.GetString(1722) + t.Side.GetDescription();
+            Directory.CreateDirectory(folder);
+            t.Preview = t.CreateThumbnail();
+            t.SaveToFile(Path.Combine(folder, name + t.Side.GetFileExp()));
             Reload();
         }
     }

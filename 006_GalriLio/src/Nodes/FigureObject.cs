@@ -1228,9 +1228,9 @@ namespace Nodes
             cv.Add(new KuangFigure { Color = VerClass.ExtensionGreen, Outline = this.Outline });
             this.Beams.ForEach(i => cv.Add(new GangJinJJGDI { Color = VerClass.MagentaHighlight, dimensionData = i.Clone() }));
             this.Posts.ForEach(i => cv.Add(new GangJinGDI { Color = VerClass.MagentaHighlight, Model = i.Clone() }));
-            this.Arcs.ForEach(i => cv.Add(new GuJinGDI { Color = VerClass.PrimaryRed, Polyline = i.Duplicate() }));
-            this.Stretches.ForEach(i => cv.Add(new LaGouGDI { Color = VerClass.PrimaryRed, Member = i.Clone() }));
-            this.Brackets.ForEach(i => cv.Add(new KaiKouGDI { Color = VerClass.PrimaryRed, Profile = i.Clone() }));
+            this.Arcs.ForEach(i => cv.Add(new PolylineFigure { Color = VerClass.PrimaryRed, polylineData = i.Duplicate() }));
+            this.Stretches.ForEach(i => cv.Add(new StructuredLineFigure { Color = VerClass.PrimaryRed, Model = i.Clone() }));
+            this.Brackets.ForEach(i => cv.Add(new BeamFigure { Color = VerClass.PrimaryRed, Beam = i.Clone() }));
             return cv;
         }
         internal void ClearItemPoints()

@@ -36,12 +36,12 @@ namespace PolyPathJigs
 			this.FirstPoint = new Pointf?(pointf);
 		}
 
-		internal LaGouGDI ToStructModel(StructModel model)
+		internal StructuredLineFigure ToStructModel(StructModel model)
 		{
 			// All four points must be set, or .Value throws. A null from TryCreate is passed on as
 			// a null result.
 			StructuralMember loyline = StructuralMember.TryCreate(this.FirstPoint.Value, this.SecondPoint.Value, this.ThirdPoint.Value, this.FourthPoint.Value, UserSettings.Current.Label);
-			LaGouGDI result;
+			StructuredLineFigure result;
 			if (loyline == null)
 			{
 				result = null;
@@ -49,7 +49,7 @@ namespace PolyPathJigs
 			else
 			{
 				loyline.Section = model;
-				LaGouGDI laGouGDI = new LaGouGDI(loyline);
+				StructuredLineFigure laGouGDI = new StructuredLineFigure(loyline);
 				result = laGouGDI;
 			}
 			return result;
