@@ -276,6 +276,10 @@ namespace Grand
         public static readonly JB_2ZJ_JJ C16ZX200 = new JB_2ZJ_JJ(3, 16, 200);
         /// <summary>B16@200, 014's default pit opening bars (the name carries grade B and diameter 16; spacing as C16PX200).</summary>
         public static readonly JB_2ZJ_JJ HB16 = new JB_2ZJ_JJ(2, 16, 200);
+        /// <summary>B4@200, 014's default slab top-bar spec (PinBanJinControl.GSpec; grade B and diameter 4 off the name, spacing as C16PX200).</summary>
+        public static readonly JB_2ZJ_JJ B4 = new JB_2ZJ_JJ(2, 4, 200);
+        /// <summary>A8/10@200, 014's default slab spec (FloorComputeSetting2.JJB): two lanes of grade A (Φ), the help texts' "8/10@200".</summary>
+        public static readonly JB_2ZJ_JJ ΦΦ = new JB_2ZJ_JJ(1, 8, 1, 10, 200);
 
         public static explicit operator JB_2ZJ(JB_2ZJ_JJ v) { return v.JB2ZJ; }
         public static bool operator ==(JB_2ZJ_JJ a, JB_2ZJ_JJ b) { return a.jb1 == b.jb1 && a.zj1 == b.zj1 && a.jb2 == b.jb2 && a.zj2 == b.zj2 && a.JJ == b.JJ; }
