@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Snow;
 using System.Drawing.Design;
 using EvroZo;
-using YjShape;
 using System.Text.RegularExpressions;
 using Grand;
 
@@ -517,7 +516,7 @@ namespace EvroZo
 
             [Category("连接"), DisplayName("原材长度")]
             [RefreshProperties(RefreshProperties.None)]
-            [TypeConverter(typeof(YjShape.LenTypeConverter))]
+            [TypeConverter(typeof(YuanCaiConverter))]
             public int YuanCai
             {
                 get

@@ -255,8 +255,8 @@ namespace EvroZo
         /// <param name="txt">参数字段</param>
         public static SteelEnd NewEnd(string txt)
         {
-            // The first prefix that matches decides the type. Blank text or an unknown prefix
-            // returns null.
+            // The first prefix that matches decides the type, else the type number GetString
+            // writes. Blank text or an unknown prefix returns null.
             if (string.IsNullOrWhiteSpace(txt)) return null;
             if (txt.StartsWith("十齿刀"))
                 return new SteelEnd_10(txt);
@@ -278,6 +278,18 @@ namespace EvroZo
                 return new SteelEnd_8(txt);
             if (txt.StartsWith("斜开U槽"))
                 return new SteelEnd_9(txt);
+            // GetString writes the type's number first ("1,0,90,200,0,0"), the layout the
+            // string constructors read.
+            switch (txt.Split(',')[0].Trim())
+            {
+                case "1": return new SteelEnd_1(txt);
+                case "2": return new SteelEnd_2(txt);
+                case "3": return new SteelEnd_3(txt);
+                case "4": return new SteelEnd_4(txt);
+                case "5": return new SteelEnd_5(txt);
+                case "6": return new SteelEnd_6(txt);
+                case "7": return new SteelEnd_7(txt);
+            }
             return null;
         }
         /// <summary>

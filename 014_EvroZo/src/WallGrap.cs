@@ -441,9 +441,10 @@ namespace EvroZo
 
                     // Steel lines are turned by the signed angle from the old axis direction to
                     // the new one so they follow the wall. The angle is negated when vn % vp2 is
-                    // negative.
+                    // negative. Rounding can put the product of two unit vectors just above 1
+                    // (an end slid along its own axis), where Acos gives NaN: it is held at 1.
                     vp2 = (ep - sp).Normal();
-                    double anglep = Math.Acos(vn * vp2);
+                    double anglep = Math.Acos(Math.Min(1, vn * vp2));
                     if (vn % vp2 < 0)
                     {
                         anglep = -anglep;

@@ -122,8 +122,8 @@ namespace EvroZo
             {
                 return;
             }
-            SelectEditTool.Start(null, new Func<Entity, Editor, Grand.Point3d, bool>(this._Temp_RemoveSteelLine));
-            draw.Command(new SnowDraw.CommandVoid(SelectEditTool.Draw), true);
+            EntityClickCommand.SetHandler(null, new Func<Entity, Editor, Grand.Point3d, bool>(this._Temp_RemoveSteelLine));
+            draw.Command(new SnowDraw.CommandVoid(EntityClickCommand.Run), true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
