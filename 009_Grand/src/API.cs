@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -29,6 +30,7 @@ namespace Grand
         [DllImport("user32.dll", EntryPoint = "GetWindowTextW", CharSet = CharSet.Unicode)] static extern int NGetWindowText(IntPtr hWnd, StringBuilder text, int max);
         [DllImport("user32.dll", EntryPoint = "GetClassNameW", CharSet = CharSet.Unicode)] static extern int NGetClassName(IntPtr hWnd, StringBuilder text, int max);
         [DllImport("user32.dll", EntryPoint = "GetWindow")] static extern IntPtr NGetWindow(IntPtr hWnd, int cmd);
+        [DllImport("user32.dll", EntryPoint = "RegisterWindowMessageW", CharSet = CharSet.Unicode)] static extern int NRegisterWindowMessage(string msg);
 
         [StructLayout(LayoutKind.Sequential)]
         struct COPYDATASTRUCT
@@ -52,6 +54,23 @@ namespace Grand
         public static IntPtr SendMessage(IntPtr hWnd, int msg, int wParam, int lParam)
         {
             return Send(hWnd, msg, (IntPtr)wParam, (IntPtr)lParam);
+        }
+
+        static readonly Dictionary<string, int> Registered = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// The message id for the string: the same string (in any case) gives the same id, another string another.
+        /// Off Windows the ids are numbered from 0xC000 in the order the strings first come, within this process.
+        /// </summary>
+        public static int RegisterWindowMessage(string msg)
+        {
+            if (Native) return NRegisterWindowMessage(msg);
+            lock (Registered)
+            {
+                int id;
+                if (!Registered.TryGetValue(msg, out id)) Registered.Add(msg, id = 0xC000 + Registered.Count);
+                return id;
+            }
         }
 
         /// <summary>Queues the message and returns at once; false when there is no such window.</summary>

@@ -11,17 +11,16 @@ namespace PillarProject
 	{
 		internal static Int32 Show_Dialog_Message;
 
-		[System.Runtime.InteropServices.DllImport("user32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto, BestFitMapping = false)]
-		internal static extern Int32 RegisterWindowMessage(string msg);
-
-		[System.Runtime.InteropServices.DllImport("user32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
-		internal static extern IntPtr SendMessage(IntPtr hWnd, Int32 msg, Int32 wParam, Int32 lParam);
+		internal static IntPtr SendMessage(IntPtr hWnd, Int32 msg, Int32 wParam, Int32 lParam)
+		{
+			return Grand.API.SendMessage(hWnd, msg, wParam, lParam);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static Helper()
 		{
 			// Registering the same string yields the same message id in every process.
-			Show_Dialog_Message = RegisterWindowMessage("Show_Dialog_Message");
+			Show_Dialog_Message = Grand.API.RegisterWindowMessage("Show_Dialog_Message");
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -175,7 +175,7 @@ namespace PillarProject
             // The selection goes through a static field because the message carries no data.
             // SendMessage is synchronous, so the handler runs before this returns.
             PillarProject.PillarForm.Command_Obj = sts;
-            Grand.API.SendMessage(Process.GetCurrentProcess().MainWindowHandle, 1031, 0, 0);
+            Grand.API.SendMessage(Hwnd, 1031, 0, 0);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void toolStripButton40_Click(object sender, EventArgs e)

@@ -22,7 +22,8 @@ namespace PillarProject
             InitializeComponent();
             sd.BackColor = System.Drawing.Color.Black;
             sd.Location = new System.Drawing.Point(0,toolStrip5.Bottom);
-            sd.Size = new System.Drawing.Size(toolStrip5.Width - 2,splitContainer1.Panel2.Height - toolStrip5.Bottom);
+            // ClientSize: Mono's SplitterPanel.Height reads 0 until the window is shown.
+            sd.Size = new System.Drawing.Size(toolStrip5.Width - 2,splitContainer1.Panel2.ClientSize.Height - toolStrip5.Bottom);
             splitContainer1.Panel2.Controls.Add(sd);
             sd.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             // Focus goes back to the canvas whenever the toolbar is enabled or disabled, so

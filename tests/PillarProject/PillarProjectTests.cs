@@ -10,6 +10,23 @@ namespace PillarProjectTests
     public class PillarProjectTests
     {
         [Fact]
+        public void StartWithAnArgumentStopsAtTheLicenceCheck()
+        {
+            int open = Application.OpenForms.Count;
+            typeof(PillarForm).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "a.zz" } });
+            Assert.Equal(open, Application.OpenForms.Count);
+        }
+
+        [Fact]
+        public void WindowMessageIdIsOnePerString()
+        {
+            // The message id is registered once per string, above the WM_USER messages the windows trade.
+            Assert.Equal(Helper.Show_Dialog_Message, API.RegisterWindowMessage("Show_Dialog_Message"));
+            Assert.NotEqual(Helper.Show_Dialog_Message, API.RegisterWindowMessage("Other_Message"));
+            Assert.InRange(Helper.Show_Dialog_Message, 0xC000, 0xFFFF);
+        }
+
+        [Fact]
         public void PropertyWindowOpensOnRequestAndThenFollowsTheSelection()
         {
             using (Form owner = new Form())
