@@ -69,14 +69,20 @@ namespace CADDraw
             PromptSelectionResult psr = Tools.WorkingEditor.GetSelection(pso, Tools.SelFilter(O3XWBfyD3G(6142)));
             if (psr.Status == PromptStatus.OK)
             {
-                SelectionSet sset = psr.Value;
+                ETL(form, psr.Value);
+            }
+        }
+
+        /// <summary>The export of ETL on the selected entities.</summary>
+        public void ETL(QiangExport form, SelectionSet sset)
+        {
                 // An empty selection exports nothing, and no table is shown.
                 if (sset.Count == 0) return;
                 ArrayList exList = new ArrayList();
                 using (Transaction t = Tools.WorkingTransaction())
                 {
-                    List<Q_SPJ> SpjAll = new List<Q_SPJ>();
-                    List<Q_LiJin> LiJinAll = new List<Q_LiJin>();
+                    List<ShuiPingJin> SpjAll = new List<ShuiPingJin>();
+                    List<VerticalRibShape> LiJinAll = new List<VerticalRibShape>();
                     List<SteelShape> SteelAll = new List<SteelShape>();
                     // -1 means no cycle colour has been chosen yet. The first recoloured entity
                     // picks it, and every later one reuses it.
@@ -94,12 +100,12 @@ namespace CADDraw
                             if (typeFlag == Convert.ToInt16(CData.BlockObject))
                             {
                                 BlockReference sblock = ent as BlockReference;
-                                if (sblock != null) SpjAll.Add(new Q_SPJ(sblock, rb.AsArray()));
+                                if (sblock != null) SpjAll.Add(new ShuiPingJin(sblock, rb.AsArray()));
                             }
                             if (typeFlag == Convert.ToInt16(CData.LiJinClass))
                             {
                                 Line sblock = ent as Line;
-                                if (sblock != null) LiJinAll.Add(new Q_LiJin(sblock, rb.AsArray()));
+                                if (sblock != null) LiJinAll.Add(new VerticalRibShape(sblock, rb.AsArray()));
                             }
                             if (typeFlag == Convert.ToInt16(CData.ShapeObject) || typeFlag == Convert.ToInt16(CData.SteelClass))
                             {
@@ -125,7 +131,7 @@ namespace CADDraw
                                             // the colour. If the definition is empty, the index
                                             // stays -1, this entity gets the current colour, and
                                             // the next entity tries again.
-                                            foreach (var objectId in t.GetObject(bt[sblock.Name], OpenMode.ForRead) as BlockTableRecord)
+                                            foreach (ObjectId objectId in t.GetObject(bt[sblock.Name], OpenMode.ForRead) as BlockTableRecord)
                                             {
                                                 _CurrentIndex = (t.GetObject(objectId, OpenMode.ForRead) as Entity).ColorIndex % 7;
                                                 break;
@@ -163,23 +169,23 @@ namespace CADDraw
                     {
                         System.Text.RegularExpressions.Match mc = System.Text.RegularExpressions.Regex.Match(SpjAll[i].Number, O3XWBfyD3G(6160));
                         if (Control.ETreeView.ExportSort == O3XWBfyD3G(6300) && mc.Groups[O3XWBfyD3G(6310)].Value.Length > 0) SpjAll[i].qeH5EPxlFt = mc.Groups[O3XWBfyD3G(6316)].Value;
-                        if (mc.Groups[O3XWBfyD3G(6322)].Value.Length > 0) SpjAll[i].B4u597gVNP = Convert.ToInt32(mc.Groups[O3XWBfyD3G(6328)].Value);
+                        if (mc.Groups[O3XWBfyD3G(6322)].Value.Length > 0) SpjAll[i].bh_int = Convert.ToInt32(mc.Groups[O3XWBfyD3G(6328)].Value);
                         // If SpjIns has no match, the value is an empty string and the conversion
                         // throws.
-                        SpjAll[i].DAC50GpKBu = Convert.ToInt32(new System.Text.RegularExpressions.Regex(O3XWBfyD3G(6334)).Match(SpjAll[i].SpjIns).Value);
+                        SpjAll[i].zj = Convert.ToInt32(new System.Text.RegularExpressions.Regex(O3XWBfyD3G(6334)).Match(SpjAll[i].SpjIns).Value);
                         // This length is only used as the last tie-break of the sort below.
-                        SpjAll[i].DXl5rXg2VI = (SpjAll[i].G1a5qIOxkL - SpjAll[i].Spt).Length;
-                        Vector3d FAC = (SpjAll[i].G1a5qIOxkL - SpjAll[i].Spt).GetNormal();
+                        SpjAll[i].cd = (SpjAll[i].Ept - SpjAll[i].Spt).Length;
+                        Vector3d FAC = (SpjAll[i].Ept - SpjAll[i].Spt).GetNormal();
                         for (int j = 0; j < LiJinAll.Count; j++)
                         {
-                            Vector3d DDC = (LiJinAll[j].Ept - LiJinAll[j].Spt).GetNormal();
+                            Vector3d DDC = (LiJinAll[j].EndPoint - LiJinAll[j].StartPoint).GetNormal();
                             // GetAngleTo is in radians, so 0.1 allows about 5.7 degrees. Testing
                             // -DDC as well makes the bar's drawing direction irrelevant.
                             if (FAC.GetAngleTo(DDC) < 0.1 || FAC.GetAngleTo(-DDC) < 0.1)
                             {
-                                if (SpjAll[i].CRSqCRxAtI(LiJinAll[j]))
+                                if (SpjAll[i].ContainsRib(LiJinAll[j]))
                                 {
-                                    SpjAll[i].WpZ54xJFuy.Add(LiJinAll[j]);
+                                    SpjAll[i].liJin.Add(LiJinAll[j]);
                                     // Each bar joins at most one panel, the first that accepts it.
                                     // j-- keeps the next bar from being skipped. Bars left
                                     // unmatched are exported on their own further down.
@@ -192,11 +198,11 @@ namespace CADDraw
                     // A blank or non-matching entry gives 0.
                     int Length = form.Text1 != "" && System.Text.RegularExpressions.Regex.IsMatch(form.Text1, O3XWBfyD3G(6368)) ? int.Parse(form.Text1) : 0;
                     // OrderBy is a stable full re-sort, so the last call is the main key. The
-                    // order is Number, then B4u597gVNP, then DAC50GpKBu descending, then
-                    // DXl5rXg2VI descending. The grouping below only merges neighbours, so equal
+                    // order is Number, then bh_int, then zj descending, then
+                    // cd descending. The grouping below only merges neighbours, so equal
                     // Numbers must stay adjacent.
-                    List<Q_SPJ> yData = SpjAll.OrderByDescending(o => o.DXl5rXg2VI).OrderByDescending(o => o.DAC50GpKBu).OrderBy(o => o.B4u597gVNP).OrderBy(o => o.Number).ToList();
-                    Q_SPJ spj = null;
+                    List<ShuiPingJin> yData = SpjAll.OrderByDescending(o => o.cd).OrderByDescending(o => o.zj).OrderBy(o => o.bh_int).OrderBy(o => o.Number).ToList();
+                    ShuiPingJin spj = null;
                     string currentNumber = "";
                     bool IsLastRing = false;
                     for (int i = 0; i < yData.Count; i++)
@@ -204,9 +210,9 @@ namespace CADDraw
                         bool notSame = true;
                         // An item that matches the current group only raises its count, and is not
                         // emitted itself.
-                        if (spj != null && yData[i].Number == currentNumber && spj.tM2qtHvIXk(yData[i]))
+                        if (spj != null && yData[i].Number == currentNumber && spj.IsSameAs(yData[i]))
                         {
-                            spj.BWb5IjSSNv++;
+                            spj.count++;
                             notSame = false;
                         }
                         // The previous group is emitted when a different item arrives. On the last
@@ -222,46 +228,46 @@ namespace CADDraw
                             {
                                 if (spj != null)
                                 {
-                                    spj.LomqFAh7TS(t, exList, form, Length);
-                                    if (spj.WpZ54xJFuy.Count > 0)
+                                    spj.ExportSteel(t, exList, form, Length);
+                                    if (spj.liJin.Count > 0)
                                     {
-                                        if (spj.WpZ54xJFuy.Count == 1)
+                                        if (spj.liJin.Count == 1)
                                         {
                                             // A lone bar is counted once per identical panel in
                                             // the group.
-                                            spj.WpZ54xJFuy[0].cyxqI5wupc = spj.BWb5IjSSNv;
-                                            spj.WpZ54xJFuy[0].GHR3CqSf3m(exList, form);
+                                            spj.liJin[0].count = spj.count;
+                                            spj.liJin[0].BuildExportRecords(exList, form);
                                         }
                                         else
                                         {
-                                            for (int j = 0; j < spj.WpZ54xJFuy.Count; j++)
+                                            for (int j = 0; j < spj.liJin.Count; j++)
                                             {
                                                 // The cast truncates toward zero, e.g. 12.7 becomes
                                                 // 12.
-                                                spj.WpZ54xJFuy[j].YJoqwLRTEa = (int)(spj.WpZ54xJFuy[j].LJ5q5kbflR.zj1);
+                                                spj.liJin[j].YJoqwLRTEa = (int)(spj.liJin[j].SteelSpec.FirstValue);
                                             }
                                             // This is also a stable re-sort, so YJoqwLRTEa
-                                            // descending leads, then ShangJie, then DakHul6xeS.
-                                            List<Q_LiJin> jinDatas = spj.WpZ54xJFuy.OrderByDescending(L => L.DakHul6xeS).OrderByDescending(L => L.ShangJie).OrderByDescending(L => L.YJoqwLRTEa).ToList();
+                                            // descending leads, then ShangJie, then SegmentCount.
+                                            List<VerticalRibShape> jinDatas = spj.liJin.OrderByDescending(L => L.SegmentCount).OrderByDescending(L => L.ShangJie).OrderByDescending(L => L.YJoqwLRTEa).ToList();
                                             for (int x = 0; x < jinDatas.Count; x++)
                                             {
                                                 for (int y = x + 1; y < jinDatas.Count; y++)
                                                 {
                                                     // Any two matching bars are merged, not just
-                                                    // neighbours. The later one's xy5q3OoKlk is added to
+                                                    // neighbours. The later one's SegmentCount is added to
                                                     // the earlier, and y-- keeps the scan in step after
                                                     // removal.
-                                                    if (jinDatas[x].LJ5q5kbflR.Equal(jinDatas[y].LJ5q5kbflR) && jinDatas[x].ShangJie == jinDatas[y].ShangJie && jinDatas[x].XiaCha == jinDatas[y].XiaCha && jinDatas[x].qJ4qqYN91I == jinDatas[y].qJ4qqYN91I)
+                                                    if (jinDatas[x].SteelSpec == jinDatas[y].SteelSpec && jinDatas[x].ShangJie == jinDatas[y].ShangJie && jinDatas[x].LowerFork == jinDatas[y].LowerFork && jinDatas[x].Paishu == jinDatas[y].Paishu)
                                                     {
-                                                        jinDatas[x].xy5q3OoKlk += jinDatas[y].xy5q3OoKlk;
+                                                        jinDatas[x].SegmentCount += jinDatas[y].SegmentCount;
                                                         jinDatas.RemoveAt(y--);
                                                     }
                                                 }
-                                                jinDatas[x].cyxqI5wupc = spj.BWb5IjSSNv;
-                                                jinDatas[x].GHR3CqSf3m(exList, form);
+                                                jinDatas[x].count = spj.count;
+                                                jinDatas[x].BuildExportRecords(exList, form);
                                             }
                                         }
-                                        spj.addLaGou(exList, form, spj.WpZ54xJFuy);
+                                        spj.addLaGou(exList, form, spj.liJin);
                                     }
                                 }
                                 spj = yData[i];
@@ -283,7 +289,7 @@ namespace CADDraw
                         bool boo = exList.Count == 0;
                         for (int i = 0; i < LiJinAll.Count; i++)
                         {
-                            LiJinAll[i].GHR3CqSf3m(exList, form);
+                            LiJinAll[i].BuildExportRecords(exList, form);
                         }
                         if (boo && exList.Count > 1)
                         {
@@ -318,7 +324,6 @@ namespace CADDraw
                 }
                 // The table is built after the transaction has closed.
                 Tools.ToEJTable(exList);
-            }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -4,7 +4,8 @@ using System.Collections.Generic;
 
 namespace Autodesk.AutoCAD.Geometry
 {
-    public abstract class Entity2d
+    /// <summary>Disposable, as AutoCAD's geometry wrappers are.</summary>
+    public abstract class Entity2d : Autodesk.AutoCAD.Runtime.DisposableWrapper
     {
         public bool IsOn(Point2d p) => IsOn(p, Tolerance.Global);
         public bool IsOn(Point2d p, Tolerance t) => GetDistanceTo(p) <= Math.Max(t.EqualPoint, 1e-9);

@@ -220,8 +220,14 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         private readonly Editor ed;
         internal JigPrompts(Editor ed) { this.ed = ed; }
-        public PromptPointResult AcquirePoint(JigPromptPointOptions o) =>
-            ed.GetPoint(new PromptPointOptions(o.Message) { AllowArbitraryInput = (o.UserInputControls & UserInputControls.AcceptOtherInputString) != 0, AllowNone = (o.UserInputControls & UserInputControls.NullResponseAccepted) != 0 });
+        /// <summary>The last answer acquired (Drag reports a keyword typed there).</summary>
+        internal PromptResult Last;
+        public PromptPointResult AcquirePoint(JigPromptPointOptions o)
+        {
+            var r = ed.GetPoint(new PromptPointOptions(o.Message) { AllowArbitraryInput = (o.UserInputControls & UserInputControls.AcceptOtherInputString) != 0, AllowNone = (o.UserInputControls & UserInputControls.NullResponseAccepted) != 0 });
+            Last = r;
+            return r;
+        }
     }
 
     /// <summary>A jig: the editor samples one answered point (the click) and then draws once.</summary>
@@ -474,11 +480,14 @@ namespace Autodesk.AutoCAD.EditorInput
             return result;
         }
 
-        /// <summary>Samples one answered point and draws the jig once into TransientGraphics.</summary>
+        /// <summary>Samples one answered point and draws the jig once into TransientGraphics; a keyword typed at the
+        /// jig's prompt is reported as Keyword with its text, as AutoCAD does.</summary>
         public PromptResult Drag(DrawJig jig)
         {
-            SamplerStatus s = jig.RunSampler(new JigPrompts(this));
+            var prompts = new JigPrompts(this);
+            SamplerStatus s = jig.RunSampler(prompts);
             if (s == SamplerStatus.Cancel) return new PromptResult(PromptStatus.Cancel, null);
+            if (prompts.Last != null && prompts.Last.Status == PromptStatus.Keyword) return new PromptResult(PromptStatus.Keyword, prompts.Last.StringResult);
             var wd = new WorldDraw();
             jig.RunWorldDraw(wd);
             TransientGraphics.AddRange(wd.Drawn);

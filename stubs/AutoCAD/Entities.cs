@@ -110,6 +110,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Thickness { get; set; }
         public override Extents3d GeometricExtents => Box(new[] { start, end });
         public override void TransformBy(Matrix3d m) { start = start.TransformBy(m); end = end.TransformBy(m); }
+        /// <summary>The line moved square to itself by the distance, along normal × direction (to its left) for a positive one.</summary>
+        public DBObjectCollection GetOffsetCurves(double distance)
+        {
+            Vector3d off = new Vector3d(start.Y - end.Y, end.X - start.X, 0).GetNormal() * distance;
+            return new DBObjectCollection { new Line(start + off, end + off) };
+        }
         internal override IEnumerable<Curve2d> Outline(bool extend)
         {
             if (extend) yield return new Line2d(P2(start), P2(end));
@@ -151,6 +157,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Thickness { get; set; }
         public double TotalAngle { get { double t = (endAngle - startAngle) % (2 * Math.PI); return t <= 0 ? t + 2 * Math.PI : t; } }
         public double Length => radius * TotalAngle;
+        /// <summary>The concentric arc: its radius grown by the distance (shrunk for a negative one); nothing when it would vanish.</summary>
+        public DBObjectCollection GetOffsetCurves(double distance)
+        {
+            var res = new DBObjectCollection();
+            if (radius + distance > 0) res.Add(new Arc(center, Normal, radius + distance, startAngle, endAngle));
+            return res;
+        }
         public override Point3d StartPoint => center + new Vector3d(Math.Cos(startAngle), Math.Sin(startAngle), 0) * radius;
         public override Point3d EndPoint => center + new Vector3d(Math.Cos(endAngle), Math.Sin(endAngle), 0) * radius;
         public override Extents3d GeometricExtents

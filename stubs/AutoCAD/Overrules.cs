@@ -172,8 +172,8 @@ namespace Autodesk.AutoCAD.GraphicsInterface
         public virtual bool WorldDraw(Drawable drawable, WorldDraw wd) => wd.Geometry.Draw(drawable);
     }
 
-    /// <summary>A text style for drawing text in WorldDraw.</summary>
-    public class TextStyle
+    /// <summary>A text style for drawing text in WorldDraw (disposable, as AutoCAD's wrapper is).</summary>
+    public class TextStyle : Autodesk.AutoCAD.Runtime.DisposableWrapper
     {
         public string FileName { get; set; } = "txt.shx";
         public string BigFontFileName { get; set; } = "";
@@ -184,12 +184,34 @@ namespace Autodesk.AutoCAD.GraphicsInterface
 
 namespace Autodesk.AutoCAD.ApplicationServices
 {
+    using Autodesk.AutoCAD.DatabaseServices;
+
     /// <summary>The COM document of a document (late-bound AcadDocument); SendCommand queues typed input.</summary>
     public sealed class AcadDocumentObject
     {
         private readonly Document doc;
         internal AcadDocumentObject(Document doc) { this.doc = doc; }
         public void SendCommand(string input) => doc.SendStringToExecute(input, true, false, false);
+        public AcadLayersObject Layers => new AcadLayersObject(doc.Database);
+    }
+
+    /// <summary>The COM layer collection of a drawing (late-bound AcadLayers): its count and each layer by index (from 0), over the layer table.</summary>
+    public sealed class AcadLayersObject
+    {
+        private readonly List<LayerTableRecord> layers;
+        internal AcadLayersObject(Database db) =>
+            layers = ((LayerTable)db.LayerTableId.Target).Cast<ObjectId>().Select(id => (LayerTableRecord)id.Target).ToList();
+        public int Count => layers.Count;
+        public AcadLayerObject Item(int index) => new AcadLayerObject(layers[index]);
+    }
+
+    /// <summary>One COM layer (AcadLayer): its name and whether it is off, changed at once (COM works without transactions).</summary>
+    public sealed class AcadLayerObject
+    {
+        private readonly LayerTableRecord layer;
+        internal AcadLayerObject(LayerTableRecord layer) { this.layer = layer; }
+        public string Name => layer.Name;
+        public bool IsOff { get => layer.IsOff; set => layer.IsOff = value; }
     }
 
     public static class DocumentExtension

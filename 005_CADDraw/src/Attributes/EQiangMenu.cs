@@ -131,6 +131,18 @@ namespace CADDraw.Attributes
 
         [DisplayName("水平筋偏移"), TypeConverter(typeof(CDStrConverter)), Category("3其他设置")]
         public int QT_ShuiPingJinOffset { get; set; } = 200;
+        [Category("3其他设置"), DisplayName("字高")]
+        public EQiangMenu_TextHeight QT_TextHeight { get; set; } = new EQiangMenu_TextHeight();
+
+        [Category("1水平筋"), DisplayName("水平筋级别")]
+        public EQiangMenu_SPJ SPJ_ShuiPingJin { get; set; } = new EQiangMenu_SPJ();
+
+        [Category("1水平筋"), DisplayName("正弯钩")]
+        public string ZhengWanGou { get; set; } = "90";
+
+        [Category("1水平筋"), DisplayName("反弯钩")]
+        public string FanWanGou { get; set; } = "-90";
+
         [TypeConverter(typeof(EnumConverter))]
         [Description("右键绘制墙排布图"), Category("3其他设置"), DisplayName("绘制排布图▼")]
         public PBTXX HZPBT { get; set; }
@@ -151,5 +163,22 @@ namespace CADDraw.Attributes
         [Browsable(false)]
         public Dictionary<string, string[]> QiangBiaoData { get; set; } = new Dictionary<string, string[]>();
         #endregion
+    }
+
+    /// <summary>
+    /// 字高 of the wall page's labels: the number (BHHeight), the spec (GGHeight) and the length (CDHeight); a wall
+    /// label sits their sum off the bar.
+    /// </summary>
+    [TypeConverter(typeof(ExpandableObjectConverter))]
+    public class EQiangMenu_TextHeight
+    {
+        [DisplayName("编号字高")]
+        public int BHHeight { get; set; } = 250;
+
+        [DisplayName("规格字高")]
+        public int GGHeight { get; set; } = 250;
+
+        [DisplayName("长度字高")]
+        public int CDHeight { get; set; } = 250;
     }
 }

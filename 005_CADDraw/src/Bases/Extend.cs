@@ -151,8 +151,9 @@ namespace CADDraw.Bases
                 }
             }
         }
+        /// <summary>The "JBA_12±14#3#MM" form, or the form ToString writes ("A12±14#3"), which the shapes keep in XData.</summary>
         private static System.Text.RegularExpressions.Regex regex
-            = new System.Text.RegularExpressions.Regex(@"JB(?<jb>[A-Z])_?(?<zj>[0-9]+(\.[0-9]+)?)±?(?<zj2>[0-9]+(\.[0-9]+)?)?#(?<jj>[0-9]+)#MM");
+            = new System.Text.RegularExpressions.Regex(@"(JB)?(?<jb>[A-Z])_?(?<zj>[0-9]+(\.[0-9]+)?)±?(?<zj2>[0-9]+(\.[0-9]+)?)?#(?<jj>[0-9]+)(#MM)?");
         /// <summary>
         /// 抽取 修改txt删除相应的部分
         /// </summary>

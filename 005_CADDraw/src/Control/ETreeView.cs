@@ -1177,7 +1177,7 @@ namespace CADDraw.Control {
 							Array.ForEach(Encoding.Unicode.GetBytes(lagous[i].BH),delegate(byte a) { lagous[i].SortNum += a; });//如果找不到数字
 						}
 					}
-					lagous = lagous.OrderByDescending(a => a.Gjs.zj1).OrderBy(a => a.Spec).OrderBy(a =>a.Part).OrderBy(a => a.SortNum).ToList();
+					lagous = lagous.OrderByDescending(a => a.Gjs.zj1).OrderBy(a => a.PJ).OrderBy(a =>a.BJFS).OrderBy(a => a.SortNum).ToList();
 					i = lagous.Count;
 					bool[] isFirst = new bool[i];
 					for(i = 0;i<lagous.Count;i++) {
@@ -1656,10 +1656,10 @@ namespace CADDraw.Control {
 						}
 						if(dbl is BlockReference _fyRF) {
 							if(_xdnu == 3 || _xdnu == 6) {
-								Q_SPJ sbfg = null;JC_ChengTai jiChu = null; BlockReference blr = null;
+								ShuiPingJin sbfg = null;JC_ChengTai jiChu = null; BlockReference blr = null;
 								if(_xdnu == 3) {//构件
-									sbfg = new Q_SPJ(_fyRF,xarr);
-									blr = sbfg.BlockRef;
+									sbfg = new ShuiPingJin(_fyRF,xarr);
+									blr = sbfg.blockReference;
 								}
 								else {//承台
 									jiChu = new JC_ChengTai(_fyRF,xarr);
@@ -1685,7 +1685,7 @@ namespace CADDraw.Control {
 											}
 											if(fx) {
 												if(_xdnu == 3) {
-													sbfg.UpdateBlock(tran);
+													sbfg.WriteXData(tran);
 												}
 												else {
 													jiChu.WriteXData(tran);
@@ -1771,10 +1771,10 @@ namespace CADDraw.Control {
 						}
 						if(_ent is BlockReference _fyRF) {
 							if(_xdnu == 3 || _xdnu == 6) {
-								Q_SPJ sbfg = null;JC_ChengTai jiChu = null; BlockReference blr = null;
+								ShuiPingJin sbfg = null;JC_ChengTai jiChu = null; BlockReference blr = null;
 								if(_xdnu == 3) {//构件
-									sbfg = new Q_SPJ(_fyRF,xarr);
-									blr = sbfg.BlockRef;
+									sbfg = new ShuiPingJin(_fyRF,xarr);
+									blr = sbfg.blockReference;
 								}
 								else {//承台
 									jiChu = new JC_ChengTai(_fyRF,xarr);
@@ -1804,7 +1804,7 @@ namespace CADDraw.Control {
 												if(Qian1Index>0) {
 													sshp.ModifyDbName(DBwz,JTWG,changeOption,Qian1Index==1);
 													if(_xdnu == 3) {
-														sbfg.UpdateBlock(_Trans3);
+														sbfg.WriteXData(_Trans3);
 													}
 													else {
 														jiChu.WriteXData(_Trans3);
@@ -1854,8 +1854,8 @@ namespace CADDraw.Control {
 						new PolyLineShape(polyline,xarr).ChangeJietouType(JTType,per2.PickedPoint);
 					}
 					else if(_ent is BlockReference _fyRF && _xdnu == 3) {
-						Q_SPJ sbfg = new Q_SPJ(_fyRF,_fyRF.XData.AsArray());
-						BlockReference blr = sbfg.BlockRef;
+						ShuiPingJin sbfg = new ShuiPingJin(_fyRF,_fyRF.XData.AsArray());
+						BlockReference blr = sbfg.blockReference;
 						if(blr!= null) {
 							BlockTable bckTab = BlockTools.WorkingBlockTable(_Trans3);
 							BlockTableRecord blockTabR = _Trans3.GetObject(bckTab[blr.Name],OpenMode.ForWrite) as BlockTableRecord;
@@ -1869,7 +1869,7 @@ namespace CADDraw.Control {
 									SteelShape sshp = new SteelShape(en,outxd.AsArray());
 									if(Tools.IsPointOnLine(pos,sshp.StartPt,sshp.EndPt,200)) {
 										if(sshp.ModifyJtType(JTType,pos)) {
-											sbfg.UpdateBlock(_Trans3);
+											sbfg.WriteXData(_Trans3);
 										}
 										// Only the first line near the pick is considered.
 										break;
@@ -1939,7 +1939,7 @@ namespace CADDraw.Control {
                             }
                             if (_xdnu == 4)
                             {
-                                new Q_LiJin(cLine, res.AsArray()).ModifyZG(ZG);
+                                new VerticalRibShape(cLine, res.AsArray()).SetTextSpec(ZG);
                             }
                         }
                         else if (acEnt is Polyline polyline && _xdnu == 17)
@@ -1950,9 +1950,9 @@ namespace CADDraw.Control {
                         {
                             if (_xdnu == 3)
                             {
-                                Q_SPJ bpj = new Q_SPJ(acBlkRef, res.AsArray());
-                                bpj.ModifyZG(ZG);
-                                bpj.UpdateBlock(_acTrans);
+                                ShuiPingJin bpj = new ShuiPingJin(acBlkRef, res.AsArray());
+                                bpj.SetTextHeights(ZG);
+                                bpj.WriteXData(_acTrans);
                             }
                             else if (_xdnu == 6)
                             {

@@ -11,5 +11,8 @@ namespace CADDraw.Control
         /// instance of its own, not on the palette page.
         /// </summary>
         public static int Option_JK;
+
+        /// <summary>The property-panel row (图纸图框) whose context menu was opened last; ETreeView sets it.</summary>
+        public static System.Windows.Forms.GridItem gridItem;
     }
 }

@@ -245,7 +245,7 @@ namespace CADDraw.Control
                             {
                                 // Only the previous item is compared. Equal items must be adjacent
                                 // after the sort to share a number.
-                                if (i > 0 && !lstsort[i].GarvoriaType(lstsort[i - 1])) bh++;
+                                if (i > 0 && !lstsort[i].SameAttributes(lstsort[i - 1])) bh++;
                                 lstsort[i].BH = strarr[0] + bh + strarr[3];
                                 lstsort[i].GetLine(true, false, BanColor);
                             }
@@ -266,7 +266,7 @@ namespace CADDraw.Control
                                 if (i > 0 && !lstsort[i].GarvoriaType(lstsort[i - 1])) no++;
                                 lstsort[i].Number = ChuLiSpjZiF(lstsort[i].Number, strs[0] + no + strs[3]);
                                 lstsort[i].SpjNoji(lstsort[i].Number, acTrans, BanColor);
-                                lstsort[i].SpjColor(acTrans);
+                                lstsort[i].UpdateBlock(acTrans);
                             }
                             ExBH = strs[0] + (no + 1) + strs[2] + strs[3];
                         }
@@ -313,12 +313,12 @@ namespace CADDraw.Control
                             int bh = Convert.ToInt32(bharr[1]);
                             for (int i = 0; i < lstsort.Count; i++)
                             {
-                                if (i > 0 && !lstsort[i].OneColor(lstsort[i - 1]))
+                                if (i > 0 && !lstsort[i].IsSameAs(lstsort[i - 1]))
                                 {
                                     bh++;
                                 }
                                 lstsort[i].BH = bharr[0] + bh + bharr[3];
-                                lstsort[i].CreateGJ(true, false);
+                                lstsort[i].getEntity(true, false);
                             }
                             ExBH = bharr[0] + (bh + 1) + bharr[2] + bharr[3];
                         }
@@ -330,7 +330,7 @@ namespace CADDraw.Control
                             int bh = Convert.ToInt32(bharr[1]);
                             for (int i = 0; i < lstsort.Count; i++)
                             {
-                                if (i > 0 && !lstsort[i].LB(lstsort[i - 1]))
+                                if (i > 0 && !lstsort[i].IsSame(lstsort[i - 1]))
                                 {
                                     bh++;
                                 }
@@ -348,7 +348,7 @@ namespace CADDraw.Control
                             int bh = Convert.ToInt32(bharr[1]);
                             for (int i = 0; i < lstsort.Count; i++)
                             {
-                                if (i > 0 && !lstsort[i].YL(lstsort[i - 1]))
+                                if (i > 0 && !lstsort[i].IsSame(lstsort[i - 1]))
                                 {
                                     bh++;
                                 }
@@ -374,12 +374,12 @@ namespace CADDraw.Control
                         }
                         for (int i = 0; i < banfbs.Count; i++)
                         {
-                            banfbs[i].FenwenBan = fenwenban;
+                            banfbs[i].Name = fenwenban;
                             banfbs[i].UpdateText(true, StringTable.Get(85060), BanColor);
                         }
                         for (int i = 0; i < wendubans.Count; i++)
                         {
-                            wendubans[i].FenwenBan = fenwenban;
+                            wendubans[i].Name = fenwenban;
                             wendubans[i].UpdateText(true, StringTable.Get(85066), BanColor);
                         }
                         for (int i = 0; i < steels.Count; i++)
@@ -395,9 +395,9 @@ namespace CADDraw.Control
                         for (int i = 0; i < qspjs.Count; i++)
                         {
                             qspjs[i].Number = fenwenban;
-                            // The color is set before the text here, but after it in the other
-                            // branches.
-                            qspjs[i].SpjColor(acTrans);
+                            // The block's data is written back before the text here, but after it
+                            // in the other branches.
+                            qspjs[i].UpdateBlock(acTrans);
                             qspjs[i].SpjNoji(fenwenban, acTrans, BanColor);
                         }
                         for (int i = 0; i < jiachengs.Count; i++)
@@ -408,7 +408,7 @@ namespace CADDraw.Control
                         for (int i = 0; i < gujias.Count; i++)
                         {
                             gujias[i].BH = fenwenban;
-                            gujias[i].CreateGJ(true, false);
+                            gujias[i].getEntity(true, false);
                         }
                         for (int i = 0; i < gujins.Count; i++)
                         {
@@ -493,7 +493,7 @@ namespace CADDraw.Control
                                 {
                                     al.Add(items[i].YS);
                                     string nob = ss1[0] + (no) + ss1[3];
-                                    items[i].FenwenBan = nob;
+                                    items[i].Name = nob;
                                     // The first and second items of a pair receive different text
                                     // keys.
                                     items[i].UpdateText(true, (g == 0 ? StringTable.Get(85090) : StringTable.Get(85084)), BanColor);
@@ -501,7 +501,7 @@ namespace CADDraw.Control
                                     {
                                         if (items[j].YS == items[i].YS)
                                         {
-                                            items[j].FenwenBan = nob;
+                                            items[j].Name = nob;
                                             items[j].UpdateText(true, (g == 0 ? StringTable.Get(85102) : StringTable.Get(85096)), BanColor);
                                             break;
                                         }
@@ -519,7 +519,7 @@ namespace CADDraw.Control
                                 string nob = ChuLiSpjZiF(item.Number, ss1[0] + (no) + ss1[3]);
                                 item.Number = nob;
                                 item.SpjNoji(nob, acTrans, BanColor);
-                                item.SpjColor(acTrans);
+                                item.UpdateBlock(acTrans);
                                 no++;
                             }
                         }
@@ -541,7 +541,7 @@ namespace CADDraw.Control
                             foreach (var item in lsts)
                             {
                                 item.BH = ss1[0] + (no) + ss1[3];
-                                item.CreateGJ(true, false);
+                                item.getEntity(true, false);
                                 no++;
                             }
                         }

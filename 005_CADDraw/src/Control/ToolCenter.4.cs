@@ -104,7 +104,7 @@ public partial class ToolCenter : UserControl
                                     // definition. An empty definition leaves number at -1, so a
                                     // later entity can still set it.
                                     var tempBlock = BlockTools.WorkingBlockTable(tr);
-                                    foreach (var item in (tr.GetObject(tempBlock[br.Name], OpenMode.ForWrite) as BlockTableRecord))
+                                    foreach (ObjectId item in (tr.GetObject(tempBlock[br.Name], OpenMode.ForWrite) as BlockTableRecord))
                                     {
                                         number = (tr.GetObject(item, OpenMode.ForWrite) as Entity).ColorIndex % 7;
                                         break;
@@ -184,8 +184,8 @@ public partial class ToolCenter : UserControl
                     {
                         var bh = index == 1 ? fixString + lstQ_SPJ[i].Number : (index == 2 ? lstQ_SPJ[i].Number + fixString : lstQ_SPJ[i].Number.Replace(fixString, ""));
                         lstQ_SPJ[i].Number = bh;
-                        lstQ_SPJ[i].OriginBlock(tr);
-                        lstQ_SPJ[i].ChangeBlockProperty(bh, tr, number);
+                        lstQ_SPJ[i].UpdateBlock(tr);
+                        lstQ_SPJ[i].SpjNoji(bh, tr, number);
                     }
 
                     for (var i = 0; i < lstJC_ChengTai.Count; i++)
@@ -197,7 +197,7 @@ public partial class ToolCenter : UserControl
                     for (int i = 0; i < lstLine.Count; i++)
                     {
                         lstLine[i].BH = index == 1 ? fixString + lstLine[i].BH : (index == 2 ? lstLine[i].BH + fixString : lstLine[i].BH.Replace(fixString, ""));
-                        lstLine[i].Getlines(true, false);
+                        lstLine[i].getEntity(true, false);
                     }
                     tr.Commit();
                 }
@@ -325,8 +325,8 @@ public partial class ToolCenter : UserControl
                                 {
                                     // The bracket block is rebuilt as a new block table record
                                     // from the collected entities.
-                                    spj.mBrName = BlockTools.AddBlockTableRecord(Tools.WorkingDatabase, tr, ents_new);
-                                    spj.GetBlockTableRecordModelPos(true);
+                                    spj.BlockRecordId = BlockTools.AddBlockTableRecord(Tools.WorkingDatabase, tr, ents_new);
+                                    spj.InsertBlock(true);
                                 }
                                 else if (te == (short)BlockNames.柱编号)
                                 {
@@ -376,8 +376,8 @@ public partial class ToolCenter : UserControl
                 newsteel.JbZj.zj1 = steel.JbZj.zj2;
                 newsteel.JbZj.zj2 = 0;
                 steel.JbZj.zj2 = 0;
-                newsteel.JB_CZall(newsteel.Zwz, newsteel.LDbJT, true);
-                newsteel.JB_CZall(newsteel.Ywz, newsteel.RDbJT, false);
+                newsteel.SetJieTou(newsteel.Zwz, newsteel.LDbJT, true);
+                newsteel.SetJieTou(newsteel.Ywz, newsteel.RDbJT, false);
                 // Joints are recomputed only when the plate is longer than the configured length;
                 // otherwise the copy keeps the joints cloned from the original.
                 if (steel.Length > EMenu.Current.Yccd)

@@ -14,13 +14,9 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using static CADDraw.Tool.BlockTools;
-using static CADDraw.Tool.CurveTools;
-using static CADDraw.Tool.DBTextTools;
 using static CADDraw.Tool.LayerTools;
-using static CADDraw.Tool.LineTools;
-using static CADDraw.Tool.SteelShapeTools;
 using static CADDraw.Tool.Tools;
-using static CADDraw.Main.CircleRoute;
+using SidePlateFitting = CADDraw.Shape.Q_SPJ;
 
 namespace CADDraw.Control
 {
@@ -112,7 +108,7 @@ namespace CADDraw.Control
                     Lst_St[0].Zwz != Lst_St[v].Zwz)))
                 {
                     var selector = new PointAxisSelector();
-                    selector.UseYAxis = IsX(ToPoint2d(Lst_St[0].StartPt), ToPoint2d(Lst_St[0].EndPt));
+                    selector.UseYAxis = IsX(new LineSegment2d(ToPoint2d(Lst_St[0].StartPt), ToPoint2d(Lst_St[0].EndPt)), 0);
                     var q = from t in Lst_St orderby selector.SelectOrdinate(t) ascending select t;
                     List<SteelShape> q2 = q.ToList();
                     bool change_nosort = false;
@@ -270,7 +266,7 @@ namespace CADDraw.Control
                                     {
                                         // The cut point is projected onto the segment so both
                                         // pieces stay on the member line.
-                                        var ls = SplitSteelShape(st, ClosestPointOnSegment(pt, st.StartPt, st.EndPt, 10d).Item1,
+                                        var ls = SplitSteelShape(st, GetFootAndDistance(pt, st.StartPt, st.EndPt, 10).Item1,
                                             ll.Delta.GetNormal().RotateBy(Convert.ToDouble(Math.PI / 2), Vector3d.ZAxis));
                                         lst.Add(ls[0].GetLine(true, false));
                                         lst.Add(ls[1].GetLine(true, false));
@@ -315,7 +311,7 @@ namespace CADDraw.Control
                                 q.BlockRecord.Dispose();
                                 q.BlockRecord = null;
                                 q.BlockRecordId = AddBlockTableRecord(WorkingDatabase, tr, lst);
-                                q.Redraw(true);
+                                q.InsertBlock(true);
                             }
                             else
                             {
@@ -344,8 +340,8 @@ namespace CADDraw.Control
                 p2 = xx.Item1;
                 currentid = xx.Item2;
             }
-            var st1 = a.Clone();
-            var st2 = a.Clone();
+            var st1 = a.DeepClone();
+            var st2 = a.DeepClone();
             st1.EndPt = p2[0];
             st2.StartPt = p2[1];
             // The cut ends of the two pieces get "-" as their end mark.

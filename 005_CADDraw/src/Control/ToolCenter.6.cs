@@ -192,7 +192,7 @@ namespace CADDraw.Control
 
             using (Transaction trans = Tools.WorkingTransaction())
             {
-                foreach (var o in sel.Value)
+                foreach (SelectedObject o in sel.Value)
                 {
                     Entity entity = o.ObjectId.GetObject(OpenMode.ForWrite) as Entity;
                     if (entity.XData == null || (string)entity.XData.AsArray()[0].Value != AutoDraw.AppName)
@@ -352,7 +352,7 @@ namespace CADDraw.Control
                                     {
                                         if (type == EbBaoLuo.SPJY)
                                         {
-                                            qspj.SetLineXData(trans);
+                                            qspj.UpdateBlock(trans);
                                         }
                                         else if (type == EbBaoLuo.JCCT)
                                         {
@@ -374,8 +374,8 @@ namespace CADDraw.Control
                         if (type == EbBaoLuo.FKrLineE)
                         {
                             PolyLineShape pShape = new PolyLineShape(poly, rbuff.AsArray());
-                            pShape.setBoDuan(ss.PickedPoint, a);
-                            pShape.DrawLine(true);
+                            pShape.ExtendEnd(ss.PickedPoint, a);
+                            pShape.getEntity(true);
                             trans.Commit();
                         }
                     }

@@ -44,7 +44,7 @@ namespace CADDraw.Control
             {
                 //获取构件
                 PromptSelectionResult idsResult;
-                idsResult = Tools.WorkingEditor.GetSelection(Tools.SelFilter("\n请选择构件"));
+                idsResult = Tools.WorkingEditor.GetSelection(Tools.SelFilter());
                 if (idsResult.Status == PromptStatus.OK)
                 {
                     selection = idsResult.Value;
@@ -130,7 +130,7 @@ namespace CADDraw.Control
 
                         Jietou.ComputeJt_pl(plyShape, false);
 
-                        plyShape.GetPline(true,false);
+                        plyShape.getEntity(true,false);
                         continue;
                     }
 
@@ -169,7 +169,7 @@ namespace CADDraw.Control
                                 // reference sits before the pick-distance test.
                                 Vector3d connVector = hjBlkRef.Position - btr.Origin;
 
-                                foreach (var id in btr)
+                                foreach (ObjectId id in btr)
                                 {
                                     Entity ent_blkDef = trans.GetObject(id, OpenMode.ForWrite) as Entity;
                                     Line line_blkDef = ent_blkDef as Line;
@@ -186,7 +186,7 @@ namespace CADDraw.Control
                                             Point3d nodePt = fPnt_Obj.Value;
                                             Point3d startPt = line_blkDef.StartPoint.Add(connVector);
                                             Point3d endPt = line_blkDef.EndPoint.Add(connVector);
-                                            var dis = Tools.PointToLineDistance(nodePt, startPt, endPt, 25);
+                                            var dis = Tools.GetFootAndDistance(nodePt, startPt, endPt, 25);
                                             // Only definition lines closer than 200 drawing units
                                             // to the picked point are treated as the node's
                                             // member.
@@ -218,7 +218,7 @@ namespace CADDraw.Control
 
                                         if (typeCode == 3)
                                         {
-                                            qspj.UpdateJoints(trans);
+                                            qspj.UpdateBlock(trans);
                                         }
                                         else if (typeCode == 6)
                                         {
@@ -576,7 +576,7 @@ namespace CADDraw.Control
                 else
                 {
 
-                    // These are starting values passed by reference. HandleSJCombine may replace
+                    // These are starting values passed by reference. ParseSpecText may replace
                     // them, and combineSJ, from the setting text before any member is updated.
                     int numCount = -1, weightCount = 0;
 
@@ -586,7 +586,7 @@ namespace CADDraw.Control
 
                     // All member groups below receive the same parsed count, weight and
                     // combination, so they must be parsed once before the loops.
-                    HandleSJCombine(EMenu.Current.GSLZJ, ref numCount, ref weightCount, ref combineSJ);
+                    ParseSpecText(EMenu.Current.GSLZJ, ref numCount, ref weightCount, ref combineSJ);
 
                     for (int i = 0; i < gangJiaLs.Count; i++)
                     {
@@ -595,7 +595,7 @@ namespace CADDraw.Control
 
                     for (int i = 0; i < gangJiaPlyLs.Count; i++)
                     {
-                        gangJiaPlyLs[i].UpdateSLZJ(numCount, weightCount, combineSJ);
+                        gangJiaPlyLs[i].SetQuantity(numCount, weightCount, combineSJ);
                     }
 
                     for (int i = 0; i < fenJinLs.Count; i++)

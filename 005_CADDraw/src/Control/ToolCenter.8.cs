@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using SidePlateFitting = CADDraw.Shape.Q_SPJ;
 
 namespace CADDraw.Control
 {
@@ -23,7 +24,7 @@ namespace CADDraw.Control
             // them. The caller starts with -1, 0 and an empty GangJinS.
             if (Regex.IsMatch(spec, "^G[0-9]$"))
             {
-                gValue = int.Parse(spec);
+                gValue = int.Parse(spec.Substring(1));
                 return;
             }
             if (Regex.IsMatch(spec, "^[0-9]+[.]5mm$"))
@@ -191,7 +192,7 @@ namespace CADDraw.Control
                                                 }
                                                 else
                                                 {
-                                                    steelShape.ApplySpec(num2, num3, gangJinS);
+                                                    steelShape.UpdateSLZJ(num2, num3, gangJinS);
                                                 }
                                                 flag7 = true;
                                             }
@@ -209,7 +210,7 @@ namespace CADDraw.Control
                                                 {
                                                     // Polylines always go through ApplySpec, even when
                                                     // the spec is an F spec.
-                                                    polyLineShape.ApplySpec(num2, num3, gangJinS);
+                                                    polyLineShape.SetQuantity(num2, num3, gangJinS);
                                                     flag7 = true;
                                                 }
                                             }
@@ -294,11 +295,11 @@ namespace CADDraw.Control
                         text4 = array[0];
                     }
                     string text5 = text4;
-                    // The new part must match "F" plus at least two digits. When the old part has
-                    // 2 or more characters, the new part must also be plain digits or
+                    // The new part must have at least two characters and must not be an "F" plus
+                    // digits; when the old part has 2 or more characters, it must be plain digits or
                     // digits+digits. Input that fails these checks shows the rule message and asks
                     // again.
-                    bool flag3 = text3.Length < 2 || !Regex.IsMatch(text3, "^F[0-9][0-9]+$") || (text5.Length > 1 && !Regex.IsMatch(text3, "^([0-9]+|[0-9]+[+][0-9]+)$"));
+                    bool flag3 = text3.Length < 2 || Regex.IsMatch(text3, "^F[0-9][0-9]+$") || (text5.Length > 1 && !Regex.IsMatch(text3, "^([0-9]+|[0-9]+[+][0-9]+)$"));
                     if (flag3)
                     {
                         Tools.BoBao("指定范围结构件的“F数字”为细间距，必须为没有数字的选改筋高；范围选择时旧间距填空值；范围结构件未指定“F数字”时为统改间距，旧间距禁止填空值。");

@@ -84,7 +84,7 @@ namespace CADDraw.Control
                                         }
                                         else if (obj is Line && shapeFlag == FormType.GuJin)
                                         {
-                                            new GuJin(obj as Line, values).Gjin(dbs);
+                                            new GuJin(obj as Line, values).DrawAutoCAD(dbs);
                                             exist = true;
                                         }
 
@@ -99,7 +99,7 @@ namespace CADDraw.Control
                                             if (shapeFlag == FormType.WG)
                                             {
                                                 //钢筋
-                                                new PolyLineShape(obj as Polyline, values).GetPLine(dbs);
+                                                new PolyLineShape(obj as Polyline, values).CreateEnt(dbs);
                                             }
                                             else if (shapeFlag == FormType.LaGou)
                                             {
@@ -147,7 +147,7 @@ namespace CADDraw.Control
                                             // The source colour is copied only when the menu says
                                             // not to change colours. Otherwise the converters' own
                                             // colours stay.
-                                            if (Attributes.EMenu.Current.IsChangeColor == ChangeColor.WhetherNot)
+                                            if (Attributes.EMenu.Current.IsChangeColor == IsChangeColor.否)
                                             {
                                                 e.ColorIndex = (obj as Entity).ColorIndex;
                                             }
@@ -229,7 +229,7 @@ namespace CADDraw.Control
                             txt.AlignmentPoint = text.AlignmentPoint;
                             // The copied text uses the font files currently set in the menu, not
                             // the source text's own style.
-                            txt.TextStyleId = Tools.AddTextStyle(Tools.WorkingDatabase, "PELNOLIAShapeEngine", EMenu.Current.ZG.FileName + ".shx", EMenu.Current.ZG.BigFontFileName + ".shx");
+                            txt.TextStyleId = TextStyleTools.AddTextStyle(Tools.WorkingDatabase, "PELNOLIAShapeEngine", EMenu.Current.ZG.FileName + ".shx", EMenu.Current.ZG.BigFontFileName + ".shx");
                             //取消字的关联
                             text.Erase(true);
                             text.Dispose();
@@ -266,7 +266,7 @@ namespace CADDraw.Control
             // The loop handles them all.
             pso.SingleOnly = true;
             pso.MessageForAdding = message;
-            PromptSelectionResult psr = Tools.WorkingEditor.GetSelection(pso, Tools.SelFilter(nameof(CJTuZhi)));
+            PromptSelectionResult psr = Tools.WorkingEditor.GetSelection(pso, Tools.SelFilter());
             if (psr.Status != PromptStatus.OK) return;
 
             Transaction trans = Tools.WorkingTransaction();
@@ -333,7 +333,7 @@ namespace CADDraw.Control
                                         polyline.Bjfw_s = bjfw.StartPoint.Xy2Xyz();
                                         polyline.Bjfw_e = bjfw.EndPoint.Xy2Xyz();
                                         polyline.SL = Tools.GetQuantity((polyline.Bjfw_s - polyline.Bjfw_e).Length, polyline.JbZj.jj1, EMenu.Current.QBJ);
-                                        polyline.GetPLine(true, false);
+                                        polyline.getEntity(true, false);
                                     }
                                     else
                                     {

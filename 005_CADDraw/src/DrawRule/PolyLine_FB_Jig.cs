@@ -33,7 +33,12 @@ namespace CADDraw.DrawRule
                 BasePoint = Pts[Pts.Count - 2],
                 UseBasePoint = true
             };
-            PromptPointResult result = prompts.AcquirePoint(options);
+            return Take(prompts.AcquirePoint(options));
+        }
+
+        /// <summary>The picked point becomes TemPoint (the last of Pts); anything but a point ends the picking.</summary>
+        protected SamplerStatus Take(PromptPointResult result)
+        {
             if (result.Status != PromptStatus.OK)
             {
                 isUndoing = true;
@@ -46,11 +51,14 @@ namespace CADDraw.DrawRule
             return SamplerStatus.OK;
         }
 
+        /// <summary>The bulge the outline is shown with from point i on (0: straight).</summary>
+        protected virtual double BulgeAt(int i) => 0;
+
         protected override bool WorldDraw(WorldDraw draw)
         {
             var outline = new Polyline();
             for (int i = 0; i < Pts.Count; i++)
-                outline.AddVertexAt(i, new Point2d(Pts[i].X, Pts[i].Y), 0, LineWidth, LineWidth);
+                outline.AddVertexAt(i, new Point2d(Pts[i].X, Pts[i].Y), BulgeAt(i), LineWidth, LineWidth);
             return draw.Geometry.Polyline(outline, 0, outline.NumberOfVertices - 1);
         }
     }

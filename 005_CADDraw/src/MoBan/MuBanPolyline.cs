@@ -64,13 +64,29 @@ namespace CADDraw.MoBan
         }
 
         /// <summary>Draws the outline and its number along the first edge.</summary>
-        public bool WorldDraw(WorldDraw wd)
+        public bool WorldDraw(WorldDraw wd) => Draw(wd, null);
+
+        /// <summary>The outline (without its XData) and its number as entities added to the set (EJFJ's conversion).</summary>
+        public void XuHao(DBObjectCollection set) => Draw(null, set);
+
+        bool Draw(WorldDraw wd, DBObjectCollection set)
         {
-            wd.Geometry.Polyline(CreatPolyLine, 0, CreatPolyLine.NumberOfVertices);
+            if (set != null)
+            {
+                var copy = (Polyline)CreatPolyLine.Clone();
+                copy.XData = null;
+                set.Add(copy);
+            }
+            else
+                wd.Geometry.Polyline(CreatPolyLine, 0, CreatPolyLine.NumberOfVertices);
             if (BH1 != "" && CreatPolyLine.NumberOfVertices > 1)
             {
                 var dir = (CreatPolyLine.GetPoint3dAt(1) - CreatPolyLine.GetPoint3dAt(0)).GetNormal();
-                new LText(TextPoint, BH1, dir, TextHorizontalMode.TextMid, TextVerticalMode.TextBottom).DrawText(wd, Tools.ZiGao("")[0], 10);
+                var label = new LText(TextPoint, BH1, dir, TextHorizontalMode.TextMid, TextVerticalMode.TextBottom);
+                if (set != null)
+                    label.AddToEntities(set, Tools.ZiGao("")[0], 10);
+                else
+                    label.DrawText(wd, Tools.ZiGao("")[0], 10);
             }
             return true;
         }

@@ -17,7 +17,7 @@ namespace CADDraw.Shape
     /// <summary>
     /// 承台
     /// </summary>
-    public class JC_ChengTai
+    public partial class JC_ChengTai
     {
         public ObjectId BlockRecordId;
         public List<Entity> Ents;

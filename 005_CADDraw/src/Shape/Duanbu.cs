@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 
 using Autodesk.AutoCAD.DatabaseServices;
@@ -67,6 +68,34 @@ namespace CADDraw.Shape
             DbWg = DbJT;
 
         }
+        /// <summary>
+        /// An end kept as a point, as the wall bars keep theirs (SteelShape.ZD/YD, LiJInType's ends): its non-zero
+        /// coordinates in order are the end's numbers as SteelShape.SetJieTou reads an end text: one number is a leg
+        /// square to the bar (kind 1), more are the angle and the legs (kind 2, 3); none is no bend (kind 0).
+        /// </summary>
+        public Duanbu(Point3d end, string DbJT = "", bool begin = true)
+            : this(Legs(end), Numbers(end).Length > 1 ? (int)Math.Round(Numbers(end)[0]) : 90, Math.Min(Numbers(end).Length, 4), DbJT, begin)
+        {
+        }
+
+        static double[] Numbers(Point3d p) => new[] { p.X, p.Y, p.Z }.Where(v => v != 0).ToArray();
+
+        static int[] Legs(Point3d p)
+        {
+            double[] n = Numbers(p);
+            return n.Skip(n.Length > 1 ? 1 : 0).Select(v => (int)Math.Round(v)).ToArray();
+        }
+
+        /// <summary>Developed length of the end: its legs added up.</summary>
+        public double DbLength => Db == null ? 0 : Db.Sum(d => Math.Abs(d));
+
+        /// <summary>What the end's bend takes off the measured length, in bar diameters (Tools.GetKoujian of its angle); 0 without a bend.</summary>
+        public float GetKouJian() => type == 0 ? 0 : (float)Tool.Tools.GetKoujian(Angle);
+
+        /// <summary>The end as its data array (DbToJtData): the kind's label, the legs and the joint text.</summary>
+        public string[] GetDbArray() =>
+            DbToJtData(type, (int)Angle, (Db ?? new int[0]).Select(d => d.ToString()).ToArray(), Db ?? new int[0], DbWg ?? "", isBegin);
+
         /// <summary>
         /// 段部数值型
         /// </summary>

@@ -40,6 +40,9 @@ namespace CADDraw.Shape
         /// <summary>The (first) diameter as text, the "d" of the length formulas.</summary>
         public string zj => zj1.ToString();
 
+        /// <summary>The larger diameter (the outer bar where two alternate).</summary>
+        public int OutDiam => System.Math.Max(zj1, zj2);
+
         /// <summary>Same grade, diameters and spacings (the count is not compared).</summary>
         public bool Equal(GangJinS o) => o != null && jb == o.jb && zj1 == o.zj1 && zj2 == o.zj2 && jj1 == o.jj1 && jj2 == o.jj2;
 
@@ -48,6 +51,23 @@ namespace CADDraw.Shape
         /// GuJin put between the size and the count.
         /// </summary>
         public string GetLength() => jb + zj1 + (zj2 > 0 ? "/" + zj2 : "");
+
+        /// <summary>
+        /// A quantity edit's spec (ModifySLZJ) taken over where set: its grade and diameter(s) when it has a diameter,
+        /// its spacing when it has one.
+        /// </summary>
+        public void Take(GangJinS b)
+        {
+            if (b.zj1 > 0)
+            {
+                jb = b.jb;
+                zj1 = b.zj1;
+                if (b.zj2 > 0)
+                    zj2 = b.zj2;
+            }
+            if (b.jj1 > 0)
+                jj1 = b.jj1;
+        }
 
         public void CopyTo(GangJinS o)
         {
@@ -60,6 +80,24 @@ namespace CADDraw.Shape
 
         public override string ToString() =>
             (gs > 0 ? gs.ToString() : "") + jb + zj1 + (zj2 > 0 ? "/" + zj2 : "") + (jj1 > 0 ? "@" + jj1 + (jj2 > 0 ? "/" + jj2 : "") : "");
+
+        /// <summary>The wall bars' spec (PartSpec) as a bar spec: its grade, diameters and spacing (Repeats).</summary>
+        public static implicit operator GangJinS(CADDraw.Bases.PartSpec s) => new GangJinS
+        {
+            jb = s.Head.ToString(),
+            zj1 = (int)s.FirstValue.Value,
+            zj2 = s.IsTwo ? (int)s.SecondValue.Value : 0,
+            jj1 = s.Repeats,
+        };
+
+        /// <summary>A bar spec as the wall bars' spec (PartSpec): grade, diameters and the spacing as its Repeats.</summary>
+        public static implicit operator CADDraw.Bases.PartSpec(GangJinS g)
+        {
+            var s = new CADDraw.Bases.PartSpec((CADDraw.Bases.JointKind)g.jb, (CADDraw.Bases.BarDiameter)g.zj1, g.jj1);
+            if (g.zj2 > 0)
+                s.Second = (CADDraw.Bases.BarDiameter)g.zj2;
+            return s;
+        }
     }
 
     /// <summary>The diameter of a bar spec: zj as text, zj1 as number (0 for text that is no spec), and its count gs.</summary>

@@ -15,7 +15,7 @@ namespace CADDraw.Shape
     /// <summary>
     /// 箍筋
     /// </summary>
-    public class GuJin : ShapeBase
+    public partial class GuJin : ShapeBase
     {
         /// <summary>
         /// 箍筋基础线

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -14,7 +15,7 @@ namespace CADDraw.Shape
     /// first vertex. XData: 0 app, 1 code 19, 2 version, 3 BH, 4 PJ, 5 BJFS, 6 ZYQD, 7 SXQD,
     /// 8 Data, 9 Vector2, 10 IsJX, 11 label offset.
     /// </summary>
-    public class LaGou : ShapeBase
+    public partial class LaGou : ShapeBase
     {
         const short version = 1;
         public string BH = "";
@@ -109,6 +110,35 @@ namespace CADDraw.Shape
             }
             return true;
         }
+
+        #region Quantity export (sendm)
+
+        /// <summary>Sort key of the export: the section height read off BH ("1200-800mm" gives 1200).</summary>
+        public int SortNum;
+        /// <summary>How many hooks the row stands for: one outline is one, equal outlines merged add up.</summary>
+        public int SL = 1;
+
+        /// <summary>The spec PJ read as a bar spec.</summary>
+        public GangJinS Gjs => new GangJinS(PJ);
+
+        /// <summary>Same hook: the same spec, layout choices and style data.</summary>
+        public bool IsSame(LaGou o) => PJ == o.PJ && BJFS == o.BJFS && ZYQD == o.ZYQD && SXQD == o.SXQD && Data == o.Data;
+
+        /// <summary>
+        /// Adds the hook's quantity row, keyed by the same lookups as PolyLineShape.CollectData for the same columns:
+        /// number (when set), spec and count.
+        /// </summary>
+        public void ToTable(ArrayList a)
+        {
+            var ht = new Hashtable();
+            if (BH != "")
+                ht.Add(Menu.OwB5N7S9Ch("8案"), BH);
+            ht.Add(Menu.OwB5N7S9Ch("9案"), PJ);
+            ht.Add(Menu.OwB5N7S9Ch("10案"), SL.ToString());
+            a.Add(ht);
+        }
+
+        #endregion
 
         /// <summary>A grip of its own on the label point (Tag "BZ").</summary>
         public void GetGripPoints(GripDataCollection grips)

@@ -14,7 +14,7 @@ using CADDraw.Attributes;
 
 namespace CADDraw.Shape
 {
-    public class PolyLineShape : SteelShape
+    public partial class PolyLineShape : SteelShape
     {
         public Autodesk.AutoCAD.DatabaseServices.Polyline mPoly;
         public List<PolyVector> vectors; 
@@ -1125,6 +1125,9 @@ namespace CADDraw.Shape
             }
             a.Add(ht);
         }
+
+        /// <summary>A closed ring: a closed polyline, or one ending where it starts.</summary>
+        public override bool IsCircle => mPoly != null && mPoly.NumberOfVertices > 1 && (mPoly.Closed || mPoly.StartPoint.IsEqualTo(mPoly.GetPoint3dAt(mPoly.NumberOfVertices - 1)));
 
         /// <summary>
         /// 是否选中构件

@@ -83,6 +83,8 @@ namespace CADDraw.Shape
         /// 横材宽度
         /// </summary>
         public int jianJu;
+        /// <summary>Width the shape is drawn with (as SteelShape's).</summary>
+        public int LineWidth = 20;
 
         public PolyShape(Polyline p, TypedValue[] xData) : base()
         {
@@ -234,11 +236,11 @@ namespace CADDraw.Shape
                 }
                 if (StartHook != "")
                 {
-                    new Duanbu(new Point3d(), StartHook, true).Draw(pline, null);
+                    new Duanbu(new Point3d(), StartHook, true).AddToPoly(pline, null);
                 }
                 if (EndHook != "")
                 {
-                    new Duanbu(new Point3d(), EndHook, false).Draw(pline, null);
+                    new Duanbu(new Point3d(), EndHook, false).AddToPoly(pline, null);
                 }
                 pline.ConstantWidth = LineWidth;
                 for (int i = 1; i < pline.NumberOfVertices; i++)
@@ -254,7 +256,7 @@ namespace CADDraw.Shape
                         var p1 = pline.GetPoint3dAt(i - 1);
                         var p2 = pline.GetPoint3dAt(i);
                         var b1 = pline.GetBulgeAt(i - 1);
-                        var pmid = Tools.PointOfBlugerP1P2(p1.X, p1.Y, p2.X, p2.Y, b1);
+                        var pmid = Tools.GetArcCenter(p1.X, p1.Y, p2.X, p2.Y, b1);
                         var pcen = pmid;
                         var radius = (p1 - pmid).Length;
                         var sa = (p1 - pmid).GetNormal().GetAngleTo(Vector3d.XAxis);
@@ -296,7 +298,7 @@ namespace CADDraw.Shape
                         {
                             vecstr.Add(new Tuple<string, Vector3d>(d, vec));
                             var t = new LText(p, d, vec, TextHorizontalMode.TextMid, TextVerticalMode.TextTop);
-                            t.Draw(objs, textStyle3, 10);
+                            t.AddToEntities(objs, textStyle3, 10);
                         }
 
                     }
@@ -320,7 +322,7 @@ namespace CADDraw.Shape
                             }
                         }
                         var t = new LText(p, d, (Vertices[i + 1] - Vertices[i]).GetNormal(), TextHorizontalMode.TextMid, TextVerticalMode.TextTop);
-                        t.Draw(objs, textStyle3, 10);
+                        t.AddToEntities(objs, textStyle3, 10);
                     }
                 }
 
@@ -365,7 +367,7 @@ namespace CADDraw.Shape
                             vec1 = new Vector3d(vv.X, vv.Y, 0);
                             p = p.Add(vec1.RotateBy(Math.PI / 2 * i1, Vector3d.ZAxis) * (textStyle.TextSize * 1.5));
                             var btext = new LText(p, ItemCode, new Vector3d(vv.X, vv.Y, 0), TextHorizontalMode.TextMid, TextVerticalMode.TextBase);
-                            btext.Draw(objs, textStyle, 2);
+                            btext.AddToEntities(objs, textStyle, 2);
                             break;
                         }
                     }
@@ -395,7 +397,7 @@ namespace CADDraw.Shape
                             }
 
                             var text = new LText(p, zj, new Vector3d(vv.X, vv.Y, 0), TextHorizontalMode.TextMid, TextVerticalMode.TextBase);
-                            text.Draw(objs, textStyle2, 2);
+                            text.AddToEntities(objs, textStyle2, 2);
                             break;
                         }
                     }
@@ -958,7 +960,7 @@ namespace CADDraw.Shape
             }
             // Bar count is the height less two SPJzb margins, divided by the spacing Spec.Repeats.
             // A fractional result is rounded up to the next whole bar. Repeats must not be zero.
-            var sl = (sj.CengGao - sj.SPJzb * 2) / Spec.Repeats;
+            var sl = (double)(sj.CengGao - sj.SPJzb * 2) / Spec.Repeats;
             if (sl - Math.Floor(sl) > 0) { sl = sl + 1; }
             Quantity = (int)sl;
             MainBarSpec = EQiangMenu.Current.QT_TextHeight.BHHeight + ",宽" + EQiangMenu.Current.QT_TextHeight.GGHeight + "长" + EQiangMenu.Current.QT_TextHeight.CDHeight;

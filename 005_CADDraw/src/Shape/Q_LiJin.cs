@@ -13,7 +13,7 @@ namespace CADDraw.Shape
     /// older versions keep the spec text at 11). Drawn as VerticalRibShape draws it: a dot per bar
     /// along the line and the count and spec at the middle.
     /// </summary>
-    public class Q_LiJin
+    public partial class Q_LiJin
     {
         public Point3d Spt;
         public Point3d Ept;
@@ -25,6 +25,8 @@ namespace CADDraw.Shape
 
         public Q_LiJin(Line line, TypedValue[] xData)
         {
+            AssLine = line;
+            Data = xData;
             Spt = line.StartPoint;
             Ept = line.EndPoint;
             if ((short)xData[2].Value >= 5)

@@ -6,11 +6,11 @@ namespace CADDraw.Shape
 {
     /// <summary>
     /// A wall horizontal-bar block (水平筋, type code 3) in ShuiPingJin's XData layout (3 bar
-    /// vector, 9 wall thickness, 10 offset, 21 label offset): the bar runs from the block's
+    /// vector, 5 number, 6 inner bars' spec, 9 wall thickness, 10 offset, 21 label offset): the bar runs from the block's
     /// position along the vector; its bar lines in the block definition carry their tag at XData
     /// item 18.
     /// </summary>
-    public class Q_SPJ
+    public partial class Q_SPJ
     {
         public BlockReference BlockRef;
         public Point3d Spt;
@@ -27,6 +27,9 @@ namespace CADDraw.Shape
             Qianghou = (int)xData[9].Value;
             Pianyi = (int)xData[10].Value;
             TextVec = ((Point3d)xData[21].Value).GetAsVector();
+            Data = xData;
+            Number = (string)xData[5].Value;
+            SpjIns = (string)xData[6].Value;
         }
 
         /// <summary>The label's default place: beside the bar's middle, half the wall and the offset out.</summary>

@@ -8,15 +8,12 @@ using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.Geometry;
-using Autodesk.AutoCAD.Internal;
 using System.Text.RegularExpressions;
 using System.Linq;
 using CADDraw.Bases;
 using CADDraw.Attributes;
 using CADDraw.Tool;
-using CADDraw.A;
 
-using DrawingDate.Train;
 using Autodesk.AutoCAD.Colors;
 
 namespace CADDraw.Shape
@@ -54,6 +51,8 @@ namespace CADDraw.Shape
         public string Fwg;
 
         public int bh_int;                   //水平金编号
+        /// <summary>The wall's quota group, read off its number when the export is sorted by quota (ExportToLb).</summary>
+        public string qeH5EPxlFt = "";
         public int zj = 0;
         public double cd = 0;
         /// <summary>
@@ -152,7 +151,7 @@ namespace CADDraw.Shape
                         SteelShape tempShape = new SteelShape(line1, TypeOut);
                         tempShape.Spt += pianyi;
                         tempShape.Ept += pianyi;
-                        tempShape.UDT6HIgoqM(GripDatas);
+                        tempShape.GetGripPoints(GripDatas);
                         EGrip eGrip2 = new EGrip();
                         eGrip2.Tag = EDrawType.HuaChengZaoJingJingZhao.ToString();
                         eGrip2.Tag2 = text6;
@@ -286,7 +285,7 @@ namespace CADDraw.Shape
                             SteelShape ss = new SteelShape(line1, tempBuf.AsArray());
                             if (!pt.HasValue || (pt.HasValue && ss.IsSelSteel(pt.Value)))
                             {
-                                ss.oK76YCQJ0m();
+                                Jietou.ComputeJt(ss);
                                 Line e = ss.GetLine(true, false, -1);
                             }
                         }
@@ -379,7 +378,7 @@ namespace CADDraw.Shape
                         Line line1 = EntityOld as Line;
                         ResultBuffer tempBuf = line1.GetXDataForApplication(AutoDraw.AppName);
                         SteelShape tempShape = new SteelShape(line1, tempBuf.AsArray());
-                        tempShape.SL = (int)(((float)this.CengGao - (float)this.SPJzb - 50f) / (float)tempShape.JbZj.Repeats + 2.001 - (double)CADDraw.Attributes.EMenu.Current.Gssr);
+                        tempShape.SL = (int)(((float)this.CengGao - (float)this.SPJzb - 50f) / (float)tempShape.JbZj.jj1 + 2.001 - (double)CADDraw.Attributes.EMenu.Current.Gssr);
                         Line e = tempShape.GetLine(true, false, -1);
                     }
                 }
@@ -534,7 +533,7 @@ namespace CADDraw.Shape
                 }
                 for (int j = 0; j < array2[0].Count; j++)
                 {
-                    if (!array2[0][j].cni6pFSqTZ(array2[1][j]))
+                    if (!array2[0][j].SameAttributes(array2[1][j]))
                     {
                         return false;
                     }
@@ -557,7 +556,7 @@ namespace CADDraw.Shape
                 {
                     Line line = entity as Line;
                     ResultBuffer xData = line.GetXDataForApplication(AutoDraw.AppName);
-                    new SteelShape(line, xData.AsArray()).iKw6wQtrtu(index, spec);
+                    new SteelShape(line, xData.AsArray()).ApplyBend(index, spec);
                 }
                 else if (entity is Polyline)
                 {
@@ -1312,11 +1311,11 @@ namespace CADDraw.Shape
                 }
                 if (steelShapes.Count > 1)
                 {
-                    // Only bars equal to the first one (cni6pFSqTZ) are merged into it, summing
+                    // Only bars equal to the first one (SameAttributes) are merged into it, summing
                     // SL. Running backwards keeps RemoveAt from shifting indexes not yet visited.
                     for (int j = steelShapes.Count - 1; j > 0; j--)
                     {
-                        if (steelShapes[0].cni6pFSqTZ(steelShapes[j]))
+                        if (steelShapes[0].SameAttributes(steelShapes[j]))
                         {
                             SteelShape steel2 = steelShapes[0];
                             steel2.SL += steelShapes[j].SL;
@@ -1327,7 +1326,7 @@ namespace CADDraw.Shape
                 int num10 = 0;
                 for (int op = 0; op < steelShapes.Count; op++)
                 {
-                    steelShapes[op].a9T6nouZLI = this.count;
+                    steelShapes[op].SameCount = this.count;
                     // Only the first exported row carries the bar number.
                     if (num10 == 0)
                     {
@@ -1336,8 +1335,8 @@ namespace CADDraw.Shape
                     // The note is the first capital A–Z letter of SPJType, if any, plus "1*" and
                     // the spec Repeats value. For example, "A" and 200 give "A1*200", and no
                     // capital gives "1*200".
-                    steelShapes[op].BZ = Regex.Match(steelShapes[op].SPJType, @"(([A-Z]))").Value + "1*" + steelShapes[op].JbZj.Repeats;
-                    steelShapes[op].Lwc6Q6gRQ2(arrL);
+                    steelShapes[op].BZ = Regex.Match(steelShapes[op].SPJType, @"(([A-Z]))").Value + "1*" + steelShapes[op].JbZj.jj1;
+                    steelShapes[op].ToTable(arrL);
                     num10++;
                 }
             }
@@ -1591,7 +1590,7 @@ namespace CADDraw.Shape
             }
         }
         /// <summary>
-        /// Splits every bar that oevWoABckc accepts for the given point with tolerance 50. The
+        /// Splits every bar that Tools.PointOnLine accepts for the given point with tolerance 50. The
         /// other entities are copied into a new list. When at least one bar was split, the old
         /// record and reference are erased and a new block is built and inserted with xdata.
         /// </summary>
@@ -1619,9 +1618,9 @@ namespace CADDraw.Shape
                             Line line = entity as Line;
                             ResultBuffer xDataForApplication = line.GetXDataForApplication(AutoDraw.AppName);
                             SteelShape steelShape = new SteelShape(line, xDataForApplication.AsArray());
-                            if (CADDraw.Tool.Tools.oevWoABckc(point3d2, steelShape.Spt, steelShape.Ept, 50))
+                            if (CADDraw.Tool.Tools.PointOnLine(point3d2, steelShape.Spt, steelShape.Ept, 50))
                             {
-                                Point3d pt = CADDraw.Tool.Tools.ctDWfITT4q(point3d2, steelShape.Spt, steelShape.Ept, 10.0).Item1;
+                                Point3d pt = CADDraw.Tool.Tools.FootAndDistance(point3d2, steelShape.Spt, steelShape.Ept, 10).Item1;
                                 Point3d[] array = new Point3d[]
                                 {
                                 pt,
@@ -1858,8 +1857,8 @@ namespace CADDraw.Shape
                 Polyline polyline = new Polyline(2);
                 polyline.AddVertexAt(0, startPt, 0.0, 1.0, 1.0);
                 polyline.AddVertexAt(1, endPt, 0.0, 1.0, 1.0);
-                startPt = startPt.Add(tempYDir * (double)ss.JbZj.Repeats);
-                endPt = endPt.Add(tempYDir * (double)ss.JbZj.Repeats);
+                startPt = startPt.Add(tempYDir * (double)ss.JbZj.jj1);
+                endPt = endPt.Add(tempYDir * (double)ss.JbZj.jj1);
                 Duanbu duanbu = new Duanbu(ss.ZD, ss.ZdbWg, true);
                 Duanbu duanbu2 = new Duanbu(ss.YD, ss.YdbWg, false);
                 CADDraw.Tool.Tools.GetKoujian(duanbu.Angle);
@@ -1901,7 +1900,7 @@ namespace CADDraw.Shape
                         Line line = entity as Line;
                         ResultBuffer xDataForApplication = line.GetXDataForApplication(AutoDraw.AppName);
                         SteelShape ss = new SteelShape(line, xDataForApplication.AsArray());
-                        ss.HZL62qCpDZ(heights);
+                        ss.ModifyZG(heights);
                         ss.GetLine(true, false, -1);
                     }
                     else if (entity is DBText)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -18,7 +19,7 @@ namespace CADDraw.Shape
     /// 11 BZ, 12 SPJType, 13 ZG, 14 Position, 15 Bjfw_s, 16 Bjfw_e; then 17 CD, 18 QZ, 19 SL1, 20 Qbj,
     /// 21 EndLength, 22 the joint count and one packed point per joint (see Jietou(Point3d)).
     /// </summary>
-    public class SteelShape : ShapeBase
+    public partial class SteelShape : ShapeBase
     {
         const short version = 3;
 
@@ -94,6 +95,11 @@ namespace CADDraw.Shape
             SetJieTou(Ywz, RDbJT, false);
         }
 
+        /// <summary>A new bar along the segment with the current settings of EMenu (LineToGJ).</summary>
+        public SteelShape(LineSegment2d gg) : this(Tools.ToPoint3d(gg.StartPoint), Tools.ToPoint3d(gg.EndPoint))
+        {
+        }
+
         /// <summary>The bar stored on a line; xData is the line's buffer for AutoDraw.AppName.</summary>
         public SteelShape(Line line, TypedValue[] xData)
         {
@@ -161,10 +167,10 @@ namespace CADDraw.Shape
 
         public Line SourceLine => AssLine;
         public Line LE => AssLine;
-        public Point3d StartPt => B1;
-        public Point3d EndPt => Start;
-        public Point3d Spt => B1;
-        public Point3d Ept => Start;
+        public Point3d StartPt { get => B1; set => B1 = value; }
+        public Point3d EndPt { get => Start; set => Start = value; }
+        public Point3d Spt { get => B1; set => B1 = value; }
+        public Point3d Ept { get => Start; set => Start = value; }
 
         /// <summary>Unit direction from B1 to Start.</summary>
         public Vector3d Normal => (Start - B1).GetNormal();
@@ -188,11 +194,12 @@ namespace CADDraw.Shape
 
         /// <summary>
         /// The lengths of an end bend added up: "200" (a leg of 200), "90 200" (angle, leg),
-        /// "90 200 500" (angle, two legs), "15*d" (a formula on the diameter); "" is no bend.
+        /// "90 200 500" (angle, two legs), "15*d" (a formula on the diameter); "" and "-" (a cut end,
+        /// CutSteel) are no bend.
         /// </summary>
         public int BendLength(string wz)
         {
-            var parts = (wz ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            var parts = (wz == "-" ? "" : wz ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             double sum = 0;
             for (int i = parts.Length > 1 ? 1 : 0; i < parts.Length; i++)
             {
@@ -277,11 +284,11 @@ namespace CADDraw.Shape
         /// Sets the bend and joint of one end: the start end (Zwz, LDbJT) when atB1, else the other;
         /// the bend is also split into its Duanbu parts: "200" one leg square to the bar (kind 1),
         /// "90 200" angle and leg (2), "90 200 500" and a leg along the bar (3), "90 200 100 500"
-        /// angle, leg, a leg square to the bar and one along it (4); "" none (0).
+        /// angle, leg, a leg square to the bar and one along it (4); "" or "-" (a cut end) none (0).
         /// </summary>
         public void SetJieTou(string wz, string jt, bool atB1)
         {
-            var parts = (wz ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            var parts = (wz == "-" ? "" : wz ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             var db = parts.Skip(parts.Length > 1 ? 1 : 0).Select(x => (int)Math.Round(EndValue(x))).ToArray();
             int angle = parts.Length > 1 ? (int)Math.Round(EndValue(parts[0])) : 90;
             int type = Math.Min(parts.Length, 4);
@@ -311,7 +318,7 @@ namespace CADDraw.Shape
 
         /// <summary>The ends as read from the line (before a grip move changes B1/Start).</summary>
         public Point3d FristPoint => AssLine?.StartPoint ?? B1;
-        public Point3d EndPoint => AssLine?.EndPoint ?? Start;
+        public Point3d EndPoint { get => AssLine?.EndPoint ?? Start; set => Start = value; }
 
         /// <summary>A grip of its own on each joint (Tag "JT", index the joint), to slide it along the bar.</summary>
         public void GetGripPoints(GripDataCollection grips)
@@ -473,5 +480,168 @@ namespace CADDraw.Shape
             var parts = wz.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             return BendLength(parts.Length > 1 ? "0 " + parts[1] : wz);
         }
+
+        #region Quantity export (sendm, ExportToLb)
+
+        /// <summary>Sort key of the export: the section height read off BH ("1200-800mm" gives 1200).</summary>
+        public int SortNum;
+        /// <summary>Quota group of the export sorted by quota (按定额组价); "" otherwise.</summary>
+        public string QuotaGroup = "";
+        /// <summary>The straight length rounded up to QZ, as exported.</summary>
+        public int RoundLength;
+        /// <summary>RoundLength with both bends, as exported.</summary>
+        public int TotalLength;
+        /// <summary>The first joint's distance, a sort key of the export.</summary>
+        public int JointDistance;
+        /// <summary>How many equal members the bar's row stands for (SL bars each).</summary>
+        public int SameCount = 1;
+
+        /// <summary>Developed length of the start end's bend (Zwz).</summary>
+        public int StartHook => BendLength(Zwz);
+        /// <summary>Developed length of the other end's bend (Ywz).</summary>
+        public int EndHook => BendLength(Ywz);
+
+        /// <summary>Whether the bar is a closed ring (merged by count in the export); a straight bar never is.</summary>
+        public virtual bool IsCircle => false;
+
+        /// <summary>
+        /// Adds the bar's quantity row, keyed by the same lookups as PolyLineShape.CollectData for the same columns:
+        /// number (when set), spec, quantity (SL, with "_" and the members it stands for when more than one), the
+        /// lengths (start bend, straight length rounded, end bend; bends only when present), the note (BZ, when set)
+        /// and the spacing. A bar of no quantity adds nothing.
+        /// </summary>
+        public void ToTable(ArrayList a)
+        {
+            if (SL <= 0)
+                return;
+            var ht = new Hashtable();
+            if (BH != "")
+                ht.Add(Menu.OwB5N7S9Ch("8案"), BH);
+            ht.Add(Menu.OwB5N7S9Ch("9案"), JbZj.ToString());
+            int times = SameCount * Math.Max(1, SL1);
+            ht.Add(Menu.OwB5N7S9Ch("10案"), SL + (times > 1 ? "_" + times : ""));
+            var lengths = new List<string>();
+            if (StartHook > 0)
+                lengths.Add(StartHook.ToString());
+            lengths.Add((RoundLength > 0 ? RoundLength : Tools.ceiling(Length, QZ)).ToString());
+            if (EndHook > 0)
+                lengths.Add(EndHook.ToString());
+            ht.Add(Menu.OwB5N7S9Ch("32案"), lengths.ToArray());
+            if (BZ != "")
+                ht.Add(Menu.OwB5N7S9Ch("37案"), BZ);
+            if (JbZj.jj1 > 0)
+                ht.Add(Menu.OwB5N7S9Ch("38案"), (JYB.X > 0 ? Menu.OwB5N7S9Ch("40案") : Menu.OwB5N7S9Ch("41案")) + JbZj.jj1);
+            a.Add(ht);
+        }
+
+        #endregion
+
+        #region Edits of the property panel
+
+        /// <summary>The distribution range of the bar.</summary>
+        public void SetBjfw(Point3d start, Point3d end)
+        {
+            Bjfw_s = start;
+            Bjfw_e = end;
+        }
+
+        /// <summary>Lays the bar's joints out by the settings (Jietou.ComputeJt) and writes its XData on its line.</summary>
+        public void SetXData()
+        {
+            Jietou.ComputeJt(this);
+            GetLine(true);
+        }
+
+        /// <summary>
+        /// Renames an end (the start end when atStart): option 1 gives it the bend text wz (Zwz/Ywz), any other option
+        /// the joint jt (LDbJT/RDbJT); the bar is saved on its line.
+        /// </summary>
+        public void ModifyDbName(string wz, string jt, int option, bool atStart)
+        {
+            if (option == 1)
+                SetJieTou(wz, atStart ? LDbJT : RDbJT, atStart);
+            else
+                SetJieTou(atStart ? Zwz : Ywz, jt, atStart);
+            GetLine(true);
+        }
+
+        /// <summary>Gives the labels the text heights (ZG, as Tools.ZiGao reads it) and saves the bar on its line.</summary>
+        public void ModifyZG(string zg)
+        {
+            ZG = zg;
+            TextStyles = null;
+            GetLine(true);
+        }
+
+        #endregion
+
+        #region The wall bars (ShuiPingJin, VerticalRibShape): the ends kept as points
+
+        /// <summary>
+        /// The start end's numbers (Zwz) as a point, as the older layouts kept an end: the angle and legs in order
+        /// (a single number is one leg); setting it rewrites Zwz from its non-zero coordinates (SetEnd).
+        /// </summary>
+        public Point3d ZD { get => EndAsPoint(Zwz, 0); set => SetEnd(value, ZD2, LDbJT, true); }
+        /// <summary>The other end's numbers (Ywz) as ZD.</summary>
+        public Point3d YD { get => EndAsPoint(Ywz, 0); set => SetEnd(value, YD2, RDbJT, false); }
+        /// <summary>The start end's fourth to sixth numbers, after ZD.</summary>
+        public Point3d ZD2 { get => EndAsPoint(Zwz, 3); set => SetEnd(ZD, value, LDbJT, true); }
+        /// <summary>The other end's fourth to sixth numbers, after YD.</summary>
+        public Point3d YD2 { get => EndAsPoint(Ywz, 3); set => SetEnd(YD, value, RDbJT, false); }
+        /// <summary>The start end's joint or hook (LDbJT).</summary>
+        public string ZdbWg { get => LDbJT; set => LDbJT = value; }
+        /// <summary>The other end's joint or hook (RDbJT).</summary>
+        public string YdbWg { get => RDbJT; set => RDbJT = value; }
+        /// <summary>The diameter.</summary>
+        public int ZJ => JbZj.zj1;
+
+        /// <summary>The bar's joint: the first of JieTous (a default one when there is none); setting it leaves it the only one.</summary>
+        public Jietou JieTou
+        {
+            get => JieTous.Count > 0 ? JieTous[0] : new Jietou();
+            set => JieTous = new List<Jietou> { value };
+        }
+
+        Point3d EndAsPoint(string wz, int from)
+        {
+            var n = (wz ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(from).Take(3).Select(EndValue).ToList();
+            while (n.Count < 3)
+                n.Add(0);
+            return new Point3d(n[0], n[1], n[2]);
+        }
+
+        /// <summary>
+        /// A horizontal bar of the wall (row 3 the inside, 2 the middle, other the outside one): its spec from the
+        /// wall's row setting, the wall's number and label heights, the kind 水平金[外含] and the count over the storey
+        /// height (as ShuiPingJin.UpdateSteelCount).
+        /// </summary>
+        public void SetQiangXData(int row, ShuiPingJin wall)
+        {
+            JbZj = new GangJinS(row == 3 ? wall.SpjIns : row == 2 ? wall.SpjMid : wall.SpjOut);
+            BH = wall.Number;
+            ZG = wall.ZG;
+            SPJType = "水平金[外含]";
+            if (JbZj.jj1 > 0)
+                SL = (int)((wall.CengGao - (float)wall.SPJzb - 50f) / JbZj.jj1 + 2.001 - EMenu.Current.Gssr);
+        }
+
+        /// <summary>
+        /// Where the bar is split at pt: at pt itself for both pieces, or, when pt lies on a joint, at the two ends
+        /// of the joint's lap (the first piece reaches to its far end, the second starts at its near end).
+        /// </summary>
+        public Point3d[] mJm6gdWwk7(Point3d pt)
+        {
+            double p = PositionOf(pt);
+            var positions = JointPositions();
+            for (int i = 0; i < positions.Count; i++)
+            {
+                double half = JieTous[i].Length / 2.0;
+                if (Math.Abs(positions[i] - p) <= half)
+                    return new[] { B1 + Normal * (positions[i] + half - StartLength), B1 + Normal * (positions[i] - half - StartLength) };
+            }
+            return new[] { pt, pt };
+        }
+
+        #endregion
     }
 }

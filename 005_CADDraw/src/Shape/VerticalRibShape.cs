@@ -202,7 +202,7 @@ namespace CADDraw.Shape
                     text = SegmentCount.ToString();
                 }
                 string text2 = text + SteelSpec.ToString();
-                new LText(point3d2, text2, direction, TextHorizontalMode.TextMid, TextVerticalMode.TextBase).PTa6Nx9obZ(collection, textStyle3, 10);
+                new LText(point3d2, text2, direction, TextHorizontalMode.TextMid, TextVerticalMode.TextBase).AddToEntities(collection, textStyle3, 10);
             }
         }
 
@@ -264,6 +264,9 @@ namespace CADDraw.Shape
         }
 
         public int SpacerCount = 0;
+
+        /// <summary>The diameter as a whole number, the first sort key of a wall's vertical bars in the export (ExportToLb).</summary>
+        public int YJoqwLRTEa;
 
         /// <summary>
         /// Reads the XData that GetBuffer writes. Index 2 is the version. Index 3, the stored
@@ -2091,14 +2094,14 @@ namespace CADDraw.Shape
         internal void UpdateSpec(int pj, PartSpec spec)
         {
             // Zero or negative values in spec mean the current ones stay. The three fields are
-            // copied only when the incoming h3Y3FASPU1 is positive, and Repeats only when it is
+            // copied only when the incoming First is positive, and Repeats only when it is
             // positive. GetShape(true) then rewrites the XData on the source line, or on a new
             // line that is not kept when there is none.
-            if (spec.h3Y3FASPU1 > 0)
+            if (spec.First > 0)
             {
                 //此处不能直接赋值，要逐个赋值
                 SteelSpec.Head = spec.Head;
-                SteelSpec.h3Y3FASPU1  = spec.h3Y3FASPU1 ;
+                SteelSpec.First  = spec.First ;
                 SteelSpec.Second  = spec.Second ;
             }
             if (spec.Repeats > 0)

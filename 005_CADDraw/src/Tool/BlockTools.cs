@@ -59,5 +59,17 @@ namespace CADDraw.Tool
             }
             return id;
         }
+    
+        /// <summary>Adds the attribute definitions to the block (opened for write in the working transaction).</summary>
+        public static void AddAttsToBlock(ObjectId blockId, AttributeDefinition[] definitions)
+        {
+            Transaction trans = blockId.Database.TransactionManager.TopTransaction;
+            var btr = (BlockTableRecord)trans.GetObject(blockId, OpenMode.ForWrite);
+            foreach (AttributeDefinition definition in definitions)
+            {
+                btr.AppendEntity(definition);
+                trans.AddNewlyCreatedDBObject(definition, true);
+            }
+        }
     }
 }

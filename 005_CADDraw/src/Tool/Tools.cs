@@ -24,8 +24,11 @@ namespace CADDraw.Tool
         /// <summary>Starts a transaction on the working database; the caller commits and disposes it.</summary>
         public static Transaction WorkingTransaction() => WorkingDatabase.TransactionManager.StartTransaction();
 
-        /// <summary>A selection filter on the entity types named (DXF 0: names separated by commas, wildcards allowed).</summary>
-        public static SelectionFilter SelFilter(string types) => new SelectionFilter(new[] { new TypedValue((int)DxfCode.Start, types) });
+        /// <summary>
+        /// A selection filter on the entity types named (DXF 0: names separated by commas, wildcards allowed); a text
+        /// starting with "&lt;" is the operator-group form (GroupFilter).
+        /// </summary>
+        public static SelectionFilter SelFilter(string types) => types.StartsWith("<") ? GroupFilter(types) : new SelectionFilter(new[] { new TypedValue((int)DxfCode.Start, types) });
 
         /// <summary>
         /// Appends the entity to model space on the given layer (created when it does not exist yet)
@@ -120,6 +123,9 @@ namespace CADDraw.Tool
         /// <summary>Centre of the extents.</summary>
         public static Point3d Centre(Extents3d ext) => MidPoint(ext.MinPoint, ext.MaxPoint);
 
+        /// <summary>The narrower side of the extents in plan.</summary>
+        public static double ShortSide(Extents3d ext) => Math.Min(ext.MaxPoint.X - ext.MinPoint.X, ext.MaxPoint.Y - ext.MinPoint.Y);
+
         /// <summary>Rounds up to a multiple of step (to a whole number when step is 0 or less).</summary>
         public static int ceiling(double value, int step) =>
             step <= 0 ? (int)Math.Ceiling(value) : (int)Math.Ceiling(value / step) * step;
@@ -211,6 +217,10 @@ namespace CADDraw.Tool
                 return 0;
             return (int)Math.Ceiling(span / spacing - 1e-9) + 1;
         }
+
+        /// <summary>GetQuantity with the start distance as the 起步距 setting: a number or a formula of the spacing S ("S/2").</summary>
+        public static int GetQuantity(double length, int spacing, string start) =>
+            GetQuantity(length, spacing, string.IsNullOrEmpty(start) ? 0 : (int)start.Replace("S", spacing.ToString()).CalcByJs());
 
         /// <summary>
         /// The point of segment a–b nearest to p and its distance from p. The callers' int (5, 701)
