@@ -76,6 +76,8 @@ namespace Snowf
     public static class TextAlign
     {
         public const int BottomLeft = 0;
+        public const int BottomCenter = 1;
+        public const int BottomRight = 2;
         public const int MiddleCenter = 5;
         public const int MiddleRight = 6;
     }

@@ -97,6 +97,26 @@ namespace ArcGeometry
 			Radius = (start - Center).Length();
 		}
 
+		/// <summary>
+		/// A circle, as the full-circle segment across its horizontal diameter.
+		/// </summary>
+		internal ArcSegment(Snow.AcCircle2D circle) : this(circle.Center - Vector2d.XAxis * circle.Radius, circle.Center + Vector2d.XAxis * circle.Radius, true)
+		{
+		}
+
+		/// <summary>
+		/// The centre of the arc through the segment's ends with the bulge StartCoefficient (or
+		/// EndCoefficient when the start has none), e.g. bulge 1 from (0,0) to (1000,0) gives
+		/// (500,0). Without a bulge it is the centre the segment was built with.
+		/// </summary>
+		internal Point2d GetCenter()
+		{
+			double bulge = StartCoefficient != 0 ? StartCoefficient : EndCoefficient;
+			if (bulge == 0) return Center;
+			Arc2d? arc = Arc2d.CreatorArc(GetStart(), GetEnd(), bulge);
+			return arc.HasValue ? arc.Value.Circle : Center;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal bool TryMerge(ArcSegment other)
 		{

@@ -65,16 +65,16 @@ namespace BeamCountGrips
             int len = GeometryHelpers.RoundToTenth(Exp.Eval(text, false, new object[]
             {
                 StringResources.StringTable.GetString2(42856), spec.ZJ.ToInt32(),
-                StringResources.StringTable.GetString2(42862), GeometryHelpers.Setup.GetLae(GarvoriaFrom.CurrentView.ConcreteGrade, spec, view.GetGangJinType() == BeamGangJinType.左腰筋, true, false)
+                StringResources.StringTable.GetString2(42862), GeometryHelpers.Setup.GetLae(GarvoriaFrom.CurrentView.BeamType, spec, view.GetGangJinType() == BeamGangJinType.左腰筋, true, false)
             }));
             // The undo entry is added before the view changes, and StartRecord/EndRecord group it
             // into one undo step.
             doc.StartRecord();
             doc.AddRecord(new RevokeModify(view));
             if (Direction == -1)
-                view.ExtendStart(-len, true);
+                view.TrimHead(len, true);
             else
-                view.ExtendEnd(-len);
+                view.TrimTail(len);
             doc.EndRecord();
             return false;
         }

@@ -213,7 +213,7 @@ namespace BeamGripPanels
             // change and stored as UInt16.
             cp.Length = (UInt16)GeometryHelpers.Setup.GetJointLength(
                 cp.GetJointType(),
-                GarvoriaZheForm.CurrentView.Config,
+                GarvoriaZheForm.CurrentView.BeamType,
                 isWaistBar,
                 isWaistBar && entity.sizeType.Tier == 1,
                 cp.ResolveFitting(entity.BarSize));

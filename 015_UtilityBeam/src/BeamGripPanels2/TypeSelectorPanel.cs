@@ -306,7 +306,7 @@ namespace BeamGripPanels2
 			//这里的index其实是第几行，从上往下数第几个表示腰筋尺寸的节点
 			connPoint.Length = (ushort)BeamSettings.GeometryHelpers.Setup.GetJointLength(
 				connPoint.GetJointType(), 
-				GarvoriaRooForm.CurrentData.BarSpec, 
+				GarvoriaRooForm.CurrentData.BeamType, 
 				isLeft, isLeft  && view.sizeType.Tier == 1, 
 				connPoint.ResolveFitting(view.SizeInfo));
 

@@ -87,8 +87,8 @@ namespace BeamGrips
 
             // Direction picks which end's spec feeds the evaluation.
             Grand.JB_ZJ spec = this.Direction == -1 ?
-                view.GetLeftSpec() :
-                view.GetRightSpec();
+                view.GetStartSpec() :
+                view.GetSpec();
 
             Snow.SnowDraw doc = (Snow.SnowDraw)grip.entity.Doc();
 
@@ -101,9 +101,9 @@ namespace BeamGrips
                 spec.ZJ.ToInt32(),
                 "d",
                 GeometryHelpers.Setup.GetLae(
-                    UtilityBeam.GarvoriaFrom.CurrentView.Config,
+                    UtilityBeam.GarvoriaFrom.CurrentView.BeamType,
                     spec,
-                    view.GetBarKind() == UtilityBeam.BeamGangJinType.左腰筋,
+                    view.GetCategory() == UtilityBeam.BeamGangJinType.左腰筋,
                     true,
                     false)));
 
@@ -114,12 +114,12 @@ namespace BeamGrips
 
             if (this.Direction == -1)
             {
-                // The typed value is negated before the end is extended.
-                view.ExtendLeft(-value, true);
+                // Extending an end by the negated value is trimming it by the value.
+                view.TrimHead(value, true);
             }
             else
             {
-                view.ExtendRight(-value);
+                view.TrimTail(value);
             }
 
 

@@ -118,7 +118,7 @@ namespace BeamLayout
                 var karray = KuaArray[0];
                 List<Beam> oldKua = new List<Beam>();
                 BuildFromCluster(karray, MaxBeamW, Result, oldKua);
-                KuaArray.AddRange(Cluster.Regroup(oldKua));
+                KuaArray.AddRange(Cluster.GroupIntoClusters(oldKua));
                 KuaArray.RemoveAt(0);
             }
 
@@ -783,7 +783,7 @@ namespace BeamLayout
             else
             {
                 cont = label.IsSubBeam ? 0 : 1;
-                beam.beamFocus = new UtilityBeam.RooBeamFocus(label.GetFocusText());
+                beam.beamFocus = new UtilityBeam.RooBeamFocus(label.SortedText);
                 beam.origin = label.GetInsertPoint();
                 beam.origin.Z = label.Angle;
                 beam.TextHeight = GeometryHelpers.RoundToTenth(label.Height);
@@ -804,7 +804,7 @@ namespace BeamLayout
             {
                 // 没有终点时把另一端延伸。
                 var bK = beam.head.FindRightmost();
-                bK.RightObject = new UtilityBeam.BasePoint(bK.LeftPoint.Point + bK.GetNormal() * 500);
+                bK.RightObject = new UtilityBeam.BasePoint(bK.startPoint.Point + bK.GetNormal() * 500);
             }
 
             // Openings are added before SplitRidgeByLines, so they are placed on whole ridges.
@@ -874,7 +874,7 @@ namespace BeamLayout
                         // The hanging rebar flag is true only when GJ_AddDiaoJin is on. With only
                         // GJ_AddDiaoGu on, it is false.
                         opening.SetRestraint(GeometryHelpers.Setup.GJ_AddDiaoJin);
-                        target.AddOpening(opening, -1);
+                        target.AddHangingBar(opening, -1);
                         
                     });
                 }

@@ -141,7 +141,7 @@ namespace BeamModels
         }
 
         //得到另一个端部
-        internal BeamSegment GetEndPiece(Line2d line, bool isFist)
+        internal BeamSegment CutAt(Line2d line, bool isFist)
         {
             BeamSegment ski = Clone();
             List<GangJinPoint> list = new List<GangJinPoint>();
@@ -164,7 +164,7 @@ namespace BeamModels
             return ski;
         }
         #region 一体钩
-        internal int FindJoinable(List<BeamSegment> List)
+        internal int FindMatch(List<BeamSegment> List)
         {
             if (EndHook != null)
                 return -1;
@@ -271,7 +271,7 @@ namespace BeamModels
             return -1;
         }
 
-        internal void Join(BeamSegment other, bool extend)
+        internal void MergeWith(BeamSegment other, bool extend)
         {
             if (extend)
             {
@@ -414,7 +414,7 @@ namespace BeamModels
         }
 
         /// <summary>
-        /// The same end extension as Join with extend. Unlike Join, the end hook is kept, and no
+        /// The same end extension as MergeWith with extend. Unlike MergeWith, the end hook is kept, and no
         /// coincident point is removed before the points are appended.
         /// </summary>
         internal void ConnectWith(BeamSegment other)
@@ -511,7 +511,7 @@ namespace BeamModels
             {
                 return new List<BeamSegment>();
             }
-            int num = GeometryHelpers.Setup.YJ_BH + GeometryHelpers.Setup.MainStepSize;
+            int num = GeometryHelpers.Setup.WaistCoverThickness + GeometryHelpers.Setup.MainStepSize;
             int num2 = (num > 0) ? num : (num * 2);
             num2 = height - num2;
             int num3 = 0;

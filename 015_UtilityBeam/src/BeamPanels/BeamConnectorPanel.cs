@@ -177,8 +177,8 @@ public BeamConnectorPanel(Point2d a, int b)
                                 bool f = cgj.GetRebarKind() == BeamGangJinType.左腰筋;
                                 // The length depends on the new joint type, so it must be computed
                                 // after SetJointType. The fourth argument is true only for a left
-                                // waist bar whose Config.T is 1. The result is narrowed to ushort.
-                                dc.Length = (ushort)BeamSettings.GeometryHelpers.UserSettings.ComputeLength(dc.GetJointType(), GarvoriaFrom.CurrentView.CalcJointLength, f, (f && cgj.Config.T == 1), dc.ResolveFitting(cgj.Fitting));
+                                // waist bar whose layerKey.Tier is 1. The result is narrowed to ushort.
+                                dc.Length = (ushort)BeamSettings.GeometryHelpers.UserSettings.GetJointLength(dc.GetJointType(), GarvoriaFrom.CurrentView.BeamType, f, (f && cgj.layerKey.Tier == 1), dc.ResolveFitting(cgj.Spec));
                                 // The updated point is written back at the same index.
                                 cgj.joints[index] = dc;
                             }
@@ -203,7 +203,7 @@ public BeamConnectorPanel(Point2d a, int b)
                                 StartEdit();
                                 dc.SetJointType((BeamJieTouEnum)(byte)hoverIndex);
                                 var f = gjs.GetRebarKind() == BeamGangJinType.左腰筋;
-                                dc.Length = (ushort)BeamSettings.GeometryHelpers.UserSettings.ComputeLength(dc.GetJointType(), GarvoriaFrom.CurrentView.CalcJointLength, f, (f && gjs.View.Config.T == 1), dc.ResolveFitting(gjs.View.Fitting));
+                                dc.Length = (ushort)BeamSettings.GeometryHelpers.UserSettings.GetJointLength(dc.GetJointType(), GarvoriaFrom.CurrentView.BeamType, f, (f && gjs.View.layerKey.Tier == 1), dc.ResolveFitting(gjs.View.Spec));
                                 gjs.Connectors[index] = dc;
                             }
                         }

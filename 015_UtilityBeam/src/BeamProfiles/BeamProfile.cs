@@ -157,7 +157,7 @@ namespace BeamProfiles
         /// </summary>
         internal void SubtractRoofArea(UtilityBeam.UtilityRooFing a)
         {
-            Polygon roofPolygon = a.KongJianMian.GAyySmeLlZ();
+            Polygon roofPolygon = a.KongJianMian.GetBoundary();
 
             for (int i = 0; i < Polylines.Count; i++)
             {

@@ -31,7 +31,7 @@ namespace BeamRebar2
             // An error bound falls back to 1200 in both directions. The parameterless constructor
             // leaves these VerClass values unchanged.
             VerClass.SpanLength = bound.IsError ? 1200.0 : Math.Abs( bound.MaxX - bound.MinX ) ;
-            VerClass.aSZnve0C9c = bound.IsError ? 1200.0 : Math.Abs( bound.MaxY - bound.MinY ) ;
+            VerClass.RooDrawEy = bound.IsError ? 1200.0 : Math.Abs( bound.MaxY - bound.MinY ) ;
         }
 
         /// <summary>
@@ -223,7 +223,7 @@ namespace BeamRebar2
                 var MoveVec = new Grand.Vector3d( 0.0, -1.0, 0.0 ) ;
                 var calcEnts = new List<Snow.Entity>() ;
 
-                double baseLength = VerClass.aSZnve0C9c + VerClass.SpanLength ;
+                double baseLength = VerClass.RooDrawEy + VerClass.SpanLength ;
                 // The offset is static and shared by every planner. It is reset here, then
                 // advanced by OffsetViews (300 per layer) and by JoinAdd (gValue per group). For
                 // an error bound, baseLength is 1200 + 1200 = 2400, so the offset starts at 4400.
@@ -341,7 +341,7 @@ namespace BeamRebar2
                     // Each layer is shifted by the shared offset as it stands now, and the offset
                     // then grows by 300, so layers sit 300 apart. With a start of 4400, the first
                     // layer moves 4400 down and the second 4700.
-                    layer.Views.ForEach( F => F.IQNIexYsCu( direction * offset ) ) ;
+                    layer.Views.ForEach( F => F.SetOriginXY( direction * offset ) ) ;
 
                     RebarGangPlanner.offset += 300.0 ;
                 }

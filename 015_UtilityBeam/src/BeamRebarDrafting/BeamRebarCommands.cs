@@ -88,13 +88,13 @@ namespace BeamRebarDrafting {
                     ChangGangJinView rebar = (ChangGangJinView)selection.Value;
                     if (rebar.GetRebarType() == BeamGangJinType.未知) continue;
                     int specIndex = -1;
-                    // specIndex comes back by ref and is passed to InsertJoint together with the
+                    // specIndex comes back by ref and is passed to AddJoint together with the
                     // spec it belongs to.
                     JB_ZJ spec = rebar.GetSpecAt(GeometryHelpers.RoundToTenth(selection.Point.X), ref specIndex);
 
                     // Mode 6 asks Setup for the default joint of this rebar type and diameter. Any
                     // other mode is used directly as the joint.
-                    if (jointMode == 6) joint = GeometryHelpers.Setup.GetDefaultJoint(rebar.GetRebarType(), spec.ZJ.ToInt32());
+                    if (jointMode == 6) joint = GeometryHelpers.Setup.GetJointTypeByPosition(rebar.GetRebarType(), spec.ZJ.ToInt32());
                     else joint = (BeamJieTouEnum)jointMode;
 
                     // A 无 joint means nothing to insert for this bar, so the pick is skipped.
@@ -104,13 +104,13 @@ namespace BeamRebarDrafting {
                     bool isWaist = rebar.GetRebarType() == BeamGangJinType.左腰筋;
                     // Only ChangGangJinView carries twist and waist flags. The GangJinFuShi path
                     // passes false for both.
-                    bool isTwist = rebar.TwistInfo.T == 1;
-                    angle = GeometryHelpers.Setup.CalcJointAngle(joint, beamType, isWaist, isTwist, spec);
+                    bool isTwist = rebar.layerKey.Tier == 1;
+                    angle = GeometryHelpers.Setup.GetJointLength(joint, beamType, isWaist, isTwist, spec);
 
                     editor.StartRecord();
                     Snow.RevokeModify revokeModify = new Snow.RevokeModify(rebar);
                     editor.AddRecord(revokeModify);
-                    int[] res = rebar.InsertJoint(joint, spec, angle, specIndex
+                    int[] res = rebar.AddJoint(joint, spec, angle, specIndex
                         , selection.Point);
                     //修改箍筋间距
                     if (res != null) {
@@ -151,13 +151,13 @@ namespace BeamRebarDrafting {
                 int specIndex = -1;
                 JB_ZJ spec = fuShi.GetSpecAtPosition(GeometryHelpers.RoundToTenth(selection.Point.X), ref specIndex);
 
-                if (jointMode == 6) joint = GeometryHelpers.Setup.GetDefaultJoint(fuShi.GetRebarKind(), spec.ZJ.ToInt32());
+                if (jointMode == 6) joint = GeometryHelpers.Setup.GetJointTypeByPosition(fuShi.GetRebarKind(), spec.ZJ.ToInt32());
                 else joint = (BeamJieTouEnum)jointMode;
 
                 if (joint == BeamJieTouEnum.无) continue;
                 int angle = 0;
                 // 计算角度
-                angle = GeometryHelpers.Setup.CalcJointAngle(joint, beamType, false, false, spec);
+                angle = GeometryHelpers.Setup.GetJointLength(joint, beamType, false, false, spec);
 
                 fuShi.InsertConnector(joint, spec, angle, specIndex
                     , selection.Point);
@@ -423,7 +423,7 @@ namespace BeamRebarDrafting {
                     fushi.View = fuGangJin.View;
                     // The copy is drawn in whichever of DefaultLine and OrangeLine the original is
                     // not, so the two halves can be told apart.
-                    fushi.Color = fuGangJin.Color == VerClass.DefaultLine ? VerClass.OrangeLine : VerClass.DefaultLine;
+                    fushi.Color = fuGangJin.Color == VerClass.GangJin_Color ? VerClass.OrangeLine : VerClass.GangJin_Color;
 
                     if (pillar != null) {
                         int[] start_End = pillar.GetSpanRange();
@@ -498,7 +498,7 @@ namespace BeamRebarDrafting {
 
                                     fuGangJin.Color = VerClass.OrangeLine;
                                 }
-                                else { fushi.Color = VerClass.DefaultLine; }
+                                else { fushi.Color = VerClass.GangJin_Color; }
                                 zhixing(wSX, wEX);
                             }
                             else zhixing(x, x);
@@ -560,7 +560,7 @@ namespace BeamRebarDrafting {
                     JB_ZJ jb_ZJ = gangJin.Spec;
                     // On a variable section the spec is read at the pillar start instead of using
                     // the rebar's single spec.
-                    if (gangJin.VariableSectionCount > 0) { //梁为变截面取 标注位置
+                    if (gangJin.JointCount > 0) { //梁为变截面取 标注位置
                         int i = -1;
                         jb_ZJ = gangJin.GetSpecAt(start_end[0], ref i);
                     }
@@ -584,11 +584,11 @@ namespace BeamRebarDrafting {
                     // 5000, pillar 2000–2500 and anchorage 450 give a trim of 2550 and an end at
                     // 2450.
                     gangJin.TrimTail(gangJin.EndPoint.X - start_end[0] - changdu);
-                    gangJin.RefreshSegments();
+                    gangJin.TrimTrailingJoints();
                     // Connection points are reapplied after the trim, and the cut end gets no end
                     // connectors.
                     gangJin.SetConnPointArray(gangJin.joints);
-                    gangJin.EndConnectors = null;
+                    gangJin.endHook = null;
 
                     int LI = -1;
                     jb_ZJ = fushi.GetSpecAt(start_end[1], ref LI);
@@ -606,7 +606,7 @@ namespace BeamRebarDrafting {
                     // The right copy starts the anchorage before the pillar end, so the two pieces
                     // overlap inside the pillar.
                     fushi.TrimHead(start_end[1] - fushi.StartPoint.X - changdu, true);
-                    fushi.StartConnectors = null;
+                    fushi.startHook = null;
                     // The right copy is lowered by two line widths so the overlapping pieces are
                     // not drawn on one line.
                     fushi.Offset.Y -= fushi.LineWidth * 2;
@@ -619,13 +619,13 @@ namespace BeamRebarDrafting {
                         // split, where BSX equals BEX, lowers the copy, because the third-point
                         // case leaves a gap instead.
                         gangJin.TrimTail(gangJin.EndPoint.X - BSX);
-                        gangJin.RefreshSegments();
+                        gangJin.TrimTrailingJoints();
                         gangJin.SetConnPointArray(gangJin.joints);
-                        gangJin.EndConnectors = null;
+                        gangJin.endHook = null;
                         int specIndex = -1;
                         fushi.GetSpecAt(BEX, ref specIndex);
                         fushi.TrimHead(BEX - fushi.StartPoint.X, true);
-                        fushi.StartConnectors = null;
+                        fushi.startHook = null;
                         if (BSX == BEX) fushi.Offset.Y -= fushi.LineWidth * 2;
                         fushi.SetConnPointArray(fushi.joints);
                         editor.AddEntity(fushi, true);
@@ -647,15 +647,15 @@ namespace BeamRebarDrafting {
                                 ChangGangJinView editorGangjin2 = (ChangGangJinView)gangJin.Copy();
                                 if (gangJin.EndPoint.X > wEX) {
                                     editorGangjin2.TrimTail(gangJin.EndPoint.X - wEX);
-                                    editorGangjin2.RefreshSegments();
+                                    editorGangjin2.TrimTrailingJoints();
                                 }
                                 if (gangJin.StartPoint.X < wSX) {
                                     int lenM = -1;
                                     editorGangjin2.GetSpecAt(wSX, ref lenM);
                                     editorGangjin2.TrimHead(wSX - editorGangjin2.StartPoint.X, true);
                                 }
-                                editorGangjin2.StartConnectors = null;
-                                editorGangjin2.EndConnectors = null;
+                                editorGangjin2.startHook = null;
+                                editorGangjin2.endHook = null;
                                 // The middle copy is raised two line widths to sit apart from the
                                 // two outer pieces.
                                 editorGangjin2.Offset.Y += editorGangjin2.LineWidth * 2;
@@ -708,7 +708,7 @@ namespace BeamRebarDrafting {
                         left.JoinWith(right);
                         // The joined piece's slot in its owning view is cleared before it is
                         // removed.
-                        right.View.bars[right.SegmentIndex] = null;
+                        right.View.bars[right.Posintion] = null;
                         // A joined result shorter than 50 is removed as well.
                         if (left.points.Last().X - left.points[0].X < 50) editor.Remove(left);
                         editor.Remove(right);
@@ -787,7 +787,7 @@ namespace BeamRebarDrafting {
                     // 2, and overlapping the new piece in X, are shifted.
                     double y = Math.Max(dam.Y, viewJig.SourceView.Offset.Y) - 2;
                     double sx = newSelect.StartPoint.X, ex = newSelect.EndPoint.X;
-                    var fushijins = editor.FindEntityAll(F => (F is ChangGangJinView) || F is RingJinView).ToList().Where(F => {
+                    var fushijins = editor.Doc.Where(F => (F is ChangGangJinView) || F is RingJinView).ToList().Where(F => {
                         if (F is ChangGangJinView) {
                             ChangGangJinView gj = (ChangGangJinView)F;
                             if (gj.Offset.Y > y) return false; //附加的上侧
@@ -912,7 +912,7 @@ namespace BeamRebarDrafting {
                 // point.
                 bool IsStart = (Math.Abs(pickPoint.X - rebar.StartPoint.X) < Math.Abs(pickPoint.X - rebar.EndPoint.X));//是不是在起始处判断
                 JB_ZJ size = new JB_ZJ();
-                bool hasHook = rebar.HasHook(IsStart, ref size);
+                bool hasHook = rebar.CanConnectAt(IsStart, ref size);
                 // && binds tighter than ||. So the reset path runs either when "r" was typed, or
                 // when no explicit value is given and this end has no hook yet.
                 resetFlag = resetFlag || rz == "" && !hasHook;
@@ -1008,7 +1008,7 @@ namespace BeamRebarDrafting {
                     int changdu = 0;
                     // The rebar's own twist flag is the fallback. The ridge on the side the bar
                     // leaves through overrides it when present.
-                    bool wz = rebar.TwistInfo.T == 1;//是否扭转
+                    bool wz = rebar.layerKey.Tier == 1;//是否扭转
                     if (pillar.PillarData != null) {
                         if (IsStart) {
                             if (pillar.PillarData.RightRidge != null) wz = pillar.PillarData.RightRidge.Twist.IsN;
@@ -1174,7 +1174,7 @@ namespace BeamRebarDrafting {
                 }
                 else {
                     int changdu = 0;
-                    bool wz = gangFuJ.View.TwistInfo.T == 1;//是否扭转
+                    bool wz = gangFuJ.View.layerKey.Tier == 1;//是否扭转
                     if (pillar.PillarData != null) {
                         if (IsStart) {
                             if (pillar.PillarData.RightRidge != null) wz = pillar.PillarData.RightRidge.Twist.IsN;
@@ -1493,7 +1493,7 @@ namespace BeamRebarDrafting {
                 }
 
                 //查看指向为左右钢筋
-                var youzuo = rebar.GetPositionZone(selection.Point);
+                var youzuo = rebar.GetPosition(selection.Point);
                 if (youzuo == ToolWeiZhiEnum.中间) continue;
                 bool isStartX = (youzuo == ToolWeiZhiEnum.开始);
                 JB_ZJ spec = isStartX ? rebar.GetStartSpec() : rebar.GetSpec();
@@ -1636,7 +1636,7 @@ namespace BeamRebarDrafting {
                                 if (fsType == BeamGangJinType.左腰筋) {
                                     // 左腰筋 takes its length from the first CalcLae value with
                                     // pillar length 0 and garvoriaRZ 2. Other bottom bars use GetLae.
-                                    int[] laeValues = GeometryHelpers.Setup.CalcLae(fsType, spec, 0, 0, beamType, 2, rebar.TwistInfo.T == 1, true);
+                                    int[] laeValues = GeometryHelpers.Setup.CalcLae(fsType, spec, 0, 0, beamType, 2, rebar.layerKey.Tier == 1, true);
                                     mms = laeValues[0];
                                 }
                                 else mms = GeometryHelpers.Setup.GetLae(beamType, spec, false, true, false);
@@ -1783,10 +1783,10 @@ namespace BeamRebarDrafting {
                 RingJinStruct? existinSt = RingJinView.FindRingStruct(existinglist
                     , GeometryHelpers.RoundToTenth(selection.Point.X));
                 BeamKou beamKou = new BeamKou();
-                beamKou.RingSpec = (SL_JB_ZJ)GeometryHelpers.Setup.ConfigurationText;
+                beamKou.Length = (SL_JB_ZJ)GeometryHelpers.Setup.ConfigurationText;
                 // This command adds a dense hanger. EditRingSpacing adds a non-dense one for
                 // ridges.
-                beamKou.SetDense(true);
+                beamKou.SetRestraint(true);
                 beamKou.Tesuri = 0;
                 GuJinData Ring_Data = rdg.ridge.Ring;
                 // Spacing is the larger of JJ1 and JJ2 unless a ring at the pick X supplies its
@@ -1795,7 +1795,7 @@ namespace BeamRebarDrafting {
                 if (existinSt.HasValue) HH = existinSt.Value.Spacing;
                 SL_JB_ZJ jbzj = GeometryHelpers.Setup.GetRingSpec(HH);
                 beamKou.Tesuri = jbzj.SL;
-                beamKou.Spec = new JB_ZJ(jbzj.JB, jbzj.ZJ);
+                beamKou.Repellent = new JB_ZJ(jbzj.JB, jbzj.ZJ);
 
                 // The opening is 100 wider than the stored width, so 200 gives 300.
                 beamKou.Id = (ushort)(GeometryHelpers.Setup.Main_GarvoriaKouWidth + 100);
@@ -1833,14 +1833,14 @@ namespace BeamRebarDrafting {
                     RingJinStruct? existinSt = RingJinView.FindRingStruct(existinglist
                                                    , GeometryHelpers.RoundToTenth(selection.Point.X));
                     BeamKou beamKou = new BeamKou();
-                    beamKou.SetDense(false);
+                    beamKou.SetRestraint(false);
                     beamKou.Tesuri = 0;
                     GuJinData Ring_Data = ridgeView.ridge.Ring;
                     int HH = Math.Max(Ring_Data.JJ1, Ring_Data.JJ2);
                     if (existinSt.HasValue) HH = existinSt.Value.Spacing;
                     SL_JB_ZJ jbzj = GeometryHelpers.Setup.GetRingSpec(HH);
                     beamKou.Tesuri = jbzj.SL;
-                    beamKou.Spec = new JB_ZJ(jbzj.JB, jbzj.ZJ);
+                    beamKou.Repellent = new JB_ZJ(jbzj.JB, jbzj.ZJ);
                     beamKou.Id = (ushort)(GeometryHelpers.Setup.Main_GarvoriaKouWidth + 100);
                     ridgeView.AddHanger(beamKou, selection.Point);
                     editor.FinishRecord();
@@ -1854,7 +1854,7 @@ namespace BeamRebarDrafting {
                 BaseGangJinView newadd = (BaseGangJinView)selected;
                 if (newadd.GetRebarType() != BeamGangJinType.左腰筋) {
                     Point3d hitPoint = selection.Point;
-                    ConnPoint? conn = newadd.FindConnPoint(ref hitPoint, true);
+                    ConnPoint? conn = newadd.FindJoint(ref hitPoint, true);
                     if (conn.HasValue) {
                         // The range is centred on the hit point. For a hit at 3000 with length 600
                         // it starts at 2700.
@@ -1872,7 +1872,7 @@ namespace BeamRebarDrafting {
                         F => (F is BaseGangJinView));
                     if (ss.Status != Snow.PromptStatus.OK) continue;
                     BaseGangJinView neighbor = (BaseGangJinView)ss.Value;
-                    dlist_AN = neighbor.GetOverlapRange(newadd);
+                    dlist_AN = neighbor.GetOverlap(newadd);
                     if (dlist_AN == null) continue;
                     dlist_AN[1] = GeometryHelpers.Setup.RebarSpacing;
                 }
@@ -1884,6 +1884,26 @@ namespace BeamRebarDrafting {
                 editor.StartRecord();
                 // The ring is recorded only when HitTestRange reports a hit.
                 if (ring.HitTestRange(dlist_AN)) editor.AddRecord(rewriteRm);
+                editor.FinishRecord();
+            }
+        }
+
+        /// <summary>
+        /// Aligns bars in the folded-beam editor: the first bar picked is the reference, and each
+        /// bar picked after it takes the reference's height (MovePoint Y), one undo step each.
+        /// </summary>
+        internal static void AlignRebars(Snow.Editor editor) {
+            var first = editor.SelectEntity("AlignRebars", F => F is PingGangJinView);
+            if (first.Status != Snow.PromptStatus.OK) return;
+            PingGangJinView reference = (PingGangJinView)first.Value;
+            while (true) {
+                var selection = editor.SelectEntity("AlignRebars", F => F is PingGangJinView && F != reference);
+                if (selection.Status != Snow.PromptStatus.OK) return;
+                PingGangJinView bar = (PingGangJinView)selection.Value;
+                editor.StartRecord();
+                editor.AddRecord(new Snow.RevokeModify(bar));
+                bar.SetMovePoint(new Vector3d(bar.MovePoint.X, reference.MovePoint.Y, 0));
+                editor.Created(bar);
                 editor.FinishRecord();
             }
         }
@@ -1939,7 +1959,7 @@ namespace BeamRebarDrafting {
                 if (targetView.GetCategory() == BeamGangJinType.未知) continue;
                 editor.StartRecord();
                 editor.AddRecord(new Snow.RevokeModify(targetView));
-                targetView.CopyFrom(sourceView);
+                targetView.CopyFrom(sourceView, ToolCopyGangJinType.不伸入支座);
                 editor.EndRecord();
             }
         }
@@ -1953,7 +1973,7 @@ namespace BeamRebarDrafting {
                 // Copies are never merged. The first remaining bar fixes the kind, and bars of
                 // another kind are ignored.
                 if (rebar.IsCopyOrZiYouHua()) continue;
-                bool sameKind = mergeList.Count == 0 || mergeList[0].IsSameKind(rebar, false);
+                bool sameKind = mergeList.Count == 0 || mergeList[0].IsSameAs(rebar, false);
                 if (sameKind) mergeList.Add(rebar);
             }
             // The first bar absorbs the rest, which are then removed. With fewer than two bars
@@ -1963,7 +1983,7 @@ namespace BeamRebarDrafting {
                 BaseGangJinView target = mergeList[0];
                 editor.AddRecord(new Snow.RevokeModify(target));
                 mergeList.RemoveAt(0);
-                target.MergeWith(mergeList);
+                target.AbsorbBars(mergeList);
                 while (mergeList.Count > 0) {
                     editor.Remove(mergeList[0]);
                     mergeList.RemoveAt(0);
@@ -1989,9 +2009,9 @@ namespace BeamRebarDrafting {
                     UtilityBeam.Ridge ridge7 = ((RidgeView)ss.Value).ridge;
                     // The base node moves by the ridge normal turned 90 degrees, times the margin.
                     Vector2d vector = ridge7.GetNormal().Rotate90() * margin;
-                    BasePoint ppoint = ridge7.BaseNode;
+                    BasePoint ppoint = ridge7.startPoint;
                     ppoint.Point += vector;
-                    ridge7.BaseNode = ppoint;
+                    ridge7.startPoint = ppoint;
                     ridge7.view.OffsetNode(ridge7, vector, margin);
                     ridge7.view.editor.ClearSelectionFlags();
                 }
@@ -2074,7 +2094,7 @@ namespace BeamRebarDrafting {
                 ChangGangJinView gangJin = (ChangGangJinView)selection.Value;
                 var type = gangJin.GetRebarType();
                 if (type == BeamGangJinType.未知 || type == BeamGangJinType.垂直加腋筋) continue;
-                var youzuo = gangJin.GetPositionZone(selection.Point);
+                var youzuo = gangJin.GetPosition(selection.Point);
                 if (youzuo == ToolWeiZhiEnum.中间) continue;
                 bool isStartX = (youzuo == ToolWeiZhiEnum.开始);
                 string hookStr = defaultText;
@@ -2267,7 +2287,7 @@ namespace BeamRebarDrafting {
                 ChangGangJinView gangJin = fs.View;
                 var type = gangJin.GetRebarType();
                 if (type == BeamGangJinType.未知 || type == BeamGangJinType.垂直加腋筋) continue;
-                var youzuo = gangJin.GetPositionZone(selection.Point);
+                var youzuo = gangJin.GetPosition(selection.Point);
                 if (youzuo == ToolWeiZhiEnum.中间) continue;
 
                 bool isStartX = (youzuo == ToolWeiZhiEnum.开始);

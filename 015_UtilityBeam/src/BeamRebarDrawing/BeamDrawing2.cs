@@ -286,7 +286,7 @@ namespace BeamRebarDrawing
 				if (entity is RooGangJinView)
 				{
 					RooGangJinView rooGangJinView = (RooGangJinView)entity;
-					if (rooGangJinView.fZYJ8DeXhB.Equals(a))
+					if (rooGangJinView.Group.Equals(a))
 					{
 						list.Add(rooGangJinView);
 					}
@@ -352,7 +352,7 @@ namespace BeamRebarDrawing
 				{
 					// Rings are paired one to one, and a ring that has been matched cannot match
 					// again.
-					flag = list3[i].RingData.WaZxJV9vLq(list4[j].RingData);
+					flag = list3[i].RingData.IsSameAs(list4[j].RingData);
 					if (flag)
 					{
 						list4.RemoveAt(j);
@@ -421,7 +421,7 @@ namespace BeamRebarDrawing
 				bool flag = false;
 				for (int j = 0; j < right.Count; j++)
 				{
-					flag = left[i].vEhHWrgyfX(right[j]);
+					flag = left[i].IsSameBar(right[j]);
 					if (flag)
 					{
 						right.RemoveAt(j);
@@ -498,7 +498,7 @@ namespace BeamRebarDrawing
 					// The outline is the first edge followed by the second edge reversed, which
 					// forms one closed ring. Any nonzero result counts as a hit, and the first
 					// ridge hit is kept.
-					List<Point2d[]> list = zheRidgeView.DeYDbNFcse();
+					List<Point2d[]> list = zheRidgeView.Points();
 					List<Point2d> list2 = list[0].ToList<Point2d>();
 					List<Point2d> list3 = list[1].ToList<Point2d>();
 					list3.Reverse();
@@ -951,7 +951,7 @@ namespace BeamRebarDrawing
 							// outside this cut, and the ring is dropped. int.MaxValue leaves it
 							// untouched. Any other value becomes the new range end on that side
 							// (left cut for index 0, right cut for index 1).
-							int num = list2[k].RingData.krmxenSr29(array[i], list2[k].Origin, flag, flag ? double.MaxValue : ((double)array2[0]));
+							int num = list2[k].RingData.FindCutX(array[i], list2[k].Origin, flag, flag ? double.MaxValue : ((double)array2[0]));
 							if (num == int.MinValue)
 							{
 								list2.RemoveAt(k--);
@@ -1209,8 +1209,8 @@ namespace BeamRebarDrawing
 			{
 				// Automatic tie spec: the largest JB and the largest ZJ among the top bars are
 				// taken independently, and ZJ is raised to at least 25.
-				int jb = (int)list2.Max((BaseGangJinView u) => u.keuHtZHPw9.JB.ToByte());
-				int zj = list2.Max((BaseGangJinView u) => u.keuHtZHPw9.ZJ.ToInt32());
+				int jb = (int)list2.Max((BaseGangJinView u) => u.layerKey.JunctionId.ToByte());
+				int zj = list2.Max((BaseGangJinView u) => u.layerKey.SectionId.ToInt32());
 				if (zj < 25)
                 {
 					zj = 25;

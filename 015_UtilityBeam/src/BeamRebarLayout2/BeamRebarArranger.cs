@@ -207,15 +207,15 @@ namespace BeamRebarLayout2
 				}
 				// Clears this copy's slot in the source bar so its points appear only in the new
 				// bar. The empty slots are dropped in the loop below.
-				current.View.bars[current.ArrayIndex] = null;
+				current.View.bars[current.Posintion] = null;
 				ChangGangJinView changGangJinView = (ChangGangJinView)current.View.Copy();
 				changGangJinView.Spec = current.GetBaseSpec();
 				GangJinPoint[][] array = new GangJinPoint[1][] { current.points };
 				changGangJinView.bars = array;
-				changGangJinView.StartHook = current.StartHookModel;
-				changGangJinView.EndHook = current.EndHookModel;
+				changGangJinView.startHook = current.StartHookModel;
+				changGangJinView.endHook = current.EndHookModel;
 				changGangJinView.SetConnPointArray(current.Connectors);
-				changGangJinView.UpdateGeometry();
+				changGangJinView.UpdateProjection();
 				list.Add(changGangJinView);
 			}
 			list.ForEach(delegate(ChangGangJinView F)

@@ -111,7 +111,7 @@ namespace BeamRebarTools
 								// The start end of a bar is checked against the pillar's right
 								// ridge, and the end against its left ridge.
 								bool yes = tool == ToolWeiZhiEnum.开始;
-								bool flag2 = roo.TryGetEndSpec(yes, ref zj);
+								bool flag2 = roo.HasBentHook(yes, ref zj);
 								// With no expression and no end spec found, the hook path is taken
 								// even without "*".
 								flag = (flag || (exp == "" && !flag2));
@@ -146,7 +146,7 @@ namespace BeamRebarTools
 									{
 										num = 2;
 									}
-									if (roo3.beamModel == null || roo3.beamModel.Data == null)
+									if (roo3.beamModel == null || roo3.beamModel.RidgeEdge == null)
 									{
 										// Leaves the whole command, not only this pick, and before
 										// any undo record is started.
@@ -216,7 +216,7 @@ namespace BeamRebarTools
 										if (yes)
 										{
 											roo.StartHook = "";
-											roo.OffsetStartPaths(num7);
+											roo.ShortenStart(num7);
 										}
 										else
 										{
@@ -284,10 +284,10 @@ namespace BeamRebarTools
 				RooGangJinGroupView roo2 = (RooGangJinGroupView)promptEntityResult2.Value;
 				if (roo2.GetBaseType() != BeamGangJinType.未知)
 				{
-					// Snapshot taken before SetJointType. A record is opened only when it reports
+					// Snapshot taken before AddJoint. A record is opened only when it reports
 					// a change, so a pick with no effect leaves no undo step.
 					RevokeModify revokeModify = new RevokeModify(roo2);
-					bool flag = roo2.SetJointType((BeamJieTouEnum)jointType, promptEntityResult2.Point.To2d(), utilityViewBase.CurrentBeamType);
+					bool flag = roo2.AddJoint((BeamJieTouEnum)jointType, promptEntityResult2.Point.To2d(), utilityViewBase.CurrentBeamType);
 					if (flag)
 					{
 						a.StartRecord();
@@ -805,7 +805,7 @@ namespace BeamRebarTools
 				// Each bar gets its own snapshot before it is flagged removed and taken out, so
 				// undo can bring it back.
 				a.AddRecord(new RevokeModify(entity));
-				entity.IsRemoved = true;
+				entity.IsRemoving = true;
 				a.Remove(entity);
 			}
 			// The split position is the origin of the group as moved by the jig to the final

@@ -143,7 +143,7 @@ namespace BeamRouting
                     v.ExtendEnd(-pt);
                     if (yin)
                     {
-                        var ret = RooBuJinData.EvaluateFormula(RooBuJinData.BanZhongWG, j, (int)v.ururN0UIZP);
+                        var ret = RooBuJinData.EvaluateFormula(RooBuJinData.BanZhongWG, j, (int)v.EndIndex);
                         v.EndMove = new Vector3d(0, 0, -ret);
                     }
                 }
@@ -153,11 +153,11 @@ namespace BeamRouting
 
                     if (yin)
                     {
-                        var ret = RooBuJinData.EvaluateFormula(RooBuJinData.FabricationNote, j, (int)v.ururN0UIZP);
+                        var ret = RooBuJinData.EvaluateFormula(RooBuJinData.FabricationNote, j, (int)v.EndIndex);
                         v.EndMove = new Vector3d(0, 0, -ret);
-                        wgZjChangDu = (long)v.ururN0UIZP - RooBuJinData.DuanBuBHC;
+                        wgZjChangDu = (long)v.EndIndex - RooBuJinData.DuanBuBHC;
                     }
-                    else wgZjChangDu = RooBuJinData.EvaluateFormula(RooBuJinData.BottomReinforcement, j, (int)v.ururN0UIZP);
+                    else wgZjChangDu = RooBuJinData.EvaluateFormula(RooBuJinData.BottomReinforcement, j, (int)v.EndIndex);
                     v.ExtendEnd(wgZjChangDu);
                 }
                 #endregion
@@ -184,7 +184,7 @@ namespace BeamRouting
                     var box = GeometryHelpers.Inflate(gs[i].GetBounds(), ps);
                     var gjLine = new Segment(gs[i].FirstPoint2d(), gs[i].LastPoint2d(), false);
                     //获取与该钢筋有贯通关系的支座
-                    var ms = ru.Where(m => GeometryHelpers.BoundsOverlap(m.texd9Guk1d(), box, 5) && m.IsWithinBeam(gjLine)).ToList();
+                    var ms = ru.Where(m => GeometryHelpers.BoundsOverlap(m.GetBounds(), box, 5) && m.IsWithinBeam(gjLine)).ToList();
                     if (ms.Count == 0) continue;
                     //获取直线向量与所有支座交错区段
                     var lList = new List<Segment>();
@@ -248,7 +248,7 @@ namespace BeamRouting
             {
                 // Bars that are already too short are not clipped. Each remaining bar is clipped
                 // by every member it overlaps, in member order.
-                var ms = gs.Where(l => !l.IsTooShort() && GeometryHelpers.BoundsOverlap(l.GetBounds(), m.texd9Guk1d(), 5)).ToList();
+                var ms = gs.Where(l => !l.IsTooShort() && GeometryHelpers.BoundsOverlap(l.GetBounds(), m.GetBounds(), 5)).ToList();
                 if (ms == null || ms.Count == 0) continue;
                 ms.ForEach(l => m.ClipSegment(l));
             }

@@ -719,7 +719,7 @@ namespace BeamRouting2
         {
             // A zero JZ.ZJ yields no strands.
             if (a.JZ.ZJ == 0) return new List<BeamStrand>();
-            int GJJ_GDL = GeometryHelpers.Setup.YJ_BH + GeometryHelpers.Setup.MainStepSize;
+            int GJJ_GDL = GeometryHelpers.Setup.WaistCoverThickness + GeometryHelpers.Setup.MainStepSize;
             int loadHeight = GJJ_GDL > 0 ? GJJ_GDL : GJJ_GDL * 2;
             loadHeight = widthZJ - loadHeight;
             int LJGL = 0;

@@ -21,6 +21,17 @@ namespace BeamSettings {
 		internal static RooFingSetup Setup;
 		// Older callers name the same settings store UserSettings.
 		internal static RooFingSetup UserSettings => Setup;
+		// The editor's toggles (GarvoriaFrom.Designer.cs) name the store's Main_* settings unqualified.
+		internal static bool Main_ZiDongFenDuan { get { return Setup.Main_ZiDongFenDuan; } set { Setup.Main_ZiDongFenDuan = value; } }
+		internal static bool Main_JieTouFenQu { get { return Setup.Main_JieTouFenQu; } set { Setup.Main_JieTouFenQu = value; } }
+		internal static bool Main_Lien_Part4_1 { get { return Setup.Main_Lien_Part4_1; } set { Setup.Main_Lien_Part4_1 = value; } }
+		internal static bool Main_LeftToRight { get { return Setup.Main_LeftToRight; } set { Setup.Main_LeftToRight = value; } }
+		internal static bool Main_YaoJinTongChang { get { return Setup.Main_YaoJinTongChang; } set { Setup.Main_YaoJinTongChang = value; } }
+		internal static bool Main_DiJinTongChang { get { return Setup.Main_DiJinTongChang; } set { Setup.Main_DiJinTongChang = value; } }
+		internal static bool Main_HideGuJin { get { return Setup.Main_HideGuJin; } set { Setup.Main_HideGuJin = value; } }
+		internal static bool Main_FeiZhengJiao { get { return Setup.Main_FeiZhengJiao; } set { Setup.Main_FeiZhengJiao = value; } }
+		internal static int Main_IsBuChang100 { get { return Setup.Main_IsBuChang100; } set { Setup.Main_IsBuChang100 = value; } }
+		internal static int Main_ZiDongShiBie { get { return Setup.Main_ZiDongShiBie; } set { Setup.Main_ZiDongShiBie = value; } }
 		
 		[MethodImpl(MethodImplOptions.NoInlining)] internal static void UseModeFour(this Geometry a) { a.SetMode(GMode.FrameHide); }
 		[MethodImpl(MethodImplOptions.NoInlining)] internal static void ResetMode(this Geometry a) { a.SetMode(GMode.Show); }
@@ -264,7 +275,7 @@ namespace BeamSettings {
 			return output;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static List<Point2d>[] SplitInHalves(this IList<Point2d> Data) {
+		internal static List<Point2d>[] SplitOutline(this IList<Point2d> Data) {
 			// With an odd count the middle point is dropped. The second half is reversed. Example:
 			// for 5 points you get {0,1} and {4,3}.
 			int Count = Data.Count / 2;

@@ -687,7 +687,7 @@ internal class BeamCommands {
 									for(int i1=0;i1<oldup.hangingBars.Count;i1++)
 									{
 										UtilityBeam.BeamKou j = oldup.hangingBars[i1];
-										j.Offset+=fatherBiaojiLength;
+										j.dibaTheta+=fatherBiaojiLength;
 										oldup.hangingBars[i1]=j;
 									}
 									if (pl.hangingBars == null)
@@ -807,7 +807,7 @@ internal class BeamCommands {
 						else if (closepillar.RightRidge == null)
 						{
 
-							closepillar.LeftRidge.RightObject = closepillar.EndPoint;
+							closepillar.LeftRidge.RightObject = closepillar.startPoint;
 						}
 						else
 						{
@@ -872,7 +872,7 @@ internal class BeamCommands {
 				a.AddRecord(new Snow.RevokeModify(hEntity.Value));
 
 				closebeam.view .ClearEditEntities();
-				closebeam.EndPoint.Bulge = 0.1 ;
+				closebeam.startPoint.Bulge = 0.1 ;
 
 				a.EndRecord();
 				a.ClearSeleEntityS();
@@ -898,7 +898,7 @@ internal class BeamCommands {
 				a.AddRecord(new Snow.RevokeModify(hEntity.Value));
 
 				closebeam.view .ClearEditEntities();
-				closebeam.EndPoint.Bulge = 0;
+				closebeam.startPoint.Bulge = 0;
 				closebeam.view .Color = UtilityBeam.VerClass.WhiteBackground;
 
 				a.EndRecord();
@@ -1135,7 +1135,7 @@ internal class BeamCommands {
 				else
 				{
 					fn = new UtilityBeam.Ridge(pr.Item1, Cli);
-					fn.EndPoint.Bulge = pr.Item3;
+					fn.startPoint.Bulge = pr.Item3;
 				}
 
 				Cli.AppendNode( fn);
@@ -1367,9 +1367,9 @@ internal class BeamCommands {
         [MethodImpl(MethodImplOptions.NoInlining)] 
             internal bool IsWallEntity(Snow.Entity ent) => ent is UtilityBeam.ZhuWall ;
         [MethodImpl(MethodImplOptions.NoInlining)] 
-            internal UtilityBeam.Area3D CreateArea(UtilityBeam.UtilityRooFing F) => new UtilityBeam.Area3D(F.KongJianMian.GetPoints());
+            internal UtilityBeam.Area3D CreateArea(UtilityBeam.UtilityRooFing F) => new UtilityBeam.Area3D(F.KongJianMian.GetWorldVertices());
         [MethodImpl(MethodImplOptions.NoInlining)] 
-            internal UtilityBeam.Area3D CreateArea2(UtilityBeam.UtilityRooFing F) => new UtilityBeam.Area3D(F.KongJianMian.GetPoints());
+            internal UtilityBeam.Area3D CreateArea2(UtilityBeam.UtilityRooFing F) => new UtilityBeam.Area3D(F.KongJianMian.GetWorldVertices());
         }
 
 		private sealed class LayerSelectState

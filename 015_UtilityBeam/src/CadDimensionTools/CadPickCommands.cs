@@ -100,7 +100,7 @@ namespace CadDimensionTools {
         /// </summary>
         private static void ConnectCad() {
             CadPickCommands.acadUtility = null;
-            CadPickCommands.isAcadMode = UtilityBeam.BeamShiBieControl.Rr0Yoc2lZn();
+            CadPickCommands.isAcadMode = UtilityBeam.BeamShiBieControl.IsCadMode();
             // The tool window stops being topmost so the CAD window can come to the front for
             // picking.
             if (UtilityBeam.VerClass.ActiveForm != null) UtilityBeam.VerClass.ActiveForm.TopMost = false;
@@ -727,7 +727,7 @@ namespace CadDimensionTools {
             foreach (var ll in ptEs.Value) {
                 int index = 0;
                 var qq = (Snow.IText)ll;
-                var rr = TextSnapping.TextSegment.sHM4X7yy7HA(qq, ref index);
+                var rr = TextSnapping.TextSegment.TryParse(qq, ref index);
                 if (rr != null) li.Add(rr);
                 else lis.Add(new Annotation.Label2(qq));
             }
@@ -737,12 +737,12 @@ namespace CadDimensionTools {
         }
 
         /// <summary>
-        /// At least two segments are needed. Only segments whose yH244v038Zs and u3s449DGwtc are
-        /// both 0 are output, ordered by mUU44dpYoIy, one per line.
+        /// At least two segments are needed. Only segments whose MidLevel and TopLevel are
+        /// both 0 are output, ordered by GetSortKey, one per line.
         /// </summary>
         private static string BuildTableText(List<TextSnapping.TextSegment> List, List<Annotation.Label2> biaoZhu) {
             if (List.Count < 2) return "";
-            var uu = List.Where(F => F.yH244v038Zs == 0 && F.u3s449DGwtc == 0).ToList();
+            var uu = List.Where(F => F.MidLevel == 0 && F.TopLevel == 0).ToList();
             if (uu.Count < 1) return "";
             foreach (var ss in uu) {
                 for (int j = 0; j < biaoZhu.Count; j++) {
@@ -750,15 +750,15 @@ namespace CadDimensionTools {
                     // at most. When bbb comes back true the label is consumed but not added.
                     if (biaoZhu[j].Status == -2) continue;
                     var bbb = false;
-                    if (ss.zZQ44r4OuFj(biaoZhu[j], ref bbb, true)) {
+                    if (ss.MatchLabel(biaoZhu[j], ref bbb, true)) {
                         biaoZhu[j].Status = -2;
                         if (bbb) continue;
-                        ss.a6U44miQFot(biaoZhu[j]);
+                        ss.AddLabel(biaoZhu[j]);
                     }
                 }
             }
-            uu = uu.OrderBy(F => F.mUU44dpYoIy()).ToList();
-            return string.Join("\r\n", uu.Select(F => F.suu44I7uq6I()).ToArray());
+            uu = uu.OrderBy(F => F.GetSortKey()).ToList();
+            return string.Join("\r\n", uu.Select(F => F.SortedText).ToArray());
         } //输出表格数据
 
 
@@ -1167,8 +1167,8 @@ namespace CadDimensionTools {
             // profile is laid out straight whatever the beam direction.
             outline.AddRange(sorted.Select(F => BeamSettings.GeometryHelpers.ToPoint3d(startPoint + Vector2d.XAxis * F.Item2, F.Item1.Z)).ToList());
             outline.Add(BeamSettings.GeometryHelpers.ToPoint3d(endPoint, sz.EndElevation));
-            var startOffset = ll.head.Length + 300;
-            var endOffset = ll.head.Length + 300;
+            var startOffset = ll.head.ILength + 300;
+            var endOffset = ll.head.ILength + 300;
             if (ll.head != null) {
                 var iKgg = ll.CreateGarvoria(UtilityBeam.UtilityRooFing.CreateOffsetAreas(outline, startOffset, endOffset, ll.Width + 300));
                 ll.ShowEditForm(iKgg, CadPickCommands.editMode, true);

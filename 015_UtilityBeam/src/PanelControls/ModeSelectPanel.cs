@@ -20,7 +20,7 @@ namespace PanelControls
         {
             hoverIndex = -1;
             rowHeight = 30;
-            Alignment = enumText_alignment.Left;
+            Alignment = Snowf.TextAlign.BottomLeft;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -14,6 +14,27 @@ namespace PartitionJigs
         Point3d basePoint;
 
         /// <summary>
+        /// Moves a copy of a partition line: the cursor's offset from basePoint places it.
+        /// </summary>
+        internal PartitionLineJig(Entity line, Point3d basePoint, bool isMoving)
+        {
+            Line = (PartitionLine)line;
+            this.basePoint = basePoint;
+            this.isMoving = isMoving;
+        }
+
+        /// <summary>
+        /// Draws a new partition line through points; its last point follows the cursor from
+        /// lastPoint, the last point picked.
+        /// </summary>
+        internal PartitionLineJig(List<Point2d> points, Point3d lastPoint)
+        {
+            Line = new PartitionLine(points);
+            basePoint = lastPoint;
+            isMoving = false;
+        }
+
+        /// <summary>
         /// The last point tracks the cursor and is not committed, so it is dropped.
         /// </summary>
         internal List<Point2d> GetCommittedPoints()

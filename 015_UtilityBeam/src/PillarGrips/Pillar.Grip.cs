@@ -23,6 +23,22 @@ namespace PillarGrips
         /// </summary>
         internal bool IsLabelShown;
 
+        /// <summary>
+        /// A grip at point (the middle of the end segment first..second) carrying data. Dragging
+        /// it more than 50 past the anchor at its end shows the length, which InsertSegment
+        /// takes when typed.
+        /// </summary>
+        internal PillarGrip(Point2d point, object data, int direction, Point2d first, Point2d second) : base(point, data)
+        {
+            Direction = direction;
+            FirstAnchor = first;
+            SecondAnchor = second;
+            firstDirection = (first - second).Normal();
+            secondDirection = (second - first).Normal();
+            originalLength = (first - point).Length();
+            InputString = InsertSegment;
+        }
+
         public override void Draw(Geometry geometry, double scale)
         {
             geometry.PushMatrix();

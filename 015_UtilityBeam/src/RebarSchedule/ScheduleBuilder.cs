@@ -97,7 +97,7 @@ namespace RebarSchedule
                 double[] pdrd = new double[] { double.MaxValue, double.MaxValue };
                 // Both entries start at double.MaxValue; an entry still at that value after the
                 // call means that end has no hook angle to write.
-                var Lines = data.pieces[0].UdErgye9TY(pdrd);//获取计算后的点
+                var Lines = data.pieces[0].BuildProfilePoints(pdrd);//获取计算后的点
                 TelosModel line = data.pieces[0].startHook;
                 for (int san = 0; san < Lines.Count; san++)
                 {

@@ -252,7 +252,7 @@ namespace RidgeDrawing
                                 break;
                             b = ri.RightPillar;
                             // Only lss[1] is used, and its points are added as pillar edges.
-                            List<Point2d>[] pts = BeamSettings.GeometryHelpers.fuG3Txidut(lss[1]);
+                            List<Point2d>[] pts = BeamSettings.GeometryHelpers.SplitOutline(lss[1]);
                             for (int j = 0; j < pts.Length; j++)
                             {
                                 for (int k = 0; k < pts[j].Count - 1; k++)

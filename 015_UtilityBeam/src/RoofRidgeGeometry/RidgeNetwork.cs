@@ -762,6 +762,11 @@ namespace RoofRidgeGeometry
                 Center = arc2d.Circle; MidPoint = arc2d.MidPoint; Radius = arc2d.Radius;
             }
             /// <summary>
+            /// An arc, counter-clockwise from its start to its end: the bulge is tan(angle / 4).
+            /// </summary>
+            internal ArcRidge(Arc2d arc) : this(arc.StartPoint, arc.EndPoint, Math.Tan(arc.TotalAngle / 4)) { }
+            internal ArcRidge(AcArc2D arc) : this(arc.StartPoint, arc.EndPoint, Math.Tan(arc.TotalAngle / 4)) { }
+            /// <summary>
             /// 落水线起点在圆弧的角度
             /// </summary>
             internal double StartAngle()

@@ -56,7 +56,7 @@ namespace SegmentChaining {
             Segments = new List<Segment>(list);
         }
 
-        internal void AddLine( Segment line) {
+        internal void AddSegment( Segment line) {
             AddChain(new SegmentChain(line));
         }
 

@@ -83,7 +83,7 @@ namespace Splitting
                 };
 
                 info.SetRestraint(GeometryHelpers.Setup.GJ_AddDiaoJin);
-                this.LS.AddKou(info ,-1);
+                this.LS.AddHangingBar(info ,-1);
             }
                 );
         }

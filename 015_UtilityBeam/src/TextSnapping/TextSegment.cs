@@ -20,9 +20,9 @@ namespace TextSnapping
     /// </summary>
     internal class TextSegment : TextEntity
     {
-        internal int SecondNumber;
-        internal int FirstNumber;
-        internal int SpanCount;
+        internal int TopLevel;
+        internal int MidLevel;
+        internal int BeamCount;
         internal string Name;
         internal Segment[] LeaderSegments;
         internal bool HasOwnLabels;
@@ -35,8 +35,8 @@ namespace TextSnapping
             get
             {
                 string text = Name;
-                if (SecondNumber > 0 && FirstNumber > 0)
-                    text = text + StringTable.GetString2(81320) + FirstNumber.ToString() + StringTable.GetString2(81326) + SecondNumber.ToString();
+                if (TopLevel > 0 && MidLevel > 0)
+                    text = text + StringTable.GetString2(81320) + MidLevel.ToString() + StringTable.GetString2(81326) + TopLevel.ToString();
                 if (Labels != null)
                 {
                     foreach (Label2 label in Labels)
@@ -53,8 +53,8 @@ namespace TextSnapping
             get
             {
                 string text = Name;
-                if (SecondNumber > 0 && FirstNumber > 0)
-                    text = text + StringTable.GetString2(81338) + FirstNumber.ToString() + StringTable.GetString2(81344) + SecondNumber.ToString();
+                if (TopLevel > 0 && MidLevel > 0)
+                    text = text + StringTable.GetString2(81338) + MidLevel.ToString() + StringTable.GetString2(81344) + TopLevel.ToString();
                 if (Labels != null)
                 {
                     // Sorts Labels in place by position along the text direction, so the order
@@ -67,6 +67,30 @@ namespace TextSnapping
                 }
                 return text;
             }
+        }
+
+        /// <summary>The first section size written in the callout's labels; empty when none.</summary>
+        internal BeamSize Size
+        {
+            get
+            {
+                if (Labels != null)
+                {
+                    foreach (Label2 label in Labels)
+                    {
+                        string content = label.Content;
+                        BeamSize? size = BeamSize.Extract(ref content, false);
+                        if (size.HasValue) return size.Value;
+                    }
+                }
+                return new BeamSize();
+            }
+        }
+
+        /// <summary>A callout that took its labels from another of the same name.</summary>
+        internal bool IsSubBeam
+        {
+            get { return !HasOwnLabels; }
         }
 
         internal bool IsFrameBeam
@@ -101,7 +125,7 @@ namespace TextSnapping
         {
             Name = "";
             LeaderSegments = null;
-            // Stays true until ShareLabels gives this callout a copied list.
+            // Stays true until ResolveFrom gives this callout a copied list.
             HasOwnLabels = true;
             LeaderAtStart = false;
             Labels = null;
@@ -113,21 +137,21 @@ namespace TextSnapping
             if (Regex.IsMatch(text, string.Concat(StringTable.GetString2(81356), MarkedText.Exp, StringTable.GetString2(81374))))
             {
                 Match numbers = Regex.Match(text, string.Concat(StringTable.GetString2(81392), MarkedText.Exp, StringTable.GetString2(81422)));
-                FirstNumber = Math.Abs(int.Parse(numbers.Groups[StringTable.GetString2(81452)].Value));
-                SecondNumber = Math.Abs(int.Parse(numbers.Groups[StringTable.GetString2(81458)].Value));
+                MidLevel = Math.Abs(int.Parse(numbers.Groups[StringTable.GetString2(81452)].Value));
+                TopLevel = Math.Abs(int.Parse(numbers.Groups[StringTable.GetString2(81458)].Value));
                 text = text.Replace(numbers.Value, "");
             }
             if (Regex.IsMatch(text, StringTable.GetString2(81464)))
             {
                 Match span = Regex.Match(text, StringTable.GetString2(81506));
-                SpanCount = Math.Abs(int.Parse(span.Groups[StringTable.GetString2(81566)].Value));
+                BeamCount = Math.Abs(int.Parse(span.Groups[StringTable.GetString2(81566)].Value));
                 if (!string.IsNullOrEmpty(span.Groups[StringTable.GetString2(81572)].Value))
                 {
                     string suffix = span.Groups[StringTable.GetString2(81578)].Value.ToLower();
-                    SpanCount += suffix == StringTable.GetString2(81584) ? 1 : suffix == StringTable.GetString2(81590) ? 2 : 0;
+                    BeamCount += suffix == StringTable.GetString2(81584) ? 1 : suffix == StringTable.GetString2(81590) ? 2 : 0;
                 }
             }
-            // Name is set only when the marker is present; otherwise it stays empty and FromText
+            // Name is set only when the marker is present; otherwise it stays empty and TryParse
             // returns null.
             if (text.Contains(StringTable.GetString2(81596)))
             {
@@ -135,12 +159,12 @@ namespace TextSnapping
             }
         }
 
-        internal static TextSegment FromText(Snow.IText source, ref int firstNumber)
+        internal static TextSegment TryParse(Snow.IText source, ref int firstNumber)
         {
             string text = JB.Replace(source.Text, true);
             TextSegment segment = new TextSegment(text);
-            // The number is reported even when null is returned, which FindFirstNumber depends on.
-            if (segment.FirstNumber > 0) firstNumber = segment.FirstNumber;
+            // The number is reported even when null is returned, which ParseBeamWidth depends on.
+            if (segment.MidLevel > 0) firstNumber = segment.MidLevel;
             if (string.IsNullOrWhiteSpace(segment.Name)) return null;
             segment.ApplyText(source);
             return segment;
@@ -173,32 +197,32 @@ namespace TextSnapping
             return Labels.Count;
         }
 
-        internal void ShareLabels(List<TextSegment> segments)
+        internal void ResolveFrom(List<TextSegment> segments)
         {
             // A callout holding both numbers but no labels keeps its own values.
-            if (SecondNumber > 0 && FirstNumber > 0 && (Labels == null || Labels.Count == 0)) return;
-            List<TextSegment> sameName = segments.Where(SameName).OrderByDescending(F => F.SecondNumber).ToList();
+            if (TopLevel > 0 && MidLevel > 0 && (Labels == null || Labels.Count == 0)) return;
+            List<TextSegment> sameName = segments.Where(SameName).OrderByDescending(F => F.TopLevel).ToList();
             if (sameName.Count < 2) return;
             // LabelCount gives −1 for a missing list, so a segment with an empty list ranks above
             // one with none.
             List<Label2> labels = sameName.OrderByDescending(F => F.LabelCount()).ToList()[0].Labels;
             if (labels == null || labels.Count == 0) return;
             // The two maxima are taken separately and may come from different segments.
-            int firstNumber = sameName.Max(F => F.FirstNumber);
-            int secondNumber = sameName.Max(F => F.SecondNumber);
+            int firstNumber = sameName.Max(F => F.MidLevel);
+            int secondNumber = sameName.Max(F => F.TopLevel);
             foreach (TextSegment segment in sameName)
             {
                 // Segments with two or more labels keep theirs. Every other one gets its own copy
                 // of the list, with the same Label2 objects, and is marked as borrowing.
                 if (segment.HasMultipleLabels()) continue;
-                segment.FirstNumber = firstNumber;
-                segment.SecondNumber = secondNumber;
+                segment.MidLevel = firstNumber;
+                segment.TopLevel = secondNumber;
                 segment.Labels = labels.ToList();
                 segment.HasOwnLabels = false;
             }
         }
 
-        internal void AttachLeader(List<SegmentChain> chains)
+        internal void FindShape(List<SegmentChain> chains)
         {
             var startHits = new List<Tuple<SegmentChain, double, bool>>();
             var endHits = new List<Tuple<SegmentChain, double, bool>>();
@@ -214,13 +238,13 @@ namespace TextSnapping
                 // A chain qualifies when its first or last segment is within about 3 degrees of
                 // perpendicular to the text (|dot| ≤ 0.05). The Boolean stored with each hit
                 // records which end touched the text, and becomes LeaderAtStart.
-                double dot = axis.Vector * chain.SegmentAt(0).Direction;
+                double dot = axis.Vector * chain[0].Direction;
                 if (Math.Abs(dot) <= 0.05)
                 {
                     // The segment is lengthened by half a text height so a leader stopping just
                     // short of the text still meets it. Example: Height 300 gives 150 of extension
                     // and a hit tolerance of 390.
-                    SegmentLine2d line = StaticDebugClass.ExtendSegment(chain.SegmentAt(0).GetSegmentLine(), extend);
+                    SegmentLine2d line = StaticDebugClass.ExtendSegment(chain[0].GetSegmentLine(), extend);
                     Point2d[] hits = line.IntersectPoint(axis);
                     if (hits == null) hits = line.IntersectPoint(reverseAxis);
                     if (hits != null)
@@ -243,10 +267,10 @@ namespace TextSnapping
                     }
                 }
 
-                dot = Math.Abs(axis.Vector * chain.SegmentAt(-1).Direction);
+                dot = Math.Abs(axis.Vector * chain[-1].Direction);
                 if (dot <= 0.05)
                 {
-                    SegmentLine2d line = StaticDebugClass.ExtendSegment(chain.SegmentAt(-1).GetSegmentLine(), extend);
+                    SegmentLine2d line = StaticDebugClass.ExtendSegment(chain[-1].GetSegmentLine(), extend);
                     Point2d[] hits = line.IntersectPoint(axis);
                     if (hits == null) hits = line.IntersectPoint(reverseAxis);
                     if (hits == null) continue;
@@ -302,7 +326,7 @@ namespace TextSnapping
             return GeometryHelpers.Inflate(bounds, 500d);
         }
 
-        internal void CollectLabels(List<Label2> list)
+        internal void FindNumberText(List<Label2> list)
         {
             // Requires a leader already attached. This picks the leader segment that touched the
             // text.
@@ -380,7 +404,7 @@ namespace TextSnapping
             Labels.AddRange(labels);
         }
 
-        internal Point3d GetLabelPoint()
+        internal Point3d GetInsertPoint()
         {
             Vector2d normal = Direction.Rotate90();
             Point2d point = Anchor + normal * Height * 0.4;
@@ -416,7 +440,7 @@ namespace TextSnapping
             return true;
         }
 
-        internal int GetKindCode()
+        internal int GetSpanType()
         {
             string name = Name.ToUpper();
             if (name.Contains(StringTable.GetString2(81602))) return 1;
@@ -442,14 +466,14 @@ namespace TextSnapping
             return 8;
         }
 
-        internal static int FindFirstNumber(List<Snow.Entity> tags)
+        internal static int ParseBeamWidth(List<Snow.Entity> tags)
         {
             foreach (Snow.Entity entity in tags)
             {
                 // Every entity must implement IText, or the cast throws InvalidCastException.
                 Snow.IText text = (Snow.IText)entity;
                 int number = 0;
-                FromText(text, ref number);
+                TryParse(text, ref number);
                 if (number > 0) return number;
             }
             return 0;
@@ -462,8 +486,8 @@ namespace TextSnapping
             {
                 segment = new TextSegment();
                 Match numbers = Regex.Match(text, string.Concat(StringTable.GetString2(81740), MarkedText.Exp, StringTable.GetString2(81762)));
-                segment.FirstNumber = Math.Abs(int.Parse(numbers.Groups[StringTable.GetString2(81784)].Value));
-                segment.SecondNumber = Math.Abs(int.Parse(numbers.Groups[StringTable.GetString2(81790)].Value));
+                segment.MidLevel = Math.Abs(int.Parse(numbers.Groups[StringTable.GetString2(81784)].Value));
+                segment.TopLevel = Math.Abs(int.Parse(numbers.Groups[StringTable.GetString2(81790)].Value));
                 text = text.Replace(numbers.Value, "");
             }
             string name = BeamFocus.ExtName(ref text);
@@ -474,6 +498,20 @@ namespace TextSnapping
                 text = text.Replace(name, "");
             }
             return segment;
+        }
+
+        /// <summary>Width and height taken from a size that has them.</summary>
+        internal void ApplySize(BeamSize size)
+        {
+            if (size.Width == 0) return;
+            MidLevel = size.Width;
+            TopLevel = size.Height1;
+        }
+
+        /// <summary>The number of characters in the beam's name.</summary>
+        internal int GetCodeLength()
+        {
+            return Name.Trim().Length;
         }
 
         internal bool MatchLabel(Label2 label, ref bool numbersFound, bool parseNumbers = true)
@@ -487,8 +525,8 @@ namespace TextSnapping
                 if (Regex.IsMatch(label.Content, StringTable.GetString2(81796) + MarkedText.Exp + StringTable.GetString2(81806)))
                 {
                     Match numbers = Regex.Match(label.Content, StringTable.GetString2(81816) + MarkedText.Exp + StringTable.GetString2(81838));
-                    FirstNumber = Math.Abs(int.Parse(numbers.Groups[StringTable.GetString2(81860)].Value));
-                    SecondNumber = Math.Abs(int.Parse(numbers.Groups[StringTable.GetString2(81866)].Value));
+                    MidLevel = Math.Abs(int.Parse(numbers.Groups[StringTable.GetString2(81860)].Value));
+                    TopLevel = Math.Abs(int.Parse(numbers.Groups[StringTable.GetString2(81866)].Value));
                     // The flag is only ever set to true here, so the caller supplies its starting
                     // value.
                     numbersFound = true;
@@ -497,7 +535,7 @@ namespace TextSnapping
             return true;
         }
 
-        internal static List<TextSegment> ParseList(string text)
+        internal static List<TextSegment> LoadTable(string text)
         {
             if (string.IsNullOrEmpty(text)) return new List<TextSegment>();
             List<TextSegment> result = new List<TextSegment>();
@@ -554,9 +592,9 @@ namespace TextSnapping
             // Only these fields are set here; leader, labels and flags are whatever base.Clone
             // produces.
             TextSegment copy = (TextSegment)base.Clone();
-            copy.SecondNumber = SecondNumber;
-            copy.FirstNumber = FirstNumber;
-            copy.SpanCount = SpanCount;
+            copy.TopLevel = TopLevel;
+            copy.MidLevel = MidLevel;
+            copy.BeamCount = BeamCount;
             copy.Name = Name;
             return copy;
         }
@@ -591,7 +629,7 @@ namespace TextSnapping
                 LeaderSegments = new Segment[] { new Segment(Anchor, Anchor, true) };
                 return true;
             }
-            // Uses the leader end away from the text: the opposite end to the one CollectLabels
+            // Uses the leader end away from the text: the opposite end to the one FindNumberText
             // picks.
             Segment leader = LeaderAtStart ? LeaderSegments[LeaderSegments.Length - 1] : LeaderSegments[0];
             return beam.IsWallInRange(leader, 0.96);
@@ -599,7 +637,7 @@ namespace TextSnapping
 
         public override string ToString()
         {
-            return Name + StringTable.GetString2(82134) + FirstNumber.ToString() + StringTable.GetString2(82140) + SecondNumber.ToString() + StringTable.GetString2(82146) + (Labels != null ? Labels.Count : 0).ToString();
+            return Name + StringTable.GetString2(82134) + MidLevel.ToString() + StringTable.GetString2(82140) + TopLevel.ToString() + StringTable.GetString2(82146) + (Labels != null ? Labels.Count : 0).ToString();
         }
 
         static TextSegment()

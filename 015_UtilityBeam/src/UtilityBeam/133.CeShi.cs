@@ -102,13 +102,13 @@ namespace UtilityBeam
                 // isend is true for the node FindLongestNode returns, or for every node when it
                 // returns null. Only an isend node gets the count, grade and coordinate text.
                 var strs = ge.Value.GetLabels(isend);
-                // MDAxirLa9X is always appended. DUrxE96iVW is appended only when positive, and
-                // "(" plus SingleLegCount only when it is above 1. With MDAxirLa9X 3, DUrxE96iVW 0 and
+                // SingleLegLength is always appended. AuxLength is appended only when positive, and
+                // "(" plus SingleLegCount only when it is above 1. With SingleLegLength 3, AuxLength 0 and
                 // SingleLegCount 2, the text gains "\n3(2".
                 if (isend && ge.Value.SingleLegCount > 0)
                 {
                     //数量
-                    strs[1] += "\n" + ge.Value.MDAxirLa9X + (ge.Value.DUrxE96iVW <= 0 ? "" : "\n" + ge.Value.DUrxE96iVW);
+                    strs[1] += "\n" + ge.Value.SingleLegLength + (ge.Value.AuxLength <= 0 ? "" : "\n" + ge.Value.AuxLength);
                     if (ge.Value.SingleLegCount > 1) strs[1] += "(" + ge.Value.SingleLegCount;
                 }
 
@@ -116,7 +116,7 @@ namespace UtilityBeam
                     strs[1] += "\n" + RingData.JbType + " " + RingData.BaseLength;
 
                 //鼓筋类型
-                g.SetColor(ge.Value.KqaxzkVGyq ? Color.Red : VerClass.CyanAlternate);
+                g.SetColor(ge.Value.Locked ? Color.Red : VerClass.CyanAlternate);
                 g.EditText(new object[] { 0, n, strs[0] });
                 Geometry.DrawLineString(g, JB.Replace(strs[0], false), zuobiao_1, zuobiao_2, 200, 80, VerClass.EffectiveScale());
 
@@ -158,7 +158,7 @@ namespace UtilityBeam
         /// <returns></returns>
         public override bool ReceiveInput(string txt, object data)
         {            
-            return this.RingData.I5oxZySTYK(txt, data);
+            return this.RingData.ChangeVal(txt, data);
         }
 
         /// <summary>
@@ -220,7 +220,7 @@ namespace UtilityBeam
             if (g is GuJinGrip)
             {
                 GuJinGrip ggip = (GuJinGrip)g;
-                ggip.DragOffset = GeometryHelpers.UserSettings.fvfEcKcTiW(offset.X);
+                ggip.DragOffset = GeometryHelpers.UserSettings.RoundToStep(offset.X);
 
                 if (ggip.SourceIndex == 0)
                 {
@@ -258,13 +258,13 @@ namespace UtilityBeam
                             RingJinStruct nex_changji = RingData.GetNodeAt(1).Value;
                             int zhongdian = ggip.RangeStart + (int)changji.Length + (int)nex_changji.Length;
                             // When the new start also passes the second node's end (zhongdian),
-                            // that node is reset to sv2xhypiaF and the start is pulled back to
+                            // that node is reset to Spacing and the start is pulled back to
                             // zhongdian minus it. Example: RangeStart 1000, lengths 300 and 500,
                             // so zhongdian is 1800. A drag of +400 gives a second node of 400. A
                             // drag of +900 takes the reset branch.
                             if (RingData.GetBaseOffset() >= zhongdian)
                             {
-                                nex_changji.Length = nex_changji.sv2xhypiaF;
+                                nex_changji.Length = nex_changji.Spacing;
                                 RingData.SetBaseOffset(zhongdian - (int)nex_changji.Length);
                             }
                             else
@@ -427,7 +427,7 @@ namespace UtilityBeam
         internal void BuildReport(BookLayoutWriter book, List<RidgeView> ListView, int NumK, int[] nKxrange)
         {
             int GarvoriaSL = NumK;
-            BeamType beamType = ListView[0].ridge.zUTWwfDaIZ.gPKCJTopKt;
+            BeamType beamType = ListView[0].ridge.view.CurrentBeamType;
             bool isXz2 = (VerClass.IsSupportBeamType(beamType) && GeometryHelpers.UserSettings.FiveDimensionCheckEnabled)
                 || ((beamType == BeamType.墙梁 || beamType == BeamType.墙柱) && GeometryHelpers.UserSettings.FiveDimensionFlagEnabled);
             string xz1 = isXz2 ? "翼墙2" : "翼墙";
@@ -488,15 +488,15 @@ namespace UtilityBeam
             var ListRingDanZhi = new List<List<RingJinStruct>>();
             var PJGCXftVYbn = new List<List<CutItem>>();
 
-            // Each group is keyed by its first element. Outer entries need oOpxWPgUsH.Width > 0,
-            // and inner entries need O08xCbfn56.Width > 0 and ohdxNIsxaA > 0. For outer entries
+            // Each group is keyed by its first element. Outer entries need OuterSize.Width > 0,
+            // and inner entries need InnerSize.Width > 0 and InnerCount > 0. For outer entries
             // mXVx6vEkv8 gets true only on an open ring.
             Action<RingJinStruct, bool> Add_OutLines = (R, IsWaiGu) =>
             {
                 bool isFound = false;
                 if (IsWaiGu)
                 {
-                    if (R.oOpxWPgUsH.Width > 0)
+                    if (R.OuterSize.Width > 0)
                     {
                         foreach (var item in ListRingW)
                         {
@@ -509,7 +509,7 @@ namespace UtilityBeam
                         if (!isFound) ListRingW.Add(new List<RingJinStruct> { R });
                     }
                     // Entries with SingleLegCount > 0 also go into ListRingDanZhi. SL counts in the
-                    // match only when DUrxE96iVW > 0.
+                    // match only when AuxLength > 0.
                     if (R.SingleLegCount > 0)
                     {
                         bool isExistDanZhi = false;
@@ -518,9 +518,9 @@ namespace UtilityBeam
                             var Second = item[0];
                             if (Second.Spec.JB != R.Spec.JB) continue;
                             if (Second.Spec.ZJ != R.Spec.ZJ) continue;
-                            if (Second.MDAxirLa9X != R.MDAxirLa9X) continue;
-                            if (Second.DUrxE96iVW != R.DUrxE96iVW) continue;
-                            if (R.DUrxE96iVW > 0 && Second.Spec.SL != R.Spec.SL) continue;
+                            if (Second.SingleLegLength != R.SingleLegLength) continue;
+                            if (Second.AuxLength != R.AuxLength) continue;
+                            if (R.AuxLength > 0 && Second.Spec.SL != R.Spec.SL) continue;
                             if (Second.SingleLegCount != R.SingleLegCount) continue;
                             isExistDanZhi = true;
                             item.Add(R);
@@ -531,7 +531,7 @@ namespace UtilityBeam
                 }
                 else
                 {
-                    if (R.O08xCbfn56.Width > 0 && R.ohdxNIsxaA > 0)
+                    if (R.InnerSize.Width > 0 && R.InnerCount > 0)
                     {
                         foreach (var item in ListRingN)
                         {
@@ -554,7 +554,7 @@ namespace UtilityBeam
             {
                 int zhongdian = qidian + (int)ge.Value.Length;
                 int GJDistanceToB_W = 0, GJDistanceToB_N = 0;
-                if (view != null && view.ridge.KUGgaTXhDY != null && view.ridge.KUGgaTXhDY.Count > 0)
+                if (view != null && view.ridge.hangingBars != null && view.ridge.hangingBars.Count > 0)
                 {
                     int start1 = qidian, end1 = zhongdian;
                     // int.MinValue means no limit, and a limit applies only when strictly inside
@@ -569,7 +569,7 @@ namespace UtilityBeam
                         end1 = nKxrange[1];
                     }
 
-                    List<BeamKou> Kous = view.KLvCUMA7OM(start1, end1); //根据位置限制筛选后 的 交点
+                    List<BeamKou> Kous = view.GetHangersInRange(start1, end1); //根据位置限制筛选后 的 交点
 
                     if (Kous != null && Kous.Count > 0)
                     {
@@ -581,7 +581,7 @@ namespace UtilityBeam
                             // zero Length, when the node has no outer height or width or the
                             // kou carries its own grade. Otherwise its count is merged into the
                             // node's entry through GJDistanceToB_W.
-                            if ((rjs_Ri.oOpxWPgUsH.Height2 == 0 && rjs_Ri.USsxUKfEQL == 0)
+                            if ((rjs_Ri.OuterSize.Height2 == 0 && rjs_Ri.OuterPrefix == 0)
                                 || qiao_bi.Repellent.ZJ != 0)
                             {
                                 rjs_Ri.Spec.SL = qiao_bi.Tesuri;
@@ -599,7 +599,7 @@ namespace UtilityBeam
                             // This starts again from the unmodified node, so the outer entry's
                             // changes do not leak into the inner one.
                             rjs_Ri = ge.Value;
-                            if ((rjs_Ri.O08xCbfn56.Height2 == 0 && rjs_Ri.gPyxxqbBsW == 0)
+                            if ((rjs_Ri.InnerSize.Height2 == 0 && rjs_Ri.InnerPrefix == 0)
                                 || qiao_bi.Repellent.ZJ != 0)
                             {
                                 rjs_Ri.Spec.SL = qiao_bi.Tesuri;
@@ -678,9 +678,9 @@ namespace UtilityBeam
             #endregion
 
             bool use_jiantu2 = GeometryHelpers.UserSettings.FiveDimensionFlagEnabled
-                && view.ridge.zUTWwfDaIZ.gPKCJTopKt == BeamType.墙梁
+                && view.ridge.view.CurrentBeamType == BeamType.墙梁
                 && !view.ridge.Twist.IsN;
-            if (!use_jiantu2 && view.ridge.o6dWak55ug().zUTWwfDaIZ.pCyCssLD8y && GeometryHelpers.UserSettings.FiveDimensionCheckEnabled) use_jiantu2 = true;
+            if (!use_jiantu2 && view.ridge.GetFirstRidge().view.pCyCssLD8y && GeometryHelpers.UserSettings.FiveDimensionCheckEnabled) use_jiantu2 = true;
 
             Action<List<RingJinStruct>> 加Removetgjmx = F =>
             {
@@ -697,8 +697,8 @@ namespace UtilityBeam
                 info.Kind = use_jiantu2 ? StringResources.StringTable.GetString2(86782) : StringResources.StringTable.GetString2(86768);
                 // A closed ring overrides either Kind chosen above.
                 if (RingData.IsClosed) info.Kind = StringResources.StringTable.GetString2(86796);
-                info.SecondWidth = F[0].USsxUKfEQL;
-                info.Size = F[0].oOpxWPgUsH;
+                info.SecondWidth = F[0].OuterPrefix;
+                info.Size = F[0].OuterSize;
                 info.Grade = new JB_ZJ(F[0].Spec.JB, F[0].Spec.ZJ);
                 info.Length = GarvoriaSL;
                 info.Quantity = F.Sum(FF => FF.Spec.SL);
@@ -717,12 +717,12 @@ namespace UtilityBeam
                 info.Note = BeiZhu;
                 info.Name = JianJuZhiGuStr;
                 info.Kind = use_jiantu2 ? StringResources.StringTable.GetString2(86836) : StringResources.StringTable.GetString2(86822);
-                info.SecondWidth = F[0].gPyxxqbBsW;
-                info.Size = F[0].O08xCbfn56;
+                info.SecondWidth = F[0].InnerPrefix;
+                info.Size = F[0].InnerSize;
                 info.Grade = new JB_ZJ(F[0].Spec.JB, F[0].Spec.ZJ);
-                // The inner length is ohdxNIsxaA times NumK. Kou counts are appended after a
+                // The inner length is InnerCount times NumK. Kou counts are appended after a
                 // literal \r here, not after "+".
-                info.Length = F[0].ohdxNIsxaA * GarvoriaSL;
+                info.Length = F[0].InnerCount * GarvoriaSL;
                 info.Quantity = F.Sum(FF => FF.Spec.SL);
                 info.Extra = StringResources.StringTable.GetString2(86850);
                 info.Remark = (strWG + (strWGKou > 0 ? @"\r" + strWGKou : "")).TrimStart('+');
@@ -738,10 +738,10 @@ namespace UtilityBeam
                 info.Note = BeiZhu;
                 info.Name = JianJuZhiGuStr;
                 info.Kind = StringResources.StringTable.GetString2(86862);
-                info.Size = new BeamSize((int)F[0].MDAxirLa9X, (int)F[0].DUrxE96iVW);
+                info.Size = new BeamSize((int)F[0].SingleLegLength, (int)F[0].AuxLength);
                 info.Grade = new JB_ZJ(F[0].Spec.JB, F[0].Spec.ZJ);
-                // The paired length is NumK times SingleLegCount, and Size comes from MDAxirLa9X and
-                // DUrxE96iVW.
+                // The paired length is NumK times SingleLegCount, and Size comes from SingleLegLength and
+                // AuxLength.
                 info.Length = GarvoriaSL * F[0].SingleLegCount;
                 info.Quantity = F.Sum(FF => FF.Spec.SL);
                 info.Extra = StringResources.StringTable.GetString2(86876);

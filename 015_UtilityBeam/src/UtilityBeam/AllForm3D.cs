@@ -84,9 +84,9 @@ namespace UtilityBeam
                 {
                     UtilityRooFing r = (UtilityRooFing)F;
                     ListArea.Add(r);
-                    bound.Merge(r.KongJianMian.GetBound());
+                    bound.Merge(r.KongJianMian.GetBounds());
 
-                    List<Point3d> li = r.KongJianMian.GetPoints();
+                    List<Point3d> li = r.KongJianMian.GetWorldVertices();
                     // Max and Min throw on an empty point list, so every roof face must have
                     // points.
                     MaxZ = Math.Max(li.Max(FF => FF.Z), MaxZ);
@@ -143,7 +143,7 @@ namespace UtilityBeam
                         // depend on this, and a beam whose type hits no case goes into neither.
                         ListPanel2.Items.Add(new Garvoria3dListBoxItem(b));
                         focusEntities.Add(b);
-                        b.DrawStatus = drawStatus;
+                        b.BarFlags = drawStatus;
                     }
                 }
                 // After UpdateZRange has filled ZS, 300 is added to ZS[0] and 1000 is taken from
@@ -161,7 +161,7 @@ namespace UtilityBeam
                 MinZ = 0;
                 if (ListArea.Count > 0)
                 {
-                    List<Area3D> areaList = ListArea.Select(F => new Area3D(F.KongJianMian.GetPoints())).ToList();
+                    List<Area3D> areaList = ListArea.Select(F => new Area3D(F.KongJianMian.GetWorldVertices())).ToList();
                     zhu.ForEach(F => F.CalaFingArea(areaList, minz));
                     MinZ = 2900;
                 }

@@ -371,7 +371,7 @@ namespace UtilityBeam
             // A vertical face (dot 0) is reversed too. For a triangle the reversed ring gives
             // exactly the negated normal.
             if (dot > 0) return;
-            Points = Points.Reverse().ToArray();
+            Points = Enumerable.Reverse(Points).ToArray();
         }
         // Reset Normal Vector3d to calc Z.
         private Point2d ToPlaneLocal(Point3d a, Vector3d normal, Point3d b)

@@ -93,7 +93,7 @@ namespace UtilityBeam
                      {
                          continue;
                      }
-                     var polygon = aEnum == AreaEnum.UpLMian ? f1.area.ProjectToXYPolygon() : f1.area.W8AyEUROIO();
+                     var polygon = aEnum == AreaEnum.UpLMian ? f1.area.ProjectToXYPolygon() : f1.area.ProjectToYZPolygon();
                      // Top faces are tested in XY; all other faces in the (Y, Z) plane. A result
                      // of 0 rejects the hit.
                      if (polygon.PointInPolygon(aEnum == AreaEnum.UpLMian ?
@@ -188,7 +188,7 @@ namespace UtilityBeam
                         break;
                     case AreaEnum.LPMian:
                     case AreaEnum.RPMian:
-                        polygon = f.area.W8AyEUROIO();
+                        polygon = f.area.ProjectToYZPolygon();
                         break;
                 }
                 if (polygon.PointInPolygon(f.AType == AreaEnum.UpLMian ?
@@ -366,7 +366,7 @@ namespace UtilityBeam
                     var i2 = nextAreas3.GetNormalAxis();
                     if (lType == IGarvoriaType.水平折梁)
                     {
-                        var Nr = nextAreas3.FWIyg2AKPT();
+                        var Nr = nextAreas3.GetEdgeDirection2d();
                         var Vt = (v4 - maoDian).To2d().Normal();
 
                         Nr = Nr.R();

@@ -164,7 +164,7 @@ namespace UtilityBeam
                 if (index >= layers.Count)
                     return array;
                 var layer = layers.FindLayer(index);
-                var list = (left ? LeftBars : RightBars).Where((bar) => (bar.Index == index) && (bar.Anchor == zone)).ToList();
+                var list = (left ? LeftBars : RightBars).Where((bar) => (bar.FrameIndex == index) && (bar.Anchor == zone)).ToList();
                 array[0] = list.Count;
                 array[1] = list.Count(bar => bar.EndX() - bar.StartX > 5);
                 if (layer[0].Key.Pair == zone) array[2]++;
@@ -182,14 +182,14 @@ namespace UtilityBeam
                 if (index >= layers.Count)
                     return array;
                 var list = (left ? LeftBars : RightBars).Where((bar) =>
-                        (bar.Index == index) && (bar.Anchor == zone)
+                        (bar.FrameIndex == index) && (bar.Anchor == zone)
                     )
                     .ToList();
                 var layer = layers.FindLayer(index);
                 if (layer == null || layer.Count == 0)
                     return array;
                 array[0] = layer.Count(jz => jz.Key.Pair == zone);
-                array[1] = list.Count(bar => (bar.RightSide == startSide) || (bar.LeftSide == endSide));
+                array[1] = list.Count(bar => (bar.RightSide == startSide) || (bar.EndLayer == endSide));
                 if (layer[0].Key.Pair == zone) array[2]++;
                 if (layer.Last().Key.Pair == zone) array[2]++;
                 return array;
@@ -253,7 +253,7 @@ namespace UtilityBeam
                 {
                     if (Parent != null && Child != null)
                     {
-                        var groups = BarGroup.CollectGroups(RightBars, false);
+                        var groups = BarGroup.GroupBars(RightBars, false);
                         // With no right groups there is nothing to pair; only hooks are laid.
                         if (groups.Count == 0)
                         {

@@ -212,6 +212,12 @@ namespace UtilityBeam
             }
         }
 
+        /// <summary>
+        /// The bar's grade and diameter (its spec), as the joint-length lookup takes them.
+        /// </summary>
+        [Browsable(false)]
+        internal JB_ZJ Diameter { get { return Spec; } }
+
         [Browsable(false)]
         internal int JointCount { get { return joints == null ? 0 : joints.Count; } }
 
@@ -1833,7 +1839,7 @@ namespace UtilityBeam
                     connPointArray[dc] = cp;
                 }
 
-                var jointKind = GeometryHelpers.Setup.UP1EO4Mc8o(this.GetCategory(), jtype.ZJ.ToInt32());
+                var jointKind = GeometryHelpers.Setup.GetJointTypeByPosition(this.GetCategory(), jtype.ZJ.ToInt32());
                 // Falls back to 套筒 when the setup gives 无.
                 if (jointKind == BeamJieTouEnum.无) jointKind = BeamJieTouEnum.套筒;
                 ConnPoint cp1 = new ConnPoint();
@@ -1842,7 +1848,7 @@ namespace UtilityBeam
                 cp1.Fitting = jtype;
                 bool opp = this.GetCategory() == BeamGangJinType.左腰筋;
                 bool destid = opp && other.layerKey.Tier == 1;
-                cp1.Length = (ushort)GeometryHelpers.Setup.vGyEsUIyyQ(jointKind, beamType, opp, destid, jtype);
+                cp1.Length = (ushort)GeometryHelpers.Setup.GetJointLength(jointKind, beamType, opp, destid, jtype);
                 cp1.Span = (uint)(other.StartPoint.X - GetJointX(JointCount));
                 connPointArray.Add(cp1);
                 joints = connPointArray;

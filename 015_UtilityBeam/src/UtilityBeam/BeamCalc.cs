@@ -44,9 +44,9 @@ namespace UtilityBeam
             curView.Color = VerClass.BrightGreenLine;
             // Setup is prepared before it is handed to FrameBeamCompute, because the computation
             // reads it.
-            GeometryHelpers.Setup.Prepare(51 ,51 , curView.IsFlipped);
+            GeometryHelpers.Setup.Prepare(51 ,51 , curView.pCyCssLD8y);
 
-            FrameBeamCompute beamCompute = new FrameBeamCompute(GeometryHelpers.Setup, BeamGangJinType.未知, curView.SpanInfo, curView.FristRoo);
+            FrameBeamCompute beamCompute = new FrameBeamCompute(GeometryHelpers.Setup, BeamGangJinType.未知, curView.BeamType, curView.FristRoo);
             BeamRebarPlanner fangzhu3d = new BeamRebarPlanner();
             beamCompute.StartCalc(fangzhu3d.AddBeamView, fangzhu3d.AddExtraEntity, false);
             List<Tuple<ReferenceLine, Ridge>> listLineRidge = new List<Tuple<ReferenceLine, Ridge>>();     // 只有 自动分段 时，才能自动归并
@@ -151,7 +151,7 @@ namespace UtilityBeam
             curView.editor = new BeamDrawing2(curView, IGarvoriaType.水平折梁);
             curView.GetEditEntitys(IGarvoriaType.水平折梁);
             // 添加原来的边支座通长筋
-            curView.editor.AddEntities(builder.GetRingEntities());
+            curView.editor.AddEntities(builder.GetMovedEntities());
             if (SWInfoList.Count > 0) curView.editor.AddEntities(SWInfoList);
             VerClass.CurrentSelection.CommitBuffer();
         }
@@ -284,7 +284,7 @@ namespace UtilityBeam
             BeamGangJinType cType1 = calcType == BeamGangJinType.上部筋 ? BeamGangJinType.垂直加腋筋 : BeamGangJinType.未知;
             // In a flipped view, top and bottom swap, so the type kept apart from the calculation
             // swaps too. A side bar calculation is never swapped.
-            if (curView.IsFlipped && calcType != BeamGangJinType.左腰筋)
+            if (curView.pCyCssLD8y && calcType != BeamGangJinType.左腰筋)
                 cType1 = calcType == BeamGangJinType.上部筋 ? BeamGangJinType.下部筋 : BeamGangJinType.上部筋;
 
             VerClass.PrimaryLoadValue = 0D; // 一些变量赋初值
@@ -320,9 +320,9 @@ namespace UtilityBeam
             });
 
             // 修改后的计算过程（按名字段名计算）
-            GeometryHelpers.Setup.Prepare(51, 51, curView.IsFlipped);
+            GeometryHelpers.Setup.Prepare(51, 51, curView.pCyCssLD8y);
 
-            FrameBeamCompute beamCompute = new FrameBeamCompute(GeometryHelpers.Setup, calcType, curView.SpanInfo, curView.FristRoo);
+            FrameBeamCompute beamCompute = new FrameBeamCompute(GeometryHelpers.Setup, calcType, curView.BeamType, curView.FristRoo);
             BeamRebarPlanner fangzhu3d = new BeamRebarPlanner();
             beamCompute.StartCalc(fangzhu3d.AddBeamView, fangzhu3d.AddExtraEntity, true);
 

@@ -1198,7 +1198,7 @@ namespace UtilityBeam {
             var form = new SetupForm();
             if (form.ShowDialog() == DialogResult.OK) {
                 if (VerClass.BeamDrawFormWindow != null && VerClass.BeamDrawFormWindow.IsDisposed == false)
-                    VerClass.BeamDrawFormWindow.RefreshSettings();
+                    VerClass.BeamDrawFormWindow.RefreshToggleButtons();
 
                 if (VerClass.FoldedBeamFormWindow != null && VerClass.FoldedBeamFormWindow.IsDisposed == false)
                     VerClass.FoldedBeamFormWindow.RefreshToolStates();
@@ -1387,7 +1387,7 @@ namespace UtilityBeam {
                 return;
             }
             else
-                draw.Command(BeamCommands.CreateProject, true);
+                draw.Command(BeamCommands.PrintRegion, true);
         }
 
         void b19Btn_Click(object sender, EventArgs e) {
@@ -1425,14 +1425,15 @@ namespace UtilityBeam {
                     // With no partition lines, rebar is drawn in one pass. Otherwise the part
                     // dialog receives the count, so three partition lines give PartForm(3).
                     if (partCount == 0)
-                        GarvoriaFrom.CurrentView.editor.DrawRebar(null, -1);
+                        GarvoriaFrom.CurrentView.editor.BuildNormalBook(null, -1);
                     else {
                         // TopMost is dropped so the modal part dialog cannot open behind the
                         // active form.
                         if (VerClass.ActiveForm != null)
                             VerClass.ActiveForm.TopMost = false;
                         var form = new PartForm(partCount);
-                        form.ShowDialog();
+                        if (form.ShowDialog() == DialogResult.OK)
+                            GarvoriaFrom.CurrentView.editor.BuildNormalBook(null, form.Part);
                     }
                     if (VerClass.BeamDrawFormWindow != null && VerClass.BeamDrawFormWindow.IsDisposed == false && VerClass.BeamDrawFormWindow.stateHolder != null)
                         VerClass.BeamDrawFormWindow.stateHolder(null);
@@ -1451,7 +1452,7 @@ namespace UtilityBeam {
                 if (GarvoriaZheForm.CurrentView.editor.GetEntities().Count(F => F is PingRingJinView || F is PingGangJinView) == 0)
                     return;
                 try {
-                    GarvoriaZheForm.CurrentView.editor.DrawFoldRebar(null);
+                    GarvoriaZheForm.CurrentView.editor.BuildZheBook(null);
                 }
                 catch (Exception ex) {
                     MessageBox.Show(Str.GetString2(10716) + ex.Message + Str.GetString2(10730) + System.Reflection.MethodBase.GetCurrentMethod().Name, Str.GetString2(10736));
@@ -1465,7 +1466,7 @@ namespace UtilityBeam {
                 if (GarvoriaRooForm.CurrentData.editor.GetEntities().Count(F => F is RooRingJinView || F is RooGangJinView) == 0)
                     return;
                 try {
-                    GarvoriaRooForm.CurrentData.editor.DrawRoofRebar(null);
+                    GarvoriaRooForm.CurrentData.editor.BuildRooBook(null);
                 }
                 catch (Exception ex) {
                     MessageBox.Show(Str.GetString2(10748) + ex.Message + Str.GetString2(10762) + System.Reflection.MethodBase.GetCurrentMethod().Name, Str.GetString2(10768));
@@ -1492,15 +1493,15 @@ namespace UtilityBeam {
             }
             else if (name == Str.GetString2(10800)) {
                 if (GarvoriaFrom.CurrentView != null)
-                    BeamCommands.ExportBeamViews(new List<RooGarvoria> { (RooGarvoria)GarvoriaFrom.CurrentView }, null);
+                    BeamCommands.ShowDwgExportForm(new List<RooGarvoria> { (RooGarvoria)GarvoriaFrom.CurrentView }, null);
             }
             else if (name == Str.GetString2(10822)) {
                 if (GarvoriaZheForm.CurrentView != null)
-                    BeamCommands.ExportBeamViews(new List<RooGarvoria> { (RooGarvoria)GarvoriaZheForm.CurrentView }, null);
+                    BeamCommands.ShowDwgExportForm(new List<RooGarvoria> { (RooGarvoria)GarvoriaZheForm.CurrentView }, null);
             }
             else if (name == Str.GetString2(10850)) {
                 if (GarvoriaRooForm.CurrentData != null)
-                    BeamCommands.ExportBeamViews(new List<RooGarvoria> { (RooGarvoria)GarvoriaRooForm.CurrentData }, null);
+                    BeamCommands.ShowDwgExportForm(new List<RooGarvoria> { (RooGarvoria)GarvoriaRooForm.CurrentData }, null);
             }
         }
 

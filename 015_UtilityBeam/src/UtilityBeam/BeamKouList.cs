@@ -97,9 +97,9 @@ namespace UtilityBeam
 					geometry.EditText(new object[] { objectIndex, -2, 0, kou.Length.ToString(), index });
 					Geometry.DrawLineString(geometry, kou.Length.RepString, points[1], points[2], 150, 10, VerClass.EffectiveScale());
 				}
-				geometry.EditText(new object[] { objectIndex, -2, 1, kou.GetSpanText(), index });
+				geometry.EditText(new object[] { objectIndex, -2, 1, kou.Tesuri, index });
 				Point3d textPoint = start.Mid(end).To3d();
-				geometry.DrawString(kou.GetLabel() ?? "", textPoint, 150, axis.Angle(), VerClass.EffectiveScale(), kou.IsRestraint() ? 5 : 1);
+				geometry.DrawString(kou.Tesuri1 ?? "", textPoint, 150, axis.Angle(), VerClass.EffectiveScale(), kou.IsRestraint() ? 5 : 1);
 				if (!kou.IsRestraint())
 				{
 					geometry.EditText(new object[] { objectIndex, -2, 2, "箭头向内", index });
@@ -139,7 +139,7 @@ namespace UtilityBeam
 					break;
 				case 1:
 					// Text of the form "1-N" sets the span to N directly. Any other text goes to
-					// ParseSpan.
+					// Tesuri1, which reads the count and grade.
 					Regex pattern = new Regex(@"^1-(\d+)");
 					if (pattern.IsMatch(text))
 					{
@@ -154,7 +154,7 @@ namespace UtilityBeam
 					}
 					else
 					{
-						kou.ParseSpan(text);
+						kou.Tesuri1 = text;
 					}
 					break;
 				case 2:
@@ -236,7 +236,7 @@ namespace UtilityBeam
 				BeamKou kou = this[index];
 				// Only openings with rebar take the section.
 				if (!kou.IsRestraint()) continue;
-				kou.SetSection(GeometryHelpers.UserSettings.GetSection(value));
+				kou.SetYei(GeometryHelpers.UserSettings.g5NEGNLKud(value));
 				this[index] = kou;
 			}
 		}

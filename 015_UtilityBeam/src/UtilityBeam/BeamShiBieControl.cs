@@ -39,6 +39,30 @@ namespace UtilityBeam
             }
         }
 
+        static bool smartRecognition = false;
+
+        /// <summary>
+        /// Whether picks come from a running AutoCAD (the panel's mode box on its first item, as
+        /// the panel starts) or from the canvas (any other item, or no panel built yet).
+        /// </summary>
+        internal static bool IsCadMode()
+        {
+            return com轴号显示方式 != null && com轴号显示方式.SelectedIndex == 0;
+        }
+
+        /// <summary>
+        /// The beam window's recognition mode; set from its mode box and shown there again.
+        /// </summary>
+        internal static bool IsSmartRecognition()
+        {
+            return smartRecognition;
+        }
+
+        internal static void SetSmartRecognition(bool value)
+        {
+            smartRecognition = value;
+        }
+
         private IContainer components = null;
         private GroupBox group梁拾取;
         private Button bt表格梁;
@@ -789,5 +813,16 @@ namespace UtilityBeam
             this.group工具.ResumeLayout(false);
             this.ResumeLayout(false);
         }
+    }
+
+    /// <summary>
+    /// The marks a table beam (bt表格梁) starts with: bottom bars, top (support) bars and side bars,
+    /// in the notation BeamFocus and BeamTwist read.
+    /// </summary>
+    internal static class ButtonMain
+    {
+        internal const string 梁配筋 = "2C20";
+        internal const string 梁支座 = "2C20";
+        internal const string 梁跨线 = "G2C12";
     }
 }

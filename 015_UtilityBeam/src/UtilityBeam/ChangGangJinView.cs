@@ -188,7 +188,7 @@ namespace UtilityBeam
 			}
 
             
-            return ReceiveInput (txt, data, IGarvoriaType.常规梁);
+            return ApplyEdit (txt, data, IGarvoriaType.常规梁);
 		}
 
 		/// <summary>
@@ -248,9 +248,9 @@ namespace UtilityBeam
             List<FocusEntity> fData = Doc().Where(F => F is FocusEntity).Select(F => (FocusEntity)F).ToList();
             var gLvdType = BeamType.梁;
             if (fData.Count > 0) gLvdType = fData [0].View.CurrentBeamType;
-            Ridge bRidge = BeamRebarDrafting.BeamRebarCommands.GetRidgeX(rData.ToList(), StartPoint.X, EndPoint.X, true);
+            Ridge bRidge = BeamRebarDrafting.BeamRebarCommands.FindNearestRidge(rData.ToList(), StartPoint.X, EndPoint.X, true);
             panels.Add(new BeamRebar.Ui.HookSelectorPanel(new Point2d(StartPoint.X, StartPoint.Y + 200),bRidge,gLvdType, -1));
-            bRidge = BeamRebarDrafting.BeamRebarCommands.GetRidgeX(rData.ToList(), StartPoint.X, EndPoint.X, false);
+            bRidge = BeamRebarDrafting.BeamRebarCommands.FindNearestRidge(rData.ToList(), StartPoint.X, EndPoint.X, false);
             panels.Add(new BeamRebar.Ui.HookSelectorPanel(new Point2d(EndPoint.X, EndPoint.Y + 200), bRidge, gLvdType, 1));
             return;
 
@@ -267,11 +267,11 @@ namespace UtilityBeam
                 g2.Offset = GeometryHelpers.Setup.RoundToStep (offset.X);
                 if (g2.Direction == -1)
                 {
-                    StartPointDrag(g2.GetOffset(), false);
+                    TrimHead(g2.GetOffset(), false);
                 }
                 else
                 {
-                    EndPointDrag(-g2.GetOffset());
+                    TrimTail(-g2.GetOffset());
                 }
                 return;
             }
@@ -835,7 +835,7 @@ namespace UtilityBeam
             string[] rConcreteDesignInfo = null;
 
             var gangjingt = GetGangJinType();
-            if ((barType == BeamGangJinType.左腰筋 || barType == BeamGangJinType.右腰筋) && keuHtZHPw9.Tier == 1)
+            if ((barType == BeamGangJinType.左腰筋 || barType == BeamGangJinType.右腰筋) && layerKey.Tier == 1)
             {
                 BeiZhu = "（侧面筋）" + BeiZhu;
             }
@@ -1127,7 +1127,7 @@ namespace UtilityBeam
                                         joints[0] = SH;
                                     }
 
-                                    StartPointDrag(vvv, false);
+                                    TrimHead(vvv, false);
                                     if (GeometryHelpers.Setup.Main_LeftToRight && (CS.GetJointType() == BeamJieTouEnum.套筒 || CS.GetJointType() == BeamJieTouEnum.反丝套筒))
                                         base.StartHook = "套筒";
                                     else if (!GeometryHelpers.Setup.Main_LeftToRight)
@@ -1174,7 +1174,7 @@ namespace UtilityBeam
                                     // The end is pulled back to the lap's right edge (ThisX +
                                     // Length/2).
                                     var VX = EndPoint.X - (ThisX + CS.Length / 2);
-                                    EndPointDrag(VX);
+                                    TrimTail(VX);
 
                                     if (GeometryHelpers.Setup.Main_LeftToRight)
                                     {
@@ -1257,13 +1257,13 @@ namespace UtilityBeam
                         if (IsDelLeft)
                         {
                             startHook = null;
-                            StartPointDrag(GeometryHelpers.RoundToTenth(Xi) - StartPoint.X, true);
+                            TrimHead(GeometryHelpers.RoundToTenth(Xi) - StartPoint.X, true);
                         }
                         else
                         {
                             endHook = null;
-                            EndPointDrag(EndPoint.X - GeometryHelpers.RoundToTenth(Xi));
-                            SetXingMing();
+                            TrimTail(EndPoint.X - GeometryHelpers.RoundToTenth(Xi));
+                            TrimTrailingJoints();
                         }
                     }
                     return false;
@@ -1321,7 +1321,7 @@ namespace UtilityBeam
 
 		}
 		/// <summary>
-		/// For straight bars it measures the leftmost X reached by a test stub after mQB6zTjjyo,
+		/// For straight bars it measures the leftmost X reached by a test stub after ApplyStartHook,
 		/// before and after the hook change, and drags the start by the difference. The first
 		/// joint's span is reduced by the same amount so it keeps its absolute X. Free shapes only
 		/// store the text.
@@ -1337,13 +1337,13 @@ namespace UtilityBeam
 
             var X3f = StartPoint.X;
             var PF = new List<Point2d>() { new Point2d(X3f, 0), new Point2d((X3f + 100), 0) };
-            mQB6zTjjyo(PF, null);
+            ApplyStartHook(PF, null);
             var si = GeometryHelpers.RoundToTenth(PF.Min(F => F.X));
             PF = new List<Point2d>() { new Point2d(X3f, 0), new Point2d((X3f + 100), 0) };
             base.StartHook = txt;
-            mQB6zTjjyo(PF, null);
+            ApplyStartHook(PF, null);
             var ki = GeometryHelpers.RoundToTenth(PF.Min(F => F.X));
-            StartPointDrag(si - ki, true);
+            TrimHead(si - ki, true);
 
 
             if (JointCount > 0)
@@ -1369,13 +1369,13 @@ namespace UtilityBeam
 
             var X3f = EndPoint.X;
             var PF = new List<Point2d>() { new Point2d(X3f - 100, 0), new Point2d((X3f), 0) };
-            aDcHXQTohW(PF, null);
+            ApplyEndHook(PF, null);
             var si = GeometryHelpers.RoundToTenth(PF.Max(F => F.X));
             PF = new List<Point2d>() { new Point2d(X3f - 100, 0), new Point2d((X3f), 0) };
             base.EndHook = txt;
-            aDcHXQTohW(PF, null);
+            ApplyEndHook(PF, null);
             var ki = GeometryHelpers.RoundToTenth(PF.Max(F => F.X));
-            EndPointDrag(ki - si);
+            TrimTail(ki - si);
             return;
 
         }
@@ -1403,14 +1403,14 @@ namespace UtilityBeam
         internal ChangGangJinView CloneWithCleanup()
         {
             var NMA = (ChangGangJinView)Copy();
-            NMA.zY2Hry9Joa();
+            NMA.DetachFromSupport();
             return NMA;
         }
         /// <summary>
         /// Clears joints and hooks first. Clearing the hooks goes through SetStartHook and
         /// SetEndHook, which shift the ends. Each tuple gives one copy, trimmed by the length
         /// evaluated from Main_DiJinBuShenRu. Copies too short for that length, or rejected by
-        /// Prl6gQ1UHX, are skipped.
+        /// IsTooShort, are skipped.
         /// </summary>
         internal override List<Entity> BuShenRu (BeamType GarvoriaType, List<Tuple<int, int, int, bool, bool>> rData)
         {
@@ -1428,7 +1428,7 @@ namespace UtilityBeam
 
                 if (item.Item4)
                 {
-                    var tgzz = ybh6nGXsWi();
+                    var tgzz = GetStartSpec();
                     jiGarvoriaDataL = GeometryHelpers.RoundToTenth(Exp.Eval(GeometryHelpers.Setup.Main_DiJinBuShenRu, false, new object[]{"支座宽度",
                         GeometryHelpers.Setup.GetLae(GarvoriaType, tgzz,false,false,false),
                         "直锚",
@@ -1441,14 +1441,14 @@ namespace UtilityBeam
                         continue;
                     }
                     var L = item.Item1 - gdjl.StartPoint.X + jiGarvoriaDataL;
-                    gdjl.StartPointDrag(L, true);
+                    gdjl.TrimHead(L, true);
 
                 }
-                uR2HdkcViG(gdjl, ToolCopyGangJinType.不伸入支座);
+                CopyFrom(gdjl, ToolCopyGangJinType.不伸入支座);
 
                 if (item.Item5)
                 {
-                    var LDI5 = iph6LhNdD6();
+                    var LDI5 = GetSpec();
                     jiGarvoriaDataL = GeometryHelpers.RoundToTenth(Exp.Eval(GeometryHelpers.Setup.Main_DiJinBuShenRu, false, new object[]{"支座宽度",
 
                     GeometryHelpers.Setup.GetLae(GarvoriaType, LDI5,false,false,false),
@@ -1462,10 +1462,10 @@ namespace UtilityBeam
                     }
                     var LI = gdjl.EndPoint.X - item.Item2 + jiGarvoriaDataL;
 
-                    gdjl.EndPointDrag(LI);
+                    gdjl.TrimTail(LI);
                 }
 
-                if (gdjl.Prl6gQ1UHX())
+                if (gdjl.IsTooShort())
                     continue;
 
 
@@ -1476,17 +1476,17 @@ namespace UtilityBeam
         }
 
         /// <summary>
-        /// Returns null when AmsHaap6Sj finds nothing. The copy is placed by setting its Offset to
+        /// Returns null when Split finds nothing. The copy is placed by setting its Offset to
         /// Poit.
         /// </summary>
         internal ChangGangJinView ExplodeAt (int nn, Point3d Poit)
         {
 
-            var D9fq = AmsHaap6Sj(nn);
+            var D9fq = Split(nn);
             if (D9fq == null)
                 return null;
             var copy = (ChangGangJinView)Copy();
-            copy.uR2HdkcViG(D9fq, ToolCopyGangJinType.炸开);
+            copy.CopyFrom(D9fq, ToolCopyGangJinType.炸开);
 
 
             copy.Offset = Poit;
@@ -1494,7 +1494,7 @@ namespace UtilityBeam
         }
         /// <summary>
         /// Offset is subtracted. Free shapes move in both axes. Other bars move Offset.Y, and the
-        /// rounded X goes to DOBHOTCEqE.
+        /// rounded X goes to ShiftX.
         /// </summary>
         internal void ShiftBy (Vector3d X)
         {
@@ -1504,7 +1504,7 @@ namespace UtilityBeam
                 return;
             }
             Offset.Y -= X.Y;
-            DOBHOTCEqE (GeometryHelpers.RoundToTenth (X.X));
+            ShiftX (GeometryHelpers.RoundToTenth (X.X));
 
 
 
@@ -1584,9 +1584,9 @@ namespace UtilityBeam
             var otherOffsetToPoint = Other.Offset;
             BaseGangJinView t = null;
             if (IsLeft)
-                t = SMXHJpJ6rZ(Other, GarvoriaType);
+                t = JoinEnd(Other, GarvoriaType);
             else
-                t = nbSHeTxNg4(Other, GarvoriaType);
+                t = JoinPaths(Other, GarvoriaType);
             Offset = ThisOffsetToPoint;
             if(t!=null)((ChangGangJinView)t).Offset = otherOffsetToPoint;
             return t;

@@ -48,7 +48,9 @@ namespace UtilityBeam
 		[EnumDescription("拾取轴号")]
 		拾取轴号,
 		[EnumDescription("拾取标高")]
-		拾取标高
+		拾取标高,
+		[EnumDescription("辅助线")]
+		辅助线
 	}
 
 	public enum BeamJieTouEnum : byte
@@ -66,10 +68,15 @@ namespace UtilityBeam
 		[EnumDescription("双面焊")]
 		双面焊,
 		/// <summary>
-		/// The final member 无 is 6 and is described as no joint found.
+		/// 无 is 6 and is described as no joint found.
 		/// </summary>
 		[EnumDescription("未找到接头")]
-		无
+		无,
+		/// <summary>
+		/// Added after 无 so the stored byte values of the other members stay as they were.
+		/// </summary>
+		[EnumDescription("挤锲连接")]
+		挤锲连接
 	}
 
 	public enum BeamXTLType : byte
@@ -154,7 +161,13 @@ namespace UtilityBeam
 		[EnumDescription("对角斜筋")]
 		对角斜筋,
 		[EnumDescription("折线筋")]
-		折线筋
+		折线筋,
+		/// <summary>
+		/// The beam's main bars as one kind (12, after 折线筋); FilterByMinDistance also checks
+		/// their end heights.
+		/// </summary>
+		[EnumDescription("Beam")]
+		Beam
 	}
 
 	public enum BeamText : uint
@@ -220,6 +233,15 @@ namespace UtilityBeam
 		结束,
 		柱,
 		未找到
+	}
+
+	/// <summary>
+	/// Where a point lies against an outline, as Polygon.PointInPolygon reports it; 空 (0) is
+	/// outside.
+	/// </summary>
+	internal enum IntersiveType
+	{
+		空 = 0
 	}
 
 	public enum ToolCopyGangJinType

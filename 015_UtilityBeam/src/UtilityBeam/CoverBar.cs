@@ -298,7 +298,7 @@ namespace UtilityBeam
                 List<Tuple<Point3d, double>> uvs = new List<Tuple<Point3d, double>>();
                 foreach (UtilityRooFing fg in fgs)
                 {
-                    Polygon pls = fg.KongJianMian.ToPolygon();
+                    Polygon pls = fg.KongJianMian.GetBoundary();
                     if (linePts[0].Z == double.MinValue && pls.PointInPolygon(barLine.StartPoint) != 0)
                     {
                         linePts[0] = fg.KongJianMian.LiftToPlane(barLine.StartPoint);

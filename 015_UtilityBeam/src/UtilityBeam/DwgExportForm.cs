@@ -244,12 +244,12 @@ namespace UtilityBeam
                 this.SetToInvisible("正在添加梁图元...", count, i + 1, 100);
                 RooGarvoria dGarvoria = tempGarvoria[i];
                 if (dGarvoria.editor == null) continue; 
-                // Skip beams that have neither node lines nor a Block104.
-                if ((dGarvoria.editor == null || dGarvoria.editor.GetYuanNodeLines() == null || dGarvoria.editor.GetYuanNodeLines().Count == 0) && dGarvoria.editor.Block104 == null) continue;
+                // Skip beams whose editor holds neither entities nor a split beam.
+                if ((dGarvoria.editor == null || dGarvoria.editor.GetEntities() == null || dGarvoria.editor.GetEntities().Count == 0) && dGarvoria.editor.SplitBeam == null) continue;
                 IGarvoriaType iGarvoriaType = IGarvoriaType.未知;
                 
-                    // A Block104 marks a regular beam directly, without calling CreateGarvoria.
-                    if (dGarvoria.editor != null&&dGarvoria.editor.Block104!=null)
+                    // A split beam marks a regular beam directly, without calling CreateGarvoria.
+                    if (dGarvoria.editor != null&&dGarvoria.editor.SplitBeam!=null)
                     {
                         iGarvoriaType = IGarvoriaType.常规梁;
                     }

@@ -82,8 +82,8 @@ namespace UtilityBeam
                 return;
             }
             Grand.Bound2d bound2d = GeometryHelpers.ToBound2d(logListBoxItem.GarvoriaModel.BoundingBox());
-            // The layer is made visible so the beam shows once the view arrives.
-            logListBoxItem.GarvoriaModel.Layer.Visible = true;
+            // The beam is made visible so it shows once the view arrives.
+            logListBoxItem.GarvoriaModel.Visible = true;
             Grand.Matrax3d showMatrax = snowDraw.GetShowMatrax();
             Grand.Point2d point2d = new Grand.Point2d(showMatrax.V12, showMatrax.V13);
             Grand.Point2d mPoint = bound2d.MPoint;

@@ -202,7 +202,7 @@ namespace UtilityBeam
             }
             ChangGangJins.ForEach(F =>
             {
-                if ((F.startHook != null && F.startHook.Le9QWJ101n) || (F.endHook != null && F.endHook.Le9QWJ101n))
+                if ((F.startHook != null && F.startHook.IsReversed) || (F.endHook != null && F.endHook.IsReversed))
                 {
                     //根据第一点坐标排序
                     Vector2d baseP = (F.bars[0][0] - F.bars[0][1]).Normal().To2d().Rotate90();
@@ -263,7 +263,7 @@ namespace UtilityBeam
             {
                 double biaoGao = r.ridge.BiaoGao;
                 BeamSize size = r.ridge.JieMian;
-                var rr = r.HAYCM7Zc8G();
+                var rr = r.GetLoftOutlines();
                 var points = rr[0].Select(F => BeamSettings.GeometryHelpers.ToPoint3d(F, biaoGao)).ToList();
                 var points2 = rr[0].Select(F => BeamSettings.GeometryHelpers.ToPoint3d(F, biaoGao - size.MaxHeight)).ToList();
                 if (BarFlags[0])
@@ -551,7 +551,7 @@ namespace UtilityBeam
                 {
                     if (f.bars[uy2].Length != 0)
                     {
-                        var h1 = f.BO067Rf0w5(uy2);
+                        var h1 = f.GetPoints3d(uy2);
                         if (h1 != null && h1.Count > 1)
                         {
                             // 左腰筋 is drawn thinner than the other bar types.
@@ -605,7 +605,7 @@ namespace UtilityBeam
                 while (true)
                 {
                     var r3 = n6.Value;
-                    var size = r3.oOpxWPgUsH;
+                    var size = r3.OuterSize;
                     var PP1 = point.Y + size.Width / 2;
                     var PP2 = point.Y - size.Width / 2;
                     double changdu = 0;
@@ -625,7 +625,7 @@ namespace UtilityBeam
                         }
                     }
                     double zzz = point.Z - gzhd[1] + BeamSettings.GeometryHelpers.UserSettings.MainStepSize;
-                    var size2 = r3.O08xCbfn56;
+                    var size2 = r3.InnerSize;
                     bool hasInt2 = size2.Width > 0;
                     double PP12 = hasInt2 ? point.Y + size2.Width / 2 : 0;
                     double PP22 = hasInt2 ? point.Y - size2.Width / 2 : 0;
@@ -643,13 +643,13 @@ namespace UtilityBeam
                         // and truncated to int. Example: Width 400, GuJinZJ_ZjBj 30, two inner
                         // stirrups of width 80: max 340, gap 60, so poss is {110, -30}. They cover
                         // 110..30 and -30..-110, which leaves 60 at every gap.
-                        var max = r3.oOpxWPgUsH.Width - 2 * noAnchoer;
-                        double LimitWidth2 = (max - size2.Width * r3.ohdxNIsxaA) / (r3.ohdxNIsxaA + 1);
-                        // The count ohdxNIsxaA is truncated to int for the array length, but the
+                        var max = r3.OuterSize.Width - 2 * noAnchoer;
+                        double LimitWidth2 = (max - size2.Width * r3.InnerCount) / (r3.InnerCount + 1);
+                        // The count InnerCount is truncated to int for the array length, but the
                         // loop compares the double directly, so both agree only when it holds a
                         // whole number.
-                        double[] poss = new double[(int)r3.ohdxNIsxaA];
-                        for (int dd = 0; dd < r3.ohdxNIsxaA; dd++)
+                        double[] poss = new double[(int)r3.InnerCount];
+                        for (int dd = 0; dd < r3.InnerCount; dd++)
                         {
                             double x32 = max / 2.0 - (dd + 1)*LimitWidth2- dd * size2.Width;
                             poss[dd] = (int)x32;

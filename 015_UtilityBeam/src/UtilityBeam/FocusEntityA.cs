@@ -129,7 +129,7 @@ namespace UtilityBeam
 
         public override void Draw(Snow.Geometry g)
         {
-            string fouceTag = (View.IsConcentrated ? "(集中)" : "") + View.beamFocus.RepString();
+            string fouceTag = (View.fromText ? "(集中)" : "") + View.beamFocus.RepString();
             // One row per tag line (newlines + 1) plus the count row. A tag with 2 newlines gives
             // 4, so the line runs up to LLL + 2270.
             int row_cnt = fouceTag.Sum(t => t == '\n' ? 1 : 0) + 2;

@@ -23,7 +23,7 @@ namespace UtilityBeam
                 // SaveChain joins side bars only while this is false.
                 alreadyMatched = false;
                 MaxRightAnchor = int.MinValue;
-                se74SdgOksd = int.MinValue;
+                MaxLeftAnchor = int.MinValue;
             }
             protected void ExtendLineEnds(List<BeamBar> lineSet, bool a)
             {

@@ -20,21 +20,21 @@ namespace UtilityBeam
                 internal bool Matches(BeamBar F) => F.FrameIndex == Pai && F.Anchor == CaptureJBLayer;
             }
 
-            internal sealed class RangeFilter
+            internal sealed class KeyMatcher
             {
-                public int Pai;
+                public int Position;
                 public Grand.JB_ZJ Key;
                 public BeamSide sType;
                 public BeamSide eType;
 
-                internal bool MatchesKey(BeamBar F) => F.FrameIndex == Pai && F.Anchor == Key;
+                internal bool MatchesPathKey(BeamBar F) => F.FrameIndex == Position && F.Anchor == Key;
 
-                internal bool MatchesJBKey(JBLayer F) => F.Key.Pair == Key;
+                internal bool MatchesLayerKey(JBLayer F) => F.Key.Pair == Key;
 
                 /// <summary>
                 /// Only bars with LeftIndex 0 are considered.
                 /// </summary>
-                internal bool MatchesTypes(BeamBar F) => F.LeftIndex == 0 && F.RightSide == sType && F.EndLayer == eType;
+                internal bool MatchesEndTypes(BeamBar F) => F.LeftIndex == 0 && F.RightSide == sType && F.EndLayer == eType;
             }
 
             internal sealed class PaiFlag
@@ -389,7 +389,7 @@ namespace UtilityBeam
                     abc.EndLayer = BeamSide.右;
                     // The bar is now owned by the side beam's list and marked as ending on its
                     // right.
-                    frame.Bars.Add(abc);
+                    frame.LeftBars.Add(abc);
                 }
             }
             #endregion

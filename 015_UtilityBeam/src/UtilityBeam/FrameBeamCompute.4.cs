@@ -298,7 +298,7 @@ namespace UtilityBeam
                 // was.
                 if (BottomLayers.Count == 0)
                 {
-                    string msg = string.Format(EnumHelper.GetDescription(CalcType.SJ), Remark);
+                    string msg = string.Format(EnumHelper.GetDescription(UtilityBeam.CalcType.DJ), Remark);
                     VerClass.CurrentSelection.AddWarning(msg, LogType.Warning);
                 }
                 else
@@ -389,7 +389,7 @@ namespace UtilityBeam
                 // Without spacing or diameter, stirrups are skipped after the warning.
                 if (Ring.JJ1 == 0 || Ring.JbZj1[0].ZJ == 0)
                 {
-                    string msg = string.Format(EnumHelper.GetDescription(CalcType.GJ), Remark);
+                    string msg = string.Format(EnumHelper.GetDescription(UtilityBeam.CalcType.GJ), Remark);
                     VerClass.CurrentSelection.AddWarning(msg, LogType.Warning);
                     base.UpdateChain();
                     return;
@@ -544,7 +544,7 @@ namespace UtilityBeam
                 var lgZj = Rachel;
                 bJin.lagou_len = Owner.Settin.GetGuJiLaGou_Len(Width);
                 bJin.Connector = lgZj.JZ;
-                if (bJin.First.Value.IsValid())
+                if (bJin.First.Value.IsWide())
                 {
                     // 计算所有拉钩长度
                     var jmBHC = Owner.Settin.GetBendingCount(Width, SectionHeight);// 腰筋构造比较

@@ -114,14 +114,14 @@ namespace UtilityBeam
                 }
 
                 a.nJieMian = new BeamSize();
-                int width2 = BeamSettings.GeometryHelpers.Setup.RoundToModulus(argument_2, guJinQuZheng);
+                int width2 = BeamSettings.GeometryHelpers.Setup.RoundLengthToSteps(argument_2, guJinQuZheng);
                 a.nJieMian.Width = width2;
                 a.nJieMian.Height1 = a.wJieMian.Height1;
                 // Wide sections keep Height2 unset on the inner ring.
                 if (!a.IsWide())
                 {
                     num15 = a.wJieMian.Height2;
-                    a.nJieMian.Height2 = num15;
+                    a.nJieMian.Height2 = BeamSettings.GeometryHelpers.RoundToTenth(num15);
                 }
 
                 return a;
@@ -204,13 +204,13 @@ namespace UtilityBeam
                 }
 
                 a.nJieMian = new BeamSize();
-                int width2 = BeamSettings.GeometryHelpers.Setup.RoundToModulus(argument_2, guJinQuZheng);
+                int width2 = BeamSettings.GeometryHelpers.Setup.RoundLengthToSteps(argument_2, guJinQuZheng);
                 a.nJieMian.Width = width2;
                 a.nJieMian.Height1 = a.wJieMian.Height1;
                 if (!a.IsWide())
                 {
                     double num7 = a.wJieMian.Height2;
-                    a.nJieMian.Height2 = num7;
+                    a.nJieMian.Height2 = BeamSettings.GeometryHelpers.RoundToTenth(num7);
                 }
 
                 int num2 = (zhi - 2) / 2;

@@ -485,6 +485,10 @@ namespace UtilityBeam
                 public static Action<JBLayer> ClearUsedAction;
                 public static Func<BeamLayer, int> LayerNumberFunc;
                 public static Action<JBLayer> ClearUsedActionAlt;
+                public static Func<JBLayer, bool> UnusedLayerFilterA;
+                public static Func<JBLayer, bool> UnusedLayerFilterB;
+                public static Func<JBLayer, bool> UnusedLayerFilterC;
+                public static Func<JBLayer, bool> UnusedLayerFilterD;
 
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 static DelegateCache()
@@ -512,6 +516,14 @@ namespace UtilityBeam
                 {
                     F.IsUsed = false;
                 }
+
+                internal bool IsLayerUnusedA(JBLayer F) => !F.IsUsed;
+
+                internal bool IsLayerUnusedB(JBLayer F) => !F.IsUsed;
+
+                internal bool IsLayerUnusedC(JBLayer F) => !F.IsUsed;
+
+                internal bool IsLayerUsed(JBLayer F) => F.IsUsed;
             }
 
             internal sealed class PointCollector

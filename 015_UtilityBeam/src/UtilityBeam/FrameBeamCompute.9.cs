@@ -9,7 +9,7 @@ namespace UtilityBeam
    public partial class FrameBeamCompute : BeamComputeBase
     {
         private partial class BarGroup : List<BeamBar> {
-            public static List<BarGroup> GroupBySameStartEnd(BarGroup group, bool isZhuLeft)
+            public static List<BarGroup> SplitGroup(BarGroup group, bool isZhuLeft)
             {
                 // Empty input returns null here, while the matching and index groupers return an
                 // empty list. Callers must check for null.
@@ -86,15 +86,15 @@ namespace UtilityBeam
                 newRes.ForEach(F => SortByDirection(F, isZhuLeft));
                 return newRes;
             }
-            public static List<BarGroup> GroupByRow(List<BeamBar> baseData, int pai, bool onlyMidEnd)
+            public static List<BarGroup> GroupByLevel(List<BeamBar> baseData, int pai, bool onlyMidEnd)
             {
                 if (baseData == null || baseData.Count == 0)
                     return null;
-                var upLjs = baseData.Where(F => F.Level == pai).ToList();
+                var upLjs = baseData.Where(F => F.FrameIndex == pai).ToList();
                 if (upLjs.Count == 0)
                     return null;
                 if (onlyMidEnd)
-                    upLjs = upLjs.Where(F => F.StartFlag == 0 && F.Points.Last().X == BeamGeometry.MidX).ToList();
+                    upLjs = upLjs.Where(F => F.Kind == 0 && F.Points.Last().X == BeamGeometry.MidX).ToList();
                 if (upLjs.Count == 0)
                     return null;
                 List<BarGroup> newRes = new List<BarGroup> { CreateGroup(upLjs[0]) };
@@ -114,9 +114,9 @@ namespace UtilityBeam
                 }
                 return newRes;
             }
-            public static string GetRowText(List<BeamBar> baseData, int pai)
+            public static string FormatLayerMark(List<BeamBar> baseData, int pai)
             {
-                var ddd = GroupByRow(baseData, pai, false);
+                var ddd = GroupByLevel(baseData, pai, false);
                 if (ddd == null)
                     return null;
                 string printRes = "";
@@ -132,7 +132,7 @@ namespace UtilityBeam
             }
             public static string[] GetRowTexts(List<BeamBar> baseData, List<BeamBar> upData, int pai)
             {
-                var ddd = GroupByRow(baseData, pai, false);
+                var ddd = GroupByLevel(baseData, pai, false);
                 if (ddd == null)
                     return null;
                 if (ddd.Count > 1)
@@ -142,7 +142,7 @@ namespace UtilityBeam
                 {
                     printRes[0] += ddd[i].Count + ddd[i][0].Anchor + "+";
                     // printRes[1] checks every bar on its own, unlike the first-bar rule in
-                    // GetRowText.
+                    // FormatLayerMark.
                     var zjH = ddd[i].Where(F => F.EndFlag == 1 || F.Kind == 1).ToList();
                     if (zjH.Count > 0)
                     {
@@ -195,7 +195,7 @@ namespace UtilityBeam
                 newRes.AddRange(leftHalf);
                 return newRes;
             }
-            public static List<BarGroup> GroupMatchingByRightSide(List<BeamBar> baseData)
+            public static List<BarGroup> FromBars(List<BeamBar> baseData)
             {
                 if (baseData == null || baseData.Count == 0)
                     return new List<BarGroup>();
@@ -218,7 +218,7 @@ namespace UtilityBeam
                     newRes = newRes.OrderByDescending(F => F.RightSide).ToList();
                 return newRes;
             }
-            public static List<BarGroup> GroupBySameIndex(List<BeamBar> baseData, bool isLeft)
+            public static List<BarGroup> GroupBars(List<BeamBar> baseData, bool isLeft = false)
             {
                 if (baseData == null || baseData.Count == 0)
                     return new List<BarGroup>();

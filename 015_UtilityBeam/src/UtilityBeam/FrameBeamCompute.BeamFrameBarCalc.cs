@@ -321,7 +321,7 @@ namespace UtilityBeam
                     {
                         // The message template depends on IsCalcJCL and receives Remark as its
                         // argument.
-                        string msg = string.Format(Owner.Settin.IsCalcJCL ? CalcType.Jiance.GetDescription() : CalcType.JiChuBian.GetDescription(), Remark);
+                        string msg = string.Format(Owner.Settin.IsCalcJCL ? UtilityBeam.CalcType.DJ.GetDescription() : UtilityBeam.CalcType.MJ.GetDescription(), Remark);
                         VerClass.CurrentSelection.AddWarning(msg, LogType.Warning);
                     }
                 }
@@ -338,7 +338,7 @@ namespace UtilityBeam
                     ColumnMatcher matcher = new ColumnMatcher();
                     for (matcher.Position = 0; matcher.Position < maxlayer; matcher.Position++)
                     {
-                        List<BarGroup> extendData = BarGroup.GroupForExtend(PendingBeams.Where(matcher.MatchesUnassignedAtPosition).ToList());
+                        List<BarGroup> extendData = BarGroup.FromBars(PendingBeams.Where(matcher.MatchesUnassignedAtPosition).ToList());
                         if (extendData == null) continue;
                         for (int i = 0; i < extendData.Count; i++)
                         {
@@ -561,7 +561,7 @@ namespace UtilityBeam
 
             protected int[] CountNeighbors(int layer, Grand.JB_ZJ zone, BeamSide startType, BeamSide endType)
             {
-                KeyMatcher matcher = new KeyMatcher();
+                BarHolder.KeyMatcher matcher = new BarHolder.KeyMatcher();
                 matcher.Position = layer;
                 matcher.Key = zone;
                 matcher.sType = startType;

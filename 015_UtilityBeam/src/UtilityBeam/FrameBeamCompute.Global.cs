@@ -137,7 +137,7 @@ namespace UtilityBeam
 
                         //支座负筋 用于计算支座加筋 可能通长和非通长
                         if (one.FrameIndex == 0)
-                            this.se74SdgOksd = System.Math.Max(this.se74SdgOksd, mianShang);
+                            this.MaxLeftAnchor = System.Math.Max(this.MaxLeftAnchor, mianShang);
                         one.IsClosed2 = true;
                         // With b, the end is shifted only when a hook was made.
                         if (!b || nowType != 0)
@@ -381,12 +381,12 @@ namespace UtilityBeam
                             {
                                 for (var ix1 = 0; ix1 < aL.Count; ix1++)
                                 {
-                                    var l = BarGroup.SplitSegments(aL[ix1], true);
+                                    var l = BarGroup.SplitGroup(aL[ix1], true);
                                     // Bars pair up by the anchor of the first bar in the first
                                     // segment; without a match the bar stays unjoined.
                                     var notTongCur = BarGroup.FindByAnchor(a2L, l[0][0].Anchor);
                                     if (notTongCur == null) continue;
-                                    var l2 = BarGroup.SplitSegments(notTongCur, false);
+                                    var l2 = BarGroup.SplitGroup(notTongCur, false);
 
                                     for (var i2 = 0; i2 < l.Count; i2++)
                                     {
@@ -395,8 +395,8 @@ namespace UtilityBeam
                                         {
                                             var i22 = l2[i3];
                                             if (i22.Count == 0) continue;
-                                            BarGroup.MergeSegments(i1, i22, left2right, dd, dd2, BeamGangJinType.下部筋);
-                                            // MergeSegments consumes i1, so the search stops once
+                                            BarGroup.MatchGroups(i1, i22, left2right, dd, dd2, BeamGangJinType.下部筋);
+                                            // MatchGroups consumes i1, so the search stops once
                                             // it is empty.
                                             if (i1.Count == 0) break;//目标用光退出循环
                                         }
@@ -457,7 +457,7 @@ namespace UtilityBeam
 
                     if (nts.Count != 0 && nts2.Count != 0)
                     {
-                        var nos = BarGroup.BuildGroups(nts, false); //直筋
+                        var nos = BarGroup.GroupBars(nts, false); //直筋
                         nts2.ForEach(ComparerCache.Instance.ResetMark);//用于排除巡法
 
                         var max = System.Math.Max(a.BottomLayers.Count, a2.BottomLayers.Count); //跨数量
@@ -483,10 +483,10 @@ namespace UtilityBeam
                             if (no3 == null) continue;
                             for (var ix1 = 0; ix1 < qs.Count; ix1++)
                             {
-                                var l = BarGroup.SplitSegments(qs[ix1], true);//前档
+                                var l = BarGroup.SplitGroup(qs[ix1], true);//前档
                                 var notTongCur = BarGroup.FindByAnchor(no3, l[0][0].Anchor); //当前不通长
                                 if (notTongCur == null) continue;
-                                var l2 = BarGroup.SplitSegments(notTongCur, false);//下一档
+                                var l2 = BarGroup.SplitGroup(notTongCur, false);//下一档
 
                                 for (var i2 = 0; i2 < l.Count; i2++)
                                 {
@@ -499,7 +499,7 @@ namespace UtilityBeam
                                         if (i22.Count == 0) continue;
                                         // dd and dd2 hold the same value, so their order here
                                         // makes no difference.
-                                        BarGroup.MergeSegments(i1, i22, left2right, dd2, dd, BeamGangJinType.下部筋);
+                                        BarGroup.MatchGroups(i1, i22, left2right, dd2, dd, BeamGangJinType.下部筋);
                                         if (i1.Count == 0) break;//目标用光退出循环
                                     }
                                 }

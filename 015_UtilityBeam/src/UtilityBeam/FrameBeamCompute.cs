@@ -292,7 +292,7 @@ namespace UtilityBeam
                 {
                     // Bars are grouped one layer index at a time. Middle groups are passed on to
                     // the neighbouring span, and upper and lower groups are committed here.
-                    List<FrameBeamCompute.BarGroup> list = FrameBeamCompute.BarGroup.FromBars(RightBars.Where((FrameBeamCompute.BeamBar bar) => bar.LayerIndex == i).ToList());
+                    List<FrameBeamCompute.BarGroup> list = FrameBeamCompute.BarGroup.FromBars(RightBars.Where((FrameBeamCompute.BeamBar bar) => bar.FrameIndex == i).ToList());
                     if (list != null)
                     {
                         for (int j = 0; j < list.Count; j++)
@@ -315,7 +315,7 @@ namespace UtilityBeam
                 num = LeftLayers.Count;
                 for (int k = 0; k < num; k++)
                 {
-                    List<FrameBeamCompute.BarGroup> list2 = FrameBeamCompute.BarGroup.FromBars(LeftBars.Where((FrameBeamCompute.BeamBar bar) => bar.LayerIndex == k).ToList());
+                    List<FrameBeamCompute.BarGroup> list2 = FrameBeamCompute.BarGroup.FromBars(LeftBars.Where((FrameBeamCompute.BeamBar bar) => bar.FrameIndex == k).ToList());
                     if (list2 == null)
                     {
                         continue;

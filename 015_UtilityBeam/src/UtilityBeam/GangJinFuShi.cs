@@ -88,8 +88,8 @@ namespace UtilityBeam
 			this.YOffset = movey;
 			width = gangjin.LineWidth;
 			BaseSpec = View.Spec;
-			movY =gangjin.GetMovY();
-			EndYRMovY = gangjin.GetEndYRMovY();
+			movY =gangjin.GetStartHookLength();
+			EndYRMovY = gangjin.GetEndHookLength();
 			StartHookModel = gangjin.startHook == null ? null : gangjin.startHook.Copy();
 			EndHookModel = gangjin.endHook == null ? null : gangjin.endHook.Copy();
 			Color = VerClass.GangJin_Color;
@@ -630,7 +630,7 @@ namespace UtilityBeam
 			{
 				var grip = (BeamHookGrip)g;
 
-				grip.CalcLen = GeometryHelpers.Setup.RoundToStep(offset.X);
+				grip.Offset = GeometryHelpers.Setup.RoundToStep(offset.X);
 				if (grip.LabelMultiplier == -1)
 				{
 					GangJinPoint.TrimHeadInPlace(ref points, grip.GetOffset());
@@ -717,7 +717,7 @@ namespace UtilityBeam
 				var hlg = (RebarMatchGrip)g;
 				var OldPoint = hlg.Point;
 				var NewPoint = hlg.Point + offset;
-				var gxx = GeometryHelpers.RoundToTenth(hlg.Size);
+				var gxx = GeometryHelpers.RoundToTenth(hlg.X);
 				if(Math.Abs(NewPoint.X-gxx)>5)
 				  return;
 
@@ -822,11 +822,11 @@ namespace UtilityBeam
 			if (fuzhu.Count > 0)
 				beamType = fuzhu[0].View.CurrentBeamType;
 
-			var line1 = BeamRebarCommands.FindRidge(ridgelines.ToList(), GeometryHelpers.RoundToTenth(pointys[0].X), GeometryHelpers.RoundToTenth(pointys.Last().X), true);
+			var line1 = BeamRebarCommands.FindNearestRidge(ridgelines.ToList(), GeometryHelpers.RoundToTenth(pointys[0].X), GeometryHelpers.RoundToTenth(pointys.Last().X), true);
 
 			panels.Add(new HookSelectorPanel(new Point2d(pointys[0].X, pointys[0].Y + v.Y + 100), line1, beamType, -1));
 
-			var line2 = BeamRebarCommands.FindRidge(ridgelines.ToList(), GeometryHelpers.RoundToTenth(pointys[0].X), GeometryHelpers.RoundToTenth(pointys.Last().X), false);
+			var line2 = BeamRebarCommands.FindNearestRidge(ridgelines.ToList(), GeometryHelpers.RoundToTenth(pointys[0].X), GeometryHelpers.RoundToTenth(pointys.Last().X), false);
 
 			panels.Add(new HookSelectorPanel(new Point2d(pointys.Last().X, pointys.Last().Y + v.Y + 100), line2, beamType, 1));
 
@@ -1087,7 +1087,7 @@ namespace UtilityBeam
 				acp.Fitting = om;
 
 				bool iszuow = View.GetBeamGangJinType() == BeamGangJinType.左腰筋;
-				bool isyoow = (iszuow && View.Position.T == 1);
+				bool isyoow = (iszuow && View.layerKey.Tier == 1);
 
 				acp.Length = (ushort)GeometryHelpers.Setup.GetJointLength(jieType, GarvoriaFrom.CurrentView.CurrentBeamType, iszuow, isyoow, om);
 

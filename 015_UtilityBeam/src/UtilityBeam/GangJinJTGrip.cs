@@ -151,7 +151,7 @@ namespace UtilityBeam
                     }
                     else
                     {
-                        JB_ZJ fitting = this.JointType.ResolveFitting(entity.TXkHjBUVcR);
+                        JB_ZJ fitting = this.JointType.ResolveFitting(entity.Spec);
                         // Any other joint: 35 × fitting.ZJ, e.g. ZJ 25 gives 875.
                         lapLength = fitting.ZJ.ToInt32() * 0x23;
                     }

@@ -25,7 +25,7 @@ namespace UtilityBeam
         {
             // List text is number and name joined directly, then "==", size, "----" and beam type
             // description; throws once Dispose has cleared the model.
-            return Model.Enclosure.BianHao + Model.Enclosure.GarvoriaName + "==" + Model.Enclosure.MaxWidth.ToString()+ "----" + EnumHelper.GetDescription(Model.BeamType) + String.Empty;
+            return Model.Owner.BianHao + Model.Owner.GarvoriaName + "==" + Model.Owner.MaxWidth.ToString()+ "----" + EnumHelper.GetDescription(Model.BeamType) + String.Empty;
         }
 
         #region IDisposable Members

@@ -374,7 +374,7 @@ namespace UtilityBeam
             this.printButton.Size = new System.Drawing.Size(36, 37);
             this.printButton.Text = StringTable.GetString2(2956);
             this.printButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
-            this.printButton.Click += new System.EventHandler(this.OnPrintClick);
+            this.printButton.Click += new System.EventHandler(this.OnPartsClick);
             // 
             // saveButton
             // 
@@ -582,7 +582,7 @@ namespace UtilityBeam
             this.simpleToolButton.Size = new System.Drawing.Size(36, 37);
             this.simpleToolButton.Text = StringTable.GetString2(3962);
             this.simpleToolButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
-            this.simpleToolButton.Click += new System.EventHandler(this.OnSimpleToolClick);
+            this.simpleToolButton.Click += new System.EventHandler(this.OpenRebarSettings);
             // 
             // lockButton
             // 

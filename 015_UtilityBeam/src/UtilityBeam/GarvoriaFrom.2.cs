@@ -78,9 +78,9 @@ namespace UtilityBeam {
                                     // at a new X. Without the flag, that X is the column's span
                                     // start plus ILength, or plus (ILength - 100) / 2 when a right
                                     // slope shares the column. With the flag, it comes from
-                                    // EndRange[0] + EndRange[1].
+                                    // RightBounds[0] + RightBounds[1].
                                     int new范围 = e == false ? 范围[0] + (柱.PillarData.RightRidge == null ? 柱.PillarData.ILength : (柱.PillarData.ILength - 100) / 2) :
-                                        i.RingData.EndRange[0] + i.RingData.EndRange[1];
+                                        i.RingData.RightBounds[0] + i.RingData.RightBounds[1];
                                     // A ring that already runs past the column's left edge is cut
                                     // back to that edge. Example: EX 5000, last length 1200, span
                                     // start 4000 gives an end of 4000, a segment start of 3800 and
@@ -93,7 +93,7 @@ namespace UtilityBeam {
                                     r2 -= (int)c.Length;
                                     c.Length = (uint)(new范围 - r2);
                                     ki.Value = c;
-                                    i.RingData.Rebuild(true);
+                                    i.RingData.Recalculate(true);
                                     // Only the first ring that overlaps this slope is trimmed.
                                     break;
                                 }
@@ -111,7 +111,7 @@ namespace UtilityBeam {
                                     // new start is the span end minus ILength, or minus (ILength -
                                     // 100) / 2 when a left slope shares the column.
                                     int new范围 = e == false ? 范围[1] - (柱.PillarData.LeftRidge == null ? 柱.PillarData.ILength : (柱.PillarData.ILength - 100) / 2) :
-                                        i.RingData.StartRange[0] - i.RingData.StartRange[1];
+                                        i.RingData.LeftBounds[0] - i.RingData.LeftBounds[1];
                                     if (r2 < 范围[1]) new范围 = 范围[1];
                                     RingJinStruct c = ki.Value;
                                     // The end of the first segment is taken from the old start
@@ -122,7 +122,7 @@ namespace UtilityBeam {
                                     i.RingData.SetBaseOffset(new范围);
                                     c.Length = (uint)(r2 - new范围);
                                     ki.Value = c;
-                                    i.RingData.Rebuild(true);
+                                    i.RingData.Recalculate(true);
                                     break;
                                 }
                             }
@@ -400,8 +400,8 @@ namespace UtilityBeam {
                     SbEnum 设置支座方式 = SbEnum.Auto; bool bol = false; List<Segment> 梁参 = new List<Segment>();
                     if (命指 == "forcecalc") {
                         xf = CommonType.梁跨转换; 梁参 = 梁控.GetSegmentInfos(); bol = true;
-                        // When the beam head is a Ridge, supports are set Right; otherwise Left.
-                        设置支座方式 = 梁控.head is Ridge ? SbEnum.Right : SbEnum.Left; bl = true;
+                        // When the beam head is a Ridge, the beam starts with a span (Kua); otherwise with a pillar (Zhu).
+                        设置支座方式 = 梁控.head is Ridge ? SbEnum.Kua : SbEnum.Zhu; bl = true;
                     }
                     else {
                         // Only a leading run of '3' is matched. Any zero values are dropped, and
@@ -435,8 +435,8 @@ namespace UtilityBeam {
                         // The rebuild runs on a copy, and LoadView below swaps it in.
                         梁控 = (RooGarvoria)梁控.Copy(); 梁控.Reset(true);
                         // Auto compares the first two segments, so 梁参 must hold at least two. If
-                        // the first is longer, supports are set Left; otherwise Right.
-                        if (设置支座方式 == SbEnum.Auto) 设置支座方式 = 梁参[0].Length2 > 梁参[1].Length2 ? SbEnum.Left : SbEnum.Right;
+                        // the first is longer, the beam starts with a pillar (Zhu); otherwise with a span (Kua).
+                        if (设置支座方式 == SbEnum.Auto) 设置支座方式 = 梁参[0].Length2 > 梁参[1].Length2 ? SbEnum.Zhu : SbEnum.Kua;
                         梁控.BuildFromLines(梁参, 设置支座方式, false);
                     }
                 }
@@ -460,7 +460,7 @@ namespace UtilityBeam {
             CurrentView = null; VerClass.ToggleFormShow(this, false);
         }
         private void HandleRefresh(object a, EventArgs b) {
-            this.RefreshView();
+            this.RefreshToggleButtons();
         }
         private void OpenRebarSettings(object a, EventArgs b) { // 配筋设置
             // Any open rebar size form is closed before the settings form is shown.

@@ -308,7 +308,7 @@ if(a==null)
                 return;
             // Nothing opens when the bottom reference level is less than 3 above the head
             // position. For example, 10 - 8 = 2 returns here.
-            if (CurrentView.head.BottomReferenceLevel().Position-CurrentView.head.Position<3)
+            if (CurrentView.head.FindRightmost().Position-CurrentView.head.Position<3)
                 return;
             if (rebarSizeForm == null || rebarSizeForm.IsDisposed)
                 rebarSizeForm = new RebarSizeColl();
@@ -324,7 +324,7 @@ if(a==null)
             // Only regular-beam entities whose head is the current head become rows.
             rebarSizeForm.LoadRows(0,lSH5pGiqJ.Where(p=>
                 CurrentView.GetHeadOf(p)==CurrentView.head)
-                .Select(p2=>new PillarView(p2)).ToList());
+                .Select(p2=>new PillarView(((PillarView)p2).PillarData)).ToList());
                 
         }
 

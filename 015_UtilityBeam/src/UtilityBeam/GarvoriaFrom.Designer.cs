@@ -97,16 +97,17 @@ namespace UtilityBeam
         {
             if (CurrentView == null) return;
             if (CurrentView.editor == null) return;
-            if (CurrentView.editor.GetEntities().Count(c => c.HasModifyRec) == 0) return;
+            if (CurrentView.editor.GetEntities().Count(BeamLambdaCache.Instance.IsRingOrChangGangView) == 0) return;
             int pu1Ylhzar =
-                CurrentView.editor.GetEntities().Count(c => c.EnableAutoFenDuan);
+                CurrentView.editor.GetEntities().Count(BeamLambdaCache.Instance.IsPartitionLineEntity);
             if (pu1Ylhzar == 0)
             {
-                CurrentView.editor.wqmqDnxgyb(null, -1);
+                CurrentView.editor.BuildNormalBook(null, -1);
                 return;
             }
             PartForm UvPartForm = new PartForm(pu1Ylhzar);
-            UvPartForm.ShowDialog();
+            if (UvPartForm.ShowDialog() == DialogResult.OK)
+                CurrentView.editor.BuildNormalBook(null, UvPartForm.Part);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -169,7 +170,7 @@ namespace UtilityBeam
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnDrawTool10Click(object a, EventArgs b)
         {
-            drawCanvas.Command(new SnowDraw.CommandVoid(BeamRebarCommands.B8SBpey7HM), true);
+            drawCanvas.Command(new SnowDraw.CommandVoid(BeamRebarCommands.EditRingSpacing), true);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnDrawTool11Click(object a, EventArgs b)

@@ -331,13 +331,14 @@ namespace UtilityBeam
 				return;
 			}
 			PartForm partForm = new PartForm(num);
-			partForm.ShowDialog();
+			if (partForm.ShowDialog() == DialogResult.OK)
+				GarvoriaFrom.CurrentView.editor.BuildNormalBook(null, partForm.Part);
 		}
 
 		private void OnFormLoad(object sender, EventArgs e)
 		{
-			this.drawCanvas.StartDraw = new Action<Geometry>(this.OnStartDraw);
-			this.drawCanvas.EndDraw = new Action<Geometry>(this.OnEndDraw);
+			this.drawCanvas.StartDraw += new Action<Geometry>(this.OnStartDraw);
+			this.drawCanvas.EndDraw += new Action<Geometry>(this.OnEndDraw);
 			this.drawCanvas.RemoveEntity += new SnowDraw.RemoveEvent(this.OnRemovingEntity);
 			this.drawCanvas.SimpleTool = true;
 			// Items are added in the same order as LTypeConverter.GarvoriaType, so index positions
@@ -359,7 +360,7 @@ namespace UtilityBeam
 				this.beamTypeComboBox.SelectedItem = GarvoriaFrom.CurrentView.LTypeString;
 				this.beamTypeComboBox.SelectedIndexChanged += new EventHandler(this.HandleTypeChanged);
 			}
-			this.RefreshState();
+			this.RefreshToggleButtons();
 			this.AttachDropDownPainters();
 			this.SetGuDing();
 		}
@@ -387,8 +388,8 @@ namespace UtilityBeam
 				FocusEntityA focusEntityA = GarvoriaFrom.CurrentView.editor.GetFocusEntity();
 				if (focusEntityA != null)
 				{
-					// Moving the focus refreshes the toolbar state.
-					focusEntityA.FocusChanged = new GarvoriaFrom.FocusChangedHandler(this.RefreshState);
+					// Editing the label or the beam type refreshes the toolbar state.
+					focusEntityA.TagChanged = new GarvoriaFrom.FocusChangedHandler(this.RefreshToggleButtons);
 				}
 				this.drawCanvas.LoadEntityS(GarvoriaFrom.CurrentView.editor.GetEntities());
 			}
@@ -400,7 +401,7 @@ namespace UtilityBeam
 			{
 				// A read-only view gets the view-only caption; an editable view gets the edit
 				// caption.
-				if (GarvoriaFrom.CurrentView.IsReadOnly)
+				if (GarvoriaFrom.CurrentView.IsLocked())
 				{
 					this.bottomThroughButton.Text = "查看连系梁参数";
 				}
@@ -413,7 +414,7 @@ namespace UtilityBeam
 				this.beamTypeComboBox.SelectedIndexChanged += new EventHandler(this.HandleTypeChanged);
 			}
 			base.Enter += new EventHandler(this.OnFormEnter);
-			this.LoadLock(this.lockButton, GarvoriaFrom.CurrentView);
+			GarvoriaFrom.LoadLock(this.lockButton, GarvoriaFrom.CurrentView);
 		}
 
 		internal void OnStartDraw(Snow.Geometry geometry)
@@ -596,7 +597,7 @@ namespace UtilityBeam
 
 		private void OnFormEnter(object sender, EventArgs e)
 		{
-			this.RefreshState();
+			this.RefreshToggleButtons();
 		}
 	}
 }

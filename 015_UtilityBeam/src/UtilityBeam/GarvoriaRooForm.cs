@@ -92,10 +92,10 @@ namespace UtilityBeam
                 if (o != null && o is SnowDraw)
                 {
                     RooGangJinGroupView RGJGV = (RooGangJinGroupView)a;
-                    List<RooGangJinView> list = CurrentData.editor.GetGroupBars(RGJGV);
+                    List<RooGangJinView> list = CurrentData.editor.FindGangJinsOf(RGJGV);
                     // The editor of the owning SnowDraw records the undo entries and removes the
                     // bars, while the bar list comes from CurrentData's editor.
-                    Editor editor = ((SnowDraw)o).GetEditor;
+                    Editor editor = ((SnowDraw)o).GetEditor();
                     foreach (RooGangJinView item in list)
                     {
                         editor.AddRecord(new RevokeModify(item));
@@ -116,10 +116,10 @@ namespace UtilityBeam
                     Object o = a.Doc();
                     if (o != null && o is SnowDraw)
                     {
-                        Editor editor = ((SnowDraw)o).GetEditor;
+                        Editor editor = ((SnowDraw)o).GetEditor();
                         // The bar's own group decides how many bars remain and which path goes.
                         RooGangJinGroupView r = rgjv.Group;
-                        List<RooGangJinView> list = CurrentData.editor.GetGroupBars(r);
+                        List<RooGangJinView> list = CurrentData.editor.FindGangJinsOf(r);
                         //检测一个缝内的钢筋是否只剩下一支,一支就不允许再删除了
                         if (list.Count == 1)
                         {
@@ -131,12 +131,12 @@ namespace UtilityBeam
                         // is and the deletion is not cancelled.
                         if (rgjv.PathIndex < r.paths.Length)
                         {
-                            // The group's undo record is added before RemovePath, so undo can
+                            // The group's undo record is added before the path is cleared, so undo can
                             // restore the removed path.
                             RevokeModify rm = new RevokeModify(r);
                             editor.AddRecord(rm);
                             int i = rgjv.PathIndex;
-                            r.RemovePath(i, null);
+                            r[i] = null;
                             r.RemoveEmptyPaths();
                             // The deleted bar is taken out of the local list first, so the loop
                             // below never renumbers it.

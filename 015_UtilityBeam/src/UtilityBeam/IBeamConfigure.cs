@@ -238,7 +238,7 @@ namespace UtilityBeam
         /// <summary>
         /// 内箍的箍筋直径
         /// </summary>
-        int RebarCoverThickness { get;}
+        int GuJinZJ_ZjBj { get;}
         /// <summary>
         /// 内箍两边的预留长度
         /// </summary>

@@ -65,7 +65,7 @@ namespace UtilityBeam
                 }
                 else
                 {
-                    var vp = N().Rotate90();
+                    var vp = GetNormal().Rotate90();
                     p = v * vp;
                 }
                 return new GangJinPoint(
@@ -74,7 +74,7 @@ namespace UtilityBeam
             }
         }
         /// <summary>
-        /// Start and End are projected onto FindRidge().N() and rounded before subtracting, so the
+        /// Start and End are projected onto FindRidge().GetNormal() and rounded before subtracting, so the
         /// result is non-negative whichever way the support runs. Example: 0 and 3000 give 3000
         /// either way.
         /// </summary>
@@ -238,7 +238,7 @@ namespace UtilityBeam
                     }
                     if (!string.IsNullOrWhiteSpace(ZuoTxt))
                         return ZuoTxt;
-                    if (view.DuanQiangGu)
+                    if (view.pCyCssLD8y)
                         return view.sDiJin;
                     return view.sMianJin;
                 case BeamText.支座右侧:
@@ -278,7 +278,7 @@ namespace UtilityBeam
                     }
                     if (!string.IsNullOrWhiteSpace(YouTxt))
                         return YouTxt;
-                    if (view.DuanQiangGu)
+                    if (view.pCyCssLD8y)
                         return view.sDiJin;
                     return view.sMianJin;
                 case BeamText.支座左侧加腋:
@@ -354,7 +354,7 @@ namespace UtilityBeam
                     if (WLA.Entities == null) break;
                     for (int I = 0; I < WLA.Entities.Count; I++)
                     {
-                        var Wxt = WLA.GetWaiXinTu(I);
+                        var Wxt = WLA[I];
                         double d11 = 0;
                         if (d1 != 0 && s1 == null)
                         {
@@ -397,7 +397,7 @@ namespace UtilityBeam
                         v = (RightRidge.GetCoordEnd() - RightRidge.GetCoordStart()).Normal();
                     for (int I = 0; I < LA.Polylines.Count; I++)
                     {
-                        var ptLst = LA.GetXiYinJu(I);
+                        var ptLst = LA[I];
                         // Only two-point polylines count, and only when n and m differ, i.e. the
                         // points fall on opposite sides of the support after the ±10 shift with
                         // tolerance 5. The first such polyline is used and removed.
@@ -437,7 +437,7 @@ namespace UtilityBeam
                     if (WZ.Entities == null) break;
                     for (int I = 0; I < WZ.Entities.Count; I++)
                     {
-                        var Pt = WZ.GetWaiXinTu(I).Center;
+                        var Pt = WZ[I].Center;
                         int SP = GeometryHelpers.SignWithTolerance(v * (sp - Pt), 1);
                         int EP = GeometryHelpers.SignWithTolerance(v * (ep - Pt), 1);
                         // A label is accepted when its centre lies between the support's start and
@@ -445,7 +445,7 @@ namespace UtilityBeam
                         // wins.
                         if (SP == EP)
                             continue;
-                        ZhouHao = WZ.GetWaiXinTu(I).Content;
+                        ZhouHao = WZ[I].Content;
                     }
                     break;
             }
@@ -593,7 +593,7 @@ namespace UtilityBeam
             Ridge RRD = FP.LeftRidge;
             Ridge RRC = LP.RightRidge;
 
-            bool zy = view.DuanQiangGu;
+            bool zy = view.pCyCssLD8y;
             if (view.GetFlagOne())
             {
                 if (RRD != null)
@@ -995,7 +995,7 @@ namespace UtilityBeam
             Ridge RRD = FP.LeftRidge;
             Ridge RRC = LP.RightRidge;
 
-            bool zy = view.DuanQiangGu;
+            bool zy = view.pCyCssLD8y;
             if (RRD != null)
             {
                 bool b = false;
@@ -1081,7 +1081,7 @@ namespace UtilityBeam
                 SetText(txt, g.OtherType);
                 return;
             }
-            var v = N();
+            var v = GetNormal();
             switch (g.MType)
             {
                 case 1://移动未移动节点

@@ -249,7 +249,7 @@ namespace UtilityBeam
             // Dimension line height: 50 above the larger half width. With o1=0, hw=100 and hw2=150
             // it is 200.
             minyv += (hw > hw2 ? hw : hw2)+50;
-            var fx = PillarData.view.IsReversed==true ? -1 :1;
+            var fx = PillarData.view.pCyCssLD8y==true ? -1 :1;
             int jl = 50;
             // A reversed view puts the side texts on the other side and 150 further out. With
             // tmpo=0 and hw=100 the left anchor Y is 150 normally and -300 reversed.
@@ -403,6 +403,23 @@ namespace UtilityBeam
                 case BeamText.支座右侧:
                     this.RightTxt = (string)txt[0];
                     break;
+            }
+        }
+
+        /// <summary>
+        /// Top of the outline rectangle (corner 0 of ComputeOutline's third entry).
+        /// </summary>
+        internal double Y => ComputeOutline()[2][0].Y;
+
+        /// <summary>
+        /// Height of the outline rectangle, top less bottom (corners 0 and 3).
+        /// </summary>
+        internal double Height
+        {
+            get
+            {
+                Point2d[] box = ComputeOutline()[2];
+                return box[0].Y - box[3].Y;
             }
         }
 

@@ -25,7 +25,7 @@ namespace UtilityBeam
 
         public PingFocusEntity3D(RooGarvoria Garvoria, Point3d point, bool isAddPillar)
         {
-            this.yTAchrtoui = Garvoria;
+            this.Owner = Garvoria;
             // Line 51: The constructor always starts rotated. The parameterless constructor leaves
             // isRotated false.
             this.BeamType = IGarvoriaType.水平折梁;
@@ -70,7 +70,7 @@ namespace UtilityBeam
             };
             this.ridgeViews.ForEach(delegate (ZheRidgeView F)
             {
-                F.aBEDDT8dTX(maxValues);
+                F.UpdateExtents(maxValues);
             });
             if (this.pillarViews != null)
             {
@@ -137,7 +137,7 @@ namespace UtilityBeam
             foreach (ZheRidgeView zheRidgeView in this.ridgeViews)
             {
                 BeamSize size = zheRidgeView.beam.JieMian;
-                List<Point2d[]> list = zheRidgeView.DeYDbNFcse();
+                List<Point2d[]> list = zheRidgeView.Points();
                 double biaoGao = zheRidgeView.beam.BiaoGao;
                 // The two side polylines of the ridge are lifted to the top level (BiaoGao) and to
                 // the bottom level (BiaoGao minus MaxHeight), which gives the four long edges of
@@ -369,7 +369,7 @@ namespace UtilityBeam
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawRingJinStruct(PingRingJinView a, ZheRingJinStruct b, List<List<Vector3d>> datas, Geometry c)
         {
-            Point3d startPos = a.Rings.FMejeTblHa();
+            Point3d startPos = a.Rings.GetOrigin();
             bool flag = false;
             bool flag2 = b.BottomSize.Width > 0;
             for (int i = 0; i < b.Segments.Count; i++)

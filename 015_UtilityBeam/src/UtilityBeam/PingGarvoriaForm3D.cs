@@ -67,7 +67,7 @@ namespace UtilityBeam
             // The entity gets the same array rather than a copy, so later changes to isShow reach
             // it directly. Init and the click handlers must update this array in place and never
             // replace it.
-            pingEntity.isShowItems = isShow;
+            pingEntity.BarFlags = isShow;
             //调整大小
             Point3d size = pingEntity.Origin3;
             // The view extent is twice the largest absolute coordinate of Origin3. For example,

@@ -29,7 +29,7 @@ namespace UtilityBeam
         {
             // Rings stays null after the parameterless constructor until ReadFiele fills it.
             if (Rings == null || Rings.Count == 0) return;
-            Point2d basePoint = Rings.CaculateHeng().To2d();
+            Point2d basePoint = Rings.GetOrigin().To2d();
 
             g.PushMatrix();
             g.Translated(MovePoint);
@@ -80,13 +80,13 @@ namespace UtilityBeam
                 // The edit tag carries the field (0 or 1) and the node index, which ReceiveInput
                 // reads back to find the label and node to change.
                 g.EditText(new object[] { 0, idx, kv[0] });
-                Geometry.DrawLineString(g, kv[0].Replace(false), st, et, 200, 80, VerClass.EffectiveScale());
+                Geometry.DrawLineString(g, JB.Replace(kv[0], false), st, et, 200, 80, VerClass.EffectiveScale());
                 g.PushMatrix();
                 // The second label is drawn 80 units below the first.
                 g.Translated(new Point3d(0, -80, 0));
                 g.SetColor(VerClass.CyanAlternate);
                 g.EditText(new object[] { 1, idx, kv[1] });
-                g.DrawMString(kv[1].Replace(false), et.Mid(st).To3d(), 200, (et - st).Normal().Angle(), VerClass.EffectiveScale(), 9);
+                g.DrawMString(JB.Replace(kv[1], false), et.Mid(st).To3d(), 200, (et - st).Normal().Angle(), VerClass.EffectiveScale(), 9);
                 g.PopMatrix();
                 if (node.Next == null) break;
                 node = node.Next;
@@ -98,7 +98,7 @@ namespace UtilityBeam
         public override bool ReceiveInput(string txt, object data)
         {
             var sc = (object[])data;
-            txt = txt.Replace(true);
+            txt = JB.Replace(txt, true);
             int Group = (int)sc[1];
             var nd = Rings.NodeAt(Group);
             // An unknown node index or field returns false, so the edit is not taken.
@@ -200,7 +200,7 @@ namespace UtilityBeam
             var JianJuZhiGuStr = Rings.DescribeLayout();
             // ListRidge must be non-empty; the bar type comes from its first entry, not from
             // ShuangLu.
-            BeamType GangJinLeiXing = ListRidge[0].beam.AnalysisParams.GangJinLeiXing;
+            BeamType GangJinLeiXing = ListRidge[0].beam.view.CurrentBeamType;
             // && binds tighter than ||, so this reads as (support type and GJ_JCL_5d) or ((G梁 or
             // 基础梁) and GJ_L_5d).
             string YuZhi = VerClass.IsSupportBeamType(GangJinLeiXing) && GeometryHelpers.Setup.FiveDimensionCheckEnabled || ((GangJinLeiXing == BeamType.G梁 || GangJinLeiXing == BeamType.基础梁) && GeometryHelpers.Setup.FiveDimensionFlagEnabled) ? "25" : "35";
@@ -324,13 +324,13 @@ namespace UtilityBeam
                         {
                             n2 += RR.Tesuri;
                         }
-                        if (RR.NeedsBookEntry())
+                        if (RR.IsRestraint())
                         {
-                            RR.MarkUsed();
+                            RR.CalUp();
                             // Bend height comes from the beam's maximum height, and the remark
                             // divides it by the sine of the angle in degrees. Height 500 at 45°
                             // gives 707.1, written "707.1×" followed by the spacing.
-                            int bendHeight = GeometryHelpers.Setup.GetBendHeight(ShuangLu.beam.JieMian.MaxHeight);
+                            int bendHeight = GeometryHelpers.Setup.nu9EJeaCIt(ShuangLu.beam.JieMian.MaxHeight);
                             var R3 = new CutItem()
                             {
                                 Note = BeiZhu,
@@ -339,7 +339,7 @@ namespace UtilityBeam
                                 Length = Garvoria,
                                 Quantity = RR.Length.SL,
                                 Size = new BeamSize((int)RR.Length, bendHeight, RR.AngleCor),
-                                Remark = GeometryHelpers.RoundToTenth(bendHeight / Math.Sin(RR.AngleCor * Math.PI / 180)).ToString() + "×" + RR.Spacing.ToString()
+                                Remark = GeometryHelpers.RoundToTenth(bendHeight / Math.Sin(RR.AngleCor * Math.PI / 180)).ToString() + "×" + RR.Slide.ToString()
                             };
                             bool succ = false;
                             foreach (var group in listjzg)
@@ -370,8 +370,8 @@ namespace UtilityBeam
                 nd = nd.Next;
                 if (nd == null) break;
             }
-            bool use_jiantu2 = GeometryHelpers.Setup.FiveDimensionFlagEnabled && ShuangLu.beam.AnalysisParams.GangJinLeiXing == BeamType.G梁 && !ShuangLu.beam.Twist.IsN;
-            if (!use_jiantu2 && ShuangLu.beam.IsHYAndZhuXing().AnalysisParams.Use_JianTu_Method2 && GeometryHelpers.Setup.FiveDimensionCheckEnabled)
+            bool use_jiantu2 = GeometryHelpers.Setup.FiveDimensionFlagEnabled && ShuangLu.beam.view.CurrentBeamType == BeamType.G梁 && !ShuangLu.beam.Twist.IsN;
+            if (!use_jiantu2 && ShuangLu.beam.GetFirstRidge().view.pCyCssLD8y && GeometryHelpers.Setup.FiveDimensionCheckEnabled)
                 use_jiantu2 = true;
             ListRingW.ForEach(F =>
             {

@@ -66,7 +66,7 @@ namespace UtilityBeam
             if (g is ReferenceLineGrip)
             {
                 var t = (ReferenceLineGrip)g;
-                t.Offset = GeometryHelpers.UserSettings.ToInt(offset.X);
+                t.Offset = GeometryHelpers.UserSettings.RoundToStep(offset.X);
                 XLen += t.Offset;
             }
             else

@@ -696,7 +696,7 @@ namespace UtilityBeam
                         string txt = "";
                         for (int i = 0; i < par.Entities.Count; i++)
                         {
-                            var data = par.U4K2BFahTL(i);
+                            var data = par[i];
                             // The two signs are the projections of the start and end onto the beam
                             // direction, relative to the text, with a tolerance of 1. Equal signs
                             // put the text before both ends or after both, outside the beam's
@@ -774,7 +774,7 @@ namespace UtilityBeam
                             var usedList = new List<int>();
                             for (int i = 0; i < par.Entities.Count; i++)
                             {
-                                var text = par.U4K2BFahTL(i);
+                                var text = par[i];
                                 var ds = GeometryHelpers.SignWithTolerance((line.GetStart() - text.Anchor) * line.Direction, 1);
                                 var ds2 = GeometryHelpers.SignWithTolerance((line.GetEnd() - text.Anchor) * line.Direction, 1);
                                 if (ds == ds2) continue;
@@ -1172,7 +1172,7 @@ namespace UtilityBeam
 
 
                 //如果方向是负向的则最终交换坐标
-                if ((isFuhao && !flag) | (!isFuhao & flag)) txtPts = txtPts.Reverse().ToArray();
+                if ((isFuhao && !flag) | (!isFuhao & flag)) txtPts = Enumerable.Reverse(txtPts).ToArray();
                 var txt = UpText;
                 //---
                 g.EditText(new object[] { this.Position, 3 });
@@ -1237,7 +1237,7 @@ namespace UtilityBeam
             var radio = new Grand.Vector2d[2];
             Grand.Point2d[] pp = this.GetFirstRidge().GetTextPoints(radio);
             var An = radio[0].Angle();
-            if (Qg) pp = pp.Reverse().ToArray();
+            if (Qg) pp = Enumerable.Reverse(pp).ToArray();
             string txt = this.UpText;
             g.EditText(new object[] { this.Position, 3 });
             if (string.IsNullOrEmpty(txt))
@@ -1380,7 +1380,7 @@ namespace UtilityBeam
             if ((bh & 64) == 64) mTop.Write(f);
             if ((bh & 32) == 32) hangingBars.Write(f);
             if ((bh & 16) == 16)
-                beamModel.tlge9sn4oC(f);
+                beamModel.WriteTo(f);
         }
         /// <summary>
         /// 将本图元进行矩阵变换
@@ -1423,7 +1423,7 @@ namespace UtilityBeam
             var radio = new Grand.Vector2d[2];
             Grand.Point2d[] pp = this.GetFirstRidge().GetTextPoints(radio);
             var flag = view.pCyCssLD8y;
-            if (flag) pp = pp.Reverse().ToArray();
+            if (flag) pp = Enumerable.Reverse(pp).ToArray();
             a.Add(pp[0] + radio[1] * (flag ? -30 : 180), new object[] { Position }, 3);
             a.Add(pp[1] + radio[1] * (flag ? 180 : -30), new object[] { Position }, 4);
             int i0 = 0;
@@ -1481,7 +1481,7 @@ namespace UtilityBeam
             var readN = bottom.GetReadN(ref isFuhao);
             var readN2 = readN.Rotate90();
             var flag = view.pCyCssLD8y;
-            if ((isFuhao && !flag) | (!isFuhao & flag)) txtPts = txtPts.Reverse().ToArray();
+            if ((isFuhao && !flag) | (!isFuhao & flag)) txtPts = Enumerable.Reverse(txtPts).ToArray();
             grips.Add(txtPts[0] + readN2 * (flag ? -30 : 180), new object[] { Position }, 3);
             grips.Add(txtPts[1] + readN2 * (flag ? 180 : -30), new object[] { Position }, 4);
             var line1 = pts[1];
@@ -2221,14 +2221,14 @@ namespace UtilityBeam
                     Jmql = G.JJ2;
             }
 
-            var SS_B = GeometryHelpers.Setup.rhjEI1xDZc(Jmql);
+            var SS_B = GeometryHelpers.Setup.GetRingSpec(Jmql);
             a.Tesuri = SS_B.SL;
             a.Repellent = new Grand.JB_ZJ(SS_B.JB, SS_B.ZJ);
             if (a.IsRestraint())
             {
                 var height2 = first.JieMian.MaxHeight;
                 a.SetYei(GeometryHelpers.Setup.g5NEGNLKud(height2));
-                a.iKKVPTHK6H = GeometryHelpers.Setup.nu9EJeaCIt(height2);
+                a.pangId = (ushort)GeometryHelpers.Setup.nu9EJeaCIt(height2);
                 if (a.Length.SL == 0) a.Length = (Grand.SL_JB_ZJ)GeometryHelpers.Setup.ConfigurationText;
                 a.CalUp();
             }
@@ -2617,10 +2617,10 @@ namespace UtilityBeam
             var LP = RightPillar;
             var flg = view.LTypeString.Contains("(ext)");
 
-            if (beamModel != null && beamModel.RidgeEdge != null && beamModel.RidgeEdge.jEMGSl8eXx != null && beamModel.RidgeEdge.jEMGSl8eXx.Count > 1)
+            if (beamModel != null && beamModel.RidgeEdge != null && beamModel.RidgeEdge.ProfilePoints != null && beamModel.RidgeEdge.ProfilePoints.Count > 1)
             {
-                var List = beamModel.RidgeEdge.jEMGSl8eXx.ToList();
-                var XList = beamModel.RidgeEdge.UEyGYmAndo.ToList();
+                var List = beamModel.RidgeEdge.ProfilePoints.ToList();
+                var XList = beamModel.RidgeEdge.OffsetProfilePoints.ToList();
                 //因为要计算线构成的多边型 最好能首位相连
                 List.AddRange(XList);
                 var z = new Snow.Polygon(List);
@@ -2629,8 +2629,8 @@ namespace UtilityBeam
                 // The left support's part is always added here when it is present in the model.
                 if (beamModel.LeftPillarEdge != null)
                 {
-                    List = beamModel.LeftPillarEdge.jEMGSl8eXx.ToList();
-                    XList = beamModel.LeftPillarEdge.UEyGYmAndo.ToList();
+                    List = beamModel.LeftPillarEdge.ProfilePoints.ToList();
+                    XList = beamModel.LeftPillarEdge.OffsetProfilePoints.ToList();
                     //因为要计算线构成的多边型 最好能首位相连
                     List.AddRange(XList);
                     z = new Snow.Polygon(List);
@@ -2642,8 +2642,8 @@ namespace UtilityBeam
                 // with a following beam is then counted once, by that beam as its left support.
                 if (LP != null && LP.RightRidge == null && beamModel.RightPillarEdge != null)
                 {
-                    List = beamModel.RightPillarEdge.jEMGSl8eXx.ToList();
-                    XList = beamModel.RightPillarEdge.UEyGYmAndo.ToList();
+                    List = beamModel.RightPillarEdge.ProfilePoints.ToList();
+                    XList = beamModel.RightPillarEdge.OffsetProfilePoints.ToList();
                     //因为要计算线构成的多边型 最好能首位相连
                     List.AddRange(XList);
                     z = new Snow.Polygon(List);

@@ -120,7 +120,7 @@ namespace UtilityBeam
         {
             int begin = GetBaseOffset();
             int end = TotalLength;
-            var entities = GarvoriaFrom.CurrentView.Analysis.GetEntities();
+            var entities = GarvoriaFrom.CurrentView.editor.GetEntities();
             var GJCollections = entities.Where(x => x is RidgeView).Select(x => (RidgeView)x).ToList();
 
             RidgeView rv = null;
@@ -157,7 +157,7 @@ namespace UtilityBeam
                     if (x as BaseGangJinView == null)
                         return 0;
                     BaseGangJinView bas = x as BaseGangJinView;
-                    if (bas.GetGangJinResult() != BeamGangJinType.左腰筋)
+                    if (bas.GetCategory() != BeamGangJinType.左腰筋)
                         return 0;
                     if (bas.IsCopyOrZiYouHua())
                         return 0;
@@ -172,22 +172,22 @@ namespace UtilityBeam
                     return;
                 // Example: a sum of 5 gives 2.
                 Multiplier = (byte)(sum / 2);
-                // The group pitch is twice the largest ZhenXingNum unless the ridge gives JJ1.
+                // The group pitch is twice the largest Spacing unless the ridge gives JJ1.
                 // GroupCount is the layout length divided by it, e.g. 6000 / 200 = 30.
-                int max = this.Max(x => x.ZhenXingNum) * 2;
+                int max = this.Max(x => x.Spacing) * 2;
                 if (rv.ridge.Rachel.JJ1 > 0)
                     max = rv.ridge.Rachel.JJ1;
                 GroupCount = (ushort)((end - begin) / max);
             }
             // Every node gets the same MinDis, taken from the section height, and the same
-            // GuJinWidth, and is written back to its node.
+            // ExtraFlag, and is written back to its node.
             ushort guJinDanZhiLen = (ushort)GeometryHelpers.Setup.GetGuJinDanZhiLen(rv.ridge.JieMian.MaxHeight);
             var t = this.First;
             while (t != null)
             {
                 var dat = t.Value;
                 dat.SingleLegLength = guJinDanZhiLen;
-                dat.GuJinWidth = Multiplier;
+                dat.ExtraFlag = Multiplier;
                 t.Value = dat;
                 t = t.Next;
             }
@@ -216,8 +216,8 @@ namespace UtilityBeam
                 Length = (ushort)(curEnd - curPos),
                 Spacing = (ushort)bs[1]
             });
-            // Joints are ordered before the zones are recomputed from them.
-            Joints.OrderByRange();
+            // Joints are ordered, and overlapping ones merged, before the zones are recomputed from them.
+            Joints.MergeOverlaps();
             Recalculate(true);
             return true;
         }
@@ -253,7 +253,7 @@ namespace UtilityBeam
         internal bool SplitAt(int StartPos)
         {
             // Splits the segment that strictly contains StartPos. The split is refused when the
-            // left part would be shorter than the node's ZhenXingNum, or when StartPos is on a
+            // left part would be shorter than the node's Spacing, or when StartPos is on a
             // boundary or outside.
             int ex = GetBaseOffset();
 
@@ -264,7 +264,7 @@ namespace UtilityBeam
                 if (StartPos > ex && end > StartPos)
                 {
                     var lenp = StartPos - ex;
-                    if (lenp < t.Value.ZhenXingNum)
+                    if (lenp < t.Value.Spacing)
                         return false;
                     // The right part is added after t as a new node with the same data, and then t
                     // is shortened. Example: offset 0, length 1000, split at 400 gives 400 then
@@ -305,7 +305,7 @@ namespace UtilityBeam
                         return false;
                     // A changed SL marks the node as scanned.
                     if (val.Spec.SL != exnum.Value.SL)
-                        val.IsScanned = true;
+                        val.Locked = true;
                     val.Spec = exnum.Value;
                     node.Value = val;
                     return true;
@@ -330,9 +330,9 @@ namespace UtilityBeam
                     {
                         var match = r1.Match(text);
                         var num = ushort.Parse(match.Groups["v1"].Value);
-                        needRefreshSTR = num != val.ZhenXingNum;
-                        val.ZhenXingNum = num;
-                        val.ZXZhewanXS = ushort.Parse(match.Groups["v2"].Value);
+                        needRefreshSTR = num != val.Spacing;
+                        val.Spacing = num;
+                        val.LegCount = ushort.Parse(match.Groups["v2"].Value);
                         text = r1.Replace(text, "", 1);
                     }
                     var posic = 0;
@@ -394,9 +394,9 @@ namespace UtilityBeam
                     {
                         var mx = r2.Match(text);
                         val.SingleLegLength = ushort.Parse(mx.Groups[1].Value);
-                        val.ZhenXingNum_2_jinju = 0;
+                        val.AuxLength = 0;
                         if (!string.IsNullOrEmpty(mx.Groups[3].Value))
-                            val.ZhenXingNum_2_jinju = ushort.Parse(mx.Groups[3].Value);
+                            val.AuxLength = ushort.Parse(mx.Groups[3].Value);
                         text = r2.Replace(text, "", 1);
                         if (!string.IsNullOrEmpty(mx.Groups[5].Value) && mx.Groups[5].Value != "o")
                             val.SingleLegCount = byte.Parse(mx.Groups[5].Value);
@@ -406,7 +406,7 @@ namespace UtilityBeam
                     else
                         val.SingleLegCount = 0;
                     node.Value = val;
-                    // Only a changed ZhenXingNum triggers recalculation of the zones.
+                    // Only a changed Spacing triggers recalculation of the zones.
                     if (needRefreshSTR) Recalculate(true);
                     return true;
             }
@@ -523,7 +523,7 @@ namespace UtilityBeam
                 // beam type falls back to 普通Beam, which turns automatic zones off.
                 if (GarvoriaFrom.CurrentView == null && change)
                     return;
-                switch ((GarvoriaFrom.CurrentView?.Analysis.Info.BeamType) ?? BeamType.普通Beam)
+                switch ((GarvoriaFrom.CurrentView?.editor.BeamView.BeamType) ?? BeamType.普通Beam)
                 {
                     case BeamType.主梁2:
                     case BeamType.连梁2:
@@ -593,7 +593,7 @@ namespace UtilityBeam
                     }
                     else if (t.Next == null)//右支座
                     {
-                        // The last node was already set by SetZhongJian on the previous pass, so
+                        // The last node was already set by LayoutBackward on the previous pass, so
                         // it is not laid out again.
                         break;
                     }
@@ -617,8 +617,8 @@ namespace UtilityBeam
                             TX = GetBaseOffset();
                             TX2 = TX2 + GetBaseOffset();
                         }
-                        v2.SetZhongJian(Seg_Start + (int)v.Length, TX2, Joints, change, cols1, ref TX);
-                        v2.IsScanned = false;
+                        v2.LayoutBackward(Seg_Start + (int)v.Length, TX2, Joints, change, cols1, ref TX);
+                        v2.Locked = false;
                         t.Next.Value = v2;
                         ti = 0;
                     }
@@ -627,15 +627,15 @@ namespace UtilityBeam
                         TX = Seg_Start + (int)v.Length;
                     }
                 }
-                v.SetZhiDuan1(Block_Start, TX, Joints, cols0, cols1, change, ti, ref Block_Start);
-                v.IsScanned = false;
+                v.LayoutForward(Block_Start, TX, Joints, cols0, cols1, change, ti, ref Block_Start);
+                v.Locked = false;
                 t.Value = v;
                 Seg_Start = Seg_Start + (int)v.Length;
                 t = t.Next;
                 if (t == null)
                     break;
-                // Between nodes the block start moves on by the next node's ZhenXingNum.
-                Block_Start = Block_Start + (int)t.Value.ZhenXingNum;
+                // Between nodes the block start moves on by the next node's Spacing.
+                Block_Start = Block_Start + (int)t.Value.Spacing;
             }
             // Ridge data is refreshed only on a changing pass, and then without recomputing
             // Multiplier or GroupCount.
@@ -792,8 +792,8 @@ namespace UtilityBeam
         }
 
         /// <summary>
-        /// sp1 is the first non-zero ZhenXingNum, sp2 the first later value that differs, and jg
-        /// the first non-zero ZXZhewanXS. Example: 4, 4, 2 with 100 gives "支座4根,中间2根 间距100mm". An
+        /// sp1 is the first non-zero Spacing, sp2 the first later value that differs, and jg
+        /// the first non-zero LegCount. Example: 4, 4, 2 with 100 gives "支座4根,中间2根 间距100mm". An
         /// empty list gives "支座0根 间距0mm".
         /// </summary>
         internal string DescribeWidths()
@@ -805,12 +805,12 @@ namespace UtilityBeam
             while (t != null)
             {
                 if (jg == 0)
-                    jg = t.Value.ZXZhewanXS;
+                    jg = t.Value.LegCount;
                 if (sp1 == 0)
-                    sp1 = t.Value.ZhenXingNum;
-                else if (sp1 != 0 && sp1 != t.Value.ZhenXingNum && sp2 == 0)
+                    sp1 = t.Value.Spacing;
+                else if (sp1 != 0 && sp1 != t.Value.Spacing && sp2 == 0)
                 {
-                    sp2 = t.Value.ZhenXingNum;
+                    sp2 = t.Value.Spacing;
                     break;
                 }
                 t = t.Next;

@@ -56,16 +56,13 @@ namespace UtilityBeam
         /// <summary>
         /// 梁外框范围
         /// </summary>
-        internal Bound2d garvoriaBianBound
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal Bound2d GetBounds()
         {
-            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get
-            {
-                // The outline is rebuilt on every read, so the bound follows edges moved by
-                // TryMergeWith.
-                BuildOutline();
-                return liangbianpolygon.Bound;
-            }
+            // The outline is rebuilt on every read, so the bound follows edges moved by
+            // TryMergeWith.
+            BuildOutline();
+            return liangbianpolygon.Bound;
         }
 
         /// <summary>
@@ -304,7 +301,7 @@ namespace UtilityBeam
                 }
             }
 
-            StripLayout re = new StripLayout();
+            PlateRebarLayout re = new PlateRebarLayout();
             re.IsSolved = true;
             re.Origin = pts[0].Points[0].To2d();
             re.Strips = new BeamRouter[1] {
@@ -347,7 +344,7 @@ namespace UtilityBeam
 
             // Work on clones, because the split moves StartPoint and a.Lines is read again further
             // down.
-            List<GangJinLineModel> lins = a.Lines.Select(_ => _.Clone()).ToList();
+            List<GangJinLineModel> lins = a.Lines.Select(_ => _.Copy()).ToList();
             Func<IList<GangJinLineModel>, SegmentLine2d, List<GangJinLineModel>> func = ((IList<GangJinLineModel> data, SegmentLine2d line) =>
             {
                 List<GangJinLineModel> result = new List<GangJinLineModel>();

@@ -90,14 +90,14 @@ namespace UtilityBeam
                     return "";
                 return (Weight > 0 ? "+" : "") + Weight.ToString();
             }
-            // Weight stays unchanged when no HEIGHT match is found or the match does not parse.
+            // Weight stays unchanged when no HEIGHT match is found.
             set
             {
                 var match = Regex.Match(value, @"HEIGHT\(?(\-?\d+)");
                 if (match.Success)
                 {
                     double t = 0;
-                    if (double.TryParse(match.Value, out t))
+                    if (double.TryParse(match.Groups[1].Value, out t))
                         Weight = t;
                 }
             }
@@ -317,7 +317,7 @@ namespace UtilityBeam
             if (string.IsNullOrEmpty(Name))
                 return;
 
-            var dt = TextSnapping.TextSegment.ParseList(BeamSettings.GeometryHelpers.Setup.LL_Table);
+            var dt = TextSnapping.TextSegment.LoadTable(BeamSettings.GeometryHelpers.Setup.LL_Table);
 
             var name = new Regex(@"型钢补?\d?", RegexOptions.IgnoreCase).Replace(Name.ToUpper(), "");
 

@@ -28,7 +28,7 @@ namespace UtilityBeam
         /// bar.
         /// </summary>
         internal int Offset;
-        internal int Spacing;
+        internal int Amount;
         internal JB_ZJ PrimaryType;
         internal JB_ZJ SecondaryType;
         /// <summary>
@@ -58,7 +58,7 @@ namespace UtilityBeam
         {
             if (Lines == null || Lines.Length == 0) return null;
 
-            TempRooPlateGangJin[] planeX = CreatePlates(Lines [ 0 ], Spacing);
+            TempRooPlateGangJin[] planeX = CreatePlates(Lines [ 0 ], Amount);
             planeX = ClipByBeams(planeX);
             planeX = RemoveCoveredByBeams(planeX);
 
@@ -70,7 +70,7 @@ namespace UtilityBeam
             // Needs a second line; a single-line set yields null here.
             if (Lines == null || Lines.Length < 2) return null;
 
-            TempRooPlateGangJin[] planeY = CreatePlates(Lines [ 1 ], Spacing);
+            TempRooPlateGangJin[] planeY = CreatePlates(Lines [ 1 ], Amount);
             planeY = ClipByBeams(planeY);
             planeY = RemoveCoveredByBeams(planeY);
 
@@ -167,7 +167,7 @@ namespace UtilityBeam
 
             for (int i = 0; i < datas.Count; i++)
             {
-                var box = GeometryHelpers.Inflate(GeometryHelpers.ToBound2d(datas [ i ].line.GetBoundingBox()), max);
+                var box = GeometryHelpers.Inflate(GeometryHelpers.ToBound2d(datas [ i ].line.GetBounds()), max);
                 var gjLine = new Segment(datas [ i ].line.StartPoint.To2d(), datas [ i ].line.EndPoint.To2d(), false);
                 var firsts = Beams.Where(F => GeometryHelpers.BoundsOverlap(F.GetBounds(), box, 5) && F.IsWithinBeam(gjLine)).ToList();
 

@@ -166,8 +166,9 @@ namespace UtilityBeam
             get
             {
                 // The default array is built anew on every get, so editing a returned default does
-                // not change the default seen by later reads.
-                return propertyStore.GetValue(nameof(YuanCaiChangDu), new string[] { "2500", "3000", "4000", "5000" });
+                // not change the default seen by later reads. It holds no rule: each rule is
+                // "diameters;stock length;joints;usable lengths" (GetYuanCaiLen, the settings grid).
+                return propertyStore.GetValue(nameof(YuanCaiChangDu), new string[0]);
             }
             set
             {

@@ -22,7 +22,7 @@ public string FormShowStr
 
 
 
-internal string[] GetBangJinLength()
+internal string[] GetNumberingParams()
     {
     string[] jinl = new[] { "350", "250", "350", "50" };
     if (!string.IsNullOrEmpty(From_LBH_ZF)) jinl[0] = From_LBH_ZF;
@@ -186,7 +186,7 @@ public int GetGuJinLaGouLen(int Garvoria_Width)
 /// <summary>
 /// 计算箍筋保护层
 /// </summary>
-public int[] GetStirrupCoverOffsets(int Width, int Height)
+public int[] zskEageSZ5(int Width, int Height)
     {
     int ws = Width - this.GetGuJinWidth(Width);
     int hs = Height - this.GetGuJinHeight(Height);

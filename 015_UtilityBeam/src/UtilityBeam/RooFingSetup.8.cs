@@ -671,7 +671,7 @@ namespace UtilityBeam
         /// <summary>
         /// 获取吊筋值
         /// </summary>
-        internal Grand.SL_JB_ZJ FindDiaJinSpec(int pai)
+        internal Grand.SL_JB_ZJ GetRingSpec(int pai)
         {
             // The automatic angle setting bypasses the tier list completely.
             if (AutoBottomAngle)
@@ -701,7 +701,7 @@ namespace UtilityBeam
         /// <summary>
         /// 获取吊筋高度值
         /// </summary>
-        internal ushort GetBottomHeight(int pai)
+        internal ushort nu9EJeaCIt(int pai)
         {
             double res = Exp.Eval(BottomHeightFormula, false,
                 @"pai", pai);
@@ -712,6 +712,34 @@ namespace UtilityBeam
             return (ushort)GeometryHelpers.RoundToTenth(res);
         }
 
+        /// <summary>
+        /// 底筋抗扭锚固长度计算式 (variables la, ZJ). No file holds its key or default: the key is
+        /// its own name and the default "la" anchors the bar by its anchorage length.
+        /// </summary>
+        public string DJ_MG_N
+        {
+            get { return propertyStore.GetValue(nameof(DJ_MG_N), "la"); }
+        }
 
+        /// <summary>
+        /// What CalcLae works on: the bar, the support length and the anchorage found so far.
+        /// </summary>
+        class CalcContext
+        {
+            internal RooFingSetup Owner;
+            internal int ZhuLen;
+            internal Grand.JB_ZJ Section;
+            internal int laeLen;
+
+            /// <summary>
+            /// Raises the anchorage to the store's minimum (CY_Min_Lae, taken from 50 up as
+            /// GetLae does); a side bar also gets at least 15d.
+            /// </summary>
+            internal void ApplyMinimumLength(bool isYaoJin)
+            {
+                if (Owner.CY_Min_Lae > 49) laeLen = Math.Max(laeLen, Owner.CY_Min_Lae);
+                if (isYaoJin) laeLen = Math.Max(laeLen, 15 * Section.ZJ.ToInt32());
+            }
+        }
     }
 }

@@ -6,7 +6,7 @@ namespace UtilityBeam
 {
     public partial class RooFingSetup : IBeamConfigure
     {
-        internal ushort EvaluateUpperLimit(Grand.JB_ZJ ZJ)
+        internal ushort ToSlide(Grand.JB_ZJ ZJ)
         {
             double calibre = Grand.Exp.Eval(DJ_ShangPing, false, "粗细", ZJ.ZJ.ToInt32());
             // A negative formula result becomes 0 before the ushort cast.
@@ -14,7 +14,7 @@ namespace UtilityBeam
             return (ushort)BeamSettings.GeometryHelpers.RoundToTenth(calibre);
         }
 
-        internal bool IsWithinRange(int length)
+        internal bool g5NEGNLKud(int length)
         {
             // AngleMode 3 forces true and 2 forces false. Any other mode accepts lengths up to
             // 800.
@@ -76,6 +76,15 @@ namespace UtilityBeam
             double ZhuJinLen = GetLae(bt, jz, false, false, false);
             double result = Exp.Eval(QT_SR_Len, false, "laeZ", ZhuJinLen, "ZJ", jz.ZJ.ToInt32());
             return BeamSettings.GeometryHelpers.RoundToTenth(result);
+        }
+
+        /// <summary>
+        /// The bar kinds in the order the calculation book lists them: QT_BookShuXu 0 puts the top
+        /// bars first, any other value the bottom bars.
+        /// </summary>
+        internal string[] FHOE9pvWUb()
+        {
+            return QT_BookShuXu == 0 ? new[] { "上部筋", "下部筋", "左腰筋", "右腰筋" } : new[] { "下部筋", "上部筋", "左腰筋", "右腰筋" };
         }
 
         internal string[] GetColumnHeaders()

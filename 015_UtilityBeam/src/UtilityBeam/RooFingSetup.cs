@@ -578,7 +578,7 @@ namespace UtilityBeam
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int[] GetRebarBendingCount(int Width, int Height)
         {
-            return GetStirrupCoverOffsets(Width, Height);
+            return zskEageSZ5(Width, Height);
         }
 
         /// <summary>
@@ -668,7 +668,7 @@ namespace UtilityBeam
         /// <summary>
         /// 拉筋筋分
         /// </summary>
-        public int RebarCoverThickness
+        public int GuJinZJ_ZjBj
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
@@ -744,7 +744,7 @@ namespace UtilityBeam
         #endregion
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal void SetTopState(int side, int diff, bool isJcl)
+        internal void Prepare(int side, int diff, bool isJcl)
         {
             TopDiff = diff;
             TopSide = side;

@@ -37,7 +37,7 @@ namespace UtilityBeam
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public RooFocusEntity3D(RooGarvoria Garvoria, Point3d point)
         {
-            this.yTAchrtoui = Garvoria;
+            this.Owner = Garvoria;
             this.BeamType = IGarvoriaType.屋面折梁;
 
             var list = Garvoria.GetGarvoriaDataEntity(BeamType);
@@ -304,7 +304,7 @@ namespace UtilityBeam
                         if (nodes.Next != null && nodes.Next.Next == null)
                         {
                             var nextData = nodes.Next.Value;
-                            var data = nextData.ComputeNodes(0, 50, view.Data.hAk57H9HDI[2], ref lastOffset);
+                            var data = nextData.ComputeNodes(0, 50, view.Data.segments[2], ref lastOffset);
 
                             DrawRingLine(view, nextData, data, 2, Geo);
                         }
@@ -321,7 +321,7 @@ namespace UtilityBeam
                         // Vector set 0 serves the first node and set 1 serves every middle node;
                         // set 2 is reserved for the last node.
                         vectorIndex = isFirst ? 0 : 1;
-                        var data1 = current.ComputeNodes(startOffset, endOffset, view.Data.hAk57H9HDI[vectorIndex], ref usedOffset);
+                        var data1 = current.ComputeNodes(startOffset, endOffset, view.Data.segments[vectorIndex], ref usedOffset);
                         DrawRingLine(view, current, data1, vectorIndex, Geo);
 
                         if (isFirst)
@@ -345,8 +345,8 @@ namespace UtilityBeam
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void DrawRingLine(RooRingJinView view, RooRingJinStruct data, List<List<Vector3d>> datas, int mode, Geometry Geo)
         {
-            var basePoint = view.Data.h2X5tQuU9F(mode);
-            var vector = view.Data.hAk57H9HDI[mode];
+            var basePoint = view.Data.ComputeOffset(mode);
+            var vector = view.Data.segments[mode];
 
             // Declared outside the leg loop, so the alternation carries on across legs instead of
             // restarting on each one.

@@ -6,7 +6,7 @@ using Snow;
 namespace UtilityBeam
 {
     /// <summary>
-    /// The property getters all read the owning group, so they need _GangJin set.
+    /// The property getters all read the owning group, so they need Group set.
     /// </summary>
     public class RooGangJinView : Entity
     {
@@ -15,7 +15,7 @@ namespace UtilityBeam
         [System.ComponentModel.Category("钢筋")]
         public string GJTYPE
         {
-            get { return _GangJin.RebarTypeName; }
+            get { return Group.RebarTypeName; }
         }
 
         [System.ComponentModel.Category("钢筋")]
@@ -24,7 +24,7 @@ namespace UtilityBeam
         [System.ComponentModel.TypeConverter(typeof(HookModelConverter))]
         public string StartHook
         {
-            get { return _GangJin.StartHook; }
+            get { return Group.StartHook; }
         }
 
         [System.ComponentModel.Category("钢筋")]
@@ -33,54 +33,54 @@ namespace UtilityBeam
         [Snow.EntityAttribute(Matching = true)]
         public string EndHook
         {
-            get { return _GangJin.EndHook; }
+            get { return Group.EndHook; }
         }
 
         [System.ComponentModel.Category("钢筋")]
         [System.ComponentModel.DisplayName("起端部长度")]
         public int StartHookLen
         {
-            get { return _GangJin.StartHookLen; }
+            get { return Group.StartHookLen; }
         }
 
         [System.ComponentModel.Category("钢筋")]
         [System.ComponentModel.DisplayName("止端部长度")]
         public int EndHookLen
         {
-            get { return _GangJin.EndHookLen; }
+            get { return Group.EndHookLen; }
         }
 
         [System.ComponentModel.Category("钢筋")]
         [System.ComponentModel.DisplayName("排数")]
         public string SPai
         {
-            get { return _GangJin.RowText; }
+            get { return Group.RowText; }
         }
 
         [System.ComponentModel.Category("钢筋")]
         [System.ComponentModel.DisplayName("钢筋长度")]
         public int GjLen
         {
-            get { return _GangJin.GjLen; }
+            get { return Group.GjLen; }
         }
 
         [System.ComponentModel.Category("钢筋")]
         [System.ComponentModel.DisplayName("直径级别")]
         public string SJBZJ
         {
-            get { return _GangJin.SizeGrade; }
+            get { return Group.SizeGrade; }
         }
 
         public Point3d MovePoint;
-        internal int _CurrentPline = -1;
-        internal RooGangJinGroupView _GangJin = null;
+        internal int PathIndex = -1;
+        internal RooGangJinGroupView Group = null;
 
         public RooGangJinView()
         {
             this.MovePoint = new Point3d();
-            _CurrentPline = -1;
-            _GangJin = null;
-            _rotate = false;
+            PathIndex = -1;
+            Group = null;
+            IsRemoving = false;
         }
 
         /// <summary>
@@ -89,38 +89,38 @@ namespace UtilityBeam
         public RooGangJinView(RooGangJinGroupView gangjin, int P)
         {
             this.MovePoint = new Point3d();
-            _CurrentPline = -1;
-            _GangJin = null;
-            _rotate = false;
-            _GangJin = gangjin;
-            _CurrentPline = P;
+            PathIndex = -1;
+            Group = null;
+            IsRemoving = false;
+            Group = gangjin;
+            PathIndex = P;
         }
 
         public override void Draw(Snow.Geometry g)
         {
             // Drawing needs a path index inside paths and a non-null path; -1 means no path is
             // assigned, and nothing is drawn.
-            if (_CurrentPline != -1 && _CurrentPline <= _GangJin.paths.Length - 1 && _GangJin.paths[_CurrentPline] != null)
+            if (PathIndex != -1 && PathIndex <= Group.paths.Length - 1 && Group.paths[PathIndex] != null)
             {
-                var midPoints = _GangJin.GetHookPoints(_GangJin.paths[_CurrentPline].ToArray());
+                var midPoints = Group.GetHookPoints(Group.paths[PathIndex].ToArray());
                 List<Point2d> pts = new List<Point2d>();
                 List<Point2d> pts1 = new List<Point2d>();
                 // The order 0, 2, 1 sets the vertex order of both polylines; reordering these
                 // calls reorders their segments.
-                getPts(pts, pts1, midPoints[0], _GangJin.GetBasePoint3d());
-                getPts(pts, pts1, midPoints[2], _GangJin.GetBasePoint3d());
-                getPts(pts, pts1, midPoints[1], _GangJin.GetBasePoint3d());
+                getPts(pts, pts1, midPoints[0], Group.GetBasePoint3d());
+                getPts(pts, pts1, midPoints[2], Group.GetBasePoint3d());
+                getPts(pts, pts1, midPoints[1], Group.GetBasePoint3d());
 
-                List<Point2d> spts = _GangJin.paths[_CurrentPline].Select(F => F.To2d()).ToList();
-                g.DrawPolyline(pts, _GangJin.LineWidth, false);
+                List<Point2d> spts = Group.paths[PathIndex].Select(F => F.To2d()).ToList();
+                g.DrawPolyline(pts, Group.LineWidth, false);
 
-                g.SetColor(_GangJin.Color);
+                g.SetColor(Group.Color);
                 g.PushMatrix();
 
                 // Shifts the elevation view down by DrawOffset plus 1000 so it sits apart from the
                 // plan; the push and pop keep this shift off later drawing.
                 g.Translated(new Point3d(0, -(BeamProfiles.BeamProfile.DrawOffset + 1000), 0));
-                g.DrawPolyline(pts1, _GangJin.LineWidth, false);
+                g.DrawPolyline(pts1, Group.LineWidth, false);
                 g.PopMatrix();
             }
         }
@@ -152,8 +152,8 @@ namespace UtilityBeam
         {
             f.WriteByte(0);
             f.WritePoint3d(this.MovePoint);
-            f.WriteBool(this._rotate);
-            f.WriteInt32(this._CurrentPline);
+            f.WriteBool(this.IsRemoving);
+            f.WriteInt32(this.PathIndex);
         }
 
         public override void ReadFiele(Snow.SnowFile f)
@@ -161,10 +161,10 @@ namespace UtilityBeam
             // The leading byte is written as 0 and skipped on read.
             f.ReadByte();
             this.MovePoint = f.ReadPoint3d();
-            this._rotate = f.ReadBool();
-            this._CurrentPline = f.ReadInt32();
+            this.IsRemoving = f.ReadBool();
+            this.PathIndex = f.ReadInt32();
         }
 
-        internal bool _rotate = false;
+        internal bool IsRemoving = false;
     }
 }

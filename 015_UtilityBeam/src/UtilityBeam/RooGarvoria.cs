@@ -340,7 +340,7 @@ namespace UtilityBeam
             var dr = Doc() as SnowDraw;
             if (dr == null) return new List<UtilityRooFing>();
             var list = dr.Where(F => F is UtilityRooFing);
-            if (list == null || list.Count == 0) return null;
+            if (list == null || list.Count() == 0) return null;
             return list.Select(F => F as UtilityRooFing).ToList();
         }
 
@@ -465,12 +465,12 @@ namespace UtilityBeam
             for (int i = 0; i < nLen; i++)
             {
                 // A roof counts when its bounds overlap the beam bounds within a tolerance of 5.
-                if (BeamSettings.GeometryHelpers.BoundsOverlap(rooData[i].KongJianMian.tTE3gY18LH(), shape, 5))
+                if (BeamSettings.GeometryHelpers.BoundsOverlap(rooData[i].KongJianMian.GetBounds(), shape, 5))
                     lst.Add(rooData[i]);
             }
             if (lst.Count > 0)
             {
-                RoofGeometry.RoofEdgeGroup.OnseGaD137(lst, this);
+                RoofGeometry.RoofEdgeGroup.Build(lst, this);
                 while (r != null)
                 {
                     if (r is Ridge)
@@ -790,7 +790,7 @@ namespace UtilityBeam
         {
            var rt= edit.SelectEntityS("请选择辅助图元(屋面,轴线,钢筋标号)", el => el is IText || el is BeamNumber);
             if (rt.Status != PromptStatus.OK) return;
-            var find = TextSnapping.TextSegment.l4b44bhTS5j(rt.Value.ToList());
+            var find = TextSnapping.TextSegment.ParseBeamWidth(rt.Value.ToList());
             // A result of 0 falls back to 300.
             if (find == 0) find = 300;
             SelLineJig jig = new SelLineJig(find);

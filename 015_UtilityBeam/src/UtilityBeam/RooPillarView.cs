@@ -538,7 +538,7 @@ namespace UtilityBeam
             Action<BeamStrand, Area3D, AreaEnum> fun = (rGangJin, JArea, AType) =>
             {
                 // A hook length of zero or less leaves the bar without a hook.
-                int WanGouLen = GeometryHelpers.Setup.CalcWanGou(GjType, _this.pillarData.view.Grade, rGangJin.Profile, rGangJin.Level - 1, LaeLen, rooRidge.beamData.
+                int WanGouLen = GeometryHelpers.Setup.CalcWanGou(GjType, _this.pillarData.view.BeamType, rGangJin.Profile, rGangJin.Level - 1, LaeLen, rooRidge.beamData.
                     JieMian.Width, rooRidge.beamData.JieMian.MaxHeight, ZhuLen, CalcType, 0, rooRidge.beamData.Twist.IsN);
                 //创建钩
                 if (WanGouLen > 0) rGangJin.EndHook = HookModel.CreateFromPointsAlt(rGangJin.PointAt(-2).To3d(), rGangJin.PointAt(-1).To3d(), JArea, GjType, WanGouLen);
@@ -559,7 +559,7 @@ namespace UtilityBeam
                 if (rGangJin.EndTag.Equals(pillarData) == false) continue;
 
                 int[] laelen = GeometryHelpers.Setup.CalcLae(GjType, rGangJin.Profile, sv3, CalcType == 0 ? ZhuLen * 2 : CalcType,
-                    pillarData.view.Grade, CalcType, rooRidge.beamData.Twist.IsN);
+                    pillarData.view.BeamType, CalcType, rooRidge.beamData.Twist.IsN, false);
 
                 //波浪筋长度定值处理
                 int[] b = new int[] { Lae, 45 };
@@ -602,7 +602,7 @@ namespace UtilityBeam
 
             Action<BeamStrand, Area3D, AreaEnum> fun = (rGangJin, JArea, AType) =>
             {
-                int wg = GeometryHelpers.Setup.CalcWanGou(GjType, _this.pillarData.view.Grade, rGangJin.Profile, rGangJin.Level - 1,
+                int wg = GeometryHelpers.Setup.CalcWanGou(GjType, _this.pillarData.view.BeamType, rGangJin.Profile, rGangJin.Level - 1,
                     LaeLen, rooRidge.beamData.JieMian.Width, rooRidge.beamData.JieMian.MaxHeight, ZhuLen, CalcType, 0, rooRidge.beamData.Twist.IsN);
                 //创建钩
                 if (wg > 0) rGangJin.StartHook = HookModel.CreateFromPoints(rGangJin.PointAt(0).To3d(), rGangJin.PointAt(1).To3d(), JArea, GjType, wg);
@@ -618,12 +618,12 @@ namespace UtilityBeam
                 // Mirrors the left side at the right span's start: the bar must start on the inner
                 // side at this pillar with no start hook yet. Its hook is built from the first two
                 // points.
-                if (rGangJin.StartPosition != ToolCeCiEnum.内侧) continue;
+                if (rGangJin.StartPosition != ToolWeiZhiEnum.开始) continue;
                 if (rGangJin.StartHook != null) continue;//已经生成钩子
                 if (rGangJin.StartTag.Equals(pillarData) == false) continue;
 
                 int[] laelen = GeometryHelpers.Setup.CalcLae(GjType, rGangJin.Profile, sv2, CalcType == 0 ? ZhuLen * 2 : CalcType,
-                    pillarData.view.Grade, CalcType, rooRidge.beamData.Twist.IsN);
+                    pillarData.view.BeamType, CalcType, rooRidge.beamData.Twist.IsN, false);
 
                 //波浪筋长度定值处理
                 int[] b = new int[] { Lae, 45 };
@@ -709,7 +709,7 @@ namespace UtilityBeam
                     // passes every test is joined and the scan stops.
                     if (lg.Level != rg.Level) continue;
                     if (lg.Profile != rg.Profile) continue;
-                    if (rg.StartPosition != ToolCeCiEnum.内侧) continue;
+                    if (rg.StartPosition != ToolWeiZhiEnum.开始) continue;
                     if (rg.StartHook != null) continue; //已经生成钩子
                     if (rg.StartTag.Equals(pillarData) == false) continue;
 
@@ -845,7 +845,7 @@ namespace UtilityBeam
                     BeamStrand rg = RightData[j];
                     if (lg.Level != rg.Level) continue;
                     if (lg.Profile != rg.Profile) continue;
-                    if (rg.StartPosition != ToolCeCiEnum.内侧) continue;
+                    if (rg.StartPosition != ToolWeiZhiEnum.开始) continue;
                     if (rg.StartHook != null) continue; //已经生成钩子
                     if (rg.StartTag.Equals(pillarData) == false) continue;
 
@@ -970,7 +970,7 @@ namespace UtilityBeam
                     // Waist bars match on StartKind instead of Level.
                     if (lg.StartKind != rg.StartKind) continue;
                     if (lg.Profile != rg.Profile) continue;
-                    if (rg.StartPosition != ToolCeCiEnum.内侧) continue;
+                    if (rg.StartPosition != ToolWeiZhiEnum.开始) continue;
                     if (rg.StartHook != null) continue; //已经生成钩子
                     if (rg.StartTag.Equals(pillarData) == false) continue;
 

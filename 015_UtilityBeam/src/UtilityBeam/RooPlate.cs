@@ -430,9 +430,9 @@ namespace UtilityBeam
 		}
 
 		/// <summary>
-		/// Bars that already have both caps are left alone. End states other than Center move the
+		/// Bars that already have both caps are left alone. End states other than Kong move the
 		/// end outward along mNormal. Top bars (d true) get a cap pointing in -Z; bottom bars are
-		/// only lengthened. A Center end is shifted by Cover along vNormal, forward at the start
+		/// only lengthened. A Kong end is shifted by Cover along vNormal, forward at the start
 		/// and backward at the end.
 		/// </summary>
 		internal void ExtendRebarEnds(TempRooPlateGangJin[] a, RooArea3D b, RooArea3D c, bool d)
@@ -447,7 +447,7 @@ namespace UtilityBeam
 				if (tempRooPlateGangJin.startCap == null || tempRooPlateGangJin.endCap == null)
 				{
 					Vector2d vector = tempRooPlateGangJin.line.vNormal;
-					if (tempRooPlateGangJin.startState != StartEndType.Center)
+					if (tempRooPlateGangJin.startState != BanGanJinDuan.Kong)
 					{
 						if (d)
 						{
@@ -472,7 +472,7 @@ namespace UtilityBeam
 							tempRooPlateGangJin.startCap = new TelosModel(new Vector3d(0.0, 0.0, -1.0), d4);
 						}
 					}
-					if (tempRooPlateGangJin.endState != StartEndType.Center)
+					if (tempRooPlateGangJin.endState != BanGanJinDuan.Kong)
 					{
 						if (d)
 						{

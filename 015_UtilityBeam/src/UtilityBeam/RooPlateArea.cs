@@ -229,12 +229,12 @@ namespace UtilityBeam
             // Walks one strip from the start of its span in fixed steps. With a span of 1000 and a
             // step of 200, lines fall at 0, 200, …, 1000, which is 6 lines. A step of 0 or less
             // stops after the first line.
-            var gang = (int)buJinData.Strips[Index].NN7rod3ZDC;
-            int gang3 = buJinData.Strips[Index].tNgrc0nPRj;
+            var gang = (int)buJinData.Strips[Index].AccumulatedOffset;
+            int gang3 = buJinData.Strips[Index].BaseOffset;
 
             // Skips past the spans of all earlier strips to reach this strip's start.
             for (int i = 0; i < Index; i++)
-                jiaoLine.Point += moveVec * buJinData.Strips[i].NN7rod3ZDC;
+                jiaoLine.Point += moveVec * buJinData.Strips[i].AccumulatedOffset;
             var crossPoints = new List<List<Tuple<RooArea3D, List<Point3d[]>>>>();
             while (true)
             {
@@ -246,7 +246,7 @@ namespace UtilityBeam
                 gang -= gang3;
                 jiaoLine.Point += moveVec * gang3;              
             }
-            buJinData.Strips[Index].RDOrvZ3JFS = crossPoints.Select(F=> new ProfileLine(F,jiaoLine.Vector)).ToArray();
+            buJinData.Strips[Index].Beams = crossPoints.Select(F=> new ProfileLine(F,jiaoLine.Vector)).ToArray();
         }
 
         /// <summary>
@@ -773,9 +773,9 @@ namespace UtilityBeam
             if (buJinDataS == null) return false;
             // The old step is captured before it is overwritten, because the relayout uses it as
             // its half-step offset.
-            int mnv= buJinDataS.Strips[pos[1]].tNgrc0nPRj;
+            int mnv= buJinDataS.Strips[pos[1]].BaseOffset;
             // A negative entry is taken as its absolute value.
-            buJinDataS.Strips[pos[1]].tNgrc0nPRj = (ushort)Math.Abs(GeometryHelpers.ParseFirstInt(txt));
+            buJinDataS.Strips[pos[1]].BaseOffset = (ushort)Math.Abs(GeometryHelpers.ParseFirstInt(txt));
             LayoutBarGroup(buJinDataS, pos,mnv);
             return true;
         }

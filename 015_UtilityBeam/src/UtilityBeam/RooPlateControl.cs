@@ -226,9 +226,9 @@ namespace UtilityBeam
             if (draw is null) return;
 
             // The trim mode has no change handler, so it is read only when the button is clicked.
-            PlateCommands.TrimMode = (BanCalcEnum)(byte)trimModeComboBox.SelectedIndex;
+            PlateCommands.CalcMode = (BanCalcEnum)(byte)trimModeComboBox.SelectedIndex;
 
-            draw.Command(PlateCommands.TrimPlateLines, true);
+            draw.Command(PlateCommands.GenerateRebar, true);
         }
 
         private void SelectionButton_Click(object sender, EventArgs e)
@@ -319,7 +319,7 @@ namespace UtilityBeam
             var draw = GetSnowDraw();
             if (draw is null) return;
 
-            draw.Command(PlateCommands.RunPlateDrawing, true);
+            draw.Command(PlateCommands.CreatePlateAreasFromRoofs, true);
         }
 
         /// <summary>

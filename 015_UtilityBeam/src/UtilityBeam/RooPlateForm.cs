@@ -88,8 +88,8 @@ namespace UtilityBeam
                     {
                         continue;
                     }
-                    area.ExpandBounds(c);
-                    e.AddRange(area.Areas3D.Select(F => new RooPlate3D(F, (int)area.Thickness)).ToList());
+                    area.ExtendBounds(c);
+                    e.AddRange(area.Areas3D.Select(F => new RooPlate3D(F, (int)area.BanHou)).ToList());
                     // When b is true, only the slab outlines are shown and the four bar layers are
                     // skipped.
                     if (b)
@@ -119,7 +119,7 @@ namespace UtilityBeam
                 {
                     RooPlateGangJin bs = (RooPlateGangJin)a[n];
                     bs.ExpandBounds(c);
-                    f[h] = new RooPlateGangJin3D(bs.Lines.Select(F => F.Project()).ToArray(), bs.startHook, bs.endHook, showFlags);
+                    f[h] = new RooPlateGangJin3D(bs.Lines.Select(F => F.Copy()).ToArray(), bs.startHook, bs.endHook, showFlags);
                     f[h].currentIndex = bs.GetLayoutIndex();
                     h++;
                 }

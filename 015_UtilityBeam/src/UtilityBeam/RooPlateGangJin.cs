@@ -8,6 +8,8 @@ using System.ComponentModel;
 using System.IO;
 using BeamSettings;
 using RebarSchedule;
+using fbamIhpkG1jfmdSnuQ;
+using TextAlignment = Snowf.TextAlign;
 
 namespace UtilityBeam
 {
@@ -561,7 +563,7 @@ namespace UtilityBeam
             if (GetLayoutIndex() % 2==0)
             {
                 RooArea3D area3D = new RooArea3D(pts);
-                var ptss = area3D.PlanePoints;
+                var ptss = area3D._contour;
                 ptss.Insert(0, new Point2d());
                 if (sdls) ptss.RemoveAt(2);
                 // The profile is rotated so the bar segment runs along +X.

@@ -290,7 +290,7 @@ namespace UtilityBeam
             if (beamData.beamModel != null)
             {
                 if (beamData.beamModel.RidgeEdge != null)
-                    beamData.beamModel.RidgeEdge.a23ehZ5boS(g, hasSo, beamData.JieMian);
+                    beamData.beamModel.RidgeEdge.Draw(g, hasSo, beamData.JieMian);
 
                 beamData.needsUpdate = true;
             }
@@ -528,8 +528,8 @@ namespace UtilityBeam
             arr[0].Merge(bd);
             bd = new RooBound2d();
             if (beamData.beamModel == null || beamData.beamModel.RidgeEdge == null) return;
-            foreach (var pt in beamData.beamModel.RidgeEdge.oIkGmLKxRg) bd.Add(GeometryHelpers.ProjectToXZ(pt));
-            var arrs = beamData.beamModel.RidgeEdge.MNZexUATsA(beamData.JieMian.MaxHeight);
+            foreach (var pt in beamData.beamModel.RidgeEdge.OutlinePoints) bd.Add(GeometryHelpers.ProjectToXZ(pt));
+            var arrs = beamData.beamModel.RidgeEdge.BuildOffsetOutline(beamData.JieMian.MaxHeight);
             foreach (var pt in arrs) bd.Add(GeometryHelpers.ProjectToXZ(pt));
             arr[1].Merge(bd);
         }
@@ -544,7 +544,7 @@ namespace UtilityBeam
             if (!beamData.GetLastRidge().Equals(beamData)) return;
             var Width = beamData.Width;
             var Height = beamData.Height;
-            var RooAreaList = beamData.beamModel.RidgeEdge.y4jeN6f33K(beamData.Width, true);
+            var RooAreaList = beamData.beamModel.RidgeEdge.GetBeamAreas(beamData.Width, true);
             var AreaLineData = Area3D.CollectBoundaryEdges(RooAreaList);
 
 
@@ -769,7 +769,7 @@ namespace UtilityBeam
             if (GeometryHelpers.Setup.IsPoKouEnabled)
             {
 
-                RooAreaList = beamData.beamModel.RidgeEdge.y4jeN6f33K(beamData.Width, false);
+                RooAreaList = beamData.beamModel.RidgeEdge.GetBeamAreas(beamData.Width, false);
                 AreaLineData = Area3D.CollectBoundaryEdges(RooAreaList);
 
 
@@ -992,7 +992,7 @@ namespace UtilityBeam
                 // The flag is 1 for odd gauges and for gauge 1. (zhi - 2) % 2 is 1 for 3, 5 and 7,
                 // but C# gives -1 for zhi 1, which is why gauge 1 is tested separately. Gauges 2,
                 // 4 and 6 give 0.
-                p.TGb8bkeco9 = (ushort)((zhi - 2) % 2 == 1 || zhi == 1 ? 1 : 0);
+                p.style = (ushort)((zhi - 2) % 2 == 1 || zhi == 1 ? 1 : 0);
 
                 p = ApplyInnerDivision(p);
 
@@ -1000,7 +1000,7 @@ namespace UtilityBeam
                 // flag becomes gauge - 2 and barCount becomes 0.
                 if (GeometryHelpers.Setup.GJ_UseZhi && p.gauge > 2)
                 {
-                    p.TGb8bkeco9 = (byte)(p.gauge - 2);
+                    p.style = (byte)(p.gauge - 2);
                     p.barCount = 0;
                 }
 
@@ -1033,9 +1033,9 @@ namespace UtilityBeam
 
         RooRingJinStruct ApplyInnerDivision(RooRingJinStruct ap)
         {
-            // Gauge 2 or less has no inner legs. Gauge 3 with TGb8bkeco9 set is also returned
+            // Gauge 2 or less has no inner legs. Gauge 3 with style set is also returned
             // unchanged.
-            if (ap.gauge <= 2 || (ap.TGb8bkeco9 > 0 && ap.gauge < 4)) return ap;
+            if (ap.gauge <= 2 || (ap.style > 0 && ap.gauge < 4)) return ap;
             switch (GeometryHelpers.Setup.InnerBoneDivision)
             {
                 case 1:
@@ -1387,13 +1387,13 @@ namespace UtilityBeam
                 }
                 // The break lines are perpendicular to the centreline. One sits at Tao's first
                 // point after ExtendStart(aaa), the other at newLine's last point after
-                // xaLwanYKn3(bbb). When an extension reaches the span length the call is skipped,
+                // ExtendEnd(bbb). When an extension reaches the span length the call is skipped,
                 // and the line stays at the outline end.
                 var newLine = Tao.Clone();
                 if (aaa < footlength)
                     Tao.ExtendStart(aaa, false);
                 if (bbb < footlength)
-                    newLine.xaLwanYKn3(bbb, false);
+                    newLine.ExtendEnd(bbb, false);
                 breakLeft = new Grand.Line2d(Tao.PointAt(0).To2d(),
                     (Tao.PointAt(0).To2d() - Tao.PointAt(1).To2d()).Rotate90());
                 breakright = new Grand.Line2d(newLine.PointAt(-1).To2d(),
@@ -1519,7 +1519,7 @@ namespace UtilityBeam
                 if (GeometryHelpers.Setup.InnerBoneDivision == 4)
                 {
                     thirdRowCount = (roaPillar == null ? topRightRebars : topLeftRebars).Count(d =>
-                        d.StartPosition == BeamTuoType.默认 && d.EndPosition == ToolWeiZhiEnum.结束 && d.Level == 1);
+                        d.StartPosition == ToolWeiZhiEnum.开始 && d.EndPosition == ToolWeiZhiEnum.结束 && d.Level == 1);
                 }
                 else
                 {
@@ -1585,7 +1585,7 @@ namespace UtilityBeam
                 {
                     var p = gp[i];
                     if (p.Points.Count < 3) continue;
-                    if (p.StartPosition == BeamTuoType.默认 && p.EndPosition == ToolWeiZhiEnum.结束)
+                    if (p.StartPosition == ToolWeiZhiEnum.开始 && p.EndPosition == ToolWeiZhiEnum.结束)
                     {
                         var indexPt = new List<int[]>();
 
@@ -1751,7 +1751,7 @@ namespace UtilityBeam
                     if (insertidex > 2) break;
                     var rx = area.ProjectToXYPolygon();
                     // 首尾
-                    if (insertidex != 1 && rx.PointInPolygon(p1 + v1 * 5) != IntersiveType.空)
+                    if (insertidex != 1 && (IntersiveType)rx.PointInPolygon(p1 + v1 * 5) != IntersiveType.空)
                     {
                         var v3 = area.LiftToPlane(p1);
                         var gp = gangjin.PointAt(0);
@@ -1764,7 +1764,7 @@ namespace UtilityBeam
 
                     }
 
-                    if (insertidex < 2 && rx.PointInPolygon(p2 + v2 * 5) != IntersiveType.空)
+                    if (insertidex < 2 && (IntersiveType)rx.PointInPolygon(p2 + v2 * 5) != IntersiveType.空)
                     {
                         var v3 = area.LiftToPlane(p2);
                         var gp = gangjin.PointAt(-1);
@@ -2267,7 +2267,7 @@ namespace UtilityBeam
                           a,
                           new LayerKey(tt.Profile.JB, tt.Profile.ZJ, 0)
                           , tt.flags);
-                        groupView.abhJOTC8lf = tt.UpdateStartHook();
+                        groupView.startHookModel = tt.UpdateStartHook();
                         groupView.endHookModel = tt.UpdateEndHook();
                         break;
                     case BeamGangJinType.下部筋:
@@ -2280,7 +2280,7 @@ namespace UtilityBeam
                         // Bottom and side views are placed QT_FuShiJianJun × level below in Y.
                         groupView.Origin = new Grand.Point3d(0, -GeometryHelpers.Setup.QT_FuShiJianJun *
                             tt.Level, 0);
-                        groupView.abhJOTC8lf = tt.StartHook;
+                        groupView.startHookModel = tt.StartHook;
                         groupView.endHookModel = tt.EndHook;
                         break;
                     case BeamGangJinType.左腰筋:
@@ -2300,7 +2300,7 @@ namespace UtilityBeam
                            , tt.flags);
                         groupView.Origin = new Grand.Point3d(0, -GeometryHelpers.Setup.QT_FuShiJianJun *
                             tt.Level, 0);
-                        groupView.abhJOTC8lf = tt.StartHook;
+                        groupView.startHookModel = tt.StartHook;
                         groupView.endHookModel = tt.EndHook;
                         break;
                 }
@@ -2370,7 +2370,7 @@ namespace UtilityBeam
                 }
                 else
                 {
-                    newLine.xaLwanYKn3(BreakLen, false);
+                    newLine.ExtendEnd(BreakLen, false);
                     breakLine = new Grand.Line2d(newLine.PointAt(-1).To2d(), (newLine.PointAt(-2).To2d() - newLine.PointAt(-1).To2d()).Rotate90());
                 }
 
@@ -2551,7 +2551,7 @@ namespace UtilityBeam
                         else jump = lr;
                         if (noLeftPillar)
                         {
-                            objN.xaLwanYKn3(jump, true);
+                            objN.ExtendEnd(jump, true);
                             var point = objN.PointAt(0).To2d();
                             var dir = objN.PointAt(0).To2d() - objN.PointAt(1).To2d();
                             var line = new Grand.Line2d(point, dir.Rotate90());
@@ -2791,9 +2791,9 @@ namespace UtilityBeam
         internal void ApplyAreaOffsets(double[] a)
         {
             if (beamData.beamModel == null) return;
-            if (beamData.beamModel.LeftPillarEdge != null) beamData.beamModel.LeftPillarEdge.qBweWiKWN4(a);
-            if (beamData.beamModel.RidgeEdge != null) beamData.beamModel.RidgeEdge.qBweWiKWN4(a);
-            if (beamData.beamModel.RightPillarEdge != null) beamData.beamModel.RightPillarEdge.qBweWiKWN4(a);
+            if (beamData.beamModel.LeftPillarEdge != null) beamData.beamModel.LeftPillarEdge.GetBoundingBox(a);
+            if (beamData.beamModel.RidgeEdge != null) beamData.beamModel.RidgeEdge.GetBoundingBox(a);
+            if (beamData.beamModel.RightPillarEdge != null) beamData.beamModel.RightPillarEdge.GetBoundingBox(a);
         }
 
         /// <summary>

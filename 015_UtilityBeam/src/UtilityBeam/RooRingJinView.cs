@@ -31,7 +31,7 @@ namespace UtilityBeam
             {
                 // A single span shows just its count. Several spans show each count and then their
                 // sum.
-                if (this.Data.Count == 1) { var ff = this.Data.lyf5QqmKvc(0).Value; return ff.sectionSpec.SL.ToString() ?? ""; }
+                if (this.Data.Count == 1) { var ff = this.Data[0].Value; return ff.sectionSpec.SL.ToString() ?? ""; }
                 string s = "";
                 int u = 0;
                 var f = Data.First;
@@ -144,15 +144,15 @@ namespace UtilityBeam
                 Point2d p2 = points.Last();
 
 
-                var dd = Data.lyf5QqmKvc(uku).Value;
+                var dd = Data[uku].Value;
                 var str = dd.GetLabelLines(true);
-                if (dd.TGb8bkeco9 > 0)
+                if (dd.style > 0)
                 {
-                    // The -G suffix shows only when TGb8bkeco9 > 0, and "||" with the count only
+                    // The -G suffix shows only when style > 0, and "||" with the count only
                     // when it is above 1.
-                    str[1] += " -G" + dd.endLength.ToString() + (dd.A1B8T6LFEX > 0 ? " -G" + dd.A1B8T6LFEX.ToString() : "");
-                    if (dd.TGb8bkeco9 > 1)
-                        str[1] += " || " + dd.TGb8bkeco9.ToString();
+                    str[1] += " -G" + dd.endLength.ToString() + (dd.extraLength > 0 ? " -G" + dd.extraLength.ToString() : "");
+                    if (dd.style > 1)
+                        str[1] += " || " + dd.style.ToString();
                 }
 
 
@@ -186,7 +186,7 @@ namespace UtilityBeam
                 g.DrawMString(JB.Replace(str[1], false), center, 200, (p2 - p1).Normal().Angle(), VerClass.EffectiveScale(), 9);
 
 
-                var ss = Data.lyf5QqmKvc(uku).Value.pieces;
+                var ss = Data[uku].Value.pieces;
                 if (ss != null && ss.Count > 0)
                 {
                     for (int i = 0; i < ss.Count; i++)
@@ -236,7 +236,7 @@ namespace UtilityBeam
             var id = (int)q[1];
 
 
-            LinkedListNode<RooRingJinStruct> QwN = this.Data.lyf5QqmKvc(id);
+            LinkedListNode<RooRingJinStruct> QwN = this.Data[id];
             if (QwN == null)
                 return false;
 
@@ -331,21 +331,21 @@ namespace UtilityBeam
                 {
                     var mm = Ex1.Match(txt);
                     ff.endLength = ushort.Parse(mm.Groups[1].Value);
-                    ff.A1B8T6LFEX = 0;
+                    ff.extraLength = 0;
 
                     if (!string.IsNullOrEmpty(mm.Groups[3].Value))
-                        ff.A1B8T6LFEX = ushort.Parse(mm.Groups[3].Value);
+                        ff.extraLength = ushort.Parse(mm.Groups[3].Value);
                     txt = Ex1.Replace(txt, "", 1);
                     // An empty count or "1" stores 1, matching Draw, which shows "||" only for
                     // counts above 1.
                     if (!string.IsNullOrEmpty(mm.Groups[5].Value) && mm.Groups[5].Value != "1")
                     {
-                        ff.TGb8bkeco9 = byte.Parse(mm.Groups[5].Value);
+                        ff.style = byte.Parse(mm.Groups[5].Value);
                     }
-                    else { ff.TGb8bkeco9 = 1; }
+                    else { ff.style = 1; }
 
                 }
-                else ff.TGb8bkeco9 = 0;
+                else ff.style = 0;
 
 
 
@@ -433,7 +433,7 @@ namespace UtilityBeam
 
 
             // The beam type is read from the first ridge in the list, not from RidgeG.
-            var QQY = ListRidge[0].beamData.zUTWwfDaIZ.gPKCJTopKt;
+            var QQY = ListRidge[0].beamData.view.CurrentBeamType;
 
             // && binds tighter than ||, so this is (support beam and GJ_JCL_5d) or
             // (WaiFu/ChangCheng and GJ_L_5d).
@@ -561,7 +561,7 @@ namespace UtilityBeam
                     }
 
                     // Tie bars are collected only on the outer call, so each span is counted once.
-                    if (R.TGb8bkeco9 > 0)
+                    if (R.style > 0)
                     {
                         bool found = false;
                         foreach (var l in ListRingDanZhi)
@@ -569,10 +569,10 @@ namespace UtilityBeam
                             if (l[0].sectionSpec.JB != R.sectionSpec.JB) continue;
                             if (l[0].sectionSpec.ZJ != R.sectionSpec.ZJ) continue;
                             if (l[0].endLength != R.endLength) continue;
-                            if (l[0].A1B8T6LFEX != R.A1B8T6LFEX) continue;
+                            if (l[0].extraLength != R.extraLength) continue;
                             // The counts must also match only when a second length is present.
-                            if (R.A1B8T6LFEX > 0 && l[0].sectionSpec.SL != R.sectionSpec.SL) continue;
-                            if (l[0].TGb8bkeco9 != R.TGb8bkeco9) continue;
+                            if (R.extraLength > 0 && l[0].sectionSpec.SL != R.sectionSpec.SL) continue;
+                            if (l[0].style != R.style) continue;
                             found = true;
                             l.Add(R);
                             break;
@@ -842,7 +842,7 @@ namespace UtilityBeam
 
             // The J-prefixed kinds are used only for WaiFu beams with GJ_L_5d set and Twist.IsN
             // false.
-            var use_jiantu2 = GeometryHelpers.Setup.FiveDimensionFlagEnabled == true && RidgeG.beamData.zUTWwfDaIZ.gPKCJTopKt == BeamType.WaiFu && !RidgeG.beamData.Twist.IsN;
+            var use_jiantu2 = GeometryHelpers.Setup.FiveDimensionFlagEnabled == true && RidgeG.beamData.view.CurrentBeamType == BeamType.WaiFu && !RidgeG.beamData.Twist.IsN;
 
 
 
@@ -966,9 +966,9 @@ namespace UtilityBeam
                     Note = BeiZhu,
                     Name = JianJuZhiGuStr,
                     Kind = " -NBZJ5D ",
-                    Size = new BeamSize(F[0].endLength, F[0].A1B8T6LFEX),
+                    Size = new BeamSize(F[0].endLength, F[0].extraLength),
                     Grade = new JB_ZJ(F[0].sectionSpec.JB, F[0].sectionSpec.ZJ),
-                    Length = GarvoriaSL * F[0].TGb8bkeco9,
+                    Length = GarvoriaSL * F[0].style,
                     Quantity = F.Sum((FF) => FF.sectionSpec.SL),
                     Extra = " B",
                     Remark = strWG.TrimStart('+')

@@ -113,10 +113,10 @@ namespace UtilityBeam
 			GeometryHelpers.Setup.WaistLapFormulaG = SettingBox37.Text;
 			GeometryHelpers.Setup.WaistLapFormulaN = SettingBox34.Text;
 			num = GeometryHelpers.ParseFirstInt(SettingBox36.Text);
-			GeometryHelpers.Setup.YG_FB_H = num;
+			GeometryHelpers.Setup.ReferenceHeight = num;
 			GeometryHelpers.Setup.WaistTableCode = SettingBox65.Text;
 			num = GeometryHelpers.ParseFirstInt(SettingBox35.Text);
-			GeometryHelpers.Setup.YJ_BH = num;
+			GeometryHelpers.Setup.WaistCoverThickness = num;
 			GeometryHelpers.Setup.WaistTableDisabled = AutoSwitchCheck.Checked;
 			// The table is saved as its string form, or as an empty string when no table exists.
 			GeometryHelpers.Setup.YJ_Table = ((GeometryHelpers.Setup.yj_Table != null) ? GeometryHelpers.Setup.yj_Table.ToString() : "");

@@ -550,7 +550,7 @@ namespace UtilityBeam
         private void ToggleLapFields(object sender, EventArgs e)
         {
             // Checked means disabled. Enabled boxes show the stored text settings, and disabled
-            // ones show the numeric values through FormatLapValue.
+            // ones show the numeric values through FormatLaeKz.
             bool flg = !cb_JinYong.Checked;
             this.textBox_lae_zq.Enabled = flg;
             this.textBox_lae_lb.Enabled = flg;
@@ -561,8 +561,8 @@ namespace UtilityBeam
             }
             else
             {
-                this.textBox_lae_zq.Text = FormatLapValue(BeamSettings.GeometryHelpers.Setup.AnchorColumnFormula);
-                this.textBox_lae_lb.Text = FormatLapValue(BeamSettings.GeometryHelpers.Setup.AnchorBeamFormula);
+                this.textBox_lae_zq.Text = FormatLaeKz(BeamSettings.GeometryHelpers.Setup.AnchorColumnFormula);
+                this.textBox_lae_lb.Text = FormatLaeKz(BeamSettings.GeometryHelpers.Setup.AnchorBeamFormula);
             }
         }
 

@@ -565,12 +565,12 @@ namespace UtilityBeam
         }
 
         /// <summary>
-        /// Takes a header string apart with a pattern from the string table and builds a label from
-        /// two named groups. Input that does not match gives an empty string, and DataGridHelper is
-        /// not called.
+        /// Takes an anchorage setting apart with a pattern from the string table and builds the
+        /// labE text shown in the lap boxes from two named groups. Input that does not match gives
+        /// an empty string, and DataGridHelper is not called.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static string ParseHeaderLabel(string input)
+        private static string FormatLaeKz(string input)
         {
             string text = StringResources.StringTable.GetString2(66578);
             // The pattern is evaluated twice, once here and again by Regex.Match below.

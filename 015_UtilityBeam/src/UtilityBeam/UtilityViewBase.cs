@@ -229,6 +229,57 @@ namespace UtilityBeam
         /// <summary> 梁类型 (callers' name for CurrentBeamType) </summary>
         [Browsable(false)]
         internal BeamType BeamType => CurrentBeamType;
+        /// <summary> 梁类型 (the joint-length callers' name for CurrentBeamType) </summary>
+        [Browsable(false)]
+        internal BeamType JieTouParameter => CurrentBeamType;
+        /// <summary>
+        /// 梁类型 as the label and table code set it. 未分类 (a new label text) drops the explicit
+        /// type, so the type parsed from the label applies again.
+        /// </summary>
+        [Browsable(false)]
+        internal BeamType gPKCJTopKt
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return CurrentBeamType; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { CurrentBeamType = value == BeamType.未分类 ? BeamType.UnKown : value; }
+        }
+        /// <summary>
+        /// 地梁(基础梁)：上下翻转，顶部的文字和钢筋取底部的，底部的取顶部的。
+        /// </summary>
+        [Browsable(false)]
+        internal bool pCyCssLD8y
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                BeamType type = CurrentBeamType;
+                return type == BeamType.JiChuL || type == BeamType.基础梁 || type == BeamType.筏板基础梁;
+            }
+        }
+        /// <summary> 各跨中最大的梁宽 (the beam width when there is no span) </summary>
+        [Browsable(false)]
+        internal int MaxWidth
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                int max = 0;
+                for (RooBase r = head; r != null; r = r.RightObject as RooBase)
+                    if (r is Ridge) max = Math.Max(max, ((Ridge)r).Width);
+                return max == 0 ? Width : max;
+            }
+        }
+        /// <summary>
+        /// The first node of the chain that a pillar view's pillar belongs to; null for any other
+        /// entity, so spans and labels give no rebar-size rows.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal RooBase GetHeadOf(Entity e)
+        {
+            if (e is PillarView) return ((PillarView)e).PillarData.FindLeftmost();
+            return null;
+        }
         /// <summary> 梁原位标注颜色 </summary>
 		[Category("图形")]
         [EntityAttribute(Matching = true)]
@@ -1041,7 +1092,7 @@ namespace UtilityBeam
                                             Id = (ushort)EndPos
                                         };
                                         pendingKou.SetRestraint(true);
-                                        garvoria.WEvAlxsHPC(pendingKou, -1);
+                                        garvoria.AddHangingBar(pendingKou, -1);
                                         continue;
                                     }
                                 }
@@ -1049,7 +1100,7 @@ namespace UtilityBeam
                                 // be kept as is.
                                 BeamKou kou = new BeamKou() { dibaTheta = index + StartPos, Id = (ushort)(EndPos - StartPos) };
                                 kou.SetRestraint(true);
-                                garvoria.WEvAlxsHPC(kou, -1);
+                                garvoria.AddHangingBar(kou, -1);
                             }
                         }
                         if (diaoGu.Count > 1)
@@ -1072,13 +1123,13 @@ namespace UtilityBeam
                                             Id = (ushort)EndPos
                                         };
                                         pendingKou.SetRestraint(false);
-                                        garvoria.WEvAlxsHPC(pendingKou, -1);
+                                        garvoria.AddHangingBar(pendingKou, -1);
                                         continue;
                                     }
                                 }
                                 BeamKou kou = new BeamKou() { dibaTheta = index + StartPos, Id = (ushort)(EndPos - StartPos) };
                                 kou.SetRestraint(false);
-                                garvoria.WEvAlxsHPC(kou, -1);
+                                garvoria.AddHangingBar(kou, -1);
                             }
                         }
                     }
@@ -1146,7 +1197,7 @@ namespace UtilityBeam
                 SnowDraw drw = (SnowDraw)this.Doc();
                 Point3d ptmin = new Point3d();
                 Point3d ptmax = new Point3d();
-                drw.GetBoundingBox(this, ref ptmin, ref ptmax);
+                SnowDraw.GetListBoundingBox(new List<Entity> { this }, ref ptmin, ref ptmax);
                 bnd.Add(ptmin.To2d());
                 bnd.Add(ptmax.To2d());
             }

@@ -62,7 +62,7 @@ namespace UtilityBeam
 
 		internal static readonly Color WhiteHighlight;
 
-		internal static readonly Color LightCyanLine;
+		internal static readonly Color GangJin_Color;
 
 		internal static readonly Color WhiteText;
 
@@ -72,7 +72,7 @@ namespace UtilityBeam
 
 		internal static readonly Color DarkGrayLine;
 
-		internal static readonly Color DarkRedLine;
+		internal static readonly Color MainLine;
 
 		internal static readonly Color DeepPinkMark;
 
@@ -90,7 +90,7 @@ namespace UtilityBeam
 
 		internal static readonly Color CyanLine;
 
-		internal static readonly Color MagentaLine;
+		internal static readonly Color HookLineColor;
 
 		internal static readonly Color OrangeLine;
 
@@ -115,6 +115,15 @@ namespace UtilityBeam
 		internal static LogReporter CurrentSelection;
 
 		internal static Form ActiveForm;
+
+		/// <summary>
+		/// The text that, typed on a start (ySIHsiUS8v) or end (j7NHkCxA7p) hook in place, removes
+		/// the hook: "0", which no segment length can be (TryUpdateSegment refuses lengths under 50;
+		/// ApplyEdit drops empty text before it gets here).
+		/// </summary>
+		internal static readonly string ySIHsiUS8v;
+
+		internal static readonly string j7NHkCxA7p;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void CacheEntities(int key, List<Entity> ents)
@@ -190,6 +199,12 @@ namespace UtilityBeam
 		internal static bool IsTopBeamType(BeamType type)
 		{
 			return type == BeamType.顶绕 || type == BeamType.顶左右角 || type == BeamType.顶撑 || type == BeamType.顶边撑;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static bool IsGridBeamType(BeamType type)
+		{
+			return type == BeamType.井字梁;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -279,12 +294,12 @@ namespace UtilityBeam
 			VerClass.WhiteBackground = Color.White;
 			VerClass.BrightGreenLine = Color.FromArgb(2, 253, 15);
 			VerClass.WhiteHighlight = Color.White;
-			VerClass.LightCyanLine = Color.FromArgb(104, 255, 255);
+			VerClass.GangJin_Color = Color.FromArgb(104, 255, 255);
 			VerClass.WhiteText = Color.White;
 			VerClass.MainRed = Color.Red;
 			VerClass.YellowMark = Color.Yellow;
 			VerClass.DarkGrayLine = Color.FromArgb(80, 55, 55);
-			VerClass.DarkRedLine = Color.FromArgb(122, 18, 18);
+			VerClass.MainLine = Color.FromArgb(122, 18, 18);
 			VerClass.DeepPinkMark = Color.DeepPink;
 			VerClass.LabelSpacing = 10;
 			VerClass.CyanAlternate = Color.Cyan;
@@ -293,7 +308,7 @@ namespace UtilityBeam
 			VerClass.TealDiagonalLine = Color.FromArgb(37, 104, 116);
 			VerClass.OliveLine = Color.FromArgb(166, 166, 0);
 			VerClass.CyanLine = Color.Cyan;
-			VerClass.MagentaLine = Color.Magenta;
+			VerClass.HookLineColor = Color.Magenta;
 			VerClass.OrangeLine = Color.Orange;
 			VerClass.GreenLine = Color.Green;
 			VerClass.RedLine = Color.Red;
@@ -306,6 +321,8 @@ namespace UtilityBeam
 			VerClass.IsBusy = false;
 			VerClass.CurrentSelection = null;
 			VerClass.ActiveForm = null;
+			VerClass.ySIHsiUS8v = "0";
+			VerClass.j7NHkCxA7p = "0";
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -532,7 +532,7 @@ namespace UtilityBeam
                 {
                     var ELine = CalcJJLine(PillarData.ELine);
                     if (pianJin == BeamGangJinType.左腰筋) vector2 *= laeBao;
-                    else vector2 *= (f.Row- 1) * (pianJin== BeamGangJinType.上部筋? GeometryHelpers.Setup.ContractionAllowance: GeometryHelpers.Setup.ZoomStep) + laeBao;
+                    else vector2 *= (f.Number- 1) * (pianJin== BeamGangJinType.上部筋? GeometryHelpers.Setup.ContractionAllowance: GeometryHelpers.Setup.ZoomStep) + laeBao;
                     ELine.Point -= vector2;
                     es = ELine.IntersectPoint(new Line2d(p2));
                 }
@@ -555,7 +555,7 @@ namespace UtilityBeam
                 }
 
                 var KongShu = GeometryHelpers.Setup.CalcWanGou(pianJin, PillarData.view.BeamType, f.Spec,
-                    f.Row - 1, curlae[0], p[2], p[3], zlen, lx, hgd, PillarData.LeftRidge.Twist.IsN);
+                    f.Number - 1, curlae[0], p[2], p[3], zlen, lx, hgd, PillarData.LeftRidge.Twist.IsN);
 
                 if (KongShu > 0)
                 {
@@ -577,7 +577,7 @@ namespace UtilityBeam
                             m.PlaneNormal = v % v2;
                             break;
                         case BeamGangJinType.左腰筋:
-                            if (f.Row % 2 == 1) m.PlaneNormal = Vector3d.ZAxis;
+                            if (f.Number % 2 == 1) m.PlaneNormal = Vector3d.ZAxis;
                                 else m.PlaneNormal = new Vector3d(0, 0, -1);
                             f.SetEndAnchored(true);
                             break;
@@ -644,7 +644,7 @@ namespace UtilityBeam
                 {
                     var ELine = CalcJJLine(PillarData.SLine);
                     if (pianJin == BeamGangJinType.左腰筋) vector2 *= laeBao;
-                    else vector2 *= (f.Row - 1) * (pianJin== BeamGangJinType.上部筋? GeometryHelpers.Setup.ContractionAllowance: GeometryHelpers.Setup.ZoomStep) + laeBao;
+                    else vector2 *= (f.Number - 1) * (pianJin== BeamGangJinType.上部筋? GeometryHelpers.Setup.ContractionAllowance: GeometryHelpers.Setup.ZoomStep) + laeBao;
                     ELine.Point -= vector2;
                     es = ELine.IntersectPoint(new Line2d(p2));
                 }
@@ -665,7 +665,7 @@ namespace UtilityBeam
                     hgd = Math.Abs(PillarData.LeftRidge.BiaoGao - PillarData.RightRidge.BiaoGao);
                 }
                 var KongShu = GeometryHelpers.Setup.CalcWanGou(pianJin, PillarData.view.BeamType, f.Spec,
-                    f.Row - 1, curlae[0], p[2], p[3], zlen, lx, hgd, PillarData.RightRidge.Twist.IsN);
+                    f.Number - 1, curlae[0], p[2], p[3], zlen, lx, hgd, PillarData.RightRidge.Twist.IsN);
 
                 if (KongShu > 0)
                 {
@@ -687,7 +687,7 @@ namespace UtilityBeam
                             m.PlaneNormal = v2 % v;
                             break;
                         case BeamGangJinType.左腰筋:
-                            if (f.Row % 2 == 1) m.PlaneNormal = Vector3d.ZAxis;
+                            if (f.Number % 2 == 1) m.PlaneNormal = Vector3d.ZAxis;
                             else m.PlaneNormal = new Vector3d(0, 0, -1);
                             f.SetStartAnchored(true);
                             break;

@@ -367,7 +367,7 @@ namespace UtilityBeam
             switch ((int)OO[1])
             {
                 case -2:
-                    if (beam.hangingBars != null && beam.hangingBars.Count > 0) beam.hangingBars.jQPVBKEXge(txt, data, beam.Height);
+                    if (beam.hangingBars != null && beam.hangingBars.Count > 0) beam.hangingBars.ApplyEdit(txt, data, beam.Height);
                     break;
                 case 4:
                     BottomText = txt;
@@ -667,9 +667,9 @@ namespace UtilityBeam
             for (int jj = 0; jj < _左端.Count; jj++)
             {
                 BeamSegment F = _左端[jj];
-                // Left bars are first paired with middle bars using F4yl5YOymP. A pair whose right
+                // Left bars are first paired with middle bars using FindCoincident. A pair whose right
                 // end is also found that way is type 0, and otherwise type 1.
-                int ind = F.F4yl5YOymP(_中间);
+                int ind = F.FindCoincident(_中间);
                 if (ind != -1)
                 {
                     int type = 1;
@@ -678,7 +678,7 @@ namespace UtilityBeam
                     BeamSegment[] aBars = new BeamSegment[] { F, _中间[ind], null };
                     _中间.RemoveAt(ind);
 
-                    int rind = F.F4yl5YOymP(_右端);
+                    int rind = F.FindCoincident(_右端);
                     if (rind != -1)
                     {
                         aBars[2] = _右端[rind];
@@ -688,14 +688,14 @@ namespace UtilityBeam
                 }
             }
 
-            // Type-1 groups without a right end try hQ1l8p6Vf5 against the right bars that are
+            // Type-1 groups without a right end try FindNearest against the right bars that are
             // left, and keep their type.
             for (int i = 0; i < data.Count; i++)
             {
                 if (data[i].Item1[2] != null) continue;
                 if (_右端.Count == 0) break;
 
-                int Ind = data[i].Item1[0].hQ1l8p6Vf5(_右端);
+                int Ind = data[i].Item1[0].FindNearest(_右端);
                 if (Ind == -1) continue;
                 data[i].Item1[2] = _右端[Ind];
                 _右端.RemoveAt(Ind);
@@ -706,7 +706,7 @@ namespace UtilityBeam
             {
                 BeamSegment V = _左端[_Ind];
                 _左端.RemoveAt(_Ind--);
-                int rMm = V.hQ1l8p6Vf5(_中间);
+                int rMm = V.FindNearest(_中间);
                 // A left bar with no middle match becomes a type-0 group on its own.
                 if (rMm == -1)
                 {
@@ -717,13 +717,13 @@ namespace UtilityBeam
                     var VT = _中间[rMm];
                     int type = 2;
                     //对比右端
-                    int ind1 = VT.F4yl5YOymP(_右端);
-                    // If the middle bar has no F4yl5YOymP match on the right, the left bar is
-                    // tried, then hQ1l8p6Vf5. The group is then type 3.
+                    int ind1 = VT.FindCoincident(_右端);
+                    // If the middle bar has no FindCoincident match on the right, the left bar is
+                    // tried, then FindNearest. The group is then type 3.
                     if (ind1 == -1)
                     {
-                        ind1 = V.F4yl5YOymP(_右端);
-                        if (ind1 == -1) ind1 = VT.hQ1l8p6Vf5(_右端);
+                        ind1 = V.FindCoincident(_右端);
+                        if (ind1 == -1) ind1 = VT.FindNearest(_右端);
                         type = 3;
                     }
                     data.Add(new Tuple<BeamSegment[], int>(new BeamSegment[] { V, VT, ind1 == -1 ? null : _右端[ind1] }, type));
@@ -736,13 +736,13 @@ namespace UtilityBeam
             {
                 BeamSegment V = _中间[ii];
                 _中间.RemoveAt(ii--);
-                int rMm = V.F4yl5YOymP(_右端);
-                // Middle bars left over are type 2 when F4yl5YOymP finds a right end, and type 3
+                int rMm = V.FindCoincident(_右端);
+                // Middle bars left over are type 2 when FindCoincident finds a right end, and type 3
                 // otherwise.
                 int type = 2;
                 if (rMm == -1)
                 {
-                    rMm = V.hQ1l8p6Vf5(_右端);
+                    rMm = V.FindNearest(_右端);
                     type = 3;
                 }
                 data.Add(new Tuple<BeamSegment[], int>(new BeamSegment[] { null, V, rMm == -1 ? null : _右端[rMm] }, type));
@@ -961,7 +961,7 @@ namespace UtilityBeam
                     // These counts are read by the inner stirrup rule and stay as set until this
                     // runs again. With supports at both ends LeftPillar is set, so TopBars is the
                     // list that is counted.
-                    if (BeamSettings.GeometryHelpers.Setup.InnerBoneDivision == 4) mainLegCount = (LeftPillar == null ? RightBars : TopBars).Count(s => (int)s.ImSj4nW6fq == 0 && s.EndPosition == ToolWeiZhiEnum.结束 && s.Number == 1);
+                    if (BeamSettings.GeometryHelpers.Setup.InnerBoneDivision == 4) mainLegCount = (LeftPillar == null ? RightBars : TopBars).Count(s => (int)s.StartPosition == 0 && s.EndPosition == ToolWeiZhiEnum.结束 && s.Number == 1);
                     else
                     {
                         if (ExistZhuZuo)
@@ -1262,12 +1262,12 @@ namespace UtilityBeam
                 switch (a)
                 {
                     case BeamGangJinType.上部筋:
-                        GangL = new PingGangJinView(points.ToArray(), f.Number - 1, a, new LayerKey(f.Spec.JB, f.Spec.ZJ, 0), f.mAxjYhInRR);
+                        GangL = new PingGangJinView(points.ToArray(), f.Number - 1, a, new LayerKey(f.Spec.JB, f.Spec.ZJ, 0), f.Flags);
                         GangL.startHookModel = f.StartHook;
                         GangL.endHookModel = f.EndHook;
                         break;
                     case BeamGangJinType.下部筋:
-                        GangL = new PingGangJinView(points.ToArray(), f.Number - 1, a, new LayerKey(f.Spec.JB, f.Spec.ZJ, 0), f.mAxjYhInRR);
+                        GangL = new PingGangJinView(points.ToArray(), f.Number - 1, a, new LayerKey(f.Spec.JB, f.Spec.ZJ, 0), f.Flags);
                         // Bottom bars are moved down by QT_FuShiJianJun for each row.
                         GangL.MovePoint = new Point3d(0, -BeamSettings.GeometryHelpers.Setup.QT_FuShiJianJun * f.Number, 0);
                         GangL.startHookModel = f.StartHook;
@@ -1279,7 +1279,7 @@ namespace UtilityBeam
                         // are number 1 on each side, and rows 3 and 4 are number 2.
                         int NNum = f.Number / 2;
                         if (f.Number % 2 == 1) { je = BeamGangJinType.左腰筋; NNum++; }
-                        GangL = new PingGangJinView(points.ToArray(), NNum, je, new LayerKey(f.Spec.JB, f.Spec.ZJ, (int)f.StartTier), f.mAxjYhInRR);
+                        GangL = new PingGangJinView(points.ToArray(), NNum, je, new LayerKey(f.Spec.JB, f.Spec.ZJ, (int)f.StartTier), f.Flags);
                         GangL.MovePoint = new Point3d(0, -BeamSettings.GeometryHelpers.Setup.QT_FuShiJianJun * f.Number, 0);
                         GangL.startHookModel = f.StartHook;
                         GangL.endHookModel = f.EndHook;
@@ -1288,7 +1288,7 @@ namespace UtilityBeam
 
                 if (GangL != null)
                 {
-                    GangL.StINxImapP();
+                    GangL.自动布置接头();
                     addAction(GangL);
                 }
                 // Every bar that reaches this point is recorded, even if its type made no view.
@@ -1378,9 +1378,9 @@ namespace UtilityBeam
                     {
                         BeamSegment p = list[o];
                         if (p.Points.Count < 3) continue;
-                        // Only bars with 3 or more points, an ImSj4nW6fq of 0 and an end set to 结束
+                        // Only bars with 3 or more points, a StartPosition of 开始 and an end set to 结束
                         // are broken.
-                        if ((int)p.ImSj4nW6fq != 0 || p.EndPosition != ToolWeiZhiEnum.结束) continue;
+                        if ((int)p.StartPosition != 0 || p.EndPosition != ToolWeiZhiEnum.结束) continue;
                         List<int[]> breakData = new List<int[]>();
                         int startIdx = 0;
                         int side = -1;
@@ -1457,7 +1457,7 @@ namespace UtilityBeam
 
                 // Each entry is {start index, end index, start side, end side}, and -1 marks a bar
                 // end that was not broken.
-                BeamSegment Af = f.Clone(); Af.dkAlLnmDZm(d);
+                BeamSegment Af = f.Clone(); Af.TrimPoints(d);
 
                 switch (GjType)
                 {
@@ -2007,7 +2007,7 @@ namespace UtilityBeam
             // Returns null, not an empty list, when there are no hanging bars or none fall in the
             // range.
             if (beam.hangingBars == null || beam.hangingBars.Count == 0) return null;
-            beam.hangingBars.a1ZVVl2Mxn(beam.Height);
+            beam.hangingBars.SetSectionValue(beam.Height);
             double StartLen = 0, StartLen1;
 
             Point2d[] LenLS1 = Points()[2];

@@ -131,13 +131,13 @@ namespace UtilityBeam
         {
             ZheRidgeView ridge = null;
             RooBound2d bound = BuildBound();
-            List<Entity> fs = GarvoriaZheForm.CurrentView.Scene.GetEntities();
+            List<Entity> fs = GarvoriaZheForm.CurrentView.editor.GetEntities();
             List<ZheRidgeView> ridgeList = fs.Where(F => F is ZheRidgeView).Select(F => (ZheRidgeView)F).ToList();
             foreach (ZheRidgeView item in ridgeList)
             {
                 RooBound2d pDR = item.GetOutlineBounds();
                 if (!RooBound2d.IntersectBound(bound, pDR)) continue;
-                List<Point2d[]> La = item.GetEdgeLines();
+                List<Point2d[]> La = item.Points();
                 if (La == null) continue;
                 // A ridge matches only if the first point of its third edge line lies within 5 of
                 // the origin in plan.
@@ -167,7 +167,7 @@ namespace UtilityBeam
             Pitch = (ushort)((ridge.beam.GetTotalLength() - 100) / JBJJ);
             PullLength = (ushort)GeometryHelpers.UserSettings.GetGuJinLaGouLen(ridge.beam.Width);
             // The first segment's load gives the default bar spec passed to the lookup.
-            Joint = (JB_ZJ)GeometryHelpers.UserSettings.GetLagouJBZJ(ridge.beam.JieMian.MaxHeight, ridge.beam.Width, new JB_ZJ(First.Value.Load.JB, First.Value.Load.ZJ).ToString());
+            Joint = (JB_ZJ)GeometryHelpers.UserSettings.GetHookCoverSpec(ridge.beam.JieMian.MaxHeight, ridge.beam.Width, new JB_ZJ(First.Value.Load.JB, First.Value.Load.ZJ).ToString());
 
             //长度
             ushort len = (ushort)GeometryHelpers.UserSettings.GetGuJinDanZhiLen(ridge.beam.JieMian.MaxHeight);

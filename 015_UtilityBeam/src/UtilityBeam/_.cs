@@ -326,7 +326,7 @@ namespace UtilityBeam
 
                     Grand.Vector2d offset = (ridge.End - ridge.Start).Normal() * distance;
                     view.OffsetNode(this, offset, 0);
-                    view.editor.Redraw();
+                    view.editor.ClearSelectionFlags();
 
                 }
 

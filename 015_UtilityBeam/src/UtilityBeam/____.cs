@@ -112,7 +112,7 @@ public class RooRingJinData : LinkedList<RooRingJinStruct>
   internal void ApplyToRidges()
   {
     RooBound2d rooBound2d = this.GetBound();
-    IEnumerable<RooRidgeView> list1 = GarvoriaRooForm.CurrentData.Drawing.GetEntities().Where<Snow.Entity>(F => F is RooRidgeView).Select<Snow.Entity, RooRidgeView>(F => (RooRidgeView) F).ToList<RooRidgeView>();
+    IEnumerable<RooRidgeView> list1 = GarvoriaRooForm.CurrentData.editor.GetEntities().Where<Snow.Entity>(F => F is RooRidgeView).Select<Snow.Entity, RooRidgeView>(F => (RooRidgeView) F).ToList<RooRidgeView>();
     RooRidgeView rooRidgeView = null;
     foreach (RooRidgeView rooRidgeView1 in list1)
     {
@@ -138,14 +138,14 @@ public class RooRingJinData : LinkedList<RooRingJinStruct>
     this.rowCount = (byte) num;
     // Throws on an empty list, as does this.First.Value below.
     int val1_1 = (int) this.Max<RooRingJinStruct, ushort>(u => u.Spacing) * 2;
-    RooRidgeData roo1 = rooRidgeView.beamData;
+    Ridge roo1 = rooRidgeView.beamData;
     int hunningTuKuang = (int) roo1.Rachel.JJ1;
     // The divisor is JJ1 when positive, else twice the largest spacing. For example, length 2100,
     // largest spacing 200 and JJ1 0 give (2100 - 100) / 400 = 5.
     int val2 = hunningTuKuang > 0 ? hunningTuKuang : val1_1;
-    this.interval = (ushort) ((roo1.GetLength() - 100) / val2);
+    this.interval = (ushort) ((roo1.GetTotalLength() - 100) / val2);
     this.stirrupLength = (ushort) GeometryHelpers.Setup.GetGuJinLaGouLen(roo1.Width);
-    this.specification = (JB_ZJ) GeometryHelpers.Setup.GetLagouJBZJ(roo1.JieMian.MaxHeight, roo1.Width, new JB_ZJ(this.First.Value.sectionSpec.JB, this.First.Value.sectionSpec.ZJ).ToString());
+    this.specification = (JB_ZJ) GeometryHelpers.Setup.GetHookCoverSpec(roo1.JieMian.MaxHeight, roo1.Width, new JB_ZJ(this.First.Value.sectionSpec.JB, this.First.Value.sectionSpec.ZJ).ToString());
     ushort endLen = (ushort) GeometryHelpers.Setup.GetGuJinDanZhiLen(roo1.JieMian.MaxHeight);
     for (LinkedListNode<RooRingJinStruct> first = this.First; first != null; first = first.Next)
     {
@@ -347,7 +347,7 @@ public struct RooRingJinStruct
         Point2d pt = c.To2d() + VS[index].To2d() * 0.5;
         // The profile found at the first segment's midpoint is reused for all later segments.
         if (cell == null)
-          cell = GarvoriaRooForm.CurrentData.Drawing.FindProfileAt(pt);
+          cell = GarvoriaRooForm.CurrentData.editor.HitTestRidgeAnchor(pt);
         if (cell != null)
         {
           // Unit normal to the segment. The probe points sit half the main beam width on either
@@ -383,7 +383,7 @@ public struct RooRingJinStruct
       c += VS[index];
       num2 += num7;
     }
-    BeamPlacement.Normalize(this.pieces);
+    BeamPlacement.MoveYGap(this.pieces);
     // Pieces are kept only when they include a dual beam; otherwise the list is emptied, not set
     // to null.
     if (!BeamPlacement.ContainsDualBeam(this.pieces))

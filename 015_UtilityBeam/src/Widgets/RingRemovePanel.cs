@@ -63,11 +63,11 @@ namespace Widgets
             var index = (int)Data;
             // Data holds the ring index given at construction; an index past the last ring (e.g. 3
             // with three rings) leaves the event unhandled.
-            if (index > view.RingData.Rings.Count - 1) return false;
+            if (index > view.RingData.Joints.Count - 1) return false;
             // Removal and rebuild sit between StartEdit and EndEdit so they undo as one edit.
             StartEdit();
-            view.RingData.Rings.RemoveAt(index);
-            view.RingData.Rebuild(true);
+            view.RingData.Joints.RemoveAt(index);
+            view.RingData.Recalculate(true);
             Invalidate();
             EndEdit();
             return true;

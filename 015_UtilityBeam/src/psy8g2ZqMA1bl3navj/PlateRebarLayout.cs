@@ -24,6 +24,16 @@ namespace psy8g2ZqMA1bl3navj {
             return (int)Strips.Sum(P => (long)P.AccumulatedOffset);
         }
 
+        /// <summary>
+        /// The bars laid in all strips together.
+        /// </summary>
+        internal int GetLineCount()
+        {
+            if (Strips == null)
+                return 0;
+            return Strips.Sum(P => P.Beams == null ? 0 : P.Beams.Length);
+        }
+
         public PlateRebarLayout()
         {
             Strips = null;

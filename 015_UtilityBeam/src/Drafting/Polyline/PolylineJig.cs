@@ -8,6 +8,14 @@ namespace Drafting.Polyline
         internal Vector3d Offset { get; set; }
         internal List<Point2d> Points;
         SL_JB_ZJ beamSpec;
+        /// <summary>
+        /// The bar's points (the last one follows the cursor) and the spec it is drawn with.
+        /// </summary>
+        internal PolylineJig(List<Point2d> points, SL_JB_ZJ spec)
+        {
+            Points = points;
+            beamSpec = spec;
+        }
         internal UtilityBeam.ChangGangJinView RemoveLastPointView()
         {
             // Removing only from three or more leaves at least two points, which the indexing

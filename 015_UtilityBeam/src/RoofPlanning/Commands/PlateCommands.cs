@@ -99,7 +99,7 @@ namespace RoofPlanning.Commands
 					{
 						total += plate.AreaMianJi;
 						var boundary = plate.slabArea.GetBoundary();
-						var texts = editor.FindEntityAll(boundary.Bound.Start.To3d(),boundary.Bound.End.To3d(),isSelect: false,filter:F=>F is IText);
+						var texts = editor.FindEntityAll(boundary.Bound.Start.To3d(),boundary.Bound.End.To3d(),window: false,filter:F=>F is IText);
 						if (texts != null && texts.Count > 0)
 						{
 							foreach (var found in texts)
@@ -152,13 +152,13 @@ namespace RoofPlanning.Commands
 				return;
 			}
 			bound.Add(point.Value.To2d());
-			var roofs = editor.FindEntityAll(bound.NPt.To3d(), bound.MPt.To3d(),isSelect: true,filter:F=>F is UtilityRooFing);
+			var roofs = editor.FindEntityAll(bound.NPt.To3d(), bound.MPt.To3d(),window: true,filter:F=>F is UtilityRooFing);
 			if (roofs == null || roofs.Count == 0)
 			{
 				editor.MsgBox(StringTable.GetString2(19660));
 				return;
 			}
-			var oldAreas = editor.FindEntityAll(bound.NPt.To3d(), bound.MPt.To3d(),isSelect: true,filter:F=>F is RooPlateArea || F is RooPlateGangJinArea);
+			var oldAreas = editor.FindEntityAll(bound.NPt.To3d(), bound.MPt.To3d(),window: true,filter:F=>F is RooPlateArea || F is RooPlateGangJinArea);
 			var builder = new RoofGroupBuilder(
 				roofs.Select(F => (UtilityRooFing) F).ToList(),
 				bound);
@@ -453,7 +453,7 @@ namespace RoofPlanning.Commands
 								var other = sideItems[k];
 								if (other.Lines == null)
 									continue;
-								if (target.N4HrC5lkex(other))
+								if (target.TryMerge(other))
 								{
 									// A successful merge changes the target, so every other bar is
 									// checked again from the start.

@@ -346,7 +346,7 @@ namespace UtilityBeam.A常规梁
                 }
                 // Blank, unchanged or rejected spec text restores the cached text.
                 if (string.IsNullOrWhiteSpace(str) || str == so.text
-                    || !so.ring.RingData.idbxr9xGxi(str))
+                    || !so.ring.RingData.ApplySizeToAll(str))
                 {
                     row.Cells[cell.ColumnIndex].Value = so.text;
                     return;

@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using Grand;
+using Snow;
+using UtilityBeam;
+using Xunit;
+
+namespace UtilityBeamTests
+{
+    public class BarViewTests
+    {
+        static ChangGangJinView Bar(BeamGangJinType type, HookModel start = null, HookModel end = null)
+        {
+            var points = new[] { new GangJinPoint(0, 0), new GangJinPoint(6000, 0) };
+            var view = new ChangGangJinView(points, new[] { start, end }, new LayerKey(3, 20, 0), type, 0);
+            var joints = new ConnPointArray();
+            joints.Add(new ConnPoint(BeamJieTouEnum.套筒, 0, 3000));
+            view.SetConnPointArray(joints);
+            return view;
+        }
+
+        static HookModel Bend()
+        {
+            var hook = new HookModel(BeamHooKEnum.多段);
+            hook.Add(90, 300);
+            return hook;
+        }
+
+        [Fact]
+        public void BarWithHooksAndJointReadsBackEqual()
+        {
+            var bar = Bar(BeamGangJinType.上部筋, Bend(), Bend());
+            bar.Offset = new Point3d(0, -400, 0);
+            var f = new SnowFile();
+            bar.WriteFiele(f);
+            f.Position = 0;
+            var back = new ChangGangJinView();
+            back.ReadFiele(f);
+            Assert.True(back.IsSameBar(bar));
+            Assert.True(back.IsSameAs(bar, false));
+            Assert.Equal(bar.StartHook, back.StartHook);
+            Assert.Equal(-400.0, back.Offset.Y);
+        }
+
+        [Fact]
+        public void TypedPieceLengthMovesTheJoint()
+        {
+            var bar = Bar(BeamGangJinType.上部筋);
+            bar.ReceiveInput("+2000", new object[] { 1, 0, 3000 });
+            Assert.Equal(2000u, bar.joints[0].Span);
+        }
+
+        [Fact]
+        public void BarsOfOneKindMergeAndOtherKindsAreRefused()
+        {
+            var a = Bar(BeamGangJinType.上部筋);
+            var b = Bar(BeamGangJinType.上部筋);
+            Assert.False(a.IsSameAs(Bar(BeamGangJinType.下部筋), false));
+            Assert.True(a.IsSameAs(b, false));
+            a.AbsorbBars(new List<BaseGangJinView> { b });
+            Assert.Equal(2, a.SL);
+        }
+    }
+}

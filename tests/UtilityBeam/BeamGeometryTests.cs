@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BeamModels;
+using Grand;
+using UtilityBeam;
+using Xunit;
+
+namespace UtilityBeamTests
+{
+    public class BeamGeometryTests
+    {
+        static BeamSegment Segment(double x0, double x1) => new BeamSegment
+        {
+            Spec = "C25",
+            Points = new List<GangJinPoint> { new GangJinPoint(x0, 0.0, 500.0), new GangJinPoint(x1, 0.0, 500.0) },
+        };
+
+        [Fact]
+        public void BarSegmentsCutAtALineAreMergedBackIntoOneBar()
+        {
+            BeamSegment left = Segment(0, 2000), right = Segment(3000, 6000);
+            right.EndPosition = ToolWeiZhiEnum.结束;
+            var line = new Line2d(new Point2d(2500, 0), Vector2d.YAxis);
+            BeamSegment leftPiece = left.CutAt(line, false), rightPiece = right.CutAt(line, true);
+            Assert.Equal(new[] { 2000, 2500 }, leftPiece.Points.Select(p => p.X));
+            Assert.Equal(new[] { 2500, 3000 }, rightPiece.Points.Select(p => p.X));
+            left.SetPoint(-1, leftPiece.GetPoint(-1));
+            right.SetPoint(0, rightPiece.GetPoint(0));
+            Assert.Equal(0, left.FindMatch(new List<BeamSegment> { right }));
+            left.MergeWith(right, false);
+            Assert.Equal(new[] { 0, 2500, 6000 }, left.Points.Select(p => p.X));
+            Assert.Equal(ToolWeiZhiEnum.结束, left.EndPosition);
+        }
+
+        [Fact]
+        public void ARidgeFindsItsSupportsAndSpansOverThreePillars()
+        {
+            // Pillars 400 wide at 0, 6400 and 12800, spans of 6000 between them.
+            RooBase[] chain =
+            {
+                new Pillar(new BasePoint(new Point2d(0, 0)), null), new Ridge(new BasePoint(new Point2d(400, 0)), null),
+                new Pillar(new BasePoint(new Point2d(6400, 0)), null), new Ridge(new BasePoint(new Point2d(6800, 0)), null),
+                new Pillar(new BasePoint(new Point2d(12800, 0)), null),
+            };
+            for (int i = 0; i < 4; i++)
+            {
+                chain[i].RightObject = chain[i + 1];
+                chain[i + 1].LeftObject = chain[i];
+            }
+            chain[4].RightObject = new BasePoint(new Point2d(13200, 0));
+            chain[0].RefreshPositions();
+            Ridge first = (Ridge)chain[1], second = (Ridge)chain[3];
+            Assert.Same(chain[0], first.LeftPillar);
+            Assert.Same(chain[2], first.RightPillar);
+            Assert.Same(chain[2], second.LeftPillar);
+            Assert.Same(chain[4], second.RightPillar);
+            Assert.Equal(new[] { 6000, 6000, 400 }, new[] { first.Length, second.Length, ((Pillar)chain[2]).Length });
+            Assert.Equal(400, chain[0].ILength);
+            Assert.Same(chain[4], chain[0].FindRightmost());
+            Assert.Equal(4, chain[4].Position);
+        }
+
+        [Fact]
+        public void APointLiftedOntoASlopedRoofTakesThePlaneHeight()
+        {
+            // Rises from 3000 at Y 0 to 5000 at Y 4000.
+            var roof = new RooArea3D(new[] { new Point3d(0, 0, 3000), new Point3d(6000, 0, 3000), new Point3d(6000, 4000, 5000), new Point3d(0, 4000, 5000) });
+            Assert.Equal(4000, roof.LiftToPlane(new Point2d(3000, 2000)).Z, 6);
+            Assert.Equal(4500, roof.LiftToPlane(new Point2d(-1000, 3000)).Z, 6);
+            List<Point3d> corners = roof.GetWorldVertices();
+            Assert.Equal(4, corners.Count);
+            Assert.Equal(5000, corners[2].Z, 3);
+            Assert.Equal(6000, roof.GetBounds().X2, 3);
+        }
+
+        [Fact]
+        public void AnArcSegmentsCentreComesFromItsEndsAndBulge()
+        {
+            Point2d half = new ArcGeometry.ArcSegment(new Point2d(0, 0), new Point2d(1000, 0), 1, 0).GetCenter();
+            Point2d quarter = new ArcGeometry.ArcSegment(new Point2d(0, 0), new Point2d(1000, 0), Math.Tan(Math.PI / 8), 0).GetCenter();
+            var circle = new ArcGeometry.ArcSegment(new Snow.AcCircle2D(new Point2d(100, 200), 50));
+            Assert.True(half.Equals(new Point2d(500, 0), 1e-6));
+            Assert.True(quarter.Equals(new Point2d(500, 500), 1e-6));
+            Assert.True(circle.IsFullCircle());
+            Assert.True(circle.GetCenter().Equals(new Point2d(100, 200), 1e-6));
+        }
+    }
+}

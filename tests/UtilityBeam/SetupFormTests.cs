@@ -1,0 +1,85 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using UtilityBeam;
+using Xunit;
+
+namespace UtilityBeamTests
+{
+    public class SetupFormTests : IDisposable
+    {
+        static string StoreFile(string field)
+        {
+            return (string)typeof(RooFingSetup).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        }
+
+        static void Raise(Control c, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
+        }
+
+        static void DeleteStore()
+        {
+            foreach (string field in new[] { "ScratchTextTwo", "ScratchTextThree" })
+                if (StoreFile(field) != null && File.Exists(StoreFile(field))) File.Delete(StoreFile(field));
+        }
+
+        public void Dispose()
+        {
+            DeleteStore();
+        }
+
+        [Fact]
+        public void DialogShowsDefaultsAndSaveWritesStoreAndLogChoice()
+        {
+            bool show = UtilityBeam.Properties.Settings.Default.ShowSet;
+            try
+            {
+                using (var form = new SetupForm())
+                {
+                    form.Show();
+                    Assert.Equal("300", form.textBox_zhujin_zhizuo.Text);
+                    DeleteStore();
+                    form.ShowSetting.Checked = !show;
+                    form.button_ok.PerformClick();
+                    Assert.True(File.Exists(StoreFile("ScratchTextTwo")));
+                }
+                using (var again = new SetupForm())
+                {
+                    again.Show();
+                    Assert.Equal(!show, again.ShowSetting.Checked);
+                }
+            }
+            finally
+            {
+                UtilityBeam.Properties.Settings.Default.ShowSet = show;
+            }
+        }
+
+        [Fact]
+        public void BoxesPutBackTextTheirValidatorRefuses()
+        {
+            using (var form = new SetupForm())
+            {
+                form.Show();
+                var digits = form.textBox_zhujin_zhizuo;
+                Raise(digits, "OnEnter", EventArgs.Empty);
+                digits.Text = "12a";
+                Raise(digits, "OnValidating", new CancelEventArgs());
+                Assert.Equal("300", digits.Text);
+
+                var range = form.MergeWidthBox;
+                range.Text = "AB12C";
+                Raise(range, "OnEnter", EventArgs.Empty);
+                range.Text = "AB12C+DE34A";
+                Raise(range, "OnValidating", new CancelEventArgs());
+                Assert.Equal("AB12C+DE34A", range.Text);
+                range.Text = "AB12";
+                Raise(range, "OnValidating", new CancelEventArgs());
+                Assert.Equal("AB12C", range.Text);
+            }
+        }
+    }
+}
