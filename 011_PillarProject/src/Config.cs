@@ -16,7 +16,8 @@ namespace PillarProject
     {
         public static bool GetSetBG(ref string str, ref float bg)
         {
-            Match st = EString.GetMatch(ref str, @"\ABG\s*(?<b>\d+(\.\d*)?)\Z");
+            // The BG prefix may be left out: the bare number written back must read again (CheckBGAO re-runs).
+            Match st = EString.GetMatch(ref str, @"\A(BG)?\s*(?<b>\d+(\.\d*)?)\Z");
 
             if (st != null)
             {
@@ -29,8 +30,9 @@ namespace PillarProject
         }
         public static bool GetSetCG(ref string str, ref float cg,ref float cshu)
         {
-            // The count is required; an optional X, x or * may sit between the two numbers.
-            Match st = EString.GetMatch(ref str, @"\ACG\s*(?<cg>\d+(\.\d*)?)\s*[Xx\*]?\s*(?<cshu>\d+(\.\d*)?)\Z");
+            // The CG prefix and the count (after X, x or *) may be left out, so the text written back ("3.6",
+            // "2x3", "2.0") reads again as the same height and count.
+            Match st = EString.GetMatch(ref str, @"\A(CG)?\s*(?<cg>\d+(\.\d*)?)(\s*[Xx\*]\s*(?<cshu>\d+(\.\d*)?))?\Z");
 
             if (st != null)
             {

@@ -70,14 +70,14 @@ namespace Snow
             return Prompt(r, new EntitySelectTool(r, prompt, filter));
         }
 
-        /// <summary>The entities in one box of two clicks (Bound gives the box); a right click ends with RightDefault.</summary>
+        /// <summary>The entities in one box of two clicks (Bound gives the box); a right click ends with RightClick.</summary>
         public PromptEntitySResult PickEntityS(string prompt, Func<Entity, bool> filter = null)
         {
             var r = new PromptEntitySResult(wait);
             PromptPointResult p1 = GetPoint(prompt);
             if (p1.Status != PromptStatus.OK)
             {
-                r.NGEQTfg8eb = p1.Status == PromptStatus.None ? PromptStatus.RightDefault : p1.Status;
+                r.NGEQTfg8eb = p1.Status == PromptStatus.None ? PromptStatus.RightClick : p1.Status;
                 r.hTmQoNRrhT = p1.StringResult;
                 return r;
             }

@@ -15,7 +15,8 @@ namespace Snow
         Error = 4,
         /// <summary>The prompt ended with a right click instead of an answer.</summary>
         RightClick = 5,
-        RightDefault = RightClick,
+        /// <summary>A box picked to its end (011's plan cuts test it after PickEntityS).</summary>
+        RightDefault = OK,
         Normal = OK,
         Input = OK,
         ON = OK,
