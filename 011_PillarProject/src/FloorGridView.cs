@@ -702,7 +702,8 @@ namespace PillarProject
             Version = version;
             mName = node.Read<string>("Name", "");
             mLevel = node.Read<int>("Level", 0);
-            string  dir = pathName.Substring(0, pathName.LastIndexOf(@"\")) + @"\"; //一个层文件所在的目录
+            // The floor files are in the folder named like the XML, where PillarForm.SaveFile puts them.
+            string  dir = System.IO.Path.ChangeExtension(pathName, null) + @"\"; //一个层文件所在的目录
 
             SignalSteels.Clear();
 
@@ -711,8 +712,8 @@ namespace PillarProject
                 if (node[i].Name == "Floors")
                 {
                     string fname = node[i].Read<string>("FName", "");
-                    // The floor file name is the trimmed floor name plus Subfix, in the same
-                    // directory. SaveFile must build the same name.
+                    // The floor file name is the trimmed floor name plus Subfix, in that folder.
+                    // SaveFile must build the same name.
                     string fname1 = dir + fname.Trim() + PillarFileHelper.Subfix;
                     SnowFile f = SnowFile.OpenFile(fname1);
 

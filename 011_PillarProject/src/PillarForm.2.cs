@@ -32,7 +32,7 @@ namespace PillarProject
             // Pending edits in the wall grid must reach the floor before the building is
             // serialized, or they are not saved.
             mWallGridView.SaveToFloor();
-            XmlWriteNode xmlWriteByXmlWrite = new XmlWriteNode("BuildFile");
+            XmlWriteNode xmlWriteByXmlWrite = new XmlWriteNode("PillarBuilding");
             FloorGridView.WriteDire(xmlWriteByXmlWrite, path==null ? "" : path[0]);
             String who = mPathString; 
             if (path != null)
@@ -46,9 +46,9 @@ namespace PillarProject
             String dir = who;
             if (path != null)
             {
-                // With a path array, path[1] is the base folder and path[0] is appended directly
-                // to it, twice, with "v" between.
-                dir += path[0]+"v"+path[0];
+                // With a path array, path[1] is the base folder and path[0] the project's own
+                // folder in it, which holds the XML (named path[0] too) and the library.
+                dir += path[0]+"\\"+path[0];
                 Directory.CreateDirectory(dir);
                 
             }
@@ -94,7 +94,7 @@ namespace PillarProject
                 MessageBox.Show(FloorGridView, "重复楼层名！");
                 return;
             }
-            XmlWriteNode xmlWriteByXmlWrite = new XmlWriteNode("BuildFile");
+            XmlWriteNode xmlWriteByXmlWrite = new XmlWriteNode("PillarBuilding");
             FloorGridView.WriteDire(xmlWriteByXmlWrite, "");
 
             // The stamp is the year followed by a two-digit month and day, so month 3, day 7 adds
@@ -176,9 +176,8 @@ namespace PillarProject
             // is set below 1, so Internal must be at least one minute after the cast.
             timer1.Interval =(int)FloorGridView.Internal*60*1000; 
             timer1.Start();
-            // The file name must contain a backslash, or Substring gets -1 and throws. mPathString
-            // becomes the project folder that later saves and backups use.
-            mPathString = fileName.Substring(0, fileName.LastIndexOf("\\"));
+            // mPathString becomes the project folder that later saves and backups use.
+            mPathString = Path.GetDirectoryName(fileName);
             DirectoryInfo mDirInfo = new DirectoryInfo(mPathString);
             FileInfo[] mFileArray = mDirInfo.GetFiles("*.wad");
 
@@ -470,10 +469,8 @@ namespace PillarProject
         void CopyZhuDaYangFile(string path)
         {
 
-            // The extracted name keeps its leading backslash, so "C:\lib\a.wad" gives "\a.wad",
-            // which joins straight onto the project folder.
-            string name = path.Substring(path.LastIndexOf("\\"));
-            string copyTo = mPathString + name;
+            // The picked library becomes the project's ShapeWare.wad, the file SaveZhuDaYang writes.
+            string copyTo = Path.Combine(mPathString, "ShapeWare.wad");
 
 
             // Cancel leaves both the file and the loaded library untouched. With no existing file,

@@ -25,7 +25,7 @@ namespace PillarProject
                 System.IO.Directory.CreateDirectory(mPath);
             }
             fileDialog.InitialDirectory = mPath;
-            fileDialog.Filter = ("\u67f1\u52a0\u4ed3\u6587\u4ef6(*.dcan)|*.dcan");
+            fileDialog.Filter = ("\u67f1\u52a0\u4ed3\u6587\u4ef6(*.xml)|*.xml");
             fileDialog.RestoreDirectory = true;
 
             if (fileDialog.ShowDialog2(this) == DialogResult.OK)

@@ -583,10 +583,10 @@ namespace PillarProject
             OpenFileForm form = new OpenFileForm(this, true);
             if (Helper.ShowDialog2(form, this) == DialogResult.OK)
             {
-                // The extension is added only when ".slb" appears nowhere in the name. Contains is
-                // used, so "x.slb.bak" is left unchanged.
-                string value = form.FileString.Contains(".slb")? form.FileString:form.FileString + ".slb";
-                 _HistoryPath.Add(mPathString + "/结构电子化处理_数据存储/数据/" + value);
+                // The entry is the XML that SaveFile writes: ".xml" is added only when the name does
+                // not contain it already.
+                string value = form.FileString.Contains(".xml")? form.FileString:form.FileString + ".xml";
+                 _HistoryPath.Add(Path.Combine(mPathString, value));
                 // A new project replaces the global shape set and clears the canvas and list so
                 // nothing from the previous project carries over.
                 PillarOper.ShapeWare.ShapeWareSet = new ShapeWare();
@@ -599,7 +599,7 @@ namespace PillarProject
                 }
                 CreateVersion = 1;
                 this.sd.Draw();
-                this.Text = "无纸化审核： " + FloorGridView.Version + " --文件位置：" + OpenFileForm.Replace(mPathString + "/结构电子化处理_数据存储/数据/" + value);
+                this.Text = "无纸化审核： " + FloorGridView.Version + " --文件位置：" + OpenFileForm.Replace(Path.Combine(mPathString, value));
                 toolStrip5.Enabled = true;
                 // The new project is written to disk at once, so the history entry added above
                 // points to an existing file.
@@ -647,13 +647,14 @@ namespace PillarProject
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void SaveZhuDaYang(string[] path)
         {
-            string p = mPathString + "/结构电子化处理_数据存储/设计数据/";
+            // The library is the project folder's ShapeWare.wad, the *.wad OpenFile reads back.
+            string p = mPathString + "/";
             // path[1] is the base directory and path[0] the sub-folder, so {"A", "root/"} gives
             // "root/A/".
             if (path != null)
                 p = path[1] + path[0] + "/";
 
-            Helper.SaveFile(PillarOper.ShapeWare.ShapeWareSet, p + "保存_主次大样-架下签字.slb");
+            Helper.SaveFile(PillarOper.ShapeWare.ShapeWareSet, p + "ShapeWare.wad");
         }
     }
 }

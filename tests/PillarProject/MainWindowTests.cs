@@ -39,7 +39,7 @@ namespace PillarProjectTests
         }
     }
 
-    public class MainWindowTests : IClassFixture<MainWindow>
+    public partial class MainWindowTests : IClassFixture<MainWindow>
     {
         readonly MainWindow window;
         public MainWindowTests(MainWindow window) { this.window = window; }
