@@ -570,8 +570,8 @@ namespace PillarOper
         private void propertyGrid1_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
         {
             // Edited elevations become the defaults that later recognized shapes without
-            // elevations receive.
-            if ((IsSiBie && e.ChangedItem.Label == "开始层") || e.ChangedItem.Label == "结束层")
+            // elevations receive. The labels are the grid's names of StartText and EndText.
+            if ((IsSiBie && e.ChangedItem.Label == "起标高") || e.ChangedItem.Label == "止标高")
             {
                 var v = (Shape)propertyGrid1.SelectedObject;
                 Bao_Start = v.mStart;

@@ -211,7 +211,9 @@ namespace PillarOper
                     aro.Add(es[i] as Arounds);
                 else if (es[i] is LeadWire)
                     wire.Add(es[i] as LeadWire);
-                else
+                // The outline dimensions and stirrup labels are views the shape builds from its lines
+                // and stirrups (the canvas's undo hands back copies of them): they are not kept as figures.
+                else if (!(es[i] is PillarMath.SideLineDimX || es[i] is PillarMath.SideLineDimY || es[i] is GuJinView))
                     Figures.Add(es[i]);
             }
 

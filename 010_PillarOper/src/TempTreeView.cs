@@ -9,8 +9,8 @@ using Grand;
 namespace PillarOper
 {
     /// <summary>
-    /// Lists two built-in shapes followed by one node per .cksp file in the Shape folder under the
-    /// startup path. Hovering previews a shape, and pressing passes it to AfterSelect.
+    /// Lists two built-in shapes followed by one node per .pil file in the 自定义柱大样 folder under the
+    /// startup path (where 添加柱 saves templates). Hovering previews a shape, and pressing passes it to AfterSelect.
     /// </summary>
     class TempTreeView : UserControl
     {
@@ -50,7 +50,7 @@ namespace PillarOper
         {
             treeView1.Nodes.Clear();
 
-            string path = Application.StartupPath + "\\Shape";
+            string path = Application.StartupPath + "\\自定义柱大样";
 
             treeView1.Nodes.Add("无");
             treeView1.Nodes.Add("圆");
@@ -59,11 +59,11 @@ namespace PillarOper
             {
                 DirectoryInfo dir = new DirectoryInfo(path);
 
-                FileInfo[] files = dir.GetFiles("*.cksp");
+                FileInfo[] files = dir.GetFiles("*.pil");
 
                 for (int i = 0; i < files.Length; i++)
                 {
-                    // GetShape appends .cksp to the node text, so the text has to be the file name
+                    // GetShape appends .pil to the node text, so the text has to be the file name
                     // without that extension.
                     treeView1.Nodes.Add(Grand.Text.GetFileName(files[i].Name));
                 }
@@ -202,7 +202,7 @@ namespace PillarOper
                 return s;
             }
 
-            return Shape.Open(Application.StartupPath + "\\Shape\\" + node.Text + ".cksp");
+            return Shape.Open(Application.StartupPath + "\\自定义柱大样\\" + node.Text + ".pil");
         }
 
         /// <summary>

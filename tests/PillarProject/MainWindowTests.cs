@@ -5,6 +5,8 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Grand;
+using PillarOper;
+using PillarOperTests;
 using PillarProject;
 using Snow;
 using Xunit;
@@ -111,6 +113,71 @@ namespace PillarProjectTests
                 Until(() => columns != null);
             }
             Assert.Equal(1, columns);
+        }
+
+        [Fact]
+        public void PatternWindowOpensOnceAndItsCodeZeroSavesTheLibrary()
+        {
+            PillarForm.FloorGridView = new FloorGridView();
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "j48_" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(dir + "/结构电子化处理_数据存储/设计数据");
+            typeof(PillarForm).GetField("mPathString", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window.Form, dir);
+            ShapeWare.ShapeWareSet = new ShapeWare();
+            Shape kz1 = ShapeWare.ShapeWareSet.Add("");
+            kz1.Name = "KZ1";
+            kz1.mJB = JB_2ZJ_2JJ_BTE.J;                                         // (saving reports a detail without a stirrup spec in a message box)
+            window.Get<ToolStripButton>("toolStripButton8").PerformClick();
+            using (PatternForm pattern = window.Get<PatternForm>("patternForm"))
+            {
+                window.Get<ToolStripMenuItem>("柱大样ToolStripMenuItem1").PerformClick();
+                Assert.Same(pattern, window.Get<PatternForm>("patternForm"));
+                PatternFormTests.Press(pattern, "toolStripButton1");          // its code 0 to the main window
+            }
+            string saved = System.IO.Directory.GetFiles(dir, "*", System.IO.SearchOption.AllDirectories).Single();   // wherever issue 42 puts it
+            Assert.Equal("KZ1", ShapeWare.ReadShape(saved).Single().Name);
+            System.IO.Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void EditingAPlacedColumnsDetailChangesItsBars()
+        {
+            PillarForm.FloorGridView = new FloorGridView();
+            PillarFloor floor = new PillarFloor("1") { Building = PillarForm.FloorGridView };
+            PillarForm.FloorGridView.AddFloor(floor);
+            Shape detail = new ShapeWare().Add("");                            // a 500 × 500 outline with one C20 bar, placed
+            detail.Verts = new[] { new PillarVert(new Pointf(50, 50), (JB_ZJ)"C20") };
+            StickEntity stick = new StickEntity { Floor = floor };
+            stick.Shape = new StickShape(stick, detail);
+            floor.AddEntity(stick);
+            typeof(PillarForm).GetMethod("_DoubleClickFloor", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window.Form, new object[] { floor });
+            SnowDraw sd = window.Get<SnowDraw>("sd");
+            bool edited = false;
+            using (PatternFormTests.Answer(m =>
+            {
+                PatternForm edit = m as PatternForm;
+                if (edit == null) m.Close();                                   // a failing command's message
+                if (edit == null || edited) return;
+                edited = true;
+                try
+                {
+                    PatternFormTests.Get<Forming.Forming>(edit, "forming1").SetMatrix(MatrixF.Scale(0.5f, -0.5f) * MatrixF.Translation(100, 400));
+                    PatternFormTests.Get<DiamComBox>(edit, "diamComBox").Text = "C25";
+                    PatternFormTests.Press(edit, "toolStripButton8");         // 主筋 on the bar
+                    PatternFormTests.Click(edit, 50, 50);
+                    PatternFormTests.Click(edit, 0, 0, MouseButtons.Right);
+                    PatternFormTests.Get<ToolStrip>(edit, "toolStrip3").Items.Cast<ToolStripItem>().Last().PerformClick();   // 完成
+                }
+                finally { if (edit.Visible) edit.Close(); }
+            }))
+            {
+                window.Get<ToolStripButton>("toolStripButton45").PerformClick();
+                System.Drawing.Point p = sd.FormPoint(new Point3d(50, 50, 0));
+                PatternFormTests.Pump(() => false, 300);
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(sd, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
+                Until(() => edited && !Application.OpenForms.Cast<Form>().Any(f => f.Modal));
+            }
+            Assert.Equal("C25", stick.Shape.mVerts[0].JB.ToString());
         }
     }
 }

@@ -37,6 +37,8 @@ namespace Grand
             SL_JB_ZJ? v = Extract(ref text, false);
             return v.HasValue ? v.Value : default(SL_JB_ZJ);
         }
+        /// <summary>The spec in the text (as ConfigKeeper reads a stored value back); an empty spec when there is none.</summary>
+        public static SL_JB_ZJ Parse(string text) { return text; }
         public static implicit operator JB_ZJ(SL_JB_ZJ v) { return new JB_ZJ(v.JB, v.ZJ); }
         /// <summary>The count.</summary>
         public static explicit operator int(SL_JB_ZJ v) { return v.SL; }
