@@ -431,6 +431,8 @@ namespace BasePlate
                     return null;
                 case "formclosing":
                     return Program.data;
+                case "utilitybeam": // 015's pick commands ask whether a canvas is there to run on
+                    return eFormMDI1.GetProperty("snowdraw") != null;
                 default: // any other key is a tool's command label: the tool asks for the active drawing's SnowDraw
                     if (val is Form) goto case "addform"; // a window handed under its own key ("View3D", "构件编辑", ...) is shown
                     return eFormMDI1.GetProperty("snowdraw");

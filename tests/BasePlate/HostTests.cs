@@ -98,7 +98,7 @@ namespace BasePlateTests
             string app = Path.GetDirectoryName(new Uri(typeof(EForm).Assembly.CodeBase).LocalPath);
             List<string> paths = File.ReadAllLines(Path.Combine(app, "插件", "plugins.txt"), Encoding.GetEncoding("GB2312"))
                 .Select(l => l.Trim().Replace("{AppPath}", app)).Where(l => l != "" && !l.StartsWith("#")).ToList();
-            Assert.Equal(new[] { "JiChu.dll", "GalriLio.dll", "ZhuangGouJian.dll" }, paths.Select(p => p.Substring(p.LastIndexOf('\\') + 1)));
+            Assert.Equal(new[] { "JiChu.dll", "GalriLio.dll", "ZhuangGouJian.dll", "UtilityBeam.dll" }, paths.Select(p => p.Substring(p.LastIndexOf('\\') + 1)));
 
             var form = (EForm)FormatterServices.GetUninitializedObject(typeof(EForm));
             Ribbon ribbon = NewRibbon();
@@ -106,14 +106,21 @@ namespace BasePlateTests
             typeof(EForm).GetField("ribbon1", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, ribbon);
             typeof(EForm).GetField("pushPanel1", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, push);
             MethodInfo load = typeof(EForm).GetMethod("Loaddll", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string) }, null);
-            // A part's panels are ribbon items (006, 016) or push panel pages (004's 基坑计算).
+            // A part's panels are ribbon items (006, 016, 015) or push panel pages (004's 基坑计算).
             Func<int> panels = () => ribbon.Tabs.SelectMany(t => t.Panels).SelectMany(x => x.Items).Count() + push.Items.Count;
-            foreach (string p in paths)
-            {
-                int before = panels();
-                load.Invoke(form, new object[] { p });
-                Assert.True(panels() > before, p);
-            }
+            var old = Snow.SnowAttribute.Command;
+            using (var mdi = new EControls.EFormMDI())
+                try
+                {
+                    Snow.SnowAttribute.Command = HostCommand(mdi); // the window answers its plug-ins before it loads them (015's 梁编号 asks)
+                    foreach (string p in paths)
+                    {
+                        int before = panels();
+                        load.Invoke(form, new object[] { p });
+                        Assert.True(panels() > before, p);
+                    }
+                }
+                finally { Snow.SnowAttribute.Command = old; }
         }
 
         [Fact]

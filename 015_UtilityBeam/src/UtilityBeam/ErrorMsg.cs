@@ -33,7 +33,7 @@ namespace UtilityBeam
                 this.logList.DoubleClick += new EventHandler(this.this_Jump);
                 Snow.SnowDraw snowDraw = null;
                 this.mHashCode = this.getCanShowEntity(ref snowDraw);
-                this.mParentName = snowDraw.Parent.Text;
+                this.mParentName = snowDraw?.Parent?.Text ?? ""; // no canvas to jump to: mHashCode is -1
             }
             else
             {

@@ -323,14 +323,14 @@ namespace UtilityBeam
         }
 
         /// <summary>
-        /// Returns null unless the host returns an object named "SnowDraw". Every command handler
+        /// Returns null unless the host returns an object named "SnowDraw" (any case: the drawing window's is "snowDraw"). Every command handler
         /// then does nothing. A non-null object of another type fails the cast and throws.
         /// </summary>
         private static SnowDraw GetSnowDraw()
         {
             var draw = (SnowDraw)SnowAttribute.Command("DrawCateTabControlHost", null);
             if (draw is null) return null;
-            if (draw.Name != "SnowDraw") return null;
+            if (!string.Equals(draw.Name, "SnowDraw", StringComparison.OrdinalIgnoreCase)) return null;
             return draw;
         }
 

@@ -6,12 +6,17 @@ namespace System.Speech.Synthesis
 {
     public sealed class SpeechSynthesizer
     {
-        public void SpeakAsync(string textToSpeak)
+        /// <summary>Returns the prompt, as System.Speech's does (callers built against it, e.g. 015, bind to that signature).</summary>
+        public Prompt SpeakAsync(string textToSpeak)
         {
             if (textToSpeak != "") Console.WriteLine("(speech) " + textToSpeak);
+            return new Prompt();
         }
 
         /// <summary>Nothing is queued: each prompt is written at once.</summary>
         public void SpeakAsyncCancelAll() { }
     }
+
+    /// <summary>A prompt handed to the synthesizer (written at once here).</summary>
+    public class Prompt { }
 }
