@@ -45,10 +45,13 @@ namespace UtilityBeam
         static BeamLayer()
         {
             string zz = @"(?<ZJNUM>[1-9]+)(?<JB>" + JB.Exp + @")(?<ZJ>(" + ZJ.Exp2 + @"))";
-            // JB.Exp has no groups: the JB group read below is made here (in both patterns).
-            string jb = @"(?<JBNUM>[1-9]*X?(?<JB>" + JB.Exp + @")(" + ZJ.Exp2 + @")?)";
+            // JB.Exp and ZJ.Exp2 have no groups: the JB and ZJ groups read below are made here (in
+            // both patterns). JBNUM is the bar count alone (the reader parses it as a number), and
+            // the support group is optional, as the reader's plain-bar branch (no ZJNUM) needs:
+            // "2C25" is two bars C25.
+            string jb = @"(?<JBNUM>[1-9]*)X?(?<JB>" + JB.Exp + @")(?<ZJ>" + ZJ.Exp2 + @")?";
 
-            exp = new Regex(jb + @"(" + zz + @")+");
+            exp = new Regex(jb + @"(" + zz + @")*");
             TokenPattern = new Regex(zz);
             TrimPattern = new Regex(@"(?<JBNUM>[1-9]+)");
         }

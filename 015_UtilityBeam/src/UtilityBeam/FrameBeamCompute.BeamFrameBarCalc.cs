@@ -472,7 +472,10 @@ namespace UtilityBeam
                         group[i].AddUniquePoint(prevPoint);
                     }
                 }
-                if (needToCutUp)
+                // A group that came from the parent support (TopAll) is also in the child's left
+                // bars, and the child commits it there in its own pass, at its face; only a group
+                // that starts in this span is handed on.
+                if (needToCutUp && group.RightSide == BeamSide.YpFair)
                     Child.CommitChain(group, BeamSide.TopAll, false);
             }
 

@@ -217,6 +217,9 @@ namespace UtilityBeam
                 MessageBox.Show("当前没有数据请先选择数据!");
                 return;
             }
+            // The calculation logs into the current reporter, which only the ribbon's commands
+            // started: the window's own button starts one as they do.
+            VerClass.CurrentSelection = new App.Logging.Reporting.LogReporter();
             try
             {
                 BeamCalc.RecalculateRoofFoldBeam(CurrentData);

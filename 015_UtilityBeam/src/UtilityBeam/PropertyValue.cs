@@ -29,11 +29,15 @@ namespace UtilityBeam
             catch (System.Xml.XmlException) { values.Clear(); }
         }
 
-        /// <summary>The stored value as T, or defaultValue when the key is absent or does not convert.</summary>
+        /// <summary>
+        /// The stored value as T, or defaultValue when the key is absent or does not convert. A list
+        /// of texts (the raw-bar rules) is kept one text a line.
+        /// </summary>
         internal T GetValue<T>(string key, T defaultValue)
         {
             string text;
             if (key == null || !values.TryGetValue(key, out text) || text == null) return defaultValue;
+            if (typeof(T) == typeof(string[])) return (T)(object)text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             try { return (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture); }
             catch (FormatException) { return defaultValue; }
             catch (InvalidCastException) { return defaultValue; }
@@ -42,7 +46,7 @@ namespace UtilityBeam
 
         internal void SetValue<T>(string key, T value)
         {
-            values[key] = Convert.ToString(value, CultureInfo.InvariantCulture);
+            values[key] = value is string[] ? string.Join("\n", (string[])(object)value) : Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
         /// <summary>Writes every value to the file; version is stored with them.</summary>
