@@ -125,11 +125,16 @@ namespace PillarOperTests
         /// <summary>读取大样文件 of path, each equal detail answered with answer.</summary>
         static void ReadFile(PatternForm f, string path, DialogResult answer)
         {
+            bool inFolder = false;
             using (Answer(m =>
             {
                 ComboBox name = m.Controls.OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
                 if (name == null) { m.DialogResult = answer; return; }
-                name.Text = path;
+                // The folder first (the dialog may open in one gone since), then the file once the folder's listing is in:
+                // Mono's listing thread fails on a dialog closed before it ends.
+                if (inFolder && !m.Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Any(i => i.Text == Path.GetFileName(path))) return;
+                name.Text = inFolder ? path : Path.GetDirectoryName(path);
+                inFolder = true;
                 ((Button)m.AcceptButton).PerformClick();
             }))
                 Press(f, "toolStripButton26");
@@ -138,7 +143,7 @@ namespace PillarOperTests
         [Fact]
         public void ReadingALibraryFileAsksBeforeReplacingAnEqualDetail()
         {
-            string path = Path.GetTempFileName();
+            string path = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName, "library.pil");
             using (PatternForm f = Open())
             try
             {
@@ -161,7 +166,7 @@ namespace PillarOperTests
                 File.WriteAllBytes(path, new byte[] { 1, 65, 0, 0, 0, 0 });     // another tag
                 Assert.Null(ShapeWare.ReadShape(path));
             }
-            finally { File.Delete(path); }
+            finally { Directory.Delete(Path.GetDirectoryName(path), true); }
         }
 
         [Fact]
