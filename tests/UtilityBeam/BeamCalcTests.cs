@@ -21,7 +21,7 @@ namespace UtilityBeamTests
     /// the keys the getters ask for (the lookup's results, used as opaque keys).
     /// </summary>
     [Collection("Beam calculation")]
-    public class BeamCalcTests : IDisposable
+    public partial class BeamCalcTests : IDisposable
     {
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
         const string Mark = "KL1(2) 300x600 C8@100/200(2) 2C25;4C22 G2C12";

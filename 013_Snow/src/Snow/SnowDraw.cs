@@ -142,10 +142,13 @@ namespace Snow
         /// <summary>The drawing point (z = 0) under a pixel.</summary>
         public Point3d GetPoint(Point pt) { return Unproject(new Point2d(pt.X, pt.Y)); }
 
+        /// <summary>The part of the drawing the canvas shows (the geometries' ViewRegion).</summary>
+        Bound3d ShownRegion() { return new Bound3d(GetPoint(Point.Empty), GetPoint(new Point(Width, Height))); }
+
         /// <summary>The box of every visible entity and of what StartDraw/EndDraw draw.</summary>
         public Bound2d GetBoundingBox()
         {
-            var rec = new Recording.GeometryRecorder { Bounds = new Bound3d() };
+            var rec = new Recording.GeometryRecorder { Bounds = new Bound3d(), ViewRegion = ShownRegion() };
             if (StartDraw != null) StartDraw(rec);
             foreach (Entity e in entitys)
                 if (e.Visible) e.Draw(rec);
@@ -243,7 +246,7 @@ namespace Snow
             gr.Clear(BackColor);
             gr.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
             context.Mouse = GetPoint(mouse);
-            var g = new ScreenGeometry(gr, view, context, DimTypeS);
+            var g = new ScreenGeometry(gr, view, context, DimTypeS) { ViewRegion = ShownRegion() };
             if (StartDraw != null) StartDraw(g);
             foreach (Entity e in entitys)
             {
