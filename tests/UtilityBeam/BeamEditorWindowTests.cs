@@ -50,5 +50,25 @@ namespace UtilityBeamTests
                 Assert.Equal(6000, FirstSpan(beam));
             }
         }
+    
+        [Fact]
+        public void TheFoldedBeamEditorOpensAFoldedBeamAndItsCalculateItemLaysItsBars()
+        {
+            Rules();
+            var beam = Beam("KL2(2) 300x600 C8@100/200(2) 2C25;4C22", new Point2d(0, 0), new Point2d(400, 0), new Point2d(6400, 0),
+                new Point2d(6800, 0), new Point2d(12709, 1042), new Point2d(13103, 1111));
+            BeamSettings.GeometryHelpers.Setup.FormShowModel.IsLandscape = false;
+            VerClass.CurrentSelection = new App.Logging.Reporting.LogReporter();
+            beam.ShowEditForm(beam.CreateGarvoria(null), 0, false);
+            using (GarvoriaZheForm editor = VerClass.FoldedBeamFormWindow)
+            {
+                var canvas = (Snow.SnowDraw)typeof(GarvoriaZheForm).GetField("snowDraw1", Any).GetValue(editor);
+                Assert.True(editor.Visible);
+                Assert.Same(beam, GarvoriaZheForm.CurrentView);
+                Assert.Empty(canvas.OfType<PingGangJinView>());
+                typeof(GarvoriaZheForm).GetMethod("计算ToolStripMenuItem_Click", Any).Invoke(editor, new object[] { null, System.EventArgs.Empty });
+                Assert.NotEmpty(canvas.OfType<PingGangJinView>());
+            }
+        }
     }
 }
