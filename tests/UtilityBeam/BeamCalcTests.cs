@@ -44,7 +44,7 @@ namespace UtilityBeamTests
             RooFingSetup.ResetCachedSetup();
         }
 
-        static string Key(int id) => (string)Type.GetType("StringResources.StringTable, HiddenStrings").GetMethod("GetString2").Invoke(null, new object[] { id });
+        internal static string Key(int id) => (string)Type.GetType("StringResources.StringTable, HiddenStrings").GetMethod("GetString2").Invoke(null, new object[] { id });
 
         static string StoreFile => (string)typeof(RooFingSetup).GetField("ScratchTextTwo", Any).GetValue(null);
 
@@ -65,11 +65,11 @@ namespace UtilityBeamTests
         /// GJ_Height), dense zones max(1.5h, 500), one raw-bar rule (diameters 8 to 32, stock 9000, sleeve joints);
         /// then the test's own pairs.
         /// </summary>
-        static void Rules(params object[] keyValues) => Store(new object[] { 56864, "1/6", 59266, "梁宽度-50", 59302, "梁高度-50",
+        internal static void Rules(params object[] keyValues) => Store(new object[] { 56864, "1/6", 59266, "梁宽度-50", 59302, "梁高度-50",
             "GJ_JiaMiQu", "max(1.5*截面高度,500)", "YuanCaiChangDu", new[] { "8,32;9000;222;9000" } }.Concat(keyValues).ToArray());
 
         /// <summary>Supports and spans along X from points (support, span, support, ...).</summary>
-        static RooGarvoria Beam(string mark, params Point2d[] pts)
+        internal static RooGarvoria Beam(string mark, params Point2d[] pts)
         {
             var beam = new RooGarvoria { FouceTag = mark, LTypeString = "KL" };
             if (pts.Length == 0) pts = new[] { 0, 400, 6400, 6800, 12800, 13200 }.Select(x => new Point2d(x, 0)).ToArray();
@@ -77,7 +77,7 @@ namespace UtilityBeamTests
             return beam;
         }
 
-        static void RunOnPlan(SnowDraw.CommandVoid command, params Entity[] entities)
+        internal static void RunOnPlan(SnowDraw.CommandVoid command, params Entity[] entities)
         {
             using (var plan = new SnowDraw())
             {
@@ -91,7 +91,7 @@ namespace UtilityBeamTests
         /// Runs run while the message boxes it shows (the book's path when no browser opens it, a failure) are read
         /// and closed; their texts. The timer ticks on this thread, in the boxes' own loops.
         /// </summary>
-        static List<string> ClosingBoxes(Action run)
+        internal static List<string> ClosingBoxes(Action run)
         {
             var texts = new List<string>();
             using (var boxes = new Timer { Interval = 50 })

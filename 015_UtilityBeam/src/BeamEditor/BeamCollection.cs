@@ -74,7 +74,7 @@ namespace BeamEditor
         internal void LoadFile(string path)
         {
             Snow.SnowFile file = Snow.SnowFile.OpenFile(path);
-            if (file.ReadText(UtilityBeam.VerClass.TextEncoding) != "VER31B")
+            if (file.ReadText(UtilityBeam.VerClass.TextEncoding) != "DLIANG")
             {
                 return;
             }

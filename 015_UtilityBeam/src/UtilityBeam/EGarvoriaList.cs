@@ -422,8 +422,8 @@ namespace UtilityBeam
         void openFile_Click(object sender, EventArgs e)
         {
             OpenFileDialog a = new OpenFileDialog();
-            a.Filter = "???????γ̽????ļ?|*.EGarvoriaJieGouTuZhiYanJiu";
-            a.DefaultExt = "EGarvoriaJieGouTuZhiYanJiu";
+            a.Filter = "???????γ̽????ļ?|*.dliang";
+            a.DefaultExt = "dliang";
             a.InitialDirectory = BeamCollection.StartupDirectory;
 
             a.RestoreDirectory = true;
