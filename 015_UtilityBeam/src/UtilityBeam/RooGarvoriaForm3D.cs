@@ -12,6 +12,11 @@ namespace UtilityBeam
     {
         private SnowDraw3D snowDraw3D1;
         private RooFocusEntity3D rooEntity;
+        /// <summary>
+        /// The entity's display flags (its Draw reads them), as the sibling windows start theirs: 0 to 6 on (outline,
+        /// further rows, top, side and bottom bars, stirrups), the highlight group 7 to 12 off.
+        /// </summary>
+        private readonly bool[] showFlags = { true, true, true, true, true, true, true, false, false, false, false, false, false };
 
         public RooGarvoriaForm3D()
         {
@@ -35,6 +40,7 @@ namespace UtilityBeam
             rooEntity = new RooFocusEntity3D();
             rooEntity.Owner = source;
             rooEntity.BeamType = IGarvoriaType.屋面折梁;
+            rooEntity.BarFlags = showFlags;
             rooEntity.ReadFromView(source);
             var d = rooEntity.GetMaxAndMin();
             snowDraw3D1.SetShow(Math.Max(Math.Max(d[3] - d[0], d[4] - d[1]), d[5] - d[2]) * 2);
