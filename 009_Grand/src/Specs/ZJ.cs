@@ -58,7 +58,8 @@ namespace Grand
         public static bool operator >=(ZJ a, ZJ b) { return a.value >= b.value; }
         public bool Equals(ZJ other) { return value == other.value; }
         public override bool Equals(object obj) { return obj is ZJ && Equals((ZJ)obj); }
-        public override int GetHashCode() { return value.GetHashCode(); }
+        /// <summary>Tenths of a mm: the usual diameters (6 … 50) differ in the low byte, by which 011 keys its joint data ((byte) of the JB_ZJ hash).</summary>
+        public override int GetHashCode() { return (int)Math.Round(value * 10); }
 
         public void Write(IWriteObject f) { f.WriteFloat(value); }
         public void Read(IReadObject f) { value = f.ReadFloat(); }

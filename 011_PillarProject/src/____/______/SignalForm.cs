@@ -724,8 +724,9 @@ namespace PillarProject.竖向视图.连接示意图新
             int index = 0;
             while (index < node3.Count)
             {
-                // Only the first node of each name is used. Later duplicates are ignored.
-                if (node3[index].Name == "右侧工程钢筋接头类型")
+                // Only the first node of each name is used. Later duplicates are ignored. The bar
+                // sizes are the 钢筋个数类型 nodes inside 钢筋工程类型及接头类型 (as 保存 writes them).
+                if (node3[index].Name == "钢筋工程类型及接头类型")
                 {
                     if (node == null)
                     {
