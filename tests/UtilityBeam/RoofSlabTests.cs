@@ -1,11 +1,19 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using BeamRouting;
 using Grand;
 using Profile.Polyline;
 using psy8g2ZqMA1bl3navj;
+using RoofPlanning.Commands;
+using Snow;
 using UtilityBeam;
 using Xunit;
+using Store = UtilityBeam.Properties.Settings;
 
 namespace UtilityBeamTests
 {
@@ -43,6 +51,260 @@ namespace UtilityBeamTests
             Assert.Equal(-90, b.Y1, 6);
             Assert.Equal(3120, b.X2, 6);
             Assert.Equal(4090, b.Y2, 6);
+        }
+    }
+
+    /// <summary>
+    /// The 屋面板 panel's buttons on a canvas (no window: the commands' edits run on their own thread) showing
+    /// (0,0)-(6000,3000), beside a flat 6000x3000 roof; picks are synthetic. The settings, the panel's statics
+    /// and the host hook are shared, so these run in the collection that runs alone.
+    /// </summary>
+    [Collection("Beam calculation")]
+    public class RoofSlabCommandTests : IDisposable
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        readonly CommandHandler host = SnowAttribute.Command;
+        readonly Canvas draw = new Canvas();
+        readonly RooPlateControl panel;
+        readonly UtilityRooFing roof = new UtilityRooFing(Rect(0, 0, 6000, 3000).Select(p => p.To3d()).ToList());
+        object shown;
+
+        class Canvas : SnowDraw
+        {
+            public Canvas()
+            {
+                Name = "snowDraw";
+                Size = new System.Drawing.Size(600, 300);
+                double z;
+                SetShowMatrax(ScreenGeometry.FitView(new Bound2d(new Point2d(0, 0), new Point2d(6000, 3000)), 600, 300, out z));
+            }
+            public void Mouse(double x, double y, MouseButtons b = MouseButtons.Left, int clicks = 1)
+            {
+                var f = FormPoint(new Point3d(x, y, 0));
+                OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, f.X, f.Y, 0));
+                if (clicks == 2) OnMouseDoubleClick(new MouseEventArgs(b, 2, f.X, f.Y, 0));
+                else OnMouseDown(new MouseEventArgs(b, 1, f.X, f.Y, 0));
+            }
+            public void Escape() { OnKeyDown(new KeyEventArgs(Keys.Escape)); }
+        }
+
+        public RoofSlabCommandTests()
+        {
+            var s = Store.Default;
+            s.BanBianHao = "B1"; s.PanelThickness = 120; s.PanelArrangement = "50"; s.GapCount = 20;
+            s.BanMianJin = "C10@150"; s.BottomPanelSpec = "C8@200";
+            // the slab rules SetupPlateForm holds: grade, bolt, and the hook/anchor formulas
+            s.PanelGrade = "梅花式"; s.PanelCutCode = "M20"; s.DelLen = 100;
+            s.ManufactureSpec = "15*JB_ZJ"; s.BottomEdgeSpec = "10*JB_ZJ"; s.BanZhongWG = "5*JB_ZJ"; s.HiddenEdgeSpec = s.ExposedEdgeSpec = "0";
+            SnowAttribute.Command = (k, v) => { if (k == "ShowForm") shown = v; return draw; };
+            panel = new RooPlateControl();
+            draw.AddEntity(roof);
+        }
+
+        public void Dispose()
+        {
+            draw.Command(e => { }, false); // ends a command still waiting on a prompt
+            SnowAttribute.Command = host;
+            panel.Dispose();
+            draw.Dispose();
+        }
+
+        static Point2d[] Rect(double x1, double y1, double x2, double y2) =>
+            new[] { new Point2d(x1, y1), new Point2d(x2, y1), new Point2d(x2, y2), new Point2d(x1, y2) };
+
+        RooPlateArea Area(double y1 = 0, double y2 = 3000) => new RooPlateArea(new Polygon(Rect(0, y1, 6000, y2)), new List<UtilityRooFing> { roof });
+
+        /// <summary>The texts of the message boxes closed while waiting (a failing command's, the book's path).</summary>
+        readonly List<string> boxes = new List<string>();
+
+        void Until(Func<bool> done)
+        {
+            var w = Stopwatch.StartNew();
+            while (!done() && w.ElapsedMilliseconds < 5000)
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                {
+                    boxes.Add((string)box.GetType().GetField("msgbox_text", Any).GetValue(box));
+                    box.Close();
+                }
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
+            Assert.True(done(), string.Join("; ", boxes));
+        }
+
+        void Prompt() { Until(() => draw.j3lTkoCuEl); }
+
+        /// <summary>Runs the panel's handler as its button's click does.</summary>
+        void Press(string handler) { panel.GetType().GetMethod(handler, Any).Invoke(panel, new object[] { panel, EventArgs.Empty }); }
+
+        /// <summary>The entities picked at the running selection prompt, ended by a right click.</summary>
+        void Select(params Entity[] es) { Prompt(); draw.AddSelection(es.ToList(), false); draw.Mouse(-500, -500, MouseButtons.Right); }
+
+        void Point(double x, double y) { Prompt(); draw.Mouse(x, y); }
+
+        void Done()
+        {
+            var t = (Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(draw);
+            Until(() => !t.IsAlive);
+        }
+
+        [Fact]
+        public void TopBarsGoToAPlateAndAnAreaBottomBarsToAnArea()
+        {
+            var plate = new RooPlate(roof.KongJianMian);
+            var area = Area();
+            draw.AddEntityS(new Entity[] { plate, area });
+            Store.Default.BanMianJin = "C12@100";
+            Store.Default.BottomPanelSpec = "C10@180";
+            ((ComboBox)panel.GetType().GetField("topBarComboBox", Any).GetValue(panel)).SelectedIndex = 1;
+            Select(plate, area);
+            Done();
+            Assert.Equal(new[] { "C12,100", "C12,100", "C8,200" }, new[] { plate.MianJinX, area.MianJinX, area.DiJinX });
+            ((ComboBox)panel.GetType().GetField("bottomBarComboBox", Any).GetValue(panel)).SelectedIndex = 1;
+            Select(area);
+            Done();
+            Assert.Equal(new[] { "C12,100", "C10,180" }, new[] { area.MianJinX, area.DiJinX });
+        }
+
+        [Fact]
+        public void TheAreaReportMakesAPlateOfTheRoofAndItsAreaText()
+        {
+            Press("AreaReportButton_Click");
+            Select(roof);
+            Point(3000, 1500);
+            Done();
+            Assert.Equal(18, draw.OfType<RooPlate>().Single().AreaMianJi / 1e6, 3);
+            Assert.Contains("18", draw.OfType<AcText>().Single().Text);
+        }
+
+        [Fact]
+        public void TheAreaTotalTextSumsThePickedSlabs()
+        {
+            var plate = new RooPlate(roof.KongJianMian);
+            var area = Area(0, 1000);
+            draw.AddEntityS(new Entity[] { plate, area });
+            Press("AreaTotalButton_Click");
+            Select(plate, area);
+            Point(3000, 1500);
+            Done();
+            Assert.Contains("24", draw.OfType<AcText>().Single().Text);
+        }
+
+        [Fact]
+        public void ACoverBarRunsAlongTheLinePickedAcrossTwoPoints()
+        {
+            var line = new AcPolyline2D(new[] { new Point2d(3000, 0), new Point2d(3000, 3000) }, 0, false);
+            draw.AddEntity(line);
+            Press("CoverBarButton_Click");
+            Select(line);
+            Point(1000, 1500);
+            Point(5000, 1500);
+            Prompt();
+            draw.Escape();
+            Done();
+            CoverBar bar = draw.OfType<CoverBar>().Single();
+            Assert.Equal(new[] { new Point2d(3000, 0), new Point2d(3000, 3000) }, new[] { bar.StartPoint, bar.EndPoint });
+        }
+
+        /// <summary>The trim button's command on the slab area with a roof beam (supports 400, span 5200, 300 wide) across it at y 1500.</summary>
+        List<RooPlateGangJinArea> Trimmed()
+        {
+            var area = Area();
+            var beam = new RooGarvoria { FouceTag = "WKL1(1) 300x600", LTypeString = "KL" };
+            beam.BuildFromLines(SegmentModel.Segment.FromPoints(new[] { 0, 400, 5600, 6000 }.Select(x => new Point2d(x, 1500)).ToArray()), SbEnum.Zhu, false);
+            draw.AddEntityS(new Entity[] { area, beam });
+            Press("TrimButton_Click");
+            Select(area);
+            Done();
+            return draw.OfType<RooPlateGangJinArea>().ToList();
+        }
+
+        [Fact]
+        public void TopBarsAlongTheBeamStopAtItAndBarsAcrossRunOver()
+        {
+            var bars = Trimmed();
+            Assert.Equal(6, bars.Count); // top and bottom: X below and above the beam, Y across
+            var top = bars.Where(b => b.GetBaseCode() == 0).SelectMany(b => b.Lines).Select(l => l[0].Y).ToList();
+            Assert.Empty(top.Where(y => y > 1350 - 50 && y < 1650 + 50));
+            Assert.Contains(1250, top);
+            Assert.Equal(new[] { 20.0, 2980 }, bars.Single(b => b.GetBaseCode() == 1).Lines[0].Select(p => p.Y));
+        }
+
+        [Fact]
+        public void GroupsOfOneNumberAreNumberedInOrderUpTheSlab()
+        {
+            var x = Trimmed().Where(a => a.GetBaseCode() == 0).OrderBy(a => a.Lines[0][0].Y).ToList();
+            x[0].GroupNumber = 2;
+            x[1].GroupNumber = 1;
+            Press("GroupNumberButton_Click");
+            Select(x[1], x[0]);
+            Prompt();
+            draw.Escape();
+            Done();
+            Assert.Equal(new[] { 1, 2 }, x.Select(a => a.GroupNumber));
+        }
+
+        [Fact]
+        public void TheBookHoldsTheSlabsBars()
+        {
+            var bars = Trimmed();
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "钢筋料表.html");
+            var before = System.IO.File.GetLastWriteTimeUtc(file);
+            Press("ExportBooksButton_Click");
+            Select(bars.ToArray());
+            Done();
+            Assert.True(System.IO.File.GetLastWriteTimeUtc(file) > before, string.Join("; ", boxes));
+            string book = System.IO.File.ReadAllText(file);
+            Assert.Contains("B1_附加筋_", book); // the slab's top-bar groups, C10 ...
+            Assert.Contains("C10", book);
+            Assert.Contains("C8", book);
+        }
+
+        [Fact]
+        public void TheGripPanelSwitchesABarsLinesAsOneUndoStep()
+        {
+            var bar = Trimmed()[0];
+            bool was = bar.DrawLine;
+            draw.AddSelection(new List<Entity> { bar }, false);
+            var panels = new List<GripPanel>();
+            bar.GetGripPanels(panels);
+            draw.Mouse(panels[0].Location.X, panels[0].Location.Y);
+            Assert.Equal(!was, bar.DrawLine);
+            draw.PushRecord();
+            Assert.Equal(was, bar.DrawLine);
+        }
+
+        [Fact]
+        public void SetupPlateFormKeepsItsValues()
+        {
+            using (var form = new SetupPlateForm())
+            {
+                form.Show();
+                Field<TextBox>(form, "textBox96").Text = "60";
+                Field<TextBox>(form, "textBox2").Text = "350";
+                Field<Button>(form, "Button3").PerformClick();
+            }
+            Assert.Equal("60", RooBuJinData.SlabStartOffset);
+            Assert.Equal(350, RooBuJinData.GetMinSegmentLength());
+            using (var form = new SetupPlateForm())
+            {
+                form.Show();
+                Assert.Equal("60", Field<TextBox>(form, "textBox96").Text);
+            }
+        }
+
+        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
+
+        [Fact]
+        public void ADoubleClickedPlateOpensThePlateWindow()
+        {
+            draw.AddEntity(new RooPlate(roof.KongJianMian));
+            draw.Remove(roof);
+            draw.Mouse(0, 1500, MouseButtons.Left, 2);
+            var form = Assert.IsType<RooPlateForm>(shown);
+            using (form)
+                Assert.Equal(1, Field<SnowDraw3D>(form, "draw3D").RemoveAll(e => e is RooPlate3D));
         }
     }
 }

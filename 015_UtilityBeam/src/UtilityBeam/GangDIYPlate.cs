@@ -243,7 +243,8 @@ namespace UtilityBeam
         /// </summary>
         public static JointBond? Extract(ref string txt)
         {
-            string JB_ZJ_JJ = string.Format(@"([@]?[{0}]{{1}}[{1}]{{0,1}})\*(([@]?[{0}]{{1}}[{1}]{{0,1}})\&){{0,1}}([@]?[{2}]{{1}}[{3}]{{0,1}})", JB.Exp, ZJ.Exp);
+            // "C10@150", "C10,150" and what ToString writes: "C10&B8,150" (second grade), "C10,8,150" (second diameter).
+            string JB_ZJ_JJ = string.Format(@"(?<j1>{0})(?<z1>{1})(?:[&,](?<jj>{0})?(?<z2>{1}))?[@,](?<j2>\d+)", JB.Exp, ZJ.Exp);
             Regex r = new Regex(JB_ZJ_JJ);
             if (r.IsMatch(txt))
             {
@@ -259,7 +260,7 @@ namespace UtilityBeam
                 // Only the first match is removed from txt, so repeated calls consume successive
                 // bonds. When nothing matches, txt is left unchanged.
                 txt = r.Replace(txt, "", 1);
-                return new JointBond(j1 + z1 + "*" + j2, jj + z2);
+                return new JointBond(j1 + z1 + "@" + j2, jj + z2);
             }
             return null;
         }

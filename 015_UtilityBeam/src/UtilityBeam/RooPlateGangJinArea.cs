@@ -472,9 +472,9 @@ namespace UtilityBeam
             int first = 0;
             int count = cachedPoints.Count;
 
-            // When a start hook point is drawn, cachedPoints is one ahead of the bar points. Bar
+            // When a start hook point is drawn ("0": no hook, as BuildDrawPoints draws none), cachedPoints is one ahead of the bar points. Bar
             // segment i - first is then drawn between cachedPoints[i] and [i + 1].
-            if (startModel != "START")
+            if (startModel != "0")
             {
                 first = 1;
                 // Edit ids 4 and 5 go to the hook cases in ReceiveInput. The id for 1 goes to the
@@ -483,7 +483,7 @@ namespace UtilityBeam
                 Geometry.DrawLineString(g, startHook.WgLen.ToString() ?? "", cachedPoints[0], cachedPoints[1], 100, 30, 0.7);
             }
 
-            if (endModel != "END")
+            if (endModel != "0")
             {
                 g.EditText(5);
                 Geometry.DrawLineString(g, endHook.WgLen.ToString() ?? "", cachedPoints[count - 2], cachedPoints.Last(), 100, 30, 0.7);
@@ -1014,11 +1014,12 @@ namespace UtilityBeam
 
             angles[1] = endHook.Angle(startDir);
 
+            // A hook tip is added only for a hook the getters show ("0": none), as the book's segments expect.
             List<Point3d> points = new List<Point3d>(Lines[Lines.Count / 2]);
-            if (startModel != "START")
+            if (startModel != "0")
                 points.Insert(0, points[0] + startHook.MoveVec);
 
-            if (endModel != "END")
+            if (endModel != "0")
                 points.Add(points.Last() + endHook.MoveVec);
 
             // X bars are projected onto XZ and Y bars onto YZ, so the schedule outline keeps the

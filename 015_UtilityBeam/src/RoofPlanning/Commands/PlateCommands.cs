@@ -41,7 +41,7 @@ namespace RoofPlanning.Commands
 				if (entity is RooPlate)
 					((RooPlate)entity).LoadTopRebar();
 				else if (entity is RooPlateArea)
-					((RooPlate)entity).LoadTopRebar();
+					((RooPlateArea)entity).ParseMianJin();
 			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -63,7 +63,7 @@ namespace RoofPlanning.Commands
 				if (entity is RooPlate)
 					((RooPlate)entity).LoadBottomRebar();
 				else if (entity is RooPlateArea)
-					((RooPlate)entity).LoadTopRebar();
+					((RooPlateArea)entity).ParseDiJin();
 			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
