@@ -460,7 +460,9 @@ namespace PillarProject
                 sd.SetShowMatrax(mat);
                 System.Threading.Thread.Sleep(33);
             } 
-
+            // The steps move only the translation and w; the canvas keeps its zoom elsewhere, so the
+            // zoomed view itself is the last frame.
+            sd.SetShowMatrax(tMat);
         }
 
 

@@ -521,6 +521,9 @@ namespace PillarProject
                 sd.SetShowMatrax(mat);
                 System.Threading.Thread.Sleep(33);
             }
+            // The steps move only the translation and w; the canvas keeps its zoom elsewhere, so the
+            // stored view itself is the last frame.
+            sd.SetShowMatrax(FloorGridView.DisplayMat.Value);
         }
         /// <summary>
         /// This fires before the new entities replace the old ones. The outgoing floor keeps its

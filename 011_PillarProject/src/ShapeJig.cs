@@ -132,7 +132,8 @@ namespace PillarProject
                 var json = e.GetPoint(fFirstPoint?
                     "\r\n请输入柱子放置点[翻(左右)s=(上下)D=" +  PillarFloor.sZhuGao + @"] : "
                     : "\r\n请输入柱子放置点[翻(左右)s=(上下)D]的构件<r>: ", jig);
-                if (json.Status == PromptStatus.Keyword)
+                // A key ends the prompt with no text; typed text (the same status) is read below.
+                if (json.Status == PromptStatus.Keyword && json.StringResult.Length == 0)
                 {
                     bool ctrl = (Control.ModifierKeys & Keys.Control) == Keys.Control;
                     if (ctrl)

@@ -140,6 +140,8 @@ namespace PointPickingTools
 			this.PointResult.PqOQPME3hO = this.Doc.PointToClient(Control.MousePosition);
 			this.PointResult.NGEQTfg8eb = Snow.PromptStatus.Keyword;
 			this.PointResult.hTmQoNRrhT = text;
+			// The key that handed the text on is the key that ended the prompt (Space or Enter on an empty line).
+			this.PointResult.XVNQecit48 = this.Doc.InputKey;
 			this.Doc.duJWjOnSQT(null);
 		}
 	}

@@ -31,6 +31,8 @@ namespace Snow
         internal bool j3lTkoCuEl;
         /// <summary>Half the side of the pick box, in pixels.</summary>
         internal int WycTYDByWm = 5;
+        /// <summary>The key that handed the typed text on (Enter or Space; none for a right click).</summary>
+        internal Keys InputKey;
         /// <summary>
         /// What ending a tool resets (bits as in Reduction: 1 grips, 2 selection, 4 text typed in
         /// place, 8 prompt text, 16 snap). The grip tool keeps grips and selection.
@@ -189,7 +191,7 @@ namespace Snow
             if (e.Button == MouseButtons.Left) tool.LMouseDown(e.Location);
             else if (e.Button == MouseButtons.Right)
             {
-                if (input.Length > 0) SubmitInput();
+                if (input.Length > 0) SubmitInput(Keys.None);
                 else tool.RMouseDown(e.Location);
             }
             base.OnMouseDown(e);
@@ -248,7 +250,7 @@ namespace Snow
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
             char c = e.KeyChar;
-            if (c == '\r' || (c == ' ' && inPlace == null)) SubmitInput();
+            if (c == '\r' || (c == ' ' && inPlace == null)) SubmitInput(c == ' ' ? Keys.Space : Keys.Enter);
             else if (c == '\b') { if (input.Length > 0) input.Length--; }
             else if (!char.IsControl(c)) input.Append(c);
             e.Handled = true;
@@ -256,8 +258,9 @@ namespace Snow
             base.OnKeyPress(e);
         }
 
-        void SubmitInput()
+        void SubmitInput(Keys key)
         {
+            InputKey = key;
             string t = input.ToString().Trim();
             input.Length = 0;
             tool.InputString(t);

@@ -98,19 +98,19 @@ namespace Snow
             return true;
         }
 
-        /// <summary>Replaces the whole entity set (a new drawing): selection, tool and undo records start afresh.</summary>
+        /// <summary>
+        /// Replaces the whole entity set (a new drawing): selection, tool and undo records start afresh. A list given
+        /// is the canvas's own from then on (what commands add or remove lands in it, as 011's floors expect, and the
+        /// load event hands it back as the set before); other collections are copied.
+        /// </summary>
         public void LoadEntityS(IList<Entity> es)
         {
-            if (BeginLoadEntityS != null) BeginLoadEntityS(this, entitys.ToArray(), es);
+            if (BeginLoadEntityS != null) BeginLoadEntityS(this, entitys, es);
             duJWjOnSQT(null);
             ClearSeleEntityS();
             ClearRecord();
-            entitys = new List<Entity>();
-            foreach (Entity e in es)
-            {
-                e.Document = this;
-                entitys.Add(e);
-            }
+            entitys = es as List<Entity> ?? new List<Entity>(es);
+            foreach (Entity e in entitys) e.Document = this;
             IsChange = false;
             Draw();
         }
