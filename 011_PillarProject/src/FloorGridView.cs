@@ -706,6 +706,7 @@ namespace PillarProject
             string  dir = System.IO.Path.ChangeExtension(pathName, null) + @"\"; //一个层文件所在的目录
 
             SignalSteels.Clear();
+            mWallSetting = new WallSetting(); // a file without the WallSetting node keeps the defaults, not the last project's
 
             for (int i = 0; i < node.Count; i++)
             {

@@ -160,6 +160,8 @@ namespace PillarProject
 		private void SetEntities(ComplexWallType wall, Vectorf vf, int posType)
 		{
 			VertsWallArray wvs = wall.mVertSteelArray;
+			// Only this wall's figures go on the canvas below; the lists hold every wall's.
+			int vertFirst = mEditVertSteels.Count, horFirst = mEditHorSteels.Count;
 
 			for (int i = 0; i < wvs.Count; ++i)
 			{
@@ -188,7 +190,7 @@ namespace PillarProject
 			if (posType == 0 || posType == 1)
 			{
 				Entitys.AddRange(
-					mEditVertSteels.ToArray());
+					mEditVertSteels.Skip(vertFirst).ToArray());
 			}
 
 			List<HorSteelWall> outHorSteels = wall.GetOutHorSteels();
@@ -203,7 +205,7 @@ namespace PillarProject
 			if (posType == 0 || posType == 1)
 			{
 				Entitys.AddRange(
-					mEditHorSteels.ToArray());
+					mEditHorSteels.Skip(horFirst).ToArray());
 			}
 		}
 
