@@ -823,7 +823,7 @@ internal class BeamCommands {
 								newThis.head.RefreshPositions();
 								a.AddEntity(newThis, true);
 							}
-							closepillar.LastPillar.RightObject = closepillar.RightRidge.EndPoint;
+							closepillar.LastPillar.RightObject = closepillar.RightRidge.startPoint;
 						}
 					}
 					else if (closebeam is UtilityBeam.Ridge)

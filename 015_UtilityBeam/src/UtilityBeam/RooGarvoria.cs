@@ -847,7 +847,7 @@ namespace UtilityBeam
                 if ((rp[0] - rp[1]).Length() > 100)
                 {
                     Vector2d v1 = (rp[1] - rp[0]).Normal();
-                    rp.Add(rp[1] - v1 * 50);
+                    rp.Add(rp[1] + v1 * 50);
                     rp.Insert(0, rp[0] - v1 * 50);
                     ee = SbEnum.Zhu;
                 }
