@@ -107,12 +107,12 @@ namespace Grand
 
         /// <summary>
         /// The word (letters, digits, '_') that contains a match of pattern, e.g. "KZ1" out of "KZ1 600x600" for "Z";
-        /// a text without a match is a name in itself, its first word (011's label pick reads "KZ1" with "距");
-        /// "" when there is no word. With remove the word is cut out of text.
+        /// read without remove, a text without a match is a name in itself, its first word (011's label pick reads "KZ1"
+        /// with "距"); "" when there is no such word. With remove the word is cut out of text.
         /// </summary>
         public static string ExtractName(ref string text, string pattern, bool remove)
         {
-            Match m = GetMatch(ref text, @"\w*(?:" + pattern + @")\w*", remove) ?? GetMatch(ref text, @"\w+", remove);
+            Match m = GetMatch(ref text, @"\w*(?:" + pattern + @")\w*", remove) ?? (remove ? null : GetMatch(ref text, @"\w+", false));
             return m == null ? "" : m.Value.Trim();
         }
 

@@ -37,7 +37,7 @@ namespace PillarOper {
         /// return successive groups, or "" once none are left.
         /// </summary>
         static string GetGJ(ref string v) {
-            string pm = @"(?:-)?(?:(?:GJ)(?:_)(?:HRB400|HPB300|2[025]C[1-9])(?:_|\S)(?:2JJ_19_25|25_32)(?:_|[1-5])(?:\d+)(?:\)?)";
+            string pm = @"(?:-)?(?:(?:GJ)(?:_)(?:HRB400|HPB300|2[025]C[1-9])(?:_|\S)(?:2JJ_19_25|25_32)(?:_|[1-5])(?:\d+)(?:\)?))";
             if(Regex.IsMatch(v,pm)) {
                 var m = Regex.Match(v,pm);
                 v = new Regex(pm).Replace(v,"／",1);

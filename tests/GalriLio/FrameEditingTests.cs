@@ -16,7 +16,16 @@ namespace Tests.GalriLio
     /// <summary>Double-click on a door frame (3D view, part editor), 墙体信息 and 增强剪力墙's mirror.</summary>
     public class FrameEditingTests
     {
-        static NewListForm OpenList() { Canvas.Until(() => Application.OpenForms.OfType<NewListForm>().Any()); return Application.OpenForms.OfType<NewListForm>().Single(); }
+        /// <summary>The editor window once it stands still on the screen (Press puts the pointer by screen position).</summary>
+        static NewListForm OpenList()
+        {
+            Canvas.Until(() => Application.OpenForms.OfType<NewListForm>().Any(f => f.Visible));
+            NewListForm list = Application.OpenForms.OfType<NewListForm>().Single();
+            System.Drawing.Point last = System.Drawing.Point.Empty;
+            int same = 0;
+            Canvas.Until(() => { var now = list.PointToScreen(System.Drawing.Point.Empty); same = now == last ? same + 1 : 0; last = now; return same >= 5; });
+            return list;
+        }
 
         static Button Button(Form f, string text) { return f.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == text); }
 

@@ -38,6 +38,7 @@ namespace PillarProjectTests
         {
             Form.Dispose();
             PillarForm.FloorGridView = null;
+            PillarOper.ShapeWare.ShapeWareSet = new PillarOper.ShapeWare();   // the next class starts with an empty library
         }
     }
 

@@ -190,11 +190,11 @@ namespace PillarOper.Dist
             GroupCollection gs = Grand.Text.GetGroups(ref t, @"(\S+)\+\-(\S+m)", true);
             if (gs != null)
             {
-                Baogao = gs["g1"].Value + "+-" + gs["g2"].Value;
+                Baogao = gs[1].Value + "*" + gs[2].Value.TrimEnd('m');
             }
 
             //¹¹Ôì½îÊý
-            gs = Grand.Text.GetGroups(ref t, "(¹¹Ôì.{0,3}\\s?)(\\d{1,2}/\\d{1,2}\\s?)(Ö÷½î|½îÊý)", true);
+            gs = Grand.Text.GetGroups(ref t, "(构造.{0,3}\\s?)(\\d{1,2}/\\d{1,2}\\s?)(主筋|筋数)", true);
             if (gs != null)
             {
                 GJins = gs[0].Value;
