@@ -2857,9 +2857,10 @@ namespace UtilityBeam
 			barCount = a.ReadUInt16();
 
 			int flags = a.ReadByte();
-			if ((flags & 1) == 1) startHookModel = HookModel.ReadFile(a);
-			if ((flags & (1 << 1)) == (1 << 1)) endHookModel = HookModel.ReadFile(a);
-			if ((flags & (1 << 2)) == (1 << 2)) connPoints = a.ReadObject<ConnPointArray>();
+			// An absent block clears its field: undo reads a snapshot back into the live group.
+			startHookModel = (flags & 1) == 1 ? HookModel.ReadFile(a) : null;
+			endHookModel = (flags & (1 << 1)) == (1 << 1) ? HookModel.ReadFile(a) : null;
+			connPoints = (flags & (1 << 2)) == (1 << 2) ? a.ReadObject<ConnPointArray>() : null;
 			if ((flags & (1 << 3)) == (1 << 3)) paths = GangJinPoint.ReadPathList(a).ToArray();
 
 			// RefreshGeometry overwrites Color from the bar type, so it must run before the saved
