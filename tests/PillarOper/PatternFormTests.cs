@@ -143,7 +143,8 @@ namespace PillarOperTests
         [Fact]
         public void ReadingALibraryFileAsksBeforeReplacingAnEqualDetail()
         {
-            string path = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName, "library.pil");
+            // A folder of its own that stays: the dialog records it as its last folder for the next file dialog.
+            string path = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pattern_test_library")).FullName, Path.GetRandomFileName() + ".pil");
             using (PatternForm f = Open())
             try
             {
@@ -166,7 +167,7 @@ namespace PillarOperTests
                 File.WriteAllBytes(path, new byte[] { 1, 65, 0, 0, 0, 0 });     // another tag
                 Assert.Null(ShapeWare.ReadShape(path));
             }
-            finally { Directory.Delete(Path.GetDirectoryName(path), true); }
+            finally { File.Delete(path); }
         }
 
         [Fact]
