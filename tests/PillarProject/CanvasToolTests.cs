@@ -37,13 +37,7 @@ namespace PillarProjectTests
         /// <summary>One floor (0-3000) with the plan given, opened, its origin set, and a 500 × 500 detail KZ1 in the library.</summary>
         PillarFloor Floor(params Entity[] plan)
         {
-            Shape s = ShapeWare.ShapeWareSet.Add();
-            s.Name = "KZ1";
-            s.mJB = JB_2ZJ_2JJ_BTE.J;
-            s.mStart = 0;
-            s.mEnd = 6000;
-            s.Lines = new[] { new SideLines(new[] { new SideLines.VERTEX(0, 0), new SideLines.VERTEX(0, 500), new SideLines.VERTEX(500, 500), new SideLines.VERTEX(500, 0) }) };
-            s.Verts = new[] { new PillarVert(new Pointf(100, 100), (JB_ZJ)"C20") };
+            PlacementTests.Detail("KZ1");
             sd.LoadEntityS(new List<Entity>());
             FloorGridView b = PillarForm.FloorGridView = new FloorGridView();
             PillarFloor f = new PillarFloor("1") { Building = b };

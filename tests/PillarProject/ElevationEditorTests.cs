@@ -38,12 +38,7 @@ namespace PillarProjectTests
         /// <summary>Three floors of 3000 with a KZ1 (two C20 bars) placed on each at (2000, 2000); returns the middle column.</summary>
         StickEntity Stacked()
         {
-            Shape s = ShapeWare.ShapeWareSet.Add();
-            s.Name = "KZ1";
-            s.mJB = JB_2ZJ_2JJ_BTE.J;
-            s.mEnd = 9000;
-            s.Lines = new[] { new SideLines(new[] { new SideLines.VERTEX(0, 0), new SideLines.VERTEX(0, 500), new SideLines.VERTEX(500, 500), new SideLines.VERTEX(500, 0) }) };
-            s.Verts = new[] { new PillarVert(new Pointf(100, 100), (JB_ZJ)"C20"), new PillarVert(new Pointf(400, 400), (JB_ZJ)"C20") };
+            PlacementTests.Detail("KZ1", 0, 9000).Verts = new[] { new PillarVert(new Pointf(100, 100), (JB_ZJ)"C20"), new PillarVert(new Pointf(400, 400), (JB_ZJ)"C20") };
             sd.LoadEntityS(new List<Entity>());
             FloorGridView b = PillarForm.FloorGridView = new FloorGridView();
             PillarFloor[] f = Enumerable.Range(1, 3).Select(i => new PillarFloor(i.ToString()) { Building = b, mOriginLocation = true }).ToArray();

@@ -36,7 +36,7 @@ namespace PillarProjectTests
         static object Call(object o, string method, params object[] args) { return o.GetType().GetMethod(method, Any).Invoke(o, args); }
 
         /// <summary>Adds to the library a 500 × 500 detail with one C20 bar, for the levels start to end.</summary>
-        static void Detail(string name, int start = 0, int end = 6000)
+        internal static Shape Detail(string name, int start = 0, int end = 6000)
         {
             Shape s = ShapeWare.ShapeWareSet.Add();
             s.Name = name;
@@ -45,6 +45,7 @@ namespace PillarProjectTests
             s.mEnd = end;
             s.Lines = new[] { new SideLines(new[] { new SideLines.VERTEX(0, 0), new SideLines.VERTEX(0, 500), new SideLines.VERTEX(500, 500), new SideLines.VERTEX(500, 0) }) };
             s.Verts = new[] { new PillarVert(new Pointf(100, 100), (JB_ZJ)"C20") };
+            return s;
         }
 
         /// <summary>Floors 1 (0-3000) and 2 (3000-6000), each with the plan given; floor 1 is opened.</summary>

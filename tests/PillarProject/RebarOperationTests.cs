@@ -26,12 +26,7 @@ namespace PillarProjectTests
             this.window = window;
             sd = window.Get<SnowDraw>("sd");
             ShapeWare.ShapeWareSet = new ShapeWare();
-            Shape s = ShapeWare.ShapeWareSet.Add();
-            s.Name = "KZ1";
-            s.mJB = JB_2ZJ_2JJ_BTE.J;
-            s.mEnd = 6000;
-            s.Lines = new[] { new SideLines(new[] { new SideLines.VERTEX(0, 0), new SideLines.VERTEX(0, 500), new SideLines.VERTEX(500, 500), new SideLines.VERTEX(500, 0) }) };
-            s.Verts = new[] { new PillarVert(new Pointf(100, 100), (JB_ZJ)"C20") };
+            PlacementTests.Detail("KZ1");
             sd.LoadEntityS(new List<Entity>());
             FloorGridView b = PillarForm.FloorGridView = new FloorGridView();
             f = new[] { new PillarFloor("1") { Building = b }, new PillarFloor("2") { Building = b } };
