@@ -13,7 +13,7 @@ using Xunit;
 namespace PillarProjectTests
 {
     /// <summary>The canvas tools around an open floor: undo/redo, paste, mirror, statistics, layers, move.</summary>
-    public class CanvasToolTests : IClassFixture<MainWindow>
+    public partial class CanvasToolTests : IClassFixture<MainWindow>
     {
         const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
         readonly MainWindow window;
