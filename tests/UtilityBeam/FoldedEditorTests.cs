@@ -18,7 +18,7 @@ namespace UtilityBeamTests
     /// </summary>
     public partial class BeamCalcTests
     {
-        /// <summary>Drives a command on a canvas: waits for each new prompt, clicks, types, ends.</summary>
+        /// <summary>Drives a command on a canvas: waits for each new prompt, clicks, ends.</summary>
         class Pad
         {
             readonly SnowDraw draw;
@@ -43,27 +43,19 @@ namespace UtilityBeamTests
                 return this;
             }
 
-            public Pad Type(string text)
-            {
-                Prompt();
-                foreach (char c in text + "\r") Send("OnKeyPress", new KeyPressEventArgs(c));
-                return this;
-            }
-
-            /// <summary>Escapes the last prompt and waits for the command to end; a message box fails the test.</summary>
+            /// <summary>Escapes the last prompt and waits for the command to end.</summary>
             public void Done()
             {
                 Prompt();
                 Send("OnKeyDown", new KeyEventArgs(Keys.Escape));
+                End();
+            }
+
+            /// <summary>Waits for the command to end, running its calls onto the canvas; a message box fails the test.</summary>
+            public void End()
+            {
                 var t = (Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(draw);
-                var boxes = new List<string>();
-                for (int i = 0; i < 500 && !t.Join(10); i++)
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
-                    {
-                        boxes.Add((string)box.GetType().GetField("msgbox_text", Any).GetValue(box));
-                        box.BeginInvoke(new Action(box.Close));
-                    }
-                Assert.Empty(boxes);
+                Assert.Empty(ClosingBoxes(() => { for (int i = 0; i < 500 && !t.Join(10); i++) Application.DoEvents(); }));
                 Assert.False(t.IsAlive);
             }
         }
@@ -164,10 +156,13 @@ namespace UtilityBeamTests
             using (GarvoriaZheForm editor = ZheEditor(out canvas))
             {
                 PingGangJinView bar = Bar(canvas);
+                string end = bar.EndHook;
                 Pick(editor, "dropDownHook", "HookDropDown_ItemClicked", 2);
                 new Pad(canvas).Click(At(bar, 0, 0.9)).Done();
                 Assert.Equal("None", bar.StartHook);
-                Assert.NotEqual("None", bar.EndHook);
+                Assert.NotEqual(end, bar.EndHook);
+                canvas.PushRecord();
+                Assert.Equal(end, bar.EndHook);
             }
         }
 
@@ -179,15 +174,25 @@ namespace UtilityBeamTests
                 Assert.Equal(8, Rows(b => GarvoriaZheForm.OutBook(b, null)).Split(new[] { "<td>C22</td>" }, StringSplitOptions.None).Length - 1);
         }
 
+        [Fact]
+        public void ZheResultsButtonSendsItsBeamsBookOut()
+        {
+            SnowDraw canvas;
+            using (GarvoriaZheForm editor = ZheEditor(out canvas))
+            {
+                string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Key(40166) + ".html");
+                System.IO.File.Delete(file);
+                ClosingBoxes(() => Click(editor, "toolStripButton清空计算结果_Click"));
+                string book = System.IO.File.ReadAllText(file);
+                System.IO.File.Delete(file);
+                Assert.Equal(8, book.Split(new[] { "<td>C22</td>" }, StringSplitOptions.None).Length - 1);
+            }
+        }
+
         /// <summary>The roof-folded beam of BeamCalcTests' roof test in its shown window, calculated by its button.</summary>
         static GarvoriaRooForm RooEditor(out SnowDraw canvas)
         {
-            Rules();
-            var beam = Beam("KL3(2) 300x600 C8@100/200(2) 2C25;4C22");
-            beam.CreateGarvoria(new List<UtilityRooFing> {
-                new UtilityRooFing(new List<Point3d> { new Point3d(-1000, -2000, 3000), new Point3d(6600, -2000, 5000), new Point3d(6600, 2000, 5000), new Point3d(-1000, 2000, 3000) }),
-                new UtilityRooFing(new List<Point3d> { new Point3d(6600, -2000, 5000), new Point3d(14200, -2000, 3000), new Point3d(14200, 2000, 3000), new Point3d(6600, 2000, 5000) }) });
-            beam.UpdateRidgeBounds(beam.GetRotationMatrix());
+            var beam = RoofBeam();
             beam.GetEditEntitys(IGarvoriaType.屋面折梁);
             GarvoriaRooForm.CurrentData = beam;
             var window = new GarvoriaRooForm { Size = new Size(1500, 900) };
@@ -195,6 +200,17 @@ namespace UtilityBeamTests
             canvas = (SnowDraw)typeof(GarvoriaRooForm).GetField("snowDraw", Any).GetValue(window);
             Click(window, "calc_Click");
             return window;
+        }
+
+        static RooGarvoria RoofBeam()
+        {
+            Rules();
+            var beam = Beam("KL3(2) 300x600 C8@100/200(2) 2C25;4C22");
+            beam.CreateGarvoria(new List<UtilityRooFing> {
+                new UtilityRooFing(new List<Point3d> { new Point3d(-1000, -2000, 3000), new Point3d(6600, -2000, 5000), new Point3d(6600, 2000, 5000), new Point3d(-1000, 2000, 3000) }),
+                new UtilityRooFing(new List<Point3d> { new Point3d(6600, -2000, 5000), new Point3d(14200, -2000, 3000), new Point3d(14200, 2000, 3000), new Point3d(6600, 2000, 5000) }) });
+            beam.UpdateRidgeBounds(beam.GetRotationMatrix());
+            return beam;
         }
 
         /// <summary>A point on a group's drawn line (t along it), the canvas zoomed onto it.</summary>
@@ -279,12 +295,170 @@ namespace UtilityBeamTests
             }
         }
 
+        /// <summary>Selects e on the canvas and presses Delete.</summary>
+        static void Delete(SnowDraw canvas, Entity e)
+        {
+            canvas.GetEditor().AddSelection(new List<Entity> { e });
+            typeof(Control).GetMethod("OnKeyDown", Any).Invoke(canvas, new object[] { new KeyEventArgs(Keys.Delete) });
+        }
+
+        [Fact]
+        public void RooDeleteKeyTakesABarsPathOffItsGroupButNeverItsLastBar()
+        {
+            SnowDraw canvas;
+            using (RooEditor(out canvas))
+            {
+                RooGangJinGroupView group = canvas.OfType<RooGangJinGroupView>().First();
+                List<RooGangJinView> bars = GarvoriaRooForm.CurrentData.editor.FindGangJinsOf(group).OrderBy(b => b.PathIndex).ToList();
+                Delete(canvas, bars[0]);
+                Assert.Equal(new[] { 1, 1, 0 }, new[] { group.paths.Length, canvas.Count(e => bars.Contains(e)), bars[1].PathIndex });
+                Delete(canvas, bars[1]);
+                Assert.Contains(bars[1], canvas);
+                canvas.PushRecord();
+                Assert.Equal(new[] { 2, 2, 1 }, new[] { group.paths.Length, canvas.Count(e => bars.Contains(e)), bars[1].PathIndex });
+            }
+        }
+
         [Fact]
         public void RooWritesItsBeamsBook()
         {
             SnowDraw canvas;
             using (RooEditor(out canvas))
                 Assert.Equal(2, Rows(b => GarvoriaRooForm.OutBook(b, null)).Split(new[] { "<td>C25</td>" }, StringSplitOptions.None).Length - 1);
+        }
+
+        [Fact]
+        public void RooThirdCutMovesHalfAGroupsBarsIntoANewGroupAtThePickedPoint()
+        {
+            SnowDraw canvas;
+            using (GarvoriaRooForm window = RooEditor(out canvas))
+            {
+                RooGangJinGroupView group = canvas.OfType<RooGangJinGroupView>().First();
+                int n = canvas.OfType<RooGangJinGroupView>().Count(), bars = canvas.OfType<RooGangJinView>().Count();
+                Point3d at = On(canvas, group);
+                Click(window, "SanQie_Click");
+                new Pad(canvas).Click(at).Click(at + new Vector3d(0, -500, 0)).End();
+                RooGangJinGroupView off = canvas.OfType<RooGangJinGroupView>().Last();
+                Assert.Equal(new[] { n + 1, bars, 1, 1 }, new[] { canvas.OfType<RooGangJinGroupView>().Count(), canvas.OfType<RooGangJinView>().Count(), group.BarCount, off.BarCount });
+                Assert.InRange(off.Origin.Y - group.Origin.Y, -510, -490);
+                canvas.PushRecord();
+                Assert.Equal(n, canvas.OfType<RooGangJinGroupView>().Count());
+                Assert.Equal(2, group.BarCount);
+            }
+        }
+
+        [Fact]
+        public void RooPathItemDrawsAPolylineThroughThePickedCorners()
+        {
+            SnowDraw canvas;
+            using (GarvoriaRooForm window = RooEditor(out canvas))
+            {
+                Point3d at = On(canvas, canvas.OfType<RooGangJinGroupView>().First());
+                Click(window, "but_look_Click");
+                new Pad(canvas).Click(at).Click(at + new Vector3d(1000, 0, 0)).Click(at + new Vector3d(1000, 500, 0)).Done();
+                AcPolyline2D path = canvas.OfType<AcPolyline2D>().Single();
+                Assert.Equal("支座区域0.3", path.Layer);
+                canvas.PushRecord();
+                Assert.Empty(canvas.OfType<AcPolyline2D>());
+            }
+        }
+
+        [Fact]
+        public void RooSummaryItemStacksTheGroupsBelowTheBeam()
+        {
+            SnowDraw canvas;
+            using (GarvoriaRooForm window = RooEditor(out canvas))
+            {
+                List<RooGangJinGroupView> groups = canvas.OfType<RooGangJinGroupView>().ToList();
+                Click(window, "but_copyGangJin_Click");
+                Assert.All(groups, g => Assert.Equal(0, g.Origin.X));
+                Assert.Equal(groups.Count, groups.Select(g => g.Origin.Y).Distinct().Count());
+            }
+        }
+
+        [Fact]
+        public void RooHookLengthItemRunsOnAGroupsEndInAPillar()
+        {
+            SnowDraw canvas;
+            using (GarvoriaRooForm window = RooEditor(out canvas))
+            {
+                RooGangJinGroupView group = canvas.OfType<RooGangJinGroupView>().First();
+                string start = group.StartHook, end = group.EndHook;
+                Click(window, "but_biaogao_Click");
+                new Pad(canvas).Click(On(canvas, group, 0.99)).Done();
+                Assert.Equal(start, group.StartHook);
+                Assert.NotEqual(end, group.EndHook);
+                canvas.PushRecord();
+                Assert.Equal(end, group.EndHook);
+            }
+        }
+
+        [Fact]
+        public void ZheShowModeButtonDocksTheWindowInTheHostAndFloatsItAgain()
+        {
+            SnowDraw canvas;
+            var docked = new List<object>();
+            SnowAttribute.Command = (k, v) => { if (k == "#BeamPlugin") docked.Add(v); return null; };
+            GarvoriaZheForm first = ZheEditor(out canvas);
+            UtilityViewBase beam = GarvoriaZheForm.CurrentView;
+            Click(first, "toolButtonShowMode_Click");
+            using (GarvoriaZheForm second = VerClass.FoldedBeamFormWindow)
+            {
+                Assert.True(first.IsDisposed);
+                Assert.Equal(new object[] { second }, docked);
+                Assert.Same(beam, GarvoriaZheForm.CurrentView);
+                Click(second, "toolButtonShowMode_Click");
+                using (GarvoriaZheForm third = VerClass.FoldedBeamFormWindow)
+                {
+                    Assert.True(third.Visible);
+                    Assert.Same(third, VerClass.ActiveForm);
+                    Assert.Single(docked);
+                    Assert.Same(beam, GarvoriaZheForm.CurrentView);
+                }
+            }
+        }
+
+        [Fact]
+        public void RooConvertButtonRefusesALockedBeamAndOpensAnUnlockedOneInTheRegularEditor()
+        {
+            RooGarvoria beam = RoofBeam();
+            BeamSettings.GeometryHelpers.Setup.FormShowModel.IsLandscape = false;
+            beam.ShowEditForm(IGarvoriaType.屋面折梁, 0, false);
+            using (GarvoriaRooForm window = VerClass.RoofBeamFormWindow)
+            {
+                Click(window, "calc_Click");
+                Click(window, "lockToolButton_Click");
+                Assert.True(beam.IsLocked());
+                Assert.Equal(new[] { "屋面梁显示过程中不允许转化\n请将屋面梁隐藏后再试!" }, ClosingBoxes(() => Click(window, "ConvertFromRooGarvoria_Click")));
+                Assert.True(window.Visible);
+                beam.SetLocked(false);
+                Click(window, "ConvertFromRooGarvoria_Click");
+                using (GarvoriaFrom editor = VerClass.BeamDrawFormWindow)
+                {
+                    Assert.False(window.Visible);
+                    Assert.True(editor.Visible);
+                    Assert.IsType<RooGarvoria>(GarvoriaFrom.CurrentView);
+                    Assert.NotSame(beam, GarvoriaFrom.CurrentView);
+                }
+            }
+        }
+
+        [Fact]
+        public void RooFixButtonReopensTheWindowDockedOnTheSameBeam()
+        {
+            var docked = new List<object>();
+            SnowAttribute.Command = (k, v) => { if (k == "#BeamPlugin") docked.Add(v); return null; };
+            RooGarvoria beam = RoofBeam();
+            BeamSettings.GeometryHelpers.Setup.FormShowModel.IsLandscape = false;
+            beam.ShowEditForm(IGarvoriaType.屋面折梁, 0, false);
+            GarvoriaRooForm first = VerClass.RoofBeamFormWindow;
+            Click(first, "but_gudin_Click");
+            using (GarvoriaRooForm second = VerClass.RoofBeamFormWindow)
+            {
+                Assert.True(first.IsDisposed);
+                Assert.Equal(new object[] { second }, docked);
+                Assert.Same(beam, GarvoriaRooForm.CurrentData);
+            }
         }
     }
 }

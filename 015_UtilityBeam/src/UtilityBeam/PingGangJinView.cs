@@ -1196,7 +1196,7 @@ namespace UtilityBeam
             f.WriteText(备注, VerClass.TextEncoding);
         }
         /// <summary>
-        /// Parts whose flag bit is clear are not read and keep their current values.
+        /// Points whose flag bit is clear are not read and keep their current values.
         /// ApplyColorByType runs for the type, but the stored colour read right after replaces it.
         /// A remark is present only from version 1 on.
         /// </summary>
@@ -1216,12 +1216,10 @@ namespace UtilityBeam
             this.sizeType = f.ReadObject<LayerKey>();
             reservedValue = f.ReadUInt16();
             var cc = f.ReadByte();
-            if ((cc & 1) == 1)
-                startHookModel = HookModel.ReadFile(f);
-            if ((cc & 2) == 2)
-                endHookModel = HookModel.ReadFile(f);
-            if ((cc & 4) == 4)
-                connections = f.ReadObject<ConnPointArray>();
+            // An absent hook or joint block clears its field: undo reads a snapshot back into the live bar.
+            startHookModel = (cc & 1) == 1 ? HookModel.ReadFile(f) : null;
+            endHookModel = (cc & 2) == 2 ? HookModel.ReadFile(f) : null;
+            connections = (cc & 4) == 4 ? f.ReadObject<ConnPointArray>() : null;
             if ((cc & 8) == 8)
                 this.Data = GangJinPoint.ReadList(f).ToArray();
             ApplyColorByType();
