@@ -290,8 +290,8 @@ namespace Grand.CAD
             }
         }
 
-        /// <summary>Direction of a line, radians.</summary>
-        public double Angle { get { return As<Line>().Angle; } }
+        /// <summary>Direction of a line, or a text's rotation, radians.</summary>
+        public double Angle { get { return mEnt is DBText ? ((DBText)mEnt).Rotation : As<Line>().Angle; } }
 
         public void SetWidth(int i, double startWidth, double endWidth)
         {

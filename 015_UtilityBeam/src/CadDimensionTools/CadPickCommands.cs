@@ -20,10 +20,9 @@ namespace CadDimensionTools {
     internal static class CadPickCommands {
         private static System.Media.SoundPlayer soundPlayer = new System.Media.SoundPlayer();
         /// <summary>
-        /// Group code 0 filters by entity type name, so only lines and arcs can be selected with
-        /// this filter.
+        /// Group code 0 filters by entity type name: the picks read texts, so only texts are selected.
         /// </summary>
-        private static readonly AcadTypeValue[] selectionFilter = new AcadTypeValue[] { new AcadTypeValue(0, "LINE,ARC") };
+        private static readonly AcadTypeValue[] selectionFilter = new AcadTypeValue[] { new AcadTypeValue(0, "TEXT") };
         private static SelectionEntities.EntitySelectionPick axisPick = null;
         private static int editMode = 0;
         /// <summary>
