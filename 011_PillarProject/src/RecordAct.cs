@@ -7,23 +7,41 @@ namespace PillarProject
     class RecordAct
     {
         internal object Obj;
-        internal PropertyInfo Property;
+        internal MemberInfo Property;
         internal object Value;
 
-        internal RecordAct(object obj, PropertyInfo p)
+        internal RecordAct(object obj, MemberInfo p)
         {
             Obj = obj;
             Property = p;
-            Value = Property.GetValue(obj, null);
+            Value = Get(obj, p);
         }
         internal RecordAct(object obj, string name)
         {
+            // The name is a property or field of any visibility; a dotted name ("mJieTou.mType")
+            // records the last member on the object that the leading members lead to.
+            string[] path = name.Split('.');
+            for (int i = 0; i < path.Length - 1; i++) obj = Get(obj, Find(obj.GetType(), path[i]));
             Obj = obj;
-            Type t = obj.GetType();
-            // GetProperty returns null when no public property has this name, and the next line
-            // then throws.
-            Property = t.GetProperty(name);
-            Value = Property.GetValue(obj, null);
+            Property = Find(obj.GetType(), path[path.Length - 1]);
+            Value = Get(obj, Property);
+        }
+
+        static MemberInfo Find(Type t, string name)
+        {
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            for (; t != null; t = t.BaseType)
+            {
+                MemberInfo m = (MemberInfo)t.GetProperty(name, all) ?? t.GetField(name, all);
+                if (m != null) return m;
+            }
+            throw new MissingMemberException(name);
+        }
+
+        static object Get(object obj, MemberInfo m)
+        {
+            PropertyInfo p = m as PropertyInfo;
+            return p != null ? p.GetValue(obj, null) : ((FieldInfo)m).GetValue(obj);
         }
 
         internal RecordAct Record()
@@ -31,7 +49,9 @@ namespace PillarProject
             // Capture the current value before overwriting it, so the returned act can put this
             // restore back again.
             RecordAct Act = new RecordAct(Obj, Property);
-            Property.SetValue(Obj, Value, null);
+            PropertyInfo p = Property as PropertyInfo;
+            if (p != null) p.SetValue(Obj, Value, null);
+            else ((FieldInfo)Property).SetValue(Obj, Value);
             return Act;
         }
     }

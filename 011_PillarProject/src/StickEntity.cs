@@ -514,6 +514,11 @@ namespace PillarProject
             step.Add(this, "mAngRotate");
             step.Add(this, "mPoint");
             step.Add(this, "m_Shape");
+            // Its callers record a column before they renumber it (SetBianHao), move its base
+            // (ChangeJiDingLevel) or change its beam height (ChangeBeamHeight).
+            step.Add(this, "mBianHao");
+            step.Add(this, "mDisFloor");
+            step.Add(this, "mBeamHeight");
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StickEntity Clone()

@@ -35,10 +35,11 @@ namespace PillarProjectTests
         }
 
         /// <summary>A column of the detail on floor at (x, y); floor 2 is then (re)opened.</summary>
-        StickEntity Column(PillarFloor floor, double x, double y = 0)
+        StickEntity Column(PillarFloor floor, double x, double y = 0, params string[] bars)
         {
             StickEntity st = new StickEntity { Floor = floor, Point = new Point2d(x, y) };
             st.Shape = new StickShape(st, ShapeWare.ShapeWareSet[0]);
+            if (bars.Length > 0) st.Shape.mVerts = bars.Select((zj, i) => new VertSteel(st, new PillarVert(new Pointf(100 + 300 * i, 100), (JB_ZJ)zj))).ToArray();
             floor.Ents.Add(st);
             Call(window.Form, "_DoubleClickFloor", f[1]);
             return st;
@@ -71,8 +72,8 @@ namespace PillarProjectTests
             Application.DoEvents();
         }
 
-        /// <summary>Runs run with a timer that closes every modal window, and gives the message boxes' texts.</summary>
-        static List<string> Answering(Action run)
+        /// <summary>Runs run with a timer that confirms every modal dialog through its method ok, else closes it, and gives the message boxes' texts.</summary>
+        static List<string> Answering(Action run, string ok = "button1_Click")
         {
             List<string> boxes = new List<string>();
             using (System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 20 })
@@ -81,8 +82,9 @@ namespace PillarProjectTests
                 {
                     foreach (Form m in Application.OpenForms.Cast<Form>().Where(m => m.Modal).ToList())
                     {
-                        boxes.Add((string)m.GetType().GetField("msgbox_text", Any)?.GetValue(m));
-                        m.Close();
+                        MethodInfo confirm = m.GetType().GetMethod(ok, Any);
+                        if (confirm != null && m.GetType().Assembly == typeof(PillarForm).Assembly) confirm.Invoke(m, new object[] { null, EventArgs.Empty });
+                        else { boxes.Add((string)m.GetType().GetField("msgbox_text", Any)?.GetValue(m)); m.Close(); }
                     }
                 };
                 t.Start();
@@ -144,6 +146,132 @@ namespace PillarProjectTests
             Assert.Equal(bottom, v.DisBot);
             Answering(() => MeasureTable.Read(f[1], doc("KZ2", 1)));
             Assert.Equal(100, v.DisBot);
+        }
+
+        ToolStripItem Item(string name) { return window.Get<ToolStripItem>(name + "ToolStripMenuItem"); }
+
+        void Undo() { Call(window.Form, "toolStripButton15_Click", null, EventArgs.Empty); Until(() => !((Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(sd)).IsAlive); }
+
+        [Fact]
+        public void HorizontalNumberingRunsLeftToRightPastALockedColumnOneUndoRestoresAndUnlockedColumnsTakeMarks()
+        {
+            StickEntity right = Column(f[1], 5000), left = Column(f[1], 0), mid = Column(f[1], 2500);
+            mid.BianHao = "L";
+            Run(() => Item("锁定").PerformClick(), null, mid);
+            window.Form.GetType().GetField("_BianHao", Any).SetValue(window.Form, "KZ1");
+            Assert.Empty(Answering(() => Run(() => Item("自动编号水平").PerformClick(), null, right, mid, left)));
+            Assert.Equal(new[] { "KZ1", "L", "KZ2" }, new[] { left.BianHao, mid.BianHao, right.BianHao });
+            Undo();
+            Assert.Equal(new[] { "", "L", "" }, new[] { left.BianHao, mid.BianHao, right.BianHao });
+            Run(() => Item("解锁").PerformClick(), null, mid);
+            Assert.False(mid.mLock);
+            window.Form.GetType().GetField("_BianHao", Any).SetValue(window.Form, "KZ1");
+            Run(() => Item("自动编号").PerformClick(), null, left, mid);          // 自动编号 keeps no plan order
+            Assert.Equal(new[] { "KZ1", "KZ2" }, new[] { left.BianHao, mid.BianHao }.OrderBy(m => m));
+            Item("说明").PerformClick();
+            using (Form help = Application.OpenForms.OfType<ExplainForm>().Single()) Assert.True(help.Visible);
+        }
+
+        [Fact]
+        public void FengDingGivesTheDialogsValuesToUnlockedColumnsInOneUndoStep()
+        {
+            StickEntity top = Column(f[1], 0), low = Column(f[0], 5000), up = Column(f[1], 5000), locked = Column(f[1], 10000);
+            locked.mLock = true;
+            VertSteel[] v = new[] { top, low, locked }.Select(st => st.Shape.mVerts[0]).ToArray();
+            v[1].SetWanGouLen(0, true);                                 // without a hook the bar links on to the one above
+            int[] before = v.Select(b => b.DisTop).ToArray();
+            SetBaoHuCeng.mZhiFengNoLink = true; SetBaoHuCeng.mNeiBuZhiMao = SetBaoHuCeng.mFeiJiaoZhiMao = false;
+            SetBaoHuCeng.mWanGou = "200"; SetBaoHuCeng.mBaoHu = 40;
+            Answering(() => Run(() => Item("封顶").PerformClick(), null, top, low, locked));
+            Assert.Equal(new[] { -40, before[1], before[2] }, v.Select(b => b.DisTop));
+            Assert.Equal(200, v[0].GetWanGouLen(f[1], true));
+            Undo();
+            Assert.Equal(before, v.Select(b => b.DisTop));
+        }
+
+        [Fact]
+        public void ChongSuanJoinsBarsBelowChaJinDaoDingSkipsABarOverAThickerOneAndChangeChaLenSetsOnlyStartersWithoutALowerBar()
+        {
+            StickEntity up = Column(f[1], 0), upOnThick = Column(f[1], 5000), alone = Column(f[1], 10000);
+            Column(f[0], 0); Column(f[0], 5000, 0, "C25");
+            VertSteel a = up.Shape.mVerts[0], b = upOnThick.Shape.mVerts[0], c = alone.Shape.mVerts[0];
+            a.SetChaLen(f[1], 800);                                     // a starter, until 重算 joins it to the bar below
+            Run(() => Item("重算").PerformClick(), null, up, upOnThick);
+            Assert.Equal(0, a.GetChaJin(f[1]));
+            int kept = b.mJieTou.mType;
+            Run(() => Item("插筋一次到顶").PerformClick(), null, up, upOnThick);
+            Assert.Equal(new[] { 6, kept }, new[] { (int)a.mJieTou.mType, (int)b.mJieTou.mType });
+            int[] cha = new[] { a.GetChaJin(f[1]), c.GetChaJin(f[1]) };
+            ChangeChaJinLen.mChaRuLength = "MaoGuLength+100";
+            ChangeChaJinLen.fWanGouChangDu = ChangeChaJinLen.fFeiJiaoZhiMao = false;
+            Answering(() => Run(() => Item("改插入长度").PerformClick(), null, up, alone), "ok_Click");
+            Assert.Equal(new[] { cha[0], c.DisBot + f[1].GetMaoGuLength(c.JB) + 100 }, new[] { a.GetChaJin(f[1]), c.GetChaJin(f[1]) });
+        }
+
+        [Fact]
+        public void ZhuJinGenShuMarksThinnerThickerAndMixedLowerBarsDealDiaChangeTakesTheLowerDiameterAndClearBiaoJiClears()
+        {
+            StickEntity[] up = { Column(f[1], 0), Column(f[1], 5000), Column(f[1], 10000, 0, "C20", "C20") };
+            Column(f[0], 0, 0, "C16"); Column(f[0], 5000, 0, "C25"); Column(f[0], 10000, 0, "C16", "C25");
+            Run(() => Item("重算").PerformClick(), null, up);
+            Run(() => Item("查询柱筋根数直径变化").PerformClick(), null, up);
+            Assert.Equal(new[] { -1, 1, -2 }, up.Select(st => st.fDiameterChange));
+            Answering(() => Run(() => Item("变径处理").PerformClick(), null, up[1]), "ok_Click");
+            Assert.Equal(25, (int)up[1].Shape.mVerts[0].JB2.ZJ);
+            Run(() => Item("清除标记").PerformClick(), null, up);
+            Assert.All(up, st => Assert.Equal(0, st.fDiameterChange));
+        }
+
+        [Fact]
+        public void ChongLianJoinsAStarterToTheBarBelowAndALockedOneStaysAStarter()
+        {
+            StickEntity up = Column(f[1], 0), locked = Column(f[1], 5000);
+            Column(f[0], 0); Column(f[0], 5000);
+            locked.mLock = true;
+            foreach (StickEntity st in new[] { up, locked }) st.Shape.mVerts[0].SetChaLen(f[1], 800);
+            Run(() => Item("重连").PerformClick(), "500", up, locked);
+            Assert.Equal(new[] { 0, 800 }, new[] { up, locked }.Select(st => st.Shape.mVerts[0].GetChaJin(f[1])));
+        }
+
+        [Fact]
+        public void BeamHeightWaterstopAndFoundationTopChangeUnlockedColumnsAndUndoRestoresTheBeam()
+        {
+            StickEntity st = Column(f[1], 0), onLow = Column(f[1], 5000), locked = Column(f[1], 10000);
+            Column(f[0], 5000);
+            locked.mLock = true;
+            Run(() => Item("改梁高").PerformClick(), "700", st, locked);
+            Assert.Equal(new[] { 700, 500 }, new[] { st.BeamHeight, locked.BeamHeight });
+            Undo();
+            Assert.Equal(500, st.BeamHeight);
+            Run(() => Item("止水板高度").PerformClick(), "300", st);
+            Assert.Equal(300u, st.mGuJinDis >> 16);
+            st.Shape.mVerts[0].DisBot = 120;
+            onLow.Shape.mVerts[0].DisBot = 120;
+            Run(() => Item("修改基顶标高").PerformClick(), "50", st, onLow);   // only a column with none below moves
+            Assert.Equal(new[] { 50, 70, 0, 120 }, new[] { st.mDisFloor, st.Shape.mVerts[0].DisBot, onLow.mDisFloor, onLow.Shape.mVerts[0].DisBot });
+        }
+
+        [Fact]
+        public void StubHeightThrough1036AndStarterLowerLengthMoveAStartersBottom()
+        {
+            StickEntity st = Column(f[1], 0);
+            VertSteel v = st.Shape.mVerts[0];
+            PillarForm.FloorGridView.mDuanZhuang = 600;
+            Answering(() => { Run(() => Item("修改桩高").PerformClick(), null, st); Until(() => ModifyZhuangForm.Sticks.Count == 0); }, "ok_Click");
+            Assert.Equal(600, v.DisBot);
+            v.SetWanGouLen(0, false);                                   // no bottom hook: the typed length is the starter's
+            int rest = v.GetChaJin(f[1]) - v.DisBot;
+            Run(() => Item("修改插筋下断长度").PerformClick(), "2500,2600", st);
+            Assert.Equal(new[] { 2500, 2500 - rest }, new[] { v.GetChaJin(f[1]), v.DisBot });
+        }
+
+        [Fact]
+        public void FeiJiaoZhiMaoGivesANonCornerStarterOnTheLowestFloorTheBaseStarterLengthWithoutHook()
+        {
+            StickEntity st = Column(f[0], 0);
+            VertSteel v = st.Shape.mVerts[0];
+            Run(() => window.Get<ToolStripItem>("插筋非角直锚ToolStripMenuItem1").PerformClick(), null, st);
+            Assert.Equal(new[] { v.DisBot + f[0].GetJiChaJin(v.JB), 0 }, new[] { v.GetChaJin(f[0]), v.GetWanGouLen(f[0], false) });
         }
     }
 }
