@@ -54,9 +54,10 @@ namespace UtilityBeamTests
 
         void Send(string on, EventArgs e) => typeof(Control).GetMethod(on, Any).Invoke(canvas, new object[] { e });
 
-        BeamCalcTests Click(Point3d at, MouseButtons b = MouseButtons.Left)
+        /// <summary>A click at a new prompt; again: one more click at the same prompt (a selection of several).</summary>
+        BeamCalcTests Click(Point3d at, MouseButtons b = MouseButtons.Left, bool again = false)
         {
-            Prompt();
+            if (!again) Prompt();
             Point p = canvas.FormPoint(at);
             Send("OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
             Send("OnMouseDown", new MouseEventArgs(b, 1, p.X, p.Y, 0));
@@ -77,11 +78,11 @@ namespace UtilityBeamTests
             return this;
         }
 
-        /// <summary>Ends the command with Esc and waits for it; a message box it shows fails the test.</summary>
-        void Done()
+        /// <summary>Ends the command with Esc (esc false: a command that ends by itself) and waits for it; a message box it shows fails the test.</summary>
+        void Done(bool esc = true)
         {
-            Prompt();
-            Send("OnKeyDown", new KeyEventArgs(Keys.Escape));
+            if (esc) Prompt();
+            if (esc) Send("OnKeyDown", new KeyEventArgs(Keys.Escape));
             var t = (Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(canvas);
             var boxes = new List<string>();
             for (int i = 0; i < 500 && !t.Join(1); i++, Pump())
@@ -160,6 +161,160 @@ namespace UtilityBeamTests
                 Press(editor, "OnLockClicked");
                 Assert.True(sizes.IsDisposed);
                 Assert.True(GarvoriaFrom.CurrentView.IsLocked());
+            }
+        }
+
+        ChangGangJinView Top() => canvas.OfType<ChangGangJinView>().Single(b => b.GetGangJinType() == BeamGangJinType.上部筋);
+
+        [Fact]
+        public void ABarEndTrimmedByATypedValueAsOneUndoStep()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                Press(editor, "OnDrawTool7Click");
+                Typed("-100").Click(On(Top(), 0.01)).Done();                   // typed first, then the end picked
+                Assert.Equal(new[] { "-150-12650" }, Tops());
+                canvas.PushRecord();
+                Assert.Equal(new[] { "-250-12650" }, Tops());
+            }
+        }
+
+        [Fact]
+        public void ALengthValueAnchorsAPickedBarEndStraightIntoThePillar()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                Rules(62210, "300");                                            // the last value under the getter's key (a typed one goes under another)
+                Press(editor, "OnSelectModeClick");
+                Click(new Point3d(-200, On(Top()).Y, 0)).Done();                // pick in the end pillar (-400..0)
+                Assert.Equal(new[] { "-300-12650" }, Tops());
+                canvas.PushRecord();
+                Assert.Equal(new[] { "-250-12650" }, Tops());
+            }
+        }
+
+        /// <summary>The beam's nodes as lengths, P for a pillar and S for a span, in order.</summary>
+        static string Nodes(UtilityViewBase beam)
+        {
+            var s = new List<string>();
+            for (RooBase n = beam.head; n != null; n = n.RightObject as RooBase) s.Add((n is Pillar ? "P" : "S") + n.ILength);
+            return string.Join(" ", s);
+        }
+
+        [Fact]
+        public void TheCommandBoxTurnsTheBeamWithItsAxesMakesOneFromASpanListAndClearsItsLog()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                var log = (RichTextBox)typeof(GarvoriaFrom).GetField("logTextBox", Any).GetValue(editor);
+                var last = (Pillar)((RooBase)GarvoriaFrom.CurrentView.head).FindRightmost();
+                last.ZhouHao = "3";
+                Command(editor, "kk");
+                Assert.Equal("3", ((Pillar)GarvoriaFrom.CurrentView.head).ZhouHao);
+                Command(editor, "forcecalc");                                   // spans and supports swapped
+                Assert.Equal("S400 P6000 S400 P6000 S400", Nodes(GarvoriaFrom.CurrentView));
+                Command(editor, "400 6000 400 KL2(1) 250x500");                 // the first shorter: a support first
+                Assert.Equal("P400 S6000 P400", Nodes(GarvoriaFrom.CurrentView));
+                Assert.StartsWith("KL2 250x500", GarvoriaFrom.CurrentView.FouceTag);
+                Command(editor, "5000 400 4000");
+                Assert.Equal("S5000 P400 S4000", Nodes(GarvoriaFrom.CurrentView));
+                Assert.NotEqual("", log.Text);
+                Command(editor, "clc");
+                Assert.Equal("", log.Text);
+            }
+        }
+
+        [Fact]
+        public void ABarCopiedWithAJigAndMovedEachOneUndoStep()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                ChangGangJinView top = Top();
+                Point3d at = On(top);
+                Press(editor, "OnDrawTool2Click");
+                Click(at).Click(at + new Vector3d(0, -300, 0)).Done();
+                Assert.Equal(new[] { "-250-12650", "-250-12650" }, Tops());
+                canvas.PushRecord();
+                Assert.Same(top, Top());
+                double y = top.Offset.Y;
+                Press(editor, "OnDrawTool6Click");                              // picks, a right click, then from and to
+                Click(at).Click(at, MouseButtons.Right, true).Click(new Point3d(3000, 3000, 0)).Click(new Point3d(3000, 2500, 0)).Done(false);
+                Assert.InRange(top.Offset.Y, y - 600, y - 400);
+                canvas.PushRecord();
+                Assert.Equal(y, top.Offset.Y);
+            }
+        }
+
+        [Fact]
+        public void ATopBarAdjustedOverASpanAndItsEndsCopiedOntoABottomBarEachOneUndoStep()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                ChangGangJinView bottom = canvas.OfType<ChangGangJinView>().First(b => b.GetGangJinType() == BeamGangJinType.下部筋);
+                Press(editor, "OnDrawTool3Click");                              // picked in the first span (0..6000)
+                Click(new Point3d(3000, On(Top()).Y, 0)).Done();
+                Assert.Equal(new[] { "-250-1998", "4002-12650" }, Tops());     // cut at the span's third points
+                Press(editor, "OnDrawTool12Click");
+                Click(On(canvas.OfType<ChangGangJinView>().First(b => b.GetGangJinType() == BeamGangJinType.上部筋 && b.EndPoint.X == 1998)))
+                    .Click(On(bottom)).Done();
+                Assert.Equal("-250-1998", bottom.StartPoint.X + "-" + bottom.EndPoint.X);
+                canvas.PushRecord();
+                Assert.Equal("-250-12650", bottom.StartPoint.X + "-" + bottom.EndPoint.X);
+                canvas.PushRecord();
+                Assert.Equal(new[] { "-250-12650" }, Tops());
+            }
+        }
+
+        [Fact]
+        public void ASupportElevationOffsetRaisesTheSpanAndWhatFollowsIt()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                RooGarvoria beam = (RooGarvoria)GarvoriaFrom.CurrentView;
+                Press(editor, "OnDrawTool16Click");                             // the first span picked: moved by the margin 50
+                Click(new Point3d(3000, 0, 0)).Done();
+                Ridge span = canvas.OfType<RidgeView>().First().ridge;
+                Assert.Equal(new[] { 400.0, 50 }, new[] { span.Start.X, span.Start.Y });
+                Assert.Equal(50, ((RooBase)beam.head).FindRightmost().End.Y);
+                Assert.Equal("P403 S6000 P400 S6000 P400", Nodes(beam));
+            }
+        }
+
+        [Fact]
+        public void AHookTextModePickedFromItsListWritesTheNoteOnAPickedBarEndAsOneUndoStep()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                var shapes = (ToolStripDropDownItem)typeof(GarvoriaFrom).GetField("shapeDropDown", Any).GetValue(editor);
+                var notes = new List<string>();
+                foreach (int mode in new[] { 2, 11 })                           // a computed note, a fixed one
+                {
+                    typeof(GarvoriaFrom).GetMethod("HandleShapeItemClicked", Any).Invoke(editor, new object[] { null, new ToolStripItemClickedEventArgs(shapes.DropDownItems[mode]) });
+                    Click(On(Top(), 0.01)).Done();
+                    notes.Add(Top().StartHook);
+                }
+                Assert.Equal(3, notes.Prepend("无").Distinct().Count());
+                canvas.PushRecord();
+                Assert.Equal(notes[0], Top().StartHook);
+                canvas.PushRecord();
+                Assert.Equal("无", Top().StartHook);
+            }
+        }
+
+        [Fact]
+        public void ARowPickedInABarEndsHookPanelChangesItsHookAsOneUndoStep()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                ChangGangJinView top = Top();
+                canvas.AddSelection(new List<Entity> { top }, false);          // its grip panels show
+                Point at = canvas.FormPoint(new Point3d(top.StartPoint.X, top.StartPoint.Y + 200, 0));
+                Send("OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y - 3, 0));        // over the closed grip: it opens
+                Send("OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y - 400 + 37, 0)); // over its second row
+                Send("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y - 400 + 37, 0));
+                Assert.NotEqual("无", top.StartHook);                          // the rows' texts are hidden: which hook is not checked
+                canvas.PushRecord();
+                Assert.Equal("无", top.StartHook);
             }
         }
     }

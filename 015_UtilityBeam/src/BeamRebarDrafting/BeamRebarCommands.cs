@@ -184,7 +184,7 @@ namespace BeamRebarDrafting {
                     , F => (F is GangJinFuShi));
                     // Cancel, None and Keyword end the command. Typed text is stored upper-case
                     // and saved, then the prompt repeats.
-                    if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None || selection.Status == Snow.PromptStatus.Keyword) return;
+                    if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None) return;
                     if (selection.Status == Snow.PromptStatus.StringResult
                         && selection.StringResult != "") {
                         GeometryHelpers.Setup.Main_DiJinBuShenRu = selection.StringResult.ToUpper();
@@ -218,7 +218,7 @@ namespace BeamRebarDrafting {
                     var selection = editor.SelectEntity("选择基础构件(墙/梁)"
                     + (GeometryHelpers.Setup.Main_DiJinBuShenRu == null ? "" : "\n(上次选择:" + GeometryHelpers.Setup.Main_DiJinBuShenRu + ")")
                     , F => (F is BaseGangJinView));
-                    if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None || selection.Status == Snow.PromptStatus.Keyword) return;
+                    if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None) return;
                     if (selection.Status == Snow.PromptStatus.StringResult
                         && selection.StringResult != "") {
                         GeometryHelpers.Setup.Main_DiJinBuShenRu = selection.StringResult.ToUpper();
@@ -377,7 +377,7 @@ namespace BeamRebarDrafting {
                     var selection = !garvoriaAllCopy ? editor.SelectEntity("选择上下铰筋”上”位置"
                         , F => (F is GangJinFuShi)) : editor.SelectEntity("选择梁:"
                         , F => (F is GangJinFuShi));
-                    if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None || selection.Status == Snow.PromptStatus.Keyword) return;
+                    if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None) return;
                     if (selection.Status == Snow.PromptStatus.StringResult) {
                         Regex sRegex = new Regex(
                             @"qb");
@@ -514,7 +514,7 @@ namespace BeamRebarDrafting {
                 var selection = !garvoriaAllCopy ? editor.SelectEntity("选择梁上桩上的腰筋:"
                     , F => (F is ChangGangJinView)) : editor.SelectEntity("选择梁:"
                     , F => (F is ChangGangJinView));
-                if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None || selection.Status == Snow.PromptStatus.Keyword) return;
+                if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None) return;
                 if (selection.Status == Snow.PromptStatus.StringResult) {
                     Regex sRegex = new Regex(
                         @"qb");
@@ -773,7 +773,7 @@ namespace BeamRebarDrafting {
             // position.
             if (p.Status == Snow.PromptStatus.StringResult)
                 offsetAutoFix = GeometryHelpers.ParseFirstInt(p.StringResult);
-            if (p.Status == Snow.PromptStatus.Cancel || p.Status == Snow.PromptStatus.Keyword || p.Status == Snow.PromptStatus.RightClick) return;
+            if (p.Status == Snow.PromptStatus.Cancel || p.Status == Snow.PromptStatus.RightClick) return;
             editor.StartRecord();
             editor.AddRecord(new Snow.RevokeModify(gangJin));
             Point3d dam = viewJig.BuildDisplacedView(p.Value).Offset;
@@ -861,7 +861,7 @@ namespace BeamRebarDrafting {
                 var endpoint = editor.SelectEntity("选择腰筋"
                     + (String.IsNullOrEmpty(oldZj) ? "" : "\n(上次值[回车]恢复默认:" + oldZj + ")")
                     , F => (F is BaseGangJinView));
-                if (endpoint.Status == Snow.PromptStatus.Cancel || endpoint.Status == Snow.PromptStatus.None || endpoint.Status == Snow.PromptStatus.Keyword) return;
+                if (endpoint.Status == Snow.PromptStatus.Cancel || endpoint.Status == Snow.PromptStatus.None) return;
                 Point3d pickPoint;
                 Snow.Entity selected;
                 bool resetFlag;
@@ -1063,7 +1063,7 @@ namespace BeamRebarDrafting {
                 var endpoint = editor.SelectEntity("选择绞筋"
                     + (String.IsNullOrEmpty(oldZj) ? "" : "\n(上次值[回车]恢复默认:" + oldZj + ")")
                     , F => (F is GangJinFuShi));
-                if (endpoint.Status == Snow.PromptStatus.Cancel || endpoint.Status == Snow.PromptStatus.None || endpoint.Status == Snow.PromptStatus.Keyword) return;
+                if (endpoint.Status == Snow.PromptStatus.Cancel || endpoint.Status == Snow.PromptStatus.None) return;
                 Point3d pickPoint;
                 Snow.Entity selected;
                 bool resetFlag;
@@ -1228,7 +1228,7 @@ namespace BeamRebarDrafting {
                     , F => (F is GangJinFuShi));
 
                     GangJinFuShi fuShi = null;
-                    if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None || selection.Status == Snow.PromptStatus.Keyword) return;
+                    if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None) return;
                     if (selection.Status == Snow.PromptStatus.StringResult || selection.Status == Snow.PromptStatus.OK) {
                         string value = (selection.StringResult ?? "").Trim().ToLower();
                         if (selection.Status == Snow.PromptStatus.OK) value = oldJG;
@@ -1474,7 +1474,7 @@ namespace BeamRebarDrafting {
                 , F => (F is ChangGangJinView));
 
                 ChangGangJinView rebar = null;
-                if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None || selection.Status == Snow.PromptStatus.Keyword) return;
+                if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None) return;
                 if (selection.Status == Snow.PromptStatus.StringResult || selection.Status == Snow.PromptStatus.OK) {
                     string value = (selection.StringResult ?? "").Trim().ToLower();
                     if (selection.Status == Snow.PromptStatus.OK) value = oldJG;
@@ -1766,7 +1766,7 @@ namespace BeamRebarDrafting {
                 var selection = editor.SelectEntity("选择梁，输入其支座宽，当前默认" + GeometryHelpers.Setup.Main_GarvoriaKouWidth.ToString() +
                                                     "\n箍筋加密时，柱子与梁的交接处将无箍筋"
                                                     , F => (F is RidgeView));
-                if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None || selection.Status == Snow.PromptStatus.Keyword) return;
+                if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None) return;
                 if (selection.Status == Snow.PromptStatus.StringResult || selection.StringResult == "") {
                     if (selection.StringResult != "") {
                         var d = GeometryHelpers.ParseFirstInt(selection.StringResult);
@@ -1814,7 +1814,7 @@ namespace BeamRebarDrafting {
                 var selection = editor.SelectEntity("选择梁或箍筋，输入其支座宽，当前默认" + GeometryHelpers.Setup.Main_GarvoriaKouWidth.ToString()
                                                 + "\n箍筋加密时，柱子与梁的交接处将无箍筋"
                                                 , F => (F is BaseGangJinView || F is RidgeView));
-                if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None || selection.Status == Snow.PromptStatus.Keyword) return;
+                if (selection.Status == Snow.PromptStatus.Cancel || selection.Status == Snow.PromptStatus.None) return;
                 if (selection.Status == Snow.PromptStatus.StringResult || selection.StringResult == "") {
                     if (selection.StringResult != "") {
                         var d = GeometryHelpers.ParseFirstInt(selection.StringResult);
@@ -1997,7 +1997,7 @@ namespace BeamRebarDrafting {
             while (true) {
                 var ss = editor.SelectEntity("选择梁，加宽钢筋范围" + margin.ToString() + "\n(按空格使用右键加宽)",
                      F => (F is RidgeView));
-                if (ss.Status == Snow.PromptStatus.Cancel || ss.Status == Snow.PromptStatus.None || ss.Status == Snow.PromptStatus.Keyword) return;
+                if (ss.Status == Snow.PromptStatus.Cancel || ss.Status == Snow.PromptStatus.None) return;
                 if (ss.Status == Snow.PromptStatus.StringResult || ss.StringResult == "") {
                     if (ss.StringResult != "") {
                         var sRegex = new Regex(

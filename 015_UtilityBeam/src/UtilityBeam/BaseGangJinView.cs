@@ -1272,9 +1272,10 @@ namespace UtilityBeam
 
             int byteData = f.ReadByte();
 
-            if ((byteData & 0x01) == 0x01) startHook = HookModel.ReadFile(f);
-            if ((byteData & 0x02) == 0x02) endHook = HookModel.ReadFile(f);
-            if ((byteData & 0x04) == 0x04) joints = (ConnPointArray)f.ReadObject<ConnPointArray>();
+            // An absent part reads as none, so a snapshot read back over a changed bar (undo) clears what was added.
+            startHook = (byteData & 0x01) == 0x01 ? HookModel.ReadFile(f) : null;
+            endHook = (byteData & 0x02) == 0x02 ? HookModel.ReadFile(f) : null;
+            joints = (byteData & 0x04) == 0x04 ? (ConnPointArray)f.ReadObject<ConnPointArray>() : null;
             if ((byteData & 0x08) == 0x08) bars = GangJinPoint.ReadPathList(f).ToArray();
             Color = f.ReadColor();
             if (barType == BeamGangJinType.垂直加腋筋)
@@ -1638,7 +1639,7 @@ namespace UtilityBeam
                     this.SetConnPointArray(source.joints);
                     if (bars == null || bars != null && bars.Length < source.bars.Length)
                         bars = source.bars.ToArray();
-                    for (int dc = 0; dc < bars.Length; dc++)
+                    for (int dc = 0; dc < source.bars.Length; dc++)
                     {
                         bars[dc] = source.bars[dc].ToArray();
                     }

@@ -400,15 +400,15 @@ namespace UtilityBeam {
                     SbEnum 设置支座方式 = SbEnum.Auto; bool bol = false; List<Segment> 梁参 = new List<Segment>();
                     if (命指 == "forcecalc") {
                         xf = CommonType.梁跨转换; 梁参 = 梁控.GetSegmentInfos(); bol = true;
-                        // When the beam head is a Ridge, the beam starts with a span (Kua); otherwise with a pillar (Zhu).
-                        设置支座方式 = 梁控.head is Ridge ? SbEnum.Kua : SbEnum.Zhu; bl = true;
+                        // Spans and supports swap (梁跨对换): a beam that starts with a span is rebuilt starting with a pillar (Zhu), and the other way round.
+                        设置支座方式 = 梁控.head is Ridge ? SbEnum.Zhu : SbEnum.Kua; bl = true;
                     }
                     else {
-                        // Only a leading run of '3' is matched. Any zero values are dropped, and
+                        // Only a leading run of numbers (digits, blanks, commas) is matched. Zeros are dropped, and
                         // each remaining value becomes a segment laid end to end along X from the
                         // origin. Example: values 3000 and 3300 give segments 0–3000 and
                         // 3000–6300.
-                        Regex r = new Regex(@"^3{1,}"); Match m = r.Match(命指.Trim());
+                        Regex r = new Regex(@"^[\d\s,]{1,}"); Match m = r.Match(命指.Trim());
                         if (m.Success == true) {
                             xf = CommonType.创建新梁;
                             List<int> rList = Grand.Text.ToIntS(m.Value).Where(i => i != 0).ToList();
@@ -424,7 +424,7 @@ namespace UtilityBeam {
                             命指 = r.Replace(命指, "", 1); bl = true;
                         }
                         RooBeamFocus rootF = new RooBeamFocus(命指.ToUpper());
-                        // A valid focus name changes the logged type to 集中标注. If a '3' prefix
+                        // A valid focus name changes the logged type to 集中标注. If a number prefix
                         // matched, bol is still true, so the beam is rebuilt as well.
                         if (!string.IsNullOrEmpty(rootF.Name)) {
                             梁控.beamFocus = rootF; 梁控.Reset(false);
@@ -435,8 +435,8 @@ namespace UtilityBeam {
                         // The rebuild runs on a copy, and LoadView below swaps it in.
                         梁控 = (RooGarvoria)梁控.Copy(); 梁控.Reset(true);
                         // Auto compares the first two segments, so 梁参 must hold at least two. If
-                        // the first is longer, the beam starts with a pillar (Zhu); otherwise with a span (Kua).
-                        if (设置支座方式 == SbEnum.Auto) 设置支座方式 = 梁参[0].Length2 > 梁参[1].Length2 ? SbEnum.Zhu : SbEnum.Kua;
+                        // the first is longer, the beam starts with a span (Kua); otherwise with a pillar (Zhu).
+                        if (设置支座方式 == SbEnum.Auto) 设置支座方式 = 梁参[0].Length2 > 梁参[1].Length2 ? SbEnum.Kua : SbEnum.Zhu;
                         梁控.BuildFromLines(梁参, 设置支座方式, false);
                     }
                 }
@@ -450,7 +450,7 @@ namespace UtilityBeam {
                 // The view is reloaded only for a recognised command.
                 if (xf != CommonType.无效命令) LoadView(梁控, null);
             }
-            // bl is set only for ky, kk, forcecalc and commands with a '3' prefix. A focus-only
+            // bl is set only for ky, kk, forcecalc and commands with a number prefix. A focus-only
             // command or an invalid command does not run the table command.
             if (bl == true) BeamControl.RunTableCommand();
         }
