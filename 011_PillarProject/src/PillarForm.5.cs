@@ -146,6 +146,7 @@ namespace PillarProject
                     ent.Shape.mVerts[j].AddToRecord(recordStep);
 
                 }
+                recordStep.Add(ent, "mDisFloorTop"); // SetToRoof moves the column's top too
                 ent.SetToRoof(50);
             }
             mRecord.Add(recordStep);

@@ -57,7 +57,7 @@ namespace PillarProject
 			// Zeroing after release keeps a repeated Dispose from freeing the same handle twice.
 			if (mPtr != IntPtr.Zero)
 			{
-				SolidBase.ReleasePlines(mPtr);
+				JiChu.SolidKernel.ReleasePlines(mPtr);
 			}
 			mPtr = IntPtr.Zero;
 		}

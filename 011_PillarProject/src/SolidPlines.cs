@@ -87,37 +87,37 @@ namespace PillarProject
 			}
 			Point3d[] array2 = datas[0].GetTops();
 			Point3d[] array3 = datas[0].GetBots();
-			IntPtr intPtr = AddSolid2.CreateSolidA(array2, array3, array2.Length);
+			IntPtr intPtr = JiChu.SolidKernel.CreateSolid(array2, array3, array2.Length);
 			IntPtr intPtr2 = intPtr;
 			for (int j = 1; j < datas.Count; j++)
 			{
 				IntPtr solid = IntPtr.Zero;
 				Point3d[] tops2 = datas[j].GetTops();
 				Point3d[] bots2 = datas[j].GetBots();
-				IntPtr s = AddSolid2.CreateSolidA(tops2, bots2, tops2.Length);
+				IntPtr s = JiChu.SolidKernel.CreateSolid(tops2, bots2, tops2.Length);
 				// Opr 1 maps to engine operation 0 and Opr 2 to 1; any other value leaves solid as
 				// IntPtr.Zero.
 				if (datas[j].Opr == 1)
 				{
-					solid = AddSolid2.BooleanOperation(intPtr2, s, 0);
+					solid = JiChu.SolidKernel.BooleanOp(intPtr2, s, 0);
 				}
 				else if (datas[j].Opr == 2)
 				{
-					solid = AddSolid2.BooleanOperation(intPtr2, s, 1);
+					solid = JiChu.SolidKernel.BooleanOp(intPtr2, s, 1);
 				}
 				// On the last item the result handle becomes mPtr and the first created solid is
 				// released.
 				if (j == datas.Count - 1)
 				{
-					AddSolid2.ReleaseSolid(intPtr);
+					JiChu.SolidKernel.ReleaseSolid(intPtr);
 					this.mPtr = solid;
 					return;
 				}
 				// The combined result is rebuilt as a solid for the next step, after which the
 				// intermediate pieces are freed.
-				intPtr2 = AddSolid2.CreateSolid(solid);
-				AddSolid2.ReleaseSolid(s);
-				AddSolid2.ReleasePlines(solid);
+				intPtr2 = JiChu.SolidKernel.CreateFromResult(solid);
+				JiChu.SolidKernel.ReleaseSolid(s);
+				JiChu.SolidKernel.ReleasePlines(solid);
 			}
 		}
 
@@ -136,7 +136,7 @@ namespace PillarProject
 				{
 					return 0;
 				}
-				return SolidBase.GetPlineCount(this.mPtr);
+				return JiChu.SolidKernel.GetPlineCount(this.mPtr);
 			}
 		}
 
@@ -161,15 +161,15 @@ namespace PillarProject
 				}
 				// Each vertex is fetched by its shared index, and the normal comes from the engine
 				// rather than being computed.
-				int plinePointCount = SolidBase.GetPlinePointCount(this.mPtr, index);
+				int plinePointCount = JiChu.SolidKernel.GetPlinePointCount(this.mPtr, index);
 				Point3d[] array = new Point3d[plinePointCount];
 				for (int i = 0; i < plinePointCount; i++)
 				{
-					int plinePoint = SolidBase.GetPlinePoint(this.mPtr, index, i);
-					SolidBase.GetPlinesPoint(this.mPtr, plinePoint, ref array[i].X, ref array[i].Y, ref array[i].Z);
+					int plinePoint = JiChu.SolidKernel.GetPlinePoint(this.mPtr, index, i);
+					JiChu.SolidKernel.GetPlinesPoint(this.mPtr, plinePoint, ref array[i].X, ref array[i].Y, ref array[i].Z);
 				}
 				Vector3d normal = default(Vector3d);
-				SolidBase.GetPlineNormal(this.mPtr, index, ref normal.X, ref normal.Y, ref normal.Z);
+				JiChu.SolidKernel.GetPlineNormal(this.mPtr, index, ref normal.X, ref normal.Y, ref normal.Z);
 				return new Loop(array, normal);
 			}
 		}

@@ -240,7 +240,7 @@ namespace PillarProject
         {
             Point3d[] topPoints0 = datas[0].GetTops();
             Point3d[] botPoints0 = datas[0].GetBots();
-            IntPtr ptr0 = AddSolid2.CreateSolidA(topPoints0, botPoints0, topPoints0.Length);
+            IntPtr ptr0 = JiChu.SolidKernel.CreateSolid(topPoints0, botPoints0, topPoints0.Length);
             IntPtr ptr1 = ptr0;
 
             for (int i = 1; i < datas.Length; i++)
@@ -248,33 +248,33 @@ namespace PillarProject
                 IntPtr r = IntPtr.Zero;
                 Point3d[] topPoints = datas[i].GetTops();
                 Point3d[] botPoints = datas[i].GetBots();
-                IntPtr pb = AddSolid2.CreateSolidA(topPoints, botPoints, topPoints.Length);
+                IntPtr pb = JiChu.SolidKernel.CreateSolid(topPoints, botPoints, topPoints.Length);
                 if (datas[i].Opr == 1)
                 {
-                    r = AddSolid2.BooleanOperation(ptr1, pb, 0);//布尔并
+                    r = JiChu.SolidKernel.BooleanOp(ptr1, pb, 0);//布尔并
                 }
                 else if (datas[i].Opr == 2)
                 {
-                    r = AddSolid2.BooleanOperation(ptr1, pb, 1);//布尔差
+                    r = JiChu.SolidKernel.BooleanOp(ptr1, pb, 1);//布尔差
                 }
 
                 // The last result is returned as it is, so its polylines stay alive for the caller
                 // to read.
                 if (i == datas.Length - 1)
                 {
-                    AddSolid2.ReleaseSolid(ptr0);
+                    JiChu.SolidKernel.ReleaseSolid(ptr0);
                     return r;
                 }
 
                 // The result is turned back into a solid so it can be the left side of the next
                 // step; then the inputs of this step are freed.
-                ptr1 = AddSolid2.CreateSolid(r);
+                ptr1 = JiChu.SolidKernel.CreateFromResult(r);
 
-                AddSolid2.ReleaseSolid(pb);
-                AddSolid2.ReleasePlines(r);
+                JiChu.SolidKernel.ReleaseSolid(pb);
+                JiChu.SolidKernel.ReleasePlines(r);
             }
 
-            AddSolid2.ReleaseSolid(ptr0);
+            JiChu.SolidKernel.ReleaseSolid(ptr0);
             return ptr1;
         }
 
@@ -395,33 +395,33 @@ namespace PillarProject
 
             if (mergePtr == IntPtr.Zero)
             {
-                AddSolid2.ReleasePlines(mergePtr);
+                JiChu.SolidKernel.ReleasePlines(mergePtr);
                 return loops;
             }
 
             IntPtr ptr = mergePtr;
 
             // The return value is not used; the call is kept before the polylines are read.
-            AddSolid2.GetPointCount(ptr);
-            int pl = AddSolid2.GetPlineCount(ptr);
+            JiChu.SolidKernel.GetPointCount(ptr);
+            int pl = JiChu.SolidKernel.GetPlineCount(ptr);
 
             for (int i = 0; i < pl; i++)
             {
                 Vector3d normal = new Vector3d();
-                AddSolid2.GetPlineNormal(ptr, i, ref normal.X, ref normal.Y, ref normal.Z);
-                int plp = AddSolid2.GetPlinePointCount(ptr, i);
+                JiChu.SolidKernel.GetPlineNormal(ptr, i, ref normal.X, ref normal.Y, ref normal.Z);
+                int plp = JiChu.SolidKernel.GetPlinePointCount(ptr, i);
                 Point3d[] points = new Point3d[plp];
                 for (int j = 0; j < plp; j++)
                 {
                     // Each polyline point is stored as an index into a shared point table, which
                     // is then read for the coordinates.
-                    int index = AddSolid2.GetPlinePoint(ptr, i, j);
-                    AddSolid2.GetPlinesPoint(ptr, index, ref points[j].X, ref points[j].Y, ref points[j].Z);
+                    int index = JiChu.SolidKernel.GetPlinePoint(ptr, i, j);
+                    JiChu.SolidKernel.GetPlinesPoint(ptr, index, ref points[j].X, ref points[j].Y, ref points[j].Z);
                 }
                 Loop loop = new Loop(points, normal);
                 loops.Add(loop);
             }
-            AddSolid2.ReleasePlines(mergePtr);
+            JiChu.SolidKernel.ReleasePlines(mergePtr);
             return loops;
         }
 
@@ -463,7 +463,7 @@ namespace PillarProject
 
             if (mergePtr == IntPtr.Zero)
             {
-                AddSolid2.ReleasePlines(mergePtr);
+                JiChu.SolidKernel.ReleasePlines(mergePtr);
                 return facesW;
             }
 
@@ -471,22 +471,22 @@ namespace PillarProject
             IntPtr ptr = mergePtr;
 
 
-            AddSolid2.GetPointCount(ptr);
-            int pl = AddSolid2.GetPlineCount(ptr);
+            JiChu.SolidKernel.GetPointCount(ptr);
+            int pl = JiChu.SolidKernel.GetPlineCount(ptr);
 
 
             for (int i = 0; i < pl; i++)
             {
-                int plp = AddSolid2.GetPlinePointCount(ptr, i);
+                int plp = JiChu.SolidKernel.GetPlinePointCount(ptr, i);
                 Point3d[] points = new Point3d[plp];
                 for (int j = 0; j < plp; j++)
                 {
-                    int index = AddSolid2.GetPlinePoint(ptr, i, j);
-                    AddSolid2.GetPlinesPoint(ptr, index, ref points[j].X, ref points[j].Y, ref points[j].Z);
+                    int index = JiChu.SolidKernel.GetPlinePoint(ptr, i, j);
+                    JiChu.SolidKernel.GetPlinesPoint(ptr, index, ref points[j].X, ref points[j].Y, ref points[j].Z);
                 }
                 pfs.Invoke(points);
             }
-            AddSolid2.ReleasePlines(mergePtr);
+            JiChu.SolidKernel.ReleasePlines(mergePtr);
             return facesW;
 
         }

@@ -1,5 +1,5 @@
 // Stand-in for the managed wrapper SolidKernel around the native solid kernel Arend.dll (not in the
-// project). Only the members 004_JiChu calls (TestEntity, TestEntityNew, SolidPlines, SolidBase.Dispose). A solid and a
+// project). Only the members 004_JiChu calls (TestEntity, TestEntityNew, SolidPlines, SolidBase.Dispose), and 011_PillarProject the same way. A solid and a
 // boolean result are both a managed Polyhedron behind an IntPtr handle; every handle has to be released.
 using System;
 using Grand;
@@ -56,6 +56,9 @@ namespace JiChu
 
         // The outline reads of a boolean result (SolidPlines): its loops face by face, each face whole
         // (coplanar pieces joined, outer loops before holes).
+        /// <summary>Size of the result's shared point table that GetPlinesPoint reads (011's TestEntityNew).</summary>
+        public static int GetPointCount(IntPtr result) => GetVertexCount(result);
+
         public static int GetPlineCount(IntPtr result) => KernelHandles.Get<Polyhedron>(result).Outlines().Count;
 
         public static int GetPlinePointCount(IntPtr result, int i) => KernelHandles.Get<Polyhedron>(result).Outlines()[i].Loop.Length;

@@ -27,13 +27,13 @@ namespace PillarProjectTests
             ShapeWare.ShapeWareSet = new ShapeWare();
         }
 
-        static void Until(Func<bool> done)
+        internal static void Until(Func<bool> done)
         {
             for (int i = 0; i < 500 && !done(); i++) { Application.DoEvents(); Thread.Sleep(10); }
             Assert.True(done());
         }
 
-        static object Call(object o, string method, params object[] args) { return o.GetType().GetMethod(method, Any).Invoke(o, args); }
+        internal static object Call(object o, string method, params object[] args) { return o.GetType().GetMethod(method, Any).Invoke(o, args); }
 
         /// <summary>Adds to the library a 500 × 500 detail with one C20 bar, for the levels start to end.</summary>
         internal static Shape Detail(string name, int start = 0, int end = 6000)
