@@ -668,8 +668,7 @@ namespace PillarProject
             // The reference gets its own VertSteel copy, so copying from it never writes through
             // the picked bar's instance.
             BaseSteel = (ViewSteelBase)steel.Clone();
-            BaseSteel.mVertSteel = new VertSteel();
-            BaseSteel.mVertSteel.CopyFromSteel(steel.mVertSteel);
+            BaseSteel.mVertSteel = steel.mVertSteel.Clone();
             ViewSteelBase[] steels = null;
             if (PiPeiForm.mSelectForm == 0)//当前层的所有竖筋
                 steels = mRightForm.mList.mJins;

@@ -1055,6 +1055,8 @@ namespace PillarProject
 
             steel.mJb = mJb;
             steel.mChaJb = mChaJb;
+            steel.mIsGao = mIsGao;
+            steel.mIsJiao = mIsJiao;
             return steel;
         }
 

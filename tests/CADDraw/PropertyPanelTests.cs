@@ -55,7 +55,7 @@ namespace CADDrawTests
         /// <summary>The rows of the table window ToEJTable showed (column header → cell), the window closed.</summary>
         internal static string[][] TableRows(out string[] columns)
         {
-            using (var form = Application.OpenForms.Cast<Form>().Last(f => f.Name == "ToEJTable"))
+            using (var form = OpenWindows.All().Last(f => f.Name == "ToEJTable"))
             {
                 var grid = (DataGridView)form.Controls["rows"];
                 columns = grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText).ToArray();

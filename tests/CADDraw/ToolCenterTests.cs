@@ -85,7 +85,7 @@ namespace CADDrawTests
         {
             using (var t = new Timer { Interval = 100 })
             {
-                t.Tick += (s, e) => { var f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal); if (f != null) { t.Stop(); action(f); } };
+                t.Tick += (s, e) => { var f = OpenWindows.All().FirstOrDefault(x => x.Modal); if (f != null) { t.Stop(); action(f); } };
                 t.Start();
                 Assert.True(host.Run(command));
             }
@@ -169,7 +169,7 @@ namespace CADDrawTests
             using (var panel = new ToolCenter())
             {
                 panel.GetType().GetMethod("GirderNumber_Click", Any).Invoke(panel, new object[] { panel, EventArgs.Empty });
-                Application.OpenForms.OfType<GirderNumber>().Single().Close();
+                OpenWindows.All().OfType<GirderNumber>().Single().Close();
             }
         }
 

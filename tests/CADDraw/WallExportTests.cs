@@ -101,12 +101,12 @@ namespace CADDrawTests
             // The dialog is answered OK; the selection filter's type names are a hidden string, so nothing is selected.
             using (var ok = new Timer { Interval = 100 })
             {
-                ok.Tick += (s, e) => { foreach (var d in Application.OpenForms.OfType<QiangExport>().ToList()) d.DialogResult = DialogResult.OK; };
+                ok.Tick += (s, e) => { foreach (var d in OpenWindows.All().OfType<QiangExport>().ToList()) d.DialogResult = DialogResult.OK; };
                 ok.Start();
                 host.Answer("all");
                 Assert.True(host.Run("ExportToLb"));
             }
-            Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.Name == "ToEJTable");
+            Assert.DoesNotContain(OpenWindows.All(), f => f.Name == "ToEJTable");
             var page = new QiangJiSuan();
             using (var form = Options())
             {

@@ -46,7 +46,7 @@ namespace EvroZoTests
             // Without a browser BookOutput.SendOut shows the file's path in a message box: read the book, close the box.
             boxes.Tick += (s, e) =>
             {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                foreach (Form box in OpenWindows.All().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
                 {
                     string text = (string)box.GetType().GetField("msgbox_text", Any).GetValue(box);
                     Books.Add(File.Exists(text) ? File.ReadAllText(text) : text);

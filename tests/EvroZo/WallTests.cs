@@ -166,7 +166,7 @@ namespace EvroZoTests
                 d.Canvas.AddEntityS(new Entity[] { a, b });
                 answer.Tick += (s, e) =>
                 {
-                    var f = Application.OpenForms.OfType<WallModifyForm>().FirstOrDefault();
+                    var f = OpenWindows.All().OfType<WallModifyForm>().FirstOrDefault();
                     if (f == null) return;
                     var te = (TextBox)typeof(WallModifyForm).GetField("Te", Any).GetValue(f);
                     te.Text = "5";

@@ -158,7 +158,7 @@ namespace Tests.GalriLio
                 ManualResetEvent done = c.Run(EditorCommands.EditEntityText);
                 c.Click(50, 3000);   // on the frame's left border
                 Canvas.Wait(done);
-                using (NewListForm list = Application.OpenForms.OfType<NewListForm>().Single())
+                using (NewListForm list = OpenWindows.All().OfType<NewListForm>().Single())
                 {
                     var copy = ((DrawingStorage.DrawingFile)Canvas.Field(list, "drawing")).Entity;
                     Assert.NotSame(d, copy);

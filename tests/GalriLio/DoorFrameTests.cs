@@ -31,7 +31,7 @@ namespace Tests.GalriLio
             f.Show();
             // A failing command reports through a modal message box on this thread: closing it lets the test fail, not hang.
             var t = new System.Windows.Forms.Timer { Interval = 1000, Enabled = true };
-            t.Tick += (s, e) => { foreach (Form m in Application.OpenForms.Cast<Form>().Where(m => m.GetType().Name == "MessageBoxForm").ToList()) m.Close(); };
+            t.Tick += (s, e) => { foreach (Form m in OpenWindows.All().Where(m => m.GetType().Name == "MessageBoxForm").ToList()) m.Close(); };
             f.Disposed += (s, e) => t.Dispose();
             double z;
             c.SetShowMatrax(ScreenGeometry.FitView(new Bound2d(new Point2d(-1000, -2000), new Point2d(9000, 8000)), 500, 500, out z));

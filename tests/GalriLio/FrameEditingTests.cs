@@ -19,8 +19,8 @@ namespace Tests.GalriLio
         /// <summary>The editor window once it stands still on the screen (Press puts the pointer by screen position).</summary>
         static NewListForm OpenList()
         {
-            Canvas.Until(() => Application.OpenForms.OfType<NewListForm>().Any(f => f.Visible));
-            NewListForm list = Application.OpenForms.OfType<NewListForm>().Single();
+            Canvas.Until(() => OpenWindows.All().OfType<NewListForm>().Any(f => f.Visible));
+            NewListForm list = OpenWindows.All().OfType<NewListForm>().Single();
             System.Drawing.Point last = System.Drawing.Point.Empty;
             int same = 0;
             Canvas.Until(() => { var now = list.PointToScreen(System.Drawing.Point.Empty); same = now == last ? same + 1 : 0; last = now; return same >= 5; });

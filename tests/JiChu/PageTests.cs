@@ -226,7 +226,7 @@ namespace Tests.JiChu
             var shown = new List<Entity>();
             EventHandler close = (s, e) =>
             {
-                foreach (Form w in Application.OpenForms.Cast<Form>().Where(w => w.GetType().Name == "Base3DForm").ToList())
+                foreach (Form w in OpenWindows.All().Where(w => w.GetType().Name == "Base3DForm").ToList())
                 {
                     var view = w.GetType().GetField("View", Any).GetValue(w);
                     var drawn = (List<Entity>)typeof(SnowDraw3D).GetField("entities", Any).GetValue(view);

@@ -37,7 +37,7 @@ namespace PillarOperTests
         internal static IDisposable Answer(Action<Form> answer)
         {
             var t = new System.Windows.Forms.Timer { Interval = 50 };
-            t.Tick += (s, e) => { foreach (Form m in Application.OpenForms.Cast<Form>().Where(m => m.Modal).ToList()) answer(m); };
+            t.Tick += (s, e) => { foreach (Form m in OpenWindows.All().Where(m => m.Modal).ToList()) answer(m); };
             t.Start();
             return t;
         }

@@ -208,8 +208,8 @@ namespace PillarOperTests
                 Pick(f, "toolStripDropDownButton1", sd =>
                 {
                     Clicks(sd, false, 0, 0, 500, 0);
-                    Until(() => Application.OpenForms.OfType<InputBox>().Any());
-                    InputBox box = Application.OpenForms.OfType<InputBox>().Single();
+                    Until(() => OpenWindows.All().OfType<InputBox>().Any());
+                    InputBox box = OpenWindows.All().OfType<InputBox>().Single();
                     box.Invoke((MethodInvoker)(() => { box.Controls.OfType<TextBox>().Single().Text = "1000"; ((Button)box.AcceptButton).PerformClick(); }));
                 });
                 Assert.Equal(2, PillarOper.Dist.ZOriginalSet.Zoom);

@@ -68,7 +68,7 @@ namespace PillarProjectTests
             {
                 t.Tick += (s, e) =>
                 {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    foreach (Form f in OpenWindows.All().Where(f => f.Modal).ToList())
                     {
                         FieldInfo text = f.GetType().GetField("msgbox_text", Any);
                         if (text != null) boxes.Add((string)text.GetValue(f));
@@ -188,7 +188,7 @@ namespace PillarProjectTests
             AcLine2D a = Line(1000, 1000, 3000, 1000), b = Line(1000, 5000, 3000, 5000);
             Floor(a, b);
             Press("toolStripButton47");
-            Form props = Application.OpenForms.Cast<Form>().Single(f => f.Text == "属性");
+            Form props = OpenWindows.All().Single(f => f.Text == "属性");
             try
             {
                 PropertyGrid grid = props.Controls.OfType<PropertyGrid>().Single();

@@ -32,7 +32,7 @@ namespace PillarProjectTests
         {
             using (System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 30 })
             {
-                t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) answer(f); };
+                t.Tick += (s, e) => { foreach (Form f in OpenWindows.All().Where(f => f.Modal).ToList()) answer(f); };
                 t.Start();
                 run();
             }

@@ -124,9 +124,9 @@ namespace PillarProjectTests
                 // LouCengForm shows the picked rows; a level that does not parse blocks OK, a good one lets OK hand the table on.
                 answer.Tick += (s, e) =>
                 {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is ReadDwg || f is LouCengForm)).ToList())
+                    foreach (Form box in OpenWindows.All().Where(f => f.Modal && !(f is ReadDwg || f is LouCengForm)).ToList())
                         box.Close(); // a message box would wait for nobody
-                    LouCengForm table = Application.OpenForms.OfType<LouCengForm>().FirstOrDefault(f => f.Visible);
+                    LouCengForm table = OpenWindows.All().OfType<LouCengForm>().FirstOrDefault(f => f.Visible);
                     if (table == null) return;
                     if (shown != null) { table.Close(); return; } // OK did not take: fail, don't wait
                     DataGridView g = Get<DataGridView>(table, "dataGridView1");
@@ -204,7 +204,7 @@ namespace PillarProjectTests
             Assert.Equal(f2.Ents.Count, sd.Count());
             using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 50 })
             {
-                answer.Tick += (s, e) => { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) box.DialogResult = DialogResult.OK; };
+                answer.Tick += (s, e) => { foreach (Form box in OpenWindows.All().Where(f => f.Modal).ToList()) box.DialogResult = DialogResult.OK; };
                 answer.Start();
                 window.Get<ToolStripMenuItem>("删除ToolStripMenuItem").PerformClick();
             }

@@ -97,7 +97,7 @@ namespace PillarProjectTests
                 // Whatever modal window opens is closed; the link window's drawing is counted first.
                 closer.Tick += (s, e) =>
                 {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    foreach (Form f in OpenWindows.All().Where(f => f.Modal).ToList())
                     {
                         LinkDisplayForm link = f as LinkDisplayForm;
                         if (link != null)
@@ -176,7 +176,7 @@ namespace PillarProjectTests
                 PatternFormTests.Pump(() => false, 300);
                 typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
                     .Invoke(sd, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
-                Until(() => edited && !Application.OpenForms.Cast<Form>().Any(f => f.Modal));
+                Until(() => edited && !OpenWindows.All().Any(f => f.Modal));
             }
             Assert.Equal("C25", stick.Shape.mVerts[0].JB.ToString());
         }

@@ -93,7 +93,7 @@ namespace PillarProjectTests
             {
                 t.Tick += (s, e) =>
                 {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    foreach (Form f in OpenWindows.All().Where(f => f.Modal).ToList())
                     {
                         FieldInfo text = f.GetType().GetField("msgbox_text", Any);
                         if (text != null) boxes.Add((string)text.GetValue(f));

@@ -80,7 +80,7 @@ namespace PillarProjectTests
             {
                 t.Tick += (s, e) =>
                 {
-                    foreach (Form m in Application.OpenForms.Cast<Form>().Where(m => m.Modal).ToList())
+                    foreach (Form m in OpenWindows.All().Where(m => m.Modal).ToList())
                     {
                         MethodInfo confirm = m.GetType().GetMethod(ok, Any);
                         if (confirm != null && m.GetType().Assembly == typeof(PillarForm).Assembly) confirm.Invoke(m, new object[] { null, EventArgs.Empty });
@@ -169,7 +169,7 @@ namespace PillarProjectTests
             Run(() => Item("自动编号").PerformClick(), null, left, mid);          // 自动编号 keeps no plan order
             Assert.Equal(new[] { "KZ1", "KZ2" }, new[] { left.BianHao, mid.BianHao }.OrderBy(m => m));
             Item("说明").PerformClick();
-            using (Form help = Application.OpenForms.OfType<ExplainForm>().Single()) Assert.True(help.Visible);
+            using (Form help = OpenWindows.All().OfType<ExplainForm>().Single()) Assert.True(help.Visible);
         }
 
         [Fact]

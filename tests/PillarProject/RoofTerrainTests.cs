@@ -95,7 +95,7 @@ namespace PillarProjectTests
         {
             using (System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 20 })
             {
-                t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList()) answer(f); };
+                t.Tick += (s, e) => { foreach (Form f in OpenWindows.All().Where(f => f.Modal && f.Visible).ToList()) answer(f); };
                 t.Start();
                 run();
             }
@@ -290,11 +290,11 @@ namespace PillarProjectTests
             Open(f[1]);
             // The whole floor (toolStripButton41): each column and the roof; the progress window is closed on return.
             window.Get<ToolStripButton>("toolStripButton41").PerformClick();
-            Form floor3d = Application.OpenForms.Cast<Form>().Single(x => x.Text == "整层3D");
+            Form floor3d = OpenWindows.All().Single(x => x.Text == "整层3D");
             try
             {
                 Assert.Equal(new[] { "StickFloor3D", "StickFloor3D", "StickFloor3D", "StickRoof3D" }, Shown(floor3d).Select(e => e.GetType().Name));
-                Assert.Empty(Application.OpenForms.OfType<JinDuForm>());
+                Assert.Empty(OpenWindows.All().OfType<JinDuForm>());
             }
             finally { floor3d.Close(); }
             // The elevation editor's 视图: the column (gold) and the one below (aqua).

@@ -44,7 +44,7 @@ namespace PillarProjectTests
             {
                 t.Tick += (s, e) =>
                 {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    foreach (Form f in OpenWindows.All().Where(f => f.Modal).ToList())
                     {
                         answer(f);
                         if (f.Visible) f.Close();

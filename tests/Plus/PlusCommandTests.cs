@@ -79,7 +79,7 @@ namespace PlusTests
             var host = Start("LINE 0,0 1,1");
             using (var close = new Timer { Interval = 300 })
             {
-                close.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) f.Close(); };
+                close.Tick += (s, e) => { foreach (Form f in OpenWindows.All().ToArray()) f.Close(); };
                 close.Start();
                 Assert.True(host.Run("Addm"));
             }

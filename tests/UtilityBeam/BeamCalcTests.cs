@@ -35,7 +35,7 @@ namespace UtilityBeamTests
 
         public void Dispose()
         {
-            foreach (Form f in Application.OpenForms.OfType<errorMsg>().ToList()) f.Dispose();
+            foreach (Form f in OpenWindows.All().OfType<errorMsg>().ToList()) f.Dispose();
             UtilityBeam.Properties.Settings.Default.ShowSet = show;
             SnowAttribute.Command = host;
             VerClass.CurrentSelection = null;
@@ -98,7 +98,7 @@ namespace UtilityBeamTests
             {
                 boxes.Tick += (s, e) =>
                 {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                    foreach (Form box in OpenWindows.All().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
                     {
                         texts.Add((string)box.GetType().GetField("msgbox_text", Any).GetValue(box));
                         box.Close();
@@ -263,7 +263,7 @@ namespace UtilityBeamTests
             UtilityBeam.Properties.Settings.Default.ShowSet = true;
             RunOnPlan(BeamCommands.CreateBeams, beam);
             Assert.Equal(System.Drawing.Color.White, beam.Color);
-            errorMsg window = Application.OpenForms.OfType<errorMsg>().Single();
+            errorMsg window = OpenWindows.All().OfType<errorMsg>().Single();
             var list = (ListBox)typeof(errorMsg).GetField("logList", Any).GetValue(window);
             Assert.Same(beam, list.Items.Cast<object>().Select(i => ((LogListBoxItem)i).GarvoriaModel).First());
             UtilityBeam.Properties.Settings.Default.ShowSet = false;

@@ -86,7 +86,7 @@ namespace UtilityBeamTests
             var t = (Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(canvas);
             var boxes = new List<string>();
             for (int i = 0; i < 500 && !t.Join(1); i++, Pump())
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                foreach (Form box in OpenWindows.All().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
                 {
                     boxes.Add((string)box.GetType().GetField("msgbox_text", Any).GetValue(box));
                     box.BeginInvoke(new Action(box.Close));
@@ -315,6 +315,187 @@ namespace UtilityBeamTests
                 Assert.NotEqual("无", top.StartHook);                          // the rows' texts are hidden: which hook is not checked
                 canvas.PushRecord();
                 Assert.Equal("无", top.StartHook);
+            }
+        }
+
+        /// <summary>Over e's first grip panel of type T: it opens (or a click opens it); then its row (rows h pixels high, from the top) is clicked.</summary>
+        void PanelRow<T>(Entity e, int row, int h) where T : GripPanel
+        {
+            canvas.AddSelection(new List<Entity> { e }, false);
+            T panel = ((List<GripPanel>)typeof(SnowDraw).GetField("panels", Any).GetValue(canvas)).OfType<T>().First();
+            Func<Point> corner = () => (Point)typeof(SnowDraw).GetMethod("PanelCorner", Any).Invoke(canvas, new object[] { panel });
+            Point c = corner();
+            int closed = panel.Width;
+            Send("OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, c.X + 1, c.Y + 1, 0));
+            if (panel.Width == closed) Send("OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, c.X + 1, c.Y + 1, 0)); // opens on a click
+            c = corner();                                                       // opened: its corner moved
+            var at = new MouseEventArgs(MouseButtons.Left, 1, c.X + 5, c.Y + h * row + h / 2, 0);
+            Send("OnMouseMove", at);
+            Send("OnMouseDown", at);
+        }
+
+        [Fact]
+        public void AJointTypePickedInItsConnectorPanelAsOneUndoStep()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                ChangGangJinView top = Top();
+                BeamJieTouEnum was = top.joints[0].GetJointType();
+                int row = was == 0 ? 2 : 1;                                     // rows 1..6: types 0..5
+                PanelRow<BeamPanels.BeamConnectorPanel>(top, row, 30);
+                Assert.Equal(row - 1, (int)top.joints[0].GetJointType());
+                canvas.PushRecord();
+                Assert.Equal(was, top.joints[0].GetJointType());
+            }
+        }
+
+        [Fact]
+        public void APillarsModePanelCapsItAsOneUndoStep()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                PillarView pillar = canvas.OfType<PillarView>().First();
+                PanelRow<PanelControls.ModeSelectPanel>(pillar, 1, 30);
+                Assert.True(pillar.PillarData.IsFengDing);
+                canvas.PushRecord();
+                Assert.False(pillar.PillarData.IsFengDing);
+            }
+        }
+
+        [Fact]
+        public void AJointAddedByAPickedModeDensifiesTheRingsWhoseRingPanelRemovesItEachOneUndoStep()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                var modes = (ToolStripDropDownItem)typeof(GarvoriaFrom).GetField("annotateDropDownButton", Any).GetValue(editor);
+                ChangGangJinView bottom = canvas.OfType<ChangGangJinView>().First(b => b.GetGangJinType() == BeamGangJinType.下部筋);
+                typeof(GarvoriaFrom).GetMethod("HandleSymbolItemClicked", Any).Invoke(editor, new object[] { null, new ToolStripItemClickedEventArgs(modes.DropDownItems[3]) });
+                Click(new Point3d(3000, On(bottom).Y, 0)).Done();
+                Assert.Equal(2, bottom.JointCount);
+                Assert.Contains(BeamJieTouEnum.套筒, Enumerable.Range(0, 2).Select(j => bottom.joints[j].GetJointType()));   // mode 3: type 2, a sleeve
+                RingJinView ring = canvas.OfType<RingJinView>().First(r => r.RingData.Joints?.Count > 0);
+                int dense = ring.RingData.Joints.Count;
+                PanelRow<Widgets.RingRemovePanel>(ring, 0, 10);
+                Assert.Equal(dense - 1, ring.RingData.Joints.Count);
+                canvas.PushRecord();
+                Assert.Equal(dense, ring.RingData.Joints.Count);
+                canvas.PushRecord();
+                Assert.Equal(1, bottom.JointCount);
+                Assert.Empty(ring.RingData.Joints ?? new RingJinDaJieArray());
+            }
+        }
+
+        [Fact]
+        public void HalfABarsRowsCopiedToANewPositionAndMergedBackEachOneUndoStep()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                ChangGangJinView bottom = canvas.OfType<ChangGangJinView>().First(b => b.GetGangJinType() == BeamGangJinType.下部筋);
+                Press(editor, "OnDrawTool5Click");
+                Click(On(bottom)).Click(On(bottom) + new Vector3d(0, -500, 0)).Done(false);
+                var halves = canvas.OfType<ChangGangJinView>().Where(b => b.GetGangJinType() == BeamGangJinType.下部筋).ToList();
+                Assert.Equal(new[] { 2, 2 }, halves.Select(b => b.SL));
+                Press(editor, "OnDrawTool14Click");                             // merged back: picks, then a right click
+                Click(On(halves[1])).Click(On(halves[0]), again: true).Click(On(halves[0]), MouseButtons.Right, true).Done(false);
+                Assert.Equal(4, canvas.OfType<ChangGangJinView>().Single(b => b.GetGangJinType() == BeamGangJinType.下部筋).SL);
+                canvas.PushRecord();
+                Assert.Equal(new[] { 2, 2 }, halves.Select(b => b.SL));
+                canvas.PushRecord();
+                Assert.Same(bottom, canvas.OfType<ChangGangJinView>().Single(b => b.GetGangJinType() == BeamGangJinType.下部筋));
+                Assert.Equal(4, bottom.SL);
+            }
+        }
+
+        [Fact]
+        public void TheFoldedAndRoofEditorsPanelsPickAJointTypeAsOneUndoStep()
+        {
+            using (GarvoriaZheForm editor = ZheEditor(out canvas))
+            {
+                PingGangJinView bar = Bar(canvas);
+                Pick(editor, "dropDownSide", "SideDropDown_ItemClicked", 3);
+                Click(At(bar, 0)).Done();
+                BeamJieTouEnum was = bar.connections[0].GetJointType();
+                PanelRow<BeamGripPanels.SymbolPickerPanel>(bar, was == 0 ? 2 : 1, 30);    // rows 1..6: types 0..5
+                Assert.Equal(was == 0 ? 1 : 0, (int)bar.connections[0].GetJointType());
+                canvas.PushRecord();
+                Assert.Equal(was, bar.connections[0].GetJointType());
+            }
+            answered = null;
+            using (GarvoriaRooForm window = RooEditor(out canvas))
+            {
+                RooGangJinGroupView group = canvas.OfType<RooGangJinGroupView>().First();
+                Pick(window, "but_jyfs", "but_jyfs_Item_Clicked", 3);
+                Click(On(canvas, group)).Done();
+                BeamJieTouEnum was = group.connPoints[0].GetJointType();
+                PanelRow<BeamGripPanels2.TypeSelectorPanel>(group, was == 0 ? 2 : 1, 30);
+                Assert.Equal(was == 0 ? 1 : 0, (int)group.connPoints[0].GetJointType());
+                canvas.PushRecord();
+                Assert.Equal(was, group.connPoints[0].GetJointType());
+            }
+        }
+
+        [Fact]
+        public void RingsDensifiedAtABarsLapAndAHangerAddedOnASpanEachOneUndoStep()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                ChangGangJinView top = Top();
+                Rules(57046, "40*jbzj");                                        // a lap's length, under the getter's key (its default is hidden)
+                PanelRow<BeamPanels.BeamConnectorPanel>(top, 1, 30);            // the sleeve made a lap, which densifies
+                canvas.ClearSeleEntityS();
+                int lap = top.StartPoint.X + (int)top.joints[0].Span;
+                RingJinView ring = canvas.OfType<RingJinView>().Single(r => r.RingData.GetBaseOffset() < lap && r.RingData.TotalLength > lap);
+                RidgeView span = canvas.OfType<RidgeView>().First();
+                Press(editor, "OnDrawTool10Click");
+                Click(new Point3d(lap, On(top).Y, 0)).Click(new Point3d(3000, 0, 0)).Done();
+                Assert.Single(ring.RingData.Joints);
+                Assert.Single(span.GarvoriaKou);
+                canvas.PushRecord();
+                Assert.Empty(span.GarvoriaKou ?? new BeamKouList());
+                canvas.PushRecord();
+                Assert.Empty(ring.RingData.Joints ?? new RingJinDaJieArray());
+            }
+        }
+
+        [Fact]
+        public void ARingZoneSplitAtAPickAsOneUndoStep()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                RingJinView ring = canvas.OfType<RingJinView>().First(r => r.RingData.GetBaseOffset() < 3000 && r.RingData.TotalLength > 3000);
+                int zones = ring.RingData.Count;
+                Press(editor, "OnDrawTool11Click");
+                Click(new Point3d(3000, On(ring).Y, 0)).Done();
+                Assert.Equal(zones + 1, ring.RingData.Count);
+                canvas.PushRecord();
+                Assert.Equal(zones, ring.RingData.Count);
+            }
+        }
+
+        [Fact]
+        public void ABarDrawnThroughPicksAsOneUndoStep()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                int bars = canvas.OfType<ChangGangJinView>().Count();
+                Press(editor, "OnDrawTool13Click");                             // two points, then Enter keeps the bar
+                Click(new Point3d(1000, 3000, 0)).Click(new Point3d(5000, 3000, 0)).Typed("").Done(false);
+                Assert.Equal(bars + 1, canvas.OfType<ChangGangJinView>().Count());
+                canvas.PushRecord();
+                Assert.Equal(bars, canvas.OfType<ChangGangJinView>().Count());
+            }
+        }
+
+        [Fact]
+        public void ANoteIsPlacedAtAPickAsOneUndoStep()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                Press(editor, "OnSnowCommandClicked");
+                Click(new Point3d(3000, 3000, 0)).Done(false);
+                Assert.Equal("CJZJJ", canvas.OfType<DbMText>().Single().Layer);
+                canvas.PushRecord();
+                Assert.Empty(canvas.OfType<DbMText>());
             }
         }
     }

@@ -36,7 +36,7 @@ namespace UtilityBeamTests
 
         public void Dispose()
         {
-            foreach (Form f in Application.OpenForms.OfType<errorMsg>().ToList()) f.Dispose();
+            foreach (Form f in OpenWindows.All().OfType<errorMsg>().ToList()) f.Dispose();
             UtilityBeam.Properties.Settings.Default.ShowSet = show;
             SnowAttribute.Command = host;
             VerClass.CurrentSelection = null;
@@ -129,7 +129,7 @@ namespace UtilityBeamTests
                 Assert.Equal(new byte[] { 0, 1 }, set.Beams.Select(m => m.Grade));
                 Assert.Contains("Input string was not in a correct format", set.Beams[1].Summary);
                 Assert.True(File.Exists(set.FilePath));
-                var window = Application.OpenForms.OfType<errorMsg>().Last();
+                var window = OpenWindows.All().OfType<errorMsg>().Last();
                 Assert.Contains(Get<ListBox>(window, "logList").Items.Cast<LogListBoxItem>(), i => i.GarvoriaModel == bad);
             }
         }
@@ -145,7 +145,7 @@ namespace UtilityBeamTests
             {
                 answer.Tick += (s, e) =>
                 {
-                    foreach (Form m in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    foreach (Form m in OpenWindows.All().Where(f => f.Modal).ToList())
                         if (clock.Elapsed.TotalSeconds > 60 || !(m is DwgExportForm) && !m.Controls.OfType<ListView>().Any())
                             m.Close();     // a message box, or a stuck export: the test fails instead of hanging
                         else if (m is DwgExportForm)

@@ -237,7 +237,7 @@ namespace UtilityBeamTests
             {
                 ok.Tick += (s, e) =>
                 {
-                    foreach (TableForm f in Application.OpenForms.OfType<TableForm>().Where(f => !pressed).ToList())
+                    foreach (TableForm f in OpenWindows.All().OfType<TableForm>().Where(f => !pressed).ToList())
                     {
                         pressed = true;
                         f.BeginInvoke(new Action(() => typeof(TableForm).GetMethod("button_plus_Click", Any).Invoke(f, new object[] { null, EventArgs.Empty })));

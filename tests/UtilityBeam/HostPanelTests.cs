@@ -72,7 +72,7 @@ namespace UtilityBeamTests
                     SnowAttribute.Command = BasePlateTests.HostTests.HostCommand(mdi);
                     UtilityBeam.Properties.Settings.Default.ShowSet = true;
                     log.ShowErrors(true); // as after 计算
-                    using (Form f = Application.OpenForms.OfType<errorMsg>().Single())
+                    using (Form f = OpenWindows.All().OfType<errorMsg>().Single())
                         Assert.Equal(2, ((ListBox)f.Controls[0]).Items.Count); // the beam's row and its error
                 }
                 finally { UtilityBeam.Properties.Settings.Default.ShowSet = show; }

@@ -122,7 +122,7 @@ namespace UtilityBeamTests
             var w = Stopwatch.StartNew();
             while (!done() && w.ElapsedMilliseconds < 5000)
             {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                foreach (Form box in OpenWindows.All().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
                 {
                     boxes.Add((string)box.GetType().GetField("msgbox_text", Any).GetValue(box));
                     box.Close();

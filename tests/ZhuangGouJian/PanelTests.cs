@@ -30,7 +30,7 @@ namespace Tests.ZhuangGouJian
 
             public Canvas()
             {
-                closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) f.Close(); };
+                closer.Tick += (s, e) => { foreach (Form f in OpenWindows.All().Where(f => f.Modal).ToList()) f.Close(); };
                 CreateHandle();
                 Name = "snowDraw";
                 Size = new Size(200, 200);

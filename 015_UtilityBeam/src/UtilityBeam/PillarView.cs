@@ -299,11 +299,12 @@ namespace UtilityBeam
         /// <param name="f"></param>
         public override void WriteFiele(SnowFile f)
         {
-            // ReadFiele reads back in this same order: left, right, axis number.
+            // ReadFiele reads back in this same order: left, right, axis number, 封顶.
             base.WriteFiele(f);
             f.WriteText(this.LeftTxt, VerClass.TextEncoding);
             f.WriteText(this.RightTxt, VerClass.TextEncoding);
             f.WriteText(this.ZhouHao, VerClass.TextEncoding);
+            f.WriteBool(this.IsFengDing);
         }
         /// <summary>
         /// 读取
@@ -317,6 +318,7 @@ namespace UtilityBeam
             this.LeftTxt = f.ReadText(VerClass.TextEncoding);
             this.RightTxt = f.ReadText(VerClass.TextEncoding);
             this.ZhouHao = f.ReadText(VerClass.TextEncoding);
+            this.IsFengDing = f.ReadBool();
         }
 
 
