@@ -12,4 +12,13 @@ static class OpenWindows
             try { return System.Linq.Enumerable.ToList(System.Linq.Enumerable.Cast<System.Windows.Forms.Form>(System.Windows.Forms.Application.OpenForms)); }
             catch (System.InvalidOperationException) when (i < 100) { }
     }
+
+    /// <summary>A timer that hands every open modal window to answer each interval ms, until it is disposed.</summary>
+    public static System.IDisposable Answering(System.Action<System.Windows.Forms.Form> answer, int interval = 20)
+    {
+        var t = new System.Windows.Forms.Timer { Interval = interval };
+        t.Tick += (s, e) => { foreach (var m in All()) if (m.Modal) answer(m); };
+        t.Start();
+        return t;
+    }
 }

@@ -36,10 +36,7 @@ namespace PillarOperTests
         /// <summary>Answers every modal window (message boxes, dialogs) with answer until disposed.</summary>
         internal static IDisposable Answer(Action<Form> answer)
         {
-            var t = new System.Windows.Forms.Timer { Interval = 50 };
-            t.Tick += (s, e) => { foreach (Form m in OpenWindows.All().Where(m => m.Modal).ToList()) answer(m); };
-            t.Start();
-            return t;
+            return OpenWindows.Answering(answer, 50);
         }
 
         static PatternForm Open()

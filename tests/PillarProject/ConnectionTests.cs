@@ -30,12 +30,7 @@ namespace PillarProjectTests
         /// <summary>Runs run while a timer answers every modal window with answer (message boxes: Yes/OK).</summary>
         static void Answering(Action<Form> answer, Action run)
         {
-            using (System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 30 })
-            {
-                t.Tick += (s, e) => { foreach (Form f in OpenWindows.All().Where(f => f.Modal).ToList()) answer(f); };
-                t.Start();
-                run();
-            }
+            using (OpenWindows.Answering(answer, 30)) run();
         }
 
         static FloorGridView Building(params FloorGridView.JB_ZJ_X[] stored)

@@ -125,12 +125,7 @@ namespace PillarProjectTests
                 Assert.Equal(old, bar.ChaLen);
                 Call(Editor, "toolStripButton8_Click", null, null);
                 Assert.Equal(added, bar.ChaLen);
-                using (System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 20 })
-                {
-                    t.Tick += (s, e) => { foreach (Form m in OpenWindows.All().Where(m => m.Modal).ToList()) m.DialogResult = answer; };
-                    t.Start();
-                    Editor.Close();
-                }
+                using (OpenWindows.Answering(m => m.DialogResult = answer)) Editor.Close();
                 Assert.Equal(answer == DialogResult.Yes ? added : before, below.GetChaJin(lower.Floor));
                 StickEditForm.ShowForm(null);
             }
@@ -139,12 +134,7 @@ namespace PillarProjectTests
         /// <summary>Closes the editor, answering its 是否保存 box with No.</summary>
         static void CloseEditor()
         {
-            using (System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 20 })
-            {
-                t.Tick += (s, e) => { foreach (Form m in OpenWindows.All().Where(m => m.Modal).ToList()) m.DialogResult = DialogResult.No; };
-                t.Start();
-                StickEditForm.ShowForm(null);
-            }
+            using (OpenWindows.Answering(m => m.DialogResult = DialogResult.No)) StickEditForm.ShowForm(null);
         }
 
         /// <summary>Waits until the right view's command has ended.</summary>

@@ -202,12 +202,8 @@ namespace PillarProjectTests
             Call(b, "OnRowHeaderMouseDoubleClick", new DataGridViewCellMouseEventArgs(-1, 1, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
             SnowDraw sd = window.Get<SnowDraw>("sd");
             Assert.Equal(f2.Ents.Count, sd.Count());
-            using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 50 })
-            {
-                answer.Tick += (s, e) => { foreach (Form box in OpenWindows.All().Where(f => f.Modal).ToList()) box.DialogResult = DialogResult.OK; };
-                answer.Start();
+            using (OpenWindows.Answering(box => box.DialogResult = DialogResult.OK, 50))
                 window.Get<ToolStripMenuItem>("删除ToolStripMenuItem").PerformClick();
-            }
             Assert.Equal(new[] { "3", "1" }, Names(b));
             Assert.Empty(sd);
             Assert.Same(f1, f3.DownFloor);

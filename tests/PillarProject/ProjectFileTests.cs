@@ -22,19 +22,7 @@ namespace PillarProjectTests
         /// <summary>Runs run while a timer hands every modal window to answer and closes what it leaves open.</summary>
         static void Answering(Action<Form> answer, Action run)
         {
-            using (Timer t = new Timer { Interval = 20 })
-            {
-                t.Tick += (s, e) =>
-                {
-                    foreach (Form f in OpenWindows.All().Where(f => f.Modal).ToList())
-                    {
-                        answer(f);
-                        if (f.Visible) f.Close();
-                    }
-                };
-                t.Start();
-                run();
-            }
+            using (OpenWindows.Answering(f => { answer(f); if (f.Visible) f.Close(); })) run();
         }
 
         static string NewFolder()

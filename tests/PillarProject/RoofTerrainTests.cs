@@ -93,12 +93,7 @@ namespace PillarProjectTests
         /// <summary>Runs run while a timer hands each modal window to answer.</summary>
         static void Answering(Action<Form> answer, Action run)
         {
-            using (System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 20 })
-            {
-                t.Tick += (s, e) => { foreach (Form f in OpenWindows.All().Where(f => f.Modal && f.Visible).ToList()) answer(f); };
-                t.Start();
-                run();
-            }
+            using (OpenWindows.Answering(f => { if (f.Visible) answer(f); })) run();
         }
 
         /// <summary>Terrain (toolStripButton22): the dialog answered with the kind and level 1000, slab 200, offset 100, height 500, slope 45.</summary>
