@@ -404,7 +404,7 @@ namespace CADTool
 			// The text must contain a comma. The part after the first comma feeds the
 			// specification columns.
 			string[] array = bz.Split(new char[] { ',' });
-			string text = "^割线\u3000直线\\s-\\*\u3000(?<组数>\\d+)\u3000N\u3000(?<直径>(.*))\u3000@(?<间距>(.*))割线\u3000直线\\s-\\*\u3000180\u3000(?<内外箍水平段间距>(.*))。";
+			string text = "^割线\u3000直线-\\*\u3000(?<组数>\\d+)\u3000N\u3000(?<直径>(.*))\u3000@(?<间距>(.*))割线\u3000直线-\\*\u3000180\u3000(?<内外箍水平段间距>(.*))。";
 			bool flag = Regex.IsMatch(array[0], text);
 			if (flag)
 			{

@@ -1835,7 +1835,7 @@ namespace CADTool
                     {
                         // n1 is the character just before the first '/'. The match is rewritten as
                         // "+", n1, "1/4-", n1, ">" and then the original text from '/' on.
-                        Match mt = Regex.Match(c_Text.TextString, @"[+-][\w:%%124-]*\s*[+-][\w:%%124-]*\s*伸至梁端部");
+                        Match mt = Regex.Match(c_Text.TextString, @"[+-][\w:%%124/-]*\s*[+-][\w:%%124/-]*\s*伸至梁端部");
                         int id = mt.Value.IndexOf('/');
                         String n1 = mt.Value.Substring(id - 1, 1);
                         String n2 = "+" + n1 + "1/4-" + n1 + ">" + mt.Value.Substring(id);

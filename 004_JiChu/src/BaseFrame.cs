@@ -14,7 +14,7 @@ namespace JiChu
         public Point2d mPointRotate;
         public double mAngRotate;
         public int mLevel;
-        public Vector2d vJin;
+        public Vector2d vJin = Vector2d.XAxis;
         /// <summary>Bar specs for the X and Y directions, carried over from the solid data.</summary>
         public JB_2ZJ_JJ mXJin, mYJin;
 

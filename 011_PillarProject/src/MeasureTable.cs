@@ -105,8 +105,9 @@ namespace PillarProject
                     }
                     builder.Append("{");
                     // Height is the stored DisBot. Read later compares the measured value against
-                    // this field for the same bar position.
-                    builder.Append(string.Format("\"ZhenJin\" : {0},\"Height\" : {1}", vert.JB, vert.DisBot));
+                    // this field for the same bar position. The size is quoted and Length (the bar's
+                    // length, which Read takes and does not use) follows, as JIN.Read reads them.
+                    builder.Append(string.Format("\"ZhenJin\" : \"{0}\",\"Height\" : {1},\"Length\" : {2}", vert.JB, vert.DisBot, vert.GetLength(stick)));
                     builder.Append("}");
                 }
                 builder.Append("]");

@@ -1506,10 +1506,10 @@ namespace PillarProject
                 {
                     if (OutBook.__OutMod == 1)
                     {
-                        // In mode 1, a bottom joint of type 6 gives 0, so the bar is neither
-                        // listed nor drawn. A type 6 top adds the length of the bar above into
-                        // this bar.
-                        if (Jie_Type_But == 6)
+                        // In mode 1, a bottom joint of type 6 over a bar below gives 0, so the bar is
+                        // neither listed nor drawn (a bar with none below is listed). A type 6 top adds
+                        // the length of the bar above into this bar.
+                        if (Jie_Type_But == 6 && dnSteel != null)
                         {
                             return 0;
                         }

@@ -413,7 +413,7 @@ namespace PillarProject
             this.sd.BeginLoadEntityS += new Snow.SnowDraw.LoadEntitySEventHandler(this.LoadEntitySEventHandler);
             this.sd.EndDraw += new Action<Snow.Geometry>(this.DrawUpDnEnts);
             this.sd.SeleEntityChanged += new Snow.SnowDraw.SeleEntityChangedEvent(this.ChangeSelectEnts);
-            // toolStripButton7/20 start the move by this name; MoveEnt is its body.
+            // toolStripButton20 (through toolStripButton7_Click) starts the move by this name; MoveEnt is its body.
             this.sd.AddCommand("100,移动图元", this.MoveEnt);
             this.panel3.ContextMenuStrip = contextMenuStrip2;
             listView1.SmallImageList = imageList1;

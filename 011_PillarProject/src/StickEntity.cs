@@ -544,6 +544,14 @@ namespace PillarProject
             ent.Color = this.Color;
             return ent;
         }
+        /// <summary>Snow's copy, through the saved data, on this column's floor (which the data does not hold).</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override Entity Copy()
+        {
+            StickEntity ent = (StickEntity)base.Copy();
+            ent.mFloor = this.mFloor;
+            return ent;
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Transform(Matrax3d m)
         {

@@ -190,7 +190,7 @@ namespace EvroZo
                 {
                     return "腋高小于50mm";
                 }
-                double anchorLength = Exp.Eval(m_anchorAx, false, "h", 300, "d", 10);
+                double anchorLength = Exp.Eval(m_anchorAx, false, "h", 300, "d", 10, "la", 350);
                 if (anchorLength < 10)
                 {
                     return "支座锚固长度小于10d";
@@ -269,6 +269,12 @@ namespace EvroZo
 
         private void buttonAdd_Click(object sender, EventArgs e)
         {
+            string error = config.Check();
+            if (error != "")
+            {
+                MessageBox.Show(error);
+                return;
+            }
             SnowDraw snow = SnowAttribute.Command("加腋板添加", null) as SnowDraw;
             if (snow == null)
             {
@@ -684,7 +690,7 @@ namespace EvroZo
                 // anchorage, it is cut back to that anchorage. If it falls short, the head is
                 // stopped 30 inside the outer line, and any shortfall above 40 becomes a bent leg.
                 double headLength = ds[0] / (double)ds[1] * slopeLength;
-                double anchorLength = Exp.Eval(config.SupportAnchor, false, "deta", ds[0], "d", xAxillaBar.ZJ);
+                double anchorLength = Exp.Eval(config.SupportAnchor, false, "deta", ds[0], "d", xAxillaBar.ZJ, "h", config.Height, "la", 35 * xAxillaBar.ZJ);
                 if (headLength > anchorLength)
                 {
                     headLength = anchorLength;
@@ -813,7 +819,7 @@ namespace EvroZo
                 dirB = null;
                 double slopeLength = Math.Sqrt(ds[3] * ds[3] + config.Height * config.Height);
                 double headLength = ds[4] / (double)ds[3] * slopeLength;
-                double anchorLength = Exp.Eval(config.SupportAnchor, false, "deta", ds[4], "d", xAxillaBar.ZJ);
+                double anchorLength = Exp.Eval(config.SupportAnchor, false, "deta", ds[4], "d", xAxillaBar.ZJ, "h", config.Height, "la", 35 * xAxillaBar.ZJ);
                 if (headLength > anchorLength)
                 {
                     headLength = anchorLength;
@@ -923,7 +929,7 @@ namespace EvroZo
                 dirB = null;
                 double slopeLength = Math.Sqrt(ns[1] * ns[1] + config.Height * config.Height);
                 double headLength = ns[0] / (double)ns[1] * slopeLength;
-                double anchorLength = Exp.Eval(config.SupportAnchor, false, "deta", ns[0], "d", yAxillaBar.ZJ);
+                double anchorLength = Exp.Eval(config.SupportAnchor, false, "deta", ns[0], "d", yAxillaBar.ZJ, "h", config.Height, "la", 35 * yAxillaBar.ZJ);
                 if (headLength > anchorLength)
                 {
                     headLength = anchorLength;
@@ -1030,7 +1036,7 @@ namespace EvroZo
                 dirB = null;
                 double slopeLength = Math.Sqrt(ns[3] * ns[3] + config.Height * config.Height);
                 double headLength = ns[4] / (double)ns[3] * slopeLength;
-                double anchorLength = Exp.Eval(config.SupportAnchor, false, "deta", ns[4], "d", yAxillaBar.ZJ);
+                double anchorLength = Exp.Eval(config.SupportAnchor, false, "deta", ns[4], "d", yAxillaBar.ZJ, "h", config.Height, "la", 35 * yAxillaBar.ZJ);
                 if (headLength > anchorLength)
                 {
                     headLength = anchorLength;
@@ -1277,9 +1283,8 @@ namespace EvroZo
                     {
                         return;
                     }
-                    bool single = exp[3] == 'a';
-                    exp = exp.Substring(5);
-                    string[] parts = exp.Split(',');
+                    string[] parts = exp.Substring(22).Split(';');
+                    bool single = parts.Length == 4;
                     length = (int)Grand.Text.Val(parts[0]);
                     anchor = (int)Grand.Text.Val(parts[1]);
                     rise = (int)Grand.Text.Val(parts[2]);
@@ -1289,7 +1294,7 @@ namespace EvroZo
                     }
                     else
                     {
-                        string[] range = parts[3].Split('~');
+                        string[] range = { parts[3], parts[4] };
                         fixedLengths = new int[] { (int)Grand.Text.Val(range[0]), (int)Grand.Text.Val(range[1]) };
                     }
                     source = bar;

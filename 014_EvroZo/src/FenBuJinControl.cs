@@ -640,7 +640,7 @@ namespace EvroZo
                 // one line.
                 if (ss[js[i].Kind] == e1.NumString)
                 {
-                    e1.Text2 += "  " + js[i].Count + js[i].Steel + "%N" + js[i].Length;
+                    e1.DescriptionText += "\n" + js[i].Length + "#" + js[i].Steel + "X" + js[i].Count;
                 }
                 else
                 {
@@ -659,7 +659,7 @@ namespace EvroZo
         }
         static SteelFenBu CreateLabel(BarGroup a, string num, Point2d p, double ang)
         {
-            string t2 = a.Count.ToString() + a.Steel.ToString() + "%N" + a.Length,
+            string t2 = a.Length + "#" + a.Steel + "X" + a.Count,
                 str = num;
             SteelFenBu e = new SteelFenBu(p, ang, str, t2);
             e.TextHeight1 = GetTextHeight();

@@ -290,6 +290,9 @@ namespace EvroZo
                 case "6": return new SteelEnd_6(txt);
                 case "7": return new SteelEnd_7(txt);
             }
+            // ColumnPier_1 writes "L(length°angle)" or "L(length°second length°angle)", Z before the L for an end turned up.
+            Match l = Regex.Match(txt, @"^(Z?)L\(([\d.]+)(?:°([\d.]+))?°([\d.]+)");
+            if (l.Success) return new SteelEnd_1((int)Text.Val(l.Groups[2].Value) | (int)Text.Val(l.Groups[3].Value) << 16, (int)Text.Val(l.Groups[4].Value), l.Groups[1].Value == "Z");
             return null;
         }
         /// <summary>

@@ -102,7 +102,7 @@ namespace EvroZo
 							{
 								text2 += '\n';
 							}
-							text2 = text2 + match.Groups["cang"].Value + match.Groups["shu"].Value + match.Groups["chang"].Value + "X" + match.Groups["leixing"].Value;
+							text2 = text2 + match.Groups["cang"].Value + "#" + match.Groups["shu"].Value + "X" + match.Groups["chang"].Value + match.Groups["leixing"].Value;
 						}
 					}
 				}
@@ -390,7 +390,7 @@ namespace EvroZo
 							jianTu.BH = number;
 							jianTu.BZ = "";
 							jianTu.Cang = (int)UtilityB.Val(match.Groups["cang"].Value);
-							jianTu.JB = new JB_ZJ(match.Groups["shu"].Value + match.Groups["chang"].Value);
+							jianTu.JB = new JB_ZJ(match.Groups["shu"].Value);
 							jianTu.SL = (int)UtilityB.Val(match.Groups["chang"].Value);
 							jianTu.LEN = new string[]
 							{

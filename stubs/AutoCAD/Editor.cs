@@ -332,7 +332,7 @@ namespace Autodesk.AutoCAD.EditorInput
         public PromptResult GetString(PromptStringOptions o)
         {
             string a = Next(o.Message);
-            if (a == null) return new PromptResult(PromptStatus.Cancel, null);
+            if (a == null) return new PromptResult(PromptStatus.Cancel, "");
             if (a.Length == 0 && o.UseDefaultValue) a = o.DefaultValue;
             // Without AllowSpaces a space ends the input, as in AutoCAD.
             if (!o.AllowSpaces && a.IndexOf(' ') >= 0) a = a.Substring(0, a.IndexOf(' '));

@@ -134,6 +134,31 @@ namespace CADDrawTests
         }
 
         [Fact]
+        public void ReNumBerCancelledEndsQuietlyAndLeavesTheBars()
+        {
+            var host = Start();
+            Add(host, Bar(0, 0, 3000, 0));
+            host.Answer("<cancel>");
+            Assert.True(host.Run("ReNumBer"));
+            Assert.Equal("K1", Bars(host).Single().BH);
+        }
+
+        [Fact]
+        public void GaiJianJuTypedAsItsRuleSaysChangesTheBarsAtTheOldSpacing()
+        {
+            var host = Start();
+            string bar = Add(host, Bar(0, 0, 3000, 0));                     // at 200
+            var shown = new System.IO.StringWriter();
+            var was = Console.Out;
+            Console.SetOut(shown);
+            try { host.Run("GaiJianJu"); } finally { Console.SetOut(was); } // the rule, then a cancelled prompt
+            string typed = System.Text.RegularExpressions.Regex.Match(shown.ToString(), @"\[.间距\]-\[.间距\]").Value.Replace("[旧间距]", "200").Replace("[新间距]", "150");
+            host.Answer(typed, bar);
+            Assert.True(host.Run("GaiJianJu"));
+            Assert.Equal(150, Bars(host).Single().JbZj.jj1);
+        }
+
+        [Fact]
         public void ZhaKaiSplitsTheCapBarAndDragsTheCopyInTheRebuiltCap()
         {
             var host = Start();

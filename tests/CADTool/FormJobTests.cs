@@ -81,6 +81,33 @@ namespace CADToolTests
     
 
         [Fact]
+        public void NinetyDegreeStirrupTextGivesItsRow()
+        {
+            Cad.NewDrawing("all");
+            Cad.Add(Text("割线\u3000直线-*\u300090\u3000N\u30008\u3000@100割线\u3000直线-*\u3000180\u300050。,2C12", 0, 0));
+            using (var f = new HoopingForm())
+            {
+                Cad.Click(f, "拾取箍筋数据_Click");
+                var rows = Common.arrL.ToArray();
+                Common.arrL.Clear();
+                Assert.Equal(new[] { "", "", "8矩N @100", "C", "90", "2C12", "" }, (string[])rows.Single());
+            }
+        }
+
+        [Fact]
+        public void NotIntoSupportRewritesTheTextWithASlash()
+        {
+            Cad.NewDrawing("all");
+            Cad.Add(Text("2C25+2C22-2/4 伸至梁端部", 0, 0));
+            using (var f = new SyntheticalForm())
+            {
+                Cad.Click(f, "不伸入支座_Click");
+                Assert.Equal("2C25+21/4-2>/4 伸至梁端部", Cad.ModelSpace().Cast<DBText>().Single().TextString);
+                Assert.Equal("替换1个字符格式", Cad.Get(f, "label_hbts"));
+            }
+        }
+
+        [Fact]
         public void CapPickFillsMarkSpecsAndSummedSize()
         {
             Cad.NewDrawing("c -10,-10 10,1010", "c 9990,-10 11010,10", "c 5000,5000 6000,6000");

@@ -1,9 +1,11 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using BasePlate;
 using EvroZo;
+using Grand;
 using OfficeToolStrip;
 using Xunit;
 
@@ -41,6 +43,34 @@ namespace EvroZoTests
             Assert.Equal(new[] { 1200, 1250 }, new[] { FenBuJinControl.ToLenght(1224), FenBuJinControl.ToLenght(1225) });
             choose("0");
             Assert.Equal(1224, FenBuJinControl.ToLenght(1224));
+        }
+
+        [Fact]
+        public void ByPoints_LabelKeepsItsBarLines_ScheduleListsThem()
+        {
+            using (var d = new Desk(new Panel()))
+            {
+                d.Canvas.AddEntityS(new[] {
+                    new SteelLine(new SL_2JB_2ZJ(2, (JB_2ZJ)"C12"), new Point2d(600, 1500), new Point2d(900, 1500)),
+                    new SteelLine(new SL_2JB_2ZJ(2, (JB_2ZJ)"C10"), new Point2d(2000, 600), new Point2d(2000, 800)) });
+                Desk.Press(new FenBuJinControl(), "buttonDrawByPoints_Click");
+                // Strips along x at 0-500 and 4000-4500 from the first point, across at 0-400 and 1600-2000.
+                foreach (int[] p in new[] { new[] { 500, 500 }, new[] { 1000, 500 }, new[] { 4500, 500 }, new[] { 5000, 500 },
+                    new[] { 2000, 500 }, new[] { 2000, 900 }, new[] { 2000, 2100 }, new[] { 2000, 2500 } })
+                    d.Click(p[0], p[1]);
+                d.Key(Keys.Escape);
+                d.WaitDone();
+                // One label, a line "length#specXcount" per group.
+                var groups = Regex.Matches(d.Canvas.OfType<SteelFenBu>().Single().Text2, @"(\d+)#A10X(\d+)").Cast<Match>().ToArray();
+                Assert.Equal(2, groups.Length);
+                d.Canvas.Command(OutLiaoBiaoTool.Draw, true);
+                d.Click(-50000, -50000);
+                d.Click(50000, 50000);
+                d.Click(0, 0, MouseButtons.Right);
+                d.WaitDone();
+                foreach (Match g in groups)
+                    Assert.Contains("<td>A10</td><td></td><td>" + g.Groups[1] + "</td><td>" + g.Groups[2] + "</td>", d.Books.Single());
+            }
         }
     }
 }

@@ -209,6 +209,24 @@ namespace Tests.JiChu
         }
 
         [Fact]
+        public void PadWithoutASetDirectionGetsRebarOverItsFloorAndWalls()
+        {
+            // The pad's bar direction (方向) is never set: it runs along X, as the solid data's own default.
+            d.AddEntity(Pad(1000, 1000, 2200, 2000));
+            Press("BtnCombine_Click");
+            d.Click(1000, 1500);
+            d.Right();
+            d.Done();
+            Press("BtnRebar_Click");
+            d.Click(900, 1500);
+            d.Right();
+            d.Done();
+            var bars = d.OfType<EvroZo.SteelLine>().ToList();
+            Assert.Contains(bars, s => s.Layer == "x上下筋");
+            Assert.Contains(bars, s => s.Layer == "x左右筋");
+        }
+
+        [Fact]
         public void ValidatedBoxIsStoredAndShownByANewPage()
         {
             Box(page, "txtXJin").Text = "C16@100";

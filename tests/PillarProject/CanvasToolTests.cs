@@ -128,11 +128,22 @@ namespace PillarProjectTests
             Assert.True(a.Visible && b.Visible);
         }
 
-        /// <summary>Runs a mirror command on the entities selected before it, about the vertical axis x = 5000.</summary>
+        /// <summary>Runs a mirror command on the entities selected before it, about the vertical axis x = 5000; the canvas is
+        /// drawn while the jig shows the mirrored copies.</summary>
         void Mirror(SnowDraw.CommandVoid command, Entity picked)
         {
             sd.AddSelection(new List<Entity> { picked }, false);
-            Answering(() => { sd.Command(command, true); Click(5000, 0); Click(5000, 5000); });
+            Answering(() =>
+            {
+                sd.Command(command, true);
+                Click(5000, 0);
+                Until(() => ((ToolBase)typeof(SnowDraw).GetField("tool", Any).GetValue(sd)).kvmQV1IbI3 is CopyEntityJig);
+                System.Drawing.Point p = sd.FormPoint(new Point3d(5000, 5000, 0));
+                Call(sd, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
+                using (System.Drawing.Bitmap image = new System.Drawing.Bitmap(sd.Width, sd.Height))
+                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(image)) sd.Render(g);
+                Click(5000, 5000);
+            });
         }
 
         [Fact]
@@ -155,6 +166,10 @@ namespace PillarProjectTests
             Assert.Same(c, cs[1]);
             Assert.InRange(c.Bound.X2, 7990, 8010);
             Assert.Equal(red, cs[0].Color.ToArgb());
+            // The copy is on the column's floor, which reopens and schedules the two.
+            Assert.Same(f, cs[0].Floor);
+            Call(window.Form, "_DoubleClickFloor", f);
+            Assert.Equal("KZ1*2共", OutputTests.Schedule(DialogResult.Yes, () => Press("toolStripButton17")).Item1[0]);
         }
 
         [Fact]

@@ -68,7 +68,7 @@ namespace PillarProjectTests
 
         /// <summary>Runs run while the schedule's choice is answered with answer; returns the group heads and bar rows
         /// (cells joined by |) of the book written (read while the box showing its path is up) and its picture count.</summary>
-        Tuple<string[], int> Schedule(DialogResult answer, Action run)
+        internal static Tuple<string[], int> Schedule(DialogResult answer, Action run)
         {
             string book = null;
             using (PatternFormTests.Answer(f =>
@@ -112,6 +112,20 @@ namespace PillarProjectTests
                 typeof(SnowDraw).GetMethod("OnMouseDown", Any).Invoke(sd, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
             });
             Assert.Equal(new[] { "KZ1", "|C20|虚线|斜直 3000 定 490|1|1|1|կ1|" }, book.Item1);
+        }
+
+        [Fact]
+        public void AfterChaJinDaoDingALoneColumnsBarIsStillOnTheSchedule()
+        {
+            PillarFloor f = Floor(new[] { PlacementTests.Detail("KZ1") });
+            window.Get<ToolStripMenuItem>("插筋一次到顶ToolStripMenuItem").PerformClick();
+            Until(() => typeof(SnowDraw).GetField("tool", Any).GetValue(sd).GetType().Name != "IdleTool");
+            sd.AddSelection(new List<Entity> { f.Ents.GetStickEnts()[0] }, false);
+            typeof(SnowDraw).GetMethod("OnMouseDown", Any).Invoke(sd, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
+            Until(() => !((Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(sd)).IsAlive);
+            // With nothing below, its bar (now splice type 6, shown with no bottom mark) is listed on its own floor.
+            var book = Schedule(DialogResult.Yes, () => window.Get<ToolStripButton>("toolStripButton17").PerformClick());
+            Assert.Equal(new[] { "KZ1", "|C20|虚线|3000 定 490|1|1|1|կ1|" }, book.Item1);
         }
 
         [Fact]
@@ -161,7 +175,7 @@ namespace PillarProjectTests
 
         /// <summary>Whether the file dialog's listing thread still runs (two at once can spin in Mono's shared icon tables, and
         /// one that ends after its dialog closed fails).</summary>
-        static bool Listing(ListView files)
+        internal static bool Listing(ListView files)
         {
             object vfs = files.GetType().GetField("vfs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(files);
             Thread worker = (Thread)vfs.GetType().GetField("worker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(vfs);

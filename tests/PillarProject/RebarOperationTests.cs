@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -149,6 +150,39 @@ namespace PillarProjectTests
         }
 
         ToolStripItem Item(string name) { return window.Get<ToolStripItem>(name + "ToolStripMenuItem"); }
+
+        [Fact]
+        public void AMeasurementTableExportedFromTheFloorImportsAndMovesTheBarBottomsItHolds()
+        {
+            StickEntity st = Column(f[1], 0);
+            st.BianHao = "KZ1";
+            VertSteel v = st.Shape.mVerts[0];
+            string file = Path.Combine(Path.GetTempPath(), "measure_table.txt");
+            File.Delete(file);
+            // The save and open dialogs take the file once their folder is listed; the message boxes are closed.
+            int ticks = 0;
+            using (OpenWindows.Answering(m =>
+            {
+                ListView files = m.Controls.OfType<ListView>().SingleOrDefault();
+                ComboBox name = m.Controls.OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                if (files == null) m.Close();
+                else if (name.Text != file && ++ticks > 4 && !OutputTests.Listing(files))
+                {
+                    ticks = 0;
+                    name.Text = file;
+                    m.BeginInvoke(new Action(((Button)m.AcceptButton).PerformClick));
+                }
+            }))
+            {
+                Run(() => Item("导出测量表").PerformClick(), null, st);
+                Until(() => File.Exists(file));
+                File.WriteAllText(file, File.ReadAllText(file).Replace("\"Height\" : " + v.DisBot + ",", "\"Height\" : 777,"));
+                Item("导入测量表").PerformClick();
+            }
+            Assert.Equal(777, v.DisBot);
+            File.Delete(file);
+            MeasureTable.Sticks.Clear();                                    // (a finished export keeps its columns until the next one)
+        }
 
         void Undo() { Call(window.Form, "toolStripButton15_Click", null, EventArgs.Empty); Until(() => !((Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(sd)).IsAlive); }
 

@@ -51,19 +51,19 @@ namespace Tests.Snow
         }
 
         [Fact]
-        public void ClippingKeepsTheSubjectsOrientation()
+        public void ClippedOutlinesComeBackCounterClockwiseAndHolesClockwise()
         {
             Polygon a = Square(), b = Square();
             a.Reverse();
             b = new Polygon(b.Select(p => new Point2d(p.X + 5, p.Y + 5)).ToList());
             PolygonList and = a & b, diff = a - b;
-            Assert.Equal(-25, and.Single().Area(), 6);
+            Assert.Equal(25, and.Single().Area(), 6);
             Assert.Equal(1, and[0].PointInPolygon(new Point2d(7, 7)));
-            Assert.Equal(-75, diff.Single().Area(), 6);
+            Assert.Equal(75, diff.Single().Area(), 6);
             Assert.Equal(0, diff[0].PointInPolygon(new Point2d(7, 7)));
-            // A hole comes back turned against the outline.
+            // A hole comes back turned against the outline, whatever the subject's turn (clockwise here).
             PolygonList holed = new PolygonList { a } - new Polygon(new[] { new Point2d(3, 3), new Point2d(7, 3), new Point2d(7, 7), new Point2d(3, 7) });
-            Assert.Equal(new[] { -100.0, 16 }, holed.Select(p => p.Area()).OrderBy(x => x));
+            Assert.Equal(new[] { -16.0, 100 }, holed.Select(p => p.Area()).OrderBy(x => x));
             Assert.Null(a & new Polygon(new[] { new Point2d(20, 0), new Point2d(30, 0), new Point2d(30, 10) }));
         }
 

@@ -181,8 +181,11 @@ namespace UtilityBeamTests
             Assert.Empty(plan);
         }
 
+        /// <summary>The nodes of the six-point KL1: supports 0-400, 6400-6800, 12800-13200 and the spans between.</summary>
+        internal static readonly double[][] SixPointNodes = { new[] { 0.0, 400 }, new[] { 400.0, 6400 }, new[] { 6400.0, 6800 }, new[] { 6800.0, 12800 }, new[] { 12800.0, 13200 } };
+
         /// <summary>The nodes of a beam along X: (start, end) of each support and span.</summary>
-        static double[][] Nodes(UtilityViewBase beam)
+        internal static double[][] Nodes(UtilityViewBase beam)
         {
             var nodes = new List<double[]>();
             for (RooBase n = beam.head; n != null; n = n.RightObject as RooBase)
@@ -191,7 +194,7 @@ namespace UtilityBeamTests
         }
 
         [Fact]
-        public void ABeamIsPickedFromALineBetweenTwoPoints()
+        public void ABeamIsPickedFromALineBetweenTwoPointsAndThroughSix()
         {
             SnowAttribute.Command = (k, v) => null; // no layer list stored
             RooFingSetup.RefreshSetupPaths(); // the store, as the panels build it
@@ -200,6 +203,13 @@ namespace UtilityBeamTests
             Run(RooGarvoria.PickBeamFromLine).Click(1100, 560).Right().Click(0, 0).Click(6000, 0).Esc().Done();
             RooGarvoria beam = plan.OfType<RooGarvoria>().Single();
             Assert.Equal(new[] { new[] { -50.0, 0 }, new[] { 0, 6000.0 }, new[] { 6000.0, 6050 } }, Nodes(beam));
+            // Six points, a short first segment: support, span, support, span, support in the picked order.
+            Run(RooGarvoria.PickBeamFromLine).Click(1100, 560).Right();
+            foreach (double x in new double[] { 0, 400, 6400, 6800, 12800, 13200 }) Click(x, -2000);
+            Esc().Done();
+            beam = plan.OfType<RooGarvoria>().Last();
+            Assert.IsType<Pillar>(beam.head);
+            Assert.Equal(SixPointNodes, Nodes(beam));
         }
 
         /// <summary>BeamControl's private command, its mode set as the button's handler sets it.</summary>

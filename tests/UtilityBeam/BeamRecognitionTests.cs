@@ -118,17 +118,18 @@ namespace UtilityBeamTests
         static void Handler(object target, string name) =>
             target.GetType().GetMethod(name, Any).Invoke(target, new object[] { new Button(), EventArgs.Empty });
 
-        /// <summary>The mark chain on the canvas: the mark, the measure (support, span, support), no support mark, then tail.</summary>
+        /// <summary>The mark chain on the canvas: the two-span mark, the measure (six points: supports and spans in turn), no support mark, then tail.</summary>
         RooGarvoria PickOnCanvas(Action tail)
         {
-            plan.AddEntityS(new Entity[] { new DbText(new Point3d(1000, 500, 0), Mark, 200), new DbText(new Point3d(3000, -600, 0), "4C25", 200),
-                new AcLine2D(new Point2d(0, 150), new Point2d(6800, 150)), new AcLine2D(new Point2d(0, -150), new Point2d(6800, -150)) });
+            plan.AddEntityS(new Entity[] { new DbText(new Point3d(1000, 500, 0), Mark.Replace("(1)", "(2)"), 200), new DbText(new Point3d(3000, -600, 0), "4C25", 200),
+                new AcLine2D(new Point2d(0, 150), new Point2d(13200, 150)), new AcLine2D(new Point2d(0, -150), new Point2d(13200, -150)) });
             using (var panel = new BeamShiBieControl())
             {
                 ((ComboBox)mode.GetValue(null)).SelectedIndex = 1;   // the canvas, not AutoCAD
                 Handler(panel, "拾取集中标注_Click");
                 Click(1100, 560).Right();
-                Click(0, 0).Click(400, 0).Click(6400, 0).Click(6800, 0).Right(true);
+                foreach (double x in new double[] { 0, 400, 6400, 6800, 12800, 13200 }) Click(x, 0);
+                Right(true);
                 Right(true);
                 tail();
                 Done();
@@ -140,7 +141,10 @@ namespace UtilityBeamTests
         public void TheMarkChainPickedOnTheCanvasOpensTheEditorOnTheBeamOfTheMarkWithItsBottomMark()
         {
             // 下部原位 picked, 上中原位 none; the hanger steps are off.
-            AssertMarkAndBottom(PickOnCanvas(() => Click(3100, -540).Right().Right(true)), "4C25");
+            RooGarvoria beam = PickOnCanvas(() => Click(3100, -540).Right().Right(true));
+            AssertMarkAndBottom(beam, "4C25");
+            Assert.IsType<Pillar>(beam.head);
+            Assert.Equal(BeamPlanTests.SixPointNodes, BeamPlanTests.Nodes(beam));
         }
 
         [Fact]

@@ -179,6 +179,31 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void DrawingRoundTwoRoofsMakesTheirTwoAreasAndASecondDrawingReplacesThem()
+        {
+            foreach (string key in new[] { "PanelArrangement", "BanMianJin", "BottomPanelSpec" })
+                Store.Default[key] = Store.Default.Properties[key].DefaultValue; // as for a new user
+            draw.Remove(roof);
+            draw.AddEntityS(new Entity[] { new UtilityRooFing(Rect(500, 500, 2500, 2500).Select(p => p.To3d()).ToList()),
+                new UtilityRooFing(Rect(3500, 500, 5500, 2000).Select(p => p.To3d()).ToList()) });
+            var first = new List<RooPlateArea>();
+            for (int i = 0; i < 2; i++)
+            {
+                first.AddRange(draw.OfType<RooPlateArea>());
+                Press("PlateDrawingButton_Click");
+                Point(100, 100);
+                Point(5900, 2900); // the window round both roofs
+                Point(3000, 2800); // the area texts
+                Done();
+            }
+            var areas = draw.OfType<RooPlateArea>().OrderBy(a => a.Outline.Bound.X1).ToList();
+            Assert.Equal(new[] { "500,500,2500,2500", "3500,500,5500,2000" }, areas.Select(a => string.Join(",", new[] { a.Outline.Bound.X1, a.Outline.Bound.Y1, a.Outline.Bound.X2, a.Outline.Bound.Y2 }.Select(v => Math.Round(v)))));
+            Assert.Equal(new[] { 4e6, 3e6 }, areas.Select(a => Math.Round(a.AreaMianJi)));
+            Assert.Equal(2, first.Count);
+            Assert.Empty(first.Intersect(areas));
+        }
+
+        [Fact]
         public void TheAreaTotalTextSumsThePickedSlabs()
         {
             var plate = new RooPlate(roof.KongJianMian);

@@ -252,7 +252,7 @@ namespace CADDraw.Control
         public void GaiJianJu()
         {
             // Shows the input rule to the user before the prompt.
-            Tools.BoBao("改间距：[新间距]-[旧间距]\nXX-XX/F-XX_F无=统改/筋高=选改\n修改范围为选中的图形");
+            Tools.BoBao("改间距：[旧间距]-[新间距]\nXX-XX/F-XX_F无=统改/筋高=选改\n修改范围为选中的图形");
             PromptStringOptions promptStringOptions = new PromptStringOptions("\n改间距");
             promptStringOptions.DefaultValue = "200-200";
             PromptResult @string = Tools.WorkingEditor.GetString(promptStringOptions);

@@ -79,8 +79,9 @@ namespace Snow
             Layer = f.ReadText(Encoding.UTF8);
         }
 
-        /// <summary>A new entity of the same type with the same saved data, made by writing and reading it back.</summary>
-        public Entity Copy()
+        /// <summary>A new entity of the same type with the same saved data, made by writing and reading it back
+        /// (a subclass adds what the data leaves out).</summary>
+        public virtual Entity Copy()
         {
             Entity e = (Entity)Activator.CreateInstance(GetType(), true);
             e.FromBytes(ToBytes());

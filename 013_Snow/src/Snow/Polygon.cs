@@ -87,14 +87,13 @@ namespace Snow
 
         /// <summary>
         /// Clips the region of a (nonzero winding, so oppositely oriented pieces are holes) by b,
-        /// whatever b's orientation. The pieces keep a's orientation: outlines turn like the
-        /// summed area of a, holes the other way. Coordinates are kept to 1e-6.
+        /// whatever b's orientation. Outlines come back with a positive area (counter-clockwise),
+        /// holes with a negative one, whatever a's orientation. Coordinates are kept to 1e-6.
         /// </summary>
         static PolygonList Clip(PolygonList a, Polygon b, bool intersect)
         {
             PathsD subject = new PathsD(), clip = new PathsD { ToPath(b) };
-            double area = 0;
-            foreach (Polygon p in a) { subject.Add(ToPath(p)); area += p.Area(); }
+            foreach (Polygon p in a) subject.Add(ToPath(p));
             PathsD paths = intersect ? Clipper.Intersect(subject, clip, FillRule.NonZero, 6)
                 : Clipper.Difference(subject, clip, FillRule.NonZero, 6);
             PolygonList result = new PolygonList();
@@ -102,8 +101,7 @@ namespace Snow
             {
                 List<Point2d> pts = new List<Point2d>(path.Count);
                 foreach (PointD pt in path) pts.Add(new Point2d(pt.x, pt.y));
-                // Clipper gives outlines a positive area.
-                if (area < 0) pts.Reverse();
+                // Clipper gives outlines a positive area and holes a negative one.
                 Polygon pg = Polygon.Create(pts);
                 if (pg != null) result.Add(pg);
             }

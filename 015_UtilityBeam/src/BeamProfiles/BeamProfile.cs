@@ -184,9 +184,9 @@ namespace BeamProfiles
                     Data.ForEach(delegate (Polygon F)
                     {
                         // Pieces of 10 square units or less are dropped, whichever way they turn
-                        // (they keep the outline's orientation, and a clockwise one has a negative
-                        // area). Inserted vertices get Z = int.MaxValue, so they count as
-                        // unresolved until their heights are filled in.
+                        // (a hole turns clockwise and has a negative area). Inserted vertices get
+                        // Z = int.MaxValue, so they count as unresolved until their heights are
+                        // filled in.
                         if (Math.Abs(F.Area()) > 10)
                         {
                             this.Polylines.Insert(0, F.Select(E => new Point3d(E.X, E.Y, int.MaxValue)).ToList());

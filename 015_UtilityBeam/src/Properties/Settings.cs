@@ -3,7 +3,7 @@ using System.Configuration;
 namespace UtilityBeam.Properties
 {
     /// <summary>User settings (no .settings file survives). Print and log choices carry the defaults the code implies;
-    /// the roof-slab values (read through RooBuJinData, entered in SetupPlateForm) had defaults that are lost, so they start empty/0.</summary>
+    /// the roof-slab values (read through RooBuJinData, entered in SetupPlateForm) had defaults that are lost, so they start empty/0 (but the start offset and the bar specs, below).</summary>
     internal sealed class Settings : ApplicationSettingsBase
     {
         static readonly Settings defaultInstance = (Settings)Synchronized(new Settings());
@@ -21,13 +21,14 @@ namespace UtilityBeam.Properties
         public int PrintMargins { get { return (int)this["PrintMargins"]; } set { this["PrintMargins"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")]
         public string BanBianHao { get { return (string)this["BanBianHao"]; } set { this["BanBianHao"] = value; } }
-        [UserScopedSetting, DefaultSettingValue("")]
+        /// <summary>Top bars (and BottomPanelSpec the bottom bars) of a slab: RooPlate's own "ø12@150" as JointBond reads it (ø as grade A).</summary>
+        [UserScopedSetting, DefaultSettingValue("A12@150")]
         public string BanMianJin { get { return (string)this["BanMianJin"]; } set { this["BanMianJin"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")]
         public string BanZhongWG { get { return (string)this["BanZhongWG"]; } set { this["BanZhongWG"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")]
         public string BottomEdgeSpec { get { return (string)this["BottomEdgeSpec"]; } set { this["BottomEdgeSpec"] = value; } }
-        [UserScopedSetting, DefaultSettingValue("")]
+        [UserScopedSetting, DefaultSettingValue("A12@150")]
         public string BottomPanelSpec { get { return (string)this["BottomPanelSpec"]; } set { this["BottomPanelSpec"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")]
         public string CoverSpec { get { return (string)this["CoverSpec"]; } set { this["CoverSpec"] = value; } }
@@ -37,7 +38,8 @@ namespace UtilityBeam.Properties
         public string HiddenEdgeSpec { get { return (string)this["HiddenEdgeSpec"]; } set { this["HiddenEdgeSpec"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")]
         public string ManufactureSpec { get { return (string)this["ManufactureSpec"]; } set { this["ManufactureSpec"] = value; } }
-        [UserScopedSetting, DefaultSettingValue("")]
+        /// <summary>The slab bars' start offset, read as a number: 50, the QiBuJu a RooPlateArea starts with.</summary>
+        [UserScopedSetting, DefaultSettingValue("50")]
         public string PanelArrangement { get { return (string)this["PanelArrangement"]; } set { this["PanelArrangement"] = value; } }
         [UserScopedSetting, DefaultSettingValue("")]
         public string PanelCutCode { get { return (string)this["PanelCutCode"]; } set { this["PanelCutCode"] = value; } }

@@ -854,8 +854,8 @@ namespace UtilityBeam
             }
             else
             {
-                // With three or more points, startOnLeft picks Kua; otherwise Zhu is used.
-                ee = a.startOnLeft ? SbEnum.Kua : SbEnum.Zhu;
+                // With three or more points, startOnLeft (a short first segment) starts with Zhu; otherwise Kua.
+                ee = a.startOnLeft ? SbEnum.Zhu : SbEnum.Kua;
             }
             if (rp.Count < 3) return;
             RooGarvoria beam = new RooGarvoria();

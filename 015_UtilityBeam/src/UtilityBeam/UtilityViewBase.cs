@@ -1613,8 +1613,8 @@ namespace UtilityBeam
                     {
                         // A single picked segment becomes pillar, span, pillar, with 50 trimmed at
                         // each end. For example, 0–6000 gives 0–50, 50–5950 and 5950–6000. With
-                        // more segments, the first is taken as a pillar if it is longer than the
-                        // second.
+                        // more segments, the first is taken as a span if it is longer than the
+                        // second, otherwise as a pillar.
                         if (SL.Count == 1)
                         {
                             kuaType = SbEnum.Zhu;
@@ -1623,7 +1623,7 @@ namespace UtilityBeam
                             SL.Insert(0, new SegmentModel.Segment(StartPt, SL[0].GetStart(), false));
                             SL.Add(new SegmentModel.Segment(SL[1].GetEnd(), TempPt, false));
                         }
-                        else kuaType = SL[0].Length2 > SL[1].Length2 ? SbEnum.Zhu : SbEnum.Kua;
+                        else kuaType = SL[0].Length2 > SL[1].Length2 ? SbEnum.Kua : SbEnum.Zhu;
                     }
                     BuildFromPoints(SL, kuaType);
                 }
@@ -1714,7 +1714,7 @@ namespace UtilityBeam
                             SL.Insert(0, new SegmentModel.Segment(sp, SL[0].GetStart(), false));
                             SL.Add(new SegmentModel.Segment(SL[1].GetEnd(), TempPt, false));
                         }
-                        else kuaType = SL[0].Length2 > SL[1].Length2 ? SbEnum.Zhu : SbEnum.Kua;
+                        else kuaType = SL[0].Length2 > SL[1].Length2 ? SbEnum.Kua : SbEnum.Zhu;
                     }
                     BuildFromPoints(SL, kuaType);
                 }

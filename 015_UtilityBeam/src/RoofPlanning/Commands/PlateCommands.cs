@@ -1209,7 +1209,7 @@ namespace RoofPlanning.Commands
 						Polygon outline = roof.Item2.KongJianMian.GetBoundary();
 						// Each roof outline is given a non-positive signed area before it is
 						// subtracted. Pieces left with a positive area are dropped afterwards, so
-						// only the pieces with the remainder's orientation survive.
+						// only the holes the roofs leave in the window survive.
 						if (outline.Area() > 0) outline.Reverse();
 						remaining -= outline;
 						if (remaining == null)
