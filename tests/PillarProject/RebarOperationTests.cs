@@ -157,16 +157,18 @@ namespace PillarProjectTests
             StickEntity st = Column(f[1], 0);
             st.BianHao = "KZ1";
             VertSteel v = st.Shape.mVerts[0];
-            string file = Path.Combine(Path.GetTempPath(), "measure_table.txt");
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "measure_table")).FullName, file = Path.Combine(dir, "measure_table.txt");
             File.Delete(file);
-            // The save and open dialogs take the file once their folder is listed; the message boxes are closed.
+            // Both dialogs open in the program's folder, whose 006 folder Config.png starts a thumbnail thread once the listing
+            // is in (acting before it ends can deadlock), so each takes the file a while after its listing; message boxes close.
             int ticks = 0;
             using (OpenWindows.Answering(m =>
             {
                 ListView files = m.Controls.OfType<ListView>().SingleOrDefault();
                 ComboBox name = m.Controls.OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
                 if (files == null) m.Close();
-                else if (name.Text != file && ++ticks > 4 && !OutputTests.Listing(files))
+                else if (OutputTests.Listing(files)) ticks = 0;
+                else if (name.Text != file && ++ticks > 10)
                 {
                     ticks = 0;
                     name.Text = file;
@@ -179,6 +181,8 @@ namespace PillarProjectTests
                 File.WriteAllText(file, File.ReadAllText(file).Replace("\"Height\" : " + v.DisBot + ",", "\"Height\" : 777,"));
                 Item("导入测量表").PerformClick();
             }
+            // The open dialog records the folder it started in (RestoreDirectory), the program's: later dialogs open in ours.
+            typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, new object[] { "FileDialog", "LastFolder", dir });
             Assert.Equal(777, v.DisBot);
             File.Delete(file);
             MeasureTable.Sticks.Clear();                                    // (a finished export keeps its columns until the next one)

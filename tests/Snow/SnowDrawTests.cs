@@ -131,6 +131,35 @@ namespace Tests.Snow
         }
 
         [Fact]
+        public void EscapeAtBoxPickLeavesNoEntities()
+        {
+            var d = new Canvas();
+            PromptEntitySResult r = null;
+            var done = new ManualResetEvent(false);
+            d.Command(ed => { r = ed.PickEntityS("box"); done.Set(); }, true);
+            d.WaitPrompt();
+            d.Key(Keys.Escape);
+            Assert.True(done.WaitOne(5000));
+            Assert.Null(r.Value);
+        }
+
+        /// <summary>A filled dot, drawn as 016's caps and 011's bars fill their circles.</summary>
+        public class Dot : Entity
+        {
+            public override void Draw(Geometry g) { g.FillCircle(new Point3d(150, 20, 0), 5); }
+        }
+
+        [Fact]
+        public void ClickFarFromFilledCircleTakesTheLineUnderIt()
+        {
+            var d = new Canvas();
+            var s = new Seg(20, 50, 100, 50);
+            d.AddEntityS(new Entity[] { s, new Dot() });
+            d.Click(60, 50);
+            Assert.Equal(new Entity[] { s }, d.SeleEntityS);
+        }
+
+        [Fact]
         public void WindowTakesOnlyEnclosedCrossingTakesTouched()
         {
             var d = new Canvas();

@@ -70,10 +70,10 @@ namespace Snow
             return Prompt(r, new EntitySelectTool(r, prompt, filter));
         }
 
-        /// <summary>The entities in one box of two clicks (Bound gives the box); a right click ends with RightClick.</summary>
+        /// <summary>The entities in one box of two clicks (Bound gives the box); a right click ends with RightClick. Value is null when no box was picked.</summary>
         public PromptEntitySResult PickEntityS(string prompt, Func<Entity, bool> filter = null)
         {
-            var r = new PromptEntitySResult(wait);
+            var r = new PromptEntitySResult(wait) { aorQlcp22Z = null };
             PromptPointResult p1 = GetPoint(prompt);
             if (p1.Status != PromptStatus.OK)
             {

@@ -40,7 +40,8 @@ namespace Snow
         }
 
         /// <summary>
-        /// 0 when pt is outside, 1 inside, 2 on an edge (within 1e-9 of the edge's length).
+        /// 0 when pt is outside, 1 inside, 2 on an edge (within 1e-9 of the edge's length; a
+        /// zero-length edge, such as a closing vertex repeating the first, is no edge).
         /// </summary>
         public int PointInPolygon(Point2d pt)
         {
@@ -49,7 +50,7 @@ namespace Snow
             {
                 Point2d a = this[j], b = this[i];
                 Vector2d ab = b - a, ap = pt - a;
-                if (Math.Abs(ab % ap) <= 1e-9 * ab.Length() && ab * ap >= 0 && ab * ap <= ab * ab)
+                if (Math.Abs(ab % ap) < 1e-9 * ab.Length() && ab * ap >= 0 && ab * ap <= ab * ab)
                     return 2;
                 // Even-odd rule on a ray towards +X; an edge counts when it spans pt.Y half-open.
                 if ((a.Y > pt.Y) != (b.Y > pt.Y) && pt.X < a.X + (pt.Y - a.Y) * (b.X - a.X) / (b.Y - a.Y))
