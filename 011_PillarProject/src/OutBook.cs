@@ -1506,10 +1506,11 @@ namespace PillarProject
                 {
                     if (OutBook.__OutMod == 1)
                     {
-                        // In mode 1, a bottom joint of type 6 over a bar below gives 0, so the bar is
-                        // neither listed nor drawn (a bar with none below is listed). A type 6 top adds
-                        // the length of the bar above into this bar.
-                        if (Jie_Type_But == 6 && dnSteel != null)
+                        // In mode 1, a bottom joint of type 6 gives 0, so the bar is neither listed nor
+                        // drawn, where a bar below takes it over: finds it through GetUpSteel, as its type 6
+                        // top adds the length of the bar above into it (any other bar is listed).
+                        if (Jie_Type_But == 6 && mPillar.ButSticks != null && mPillar.ButSticks.Exists(st => st.Shape.mVerts != null
+                            && Array.Exists(st.Shape.mVerts, v => v.GetUpSteel(st.UpStickEnts(), 5) == Vert)))
                         {
                             return 0;
                         }

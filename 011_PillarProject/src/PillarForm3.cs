@@ -451,9 +451,10 @@ namespace PillarProject
 
             var entis = ss.Select(etx =>
             {
-                // The copy is taken before the original changes. The original is then mirrored in
-                // place, and the red copy is added where it was.
+                // The copy is taken and the original recorded (for undo) before it changes. The
+                // original is then mirrored in place, and the red copy is added where it was.
                 var c = etx.Copy();
+                t.AddRecord(new RevokeModify(etx));
                 etx.Transform(matrax);
                 c.Color = Color.FromArgb(255, 0, 0);
                 return c;

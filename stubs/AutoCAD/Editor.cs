@@ -414,7 +414,7 @@ namespace Autodesk.AutoCAD.EditorInput
                 found = Space.Where(e => InWindow(e, Pt(t[1]).Value, Pt(t[2]).Value, t[0] == "c"));
             else found = t.Select(ByHandle).Where(e => e != null);
             var ids = found.Where(e => filter == null || filter.Matches(e)).Select(e => e.ObjectId);
-            if (o.SingleOnly) ids = ids.Take(1);
+            if (o.SingleOnly && t.Length > 0 && t[0] != "w" && t[0] != "c" && t[0] != "all") ids = ids.Take(1); // one answer ends it: a pick gives one, a window all it holds
             Console.WriteLine(ids.Count() + " found");
             return Result(ids.ToArray());
         }

@@ -148,6 +148,7 @@ namespace CADDrawTests
         {
             var host = Start();
             string bar = Add(host, Bar(0, 0, 3000, 0));                     // at 200
+            Add(host, Bar(0, 500, 3000, 500));
             var shown = new System.IO.StringWriter();
             var was = Console.Out;
             Console.SetOut(shown);
@@ -155,7 +156,10 @@ namespace CADDrawTests
             string typed = System.Text.RegularExpressions.Regex.Match(shown.ToString(), @"\[.间距\]-\[.间距\]").Value.Replace("[旧间距]", "200").Replace("[新间距]", "150");
             host.Answer(typed, bar);
             Assert.True(host.Run("GaiJianJu"));
-            Assert.Equal(150, Bars(host).Single().JbZj.jj1);
+            Assert.Equal(new[] { 150, 200 }, Bars(host).Select(b => b.JbZj.jj1));   // a pick changes one
+            host.Answer(typed, "w -10,-10 3010,510");
+            Assert.True(host.Run("GaiJianJu"));
+            Assert.All(Bars(host), b => Assert.Equal(150, b.JbZj.jj1));          // a window all it holds
         }
 
         [Fact]

@@ -18,17 +18,23 @@ namespace EvroZoTests
             ((Delegate)typeof(RibbonComboBox).GetField(evt, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box)).DynamicInvoke(box, e);
         }
 
+        /// <summary>A box of the 分布筋 tab, as the host's MenuHandle builds it.</summary>
+        static RibbonComboBox Box(string name)
+        {
+            var ribbon = new Ribbon();
+            ribbon.Tabs.Add(new RibbonTab("操作"));
+            ribbon.Tabs.Add(new RibbonTab("其他"));
+            new MenuHandle(ribbon).Load(typeof(FenBuJinControl).Assembly);
+            return ribbon.Tabs.First(t => t.Text == "分布筋").Panels.SelectMany(p => p.Items).OfType<RibbonComboBox>()
+                .First(b => ((Control)b.Tag).Name == name);
+        }
+
         [Fact]
         public void RibbonRoundingBox_ChosenStepStored_LengthsRounded()
         {
             if (typeof(Grand.ConfigKeeper).GetField("m_Keeper", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null)
                 Grand.ConfigKeeper.Create(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "baseplate_test_config.xml"));
-            var ribbon = new Ribbon();
-            ribbon.Tabs.Add(new RibbonTab("操作"));
-            ribbon.Tabs.Add(new RibbonTab("其他"));
-            new MenuHandle(ribbon).Load(typeof(FenBuJinControl).Assembly);
-            RibbonComboBox box = ribbon.Tabs.First(t => t.Text == "分布筋").Panels.SelectMany(p => p.Items).OfType<RibbonComboBox>()
-                .First(b => ((Control)b.Tag).Name == "comboRounding");
+            RibbonComboBox box = Box("comboRounding");
 
             // As the ribbon field does: the chosen entry is selected and clicked, then the field is left.
             Action<string> choose = step =>
@@ -43,6 +49,33 @@ namespace EvroZoTests
             Assert.Equal(new[] { 1200, 1250 }, new[] { FenBuJinControl.ToLenght(1224), FenBuJinControl.ToLenght(1225) });
             choose("0");
             Assert.Equal(1224, FenBuJinControl.ToLenght(1224));
+        }
+
+        [Fact]
+        public void TypedLengthSpec_KeptThroughSavedConfig_InNewPanel()
+        {
+            FieldInfo keeper = typeof(ConfigKeeper).GetField("m_Keeper", BindingFlags.NonPublic | BindingFlags.Static);
+            object old = keeper.GetValue(null);
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fenbujin_" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                keeper.SetValue(null, null);
+                ConfigKeeper.Create(path);
+                RibbonComboBox box = Box("comboLengthSpec");
+                box.TextBoxText = "A8@150";
+                Raise(box, "TextBoxValidated", EventArgs.Empty);
+                // Saved as the host's closing saves it, then read at the next start.
+                ConfigKeeper.Save();
+                keeper.SetValue(null, null);
+                ConfigKeeper.Create(path);
+                var combo = (ComboBox)typeof(FenBuJinControl).GetField("comboLengthSpec", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(new FenBuJinControl());
+                Assert.Equal("A8@150", combo.Text);
+            }
+            finally
+            {
+                keeper.SetValue(null, old);
+                System.IO.File.Delete(path);
+            }
         }
 
         [Fact]

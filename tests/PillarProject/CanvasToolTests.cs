@@ -147,7 +147,7 @@ namespace PillarProjectTests
         }
 
         [Fact]
-        public void PlanMirrorAddsRedMirroredCopiesAndColumnMirrorMovesTheColumns()
+        public void PlanMirrorAddsRedMirroredCopiesAndColumnMirrorMovesTheColumnsUndoPutsThemBack()
         {
             AcLine2D plan = Line(1000, 1000, 3000, 1000);
             PillarFloor f = Floor(plan);
@@ -160,12 +160,20 @@ namespace PillarProjectTests
             // 柱镜像: the column goes over the axis, a red copy stays where it was.
             Place(2000, 2000);
             StickEntity c = f.Ents.GetStickEnts().Single();
+            double x1 = c.Bound.X1;
             Mirror(PillarForm.MirrorEntity, c);
             StickEntity[] cs = f.Ents.GetStickEnts().OrderBy(x => x.Bound.X1).ToArray();
             Assert.Equal(2, cs.Length);
             Assert.Same(c, cs[1]);
             Assert.InRange(c.Bound.X2, 7990, 8010);
             Assert.Equal(red, cs[0].Color.ToArgb());
+            // Undo puts the column back and takes the copy away; redo mirrors it again.
+            Answering(() => Press("toolStripButton15"));
+            Assert.Same(c, f.Ents.GetStickEnts().Single());
+            Assert.Equal(x1, c.Bound.X1, 3);
+            Answering(() => Press("toolStripButton16"));
+            Assert.Equal(cs, f.Ents.GetStickEnts().OrderBy(x => x.Bound.X1));
+            Assert.InRange(c.Bound.X2, 7990, 8010);
             // The copy is on the column's floor, which reopens and schedules the two.
             Assert.Same(f, cs[0].Floor);
             Call(window.Form, "_DoubleClickFloor", f);

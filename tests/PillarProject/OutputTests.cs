@@ -114,18 +114,41 @@ namespace PillarProjectTests
             Assert.Equal(new[] { "KZ1", "|C20|虚线|斜直 3000 定 490|1|1|1|կ1|" }, book.Item1);
         }
 
+        /// <summary>插筋一次到顶 on the column picked, then the schedule of the open floor.</summary>
+        string[] ChaJinDaoDingSchedule(StickEntity picked)
+        {
+            window.Get<ToolStripMenuItem>("插筋一次到顶ToolStripMenuItem").PerformClick();
+            Until(() => typeof(SnowDraw).GetField("tool", Any).GetValue(sd).GetType().Name != "IdleTool");
+            sd.AddSelection(new List<Entity> { picked }, false);
+            typeof(SnowDraw).GetMethod("OnMouseDown", Any).Invoke(sd, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
+            Until(() => !((Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(sd)).IsAlive);
+            return Schedule(DialogResult.Yes, () => window.Get<ToolStripButton>("toolStripButton17").PerformClick()).Item1;
+        }
+
         [Fact]
         public void AfterChaJinDaoDingALoneColumnsBarIsStillOnTheSchedule()
         {
             PillarFloor f = Floor(new[] { PlacementTests.Detail("KZ1") });
-            window.Get<ToolStripMenuItem>("插筋一次到顶ToolStripMenuItem").PerformClick();
-            Until(() => typeof(SnowDraw).GetField("tool", Any).GetValue(sd).GetType().Name != "IdleTool");
-            sd.AddSelection(new List<Entity> { f.Ents.GetStickEnts()[0] }, false);
-            typeof(SnowDraw).GetMethod("OnMouseDown", Any).Invoke(sd, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
-            Until(() => !((Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(sd)).IsAlive);
             // With nothing below, its bar (now splice type 6, shown with no bottom mark) is listed on its own floor.
-            var book = Schedule(DialogResult.Yes, () => window.Get<ToolStripButton>("toolStripButton17").PerformClick());
-            Assert.Equal(new[] { "KZ1", "|C20|虚线|3000 定 490|1|1|1|կ1|" }, book.Item1);
+            Assert.Equal(new[] { "KZ1", "|C20|虚线|3000 定 490|1|1|1|կ1|" }, ChaJinDaoDingSchedule(f.Ents.GetStickEnts()[0]));
+        }
+
+        [Fact]
+        public void AfterChaJinDaoDingABarStillAStarterOverTheColumnBelowIsListedOnceWithTheBarBelow()
+        {
+            PillarFloor f1 = Floor(new[] { PlacementTests.Detail("KZ1") }), f2 = new PillarFloor("2") { Building = f1.Building };
+            f1.Building.AddFloor(f2);
+            f1.Ents.GetStickEnts()[0].Shape.mVerts[0].SetWanGouLen(0, true);   // below a floor, as placed: no top hook
+            // Floor 2's column over it, as one placed before it: its bar is still a starter (not joined to the bar below).
+            StickEntity up = new StickEntity { Floor = f2, Point = new Point2d(0, 0), Name = "KZ1" };
+            up.Shape = new StickShape(up, ShapeWare.ShapeWareSet[0]);
+            up.Shape.mVerts[0].SetChaLen(f2, 800);
+            f2.Ents.Add(up);
+            typeof(PillarForm).GetMethod("_DoubleClickFloor", Any).Invoke(window.Form, new object[] { f2 });
+            // The bar below finds it and adds its length, so floor 2 lists no bar of it.
+            Assert.Equal(new[] { "KZ1" }, ChaJinDaoDingSchedule(up));
+            typeof(PillarForm).GetMethod("_DoubleClickFloor", Any).Invoke(window.Form, new object[] { f1 });
+            Assert.Equal(new[] { "KZ1", "|C20|虚线|斜直 6000 定 490|1|1|1|կ1|" }, Schedule(DialogResult.Yes, () => window.Get<ToolStripButton>("toolStripButton17").PerformClick()).Item1);
         }
 
         [Fact]

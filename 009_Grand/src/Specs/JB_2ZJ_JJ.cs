@@ -415,6 +415,9 @@ namespace Grand
             return new JB_ZJ_JJ(v);
         }
 
+        /// <summary>The spec in the text (as ConfigKeeper reads a stored value back); an empty spec when there is none.</summary>
+        public static JB_ZJ_JJ Parse(string text) { return text; }
+
         /// <summary>
         /// JBとZJ変数を返します。
         /// </summary>
