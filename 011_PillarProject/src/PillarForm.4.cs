@@ -407,9 +407,9 @@ namespace PillarProject
                         if (vs2 == null && vs != null && vs.JB.ZJ > (int)st.Shape.mVerts[j].JB.ZJ) continue;
 
                         // Splice length 0 goes with type 6.
+                        st.Shape.mVerts[j].AddToRecord(ri);
                         st.Shape.mVerts[j].SetJieType(6);
                         st.Shape.mVerts[j].SetJieLength(0);
-                        st.Shape.mVerts[j].AddToRecord(ri);
                     }
                 }
             }

@@ -84,10 +84,11 @@ namespace PillarOperTests
             Exception failed = null;
             using (var t = new System.Windows.Forms.Timer { Interval = 20 })
             {
-                // The form is disabled while it waits for the answer: from then on the picks answer the canvas's prompts.
+                // The picks answer the canvas's prompts once the form waits (disabled) and the canvas prompts; a
+                // dialog the button shows first (Form2) disables the form too, before the canvas prompts.
                 t.Tick += (s, e) =>
                 {
-                    if (f.Enabled) return;
+                    if (f.Enabled || !sd.j3lTkoCuEl) return;
                     t.Stop();
                     try { picks(sd); }
                     catch (Exception x) { failed = x; sd.Command(ed => { }, false); }   // ends the pick, so the form's wait ends
@@ -124,7 +125,7 @@ namespace PillarOperTests
             List<Entity> section = Section(0, 0, "KZ1");
             using (PatternForm f = Open(section))
             {
-                Pick(f, "toolStripButton3", sd => Clicks(sd, true, -100, -200, 1200, 1100));   // 识别, a box round the section
+                Pick(f, "toolStripButton3", sd => Clicks(sd, true, -100, -200, 2000, 1100));   // 识别, a box round the section with room for its texts in any font
                 Shape s = ShapeWare.ShapeWareSet[0];
                 Assert.Equal(new[] { "KZ1(3.6 - 7.2" }, Details());
                 Assert.Equal(8, s.VertCount);
@@ -139,7 +140,7 @@ namespace PillarOperTests
                     foreach (Entity e in section) { var c = ToCad(e); ms.AppendEntity(c); tr.AddNewlyCreatedDBObject(c, true); }
                     tr.Commit();
                 }
-                host.Document.Editor.Answers.Enqueue("w -100,-200 1200,1100");
+                host.Document.Editor.Answers.Enqueue("w -100,-200 2000,1100");
                 CheckBox cad = (CheckBox)((ToolStripControlHost)PatternFormTests.Get<StatusStrip>(f, "statusStrip1").Items[1]).Control;
                 cad.Checked = true;
                 try

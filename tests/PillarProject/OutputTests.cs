@@ -126,11 +126,23 @@ namespace PillarProjectTests
         }
 
         [Fact]
-        public void AfterChaJinDaoDingALoneColumnsBarIsStillOnTheSchedule()
+        public void AfterChaJinDaoDingALoneColumnsBarIsStillOnTheScheduleUndoGivesBackItsJointRedoTakesItAgain()
         {
             PillarFloor f = Floor(new[] { PlacementTests.Detail("KZ1") });
+            VertSteel bar = f.Ents.GetStickEnts()[0].Shape.mVerts[0];
+            int[] joint = { bar.JieType, bar.JieLength };
             // With nothing below, its bar (now splice type 6, shown with no bottom mark) is listed on its own floor.
             Assert.Equal(new[] { "KZ1", "|C20|虚线|3000 定 490|1|1|1|կ1|" }, ChaJinDaoDingSchedule(f.Ents.GetStickEnts()[0]));
+            Action<string> press = button =>
+            {
+                window.Get<ToolStripButton>(button).PerformClick();
+                Until(() => !((Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(sd)).IsAlive);
+            };
+            press("toolStripButton15");   // undo
+            Assert.Equal(joint, new[] { bar.JieType, bar.JieLength });
+            Assert.Equal(new[] { "KZ1", "|C20|虚线|斜直 3000 定 490|1|1|1|կ1|" }, Schedule(DialogResult.Yes, () => window.Get<ToolStripButton>("toolStripButton17").PerformClick()).Item1);
+            press("toolStripButton16");   // redo
+            Assert.Equal(new[] { 6, 0 }, new[] { bar.JieType, bar.JieLength });
         }
 
         [Fact]

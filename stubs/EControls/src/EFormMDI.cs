@@ -42,6 +42,9 @@ namespace EControls
             form.TextChanged += (s, e) => page.Text = form.Text;
             form.FormClosed += (s, e) =>
             {
+                // Focus held in the page goes to the tabs first: else Mono selects the next control (the tabs) while
+                // the page goes, and the tabs' Enter reads a selection that no longer exists.
+                if (page.Contains(ActiveControl)) ActiveControl = _tabs;
                 _tabs.TabPages.Remove(page);
                 page.Dispose();
             };
