@@ -11,7 +11,7 @@ namespace CADToolTests
         [Fact]
         public void CushionCapFormClosesAndWritesBackTheFieldsItRead()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory, file = Path.Combine(dir, "file", "elementSettings.txt");
+            string dir = Path.GetDirectoryName(typeof(SettingsFileTests).Assembly.Location), file = Path.Combine(dir, "file", "elementSettings.txt");
             File.WriteAllText(file, "textBox_mc=CT9\njx_bjqd=75\n");
             var start = new ProcessStartInfo("mono", "AcadHost.exe CADTool.dll CushionCapForm") { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
