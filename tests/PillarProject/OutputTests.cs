@@ -121,9 +121,14 @@ namespace PillarProjectTests
             Until(() => typeof(SnowDraw).GetField("tool", Any).GetValue(sd).GetType().Name != "IdleTool");
             sd.AddSelection(new List<Entity> { picked }, false);
             typeof(SnowDraw).GetMethod("OnMouseDown", Any).Invoke(sd, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
-            Until(() => !((Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(sd)).IsAlive);
-            return Schedule(DialogResult.Yes, () => window.Get<ToolStripButton>("toolStripButton17").PerformClick()).Item1;
+            CommandEnded();
+            return FloorSchedule();
         }
+
+        void CommandEnded() { Until(() => !((Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(sd)).IsAlive); }
+
+        /// <summary>The schedule of the open floor (its button, answered Yes).</summary>
+        string[] FloorSchedule() { return Schedule(DialogResult.Yes, () => window.Get<ToolStripButton>("toolStripButton17").PerformClick()).Item1; }
 
         [Fact]
         public void AfterChaJinDaoDingALoneColumnsBarIsStillOnTheScheduleUndoGivesBackItsJointRedoTakesItAgain()
@@ -133,15 +138,12 @@ namespace PillarProjectTests
             int[] joint = { bar.JieType, bar.JieLength };
             // With nothing below, its bar (now splice type 6, shown with no bottom mark) is listed on its own floor.
             Assert.Equal(new[] { "KZ1", "|C20|虚线|3000 定 490|1|1|1|կ1|" }, ChaJinDaoDingSchedule(f.Ents.GetStickEnts()[0]));
-            Action<string> press = button =>
-            {
-                window.Get<ToolStripButton>(button).PerformClick();
-                Until(() => !((Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(sd)).IsAlive);
-            };
-            press("toolStripButton15");   // undo
+            window.Get<ToolStripButton>("toolStripButton15").PerformClick();   // undo
+            CommandEnded();
             Assert.Equal(joint, new[] { bar.JieType, bar.JieLength });
-            Assert.Equal(new[] { "KZ1", "|C20|虚线|斜直 3000 定 490|1|1|1|կ1|" }, Schedule(DialogResult.Yes, () => window.Get<ToolStripButton>("toolStripButton17").PerformClick()).Item1);
-            press("toolStripButton16");   // redo
+            Assert.Equal(new[] { "KZ1", "|C20|虚线|斜直 3000 定 490|1|1|1|կ1|" }, FloorSchedule());
+            window.Get<ToolStripButton>("toolStripButton16").PerformClick();   // redo
+            CommandEnded();
             Assert.Equal(new[] { 6, 0 }, new[] { bar.JieType, bar.JieLength });
         }
 
@@ -160,7 +162,7 @@ namespace PillarProjectTests
             // The bar below finds it and adds its length, so floor 2 lists no bar of it.
             Assert.Equal(new[] { "KZ1" }, ChaJinDaoDingSchedule(up));
             typeof(PillarForm).GetMethod("_DoubleClickFloor", Any).Invoke(window.Form, new object[] { f1 });
-            Assert.Equal(new[] { "KZ1", "|C20|虚线|斜直 6000 定 490|1|1|1|կ1|" }, Schedule(DialogResult.Yes, () => window.Get<ToolStripButton>("toolStripButton17").PerformClick()).Item1);
+            Assert.Equal(new[] { "KZ1", "|C20|虚线|斜直 6000 定 490|1|1|1|կ1|" }, FloorSchedule());
         }
 
         [Fact]
