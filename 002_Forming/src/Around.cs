@@ -71,7 +71,7 @@ namespace Forming
                         // A |dot| of 0.9998 is roughly 1.15 degrees. Straight pieces closer to
                         // parallel than that, in either direction, are merged; bulged ends are
                         // never merged.
-                        if (((Math.Abs((float) (this.m_vs[this.m_vs.Count - 1] * vector)) <= 0.9998f) || (this.m_pts[this.m_pts.Count - 1].Bulge != 0f)) || (pt.Bulge != 0f))
+                        if ((((Math.Abs((float) (this.m_vs[this.m_vs.Count - 1] * vector)) <= 0.9998f) || (this.m_pts[this.m_pts.Count - 1].Bulge != 0f)) || (pt.Bulge != 0f)) || (this.m_pts[this.m_pts.Count - 2].Bulge != 0f))
                         {
                             this.m_fs.Add(this.m_vs[this.m_vs.Count - 1].Position(vector));
                         }
@@ -368,6 +368,16 @@ namespace Forming
             return path;
         }
 
+        private void CircleArcs(float r)
+        {
+            Grand.Arcf front = new Grand.Arcf(this.m_pts[0].Point, this.m_pts[1].Point, 1f);
+            front.Radius = front.Radius + r;
+            Grand.Arcf back = new Grand.Arcf(this.m_pts[1].Point, this.m_pts[0].Point, 1f);
+            back.Radius = back.Radius + r;
+            this.AddArc(front, 1);
+            this.AddArc(back, 1);
+        }
+
         public Grand.Boundf GetBound(float w)
         {
             // Throws when no vertex was kept. The first vertex seeds the box, so it is always
@@ -380,6 +390,11 @@ namespace Forming
                 inInfo.Add(sp);
                 inInfo.Add(ep);
             };
+            if (this.isCirc)
+            {
+                this.CircleArcs(Radius + w);
+                return inInfo;
+            }
             this.Fwn(w);
             return inInfo;
         }
@@ -402,6 +417,7 @@ namespace Forming
                 Grand.Pointf center = this.m_pts[0].Point + vector;
                 float half = vector.Length();
                 Grand.Circlef bc = new Grand.Circlef(center, half + w);
+                this.CircleArcs(w);
             }
             else
             {

@@ -21,5 +21,13 @@ namespace Suite.Tests.Forming
             Assert.Equal(1, a.Intersect(new Boundf(new Pointf(-50, -50), new Pointf(200, 200)))); // all inside the box
             Assert.Equal(0, a.Intersect(new Boundf(new Pointf(40, 20), new Pointf(60, 50))));   // inside the bend, off the outline
         }
+
+        [Fact]
+        public void Around_KeepsTheCornerAfterAnArc_WhenTheNextPieceRunsAlongItsChord()
+        {
+            // A half-round region: the arc from (0,0) to (1000,0), then straight back along its chord.
+            var d = new Around(new List<VertexF> { new VertexF(0, 0, 1), new VertexF(1000, 0), new VertexF(0, 0) }, 0, 0);
+            Assert.Equal(new[] { new VertexF(0, 0, 1), new VertexF(1000, 0), new VertexF(0, 0) }, d.GetPoints());
+        }
     }
 }
