@@ -710,7 +710,10 @@ namespace Forming {
             // contact.
             Edge e = S_Edge.Next;
             S_Edge.Next = null;
+            int ewg = m_ewg;
+            m_ewg = 0;
             fe.Draw(dLine, dArc, (LineWidth + Radius) * m_fs);
+            m_ewg = ewg;
             S_Edge.Next = e;
             if(vals[1] > 0 || vals[2] > 0) {
                 return 1;
