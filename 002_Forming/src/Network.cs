@@ -411,7 +411,7 @@ namespace Forming
 				if (X == Y && pt.Y == X)
 					return 0;
 
-				float d = Line.N * (pt - (Pointf)Line.Start);
+				float d = Line.N.R90 * (pt - (Pointf)Line.Start);
 
 				return Three(d);
 			}
