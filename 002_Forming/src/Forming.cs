@@ -258,7 +258,7 @@ namespace Forming
             Pointf pt = Target.GetPoint(MousePoint);
             // While that key is held, the cursor point is locked to the axis of larger movement
             // from StartFindPoint. For example, start (0,0) and cursor (10,3) gives (10,0).
-            if (StartFindPoint != null && API.GetAsyncKeyState(16) != 0)
+            if (StartFindPoint != null && (API.GetAsyncKeyState(16) & 0x8000) != 0)
             {
                 Pointf p2 = StartFindPoint.Value;
                 if (Math.Abs(pt.X - p2.X) > Math.Abs(pt.Y - p2.Y)) pt.Y = p2.Y; else pt.X = p2.X;

@@ -63,7 +63,7 @@ namespace Forming
                 {
                     Grand.Pointf pt = this.mForm.Target.GetPoint(e.Location);
                     //使用SHIFT键进行XY交叉控制
-                    if (this.mForm.StartFindPoint != null && Grand.API.GetAsyncKeyState(16) != 0)
+                    if (this.mForm.StartFindPoint != null && (Grand.API.GetAsyncKeyState(16) & 0x8000) != 0)
                     {
                         // Key 16 is SHIFT. The axis with the larger offset is kept: start (0,0)
                         // and cursor (10,3) give (10,0). A tie locks X.

@@ -779,7 +779,7 @@ namespace BeamRebarDrafting {
             Point3d dam = viewJig.BuildDisplacedView(p.Value).Offset;
             var newSelect = gangJin.ExplodeAt(offsetAutoFix, dam);
             if (newSelect != null) {
-                bool shiftDown = Grand.API.GetAsyncKeyState(0x10) != 0;//Shift
+                bool shiftDown = (Grand.API.GetAsyncKeyState(0x10) & 0x8000) != 0;//Shift
 
                 editor.AddEntity(newSelect, false);
                 if (shiftDown) {
