@@ -197,7 +197,7 @@ namespace Forming
                 if ((Math.Abs(c - sa.Radius - Radius) < 1E-10) || (Math.Abs(c - Math.Abs(sa.Radius - Radius)) < 1E-10))
                 {
                     //外切，内切， 返回一个点
-                    var p = Center + ((centers / (float)c) * Radius);
+                    var p = Center + ((centers / (float)c) * ((Radius < sa.Radius && Math.Abs(c - (sa.Radius - Radius)) < 1E-10) ? -Radius : Radius));
                     if (Contains(p) && sa.Contains(p)) return new Pointf[] { p };
                     return null;
                 }
