@@ -161,7 +161,7 @@ namespace Forming
             double d = -v1.R90 * v;
             // The sum is near zero when the two directions cancel, so the plain perpendicular of
             // v1 is used instead of dividing by almost nothing.
-            if (Math.Abs(d) < 1.0e-8) return v1.R90;
+            if (Math.Abs(d) < 1.0e-8) return -v1.R90;
             return new Vectorf(v.X / d, v.Y / d);
         }
         internal fPolyline OffSet(float d)
