@@ -120,6 +120,21 @@ namespace CADToolTests
                 Assert.Equal(new[] { "Z12", "C20@150", "C22@200", "2400", "0" }, got);
             }
         }
+
+        [Fact]
+        public void CapPickSumsThePickedDimensionsAndTheirOverrideTexts()
+        {
+            Cad.NewDrawing("c -10,-10 10,1010", "c 9990,-10 11010,10", "c 5000,5000 6000,6000");
+            Cad.Add(Text("Z12->CT1", 0, 1000), Text("Ⅲ20@150", 0, 500), Text("C22@200", 0, 0), Text("1200", 10000, 0),
+                new RotatedDimension(0, new Point3d(5100, 5100, 0), new Point3d(5900, 5100, 0), new Point3d(5500, 5200, 0), "", ObjectId.Null),
+                new AlignedDimension(new Point3d(5100, 5400, 0), new Point3d(5900, 5400, 0), new Point3d(5500, 5500, 0), "1200mm", ObjectId.Null));
+            using (var f = new CushionCapForm())
+            {
+                Cad.Click(f, "拾取矩形承台数据_Click");
+                // 800 measured plus the 1200 its override text shows.
+                Assert.Equal("2000", Cad.Get(f, "jx_ycc"));
+            }
+        }
     
 
         [Fact]
@@ -157,6 +172,23 @@ namespace CADToolTests
                 // Both pipe names are tried; one message, and the rows are not kept for a retry.
                 Assert.Contains("写入料表2020", boxes.Single());
                 Assert.Empty(Common.arrL);
+            }
+        }
+
+        [Fact]
+        public void CageLengthsTakeTheExpressionsTheirTipAdvisesAndTheScheduleReadsThem()
+        {
+            using (var f = new CageForm())
+            {
+                foreach (var edit in new[] { new[] { "textBox_zjc", "15.75/0.2+13.85/0.3" }, new[] { "textBox_jmq", "2.5" } })
+                {
+                    var box = (System.Windows.Forms.TextBox)typeof(CageForm).GetField(edit[0], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(f);
+                    box.Text = edit[1];
+                    Assert.Empty(Cad.ClickClosingMessages(f, "textBox_Validating", box, new System.ComponentModel.CancelEventArgs()));
+                    Assert.Equal(edit[1], box.Text);
+                }
+                Cad.Set(f, "textBox_zhuj", "4C25"); Cad.Set(f, "textBox_lxg1", "A8@100/200"); Cad.Set(f, "textBox_jjg", "C10@150");
+                Assert.Contains("写入料表2020", Cad.ClickClosingMessages(f, "生成料表_Click").Single());
             }
         }
     }
