@@ -697,11 +697,11 @@ namespace CADTool
             for (int i = 0; i < cs.Length; i++)
             {
                 // Each row is a key followed by ';'-separated values. The first row whose text
-                // contains kzdj + tqd wins, and only the first value after the key is returned. If
+                // contains kzdj + tqd wins, and all values after the key are returned joined by ','. If
                 // no row matches, the result is an empty string.
                 if (cs[i].Contains((kzdj + tqd)))
                 {
-                    mgcs = cs[i].Split(';')[1];
+                    mgcs = cs[i].Substring(cs[i].IndexOf(';') + 1).Replace(';', ',');
                     break;
                 }
             }
@@ -757,9 +757,9 @@ namespace CADTool
             if (obj != null)
             {
                 string txt = obj.ToString();
-                if (txt != "" && Regex.IsMatch(txt, @"\d+(.\d+)?"))
+                if (txt != "" && Regex.IsMatch(txt, @"\d+(\.\d+)?"))
                 {
-                    var m = Regex.Match(txt, @"\d+(.\d+)?");
+                    var m = Regex.Match(txt, @"\d+(\.\d+)?");
                     float num = float.Parse(m.Value);
                     // Example: "3.75" with len 1 gives 3.8.
                     if (len > 0) num = (float)Math.Round(num, len);
@@ -773,13 +773,14 @@ namespace CADTool
         //判断字符串是否为数字
         public static int IsNumeric(string str)
         {
-            if (str != "" && Regex.IsMatch(str, @"\d+(.\d+)?"))
+            if (str != "" && Regex.IsMatch(str, @"\d+(\.\d+)?"))
             {
+                var m = Regex.Match(str, @"-?\d+(\.\d+)?");
                 // Returns a number, not a flag. "12.5" gives 13 through Round, and text without
                 // digits gives 0.
-                if (str.Contains("."))
-                    return Round(float.Parse(str));
-                return int.Parse(str);
+                if (m.Value.Contains("."))
+                    return Round(float.Parse(m.Value));
+                return int.Parse(m.Value);
             }
             else
                 return 0;
@@ -868,9 +869,9 @@ namespace CADTool
         {
             if (Regex.IsMatch(pj, @"^\d+[A-Z]") && pj[0] > '9')
                 pj = pj.Substring(1);
-            Match mt = Regex.Match(pj, @"((\d)+\.?(\d+)?)?@?(\d+\.?\d*)");
-            if (mt.Groups[2].Value.Length > 0)
-                return float.Parse(mt.Groups[2].Value);
+            Match mt = Regex.Match(pj, @"[^\d.@](\d+\.?\d*)");
+            if (mt.Groups[1].Value.Length > 0)
+                return float.Parse(mt.Groups[1].Value);
             return 0;
         }
 
@@ -897,7 +898,7 @@ namespace CADTool
         {
             string pattern = @"(\d+)([A-Z])(\d+)/(\d+)";
             Match m = Regex.Match(pj, pattern);
-            return int.Parse(m.Groups[2].Value);
+            return int.Parse(m.Groups[1].Value);
         }
 
         /// <summary>
@@ -974,14 +975,15 @@ namespace CADTool
             float s = 0;
             // Override text is used when it contains a digit, otherwise the measured value.
             // Unlisted types give 0.
-            if (ent.ObjectName == "AcDbBlockReference")
+            if (ent.ObjectName == "AcDbBlockReference" || ent.ObjectName == "AcDbRotatedDimension" ||
+                ent.ObjectName == "AcDbAlignedDimension")
             {
                 //标注单独设置后
                 var obj = ent;
                 string txt = obj.TextOverride;
                 if (txt != "" && Regex.IsMatch(txt, @"\d"))
                 {
-                    s = int.Parse(txt);
+                    s = IsNumeric(txt);
                 }
                 else
                 {
@@ -994,7 +996,7 @@ namespace CADTool
                 string txt = obj.TextOverride;
                 if (txt != "" && Regex.IsMatch(txt, @"\d"))
                 {
-                    s = int.Parse(txt);
+                    s = IsNumeric(txt);
                 }
                 else
                 {
