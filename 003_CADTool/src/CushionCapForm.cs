@@ -705,7 +705,7 @@ namespace CADTool
                 dt[5] = "面筋";
                 Common.arrL.Add(dt);
                 //二、腰筋
-                if (g2 != null && g2.gs > 1)
+                if (g2 != null && (g2.gs > 1 || (g2.gs == 0 && g2.jj1 > 50)))
                 {
                     dt = new string[7] { "", "", "", "", "", "", "" };
                     int ijinban = ijinbanghd < 100 ? Common.Round(g2.zj * ijinbanghd, 5) : ijinbanghd;//腰筋上是否有间板
@@ -714,7 +714,7 @@ namespace CADTool
                     dt[2] = (ijinban > 0 ? ijinban + "+" : "") + (ichangdu - ichangkj) + (ijinban > 0 ? "+" + ijinban : "");
                     dt[3] = g2.gg;
 
-                    if (g2.gs == 0 && g2.jj1 > 50) g2.gs = Common.Round((igaodu - igaokj - g4.zj * 2 - g1.zj) / g1.jj1 - 0.7, 1) * 2;
+                    if (g2.gs == 0 && g2.jj1 > 50) g2.gs = Common.Round((igaodu - igaokj - g4.zj * 2 - g1.zj) / g2.jj1 - 0.7, 1) * 2;
                     if (sl > 1) dt[4] = g2.gs + "*" + sl;
                     else dt[4] = g2.gs.ToString();
 
@@ -785,9 +785,9 @@ namespace CADTool
                     }
                     else
                     {
-                        // The two-ring form needs exactly three characters, such as "8/4". A
-                        // longer text like "16.5/8" that reaches this branch adds no ring rows.
-                        if (checkBox_dxg.Checked && ez_ngtgs.TextLength == 3 && ez_ngtgs.Text.Contains("/"))
+                        // The two-ring form takes two values separated by '/', such as "8/4" or
+                        // "16.5/8".
+                        if (checkBox_dxg.Checked && ez_ngtgs.Text.Contains("/"))
                         {
                             string[] kkk = ez_ngtgs.Text.Split('/');
                             //第一个圆圈
@@ -796,10 +796,10 @@ namespace CADTool
                             dt[2] = Common.Round(iwz_kj * (Common.TextToInt(kkk[0]) - 1) + g1.zj + g4.zj * 2 + 10, 10) + "*" + (igaodu - igaokj);
                             dt[3] = g4.gg;
 
-                            g4.gs = g4.zhishu == 10 ? g4.gs * 2 : g4.gs;
+                            int gs_fs = g4.zhishu == 10 ? g4.gs * 2 : g4.gs;
 
-                            if (sl > 1) dt[4] = g4.gs + "*" + sl;
-                            else dt[4] = g4.gs.ToString();
+                            if (sl > 1) dt[4] = gs_fs + "*" + sl;
+                            else dt[4] = gs_fs.ToString();
 
                             dt[5] = "放射状钢圈1圈，钢圈间距" + kkk[0] + "，根数根数按不出头、较长尺寸3700计印";
 
@@ -811,9 +811,9 @@ namespace CADTool
 
                             dt[2] = Common.Round(iwz_kj * (Common.TextToInt(kkk[1]) - 1) + g1.zj + g4.zj * 2 + 10, 10) + "*" + (igaodu - igaokj);
                             dt[3] = g4.gg;
-                            g4.gs = g4.zhishu == 10 ? g4.gs * 2 : g4.gs;
-                            if (sl > 1) dt[4] = g4.gs + "*" + sl;
-                            else dt[4] = g4.gs.ToString();
+                            gs_fs = g4.zhishu == 10 ? g4.gs * 2 : g4.gs;
+                            if (sl > 1) dt[4] = gs_fs + "*" + sl;
+                            else dt[4] = gs_fs.ToString();
 
                             dt[5] = "放射状钢圈2圈，钢圈间距" + kkk[1] + "，根数根数按不出头、较长尺寸3700计印";
 
