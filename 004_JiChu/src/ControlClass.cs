@@ -35,7 +35,7 @@ namespace JiChu
                     int length = Setup.Py;
                     int Dest = 0;
                     string pdeg = Setup.Angle;
-                    Regex reg = new Regex("@[0-9]{1,}\\|");
+                    Regex reg = new Regex("@([0-9]{1,})\\|");
                     // Angle settings in the "@digits|" form go through this branch; the Angle
                     // getter also returns that form for its special text value.
                     if (reg.IsMatch(pdeg))
