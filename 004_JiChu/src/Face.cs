@@ -677,7 +677,10 @@ namespace JiChu
                 // Shifts the whole row along vec by the start distance i; the spacing below is
                 // computed from len alone.
                 mPoint += vec * i;         //加上起步距离
-                JianJu = (int)(len / num1);
+                if (num1 > 0)
+                    JianJu = (int)(len / num1);
+                else
+                    JianJu = (int)(len + JianJu);
                 num1 = num1 + 1;               //钢筋的数目
                 jinLines.Add(new Line3d(mPoint, vJ.To3d()));
                 for (int q = 1; q <= num1; q++)
@@ -736,7 +739,8 @@ namespace JiChu
 				// The start shifts by one original JianJu, read before JianJu is recomputed on the
 				// next line.
 				mPoint += vec * 1 * JianJu;         //这里硬性从一条钢筋开始
-				JianJu = (int)(len / num1);
+				if (num1 > 0)
+					JianJu = (int)(len / num1);
 				num1 = num1 + 1;               //钢筋的数目
 				jinLines.Add(new Line3d(mPoint, vJ));
 				for (int q = 1; q <= num1; q++)

@@ -28,9 +28,9 @@ namespace Tests.JiChu
             Assert.Equal(new[] { -2100, 100 }, cut.GetMinMax());
         }
 
-        static SolidKen Pit(int x, int w)
+        static SolidKen Pit(int x, int w, int depth = 1000)
         {
-            var k = new SolidKen(new Point3d(x, 0, 0), w, 3000, 0, 1000, 0);
+            var k = new SolidKen(new Point3d(x, 0, 0), w, 3000, 0, depth, 0);
             k.mXJin = k.mYJin = new JB_2ZJ_JJ("C12@200");
             return k;
         }
@@ -53,6 +53,18 @@ namespace Tests.JiChu
             Assert.Equal(one[0], two[0]);
             Assert.Equal(one[1], two[1]);
             Assert.Equal(6 + 6 + 16, one[0].Count);   // two walls of 6 and the bottom's 16
+        }
+
+        [Fact]
+        public void WallsUnderOneAndAThirdSpacingsHighKeepABarAtTheFootAndAtTheTop()
+        {
+            // Walls 250 and 200 high (cover 50), spacing 200: a bar 5 above the foot and one 5 below the top of each of the four.
+            foreach (int depth in new[] { 300, 250 })
+            {
+                List<string> z = Bars(Pit(0, 4000, depth)).SelectMany(b => b).Select(b => b.Split(' ').Select(p => p.Split(',')[2]).Distinct().ToList())
+                    .Where(zs => zs.Count == 1).Select(zs => zs[0]).ToList();
+                Assert.Equal(new[] { "-5", "-5", "-5", "-5", (55 - depth).ToString(), (55 - depth).ToString(), (55 - depth).ToString(), (55 - depth).ToString() }, z.OrderBy(v => v.Length).ThenBy(v => v));
+            }
         }
 
         [Fact]
