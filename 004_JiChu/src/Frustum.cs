@@ -186,12 +186,11 @@ namespace JiChu
 		public override bool ReceiveInput(string txt, object data)
 		{
 			int opt = (int)data;
-			// A bare integer also matches this pattern, so plain digits, with or without a
-			// trailing X, set all four offsets; only other text goes through Text.Val to the one
-			// side picked.
+			// Digits followed by a trailing X set all four offsets; other text goes through
+			// Text.Val to the one side picked.
 			if(opt==1||opt==3||opt==5||opt==7){
 				int num = 0;
-				var reg1 = new System.Text.RegularExpressions.Regex(@"^(\d+)X?$");
+				var reg1 = new System.Text.RegularExpressions.Regex(@"^(\d+)X$");
 				if(reg1.IsMatch(txt)){
 					var m = reg1.Match(txt);
 					num = int.Parse(m.Groups[1].ToString());
