@@ -170,6 +170,9 @@ namespace JiChu
         {
             // Each vertex is found by shifting its two adjacent edges sideways by r and
             // intersecting them. At a right-angled corner, r = 100 moves the vertex about 141.
+            // A positive r grows the outline outward whichever way it winds: the edges move to
+            // their right, which is outward for a counter-clockwise outline.
+            if (new Polygon(mOutline).Area() < 0) r = -r;
             Point2d[] pretakerge = new Point2d[mOutline.Length];
             for (int j = 0; j < mOutline.Length; j++)
             {

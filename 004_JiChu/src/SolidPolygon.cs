@@ -143,6 +143,8 @@ namespace JiChu
         /// </summary>
         Point2d[] GetPts(double off)
         {
+            // As in PolygonFrame, a positive off moves outward whichever way the outline winds.
+            if (new Snow.Polygon(mPts).Area() < 0) off = -off;
             Point2d[] pts1 = new Point2d[mPts.Length];
             for (int i = 0; i < mPts.Length; i++)
             {
