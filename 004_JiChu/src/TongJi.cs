@@ -227,7 +227,7 @@ namespace JiChu
                 {
                     fff.bLeft = false;
                 }
-                if (!fff.bLeft)
+                if (fff.bLeft)
                 {
                     s.CustomLen_1 = (uint)fff.MinLen;
                     s.CustomLen_2 = (uint)fff.MaxLen;
