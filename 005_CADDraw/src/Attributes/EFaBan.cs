@@ -456,9 +456,9 @@ namespace CADDraw.Attributes
 			}
 			set
 			{
-				// Only a pair "a,b" is kept as typed. a is 40 to 89 or a single digit, and b is 45
-				// or a single digit, e.g. "60,45" or "45,5". Regex.IsMatch throws on a null value.
-				if (Regex.IsMatch(value, "^([4-8][0-9]|[0-9]),(45|[0-9])$"))
+				// A single angle "a" or a pair "a,b" is kept as typed, each angle 0 to 90, e.g.
+				// "60", "90" or "45,50". Regex.IsMatch throws on a null value.
+				if (value != "0" && Regex.IsMatch(value, "^([0-8]?[0-9]|90)(,([0-8]?[0-9]|90))?$"))
 				{
 					this.poduan = value;
 					return;
@@ -469,8 +469,7 @@ namespace CADDraw.Attributes
 					this.poduan = "50,50";
 					return;
 				}
-				// Every other input becomes "45,45", including single values such as "60" and
-				// pairs such as "45,50" or "90,45".
+				// Every other input becomes "45,45".
 				this.poduan = "45,45";
 			}
 		}
