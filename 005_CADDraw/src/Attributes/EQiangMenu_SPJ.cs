@@ -94,10 +94,10 @@ namespace CADDraw.Attributes
                         {
                             arrValue[0] = arrValue[0].ToUpper();
                         }
-                        // A letters-only piece is taken as it is. Anything else goes through the
-                        // Bases.PartSpec string conversion, and any exception it throws is caught
-                        // below.
-                        if (Regex.IsMatch(arrValue[0], @"^[A-Z]+$"))
+                        // A piece of letters with optional trailing digits is taken as it is.
+                        // Anything else goes through the Bases.PartSpec string conversion, and any
+                        // exception it throws is caught below.
+                        if (Regex.IsMatch(arrValue[0], @"^[A-Z]+[0-9]*$"))
                         {
                             obj.Inside = arrValue[0];
                             obj.Outside = arrValue[0];
@@ -121,15 +121,15 @@ namespace CADDraw.Attributes
                         {
                             arrValue[1] = arrValue[1].ToUpper();
                         }
-                        // Pieces that are not letters only leave their layer at the copied value.
-                        if (Regex.IsMatch(arrValue[0], @"^[A-Z]+$"))
+                        // Pieces that are not letters with optional trailing digits leave their layer at the copied value.
+                        if (Regex.IsMatch(arrValue[0], @"^[A-Z]+[0-9]*$"))
                         {
                             // This matches the two-part form written by ToString, where the first
                             // grade covers both inside and middle.
                             obj.Inside = arrValue[0];
                             obj.Middle = arrValue[0];
                         }
-                        if (Regex.IsMatch(arrValue[1], @"^[A-Z]+$"))
+                        if (Regex.IsMatch(arrValue[1], @"^[A-Z]+[0-9]*$"))
                         {
                             obj.Outside = arrValue[1];
                         }
@@ -148,15 +148,15 @@ namespace CADDraw.Attributes
                         {
                             arrValue[2] = arrValue[2].ToUpper();
                         }
-                        if (Regex.IsMatch(arrValue[0], @"^[A-Z]+$"))
+                        if (Regex.IsMatch(arrValue[0], @"^[A-Z]+[0-9]*$"))
                         {
                             obj.Inside = arrValue[0];
                         }
-                        if (Regex.IsMatch(arrValue[1], @"^[A-Z]+$"))
+                        if (Regex.IsMatch(arrValue[1], @"^[A-Z]+[0-9]*$"))
                         {
                             obj.Middle = arrValue[1];
                         }
-                        if (Regex.IsMatch(arrValue[2], @"^[A-Z]+$"))
+                        if (Regex.IsMatch(arrValue[2], @"^[A-Z]+[0-9]*$"))
                         {
                             obj.Outside = arrValue[2];
                         }
