@@ -28,7 +28,7 @@ namespace CADDraw.Attributes
                 {
                     barsize = barsize.Replace(oldvalue[i], newvalue[i]);
                 }
-                string str = "[HPBRE]{0,2}[" + string.Join("|", Enum.GetNames(typeof(BarSizeEnum))) + "]+[\\+]{0,1}";//不带空格
+                string str = "[HPBRE]{0,2}(?:" + string.Join("|", Enum.GetNames(typeof(BarSizeEnum))) + ")+[\\+]{0,1}";//不带空格
                 string str1 = "[HPBRE]{0,2}" + string.Join("[^0-9A-Za-z]+[HPBRE]{0,2}|[HPBRE]{0,2}", Enum.GetNames(typeof(BarSizeEnum))) + "[^0-9A-Za-z]+[HPBRE]{0,2}";//带空格多钢号
                 // The patterns are not anchored, so a match anywhere keeps the cleaned text.
                 // Otherwise the fixed default size is returned.
