@@ -65,6 +65,8 @@ namespace CADDraw
                 Regist();
             };
             Regist();//每次CAD启动时执行
+            if (Tools.WorkingDocument != null)
+            using (Tools.WorkingDocument.LockDocument())
             using (var lk = Tools.WorkingTransaction())
             {
                 CADDraw.Shape.ShapeBase.Register(AppName);
