@@ -78,6 +78,7 @@ namespace CADDraw.Control
 				}
 				trans.Commit();
 			}
+			lockDoc.Dispose();
 
 		}
 		/// <summary>
@@ -91,11 +92,11 @@ namespace CADDraw.Control
 		}
 		public static void TuZhiChuLi()
         {
-			UnlockLayer();
 			if (CADDraw.Tool.Tools.WorkingDocument == null)
 			{
 				return;
 			}
+			UnlockLayer();
 			Document doc = CADDraw.Tool.Tools.WorkingDocument;
 			DocumentLock lockdoc = doc.LockDocument();
 
@@ -515,7 +516,7 @@ namespace CADDraw.Control
 ");
 
 				strCmd.Append(@"(setq j 0)
-(setq ss (ssget '((0 . ""SPLINE"") (-4 . ""<AND"") (70 . 11) (-4 . ""AND>"")))
+(setq ss (ssget '((0 . ""SPLINE"") (-4 . ""<AND"") (70 . 11) (-4 . ""AND>""))))
 (if ss
 	(repeat (setq i (sslength ss))
 		(splinetopolyline (ssname ss (setq i (1- i))) ");
@@ -527,7 +528,8 @@ namespace CADDraw.Control
 ");
 				strCmd.Append(@"(command ""ucs"" ""p"")
 (princ (strcat ""发现:"" (itoa (sslength ss))""个样条线;转换:"" (itoa j) ""个。""))
-) 
+))
+(c:js_splinetopolyline)
 ");
 				CADDraw.Tool.Tools.WorkingDocument.SendStringToExecute(strCmd .ToString(), false, false, false);
 			}
