@@ -106,6 +106,19 @@ namespace CADDrawTests
         }
 
         [Fact]
+        public void MTextLinesKeepTheLayerColourAndBottomCentreOfTheSource()
+        {
+            var host = Start("LINE 0,-500 10,-500 layer=A");
+            Add(host, new MText { Contents = "KZ1\\PL=3000", Location = new Point3d(0, 100, 0), TextHeight = 10, Layer = "A", ColorIndex = 3, Attachment = AttachmentPoint.BottomCenter });
+            host.Answer("all");
+            Assert.True(host.Run("MTEXT_TEXT"));
+            var texts = All<DBText>(host);
+            Assert.Equal(2, texts.Length);
+            Assert.All(texts, t => Assert.Equal(("A", 3), (t.Layer, (int)t.ColorIndex)));
+            Assert.All(texts, t => Assert.Equal((TextHorizontalMode.TextCenter, TextVerticalMode.TextBottom, t.Position), (t.HorizontalMode, t.VerticalMode, t.AlignmentPoint)));
+        }
+
+        [Fact]
         public void SettingConvertersCleanTheTextAndRejectWhatBreaksTheFormat()
         {
             Assert.Equal("C8@200 C10@200", new JBStrConverter().ConvertFrom("ｃ８＠２００  c10@200 "));

@@ -100,7 +100,7 @@ namespace CADDraw.Control
                     // drawing.
                     if (selection.Status == PromptStatus.OK && selection.Value.Count == 2)
                     {
-                        Application1.DocumentManager.MdiActiveDocument.LockDocument();
+                        using (Application1.DocumentManager.MdiActiveDocument.LockDocument())
                         using (Transaction trans = Tools.WorkingTransaction())
                         {
                             int qj = int.Parse(Sp[0]);
@@ -314,7 +314,14 @@ namespace CADDraw.Control
                     {
                         // Extents are gathered for every entity before any scaling, so the centre
                         // is worked out from the shapes as they were before the change.
-                        ext.AddExtents(entity.GeometricExtents);
+                        if (ents.Count == 0)
+                        {
+                            ext = entity.GeometricExtents;
+                        }
+                        else
+                        {
+                            ext.AddExtents(entity.GeometricExtents);
+                        }
                         ents.Add(entity);
                     }
                 }
@@ -347,9 +354,9 @@ namespace CADDraw.Control
                 return;
             }
             Document doc = Tools.WorkingDocument;
-            doc.LockDocument();
             Database db = doc.Database;
             // 开始事物内定义的Using模块
+            using (doc.LockDocument())
             using (Transaction acTrans = Tools.WorkingTransaction())
             {
                 // 打开块表格记录 - 以写的模式
@@ -410,6 +417,8 @@ namespace CADDraw.Control
                     y1 = 1;
                     break;
                 case AttachmentPoint.BottomCenter:
+                    x1 = 1;
+                    y1 = 1;
                     break;
                 case AttachmentPoint.BottomRight:
                     x1 = 2;
@@ -445,6 +454,7 @@ namespace CADDraw.Control
                 if (wzArr[i] != "")
                 {
                     DBText lt1 = new DBText();
+                    lt1.SetDatabaseDefaults(); // 设置数据库的默认信息
                     lt1.Position = txtStart + ve * pl * i;
                     lt1.Height = Eobj.TextHeight;
                     lt1.WidthFactor = 0.8;
@@ -462,7 +472,6 @@ namespace CADDraw.Control
                         lt1.VerticalMode = (TextVerticalMode)y1;
                         lt1.AlignmentPoint = lt1.Position;
                     }
-                    lt1.SetDatabaseDefaults(); // 设置数据库的默认信息
                     acBlkTblRec.AppendEntity(lt1);// 把新创建的文字添加到模型空间中
                     acTrans.AddNewlyCreatedDBObject(lt1, true);// 向statement添加新创建的对象
                 }
