@@ -160,9 +160,11 @@ namespace CADDraw.Control
         {
             PromptStringOptions pso = new PromptStringOptions("请输入<替换后的编号>：");
             pso.DefaultValue = pipenubmer;
-            // The result is stored whatever the prompt status is, so a cancelled prompt also
-            // replaces the remembered default and is passed on for renumbering.
-            pipenubmer = Tools.WorkingEditor.GetString(pso).StringResult;
+            // The result is stored only when the prompt succeeds, so a cancelled prompt keeps
+            // the remembered default and no renumbering runs.
+            PromptResult pr = Tools.WorkingEditor.GetString(pso);
+            if (pr.Status != PromptStatus.OK) return;
+            pipenubmer = pr.StringResult;
             CoverBianHao(pipenubmer);
         }
     }
