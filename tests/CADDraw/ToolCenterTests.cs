@@ -67,11 +67,11 @@ namespace CADDrawTests
         }
 
         /// <summary>A wall block (code 3, ShuiPingJin's XData layout) of one bar from 0,0 to 3000,0 and its number text.</summary>
-        static string Wall(Host host, string number)
+        static string Wall(Host host, string number, Point3d textAt = default, double textHeight = 2.5)
         {
             using (var tr = host.Database.TransactionManager.StartTransaction())
             {
-                var def = BlockTools.AddBlockTableRecord(host.Database, tr, new List<Entity> { Bar(0, 0, 3000, 0), new DBText { TextString = number } });
+                var def = BlockTools.AddBlockTableRecord(host.Database, tr, new List<Entity> { Bar(0, 0, 3000, 0), new DBText { TextString = number, Position = textAt, Height = textHeight } });
                 object[] v = { (short)3, (short)2, new Point3d(3000, 0, 0), 50, number, "2C12", "", "", 200, 25, 15, (short)2, 3000, "", (short)1, "", "", 0, "", "", Point3d.Origin, 15, "300" };
                 var xd = new ResultBuffer(new[] { new TypedValue(1001, AutoDraw.AppName) }.Concat(v.Select(o => new TypedValue(o is short ? 1070 : o is int ? 1071 : o is string ? 1000 : 1010, o))).ToArray());
                 var id = BlockTools.InsertBlockReference(SymbolUtilityServices.GetBlockModelSpaceId(host.Database), tr, "0", def, Point3d.Origin, xd, null);
@@ -109,6 +109,46 @@ namespace CADDrawTests
             var br = All<BlockReference>(host).Single();
             Assert.Equal("Q9", br.XData.AsArray()[5].Value);
             Assert.Equal("Q9", All<DBText>(host, br.Name).Single().TextString);
+        }
+
+        [Fact]
+        public void SXTakesALengthRangeAsTheBarsSpread()
+        {
+            var host = Start();
+            string bar = Add(host, Bar(0, 500, 3000, 500));
+            host.Answer(bar);
+            OnDialog(host, "SX", f => { ((TextBox)f.GetType().GetField("textBox5", Any).GetValue(f)).Text = "2900~3100"; f.GetType().GetMethod("button1_Click", Any).Invoke(f, new object[] { f, EventArgs.Empty }); });
+            Assert.Equal(200, Bars(host).Single().EndLength);
+        }
+
+        [Fact]
+        public void DistributionTextDialogConfirmsAfterANonNumberTypedInTheOutletCount()
+        {
+            var host = Start();
+            var text = new DBText { TextString = "3000" };
+            text.XData = new ResultBuffer(new TypedValue(1001, AutoDraw.AppName), new TypedValue(1070, (short)15), new TypedValue(1070, (short)1), new TypedValue(1000, "3000"), new TypedValue(1000, "C8@200"), new TypedValue(1071, 2), new TypedValue(1071, 3));
+            Add(host, text);
+            using (var f = new FenBuJin_Attribute(text))
+            {
+                f.Show();
+                ((TextBox)typeof(FenBuJin_Attribute).GetField("txt上风口数量", Any).GetValue(f)).Text = "x";
+                typeof(FenBuJin_Attribute).GetMethod("txtOutletCount_Validated", Any).Invoke(f, new object[] { f, EventArgs.Empty });
+                typeof(FenBuJin_Attribute).GetMethod("buttonOk_Click", Any).Invoke(f, new object[] { f, EventArgs.Empty });
+                Assert.Equal(DialogResult.OK, f.DialogResult);
+            }
+        }
+
+        [Fact]
+        public void SPJYSExtendsTheBarAfterAnUntaggedPickAndAPickOffItsHeight()
+        {
+            var host = Start();
+            string plain = Add(host, new Line(new Point3d(-1000, 0, 0), new Point3d(-1000, 900, 0)));
+            Add(host, Bar(0, 0, 3000, 0));
+            int saved = EQiangMenu.Current.SPJ_YSCD;
+            host.Answer("200", plain, "2900,0,5", "2900,0", "");
+            try { Assert.True(host.Run("SPJYS")); }
+            finally { EQiangMenu.Current.SPJ_YSCD = saved; }
+            Assert.Equal(new Point3d(3200, 0, 0), All<Line>(host).Single(l => l.XData != null).EndPoint);
         }
 
         [Fact]
@@ -175,6 +215,31 @@ namespace CADDrawTests
             var bars = All<Line>(host, br.Name).Select(l => new SteelShape(l, l.XData.AsArray())).OrderBy(b => b.B1.Y).ToArray();
             Assert.Equal(new[] { 2, 2 }, bars.Select(b => b.SL));
             Assert.Equal(400, bars[1].B1.Y - bars[0].B1.Y, 6);
+        }
+
+        [Fact]
+        public void ZhaKaiCancelledAtTheDragKeepsTheCapBarWithItsQuantity()
+        {
+            var host = Start();
+            var cap = new JC_ChengTai(new List<Entity> { Bar(0, 0, 3000, 0), new DBText { TextString = "A-1=", Position = new Point3d(0, 800, 0) } }, new Point3d(0, 800, 0), "A-1=");
+            cap.InsertCTBlock();
+            cap.InsertBlock();
+            host.Answer("1500,0", "<cancel>");
+            Assert.True(host.Run("ZhaKai"));
+            var br = All<BlockReference>(host).Single();
+            Assert.Equal(4, All<Line>(host, br.Name).Select(l => new SteelShape(l, l.XData.AsArray()).SL).Single());
+        }
+
+        [Fact]
+        public void CutSteelAwayFromEveryBarLeavesTheWallBlockAsItWas()
+        {
+            var host = Start();
+            Wall(host, "Q1", new Point3d(1000, 300, 0), 100);
+            host.Answer("1000,340");                                        // the window meets the text, the bar is 340 away
+            Assert.False(host.Run("CutSteel"));                             // the queued RefreshP is defined nowhere
+            var br = All<BlockReference>(host).Single();
+            Assert.Equal(3000, All<Line>(host, br.Name).Single().Length, 6);
+            Assert.Equal("Q1", All<DBText>(host, br.Name).Single().TextString);
         }
 
         [Fact]

@@ -230,9 +230,8 @@ public partial class ToolCenter : UserControl
 
             // The document is locked before the transaction opens, so the writes below are allowed
             // when this runs from the palette rather than the command line.
-            Tools.WorkingDocument.LockDocument();
-            Transaction tr = Tools.WorkingTransaction();
-            using (tr)
+            using (Tools.WorkingDocument.LockDocument())
+            using (Transaction tr = Tools.WorkingTransaction())
             {
                 Entity ent = per.ObjectId.GetObject(OpenMode.ForWrite) as Entity;
                 ResultBuffer xdatas = ent.GetXDataForApplication(AutoDraw.AppName);
@@ -296,6 +295,11 @@ public partial class ToolCenter : UserControl
                                                 tempSteel.GetLine(true, false);
                                                 ents_new.Add(tempSteel.GetLine(true, true));
                                                 ents_new.Add(nl);
+                                            }
+                                            else
+                                            {
+                                                // CloneSteel halved tempSteel before the drag, so the plate is kept as stored.
+                                                ents_new.Add(new SteelShape(newLine, tempData.AsArray()).GetLine(true, true));
                                             }
                                         }
                                         else
@@ -418,7 +422,7 @@ public partial class ToolCenter : UserControl
             SteelShape_Jig jig = new SteelShape_Jig(newsteel);
             PromptResult pr = Tools.WorkingEditor.Drag(jig);
 
-            // A cancelled drag returns null, and callers then add nothing.
+            // A cancelled drag returns null, and callers then add no copy.
             if (pr.Status != PromptStatus.OK)
                 return null;
 
