@@ -246,6 +246,7 @@ namespace CADDraw.Control
                             if (q.BlockRecord == null) continue;
                             bool issplited = false;
                             List<Entity> lst = new List<Entity>();
+                            List<ObjectId> erasedIds = new List<ObjectId>();
                             var pos = q.BlockRecord.Position;
                             // Only the Position is subtracted to bring the pick into the
                             // definition's coordinates; rotation and scale are not undone.
@@ -258,6 +259,7 @@ namespace CADDraw.Control
                             foreach (ObjectId objId in mdefrefobj)
                             {
                                 Entity enObj = tr.GetObject(objId, OpenMode.ForWrite) as Entity;
+                                if (enObj is Line || enObj is DBText) erasedIds.Add(objId);
                                 if (enObj is Line ll)
                                 {
                                     var t = ll.GetXDataForApplication(AutoDraw.AppName);
@@ -316,6 +318,7 @@ namespace CADDraw.Control
                             else
                             {
                                 foreach (var item in lst) item.Dispose();
+                                foreach (var id in erasedIds) tr.GetObject(id, OpenMode.ForWrite, true).Erase(false);
                             }                            
                         }
                     }
