@@ -269,6 +269,7 @@ namespace CADDraw.Control
                     if (rbuff == null)
                     {
                         Tools.WorkingEditor.WriteMessage("没有识别到此设施属性，请重新选择。");
+                        trans.Dispose();
                         set(a);
                         return;
                     }
@@ -289,8 +290,7 @@ namespace CADDraw.Control
                                 {
                                     Tools.WorkingEditor.WriteMessage("请确保起始高度为0");
                                     Tools.BoBao("提示<此操作会使原有属性丢失>，是否位置和起始高度，是就直接点【确认】，\n否点取消，在手动调修起始高度为0");
-                                    set(a);
-                                    return;
+                                    break;
                                 }
                                 if (ExtendLineEnd(ss.PickedPoint, v, line, a))
                                 {
