@@ -44,6 +44,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         private static T Table<T>(ObjectId id) where T : DBObject => (T)id.Target;
+        internal IEnumerable<DBObject> Objects => objects.Values;
         internal BlockTableRecord ModelSpace => (BlockTableRecord)Table<BlockTable>(BlockTableId)[BlockTableRecord.ModelSpace].Target;
 
         /// <summary>Gives the object a handle in this database.</summary>
@@ -237,6 +238,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return id;
         }
 
+        /// <summary>Ids of the block references, not erased, that insert this block.</summary>
+        public ObjectIdCollection GetBlockReferenceIds(bool directOnly, bool forceValidity) =>
+            new ObjectIdCollection(Database.Objects.OfType<BlockReference>().Where(b => !b.IsErased && b.BlockTableRecord == ObjectId).Select(b => b.ObjectId).ToArray());
         internal IEnumerable<Entity> Entities() => entities.Where(id => !id.IsErased).Select(id => (Entity)id.Target).ToList();
         /// <summary>Ids of the entities not erased, taken when the loop starts (appending meanwhile is safe).</summary>
         public IEnumerator GetEnumerator() => entities.Where(id => !id.IsErased).ToList().GetEnumerator();

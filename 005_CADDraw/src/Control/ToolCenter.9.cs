@@ -42,10 +42,10 @@ namespace CADDraw.Control
             }));
             if (psr.Status == PromptStatus.OK)
             {
+                IDisposable docLock = Tools.WorkingDocument.LockDocument();
                 Transaction trans = Tools.WorkingTransaction();
                 try
                 {
-                    Tools.WorkingDocument.LockDocument();
                     SelectionSet ss = psr.Value;
                     for (int i = 0; i < ss.Count; i++)
                     {
@@ -177,6 +177,7 @@ namespace CADDraw.Control
                     {
                         trans.Dispose();
                     }
+                    docLock.Dispose();
                 }
                 // The trailing space acts as Enter, so the queued command runs once this command
                 // has ended.
@@ -191,6 +192,7 @@ namespace CADDraw.Control
                 Point3d pt = br.Position;
                 BlockTable bt = BlockTools.WorkingBlockTable(trans);
                 BlockTableRecord btr = trans.GetObject(bt[br.Name], OpenMode.ForWrite) as BlockTableRecord;
+                bool shared = btr.GetBlockReferenceIds(true, false).Count > 1;
                 foreach (ObjectId id in btr)
                 {
                     Entity entity = trans.GetObject(id, OpenMode.ForWrite) as Entity;
@@ -198,9 +200,9 @@ namespace CADDraw.Control
                     {
                         //取消线的关联
                         Line l = entity as Line;
-                        // Erasing from the block table record changes the shared definition. Every
-                        // other reference with the same block name loses these entities too.
-                        l.Erase(true);
+                        // Erasing from the block table record changes the shared definition, so it
+                        // is done only when no other reference uses the same block name.
+                        if (!shared) l.Erase(true);
                         Line line = new Line(l.StartPoint, l.EndPoint);
                         // The copy keeps the XData, so the new line stays tagged for this
                         // application and can be selected and converted again.
@@ -231,7 +233,7 @@ namespace CADDraw.Control
                             // the source text's own style.
                             txt.TextStyleId = TextStyleTools.AddTextStyle(Tools.WorkingDatabase, "PELNOLIAShapeEngine", EMenu.Current.ZG.FileName + ".shx", EMenu.Current.ZG.BigFontFileName + ".shx");
                             //取消字的关联
-                            text.Erase(true);
+                            if (!shared) text.Erase(true);
                             text.Dispose();
                             txt.TransformBy(Matrix3d.Displacement(pt.GetAsVector()));
                             dbs.Add(txt);
@@ -390,7 +392,7 @@ namespace CADDraw.Control
             pso.MessageForAdding = message;
             PromptSelectionResult psr = Tools.WorkingEditor.GetSelection(pso);
             if (psr.Status != PromptStatus.OK) return;
-            Tools.WorkingDocument.LockDocument();
+            IDisposable docLock = Tools.WorkingDocument.LockDocument();
             List<int> colors = new List<int>();
             List<string> layerNames = new List<string>();
             Transaction trans = Tools.WorkingTransaction();
@@ -484,6 +486,7 @@ namespace CADDraw.Control
                 {
                     trans.Dispose();
                 }
+                docLock.Dispose();
             }
         }
         #endregion
