@@ -92,6 +92,7 @@ namespace CADDraw.Control
 				JietouType.反丝,
 				JietouType.锚板
             };
+			this.cb_JTLX.Text = EMenu.Current.Jtlx;
 			
 			
 			// Set only after every control is filled, which arms the change handlers.
@@ -384,7 +385,7 @@ namespace CADDraw.Control
 					if (selres.Status == PromptStatus.OK)
 					{
 						Document doc = Tools.WorkingDocument;
-						doc.LockDocument();
+						IDisposable docLock = doc.LockDocument();
 						Database db = doc.Database;
 						Transaction tr = Tools.WorkingTransaction();
 						try
@@ -504,6 +505,7 @@ namespace CADDraw.Control
 						{
 							if (tr != null)
 								((IDisposable)tr).Dispose();
+							docLock.Dispose();
 						}
 					}
 				}
