@@ -176,6 +176,7 @@ namespace CADDraw.DrawRule
                                                 if (entity1 is AttributeDefinition) continue;
 
                                                 DBText dBText = entity1 as DBText;
+                                                if (!dBText.IsWriteEnabled) dBText.UpgradeOpen();
                                                 dBText.Position = dBText.Position.Add(offset);//移动文字位置
                                                 // AlignmentPoint is shifted only when it is set;
                                                 // text whose alignment point is the origin keeps it
@@ -211,6 +212,7 @@ namespace CADDraw.DrawRule
                                                         double fh = vector3D.X * offset.X + vector3D.Y * offset.Y;
                                                         if ((string)line.GetXDataForApplication(AutoDraw.AppName).AsArray()[18].Value == eGrip.Tag2)
                                                         {
+                                                            if (!line.IsWriteEnabled) line.UpgradeOpen();
                                                             line.StartPoint = line.StartPoint.Add(fh * vector3D);
                                                             break;
                                                         }
@@ -235,6 +237,7 @@ namespace CADDraw.DrawRule
                                                         {
                                                             // Same projection as the left grip, applied to the
                                                             // end point instead.
+                                                            if (!line.IsWriteEnabled) line.UpgradeOpen();
                                                             line.EndPoint = line.EndPoint.Add(fh * vector3D);
                                                             break;
                                                         }
@@ -263,6 +266,7 @@ namespace CADDraw.DrawRule
                                                         double fh = vector3D2.X * offset.X + vector3D2.Y * offset.Y;
                                                         if ((string)line.GetXDataForApplication(AutoDraw.AppName).AsArray()[18].Value == eGrip.Tag2)
                                                         {
+                                                            if (!line.IsWriteEnabled) line.UpgradeOpen();
                                                             line.StartPoint = line.StartPoint.Add(fh * vector3D2);
                                                             line.EndPoint = line.EndPoint.Add(fh * vector3D2);
                                                             break;
