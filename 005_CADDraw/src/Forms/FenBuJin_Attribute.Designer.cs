@@ -317,6 +317,8 @@ namespace CADDraw.Forms
 			this.txt抄清洗口数量.Text = this.cleanoutCount.ToString();
 			this.txt宽高.Text = this.gangJin.ToString();
 			this.txt上风口数量.Text = this.outletCount.ToString();
+			this.previousOutletText = this.txt上风口数量.Text;
+			this.previousCleanoutText = this.txt抄清洗口数量.Text;
 			this.txt村属性.Text = this.zone;
 			this.txt村属性.Visible = false;
 			this.labelVillage.Visible = false;
