@@ -87,9 +87,10 @@ namespace CADDraw.Forms
 
                     tmp.CopyTo(r_s.JbZj);
                 }
-                if (textBox3.Text != "" && textBox3.Text != r_s.SL.ToString())
+                int polySl;
+                if (textBox3.Text != "" && textBox3.Text != r_s.SL.ToString() && int.TryParse(this.textBox3.Text, out polySl))
                 {
-                    r_s.SL = int.Parse(this.textBox3.Text);
+                    r_s.SL = polySl;
                 }
                 // The polyline path returns here and skips the length and joint handling below.
                 polyline.getEntity(true, false);
@@ -99,18 +100,12 @@ namespace CADDraw.Forms
             string txt = textBox5.Text.Trim();
             if (txt != CD)
             {
-                if (r_s.JieTous.Count > 0)
-                {
-                    // Joints are rebuilt from the new length text by ComputeJt below.
-                    r_s.JieTous.Clear();
-                }
-
                 var myMenu = EMenu.Current;
                 // Collects this input's accepted plain segment lengths and replaces any earlier
                 // list.
                 myMenu.yccds = new List<int>();
                 string[] str = null;
-                if (Regex.IsMatch(txt, @"^(\d+\+){1,}\d+$"))
+                if (Regex.IsMatch(txt, @"^((\d+([~-]\d+)?\+){1,}\d+([~-]\d+)?|\d+[~-]\d+)$"))
                 {
                     string[] arr = txt.Split(new[] {'+'});
                     for (int k = 0; k < arr.Length; k++)
@@ -150,10 +145,15 @@ namespace CADDraw.Forms
                 if (str != null)
                 {
                     // Half the gap between the two ends. Example: {"6000","6200"} gives 100, so CD
-                    // spans Length-100 to Length+100 in the same "m^73" pair format that the CD
-                    // getter reads back.
+                    // spans Length-100 to Length+100 as the "a~b" that Jietou.ComputeJt reads into
+                    // EndLength.
                     int length = Math.Abs((int) (int.Parse(str[0]) - int.Parse(str[1]))) / 2;
-                    r_s.CD = ((int) (r_s.Length - length)) + "m^73" + ((int) (r_s.Length + length));
+                    r_s.CD = ((int) (r_s.Length - length)) + "~" + ((int) (r_s.Length + length));
+                }
+                if (r_s.JieTous.Count > 0)
+                {
+                    // Joints are rebuilt from the new length text by ComputeJt below.
+                    r_s.JieTous.Clear();
                 }
                 Jietou.ComputeJt(r_s, false, false);
             }
@@ -170,10 +170,11 @@ namespace CADDraw.Forms
 
                 tmp.CopyTo(r_s.JbZj);
             }
-            if (textBox3.Text != "" && textBox3.Text != r_s.SL.ToString())
+            int newSl;
+            if (textBox3.Text != "" && textBox3.Text != r_s.SL.ToString() && int.TryParse(textBox3.Text, out newSl))
             {
-                int sl = int.Parse(textBox3.Text) - r_s.SL;
-                r_s.SL = int.Parse(this.textBox3.Text);
+                int sl = newSl - r_s.SL;
+                r_s.SL = newSl;
                 // The quantity change times the spacing (the new one when replaced above) is added
                 // to the length. Example: SL 10 to 12 with jj1 200 gives AddLength(400).
                 var newlength = sl * r_s.JbZj.jj1;
@@ -392,7 +393,7 @@ namespace CADDraw.Forms
             get
             {
                 var result = "";
-                if (this.shape is SteelShape)
+                if (this.shape is SteelShape && !(this.shape is PolyLineShape))
                 {
                     var r_ = this.shape as SteelShape;
                     if (r_.JieTous.Count > 0)
@@ -445,7 +446,7 @@ namespace CADDraw.Forms
                     for (int k = 1; k < r_.vectors.Count; k++)
                     {
 
-                        if (r_.vectors[k].Bulge != 0)
+                        if (r_.vectors[k - 1].Bulge != 0)
                         {
                             // An arc segment is measured along the arc, using the bulge stored on
                             // the previous vertex.
