@@ -42,7 +42,7 @@ namespace CADDraw.MoBan
                 value = value.Trim();
                 if (value.Length > 2)
                 {
-                    if (Regex.IsMatch(value, @"^[60×600|60×500|60×400|60×300|60×2500|60×2000|按墙宽]$"))
+                    if (Regex.IsMatch(value, @"^(60×600|60×500|60×400|60×300|60×2500|60×2000|按墙宽)$"))
                     {
                         _bzzg = value; return;
                     }
