@@ -150,6 +150,7 @@ namespace CADDraw
                                     // always lands in 1..6: 0→1, 3→4, 4→6, 5→6, 6→1.
                                     _CurrentIndex = _CurrentIndex > 5 ? _CurrentIndex - 5 : (_CurrentIndex == 4 ? _CurrentIndex + 2 : _CurrentIndex + 1);
                                 }
+                                if (!ent.IsWriteEnabled) ent.UpgradeOpen();
                                 if (_CurrentIndex > -1 && CADDraw.Attributes.EMenu.Current.ExportColor == IsChangeColor.循环色)
                                 {
                                     ent.ColorIndex = _CurrentIndex;
