@@ -92,11 +92,11 @@ namespace CADDraw.Shape
 
             double dir = 0;//偏移角度
             Point2d ptDir = new Point2d();
-            // The check is signed. The outline counts as tilted only when vertex 0 of the first
-            // contour lies more than 50 past vertex 1 in X or in Y. Then dir is that edge's angle,
+            // The check uses absolute differences. The outline counts as tilted when vertex 0 and
+            // vertex 1 of the first contour differ by more than 50 in X or in Y. Then dir is that edge's angle,
             // and every contour is turned by -dir about vertex 0 so the edge lies along the X
             // axis.
-            if (polyLs[0][0].X - polyLs[0][1].X > 50 || polyLs[0][0].Y - polyLs[0][1].Y > 50)
+            if (Math.Abs(polyLs[0][0].X - polyLs[0][1].X) > 50 || Math.Abs(polyLs[0][0].Y - polyLs[0][1].Y) > 50)
             {
                 //不平的底筋
                 Vector2d vecDir = (polyLs[0][1] - polyLs[0][0]).GetNormal();
@@ -1372,6 +1372,13 @@ namespace CADDraw.Shape
                             }
                         }
 
+                        // This rejection comes before the old frames inside the outline are
+                        // erased, so an outline with more than 10 edges keeps its frames.
+                        if (aLine.Widths.Count > 10)
+                        {
+                            return null;
+                        }
+
                         // 提取原有的白线框
                         Point3dCollection c = new Point3dCollection();
                         for (int i0 = 0; i0 < aLine.Count; i0++)
@@ -1398,14 +1405,6 @@ namespace CADDraw.Shape
                                 ent.Erase();
                             }
                         }
-                        // This rejection comes after the old frames inside the outline have
-                        // already been erased. An outline with more than 10 edges therefore still
-                        // loses its frames.
-                        if (aLine.Widths.Count > 10)
-                        {
-                            return null;
-                        }
-
                         // A zero width means no qualifying edge line was found for that edge, so
                         // it borrows the first nonzero width. If every width is zero, Find returns
                         // 0 and the widths stay at zero.
@@ -1524,9 +1523,8 @@ namespace CADDraw.Shape
             });
 
 
-            // Frames are erased when they lie fully inside the outline's bounding rectangle,
-            // rather than inside the outline polygon.
-            PromptSelectionResult frameResult = Tools.WorkingEditor.SelectWindow(new Point3d(borderL.ShK7roMKBh, borderL.cYj7gLKk6j, 0), new Point3d(borderL.WMA7kINFNp, borderL.E7L7mq3KaQ, 0), vf);
+            // Frames are erased when they lie fully inside the outline polygon.
+            PromptSelectionResult frameResult = Tools.WorkingEditor.SelectWindowPolygon(col, vf);
             if (frameResult.Status == PromptStatus.OK)
             {
                 for (int i = 0; i < frameResult.Value.Count; i++)
