@@ -10,6 +10,7 @@ using System.Linq;
 using Autodesk.AutoCAD.GraphicsInterface;
 using CADDraw.Forms;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using PlateAttributes = CADDraw.Attributes.EFaBan;
 
 namespace CADDraw.Shape
@@ -73,7 +74,8 @@ namespace CADDraw.Shape
                     // Captures the digits between a '-' and an ASCII or full-width '='. For
                     // "A-12=" MarkNumber becomes 12. With no match, or an empty group, it stays 0.
                     var ms = Regex.Match(this.Mark, @"-(\d*[.]?\d*)(=|＝)");
-                    this.MarkNumber = ms.Groups[1].Value.Length > 0 ? Convert.ToInt32(ms.Groups[1].Value) : 0;
+                    double markValue;
+                    this.MarkNumber = double.TryParse(ms.Groups[1].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out markValue) ? (int)markValue : 0;
 
                     this.Position = (ent as DBText).Position;
                 }
