@@ -326,6 +326,11 @@ namespace CADDraw.Shape
                 EndCBJL = (pts[endI] - pts[endI + 1]).Length;
             }
 
+            if (pts.Count == 2)
+            {
+                endI = 1;
+            }
+
             // With three points and CBJL measured, endI is still -1. Moving it to startI + 1 lets
             // the zone end at point 2.
             if (endI < startI)
