@@ -36,7 +36,7 @@ namespace CADDraw.Control
                 for (int i = 0; i < selected.Count; i++)
                 {
                     Line LE = selected[i].ObjectId.GetObject(OpenMode.ForWrite) as Line;
-                    if ((short)LE.XData.AsArray()[1].Value == (int)ESteel.SPJ)
+                    if ((LE.XData.AsArray()[1].Value as short?) == (int)ESteel.SPJ)
                     {
                         SteelShape SP = new SteelShape(LE, LE.XData.AsArray());
                         // The first SPJ line becomes the reference, and later ones must match its

@@ -43,7 +43,7 @@ namespace CADDraw.Control
                 for (int i = 0; i < SelectRes.Value.Count; i++)
                 {
                     Line line = SelectRes.Value[i].ObjectId.GetObject(OpenMode.ForWrite) as Line;
-                    switch ((short)line.XData.AsArray()[1].Value)
+                    switch (line.XData.AsArray()[1].Value as short?)
                     {
                         case EbBaoLuo.WQiang:
                         case EbBaoLuo.LDJYS:

@@ -49,7 +49,7 @@ namespace CADDraw.Shape
             this.mLine = l;
             // Only lines whose extended data carries shape type 5 at index 1 are loaded; index 0
             // holds the app name. Other lines keep the field defaults.
-            if (l.XData!=null&&(short) l.XData.AsArray()[1].Value == 5)
+            if (l.XData!=null&&(l.XData.AsArray()[1].Value as short?) == 5)
             {
                 LoadFromXData();
             }
@@ -208,8 +208,8 @@ namespace CADDraw.Shape
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal bool SortAndCheckEnds(List<FaBan_Line> fbs)
         {
-            // A line more than 3 units longer than the first one returns false before any sorting.
-            if (fbs.Any(t => (t.mLine.Length - fbs[0].mLine.Length) > 3.0))
+            // A line whose length differs from the first one by more than 3 units returns false before any sorting.
+            if (fbs.Any(t => Math.Abs(t.mLine.Length - fbs[0].mLine.Length) > 3.0))
             {
                 return false;//长度不等的线 报错
             }
