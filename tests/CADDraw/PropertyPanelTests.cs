@@ -141,6 +141,21 @@ namespace CADDrawTests
         }
 
         [Fact]
+        public void LocatingBarRowsListAnEmptyDataAsTheBarAndALetteredPartAsItsTwoGradeRow()
+        {
+            var host = Start();
+            new GuJin(new Point3d(0, 0, 0), new Point3d(3000, 0, 0), "1", "C8@200", "", "", "");
+            new GuJin(new Point3d(0, 500, 0), new Point3d(3000, 500, 0), "2", "C8@200", "", "", "L0210_10d+4C8");
+            var bars = All<Line>(host).Select(l => new GuJin(l, l.GetXDataForApplication(AutoDraw.AppName).AsArray())).ToArray();
+            var rows = new System.Collections.ArrayList();
+            // As sendm lists them: the default empty Data is the bar itself with its count; "L0210" is a 10d hook, the
+            // 3000 line less 100 and the other leg 15d.
+            foreach (var bar in bars)
+                bar.GetEngineeringQuantity(rows);
+            Assert.Equal(new[] { "1|||C8|" + bars[0].SL, "2|L0210|80¢2900급120|C8|4" }, rows.Cast<string[]>().Select(r => string.Join("|", r.Take(5))));
+        }
+
+        [Fact]
         public void EndEditsRenameTheEndsInTheWindowAndAtThePick()
         {
             var host = Start();

@@ -181,18 +181,18 @@ namespace CADDraw.Shape
                     && Regex.IsMatch(JieM, @"^\D+[^=]"))
                 {
                     string ss = Regex.Match(JieM, @"@\d+").Value;
-                    if (JMQ.Contains("-")
-                        && !JMQ.Contains("*"))
+                    string jmq = JMQ;
+                    if (jmq.Contains("-")
+                        && !jmq.Contains("*"))
                     {
                         // The "@spacing" taken from JieM is inserted after each "-" unless JMQ
-                        // already has a "*". Note that JMQ is changed in place, so the stored text
-                        // changes too.
-                        JMQ = JMQ.Replace("-", "-" + ss);
+                        // already has a "*". This is done on a copy, so the stored text is kept.
+                        jmq = jmq.Replace("-", "-" + ss);
                     }
 
                     // Letter ranges such as "A-B" are replaced by the bare spacing number before
                     // the expression is evaluated.
-                    _qbjQbj = Tools.CalcByJs(Regex.Replace(JMQ, @"([A-Z]-[A-Z])", ss.Substring(1)));
+                    _qbjQbj = Tools.CalcByJs(Regex.Replace(jmq, @"([A-Z]-[A-Z])", ss.TrimStart('@')));
                 }
                 // This is the mark count for one dense end zone, using the same rounding as SL.
                 // The zone is measured after the QBJ inset.
@@ -453,7 +453,7 @@ namespace CADDraw.Shape
         internal void GetEngineeringQuantity(ArrayList gcl)
         {
             // Each comma-separated part of Data becomes one table row. Inside a part, "_" splits
-            // the size from the spec. An empty part fails at gj[0][0] below.
+            // the size from the spec. An empty part gives a row with an empty size.
             string[] gsArr = Data.Split(',');//按","分钢筋
             for (int i = 0; i < gsArr.Length; i++)
             {
@@ -476,8 +476,16 @@ namespace CADDraw.Shape
                         {
                             // When the spec has no count of its own, it is counted over this line
                             // with the same rules as SL.
+                            int sl = SL, zz = zzGs2, qb = qb_bzJm;
+                            double qq = _qbjQbj;
                             g1.gs = 计算(g1);
+                            SL = sl; zzGs2 = zz; qb_bzJm = qb; _qbjQbj = qq;
                         }
+                    }
+                    else
+                    {
+                        g1 = gang中;
+                        g1.gs = SL;
                     }
                 }
                 else
@@ -491,7 +499,7 @@ namespace CADDraw.Shape
                 string fLev = "";
                 // The leading L or Z becomes a tree mark in the first column and is removed from
                 // the size text.
-                if (gj[0][0] == 'L' || gj[0][0] == 'Z')
+                if (gj[0].Length > 0 && (gj[0][0] == 'L' || gj[0][0] == 'Z'))
                 {
                     if (gj[0][0] == 'L') fLev = "├";
                     else fLev = "┼";
@@ -592,10 +600,10 @@ namespace CADDraw.Shape
             int qbjQbj2 = Tools.ceiling(v.Length - qbdQbjQb2, 10);
 
 
-            // gj[0] must start with two digits. A nonzero first pair adds the hook prefix, and a
-            // nonzero rest adds the "급" part.
-            string GjLx = ((int.Parse(gj[0].Substring(0, 2)) > 0) ? $"{Gjd}¢" : "") + qbjQbj2;
-            if (int.Parse(gj[0].Substring(2)) > 0)
+            // After its leading letter, gj[0] must have two digits. A nonzero first pair adds the
+            // hook prefix, and a nonzero rest adds the "급" part.
+            string GjLx = ((int.Parse(gj[0].Substring(1, 2)) > 0) ? $"{Gjd}¢" : "") + qbjQbj2;
+            if (int.Parse(gj[0].Substring(3)) > 0)
             {
                 GjLx += $"급{Jj}";
             }
