@@ -516,7 +516,7 @@ namespace CADDraw.Shape
                     jtys += Tools.ceiling(tts[jtz].Distance - tts[jtz].Length, 10);
                 }
                 // The leftover distance carries into the next segment.
-                if (jtys > ll)
+                if (jtys >= ll - tts[jtz].Length / 2 - 50)
                     jtys -= ll;
             }
         }
