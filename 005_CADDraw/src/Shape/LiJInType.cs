@@ -76,7 +76,7 @@ namespace CADDraw.Shape
             bool d = false;
             if (!Regex.IsMatch(a, "\\d+[%‰]$"))
             {
-                var p = "(?<before>.*)?(?(before)\\s*)(?<cd>\\d+\\.?\\d+?)(?:\\s*)?(?<cd1>\\[\\d+\\])?(?:\\s*)?(?<a2>【[\\w\\s]+】)?(?:\\s*)?(?<bz>\\S*)(?:\\s*)?";
+                var p = "(?<before>.*)?(?(before)\\s*)(?<![\\d.])(?<cd>\\d+)(?:\\.\\d+)?(?:\\s*)?(?<cd1>\\[\\d+\\])?(?:\\s*)?(?<a2>【[\\w\\s]+】)?(?:\\s*)?(?<bz>\\S*)(?:\\s*)?";
                 var m = Regex.Match(a, p);
                 ArrowNames[0] = m.Groups["before"].Value;
                 this.Size = int.Parse(m.Groups["cd"].Value);
@@ -97,7 +97,7 @@ namespace CADDraw.Shape
             }
             else
             {
-                this.Size = Tools.ceiling((int.Parse(a)), 5);
+                this.Size = Tools.ceiling((int.Parse(Regex.Match(a, "\\d+(?=[%‰]$)").Value)), 5);
             }
             return d;
         }
@@ -125,7 +125,7 @@ namespace CADDraw.Shape
                     }
                     if (Regex.IsMatch(a, "\\d+"))
                     {
-                        StartPoint = new Point3d(Tools.ceiling(int.Parse(a), 5), 0, 0);
+                        StartPoint = new Point3d(Tools.ceiling(int.Parse(Regex.Match(a, "\\d+").Value), 5), 0, 0);
                         return;
                     }
                     if (a.Contains("Ｋ-"))
@@ -141,6 +141,8 @@ namespace CADDraw.Shape
                     return;
                 }
             }
+            else if (a.Contains("Ｋ-") || a.Contains("K-"))
+                StartPoint = new Point3d(-Tools.ceiling(int.Parse(Regex.Match(a, "\\d+").Value), 5), 0, 0);
             else
                 StartPoint = new Point3d(Tools.ceiling(int.Parse(a), 5), 0, 0);
         }
