@@ -332,7 +332,7 @@ namespace CADDraw.Shape
                 }
                 else
                 {
-                    num4 = 1.0;
+                    num4 = (int)num4;
                 }
                 if (num5 % 1.0 > 0.0)
                 {
@@ -340,7 +340,7 @@ namespace CADDraw.Shape
                 }
                 else
                 {
-                    num5 = 1.0;
+                    num5 = (int)num5;
                 }
                 num += (int)(num4 * num5);
             }
@@ -1734,8 +1734,8 @@ namespace CADDraw.Shape
                         this.blockReference.Erase(true);
                         this.blockReference.Dispose();
                         this.blockReference = null;
+                        transaction20.Commit();
                     }
-                    transaction20.Commit();
                 }
                 Transaction transaction30 = CADDraw.Tool.Tools.WorkingTransaction();
                 using (transaction30)
