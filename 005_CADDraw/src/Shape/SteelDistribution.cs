@@ -72,9 +72,9 @@ namespace CADDraw.Shape
             Sign = sign;
             // An empty bh falls back to BH_PB with every "%" removed.
             Code = bh.Length > 0 ? bh : BanData.Current.BH_PB.Replace("%", "");
-            // The default "分" takes the JBZJ_WDJ spec, WGCD_WDJ suffix and LJ_WDJ margin. Any
-            // other value takes the FBJ settings and leaves Suffix empty.
-            if (fw == "分")
+            // Any value other than "分" takes the JBZJ_WDJ spec, WGCD_WDJ suffix and LJ_WDJ margin.
+            // The default "分" takes the FBJ settings and leaves Suffix empty.
+            if (fw != "分")
             {
                 Spec = (PartSpec)BanData.Current.JBZJ_WDJ;
                 Suffix = BanData.Current.WGCD_WDJ;                
@@ -111,8 +111,8 @@ namespace CADDraw.Shape
             // 外侧根数_ count. On no match every group is empty and int.Parse throws.
             var mc = Regex.Match(this.TextEntity.TextString, @"^(?<BH>[\w\&]+)\[(?<GS>\d+)\*(?<Length>\d+)\]\{JBZJ_(?<JB>[ΦΦ\^](?:\d+|\?))_(?<J>(?<=\^)\d+|Φ(?:\d+|\?))(?:外侧根数_(?<WCGS>\d+))?");
             this.Code = mc.Groups["BH"].Value;
-            this.Length = int.Parse(mc.Groups["GS"].Value);
-            this.Amount = int.Parse(mc.Groups["Length"].Value);
+            this.Amount = int.Parse(mc.Groups["GS"].Value);
+            this.Length = int.Parse(mc.Groups["Length"].Value);
             this.Spec = (PartSpec)mc.Groups["JB"].Value;
             // Suffix is read only for '温'; the default leaves it empty.
             if (fw == '温')
@@ -151,7 +151,7 @@ namespace CADDraw.Shape
                 // XData layout is app name, a 1070 kind (16 for any fw other than "分", 15 for
                 // "分"), a second 1070 fixed at 3, then Sign as a 1000 string. The second
                 // constructor reads index 2 and index 3 of this list.
-                var xdata = new ResultBuffer(new TypedValue(1001, AutoDraw.AppName), new TypedValue(1070, fw!="分"?16:15), new TypedValue(1070, 3), new TypedValue(1000, Sign));
+                var xdata = new ResultBuffer(new TypedValue(1001, AutoDraw.AppName), new TypedValue(1070, fw!="分"?16:15), new TypedValue(1070, 3), new TypedValue(1000, Sign.ToString()));
                 this.TextEntity.XData = xdata;
                 if (colorIndex > -1)
                 {
@@ -311,8 +311,8 @@ namespace CADDraw.Shape
                 var s = index + 2;
                 for (int j = s; j < s + num; j++)
                 {
-                    var a = j < num ? j : j - num;
-                    var b = (j + 1) < num ? j + 1 : j + 1 - num;
+                    var a = j % num;
+                    var b = (j + 1) % num;
                     if (a != index && b != index)
                     {
                         l1.Add(new LineSegment2d(polyline.GetPoint2dAt(a), polyline.GetPoint2dAt(b)));
@@ -383,7 +383,7 @@ namespace CADDraw.Shape
                     for (int i = 1; i < l2s[0].Count; i++)
                     {
                         double l = (l2s[0][i - 1] - l2s[0][i]).Length;
-                        if (l < 100) { l2s[0].RemoveAt(i); }
+                        if (l < 100) { l2s[0].RemoveAt(i); i--; }
                     }
                     if (l2s[0].Count > 4)
                     {
@@ -397,7 +397,7 @@ namespace CADDraw.Shape
                     for (int i = 1; i < l2s[1].Count; i++)
                     {
                         double l = (l2s[1][i - 1] - l2s[1][i]).Length;
-                        if (l < 100) { l2s[1].RemoveAt(i); }
+                        if (l < 100) { l2s[1].RemoveAt(i); i--; }
                     }
                     if (l2s[1].Count > 4)
                     {
