@@ -93,6 +93,15 @@ namespace CADDrawTests
         }
 
         [Fact]
+        public void RibWithAMarginArrangementCountsItsBarsInsideTheMargins()
+        {
+            var plain = new VerticalRibShape(P(0, 0), P(3000, 0)) { SteelSpec = (PartSpec)"JBC_12#200#MM" };
+            var margin = new VerticalRibShape(P(0, 0), P(3000, 0)) { SteelSpec = (PartSpec)"JBC_12#200#MM", Arrangement = "100#" };
+            // 100 in from each end leaves 2800: one spacing of 200 less than the plain 3000.
+            Assert.Equal((16, 15), (plain.ComputeSegmentCount(), margin.ComputeSegmentCount()));
+        }
+
+        [Fact]
         public void ExportToLbStopsAtItsHiddenFilterAndETLListsALooseRibAndTheBarsButStopsAtAWall()
         {
             var host = PropertyPanelTests.Start();

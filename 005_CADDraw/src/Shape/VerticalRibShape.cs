@@ -105,7 +105,7 @@ namespace CADDraw.Shape
             int result = 0;
             if (Regex.IsMatch(Arrangement, @"\#"))
             {
-                result = int.Parse(Arrangement);
+                result = int.Parse(Arrangement.Replace("#", ""));
             }
             else if (Regex.IsMatch(Arrangement, @"\&"))
             {
@@ -768,7 +768,7 @@ namespace CADDraw.Shape
                 // This is integer division: 15 bars with Paishu 1 give 15*1/2 = 7. With one row
                 // and an odd count, SegmentCount is then raised by one. The second bar of the Type
                 // 3 pair therefore gets 16/2 = 8, and the pair totals 15. The field keeps the
-                // raised value until it is next recomputed.
+                // raised value until the caller restores it or it is next recomputed.
                 hashtable.Add("直筋根数", SegmentCount * Paishu/2 * count);
 
                 if(Paishu==1 && SegmentCount % 2 > 0)
@@ -955,10 +955,12 @@ namespace CADDraw.Shape
                     }
                     types = ParseUpperSection(ShangJie);
                     int[] z = null;
+                    int segmentCount = SegmentCount;
                     for (int i = 0; i < types.Count; i++)
                     {
                         AddRecords(db, types[i], z);
                     }
+                    SegmentCount = segmentCount;
                 }
                 if (QiangJiSuan.CJ)
                 {
@@ -1402,7 +1404,7 @@ namespace CADDraw.Shape
                                                 Tools.GetKoujian(y.Angle);
                                                 y.AddToPoly(polyline);
                                             }
-                                            SJ[0].FillTypedValues(values);
+                                            shortType.FillTypedValues(values);
                                         }
                                         else if (k % 6 == 1)
                                         {
@@ -1699,7 +1701,7 @@ namespace CADDraw.Shape
                                         {
                                             polyline.AddVertexAt(0, shortStart.Add(-vector2d2 * num6), 0.0, 1.0, 1.0);
                                             polyline.AddVertexAt(1, (num6 != 0 ? longEnd : shortEnd).Add(-vector2d2 * num6), 0.0, 1.0, 1.0);
-                                            LiJInType type = num5 != 0 ? longType : shortType;
+                                            LiJInType type = num6 != 0 ? longType : shortType;
                                             if (type.StartPoint.X != 0.0)
                                             {
                                                 Duanbu z = new Duanbu(type.StartPoint, type.StartText, true);
@@ -2163,11 +2165,11 @@ namespace CADDraw.Shape
                     steelShape.ZdbWg = (string)remarkXDatas[14].Value;
                     steelShape.YdbWg = (string)remarkXDatas[15].Value;
 
-                    if ((string)remarkXDatas[16].Value != "")
+                    if (remarkXDatas.Length > 19 && (string)remarkXDatas[16].Value != "")
                     {
                         steelShape.ZdbWg = Jietou.GetJieTouName((string)remarkXDatas[18].Value);
                     }
-                    if ((string)remarkXDatas[17].Value != "")
+                    if (remarkXDatas.Length > 19 && (string)remarkXDatas[17].Value != "")
                     {
                         steelShape.YdbWg = Jietou.GetJieTouName((string)remarkXDatas[19].Value);
                     }
