@@ -50,14 +50,17 @@ namespace CADDraw.Tool
 					textStyleTableRecord.FileName = "simplex.shx";
 					textStyleTableRecord.BigFontFileName = "hztxt.shx";
 					textStyleTableRecord.XScale = 0.7;
-					textStyleTable.Add(textStyleTableRecord);
+					result = textStyleTable.Add(textStyleTableRecord);
 					Tools.WorkingDatabase.TransactionManager.AddNewlyCreatedDBObject(textStyleTableRecord, true);
 					textStyleTable.DowngradeOpen();
 					// Commits only when the style was created; otherwise disposal aborts the
 					// unchanged transaction and the existing id is returned.
 					tr.Commit();
 				}
-				result = textStyleTable["@TArchSlimText"];
+				else
+				{
+					result = textStyleTable["@TArchSlimText"];
+				}
 			}
 			finally
 			{

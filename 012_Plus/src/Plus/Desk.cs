@@ -189,10 +189,11 @@ namespace Plus
                     textStyleTableRecord.FileName = "hztxt.shx";
                     textStyleTableRecord.BigFontFileName = "gbcbig.shx";
                     textStyleTableRecord.XScale = 0.7;
-                    textStyleTable.Add(textStyleTableRecord);
+                    ObjectId id = textStyleTable.Add(textStyleTableRecord);
                     Database.TransactionManager.AddNewlyCreatedDBObject(textStyleTableRecord, true);
                     textStyleTable.DowngradeOpen();
                     tr.Commit();
+                    return id;
                 }
 
                 return textStyleTable["CHANZ"];
