@@ -29,8 +29,8 @@ namespace App.Editing.Persistence
 			((ArrayStream)a).WriteByte(0);
 			a.WriteBool(this.IsFixedX);
 			a.WriteBool(this.IsFixedY);
-			// Index is cut to 16 bits, so Empty's -1 is written as 65535 and reads back as 65535,
-			// not -1.
+			// Index is cut to 16 bits, so Empty's -1 is written as 65535; Load maps 65535
+			// back to -1.
 			a.WriteUInt16((ushort)this.Index);
 		}
 
@@ -40,7 +40,8 @@ namespace App.Editing.Persistence
 			((ArrayStream)a).ReadByte();
 			this.IsFixedX = a.ReadBool();
 			this.IsFixedY = a.ReadBool();
-			this.Index = (int)a.ReadUInt16();
+			ushort index = a.ReadUInt16();
+			this.Index = index == ushort.MaxValue ? -1 : (int)index;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
