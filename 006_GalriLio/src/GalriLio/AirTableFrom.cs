@@ -126,6 +126,10 @@ namespace GalriLio
 
 		void KtableToolStripMenuItem_Click(object sender, EventArgs e)
 		{
+			if (this.dgv.CurrentCell == null) {
+				MessageBox.Show("El registro está vacío", "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				return;
+			}
 			VerClass.NoSelectionIndex=this.dgv.CurrentCell.RowIndex;
 			// Only rows 1 to Rows.Count-2 can be applied; row 0 and the last grid row are
 			// rejected.
