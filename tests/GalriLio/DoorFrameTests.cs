@@ -95,6 +95,23 @@ namespace Tests.GalriLio
         }
 
         [Fact]
+        public void EditedLabelsOfTheClearOpening_StayOnceTheFrameIsRebuilt()
+        {
+            if (Settings.UserSettings.Current == null) Settings.UserSettings.Load();
+            DefenceEntity d = DefenceEntity.CreateDoorEntity(new Point2d());
+            // Code 14 edits the width span between the columns (record -1), 13 the height span between sill and beam (record -2).
+            foreach (var e in new[] { Tuple.Create(14, -1, "x", "门洞宽"), Tuple.Create(13, -2, "y", "门洞高") })
+            {
+                var records = (List<FileRecord>)Canvas.Field(d, e.Item3 + "Records");
+                var stops = (List<int>)Canvas.Field(d, e.Item3 + "Stops");
+                int j = records.FindIndex(r => r.Code == e.Item2);
+                Assert.True(d.ReceiveInput(e.Item4, new[] { e.Item1, j, stops[j + 1] - stops[j] }));
+                records = (List<FileRecord>)Canvas.Field(d, e.Item3 + "Records");   // rebuilt by the edit
+                Assert.Equal(e.Item4, records.Single(r => r.Code == e.Item2).Text);
+            }
+        }
+
+        [Fact]
         public void PlaceDefenceEntity_OneClickPlacesACopyThere_UndoRemovesIt()
         {
             using (var f = new Form())

@@ -843,7 +843,7 @@ namespace GalriLio
 						// rest belong to the top beam.
 						if (item == this.sill.Origin.Y && num3 == this.topBeam.Origin.Y)
 						{
-							this.FirstYNode().Text = txt;
+							this.SetFirstYNode(new FileRecord() { Text = txt, Code = -2 });
 						}
 						else if (num3 <= this.sill.Origin.Y)
 						{
@@ -865,7 +865,7 @@ namespace GalriLio
 						int num4 = item2 + numArray[2];
 						if (item2 == this.leftColumn.Origin.X && num4 == this.rightColumn.Origin.X)
 						{
-							this.FirstXNode().Text = txt;
+							this.SetFirstXNode(new FileRecord() { Text = txt, Code = -1 });
 						}
 						else if (num4 <= this.leftColumn.Origin.X)
 						{
