@@ -102,9 +102,9 @@ namespace GalriLio
 					if(Math.Abs(dp.GetDirection().R90*dirct2)>5){
 						continue;
 					}
-					// A point on a matching segment moves by d-b only when strictly between a and
-					// b.
-					if((_inverse && ds>a && ds<b) || (!_inverse && ds<a && ds>b)){
+					// A point on a matching segment moves by d-b only when strictly past a toward
+					// b or beyond.
+					if((_inverse && ds>a) || (!_inverse && ds<a)){
 						pos+=dirct;
 					}
 					found=true;
