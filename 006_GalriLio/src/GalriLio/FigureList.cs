@@ -666,7 +666,8 @@ namespace GalriLio
             fs.Read(bs, len);
             using (var ms = new MemoryStream(bs))
             {
-                Preview = new Bitmap(ms);
+                using (var tmp = new Bitmap(ms))
+                    Preview = new Bitmap(tmp);
             }
             Frame = fs.ReadObject<KuangFigure>();
             _rebarFigures = GeometryHelpers.ReadFileObjects<GangJinGDI>(fs).ToList();
