@@ -139,7 +139,8 @@ namespace GalriLio
 			int index = (int)pp[1];
 			int mX = 10;
 			BPoint pre = Outline.BoundaryPoints[index - 1];
-			BPoint after = Outline.BoundaryPoints[index >= Outline.PointCount() - 1 ? 0 : index + 1];
+			int afterIndex = (int)pp[0] == 1 ? index : index + 1;
+			BPoint after = Outline.BoundaryPoints[afterIndex >= Outline.PointCount() ? 0 : afterIndex];
 			if (Math.Abs(p.X - pre.Position.X) < mX)
 				p.X = pre.Position.X;
 			if (Math.Abs(p.Y - pre.Position.Y) < mX)
