@@ -92,6 +92,7 @@ namespace GalriLio
             }
             // Settings are stored before DialogResult is set, since setting it closes a modal
             // dialog.
+            if (!InputsValid()) return;
             AssignToC3DP();
 
             DialogResult = DialogResult.OK;
@@ -103,7 +104,7 @@ namespace GalriLio
         void AssignToC3DP()
         {
             // The text must parse as an unsigned number, and the box is configured for 0 to 3000.
-            // If parsing throws, DialogResult is never set.
+            // Both buttons check the boxes with InputsValid first, so parsing does not throw here.
             UserSettings.Current.MinLimit = uint.Parse(st_LocUnReb1.Text);
             UserSettings.Current.MaxLimit  = uint.Parse(st_EvNum2.Text);
             UserSettings.Current.IsUnrestricted = rb_UsePlBr.Checked;
@@ -128,9 +129,24 @@ namespace GalriLio
         private void Yes_Click(object sender, EventArgs e)
         {
             // Unlike the OK button, this one does not require a part to be selected.
+            if (!InputsValid()) return;
             AssignToC3DP();
 
             DialogResult = DialogResult.Yes;
+        }
+
+        /// <summary>
+        /// 检查数值输入框内容能否转换
+        /// </summary>
+        private bool InputsValid()
+        {
+            uint u;
+            int i;
+            if (uint.TryParse(st_LocUnReb1.Text, out u) && uint.TryParse(st_EvNum2.Text, out u)
+                && int.TryParse(st_AscLift.Text, out i) && int.TryParse(st_anchLenFactor.Text, out i))
+                return true;
+            MessageBox.Show("请输入有效的数值！", "参数输入", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return false;
         }
 
         protected override void Dispose(bool disposing)
