@@ -68,7 +68,7 @@ namespace GalriLio
                 switch (InputType)
                 {
                     case SetupEnum.Lae:
-                        r = "路径标签仅支持大写英文，数字，字符.,%*:#&{}$!@/ ~_-为输入起点，按条件识别标签：\r\n" + Tip();
+                        r = "路径标签仅支持大写英文，数字，字符.,%*:#&{{}}$!@/ ~_-为输入起点，按条件识别标签：\r\n" + Tip();
                         if (!string.IsNullOrEmpty(OtherTip))
                             r += "\r\n" + OtherTip;
                         break;
@@ -78,7 +78,7 @@ namespace GalriLio
                             r += "\r\n" + OtherTip;
                         break;
                     case SetupEnum.BHC:
-                        r = "为保持标签前缀一致性必须要有前缀，截取前缀后仅支持大写英文，数字，字符.,%*:#&{}$!@/ ~_-为输入起点，按条件识别标签：\r\n" + Tip();
+                        r = "为保持标签前缀一致性必须要有前缀，截取前缀后仅支持大写英文，数字，字符.,%*:#&{{}}$!@/ ~_-为输入起点，按条件识别标签：\r\n" + Tip();
                         if (!string.IsNullOrEmpty(OtherTip))
                             r += "\r\n" + OtherTip;
                         break;
@@ -170,8 +170,6 @@ namespace GalriLio
                     break;
                 case SetupEnum.JieTou:
                     r = FindUpperNumber(txt);
-                    if (!string.IsNullOrEmpty(OtherTip))
-                        r += "\r\n" + OtherTip;
                     break;
             }
             return r;
@@ -245,7 +243,7 @@ namespace GalriLio
         /// </summary>
         private string FindUpperNumber(string txt)
         {
-            Regex rule = new Regex(@"[\p{Lu}\p{IsArrowsSupplemental}\p{N}]{1,}");
+            Regex rule = new Regex(@"[\p{Lu}\p{N}]{1,}");
             string labTxt = null;
             while (rule.IsMatch(txt))
             {
