@@ -34,6 +34,16 @@ namespace Tests.GalriLio
         }
 
         [Fact]
+        public void SectionTextIsReadWithItsSecondIntervalAndCountAndCopiedWhole()
+        {
+            StructModel simple = StructModel.ParseSimple("C12 150");
+            Assert.Equal(150, simple.Rank);
+            StructModel full = StructModel.ParseFull("C12-B10 150", "");
+            Assert.Equal(new object[] { "C", 12f, "B", 10f, (ushort)150 }, new object[] { full.Prefix.ToString(), (float)full.Amount, full.Suffix.ToString(), (float)full.Count, full.Rank });
+            Assert.Equal(full.RepString, full.Copy().RepString);
+        }
+
+        [Fact]
         public void DraggedOutlineEdgeMovesOnlyThePointsBeyondIt()
         {
             // Points 0 to 5 are the opening (notch) between x = 200 and 400; 6 to 9 the outer frame.

@@ -65,7 +65,7 @@ namespace GalriLio
         internal static StructModel ParseSimple(string value)
         {
             value = JB.Replace(value, true);
-            string regex_txt = string.Format(@"({0})\s*({1})\s*(\d+)", JB.Exp, ZJ.Exp) + @"\s*(.*)";
+            string regex_txt = string.Format(@"(?<level>{0})\s*(?<value>{1})\s*(?<num>\d+)", JB.Exp, ZJ.Exp) + @"\s*(.*)";
             Regex reg = new Regex(regex_txt);
             if (reg.IsMatch(value))
             {
@@ -95,7 +95,7 @@ namespace GalriLio
             value = JB.Replace(value, true);
             // First interval, an optional "-" with a second interval, an optional comma, then an
             // integer count; the rest of the line is captured last.
-            string regex_txt = string.Format(@"({0})\s*({1})(\s*-\s*({2})\s*({3}))?[,]?\s*(\d+)", JB.Exp, ZJ.Exp,
+            string regex_txt = string.Format(@"(?<level>{0})\s*(?<value>{1})(?<levelstr>\s*-\s*(?<level2>{2})\s*(?<value2>{3}))?[,]?\s*(?<num>\d+)", JB.Exp, ZJ.Exp,
                 JB.Exp, ZJ.Exp) + @"\s*(.*)";
             Regex reg = new Regex(regex_txt);
             StructModel t = new StructModel();
@@ -183,6 +183,8 @@ namespace GalriLio
                 Prefix = this.Prefix,
                 Amount = this.Amount,
                 Rank = this.Rank,
+                Suffix = this.Suffix,
+                Count = this.Count,
                 HasNote = this.HasNote
             };
         }
