@@ -557,7 +557,7 @@ namespace Nodes
                             op = StringTable.nLo2e2GlSd(8480);
                         if (String.IsNullOrEmpty(op))
                             return;
-                        if (info[4] == 0)
+                        if (info[3] == 0)
                             beamState.IsFixedX = (op == StringTable.nLo2e2GlSd(8486));
                         else
                             beamState.IsFixedY = (op == StringTable.nLo2e2GlSd(8492));
@@ -1254,12 +1254,12 @@ namespace Nodes
             if (b)
             {
                 // With b set, the ticks are made absolute. Origin is added on the chosen axis,
-                // plus the side offset: Offset.Y for Top and Bottom, Offset.X for Left and Right.
+                // plus the side offset when it lies on that axis: Offset.Y for Top and Bottom, Offset.X for Left and Right.
                 // ApplyAirRows passes false to work in local ticks.
                 v = aa ? GeometryHelpers.RoundToTenth(Origin.X) : GeometryHelpers.RoundToTenth(Origin.Y);
-                if (Side == MenKanType.Bottom || Side == MenKanType.Top)
+                if (!aa && (Side == MenKanType.Bottom || Side == MenKanType.Top))
                     v = v + GeometryHelpers.RoundToTenth(Offset.Y);
-                if (Side == MenKanType.Left || Side == MenKanType.Right)
+                if (aa && (Side == MenKanType.Left || Side == MenKanType.Right))
                     v = v + GeometryHelpers.RoundToTenth(Offset.X); //六边形位置偏移
             }
             BHC = BHC.Select(i => i + v).ToList();
@@ -2052,8 +2052,8 @@ namespace Nodes
                 Int32 value2 = UserSettings.EvaluateLength(b, a, HADOOP1.Category, door);
                 HADOOP1.StartPoint -= HADOOP1.Orientation() * door;
                 HADOOP1.EndPoint += HADOOP1.Orientation() * wind;
-                HADOOP1.StartExtension = value1;
-                HADOOP1.EndExtension = value2;
+                HADOOP1.StartExtension = value2;
+                HADOOP1.EndExtension = value1;
             }
         }
         /// <summary>
@@ -2081,7 +2081,7 @@ namespace Nodes
                 if (Arcs[i].Outline == null)
                     continue;
                 List<FigureModel> da = Arcs[i].Outline.SplitByGroups();
-                if (da.Count == 0)
+                if (da == null || da.Count == 0)
                     continue;
                 for (Int32 j = 0; j < da.Count; ++j)
                 {
