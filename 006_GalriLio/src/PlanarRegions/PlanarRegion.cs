@@ -151,7 +151,7 @@ namespace PlanarRegions
             double dw = wDir * (b - orgPoint);
             int num = GeometryHelpers.SignWithTolerance(dz, 5);
             int num2 = GeometryHelpers.SignWithTolerance(dw, 5);
-            if (num + num2 != 0 && (num != 0 || num2 != 0)) return null;
+            if (num + num2 != 0 || num == 0) return null;
             double d = dz - dw;
             double num3 = dz / d;
             Vector3d va = b - a;
