@@ -115,7 +115,7 @@ namespace PlateProfiles {
         internal void SetStartBend(int bend) {
             // The other bits of the byte are kept so that setting the bend does not clear the
             // stored angle. Any bend other than -1 or 1 clears both bend bits.
-            int flags = startFlags & 12;
+            int flags = startFlags & 60;
             if (bend == -1)
                 flags |= 1;
             else if (bend == 1)
@@ -135,7 +135,7 @@ namespace PlateProfiles {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [System.Runtime.CompilerServices.SpecialName]
         internal void SetEndBend(int bend) {
-            int flags = endFlags & 12;
+            int flags = endFlags & 60;
             if (bend == -1)
                 flags |= 1;
             else if (bend == 1)
@@ -505,7 +505,7 @@ namespace PlateProfiles {
                     double len = (spt - s) * N;
                     if (len <= 0d)
                         continue;
-                    if (result != null && (result.Value - s) * N > len)
+                    if (result != null && (result.Value - s) * N < len)
                         continue;
                     result = spt;
                 }
