@@ -243,6 +243,7 @@ namespace PolygonLayout
 			if (xData.Count > 1)
 			{
 				xData.Sort((x, y) => x.Item2.CompareTo(y.Item2));
+				Index2 = xData[0].Item1;
 				if (nWw == -1)
 				{
 					Index1 = xData[0].Item1;
