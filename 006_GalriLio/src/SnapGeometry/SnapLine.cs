@@ -44,6 +44,7 @@ namespace SnapGeometry
             // When several segments qualify, those within about 4.4 degrees of the X axis are
             // dropped, but a lone near-horizontal match is kept.
             if (list.Count > 1) list.RemoveAll(x => Math.Abs(x.Item1.Direction * Vector2d.XAxis) > 0.997);
+            list.Sort((a, b) => a.Item3.CompareTo(b.Item3));
             // With no match the result is (maxVal, 0), a vector pointing along X rather than a
             // unit direction.
             if (list.Count == 0) return new Vector2d(maxVal, 0);
