@@ -61,6 +61,30 @@ namespace Tests.GalriLio
         }
 
         [Fact]
+        public void CollectTextGroups_ACellWrittenOnTwoLinesKeepsBothLines()
+        {
+            using (var f = new Form())
+            {
+                Canvas c = Canvas.On(f);
+                VerClass.AirTable = null;
+                for (int row = 1; row < 3; row++)
+                    for (int col = 0; col < 3; col++)
+                        c.AddEntity(new DbText(new Point3d(1000 + 1500 * col, 1000 + 1500 * row, 0), row + "-" + col, 200));
+                // The bottom row holds one cell only, written on two lines.
+                c.AddEntity(new DbText(new Point3d(1000, 1000, 0), "0-0", 200));
+                c.AddEntity(new DbText(new Point3d(1000, 880, 0), "x", 200));
+                ManualResetEvent done = c.Run(EditorCommands.CollectTextGroups);
+                BoxAll(c); c.Right();
+                Canvas.Wait(done);
+                using (AirTableFrom table = VerClass.AirTable)
+                {
+                    DataTable t = table.Dt.ToDataTable();
+                    Assert.Equal(new[] { "0-0° x", "", "" }, t.Rows[2].ItemArray);
+                }
+            }
+        }
+
+        [Fact]
         public void ApplyRowStyle_GivesThePickedFrameTheRowsNameAndOpening()
         {
             using (var f = new Form())

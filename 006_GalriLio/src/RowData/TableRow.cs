@@ -73,7 +73,7 @@ namespace RowData
 		if(indx != -1)
 		{
 			key.IsFlagged=true;
-			return this[indx].text;
+			return this[indx]==null?"":this[indx].text;
 		}
 		else return null;
 		}
@@ -92,7 +92,7 @@ namespace RowData
 		if(matches.Count != 1)return null;
 		int indx=Array.IndexOf(Table.Columns,matches[0]);
 		if(indx != -1)
-		return this[indx].text;
+		return this[indx]==null?"":this[indx].text;
 		return null;
 		}
 

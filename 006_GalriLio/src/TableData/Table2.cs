@@ -209,7 +209,7 @@ namespace TableData
 			int j=i+1;
 			while(!end)
 			{
-				if(j>=F.Count)break;
+				if(j>=F.Count){i=j-1;break;}
 				Annotations.Annotation F2=F[j];
 				if( X1<F2.bounds.X2 &&
 				X2>F2.bounds.X1)
@@ -323,7 +323,7 @@ namespace TableData
 			file.WriteByte(0);
 
 			int columnCount=Columns.Length;
-			GeometryHelpers.WriteStrings(file, Rows[0].Cells.Select(F=>F.text).ToList());
+			GeometryHelpers.WriteStrings(file, Rows[0].Cells.Select(F=>F==null?"":F.text).ToList());
 
 			int rowCount=Rows==null?
 			0 : Rows.Count;
@@ -352,14 +352,15 @@ namespace TableData
 		{
 			// Finds the row whose first cell equals name and the column whose header in Rows[0]
 			// equals column. The first match wins, and "" is returned when either is absent.
-			var F2= Rows.Where(F=>F.	Cells[0].text == name);
+			var F2= Rows.Where(F=>F.	Cells[0] != null && F.Cells[0].text == name);
 			var F3=F2.ToArray();
 			if(F3==null || F3.Length==0)return "";
 			for(int i=0;i<Rows[0].Cells.Length;i++)
 			{
+				if(Rows[0].Cells[i]==null)continue;
 				string cellText=Rows[0].Cells[i].text;
 				if(cellText!=column)continue;
-				return F3[0].Cells[i].text;
+				return F3[0].Cells[i]==null?"":F3[0].Cells[i].text;
 			}
 			return "";
 		}
