@@ -339,7 +339,7 @@ namespace Etable
                             if (Table.setup.OverlengthMarkColor)
                             {
                                 // Rows whose Count_rebar2 is "r" skip the overlength check.
-                                if ((this[Table.table.Count_rebar2, n].Value == null ? "" : this[Table.table.Count_rebar2, n].Value.ToString()) != "r")
+                                if ((this[Table.table.Count_rebar2, n].Value == null ? "" : this[Table.table.Count_rebar2, n].Value.ToString()) != "r" && (this[Table.table.TJV, n].Value == null ? "" : this[Table.table.TJV, n].Value.ToString()).Length > 0)
                                 {
                                     int length = MaxLength(xinghao);
                                     int[] sy = ParseSizes(((this[Table.table.TJV, n].Value == null ? "" : this[Table.table.TJV, n].Value.ToString())).Substring(1));
@@ -434,7 +434,7 @@ namespace Etable
                             }
                             else
                             {
-                                if (dr == DialogResult.No)
+                                if (dr == DialogResult.Cancel)
                                     sss = false;
                                 break;
                             }
@@ -454,7 +454,7 @@ namespace Etable
                                 }
                                 else
                                 {
-                                    if (dr == DialogResult.No)
+                                    if (dr == DialogResult.Cancel)
                                         sss = false;
                                     break;
                                 }

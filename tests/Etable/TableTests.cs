@@ -69,5 +69,32 @@ namespace EtableTests
             Assert.Equal("41.46", g[t.ColumnWeight, 0].Value);
             Assert.Equal("15.17", g[t.ColumnWeight, 2].Value);
         }
+
+        [Fact]
+        public void NumberWeightWithOverlengthMarkingStillWeighsARowWithoutSizes()
+        {
+            Table.ReadSetup();
+            var g = new DgvGJ();
+            g.CreateTable();
+            var t = Table.table;
+            int n = g.Rows.Add();
+            g[t.Tabend, n].Value = "柱底";
+            g[t.Tsuhao, n].Value = "300+1500+300";
+            g[t.ColumnXingh, n].Value = "20";
+            g[t.ColumnLength, n].Value = "2100";
+            g[t.Count_rebar1, n].Value = "8";
+            bool mark = Table.setup.OverlengthMarkColor;
+            Table.setup.OverlengthMarkColor = true;
+            try
+            {
+                // No size text to check the length against: the row is numbered and weighed.
+                Assert.True(g.Number_Weight());
+                Assert.Equal("41.46", g[t.ColumnWeight, 0].Value);
+            }
+            finally
+            {
+                Table.setup.OverlengthMarkColor = mark;
+            }
+        }
     }
 }
