@@ -714,6 +714,8 @@ namespace BasePlate
             }
             catch (Exception ex)
             {
+                savePath = "";
+                SetTitle(savePath);
                 MessageBox.Show(ex.Message, "错误");
             }
 

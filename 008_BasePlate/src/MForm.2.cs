@@ -306,6 +306,8 @@ namespace BasePlate
 
                 FileCatalog.AddDrawing = (project.AddDrawing);
                 project.AddDrawingEvent += AddDrawing;
+                savePath = "";
+                SetTitle(savePath);
                 MessageBox.Show(ee.Message, "文件打开异常");
             }
         }
