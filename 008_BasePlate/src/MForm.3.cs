@@ -213,10 +213,9 @@ namespace BasePlate
                 {
                     #region 1.解压
                     String[] cmd = {
-                        "\"Help.dat\" \"-o\" " + (name == "小E【ccamEv7.0(2021-06-07版)】" ? "-p<ARCHIVE_PASSWORD>" : "-p<HELP_ARCHIVE_PASSWORD>"),
-                        " \"Help.dat\" \"" + name,
-                        ePath,
-                        fileName,
+                        "x \"" + ePath + "Help.dat\"",
+                        "\"-o" + ePath.TrimEnd('\\') + "\"",
+                        (name == "小E【ccamEv7.0(2021-06-07版)】" ? "-p<ARCHIVE_PASSWORD>" : "-p<HELP_ARCHIVE_PASSWORD>"),
                     };
                     Process p = Process.Start(ePath + "7z.exe", string.Join(" ", cmd));
                     p.Dispose();
