@@ -72,7 +72,7 @@ namespace BasePlate
                 }
                 if (!str.StartsWith("ETform,"))
                 {
-                    break;
+                    continue;
                 }
 
                 Load(assembly);
