@@ -180,6 +180,8 @@ namespace PillarOper
             Vector2d v1 = mid - p1;
             double a = v1.Length();
             double b = (mid - c2.Value.Circle).Length();
+            if ((p2 - mid) * (c2.Value.Circle - mid) > 0)
+                b = -b;
             // Bulge is the sagitta over the half chord. With radius 100, half chord 60 and the
             // centre 80 from the chord midpoint, the bulge is (100 − 80) / 60 ≈ 0.33.
             double bulge = (c2.Value.Radius - b) / a;
@@ -271,7 +273,7 @@ namespace PillarOper
                 f.WriteText(UserString, Encoding.UTF8);
             // The count is stored in one byte and the loop stops at 255, so at most 255 vertices
             // round-trip.
-            f.WriteByte((byte)m_pts.Count);
+            f.WriteByte((byte)Math.Min(m_pts.Count, 0xFF));
             for (int i = 0; i < m_pts.Count && i < 0xFF; i++)
             {
                 f.WriteFloat(m_pts[i].X);
@@ -667,7 +669,7 @@ namespace PillarOper
                     ajg.Points.RemoveAt(ajg.Points.Count - 1);
                     Around ra = new Around(ajg.Points, 0, 0);
                     VertexF[] vfs = ra.GetPoints();
-                    if (vfs.Length == 2 && vfs[0].Bulge == 0)
+                    if (vfs != null && vfs.Length == 2 && vfs[0].Bulge == 0)
                     {
                         Vectorf v = (vfs[1].Point - vfs[0].Point).Normal();
                         float a = v % (vf.Point - vfs[0].Point);

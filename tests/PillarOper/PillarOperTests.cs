@@ -17,6 +17,40 @@ namespace PillarOperTests
             Assert.Equal(-1250, r.Round(-1240));
             Assert.Equal(1230, Rounding.Round(1234, 10));
             Assert.Equal(1240, Rounding.Round(1235, 10));
+            // A single modulus below 10 survives saving and restoring.
+            Assert.Equal(1235, new Rounding(new Rounding("5").ToData()).Round(1236));
+        }
+
+        [Fact]
+        public void AnAcuteCornerTurnedToAnArcStillPassesThroughIt()
+        {
+            // Through (0,0), (50,200), (100,0) the centre lies 93.75 above the chord, on the
+            // corner's side, so the arc is the major one: sagitta 200 over half chord 50.
+            var a = new Arounds(new[] { new VertexF(0, 0), new VertexF(50, 200), new VertexF(100, 0) });
+            Assert.True(a.To_Arc(new Boundf(new Pointf(40, 190), new Pointf(60, 210))));
+            Assert.Equal(2, a.Count);
+            Assert.Equal(-4, a.GetBulge(0), 3);
+            var s = new SideLines(new[] { new SideLines.VERTEX(0, 0), new SideLines.VERTEX(50, 200),
+                new SideLines.VERTEX(100, 0), new SideLines.VERTEX(100, -100), new SideLines.VERTEX(0, -100) });
+            Assert.True(s.To_Arc(new Boundf(new Pointf(40, 190), new Pointf(60, 210))));
+            Assert.Equal(-4, s.mData.Points[0].Bulge, 3);
+        }
+
+        [Fact]
+        public void ARegionOfMoreThan255VerticesSavesTheFirst255AndWhatFollowsReadsBack()
+        {
+            var pts = new VertexF[300];
+            for (int i = 0; i < pts.Length; i++)
+                pts[i] = new VertexF(i * 10, i % 2 * 10);
+            var f = new FStream();
+            new Arounds(pts).WriteFile(f);
+            f.WriteInt32(12345);
+            f.Position = 0;
+            var b = new Arounds();
+            b.ReadFile(f);
+            Assert.Equal(255, b.Count);
+            Assert.Equal(new Pointf(2540, 0), b[254]);
+            Assert.Equal(12345, f.ReadInt32());
         }
 
         [Fact]
