@@ -18,7 +18,7 @@ namespace PillarOper
         /// <summary>
         /// 低位，单位：毫米
         /// </summary>
-        short mLv;    // 有效范围：0 - 999
+        short mLv;    // 有效范围：0 - 999（米为 0 的负标高存为负值）
 
         /// <summary>
         /// 将标高转换成浮点数米
@@ -71,6 +71,9 @@ namespace PillarOper
             retVal.mLv = (Int16)lv;
             if (retVal.mLv > 999)
                 retVal.mLv = 999;
+            // 米为 0 时负号由毫米部分保存
+            if (sign < 0 && retVal.mHv == 0)
+                retVal.mLv = (Int16)(-retVal.mLv);
             return retVal;
         }
 
