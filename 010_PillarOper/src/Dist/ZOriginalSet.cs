@@ -894,12 +894,12 @@ namespace PillarOper.Dist
 
             if (GJin.Count > 0)
             {
-                GJin.Sort((a, b) => { return (b.IPoint.Y > a.IPoint.Y ? -1 : 0); });
+                GJin.Sort((a, b) => { return a.IPoint.Y.CompareTo(b.IPoint.Y); });
                 GJing = GJin[0].GJins;
             }
             if (Jin.Count > 0)
             {
-                Jin.Sort((a, b) => { return (b.IPoint.Y > a.IPoint.Y ? -1 : 0); });
+                Jin.Sort((a, b) => { return a.IPoint.Y.CompareTo(b.IPoint.Y); });
                 SetZhuJingTextZj(Jin);
                 Jing = Jin[0].Jins;
             }
