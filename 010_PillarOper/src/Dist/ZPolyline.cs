@@ -71,9 +71,9 @@ namespace PillarOper.Dist
 
                     Bound2d bd = e.GetBoundingBox();
 
-                    Points[0] = new Vertex(bd.X1 - length, bd.Y1 + length, 1);
+                    Points[0] = new Vertex(bd.X1, bd.Y1 + length / 2, 1);
 
-                    Points[1] = new Vertex(bd.X1 + bd.Width, bd.Y1 + length, 1);
+                    Points[1] = new Vertex(bd.X1 + bd.Width, bd.Y1 + length / 2, 1);
 
                     Closed = true;
                 }
@@ -186,13 +186,13 @@ namespace PillarOper.Dist
             var gp = new System.Drawing.Drawing2D.GraphicsPath();
 
             // The bulge on vertex i shapes the segment from vertex i to vertex i+1.
-            for (int i = 0; i < Points.Length - 1; i++)
+            for (int i = 0; i < Points.Length - (Closed ? 0 : 1); i++)
             {
                 Vertex a = Points[i];
 
                 Point2d p1 = a.Point - vd;
 
-                Point2d p2 = Points[i + 1].Point - vd;
+                Point2d p2 = Points[(i + 1) % Points.Length].Point - vd;
 
                 if (a.Bulge == 0) //是线段
                 {
