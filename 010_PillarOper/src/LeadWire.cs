@@ -418,12 +418,16 @@ namespace PillarOper
                     ZJ zj = sh.mJB.ZJ1;
                     if (!zj.IsZero)
                     {
-                        // Units are given an empty specification, not SETJB, whenever the shape
-                        // has no ZJ1 or SETJB equals the shape's own specification.
+                        // Units are given an empty specification, not SETJB, whenever SETJB
+                        // equals the shape's own specification.
                         if (SETJB != ((JB_2ZJ_2JJ)sh.mJB))
                         {
                             jb = SETJB;
                         }
+                    }
+                    else
+                    {
+                        jb = SETJB;
                     }
                     for (int i = 0; i < r.Value.Count; i++)
                     {
