@@ -181,7 +181,7 @@ namespace PillarOper
         /// <summary>
         /// @笔记 使用反射的方法找到结点绘制的矩形范围
         /// <para>
-        /// 构造一个TreeNode类型，通过TreeNode类型获得结点的Bounds属性，Bounds是受保护的属性，获取这个属性先得到这个属性的
+        /// 构造一个TreeNode类型，通过TreeNode类型获得结点的RowBounds属性，RowBounds是非公开的属性，获取这个属性先得到这个属性的
         /// 
         /// PropertyInfo，通过属性名称得到PropertyInfo，属性的GetValue()方法会返回一个object类型值，可以把它显示的转换为
         /// 其它类型，获得Bounds属性时使用的方法应该是类型安全的方式
@@ -191,10 +191,10 @@ namespace PillarOper
         /// <returns></returns>
         Rectangle GetRowBounds(TreeNode n)
         {
-            // Bounds is not public on TreeNode, so it is read through reflection. If the property
-            // cannot be found the result is Rectangle.Empty.
+            // The whole-row rectangle (RowBounds) is not public on TreeNode, so it is read through
+            // reflection. If the property cannot be found the result is Rectangle.Empty.
             Type t = typeof(TreeNode);
-            PropertyInfo prop = t.GetProperty("Bounds", BindingFlags.NonPublic | BindingFlags.Instance);
+            PropertyInfo prop = t.GetProperty("RowBounds", BindingFlags.NonPublic | BindingFlags.Instance);
             if (prop != null)
             {
                 return (Rectangle)prop.GetValue(n, null);
