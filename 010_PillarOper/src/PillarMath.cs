@@ -141,7 +141,7 @@ namespace PillarOper
             // Bulge is sagitta over half-chord. For p0=(0,0), p1=(100,100), p2=(200,0) the circle
             // has center (100,0) and radius 100. That gives _l=100 and _l0=0, so the bulge is 1, a
             // half circle.
-            _l1 = (cir.Value.Radius - _l0) / _l;
+            _l1 = (cir.Value.Radius + (((p2 - p0) % (p1 - p0)) * ((p2 - p0) % (cir.Value.Circle - p0)) > 0 ? _l0 : -_l0)) / _l;
             // The sign of the cross product tells which side of the chord p1 lies on, and so which
             // way the arc turns.
             if ((p2 - p0) % (p1 - p0) > 0)
@@ -1674,9 +1674,9 @@ namespace PillarOper
                 vs.Sort((a, b) =>
                 {
                     if (Math.Abs(a.Point.Y - b.Point.Y) <= 40)
-                        return a.Point.Y.CompareTo(b.Point.Y);
-                    else
                         return a.Point.X.CompareTo(b.Point.X);
+                    else
+                        return a.Point.Y.CompareTo(b.Point.Y);
                 });
                 for (int i = 0; i < vs.Count; i++)
                 {
