@@ -769,7 +769,7 @@ namespace PillarOper
                                     List<Pointf> pf = new List<Pointf>();
                                     for (int j = 0; j < s.LineCount; j++)
                                     {
-                                        s.Lines[j].mData.GetHornPoints(pf);
+                                        if (s.Lines[j].mData != null) s.Lines[j].mData.GetHornPoints(pf);
                                     }
                                     // Walks backwards so RemoveAt skips no entry.
                                     for (int j = pf.Count - 1; j >= 0; j--)
