@@ -271,6 +271,8 @@ namespace PillarOper
             }
             else if (e.Button == MouseButtons.Right)
             {
+                listbox.SelectedIndex = i;
+
                 if (listbox == listBox1)
                 {
                     contextMenuStrip1.Show(listBox1, e.X, e.Y);
