@@ -220,7 +220,7 @@ namespace PillarOper
                 var d = (int)data & 0xFF;
                 // A zero or out-of-range byte ends the list, so fewer than four endings leave the
                 // high bytes zero. Order is taken as stored, which SetValue keeps ascending.
-                if (d == 0 || d < 10 || d > 100)
+                if (d == 0 || (d < 10 && i > 0) || d > 100)
                     break;
                 lst.Add (d);
                 data >>= 8;
