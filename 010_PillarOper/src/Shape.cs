@@ -849,7 +849,7 @@ namespace PillarOper
                     value = value.TrimStart();
                     if (value.StartsWith("注写:"))
                     {
-                        value = value.Substring(1).Trim();
+                        value = value.Substring("注写:".Length).Trim();
                         if (value != Aro.UserString)
                         {
                             Aro.UserString = value;
