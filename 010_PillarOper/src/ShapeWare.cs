@@ -235,7 +235,7 @@ namespace PillarOper
             // block file does not exist, or Open returns null. Either way the returned shape is
             // already in the list.
             string db3 = Application.StartupPath + Loader.dbSeat;
-            if (name != "" && name != @"新建" && File.Exists(db3 + @"图形块\" + name + @".gao"))
+            if (name != "" && name != @"新建" && File.Exists(db3 + @"图形块\" + name + @".shape"))
             {
                 Shape s = Shape.Open(db3 + @"图形块\" + name + @".shape");
                 if (s != null)
@@ -322,7 +322,7 @@ namespace PillarOper
             if (sign != "Shapes")
                 return;
             int n = fs.ReadInt32();
-            if (n > 0)
+            if (n >= 0)
                 Shapes = new List<Shape>(n);
             for (int i = 0; i < n; ++i)
             {
