@@ -26,12 +26,13 @@ namespace PillarProject
                 isNegative = true;
                 v = -v;
             }
-            // Truncation, not rounding, so 1.999 is stored as 1.99, and float error can lose a
-            // hundredth. The whole part must stay within 24 bits (up to 16777215) or it spills
-            // into the hundredths bits.
-            int integer = (int) Math.Truncate(v);
-            v = (v - integer)*100; // 小数点后2位.比如"0.99米"*100 = "99"
-            var dd = (byte) Math.Truncate(v); //转换为整数
+            // Truncation, not rounding, so 1.999 is stored as 1.99; the float is read as a decimal
+            // first so its binary error does not lose a hundredth. The whole part must stay within
+            // 24 bits (up to 16777215) or it spills into the hundredths bits.
+            decimal d = (decimal) v;
+            int integer = (int) Math.Truncate(d);
+            d = (d - integer)*100; // 小数点后2位.比如"0.99米"*100 = "99"
+            var dd = (byte) Math.Truncate(d); //转换为整数
             // For example, 3.25 packs as 3 | (25 << 24), and -3.25 also sets the top bit.
             bg.Value = (integer) | (dd << 24);
             if (isNegative) 
