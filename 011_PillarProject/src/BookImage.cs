@@ -628,7 +628,8 @@ namespace PillarProject
             {
                 float he = (float)Image4.Height / mZhu.GuJinCount;
                 int count = (int)(Image3.Height / he);
-                Image4 = DrawImage4b(sc4, true, count);
+                if (count > 0)
+                    Image4 = DrawImage4b(sc4, true, count);
             }
             EImage[] ims = new[] { Image1, Image2 };
             float maxHeight = GetMaxHeigth(ims);
