@@ -60,10 +60,10 @@ namespace PillarProject
             Vectorf n = (ep - sp).Normal();
             // oo is half the chord length, e.g. 5 for a chord of 10.
             Single oo = n * (ep - sp) * 0.5f;
-            Vectorf bigZn = oo * (float)T * n.Rotate(-Math.PI / 2);
+            Vectorf bigZn = oo / (float)T * n.Rotate(Math.PI / 2);
             Pointf center = sp + oo * n + bigZn;
-            // For a bulge of 1 with a chord of 10, T is infinite, so the centre and radius are not
-            // finite.
+            // For a bulge of 1 with a chord of 10, T is infinite, so the offset is zero and the
+            // centre is the chord midpoint with radius 5.
             double radius = Math.Sqrt(Math.Pow(oo, 2) + Math.Pow(bigZn.Length(), 2));
             double sangle = (sp - center).Angle();
             double eangle = (ep - center).Angle();

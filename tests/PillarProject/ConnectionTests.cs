@@ -187,5 +187,18 @@ namespace PillarProjectTests
             Assert.Equal(4, drawn.Split('\n').Count(l => l.Contains("(8000,")));
             Assert.Contains("Polyline layer=0 (10000,20000,0) (10000,28950,0)", drawn);
         }
+
+        [Fact]
+        public void ArcsDrawnToCadHaveTheirCentreOnTheBulgesSide()
+        {
+            AcadHost.Host host = new AcadHost.Host("arcs.dwg");
+            ComOutToCad c = new ComOutToCad(Grand.CAD.AcadApption.Connect().ActiveDocument, 100, 200);
+            c.DrawArc(new Pointf(0, 0), new Pointf(10, 0), 0.2f);                 // 45°, sagging below the chord
+            c.DrawArc(new Pointf(0, 0), new Pointf(10, 0), 1f);                   // a half circle
+            string[] arcs = host.Listing().Split('\n').Where(l => l.Contains("] Arc ")).ToArray();
+            Assert.Equal(2, arcs.Length);
+            Assert.Contains("(105,212,0) r=13 4.318..5.107", arcs[0]);
+            Assert.Contains("(105,200,0) r=5 3.142..", arcs[1]);
+        }
     }
 }
