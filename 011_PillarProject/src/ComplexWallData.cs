@@ -120,12 +120,12 @@ namespace PillarProject
 
         /// <summary>
         /// Spreads layers evenly with a 50 margin on each side, e.g. width 300 with 3 layers gives
-        /// spacing 100 and X values 50, 150, 250. With one layer the divisor is zero, so the
-        /// spacing is infinite or NaN.
+        /// spacing 100 and X values 50, 150, 250. With one layer the spacing is zero, so the
+        /// layer sits at 50.
         /// </summary>
         private void SetNetPosition()
         {
-            double jianxi = (mWidth - 100) / ((double)mWallNets.Count - 1);
+            double jianxi = mWallNets.Count > 1 ? (mWidth - 100) / ((double)mWallNets.Count - 1) : 0;
 
             for (int i = 0; i < mWallNets.Count; i++)
             {
