@@ -266,15 +266,15 @@ namespace PillarProject
             var lines = GetHorLines(50);
 
             // Outer and inner bars are offset by the same distance in opposite directions. With
-            // mWidth 200 they sit at +150 and -150.
-            var rl = lines.Select(p => p.GetOffsetSteel(mData.mWidth - 50));
+            // mWidth 200 they sit at +50 and -50.
+            var rl = lines.Select(p => p.GetOffsetSteel(mData.mWidth / 2 - 50));
             return rl.ToList();
         }
 
         internal List<HorSteelWall> GetInerHorSteels()
         {
             var lines = GetHorLines(50);
-            var rl = lines.Select(p => p.GetOffsetSteel(50 - mData.mWidth));
+            var rl = lines.Select(p => p.GetOffsetSteel(50 - mData.mWidth / 2));
             return rl.ToList();
         }
         internal Pointf GetFirstWallPoint()
