@@ -21,7 +21,7 @@ namespace PillarProject
 
             if (st != null)
             {
-                bg = EString.ToSingle(st.Groups[0].Value);
+                bg = EString.ToSingle(st.Groups["b"].Value);
                 // On a match, the input is replaced by the bare number.
                 str = "" + bg;
                 return true;
