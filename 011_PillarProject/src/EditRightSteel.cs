@@ -126,7 +126,7 @@ namespace PillarProject
                 pLins.Add(p1);
                 if (mBotGou != 0)
                 {
-                    Pointf pt = new Pointf(p2.X + mBotGou, p2.Y);
+                    Pointf pt = new Pointf(p1.X + mBotGou, p1.Y);
                     pLins.Add(pt);
                 }
                 g.DrawPolyline(pLins, 30f, false);
