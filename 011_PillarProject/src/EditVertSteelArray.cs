@@ -55,7 +55,7 @@ namespace PillarProject
         }
 
         /// <summary>
-        /// Always returns the base type, so an outer or inner array loses its colour when cloned.
+        /// Returns a copy of the same type, so an outer or inner array keeps its colour when cloned.
         /// </summary>
         public override Figure Clone()
         {
@@ -64,7 +64,7 @@ namespace PillarProject
             {
                 steels.Add(mSteels[i].Clone());
             }
-            EditVertSteelArray arr = new EditVertSteelArray(steels);
+            EditVertSteelArray arr = GetVertSteelArrayInstance(steels, this is OutVertEditSteelArray ? 1 : (this is InerVertEditSteelArray ? -1 : 0));
             return arr;
         }
     }
