@@ -100,7 +100,7 @@ namespace PillarProject
 			}
 			// Plane offsets must match within 0.1, which is tighter than the 1.0 that FaceCoincide
 			// allows.
-			if (Math.Abs(this.D - loop.D) > 0.1)
+			if (Math.Abs(this.D - Math.Sign(this.N * loop.N) * loop.D) > 0.1)
 			{
 				return false;
 			}
