@@ -305,7 +305,7 @@ namespace PillarProject
             for(int i=0;i<str.Length;i++)
             {
                 string b = "";
-                for (; char.IsDigit(str[i]); i++)
+                for (; i < str.Length && char.IsDigit(str[i]); i++)
                     b += str[i];
                 if (b != "")
                 {
@@ -345,24 +345,34 @@ namespace PillarProject
                 if (str[i] == 27700)  //是“水”
                 {
                     string[] a = DealStringSingle(str, ref i);
+                    if (a == null)
+                        break;
                     mHorSteelAppear = a[0];
                     SetSteelData(a[1],0);
                 }
                 else if (str[i] == 31435) //是“立”
                 {
                     string[] a=DealStringSingle(str,ref i);
+                    if (a == null)
+                        break;
                     mVertSteelAppear = a[0];
                     SetSteelData(a[1],1);
                 }
                 else if (str[i]==25289)  //是“拉”
                 {
                     string[] a=DealStringLaGou(str,ref i);
-                    mLaGouCount = int.Parse(a[0]);
+                    if (a == null)
+                        break;
+                    int n;
+                    if (int.TryParse(a[0], out n))
+                        mLaGouCount = n;
                     LaGouString = a[1];
                 }
                 else if (str[i] == 25554) //是“插”
                 {
                     string[] a=DealStringSingle(str,ref i);
+                    if (a == null)
+                        break;
                     mChaSteelAppear = a[0];
                     SetSteelData(a[1],2);
                 }
