@@ -33,7 +33,7 @@ namespace PillarProject
 			g.SetMode(GMode.Face);
 			g.SetColor(0, 100, 100, 100);
 			g.EnableBlend();
-			g.SetMode(GMode.PolygonLine);
+			g.SetMode(GMode.Face);
 			g.FillPolyline(array);
 			g.SetMode(GMode.PolygonLine);
 			g.DisableBlend();
@@ -47,7 +47,7 @@ namespace PillarProject
 				g.DrawPolyline(array2, true);
 				g.EnableBlend();
 				g.SetColor(0, 100, 100, 100);
-				g.SetMode(GMode.PolygonLine);
+				g.SetMode(GMode.Face);
 				g.FillPolyline(array2);
 				g.DisableBlend();
 				g.SetMode(GMode.PolygonLine);
