@@ -716,20 +716,19 @@ namespace PillarProject
                     // The floor file name is the trimmed floor name plus Subfix, in that folder.
                     // SaveFile must build the same name.
                     string fname1 = dir + fname.Trim() + PillarFileHelper.Subfix;
-                    SnowFile f = SnowFile.OpenFile(fname1);
-
                     PillarFloor floor = new PillarFloor();
                     floor.Building = this;
                     try
                     {
+                        SnowFile f = SnowFile.OpenFile(fname1);
                         floor.ReadFile(f);
                     }
                     catch (System.Exception ex)
                     {
                         MessageBox.Show(floor.Name + ex.ToString());
-                        // The break leaves the whole scan of child nodes, so any Sets,
-                        // SignalSteels or WallSetting nodes after a failing floor are not read.
-                        break;
+                        // The continue skips only this floor, so later floors and any Sets,
+                        // SignalSteels or WallSetting nodes are still read.
+                        continue;
                     }
 
                     // Floors are written bottom first, and AddFloor inserts at row 0. The floor
@@ -921,6 +920,8 @@ namespace PillarProject
                     {
                         break;
                     }
+                    Rows[RowCount - 1].Cells[1].ReadOnly = false;
+                    Rows[RowCount - 1].Cells[1].Value = (mLevel / 1000d).FormatDouble2String();
                     (Rows[RowCount - 1] as FloorRow).ChangeTop();
                     return;
                 }

@@ -130,6 +130,27 @@ namespace PillarProjectTests
         }
 
         [Fact]
+        public void OpenSkipsOnlyAFloorWhoseFileIsMissingAndReadsTheFloorsAndSettingsAfterIt()
+        {
+            string dir = NewFolder(), xml = Path.Combine(dir, "b.xml"), floors = Path.Combine(dir, "b");
+            FloorGridView b = PillarForm.FloorGridView = new FloorGridView { Name = "b" };
+            foreach (string n in new[] { "1", "2", "3" }) b.AddFloor(new PillarFloor(n) { Building = b });
+            b.mThick = 650;
+            XmlWriteNode node = new XmlWriteNode("PillarBuilding");
+            b.WriteDire(node, "");
+            node.SaveFile(xml);
+            Directory.CreateDirectory(floors);
+            b.SaveFile(floors);
+            File.Delete(Directory.GetFiles(dir, "*" + PillarFileHelper.Subfix, SearchOption.AllDirectories).Single(p => p.EndsWith("2" + PillarFileHelper.Subfix)));
+
+            FloorGridView r = new FloorGridView();
+            Answering(f => { }, () => r.OpenFile(xml));                      // the missing floor's message
+            Assert.Equal("3,1", string.Join(",", Enumerable.Range(0, r.Count).Select(i => r[i].Name)));
+            Assert.Equal(650, r.mThick);
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
         public void HelperSaveFileKeepsAnUnchangedFileAndTheOldFileWhenTheNewStartsWithZeros()
         {
             string file = Path.Combine(NewFolder(), "a.bin");
