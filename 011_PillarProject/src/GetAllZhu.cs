@@ -40,16 +40,17 @@ namespace PillarProject
      
       /// <summary>
       /// Copies the ring and transforms every point and direction by mat, then reverses it when
-      /// fReverse is set. Bulges are carried over unchanged.
+      /// fReverse is set. Bulges change sign when mat reflects.
       /// </summary>
       internal LoopPoint ReCreate(Matrax3d mat, bool fReverse)
       {
         LoopPoint newLoop = CreateLoopPoint(this);
         LoopPoint curPt = newLoop;
+        bool fMirror = ((mat * Vector2d.XAxis) % (mat * Vector2d.YAxis)) < 0;
         do
         {
           Point2d p = mat * curPt.Point.To2d();
-          curPt.Point = new PolyPoint(p.X, p.Y, curPt.Point.C);
+          curPt.Point = new PolyPoint(p.X, p.Y, fMirror ? -curPt.Point.C : curPt.Point.C);
           curPt.N = mat * curPt.N;
           curPt = curPt.Next;
         } while (curPt != newLoop);
@@ -424,7 +425,7 @@ namespace PillarProject
             {
               Arc2d arc2d = arc.Value;
               double d = (pt - arc2d.Circle).Length() - arc2d.Radius;
-              if (d < -sPrec)
+              if (d < -sPrec || d > sPrec)
               {
                 Point2d[] result = arc2d.IntersectPoint(ray);
                 if (result != null)
@@ -1123,7 +1124,15 @@ namespace PillarProject
         mY = 1;
         mZhu = sTxt.mZhu;
         // Rewires the shared ring in place.
-        mZhu.Correct();
+        LoopPoint head = mZhu.Correct();
+        if (head != null && head != mZhu)
+        {
+          head.Bound = mZhu.Bound;
+          head.Area = mZhu.Area;
+          head.CenterPoint = mZhu.CenterPoint;
+          head.mText = mZhu.mText;
+          mZhu = head;
+        }
         mName = sTxt.mText;
       }
 
