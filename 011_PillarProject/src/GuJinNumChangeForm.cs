@@ -200,15 +200,15 @@ namespace PillarProject
                 int n = (int)(double)mNumChange / count;
                 if (n == 0)
                     return ret;
-                int n2 = count % n;
+                int n2 = mNumChange % count;
                 int n3 = (mNumChange - n2) / count;
                 for (int i = 0; i < ret.Length; i++)
                 {
                     ret[i] = n3;
                 }
-                for (int i = 0; i < n2; i++)
+                for (int i = 0; i < Math.Abs(n2); i++)
                 {
-                    ret[i]++;
+                    ret[i] += Math.Sign(n2);
                 }
                 return ret;
             }

@@ -99,6 +99,13 @@ namespace PillarProjectTests
         }
 
         [Fact]
+        public void ExtraStirrupsSpreadOverTheGroupsAddUpToTheTypedChange()
+        {
+            Assert.Equal(new[] { 3, 3, 2 }, new GuJinNumChangeForm.RowData { mNumChange = 8 }.GetNumChange(3));
+            Assert.Equal(new[] { -3, -2, -2 }, new GuJinNumChangeForm.RowData { mNumChange = -7 }.GetNumChange(3));
+        }
+
+        [Fact]
         public void PickingLabelsAndColumnsSchedulesOnlyTheColumns()
         {
             PillarFloor f = Floor(KZ1KZ2());
