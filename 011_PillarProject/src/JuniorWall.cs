@@ -211,18 +211,18 @@ namespace PillarProject {
       int i = 0;
       while (i < str.Length) {
         string pstr = "";
-        for (; char.IsDigit(str[i]); i++) {
+        for (; i < str.Length && char.IsDigit(str[i]); i++) {
           pstr += str[i];
         }
         if (pstr != "") {
-          dbs.Add(int.Parse(pstr));
           str = str.Substring(i);
+          i = 0;
           JB_2ZJ_JJ? jb = JB_2ZJ_JJ.Extract(ref str, true);
           if (jb.HasValue) {
+            dbs.Add(int.Parse(pstr));
             jbs.Add(jb.Value);
-            i = 0;
-            continue;
           }
+          continue;
         }
         i++;
       }
@@ -243,11 +243,11 @@ namespace PillarProject {
     [MethodImpl(MethodImplOptions.NoInlining)]
     internal void ReSetAllString() {
       string hor = "";
-      // Assumes the list is non-empty: any count other than 1 reads both [0] and [1]. The first,
-      // second and later entries each get their own separator.
+      // An empty list leaves the row body empty; any count above 1 reads both [0] and [1]. The
+      // first, second and later entries each get their own separator.
       if (this.mHors.Count == 1) {
         hor = this.mHors[0].ToString();
-      } else {
+      } else if (this.mHors.Count > 1) {
         hor = etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(7094) + this.mHors[0].ToString();
         hor += etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(7100) + this.mHors[1].ToString();
         for (int i = 2; i < this.mHors.Count; i++) {
@@ -258,7 +258,7 @@ namespace PillarProject {
       string vert = "";
       if (this.mVerts.Count == 1) {
         vert = this.mVerts[0].ToString();
-      } else {
+      } else if (this.mVerts.Count > 1) {
         vert = etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(7134) + this.mVerts[0].ToString();
         vert += etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(7140) + this.mVerts[1].ToString();
         for (int i = 2; i < this.mVerts.Count; i++) {
@@ -275,7 +275,7 @@ namespace PillarProject {
         // The ChaJin row repeats mVerts, because DealString parses that row into mVerts as well.
         if (this.mVerts.Count == 1) {
           chajin = this.mVerts[0].ToString();
-        } else {
+        } else if (this.mVerts.Count > 1) {
           chajin = etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(7190) + this.mVerts[0].ToString();
           chajin += etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(7196) + this.mVerts[1].ToString();
           for (int i = 2; i < this.mVerts.Count; i++) {
@@ -379,7 +379,7 @@ namespace PillarProject {
         if (str[i] == ':' || char.IsSeparator(str[i]) || str[i] == ' ') {
           string s1 = "";
           i++;
-          while (char.IsDigit(str[i])) {
+          while (i < str.Length && char.IsDigit(str[i])) {
             s1 += str[i];
             i++;
           }
@@ -476,7 +476,7 @@ namespace PillarProject {
         // mSteels[0].
         OutPutSteel o = new OutPutSteel(this.mSteels[0], this.mHors[0].mJB.JBZJ1, this.mHors[0].mCount * 2);
         os.Add(o);
-      } else {
+      } else if (this.mHors.Count > 1) {
         OutPutSteel os1 = new OutPutSteel(this.mSteels[0], this.mHors[0].mJB.JBZJ1, this.mHors[0].mCount);
         OutPutSteel os2 = new OutPutSteel(this.mSteels[1], this.mHors[1].mJB.JBZJ1, this.mHors[1].mCount);
         os.Add(os1);
@@ -508,7 +508,7 @@ namespace PillarProject {
         // A single entry is doubled, as in GetHorSteels. ToTable passes fJie as true.
         OutPutSteel o = new OutPutSteel(this.mVertSteelAppear, this.mVerts[0].mJB.JBZJ1, this.mVerts[0].mCount*2, fJie);
         os.Add(o);
-      } else {
+      } else if (this.mVerts.Count > 1) {
         OutPutSteel os1 = new OutPutSteel(this.mVertSteelAppear, this.mVerts[0].mJB.JBZJ1, this.mVerts[0].mCount, fJie);
         OutPutSteel os2 = new OutPutSteel(this.mVertSteelAppear, this.mVerts[1].mJB.JBZJ1, this.mVerts[1].mCount, fJie);
         os.Add(os1);

@@ -167,5 +167,32 @@ namespace PillarProjectTests
             wall.ToTable(book);
             Assert.Equal(new[] { "Q1", "C12|2900|4", "C14|3000|4" }, book.ToList().Cast<string[]>().Select(r => r.Length == 1 ? r[0] : r[1] + "|" + r[3] + "|" + r[4]));
         }
+
+        [Fact]
+        public void WallLabelsTakeTypedRowsEndingOnADigitLeavingOutATieCountOrHoldingNoBars()
+        {
+            WallPoint[] pts = { new WallPoint(new PolyPoint(new Point2d(0, 0)), 2), new WallPoint(new PolyPoint(new Point2d(3000, 0)), 1) };
+            WallIronSteel[] steels = { new WallIronSteel(new Point2d(0, 80), new Point2d(2900, 80)), new WallIronSteel(new Point2d(0, -80), new Point2d(2900, -80)) };
+            JuniorWall wall = new JuniorWall(pts, "Q1", "", null, new WallShapeData(), 0, 3000, steels);
+            Func<string, string[]> table = text =>
+            {
+                wall.ReceiveInput(text, 0);
+                BookOutputF book = new BookOutputF();
+                wall.ToTable(book);
+                return book.ToList().Cast<string[]>().Select(r => r.Length == 1 ? r[0] : r[1] + "|" + r[3] + "|" + r[4]).ToArray();
+            };
+            // The text ends on a digit: a count after the last bar, or the tie count.
+            Assert.Equal(new[] { "Q1", "C12|2900|4", "C14|3000|4" }, table("水平筋:2900 2C12@200\n立筋:3000 2C14@150 2"));
+            Assert.Equal(new[] { "Q1", "C12|2900|4", "C14|3000|4" }, table("水平筋:2900 2C12@200\n立筋:3000 2C14@150\n拉筋:2"));
+            // A row typed without bars lists none of its own.
+            Assert.Equal(new[] { "Q1", "C14|3000|4" }, table("水平筋:2900 none\n立筋:3000 2C14@150\n"));
+            Assert.Equal(new[] { "Q1", "C12|2900|4" }, table("水平筋:2900 2C12@200\n立筋:3000 none\n"));
+
+            // The first wall type's label: the tie count left out and a last row that is a bare number.
+            FirstWallTypeData first = new FirstWallTypeData();
+            first.ReceiveInput("水平:外 2C12@200\n拉: C8@400\n立:内 200", 0);
+            Assert.Equal(2, Get<int>(first, "mHorCount"));
+            Assert.Equal(20, Get<int>(first, "mLaGouCount"));
+        }
     }
 }
