@@ -499,9 +499,8 @@ namespace PillarProject
             {
                 for (int i = 0; i < mUpEnts.Count; i++)
                 {
-                    // Upper and lower columns' mVerts are read without a null check, so each must
-                    // hold an array.
-                    for (int j = 0; j < mUpEnts[i].Shape.mVerts.Length; j++)
+                    // Upper and lower columns whose mVerts is null are treated as having no bars.
+                    for (int j = 0; j < (mUpEnts[i].Shape.mVerts == null ? 0 : mUpEnts[i].Shape.mVerts.Length); j++)
                     {
                         // Upper bars are shifted by yVal so they line up with the upper outlines
                         // drawn at (0, yVal) in startDraw, which means yVal must be set before
@@ -521,7 +520,7 @@ namespace PillarProject
             {
                 for (int i = 0; i < mDnEnts.Count; i++)
                 {
-                    for (int j = 0; j < mDnEnts[i].Shape.mVerts.Length; j++)
+                    for (int j = 0; j < (mDnEnts[i].Shape.mVerts == null ? 0 : mDnEnts[i].Shape.mVerts.Length); j++)
                     {
                         Pointf mat3d = mDnEnts[i].Shape.mVerts[j].PointF;
 
