@@ -352,7 +352,7 @@ namespace PillarProject
             }
             else if (e.ColumnIndex == 2 && !this.Rows[e.RowIndex].Cells[e.ColumnIndex].ReadOnly)
             {
-                String diastr = this.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString();
+                String diastr = this.Rows[e.RowIndex].Cells[e.ColumnIndex].Value + "";
                 // Only a zero result clears the cell. Otherwise the typed expression text is
                 // stored, not its value. Here "lap" and "weld" are passed as 18 and 50.
                 int v = (int)Grand.Exp.Eval(diastr, false, "lap", 18, "weld", 50);
@@ -366,7 +366,7 @@ namespace PillarProject
 
                 // Unlike the length column, the stagger columns are replaced by the evaluated
                 // number. A result of 0 clears the cell.
-                int v = (int)Grand.Exp.Eval(drt, false);
+                int v = (int)Grand.Exp.Eval(drt, false, "lap", 18, "weld", 50);
                 if (v == 0)
                     drt = "";
                 else
@@ -377,7 +377,7 @@ namespace PillarProject
             {
                 var drt = this.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString();
 
-                int v = (int)Grand.Exp.Eval(drt, false);
+                int v = (int)Grand.Exp.Eval(drt, false, "lap", 18, "weld", 50);
                 if (v == 0)
                     drt = "";
                 else
