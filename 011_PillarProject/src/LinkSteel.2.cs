@@ -405,6 +405,9 @@ namespace PillarProject
                 mJieLenTxt = this.mJieLenTxt,
                 mFloorHeight = this.mFloorHeight,
                 mFloorLevel = this.mFloorLevel,
+                mZhuangGao = this.mZhuangGao,
+                mLae = this.mLae,
+                mLa = this.mLa,
                 mFloor = this.mFloor
             };
         }
