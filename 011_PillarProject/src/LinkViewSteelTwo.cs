@@ -321,6 +321,8 @@ namespace PillarProject
                     if (jb_zj.HasValue)
                         jbs.Add(jb_zj.Value);
                 }
+                if (jbs.Count == 0)
+                    return;
                 JB = jbs[0];
                 mSameSteels.Clear();
                 for (int i = 1; i < jbs.Count; i++)
@@ -399,6 +401,8 @@ namespace PillarProject
             LinkViewSteel steel=mSteels[num].mSteels[index];
             if (id == 0)//长度Length
             {
+                if (value.Length == 0)
+                    return false;
                 if (value[0] == '=')
                 {
                     len = (int)Grand.Text.Val(value.Substring(1));
@@ -418,6 +422,8 @@ namespace PillarProject
             }
             else if (id == 1)//Z长度Length
             {
+                if (value.Length == 0)
+                    return false;
                 if (value[0] == '+')
                 {
                     ChangeZhuangLength(num, index, value);
