@@ -139,7 +139,10 @@ namespace PillarProject
             this.dataGridView1.MouseMove += new MouseEventHandler(this.dgvTY2_MouseMove);
             this.dataGridView1.MouseUp += new MouseEventHandler(this.dgvTY2_MouseUp);
             this.dataGridView1.Rows.Clear();
-            this.dataGridView1.Rows.Add(LouCengForm.DataRows.Count);
+            if (LouCengForm.DataRows.Count > 0)
+            {
+                this.dataGridView1.Rows.Add(LouCengForm.DataRows.Count);
+            }
             for (int i = 0; i < LouCengForm.DataRows.Count; i++)
             {
                 for (int j = 0; j < 3; j++)
@@ -436,7 +439,10 @@ namespace PillarProject
                 list.Add(this.dataGridView1.SelectedRows[i].Index);
             }
             list.Sort();
-            this.dataGridView1.Rows.Insert(list[0], this.dataGridView1.SelectedRows.Count);
+            if (list.Count > 0)
+            {
+                this.dataGridView1.Rows.Insert(list[0], this.dataGridView1.SelectedRows.Count);
+            }
             list.Clear();
         }
 
@@ -988,7 +994,7 @@ namespace PillarProject
                             result = true;
                             return result;
                         }
-                        bool flag4 = (int)text[0] < 127;
+                        bool flag4 = text.Length == 0 || (int)text[0] < 127;
                         if (flag4)
                         {
                             result = false;

@@ -215,5 +215,16 @@ namespace PillarProjectTests
             window.Get<ToolStripMenuItem>("toolStripMenuItem2").PerformClick();
             Assert.Equal(new[] { "4", "3", "新层1", "新层2", "1" }, Names(b));
         }
+
+        [Fact]
+        public void FloorTableMenuOpensAnEmptyTableWhenNoTableWasPicked()
+        {
+            // A cancelled pick leaves the picked rows empty.
+            ((System.Collections.Generic.List<string[]>)typeof(LouCengForm).GetField("DataRows", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            int rows = -1;
+            using (OpenWindows.Answering(m => { if (m is LouCengForm) rows = Get<DataGridView>(m, "dataGridView1").Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow); m.Close(); }))
+                window.Get<ToolStripMenuItem>("读取楼层表ToolStripMenuItem").PerformClick();
+            Assert.Equal(0, rows);
+        }
     }
 }
