@@ -68,6 +68,7 @@ namespace PillarProject
                         {
                             continue;
                         }
+                        pts.Add(((AcArc2D)f).StartPoint);
                         point = new PointEdges(((AcArc2D)f).StartPoint);
                     }
                     if (point != null)
@@ -195,7 +196,7 @@ namespace PillarProject
                                         // vector and l2.Start within 1 unit of l's line along
                                         // l1.Vector.Rotate90(). Only then can the overlap cases
                                         // below join the two as collinear.
-                                        bool parallel = l1.Vector * l3.Vector.Rotate90() < .01 && Math.Abs((l2.Start - l.Start) * l1.Vector.Rotate90()) < 1;
+                                        bool parallel = Math.Abs(l1.Vector * l3.Vector.Rotate90()) < .01 && Math.Abs((l2.Start - l.Start) * l1.Vector.Rotate90()) < 1;
 
                                         // An opposite l2 is flipped in place so p1 <= p2 below.
                                         // This changes the entity in the list. l3 was built before
@@ -531,6 +532,8 @@ namespace PillarProject
                     {
                         return;
                     }
+                    list.RemoveAt(list.Count - 1);
+                    pts.RemoveAt(pts.Count - 1);
                 }
 
 
