@@ -119,8 +119,10 @@ namespace PillarProject
                 else
                     cc = new Circle2d(ege.arc.Circle, ege.arc.Radius - len);
                 Point2d[] ps = cc.IntersectPoint(new Line2d(spt, ept));
-                // With no intersection nothing is added, and later code that indexes pList by edge
-                // number then reads a different point.
+                // With no intersection the shared vertex is moved along the radius onto the offset
+                // circle, so pList keeps one point per edge.
+                if (ps.Length == 0)
+                    pList.Add(new PolyPoint(ege.arc.Circle + (e2.sp.Point() - ege.arc.Circle).Normal() * (ege.Clock ? ege.arc.Radius + len : ege.arc.Radius - len)));
                 if (ps.Length == 1)
                     pList.Add(new PolyPoint(ps[0]));
 
@@ -181,6 +183,8 @@ namespace PillarProject
                     cc = new Circle2d(ege.arc.Circle, ege.arc.Radius - len);
                 Point2d[] ps = cc.IntersectPoint(new Line2d(spt, ept));
 
+                if (ps.Length == 0)
+                    pList.Add(new PolyPoint(ege.arc.Circle + (e2.sp.Point() - ege.arc.Circle).Normal() * (ege.Clock ? ege.arc.Radius + len : ege.arc.Radius - len)));
                 if (ps.Length == 1)
                     pList.Add(new PolyPoint(ps[0]));
 
@@ -232,6 +236,8 @@ namespace PillarProject
                     c2 = new Circle2d(ege2.arc.Circle, ege2.arc.Radius - len);
                                 Point2d[] ps = c1.IntersectPoint(c2);
 
+                if (ps.Length == 0)
+                    pList.Add(new PolyPoint(ege2.arc.Circle + (e2.sp.Point() - ege2.arc.Circle).Normal() * (ege2.Clock ? ege2.arc.Radius + len : ege2.arc.Radius - len)));
                 if (ps.Length == 1)
                     pList.Add(new PolyPoint(ps[0]));
 
@@ -276,11 +282,14 @@ namespace PillarProject
             List<PolyPoint> pList = new List<PolyPoint>();
             for (int i = 0; i < mEdges.Count; i++)
             {
-                // The first point is the start of the first edge moved along that edge's N. No
-                // corner exists before it.
+                // The first point is the start of the first edge moved along that edge's N, or
+                // along the radius for an arc. No corner exists before it.
                 if (i == 0)
                 {
                     Point2d p = mEdges[0].sp.Point() + mEdges[0].N * len;
+                    ArcEdge a0 = mEdges[0] as ArcEdge;
+                    if (a0 != null)
+                        p = a0.arc.Circle + (a0.sp.Point() - a0.arc.Circle).Normal() * (a0.Clock ? a0.arc.Radius + len : a0.arc.Radius - len);
                     pList.Add(new PolyPoint(p));
                 }
                 else
@@ -346,6 +355,9 @@ namespace PillarProject
                 if (i == 0)
                 {
                     Point2d p = mEdges[0].sp.Point() + mEdges[0].N * len;
+                    ArcEdge a0 = mEdges[0] as ArcEdge;
+                    if (a0 != null)
+                        p = a0.arc.Circle + (a0.sp.Point() - a0.arc.Circle).Normal() * (a0.Clock ? a0.arc.Radius + len : a0.arc.Radius - len);
                     pList.Add(new PolyPoint(p));
                 }
                 else
@@ -378,6 +390,8 @@ namespace PillarProject
                         else
                             circle2D = new Circle2d(e_2.arc.Circle, e_2.arc.Radius - len);
                         Point2d[] p = circle2D.IntersectPoint(new Line2d(a, b));
+                        if (p.Length == 0)
+                            pList.Add(new PolyPoint(e_2.arc.Circle + (e2.sp.Point() - e_2.arc.Circle).Normal() * (e_2.Clock ? e_2.arc.Radius + len : e_2.arc.Radius - len)));
                         if (p.Length == 1)
                             pList.Add(new PolyPoint(p[0]));
                         // Normalized directions make the choice depend only on the angle to the
@@ -410,6 +424,8 @@ namespace PillarProject
                         else
                             circle2D = new Circle2d(e_2.arc.Circle, e_2.arc.Radius - len);
                         Point2d[] p = circle2D.IntersectPoint(new Line2d(a, b));
+                        if (p.Length == 0)
+                            pList.Add(new PolyPoint(e_2.arc.Circle + (e2.sp.Point() - e_2.arc.Circle).Normal() * (e_2.Clock ? e_2.arc.Radius + len : e_2.arc.Radius - len)));
                         if (p.Length == 1)
                             pList.Add(new PolyPoint(p[0]));
 
@@ -451,6 +467,8 @@ namespace PillarProject
                         else
                             c2 = new Circle2d(e_2.arc.Circle, e_2.arc.Radius - len);
                         Point2d[] p = c1.IntersectPoint(c2);
+                        if (p.Length == 0)
+                            pList.Add(new PolyPoint(e_2.arc.Circle + (e2.sp.Point() - e_2.arc.Circle).Normal() * (e_2.Clock ? e_2.arc.Radius + len : e_2.arc.Radius - len)));
                         if (p.Length == 1)
                             pList.Add(new PolyPoint(p[0]));
 

@@ -194,5 +194,15 @@ namespace PillarProjectTests
             Assert.Equal(2, Get<int>(first, "mHorCount"));
             Assert.Equal(20, Get<int>(first, "mLaGouCount"));
         }
+
+        [Fact]
+        public void ACurvedOutlinesOffsetKeepsEveryPointOnTheOffsetArc()
+        {
+            // A half circle of radius 1000 round (0, 0), drawn as two quarter arcs, offset 350 to its inside.
+            double b = Math.Tan(Math.PI / 8);
+            List<PolyPoint> row = new OffsetPoints(new List<PolyPoint> { new PolyPoint(new Point2d(1000, 0), b), new PolyPoint(new Point2d(0, 1000), b), new PolyPoint(new Point2d(-1000, 0)) }).GetInSidePoints(350);
+            Assert.Equal(new[] { 650.0, 650, 650 }, row.Select(p => Math.Round((p.Point() - new Point2d(0, 0)).Length(), 6)));
+            Assert.Equal(new[] { Math.Round(b, 6), Math.Round(b, 6), 0 }, row.Select(p => Math.Round(p.C, 6)));
+        }
     }
 }
