@@ -304,7 +304,7 @@ namespace PillarProject
 
                             if (bz1.HasValue && ding > 0)
                             {
-                                CreateGuJin(trunks, new Arounds2(Stick, ars), ding, djes);
+                                CreateGuJin(trunks, new Arounds2(Stick, ars), 0, djes);
                                 GuJin gj1 = new GuJin(this, new Arounds2(Stick, ars), new JB_2ZJ_JJ(bz1.Value.JB, bz1.Value.ZJ, jj), Stick.Shape.mJB, "加密" + (jj > 0 ? "加" + jj.ToString() : ""), ding, 1);
                                 GuJins.Add(gj1);
                             }
@@ -672,9 +672,9 @@ namespace PillarProject
                             // Later pieces are added into extra while their diameter pair matches
                             // the piece before them. The first piece that differs gets its own
                             // entry. The loop stops at the first piece with no count.
+                            Boolean bz6 = true;
                             for (Int32 i = 1; i < trunk.Count; i++)          //i=0,为第一个箍筋片段已经在上面一块处理了，来源于第一片段
                             {
-                                Boolean bz6 = true;
                                 Int32 bz4 = trunk.GetSL(i, a, b);
                                 if (bz4 <= 0) break;
 
@@ -1136,7 +1136,7 @@ namespace PillarProject
                 // Below z 0.5 the marker radius becomes 3 / z, so after scaling it stays 3. For
                 // example, z 0.25 gives 12.
                 if (6f * z < 3f) size = 3f / z;
-                for (Int32 i = 0; i < steels.Length; i++)
+                for (Int32 i = 0; i < (steels == null ? 0 : steels.Length); i++)
                 {
                     Pointf pt = new Pointf(steels[i].mPoint.X, steels[i].mPoint.Y);        //三个点
                     image.FillCircle(pt, size);
