@@ -230,7 +230,7 @@ namespace PillarProject
                         if (i == 0)
                         {
                             {
-                                if (!(this.mGuJins[i].fOut))
+                                if (this.mGuJins[i].fOut)
                                 {
                                     status = "外箍:" + PillarProject.OutBook.__Fixed;
                                 }
