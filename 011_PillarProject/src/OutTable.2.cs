@@ -551,6 +551,14 @@ namespace PillarProject
                         }
                         this.mData = oData.ToArray();
                     }
+                    else if (this.fCircle)
+                    {
+                        this.mData = new int[] { (int)this.mArc.Value.Radius * 2 + this.mLineDis - this.mBaoHu * 2 };
+                    }
+                    else
+                    {
+                        this.mData = Utilty.GetOffSetLens(this.mPts, (40 - this.mBaoHu), fCCW).Select(p => (int)p).ToArray();
+                    }
                 }
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
