@@ -136,7 +136,7 @@ namespace PillarProject
                 this.mGuJin.mGuJins.Sort((a, b) =>
                 {
                     bool fAPro = a.mBeiZhu.Contains("胡子筋");
-                    bool fBPro = b.mBeiZhu.Contains("葫芦芯");
+                    bool fBPro = b.mBeiZhu.Contains("胡子筋");
                     if (fAPro == fBPro)
                     {
                         if (a is GuJinOut_A || b is GuJinOut_A)
