@@ -482,7 +482,8 @@ namespace PillarProject
             }
             else
             {
-                File.Copy(path, copyTo, true);
+                if (!string.Equals(System.IO.Path.GetFullPath(path), System.IO.Path.GetFullPath(copyTo), StringComparison.OrdinalIgnoreCase))
+                    File.Copy(path, copyTo, true);
                 ShapeWare.ShapeWareSet.Read(copyTo);
 
             }
