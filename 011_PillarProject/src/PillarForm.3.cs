@@ -20,7 +20,7 @@ namespace PillarProject
             OpenFileDialog fileDialog = new OpenFileDialog();
             string mPath = PathString == "" ? System.Environment.CurrentDirectory + ("\\个人资料.ini") : System.IO.Directory.GetParent(PathString).FullName;
             // The folder is created if it does not exist.
-            if (!System.IO.Directory.Exists(mPath))
+            if (!System.IO.Directory.Exists(mPath) && !System.IO.File.Exists(mPath))
             {
                 System.IO.Directory.CreateDirectory(mPath);
             }
