@@ -730,7 +730,7 @@ namespace PillarProject
                         // mGuJinDis holds two 16-bit halves. The low half must be over 50 before
                         // anything changes.
                         int zx1 = (int)st.mGuJinDis & 0x0000FFFF;
-                        if (zx1 > 50)
+                        if (zx1 > 50 && maxLen != int.MinValue)
                         {
                             // Keeps the high half and replaces the low half with the longest new
                             // insertion. Example: 0x00030064 (low 100) with maxLen 400 becomes
