@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Grand;
@@ -119,16 +120,15 @@ namespace PillarProject
 
                 var tops = GetTops().Select(p => new Point3d(p.X, p.Y, mZxis)).ToArray();
                 var bots = GetBots().Select(p => new Point3d(p.X, p.Y, mZxis)).ToArray();
-                // Indexes 0 to 3 are used unconditionally, so at least four points are needed
-                // here.
-                bots[0].Z -= mHeight;
-                bots[1].Z -= mHeight;
-                bots[2].Z -= mHeight;
-                bots[3].Z -= mHeight;
+                // Every bottom vertex is lowered by the height.
+                for (int i = 0; i < bots.Length; i++)
+                {
+                    bots[i].Z -= mHeight;
+                }
 
-                // Index 4 is the bottom face. Other indexes are side faces from vertex index to
-                // the next one.
-                if (index == 4)
+                // Index equal to the vertex count is the bottom face. Other indexes are side faces
+                // from vertex index to the next one.
+                if (index == tops.Length)
                 {
                     return new ViewFace(bots, mat);
                 }
@@ -211,8 +211,9 @@ namespace PillarProject
             if (n == 1)
             {
                 Regex re = new Regex("\\d+(\\.\\d+)?");
-                if (re.IsMatch(txt))
-                    mHeight = ushort.Parse(re.Match(txt).Groups[0].ToString());
+                double h;
+                if (re.IsMatch(txt) && double.TryParse(re.Match(txt).Groups[0].ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out h) && Math.Round(h) <= ushort.MaxValue)
+                    mHeight = (ushort)Math.Round(h);
             }
             return true;
         }

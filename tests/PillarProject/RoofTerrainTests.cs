@@ -308,5 +308,13 @@ namespace PillarProjectTests
             Answering(m => { seen.AddRange(Shown(m).Select(e => m.GetType().Name + ":" + e.GetType().Name)); m.Close(); }, () => pit.DoubleClickEdit(null));
             Assert.Equal(new[] { "StickEnt3DForm:StickEnt3d", "StickEnt3DForm:StickEnt3d", "DiXing3DForm:Frustrum3D" }, seen);
         }
+
+        [Fact]
+        public void AStumpsHeightTypedWithADecimalPartIsTakenRounded()
+        {
+            PolygonStum stump = new PolygonStum(new[] { new Point2d(0, 0), new Point2d(2000, 0), new Point2d(2000, 1000), new Point2d(0, 1000) }, 800, 500, 0, 0, 200, 0);
+            stump.ReceiveInput("高度1200.6", 1);   // its label's text as edited on the canvas
+            Assert.Equal(1201, Field<ushort>(stump, "mHeight"));
+        }
     }
 }
