@@ -458,6 +458,8 @@ namespace PillarProject
                     // One loop can split into several pieces, and each piece becomes its own wall.
                     for (int m = 0; m < region.EPS.Count; m++)
                     {
+                        if (region.EPS[m] == null)
+                            continue;
                         List<PolyPoint> list5 = region.EPS[m].GetPoints();
                         MultiWallStick item = new MultiWallStick(list5, "", 0, 0xbb8, stickEnts);
                         list3.Add(item);

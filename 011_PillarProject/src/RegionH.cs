@@ -38,7 +38,7 @@ namespace PillarProject
         {
             EPS = new List<EPoint>();
             foreach (EPoint ep in r.EPS)
-                EPS.Add(EPoint.Create(ep.GetPoints()));
+                EPS.Add(ep == null ? null : EPoint.Create(ep.GetPoints()));
         }
 
         /// <summary>
@@ -281,6 +281,16 @@ namespace PillarProject
                             EPoint tmp = pt.Next.Next;
                             pPre.Next = tmp;
                             tmp.Prev = pPre; 
+                            if (pt == pEnd || pNext == pEnd)
+                            {
+                                pEnd = tmp;
+                                pt = tmp;
+                                continue;
+                            }
+                            pt = tmp;
+                            if (pt == pEnd)
+                                break;
+                            continue;
                         }
                     }
                     pt = pt.Next;
@@ -2191,7 +2201,7 @@ namespace PillarProject
                     else   //circle 
                     {
                         if (EqualsP(ep.Point, next2.Point))
-                            continue;
+                            { ep = ep.Next; continue; }
                         Arc2d arc = Arc2d.CreatorArc(ep.Point.Point(), next2.Point.Point(), ep.Point.C).Value;
                         {
                             Vector2d vp = pt - arc.Circle;
@@ -2248,7 +2258,7 @@ namespace PillarProject
                                     // A single intersection with a horizontal tangent grazes the
                                     // top or bottom of the circle and is not counted.
                                     if (Math.Abs(vv % Vector2d.XAxis) < 0.0001)
-                                        continue;
+                                        { ep = ep.Next; continue; }
                                     else if (EqualsP(new Snow.PolyPoint(pts0[0]), ep.Point))
                                     {
                                         if (Vector2d.XAxis % ep.N > 0)
@@ -2703,7 +2713,8 @@ namespace PillarProject
         public override void Draw(Snow.Geometry g)
         {
             foreach (EPoint ep in EPS)
-                g.DrawPolyline(ep.GetPoints(), 1, true);
+                if (ep != null)
+                    g.DrawPolyline(ep.GetPoints(), 1, true);
             return;
         }
         #endregion
