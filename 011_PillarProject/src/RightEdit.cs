@@ -64,7 +64,7 @@ namespace PillarProject
 		internal EditHorSteel FocusHorSteel
 		{
 			get { return mFocusHorSteel; }
-			set { mFocusHorSteel = value; UpdateHorEntities(); }
+			set { mFocusHorSteel = value; UpdateVertEntities(); UpdateHorEntities(); }
 		}
 
 		internal void SetView(LeftEdit edit)
@@ -259,10 +259,10 @@ namespace PillarProject
 			if (mDnEnts != null && mDnEnts.Count > 0)
 			{
 				g.SetColor(Color.Chocolate);
-				// The lower storey spans from -(current height + lower height) up to 0.
-				DrawFloorLine(-mEnt.Height - mDnEnts[0].Height, 0, g);
+				// The lower storey spans from -(lower height) up to 0.
+				DrawFloorLine(-mDnEnts[0].Height, 0, g);
 				g.SetColor(Color.BurlyWood);
-				DrawSplitLines(g, -mEnt.Height - mDnEnts[0].Height, 0);
+				DrawSplitLines(g, -mDnEnts[0].Height, 0);
 			}
 		}
 		private void DrawFloorLine(int y1, int y2, Monitor g)
