@@ -139,13 +139,13 @@ namespace PillarProject
             // The current floor's split lines start 600 further left to cover the stirrup view
             // placed at x = -600.
             DrawGuJinSplitLine(g, this.mEnt, 0, mEnt.Height, min - 600, max);
-            if (mUpEnt != null)
+            if (mUpEnt != null && mList.TopJins != null && mList.TopJins.Length > 0)
             {
                 min = mList.TopJins.Min(p => p.X);
                 max = mList.TopJins.Max(p => p.X);
                 DrawGuJinSplitLine(g, this.mUpEnt, mEnt.Height, mUpEnt.Height, min, max);
             }
-            if (mDnEnt != null)
+            if (mDnEnt != null && mList.BotJins != null && mList.BotJins.Length > 0)
             {
                 min = mList.BotJins.Min(p => p.X);
                 max = mList.BotJins.Max(p => p.X);
