@@ -85,7 +85,7 @@ namespace PillarProject
                 int ind2 = (list[i].mJb.JB).ToByte() - 1;
                 // The first entry wins for each grade and diameter. Grades past the fifth and
                 // diameters of 100 or more are skipped.
-                if (ind2 < 5 && ind < 100 && SerTable[ind2][ind] == null)
+                if (ind2 >= 0 && ind2 < 5 && ind < 100 && SerTable[ind2][ind] == null)
                     SerTable[ind2][ind] = new JieTouItem(list[i]);
                 if (list[i].mSameSteels.Count > 0)
                 {
@@ -93,7 +93,7 @@ namespace PillarProject
                     {
                         ind = (int)(list[i].mSameSteels[j].mJb.ZJ);
                         ind2 = (list[i].mSameSteels[j].mJb.JB).ToByte() - 1;
-                        if (ind2 < 5 && ind < 100 && SerTable[ind2][ind] == null)
+                        if (ind2 >= 0 && ind2 < 5 && ind < 100 && SerTable[ind2][ind] == null)
                             SerTable[ind2][ind] = new JieTouItem(list[i].mSameSteels[j]);
                     }
                 }
