@@ -256,7 +256,7 @@ namespace PillarProject
                     {
                         // The prefix must be non-digits. The values are in metres and are
                         // converted to mm.
-                        Regex reg = new Regex(@"\D+(?<DIS_FLOOR>.+)-ZZ-(?<DIS_FLOOR_TOP>.+)");
+                        Regex reg = new Regex(@"[^\d\-.]+(?<DIS_FLOOR>.+)-ZZ-(?<DIS_FLOOR_TOP>.+)");
                         if (reg.IsMatch(json.StringResult))
                         {
                             double disFloor = Grand.Text.Val(reg.Match(json.StringResult).Groups["DIS_FLOOR"].ToString()) * 1000;
