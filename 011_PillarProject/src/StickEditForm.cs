@@ -906,9 +906,9 @@ namespace PillarProject
 
         private void toolStripButton12_Click(object sender, EventArgs e)
         {
-            // fEdit is set only when recorded edits exist. IsEdit and the record are cleared
+            // fEdit is set when recorded edits or dialog changes exist. IsEdit and the record are cleared
             // before Close so the closing handler's prompt check finds nothing pending.
-            if (mRecord.IsEdit)
+            if (mRecord.IsEdit || IsEdit)
             {
                 mEnt.fEdit = true;
             }
