@@ -334,8 +334,8 @@ namespace PillarProject
                 {
                     Point2d pt = this.mUpSteel.mSteel.Point;
                     Point3d p1 = new Point3d(pt.X, pt.Y, fur.Z);
-                    Point3d p2 = new Point3d(pt.X, pt.Y, ent.Height);
-                    Point3d p3 = new Point3d(fur.X, fur.Y, ent.Height-ent.BeamHeight);
+                    Point3d p2 = new Point3d(pt.X, pt.Y, this.mLevel + ent.Height);
+                    Point3d p3 = new Point3d(fur.X, fur.Y, this.mLevel + ent.Height-ent.BeamHeight);
                     points.Add(p1);
                     points.Add(p2);
                     points.Add(p3);
