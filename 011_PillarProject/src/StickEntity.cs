@@ -260,7 +260,7 @@ namespace PillarProject
                             {
                                 double ang = Math.Atan(bulge) * 2;
                                 double chord = (p2 - p1).Length();
-                                double r = chord / Math.Sin(ang);
+                                double r = chord / (2 * Math.Sin(ang));
                                 len = ang * 2 * r;
                             }
                             if (len > max)
@@ -1396,8 +1396,8 @@ namespace PillarProject
                     n = le;
             }
             // This stores the largest ChaJin minus DisBot into the low half without the 100 cutoff
-            // used in SetGuJinDis.
-            mGuJinDis = (mGuJinDis & 0xffff0000) + (uint)n;
+            // used in SetGuJinDis. Only its low 16 bits are kept, so the high half stays intact.
+            mGuJinDis = (mGuJinDis & 0xffff0000) + (uint)(n & 0xffff);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SetToRoof(int baohu)
