@@ -134,10 +134,12 @@ namespace PillarProject
         /// </summary>
         public override void Transform(Matrax3d m)
         {
-            // Only the two stored corners are transformed. After a rotation they no longer span an
-            // axis-aligned box, yet Draw still rebuilds one from their X and Y.
-            minPt = m * minPt;
-            maxPt = m * maxPt;
+            // All four corners are transformed and normalized into min and max. The rectangle stays
+            // axis-aligned, so after a rotation it becomes the box that encloses the four corners.
+            Point2d[] pts = new Point2d[] { m * minPt, m * new Point2d(maxPt.X, minPt.Y), m * maxPt, m * new Point2d(minPt.X, maxPt.Y) };
+            Bound2d boundary = new Bound2d(pts);
+            minPt = boundary.Start;
+            maxPt = boundary.End;
             
         }
     }
