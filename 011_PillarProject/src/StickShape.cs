@@ -758,9 +758,9 @@ namespace PillarProject
             // the largest lap found and the high 16 bits are kept. For example, 0x00030064 with a
             // largest value of 80 becomes 0x00030050.
             int wstickassemblestyle = (int)Stick.mGuJinDis & 0xffff;
-            if (wstickassemblestyle > 50)
+            if (wstickassemblestyle > 50 && maxchajin != int.MinValue)
             {
-                int  num= ((int)Stick.mGuJinDis & -65536) + maxchajin;
+                int  num= ((int)Stick.mGuJinDis & -65536) + (maxchajin & 0xffff);
                 Stick.mGuJinDis = (uint)num;
             }
         }
