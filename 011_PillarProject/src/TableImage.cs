@@ -934,7 +934,10 @@ namespace PillarProject
             {
                 float add = Image4.Height / mZhu.mGuJin.mGuJins.Count;
                 int rowAdd = (int)(Image3.Height / add);
-                Image4 = DrawImage4b(sc4, true,rowAdd);
+                if (rowAdd > 0)
+                {
+                    Image4 = DrawImage4b(sc4, true,rowAdd);
+                }
             }
 
             EImage[] first = new EImage[] { Image1, Image2 };
