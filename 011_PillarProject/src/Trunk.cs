@@ -130,7 +130,7 @@ namespace PillarProject
                     // A short M, no taller than the new spacing plus 20, is folded away when the
                     // new spacing equals the piece below it. For example, BJM 800, M 110 and a TJM
                     // with JJ 100 leave a single BJM of 800 + 110 + height.
-                    if (Pieces[Pieces.Count - 1].Height <= jj.JJ + 20 && (jj == Pieces[Pieces.Count - 1].Prev.JB))
+                    if (Pieces[Pieces.Count - 1].Prev != null && Pieces[Pieces.Count - 1].Height <= jj.JJ + 20 && (jj == Pieces[Pieces.Count - 1].Prev.JB))
                     {
                         height += Pieces[Pieces.Count - 1].Height;
                         Pieces.RemoveAt(Pieces.Count - 1);
@@ -227,7 +227,7 @@ namespace PillarProject
                                         Pieces[i].Height = start - bottom;
                                         // Steps past the piece just flagged DJ, because it already
                                         // covers the run up to top2.
-                                        i++; count++;
+                                        i++;
                                     }
                                     else
                                     {
