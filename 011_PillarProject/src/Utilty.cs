@@ -211,7 +211,7 @@ namespace PillarProject
                 // third part is ignored.
                 var sss = str.Split('+');
                 int value01 = GetStringValue(sss[0], view);
-                int value02 = GetStringValue(sss[1], view);
+                int value02 = sss[1] == "" ? 0 : GetStringValue(sss[1], view);
                 return value01 + value02;
             }
             else
@@ -279,13 +279,13 @@ namespace PillarProject
         {
             return new Shape()
             {
-                Aros = shape.Aros,
-                Lines = shape.Lines,
+                Aros = shape.Aros?.Select(p => (Arounds)p.Clone()).ToArray(),
+                Lines = shape.Lines?.Select(p => (SideLines)p.Clone()).ToArray(),
                 mEnd = shape.mEnd,
                 mJB = shape.mJB,
                 mName = shape.mName,
                 mStart = shape.mStart,
-                Verts = shape.Verts
+                Verts = shape.Verts?.Select(p => (PillarVert)p.Clone()).ToArray()
             };
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -647,6 +647,7 @@ namespace PillarProject
                         return pps[0];
                     }
                 }
+                if (pps.Length < 2) { return new Point2d(); }
                 // The hit nearer this arc's End is chosen, since the next edge joins there. Unlike
                 // the comment's wording, the reference point is End.
                 Vector2d vppt = End.Point() - ccl.Circle;//圆心到圆锥起点向量
@@ -715,9 +716,9 @@ namespace PillarProject
                 }
                 catch (System.Exception)
                 {
-                    // The first failed copy ends the whole call quietly. The remaining files and
-                    // all subfolders are skipped.
-                    return;
+                    // A failed copy is skipped quietly. The remaining files and all subfolders
+                    // are still copied.
+                    continue;
                 }
             }
             DirectoryInfo[] dirInfo = dir.GetDirectories();
