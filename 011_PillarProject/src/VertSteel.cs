@@ -261,7 +261,7 @@ namespace PillarProject
                 downVert = nonbotvert;
                 ents = nonbotvert.Stick.DownStickEnts();
                 nonbotvert = nonbotvert.GetDnSteel(ents, 5);
-                int ttType = downVert.GetJieType(Stick.Floor);
+                int ttType = downVert.GetJieType(downVert.Stick.Floor);
                 if (ttType == 1)
                     downLength += dhLength;
                 else if (ttType == 2)
@@ -495,13 +495,13 @@ namespace PillarProject
                     return chaJin;
                 }
             }
-            else return (int)mChaLen & 0xFFFFFFF;
+            else return ((int)mChaLen << 4) >> 4;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SetChaLen(PillarFloor floor, int len)
         {
-            mChaLen = (uint)((1 << 28) + len);
+            mChaLen = (uint)((1 << 28) | (len & 0xFFFFFFF));
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SetChaLenFloor(int len)
@@ -566,7 +566,7 @@ namespace PillarProject
             if (dlen == 0) s = 0xc000;
             else
             {
-                int n = GetWanGouLen(Stick.Floor, false);
+                int n = mBotGou;
                 n >>= 14;
                 int nn = (n & 2) == 2 ? 2 : 1;
                 if (n == 3) nn = 1;
@@ -587,7 +587,7 @@ namespace PillarProject
                 if (dLen == 0) s = 0xc000;
                 else
                 {
-                    int n = fUp ? GetWanGouLen(floor, true) : GetWanGouLen(floor, false);
+                    int n = fUp ? mTopGou : mBotGou;
                     n >>= 14;
                     int nn = (n & 2) == 2 ? 2 : 1;
                     if (n == 3) nn = 1;

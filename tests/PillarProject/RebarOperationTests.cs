@@ -311,5 +311,23 @@ namespace PillarProjectTests
             Run(() => window.Get<ToolStripItem>("插筋非角直锚ToolStripMenuItem1").PerformClick(), null, st);
             Assert.Equal(new[] { v.DisBot + f[0].GetJiChaJin(v.JB), 0 }, new[] { v.GetChaJin(f[0]), v.GetWanGouLen(f[0], false) });
         }
+
+        [Fact]
+        public void AStarterLapSetBelowZeroStaysTheFixedValue()
+        {
+            VertSteel v = Column(f[1], 0).Shape.mVerts[0];
+            v.SetChaLen(f[1], -100);                                    // lowered past the bar's bottom
+            Assert.Equal(-100, v.GetChaJin(f[1]));
+        }
+
+        [Fact]
+        public void LongestOutlineEdgeOfARoundedColumnIsItsArcLength()
+        {
+            StickEntity st = new StickEntity { Floor = f[1] };              // not on the floor: its outline is not drawn
+            st.Shape = new StickShape(st, ShapeWare.ShapeWareSet[0]);
+            // A half circle of diameter 1000 (bulge 1) between two straight edges.
+            st.Shape.mLines = new[] { new SideLine2 { Points = new[] { new VertexF(0, 0, 0), new VertexF(100, 0, 1), new VertexF(100, 1000, 0) } } };
+            Assert.Equal(1570, st.GetLongLength());
+        }
     }
 }
