@@ -126,11 +126,18 @@ namespace PillarProject
 				mVertsArray = array.mVertsArray;
 				return;
 			}
-			// Layer count comes from this array; the source needs at least as many layers or the
-			// indexer throws, and extra source layers are dropped.
-			for (int i = 0; i < Count; i++)
+			// Layers are matched by index; source layers beyond this array's count are added as
+			// new layers.
+			for (int i = 0; i < array.Count; i++)
 			{
-				Merge(array[i], i);
+				if (i < Count)
+				{
+					Merge(array[i], i);
+				}
+				else
+				{
+					Add(new List<VertSteelWall>(array[i]));
+				}
 			}
 		}
 
