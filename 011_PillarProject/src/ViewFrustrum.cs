@@ -355,11 +355,12 @@ namespace PillarProject
             if (v == 1 || v == 3 || v == 5 || v == 7)
             {
                 int nums = 0;
-                Regex reg = new Regex("(?<nua>([\\+\\-\\*\\/\\^\\|\\^][\\s]*[\\d\\.]+)*)$");
+                Regex reg = new Regex("^(?<op>[\\+\\-\\*\\/\\^\\|\\^])[\\s]*(?<nua>[\\d]+)$");
                 if (reg.IsMatch(txt))
                 {
                     Match m = reg.Match(txt);
                     nums = int.Parse(m.Groups["nua"].ToString());
+                    if (m.Groups["op"].Value == "-") nums = -nums;
                     v = 9;
                 }
                 else
@@ -387,11 +388,12 @@ namespace PillarProject
             else if (v == 2 || v == 4 || v == 6 || v == 8)
             {
                 int nums = 0;
-                Regex reg = new Regex("(?<nua>([\\+\\-\\*\\/\\^\\|\\^][\\s]*[\\d\\.]+)*)[A|L|Q]{0,1}[a|l|q]{0,1}$");
+                Regex reg = new Regex("^(?<op>[\\+\\-\\*\\/\\^\\|\\^])[\\s]*(?<nua>[\\d]+)[A|L|Q]{0,1}[a|l|q]{0,1}$");
                 if (reg.IsMatch(txt))
                 {
                     Match m = reg.Match(txt);
                     nums = int.Parse(m.Groups["nua"].ToString());
+                    if (m.Groups["op"].Value == "-") nums = -nums;
                     v = 10;
                     // 勾股
                     if ((txt[txt.Length - 1] == 'L' || txt[txt.Length - 1] == 'l') && nums > mLd[1])
@@ -446,7 +448,7 @@ namespace PillarProject
             // 宽度，深度
             else if (v == -2)
             {
-                Regex reg = new Regex("\\*(?<width>([\\+\\-\\*\\/\\^\\|\\^][\\s]*[\\d\\.]+)*)[\\*\\s]*(?<height>([\\+\\-\\*\\/\\^\\|\\^][\\s]*[\\d\\.]+)*)");
+                Regex reg = new Regex("^\\s*(?<width>[\\d]+)\\s*\\*\\s*(?<height>[\\d]+)\\s*$");
                 if (reg.IsMatch(txt))
                 {
                     xWidth = int.Parse(reg.Match(txt).Groups["width"].ToString());

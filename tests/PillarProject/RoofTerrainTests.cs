@@ -255,6 +255,23 @@ namespace PillarProjectTests
         }
 
         [Fact]
+        public void ATerrainPiecesTypedDimensionSetsItsOwnSideASignedOneAllFourAndTheSizeItsLabel()
+        {
+            ViewFrustrum pit = new ViewFrustrum(new Point2d(0, 0), new Point2d(2000, 1000), 100, 500, 45, 0, 200);
+            Func<int, int[]> sides = k => new[] { pit.mLd[k], pit.mRd[k], pit.mBd[k], pit.mTd[k] };
+            pit.ReceiveInput("300", 3);                                 // the right offset
+            pit.ReceiveInput("700", 2);                                 // the left projection
+            Assert.Equal(new[] { 100, 300, 100, 100 }, sides(0));
+            Assert.Equal(new[] { 700, 500, 500, 500 }, sides(2));
+            pit.ReceiveInput("+250", 1);
+            Assert.Equal(new[] { 250, 250, 250, 250 }, sides(0));
+            pit.ReceiveInput("-100", 5);
+            Assert.Equal(new[] { -100, -100, -100, -100 }, sides(0));
+            pit.ReceiveInput("2500*1500", -2);                          // as the label shows it
+            Assert.Equal(new[] { 2500, 1500 }, new[] { pit.xWidth, pit.yWidth });
+        }
+
+        [Fact]
         public void RoofAndTerrainAreSavedAndOpenedBackWithTheProject()
         {
             PillarFloor[] f = Building(3000, 3000);
