@@ -535,7 +535,7 @@ namespace PillarProject
             {
                 value = Grand.JB.Replace(value, true);
                 JB_ZJ_JJ? mJob = JB_ZJ_JJ.Extract(ref value, false);
-                if (mJob != null) mEnt.Shape.mJB2 = mJob.Value;
+                if (mJob != null) mJb2 = mJob.Value;
                 CreateTrunk();
             }
             else if (edit == "G Bottom")
