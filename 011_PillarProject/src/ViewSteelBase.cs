@@ -958,7 +958,7 @@ namespace PillarProject
             if (GetDnSteel() != null && fUp == false)
                 return;
 
-            if (len.Trim() != "按标准" || len.Trim() != "5d")
+            if (len.Trim() != "按标准" && len.Trim() != "5d")
             {
                 int l = (int)Exp.Eval(len, false, "h", mVertSteel.JB.ZJ, "e", Floor().GetMaoGuLength(mVertSteel.JB));
                 if (fUp)
@@ -983,7 +983,7 @@ namespace PillarProject
             if (GetDnSteel() != null && fUp == false)
                 return;
 
-            if (len.Trim() != "按标准" || len.Trim() != "5d")
+            if (len.Trim() != "按标准" && len.Trim() != "5d")
             {
                 int l =(int) Exp.Eval(len, false, "h", mVertSteel.JB.ZJ, "e", Floor().GetMaoGuLength(mVertSteel.JB));
                 if (fUp)
@@ -1068,7 +1068,7 @@ namespace PillarProject
             this.Y2 = steel.Y2;
             this.ChaLen = steel.ChaLen;
             this.JieLength = steel.JieLength;
-            this.JieType = steel.JieType;
+            this.JieType = steel.mJieType;
             this.TopGou = steel.TopGou;
             this.BotGou = steel.BotGou;
         }
@@ -1131,8 +1131,8 @@ namespace PillarProject
                 {
                     Pointf pt = (steelUp.mVertSteel.mPoint) + (steelUp.mVertSteel.GetStickEntity().Point - mVertSteel.GetStickEntity().Point);
                     Point3d pt10 = new Point3d(pt.X, pt.Y, pt0.Z);
-                    Point3d pt11 = new Point3d(pt.X, pt.Y, ent.Height);
-                    Point3d pt12 = new Point3d(pt0.X, pt0.Y, ent.Height - ent.BeamHeight);
+                    Point3d pt11 = new Point3d(pt.X, pt.Y, ent.mDisFloor + ent.Height);
+                    Point3d pt12 = new Point3d(pt0.X, pt0.Y, ent.mDisFloor + ent.Height - ent.BeamHeight);
                     
                     lstPt.Add(pt10);
                     lstPt.Add(pt11);
