@@ -109,8 +109,8 @@ namespace PillarProject
             WallGridRow row = (WallGridRow)SelectedRows[0];
             Rows.Remove(SelectedRows[0]);
             // Removed by upper-cased name, matching the keys SaveToFloor writes; Shape is only set
-            // by SetShape, so a row typed in by hand has none.
-            mFloor.mWallShapes.Remove(row.Shape.Name.ToUpper());
+            // by SetShape, so a row typed in by hand has none and its name cell is used instead.
+            mFloor.mWallShapes.Remove((row.Shape != null ? row.Shape.Name : row.Name).ToUpper());
         }
         internal PillarFloor mFloor;
         internal class WallGridRow : DataGridViewRow
@@ -176,13 +176,13 @@ namespace PillarProject
                 set
                 {
                     // Setting a valid unique name leaves the cell as it was; the setter only
-                    // clears the cell when another row already has the same trimmed name.
+                    // clears the cell when another row already has the same trimmed name, ignoring case.
                     value = value.Trim();
                     for (int i = 0; i < this.DataGridView.Rows.Count; ++i)
                     {
                         if (i != this.Index)
                         {
-                            if (value == (this.DataGridView.Rows[i] as WallGridRow).Name)
+                            if (String.Equals(value, (this.DataGridView.Rows[i] as WallGridRow).Name, StringComparison.CurrentCultureIgnoreCase))
                             {
                                 this[0] = "";
                                 return;
@@ -330,8 +330,8 @@ namespace PillarProject
                 mFloor.mWallShapes.Clear();
                 for (int i = 0; i < sps.Count; ++i)
                 {
-                    // Add throws if two rows share a name that differs only in case, and the map
-                    // would be left part-filled.
+                    // The Name setter refuses names that differ only in case, so the upper-cased
+                    // keys are unique.
                     mFloor.mWallShapes.Add(sps[i].Name.ToUpper(), sps[i]);
                 }
             }
