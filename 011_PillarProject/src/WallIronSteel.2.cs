@@ -255,10 +255,16 @@ namespace PillarProject
         {
             // Lengths within 5 of each other count as the same.
             if (Math.Abs(Length - steel.Length) > 5) return false; //长度差异太大
-            if (LeftEnd.IsEqual(steel.LeftEnd) && RightEnd.IsEqual(steel.RightEnd)) return true;
+            if (EndEqual(LeftEnd, steel.LeftEnd) && EndEqual(RightEnd, steel.RightEnd)) return true;
             // Ends are also compared swapped, so a part and its mirror match.
-            if (LeftEnd.IsEqual(steel.RightEnd) && RightEnd.IsEqual(steel.LeftEnd)) return true;
-            return true;
+            if (EndEqual(LeftEnd, steel.RightEnd) && EndEqual(RightEnd, steel.LeftEnd)) return true;
+            return false;
+        }
+
+        private static bool EndEqual(SteelEnd a, SteelEnd b)
+        {
+            if (a == null || b == null) return a == null && b == null;
+            return a.IsEqual(b);
         }
 
         internal void ToTable(BookOutput book)
