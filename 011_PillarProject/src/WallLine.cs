@@ -106,6 +106,7 @@ namespace PillarProject
                 // This is the fallback when the found edges fail. The stick sides hit at both ends
                 // become the wall edges if they are parallel and their lengths differ by less than
                 // 10; dot_wall and dot_stick are those lengths.
+                parallLines = null;
                 var normal_wall = (begPoint.edPoint - begPoint.stPoint).Normal();
                 var normal_stick = (endPoint.edPoint - endPoint.stPoint).Normal();
                 var dot_wall = (begPoint.edPoint - begPoint.stPoint) * normal_wall;
@@ -191,9 +192,9 @@ namespace PillarProject
             PointWithStick stPoints = null;
             points.Sort((a, b) => a.StDis.CompareTo(b.StDis));
 
-            // Sorts the caller's list in place and needs it non-empty. Only a crossing within 20
+            // Sorts the caller's list in place; an empty list gives null. Only a crossing within 20
             // of Start counts as the start point.
-            if (points[0].StDis < 20)
+            if (points.Count > 0 && points[0].StDis < 20)
                 stPoints = points[0];
             return stPoints;
         }
@@ -203,7 +204,7 @@ namespace PillarProject
             PointWithStick edPoints = null;
             points.Sort((a, b) => a.EdDis.CompareTo(b.EdDis));
             // Same rule at End; the list is re-sorted by end distance.
-            if (points[0].EdDis < 20)
+            if (points.Count > 0 && points[0].EdDis < 20)
                 edPoints = points[0];
             return edPoints;
         }
@@ -278,10 +279,10 @@ namespace PillarProject
             var pList = GetPointsInLine(stPt, edPt, points);
 
             // With no edge pair found, the line comes from stPt, else edPt, else the first middle
-            // point.
+            // point, else this line itself.
             if (mLine == null)
             {
-                mLine = GetLineFromPoints(stPt, edPt, pList);
+                mLine = GetLineFromPoints(stPt, edPt, pList) ?? this;
             }
             List<WPoint> wps = new List<WPoint>();
             // Every point is projected onto mLine and listed in the order start, middle, end.
@@ -346,6 +347,7 @@ namespace PillarProject
             }
             if (!isValid)
             {
+                parallLines = null;
                 var normal_wall = (begPoint.edPoint - begPoint.stPoint).Normal();
                 var normal_stick = (endPoint.edPoint - endPoint.stPoint).Normal();
                 var dot_wall = (begPoint.edPoint - begPoint.stPoint) * normal_wall;
