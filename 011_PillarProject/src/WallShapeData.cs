@@ -99,6 +99,7 @@ namespace PillarProject
             mGridInOut = inOut;
             if (mid != null)
                 mGridMid = mid.ToList();
+            ConvertToJBArray();
         }
         [Category("墙")]
         [Browsable(false)]
@@ -531,9 +532,10 @@ namespace PillarProject
                 return;
             // One row whose horizontal and vertical bars differ becomes two equal entries, each
             // carrying the vertical bar in VJ. One row with equal bars becomes a single entry with
-            // Pai 2.
+            // Pai 2 plus the number of leading middle rows that copy it.
             if (mGridInOut.Length == 1)
             {
+                int start = 0;
                 WallXJin tp = new WallXJin(mGridInOut[0].Horizon);
                 if (mGridInOut[0].Vertical != mGridInOut[0].Horizon)
                 {
@@ -546,8 +548,22 @@ namespace PillarProject
                 else
                 {
                     tp.Pai = 2;
+                    while (start < mGridMid.Count && !(mGridMid[start].Horizon != mGridInOut[0].Horizon || mGridMid[start].Vertical != mGridInOut[0].Vertical))
+                    {
+                        tp.Pai++;
+                        start++;
+                    }
                     ary.Add(tp);
                  
+                }
+                for (int i = start; i < mGridMid.Count; i++)
+                {
+                    WallXJin mp = new WallXJin(mGridMid[i].Horizon);
+                    if (mGridMid[i].Vertical != mGridMid[i].Horizon)
+                    {
+                        mp.VJ = (JB_ZJ_JJ)(""+mGridMid[i].Vertical);
+                    }
+                    ary.Add(mp);
                 }
             }
             else

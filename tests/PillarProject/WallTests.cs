@@ -157,6 +157,22 @@ namespace PillarProjectTests
         }
     
         [Fact]
+        public void WallNotationWithALayerCountKeepsItThroughTheFileAndWhenItsShownTextIsTypedBack()
+        {
+            WallShapeData sp = new WallShapeData();
+            string bar = sp.JbArray[0];
+            sp.JbArray = new[] { bar + "(4排)" };                          // one shared row and two middle copies
+            Assert.Equal(4, sp.PaiCount());
+            SnowFile w = new SnowFile();
+            sp.WriteFile(w);
+            WallShapeData read = new WallShapeData();
+            read.ReadFile(new SnowFile(w.ToArray()), null);
+            Assert.Equal(new[] { bar + "(4排)" }, read.JbArray);
+            read.JbArray = read.JbArray;
+            Assert.Equal(4, read.PaiCount());
+        }
+
+        [Fact]
         public void JuniorWallWritesARowPerBarOfItsTypedText()
         {
             WallPoint[] pts = { new WallPoint(new PolyPoint(new Point2d(0, 0)), 2), new WallPoint(new PolyPoint(new Point2d(3000, 0)), 1) };
