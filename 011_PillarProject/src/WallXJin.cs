@@ -60,7 +60,7 @@ namespace PillarProject {
 			if (Pai < 2) {
 				return s;
 			} else {
-				return s + "(" + Pai;
+				return s + "(" + Pai + "排)";
 			}
 		}
 	}
