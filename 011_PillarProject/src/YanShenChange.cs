@@ -31,7 +31,7 @@ namespace PillarProject
                     ViewGuJin gj = mRightForm.mList.mGuJins[0];
                     int max = int.MinValue;
                     if (mRightForm.mList.CurJins == null)
-                        return ; 
+                        continue ; 
                     for (int tt = 0; tt < mRightForm.mList.CurJins.Length; tt++)
                     {
                         ViewSteelMid bss = mRightForm.mList.CurJins[tt];
