@@ -62,9 +62,9 @@ namespace PillarProject
             for (int i = 0; i < strs.Length; i++)
             {
                 string str = strs[i];
-                if (strs[i][0] == '第')
+                if (strs[i].IndexOf('：') >= 0)
                 {
-                    string[] sst = strs[i].Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] sst = strs[i].Split(new char[] { '：' });
                     str = sst[1];
                 }
 

@@ -403,5 +403,24 @@ namespace PillarProjectTests
             }
             finally { CloseEditor(); }
         }
+
+        [Fact]
+        public void CalculateWithTheListedLengthsLeftAsTheyAreKeepsEachBarsLength()
+        {
+            StickEntity c = Stacked();
+            try
+            {
+                RightView right = Open(c);
+                right.mList.mJins[0].Y = 1200;
+                right.mList.mJins[1].Y = 1500;
+                using (ZhuangLengthForm f = new ZhuangLengthForm(right.mList.mJins))
+                {
+                    Call(f, "ZhuangLengthForm_Load", null, null);                   // "1钢筋：1200 2钢筋：1500 "
+                    Call(f, "button1_Click", null, null);
+                }
+                Assert.Equal(new[] { 1200, 1500 }, right.mList.mJins.Select(b => b.Y));
+            }
+            finally { CloseEditor(); }
+        }
     }
 }
