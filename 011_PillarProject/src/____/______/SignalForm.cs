@@ -100,7 +100,10 @@ namespace PillarProject.竖向视图.连接示意图新
             }
             // Taken from the first floor. When positive, it is printed as 双切差 half its value below
             // level 0.
-            this.Cha = PillarForm.FloorGridView.GetFloor(0).Thick;
+            if (PillarForm.FloorGridView.Count > 0)
+            {
+                this.Cha = PillarForm.FloorGridView.GetFloor(0).Thick;
+            }
             // Subscribed after LoadSteels, so adding the stored bars during construction cannot
             // set IsEdit.
             this.mForm.ContentChange += new ContentEventHandler(this._ContentEventHandler);
