@@ -85,13 +85,13 @@ namespace Drawing
 
     internal static bool HasLineMarker(TypedValue[] values)
     {
-      // Arrays of 7 or more entries whose second value has type 1070 return true at once;
-      // otherwise the second value is cast to short and compared with -11.
+      // Only arrays of 7 or more entries whose second value has type 1070 can match; that
+      // value is cast to short and compared with -11.
       if (values.Length < 7 || values[1].TypeCode != 1070)
       {
-        return  (short) values[1].Value == -11;
+        return false;
       } 
-      return true;
+      return (short) values[1].Value == -11;
     }
   }
 }
