@@ -157,10 +157,10 @@ namespace LabelXData
                         sizeY,
                         sizeZ)));
 
-            // These entries hold integer 0 under a string type code, so this layout does not pass
-            // TextLeader.ReadXData, which expects a real at index 8.
-            resultBuffer.Add(new TypedValue(1000, 0));
-            resultBuffer.Add(new TypedValue(1000, 0));
+            // These entries hold real 0 under the real type code, as TextLeader.ReadXData expects
+            // a real at index 8.
+            resultBuffer.Add(new TypedValue(1040, 0.0));
+            resultBuffer.Add(new TypedValue(1040, 0.0));
 
             resultBuffer.Add(new TypedValue(1011, //cutter origin
                 new Point3d(intL.X,
