@@ -43,7 +43,7 @@ namespace Plus {
       aCbtypValues[0] = new TypedValue(-4, Words.axila_filter0);
       aCbtypValues[1] = new TypedValue(0, Words.LINE);
       aCbtypValues[2] = new TypedValue(0, Words.TEXT);
-      aCbtypValues[3] = new TypedValue(-4, "<OR");
+      aCbtypValues[3] = new TypedValue(-4, "OR>");
       TypedValue[] Cbtyp = aCbtypValues;
       var selList = Desk.Editor.GetSelection(new SelectionFilter(Cbtyp));
       if (selList.Status != PromptStatus.OK) {
@@ -123,8 +123,8 @@ namespace Plus {
           var RedDtoList = new List<Entity>();
           axillaClean.AppendTo(RedDtoList);
           Desk.AddEntity(trans, RedDtoList);
+          trans.Commit();
         }
-        trans.Commit();
         return true;
       }
     }
