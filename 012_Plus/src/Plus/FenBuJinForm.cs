@@ -580,15 +580,16 @@ namespace Plus
 									Mode = 5;
 									break;
 							}
-							// With the "><" prefix the bound is taken from the d2 group. The regex
+							// With the "><" prefix the bound is taken from the d2 group, or from the
+							// d group when d2 is empty. The regex
 							// only admits "><" as a prefix, so the ">", ">>", "<" and "<<" cases
 							// can't be reached from parsed text.
-							Low = int.Parse(m.Groups["d2"].Value);
+							Low = int.Parse(m.Groups["d2"].Value != "" ? m.Groups["d2"].Value : m.Groups["d"].Value);
 						}
-						else if (m.Groups["d2"].Value != "")
+						else if (m.Groups["d2"].Value != "" && m.Groups["d4"].Value != "")
 						{
 							// This branch needs both d2 and d4. A key such as "5>7" with no "a-b"
-							// part leaves d4 empty, and int.Parse then throws a FormatException.
+							// part leaves d4 empty, so it is not handled here and sets no Mode.
 							int a = int.Parse(m.Groups["d2"].Value);
 							int b = int.Parse(m.Groups["d4"].Value);
 							Mode = 0;
@@ -597,7 +598,7 @@ namespace Plus
 						}
 						else if (m.Groups["d7"].Value != "")
 						{
-							Mode = 1;
+							Mode = 2;
 							Low = int.Parse(m.Groups["d7"].Value);
 						}
 					}
