@@ -32,6 +32,12 @@ namespace Plus {
 		[DllImport("User32.dll", EntryPoint = "SetWindowLong")]
 		private static extern int SetWindowLong(IntPtr p0, int p1, WindowProc p2);
 
+		[DllImport("User32.dll", EntryPoint = "GetWindowLongPtr")]
+		private static extern IntPtr GetWindowLongPtr(IntPtr p0, int p1);
+
+		[DllImport("User32.dll", EntryPoint = "SetWindowLongPtr")]
+		private static extern IntPtr SetWindowLongPtr(IntPtr p0, int p1, WindowProc p2);
+
 		[DllImport("User32.dll", EntryPoint = "CallWindowProc")]
 		private static extern int CallWindowProc(IntPtr p0, IntPtr p1, uint p2, IntPtr p3, IntPtr p4);
 
@@ -47,8 +53,14 @@ namespace Plus {
 			windowProc = new WindowProc(WndProc);
 			// The value -4 is GWL_WNDPROC. The old procedure is saved before the new one is
 			// installed so that every message not handled here can be passed on.
-			previousWindowProc = GetWindowLong(lParam, -4);
-			SetWindowLong(lParam, -4, windowProc);
+			if (IntPtr.Size == 8) {
+				previousWindowProc = GetWindowLongPtr(lParam, -4);
+				SetWindowLongPtr(lParam, -4, windowProc);
+			}
+			else {
+				previousWindowProc = GetWindowLong(lParam, -4);
+				SetWindowLong(lParam, -4, windowProc);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -430,11 +442,17 @@ namespace Plus {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static int GetExtents(MappedFileStream a, Transaction b, DBObject c) {
-			// Non-entities leave the block untouched. Reading GeometricExtents can throw for
-			// entities without extents.
+			// Non-entities leave the block untouched. Entities without extents reply 0 and also
+			// leave the block untouched.
 			if (c is Autodesk.AutoCAD.DatabaseServices.Entity) {
 				Autodesk.AutoCAD.DatabaseServices.Entity obj = c as Autodesk.AutoCAD.DatabaseServices.Entity;
-				Extents3d geometricExtents = obj.GeometricExtents;
+				Extents3d geometricExtents;
+				try {
+					geometricExtents = obj.GeometricExtents;
+				}
+				catch (Autodesk.AutoCAD.Runtime.Exception) {
+					return 0;
+				}
 				a.Position = 0;
 				a.WritePoint2d(geometricExtents.MinPoint);
 				a.WritePoint2d(geometricExtents.MaxPoint);
