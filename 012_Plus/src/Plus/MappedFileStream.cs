@@ -194,9 +194,15 @@ namespace Plus
                 return;
             }
             var count = Encoding.UTF8.GetBytes(s);
-            // The length prefix is one byte, so an encoded text longer than 255 bytes is cut to
-            // its low 8 bits here while all bytes are still written; 300 bytes gives a prefix of
-            // 44 and desynchronizes the stream.
+            // The length prefix is one byte, so an encoded text longer than 255 bytes is cut at a
+            // character boundary to fit; the prefix always matches the bytes written.
+            if (count.Length > 255)
+            {
+                var n = 255;
+                while (n > 0 && (count[n] & 0xC0) == 0x80)
+                    n--;
+                Array.Resize(ref count, n);
+            }
             WriteByte((byte)count.Length);
             Write(count);
         }
