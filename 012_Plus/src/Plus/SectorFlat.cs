@@ -141,10 +141,10 @@ namespace Plus
             
 
                 // Measures both endpoints' perpendicular offsets from the edge line. They must
-                // differ by at most 2 to merge.
+                // differ by at most 2, and each lie within 2 of the edge line, to merge.
                 var Fp1 = MinAngle.DotProduct(pt1 - origin);
                 var Fp2 = MinAngle.DotProduct(pt2 - origin);
-                if (Math.Abs(Fp1 - Fp2) > 2.0)
+                if (Math.Abs(Fp1 - Fp2) > 2.0 || Math.Abs(Fp1) > 2.0 || Math.Abs(Fp2) > 2.0)
                 {
                     return false;
                 }
