@@ -188,7 +188,8 @@ namespace Plus
                     if (ent == null) continue;
                     // GeometricExtents can throw for entities without extents, which would abort
                     // the whole transaction.
-                    ext.AddExtents(ent.GeometricExtents);
+                    if (ens.Count == 0) ext = ent.GeometricExtents;
+                    else ext.AddExtents(ent.GeometricExtents);
                     ens.Add(ent);
                 }
 
@@ -232,6 +233,7 @@ namespace Plus
                                 BulgeVertex bv = hl.Polyline[jj];
                                 l.AddVertexAt(jj, bv.Vertex, bv.Bulge, 1.0, 1.0);
                             }
+                            l.Closed = true;
                             l.LayerId = hatch.LayerId;
                             l.Color = hatch.Color;
                             Desk.AddEntity(ta, l);
@@ -684,7 +686,7 @@ namespace Plus
                             // The selected objects are copied, not moved, into the new drawing's
                             // current space; records already present in the target are ignored
                             // rather than overwritten.
-                            nd.WblockCloneObjects(oids, nd.CurrentSpaceId, idm,
+                            db.WblockCloneObjects(oids, nd.CurrentSpaceId, idm,
                                 DuplicateRecordCloning.Ignore, false);
                             nd.SaveAs(sfd.FileName, DwgVersion.AC1027);
                         }
@@ -855,7 +857,7 @@ namespace Plus
                                 ext3d = text.GeometricExtents;
                                 text.Rotation = rotation;
                                 double num2 = (ext3d.MaxPoint.X - ext3d.MinPoint.X) / 2;
-                                double num3 = Extend.Cross(vector, point - vector * num2 - point3);
+                                double num3 = vector.DotProduct(point - vector * num2 - point3);
                                 list.Add(new SortedText(num3, text));
                             }
                         }
@@ -864,9 +866,9 @@ namespace Plus
                         {
                             list.Sort(delegate (SortedText a, SortedText b)
                             {
-                                // Sorted by descending key, and the first in this order keeps the
+                                // Sorted by ascending key, and the first in this order keeps the
                                 // joined string while all others are erased.
-                                return -a.SortKey.CompareTo(b.SortKey);
+                                return a.SortKey.CompareTo(b.SortKey);
                             }
                             );
                             StringBuilder sb = new StringBuilder();
