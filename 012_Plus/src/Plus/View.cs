@@ -44,9 +44,9 @@ namespace Plus
             var aspect = view.Width / view.Height;
             var w2 = newExt.Width;
             var h2 = newExt.Height;
-            // Grow the shorter side to match the window's aspect ratio so the whole rectangle
+            // Grow the side that is short for the window's aspect ratio so the whole rectangle
             // fits; e.g. a 400x100 rectangle in a 2:1 window becomes 400x200.
-            if (w2 > h2) h2 = w2 / aspect; else w2 = h2 * aspect;
+            if (w2 > h2 * aspect) h2 = w2 / aspect; else w2 = h2 * aspect;
             // Forcing a plan view (looking down Z at the origin) makes CenterPoint and the 2D
             // rectangle refer to the same coordinates.
             view.ViewDirection = Vector3d.ZAxis;
@@ -76,7 +76,7 @@ namespace Plus
                 if (!(ext.MinX >= winMin.X && ext.MaxX <= winMax.X && ext.MinY >= winMin.Y && ext.MaxY <= winMax.Y))
                 {
                     var aspect = winWidth / winHeight;
-                    if (w2 > h2) h2 = w2 / aspect;
+                    if (w2 > h2 * aspect) h2 = w2 / aspect;
                     else w2 = h2 * aspect;
                     if (view.ViewDirection != Vector3d.ZAxis || view.Target != Point3d.Origin)
                     {
