@@ -917,7 +917,7 @@ namespace PolylineHatch
 			var deltaX = 2000;
 			var colLines = new Point3dCollection();
 
-			var filter = new SelectionFilter(new Autodesk.AutoCAD.DatabaseServices.TypedValue[] { new Autodesk.AutoCAD.DatabaseServices.TypedValue((int)DxfCode.Start, "LWPOLYLINE") });
+			var filter = new SelectionFilter(new Autodesk.AutoCAD.DatabaseServices.TypedValue[] { new Autodesk.AutoCAD.DatabaseServices.TypedValue((int)DxfCode.Start, "TEXT") });
 			foreach (var oo in pp)
 			{
 				if (oo is Polyline pl)
