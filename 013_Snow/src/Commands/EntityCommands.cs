@@ -19,19 +19,23 @@ namespace Commands
             // prompted when there is none.
             Snow.Entity[] entitys = editor.GetLastSelectionSet();
 
-            // The record is started before the branch, but the early return below leaves it
-            // without a matching EndRecord.
+            // The record is started before the branch, and every return below ends it with a
+            // matching EndRecord.
             editor.StartRecord();
             if (entitys != null)
             {
 
                 editor.Remove(entitys);
+                editor.EndRecord();
                 return;
             }
 
             Snow.PromptEntitySResult res = editor.SelectEntityS(StringTable.StringLookup.kKFohySiAA(5360), null);
             if (res.Status != Snow.PromptStatus.OK)
+            {
+                editor.EndRecord();
                 return;
+            }
             editor.Remove(res.Value);
             editor.EndRecord();
         }
@@ -92,7 +96,10 @@ namespace Commands
             Snow.PromptPointResult p2 = editor.GetPoint(StringTable.StringLookup.kKFohySiAA(5434),
                 new Snow.CopyEntityJig(p1.Value, entitys, 0));
             if (p2.Status != Snow.PromptStatus.OK)
+            {
+                editor.EndRecord();
                 return;
+            }
             foreach (var u in entitys)
             {
                 editor.AddRecord(new Snow.RevokeModify(u));
@@ -127,7 +134,10 @@ namespace Commands
             Snow.CopyEntityJig e = new Snow.CopyEntityJig(p1.Value, entitys, 1);
             Snow.PromptPointResult p2 = editor.GetPoint(StringTable.StringLookup.kKFohySiAA(5472), e);
             if (p2.Status != Snow.PromptStatus.OK)
+            {
+                editor.EndRecord();
                 return;
+            }
             Grand.Matrax3d m = e.Mirror(p2.Value);
             {
                 Snow.Entity[] ents = entitys.Select(u => { Snow.Entity o = u.Copy(); o.Transform(m); return o; }).ToArray();
