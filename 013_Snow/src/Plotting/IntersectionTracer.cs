@@ -196,7 +196,7 @@ namespace Plotting
 		private void ArcTo(Point2d point, double bulge)
 		{
 			//单纯的取值
-			currentPoint = point;
+			currentPoint = Transform * point;
 		}
 		//取符号函数
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
