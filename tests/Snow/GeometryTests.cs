@@ -66,6 +66,12 @@ namespace Tests.Snow
             Assert.Equal(-b.X1, b.X2, 6);
             Assert.True(b.X2 > 5);
             Assert.Equal(new[] { -5.0, 5 }, new[] { b.Y1, b.Y2 });
+
+            // Newlines alone make three empty lines: 10 + 2 × 12 high.
+            bounds.SetValue(g, new Bound3d());
+            g.DrawMString("\n\n", Point3d.ZERO, 10, 0, 1, 0);
+            b = (Bound3d)bounds.GetValue(g);
+            Assert.Equal(new[] { 0.0, 34 }, new[] { b.Y1, b.Y2 });
         }
     }
 }

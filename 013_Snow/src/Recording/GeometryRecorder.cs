@@ -158,7 +158,7 @@ namespace Recording
             if (text == null || text.Length == 0)
                 return;
 
-            var xs = new Point2d[text.Length];
+            var xs = new Point2d[text.Length + 1];
             var xs_position = 0;
 
             var total_len = 0.0;
