@@ -52,7 +52,7 @@ namespace Snow {
     {
       Vector3d vec=pt-basePoint;
       vec.Z=0;
-      Vector3d axis=(new Vector3d(1,0,0)%vec).Normal();
+      Vector3d axis=vec.Y==0?new Vector3d(0,0,1):(new Vector3d(1,0,0)%vec).Normal();
       double angle=vec.To2d().Angle(new Vector2d(1,0));
       
       // The outer translations keep the mirror line passing through the base point.
