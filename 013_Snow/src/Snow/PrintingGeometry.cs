@@ -548,6 +548,8 @@ namespace Snow
         /// <summary>圆弧</summary>
         public override void DrawArc(Point3d circle, double r, double startangle, double endangle, double wide = 1)
         {
+            if(!isPrinting)
+                return;
             Vector2d v0 = new Vector2d(Math.Cos(startangle), Math.Sin(startangle));
             Vector2d v1 = new Vector2d(Math.Cos(endangle), Math.Sin(endangle));
             double angle = Math.Acos(v0 * v1);
