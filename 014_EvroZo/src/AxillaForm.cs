@@ -89,7 +89,7 @@ namespace EvroZo
             internal void Read()
             {
                 name = ConfigKeeper.GetValue<string>("alrenex_加腋板编码", "1JYB");
-                d = ConfigKeeper.GetValue<int>("alrenex_加腋板腋高", 300);
+                h = ConfigKeeper.GetValue<int>("alrenex_加腋板腋高", 250);
                 resetMainbars(ConfigKeeper.GetValue<string>("alrenex_加腋板主筋", "14"), false);
                 string i = ConfigKeeper.GetValue<string>("alrenex_加腋板加腋筋","");
                 m_xBar = JB_ZJ_JJ.Extract(ref i, false);
@@ -449,7 +449,7 @@ namespace EvroZo
                 }
                 if (left != null || right != null)
                 {
-                    m = new JB_ZJ_JJ[] { (JB_ZJ_JJ)left, (JB_ZJ_JJ)right };
+                    m = new JB_ZJ_JJ[] { left ?? right.Value, right ?? left.Value };
                 }
             }
             AxillaPrmit ap = new AxillaPrmit(ls[0], ls[1], thickness, config.Height, name, m);

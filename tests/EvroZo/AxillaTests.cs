@@ -57,6 +57,20 @@ namespace EvroZoTests
         }
 
         [Fact]
+        public void SavedHaunchHeight_IsReadBackAsTheHeightNotTheThickness()
+        {
+            PropertyInfo height = Config.GetType().GetProperty("Height"), thickness = Config.GetType().GetProperty("Thickness");
+            int t = (int)thickness.GetValue(Config);
+            height.SetValue(Config, 400);
+            try
+            {
+                new AxillaForm().Dispose();
+                Assert.Equal(new[] { 400, t }, new[] { (int)height.GetValue(Config), (int)thickness.GetValue(Config) });
+            }
+            finally { height.SetValue(Config, 250); }
+        }
+
+        [Fact]
         public void MergeOrder_JoinsTheBarsMeetingOverASupport()
         {
             using (var d = new Desk(new Panel()))
