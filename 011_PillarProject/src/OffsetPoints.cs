@@ -122,7 +122,7 @@ namespace PillarProject
                 // With no intersection the shared vertex is moved along the radius onto the offset
                 // circle, so pList keeps one point per edge.
                 if (ps.Length == 0)
-                    pList.Add(new PolyPoint(ege.arc.Circle + (e2.sp.Point() - ege.arc.Circle).Normal() * (ege.Clock ? ege.arc.Radius + len : ege.arc.Radius - len)));
+                    pList.Add(new PolyPoint(ege.OffsetOnto(e2.sp.Point(), len)));
                 if (ps.Length == 1)
                     pList.Add(new PolyPoint(ps[0]));
 
@@ -165,6 +165,12 @@ namespace PillarProject
                     arc = (Arc2d)arc2d;
             }
 
+            /// <summary>pt moved along the radius onto this arc offset by len (clockwise arcs grow by len).</summary>
+            public Point2d OffsetOnto(Point2d pt, double len)
+            {
+                return arc.Circle + (pt - arc.Circle).Normal() * (Clock ? arc.Radius + len : arc.Radius - len);
+            }
+
             /// <summary>
             /// The line's start is the vertex it shares with this arc, so that start is used to
             /// choose between two hits.
@@ -184,7 +190,7 @@ namespace PillarProject
                 Point2d[] ps = cc.IntersectPoint(new Line2d(spt, ept));
 
                 if (ps.Length == 0)
-                    pList.Add(new PolyPoint(ege.arc.Circle + (e2.sp.Point() - ege.arc.Circle).Normal() * (ege.Clock ? ege.arc.Radius + len : ege.arc.Radius - len)));
+                    pList.Add(new PolyPoint(ege.OffsetOnto(e2.sp.Point(), len)));
                 if (ps.Length == 1)
                     pList.Add(new PolyPoint(ps[0]));
 
@@ -237,7 +243,7 @@ namespace PillarProject
                                 Point2d[] ps = c1.IntersectPoint(c2);
 
                 if (ps.Length == 0)
-                    pList.Add(new PolyPoint(ege2.arc.Circle + (e2.sp.Point() - ege2.arc.Circle).Normal() * (ege2.Clock ? ege2.arc.Radius + len : ege2.arc.Radius - len)));
+                    pList.Add(new PolyPoint(ege2.OffsetOnto(e2.sp.Point(), len)));
                 if (ps.Length == 1)
                     pList.Add(new PolyPoint(ps[0]));
 
@@ -289,7 +295,7 @@ namespace PillarProject
                     Point2d p = mEdges[0].sp.Point() + mEdges[0].N * len;
                     ArcEdge a0 = mEdges[0] as ArcEdge;
                     if (a0 != null)
-                        p = a0.arc.Circle + (a0.sp.Point() - a0.arc.Circle).Normal() * (a0.Clock ? a0.arc.Radius + len : a0.arc.Radius - len);
+                        p = a0.OffsetOnto(a0.sp.Point(), len);
                     pList.Add(new PolyPoint(p));
                 }
                 else
@@ -357,7 +363,7 @@ namespace PillarProject
                     Point2d p = mEdges[0].sp.Point() + mEdges[0].N * len;
                     ArcEdge a0 = mEdges[0] as ArcEdge;
                     if (a0 != null)
-                        p = a0.arc.Circle + (a0.sp.Point() - a0.arc.Circle).Normal() * (a0.Clock ? a0.arc.Radius + len : a0.arc.Radius - len);
+                        p = a0.OffsetOnto(a0.sp.Point(), len);
                     pList.Add(new PolyPoint(p));
                 }
                 else
@@ -391,7 +397,7 @@ namespace PillarProject
                             circle2D = new Circle2d(e_2.arc.Circle, e_2.arc.Radius - len);
                         Point2d[] p = circle2D.IntersectPoint(new Line2d(a, b));
                         if (p.Length == 0)
-                            pList.Add(new PolyPoint(e_2.arc.Circle + (e2.sp.Point() - e_2.arc.Circle).Normal() * (e_2.Clock ? e_2.arc.Radius + len : e_2.arc.Radius - len)));
+                            pList.Add(new PolyPoint(e_2.OffsetOnto(e2.sp.Point(), len)));
                         if (p.Length == 1)
                             pList.Add(new PolyPoint(p[0]));
                         // Normalized directions make the choice depend only on the angle to the
@@ -425,7 +431,7 @@ namespace PillarProject
                             circle2D = new Circle2d(e_2.arc.Circle, e_2.arc.Radius - len);
                         Point2d[] p = circle2D.IntersectPoint(new Line2d(a, b));
                         if (p.Length == 0)
-                            pList.Add(new PolyPoint(e_2.arc.Circle + (e2.sp.Point() - e_2.arc.Circle).Normal() * (e_2.Clock ? e_2.arc.Radius + len : e_2.arc.Radius - len)));
+                            pList.Add(new PolyPoint(e_2.OffsetOnto(e2.sp.Point(), len)));
                         if (p.Length == 1)
                             pList.Add(new PolyPoint(p[0]));
 
@@ -468,7 +474,7 @@ namespace PillarProject
                             c2 = new Circle2d(e_2.arc.Circle, e_2.arc.Radius - len);
                         Point2d[] p = c1.IntersectPoint(c2);
                         if (p.Length == 0)
-                            pList.Add(new PolyPoint(e_2.arc.Circle + (e2.sp.Point() - e_2.arc.Circle).Normal() * (e_2.Clock ? e_2.arc.Radius + len : e_2.arc.Radius - len)));
+                            pList.Add(new PolyPoint(e_2.OffsetOnto(e2.sp.Point(), len)));
                         if (p.Length == 1)
                             pList.Add(new PolyPoint(p[0]));
 
