@@ -40,20 +40,20 @@ namespace EvroZo
 
 			// The wait window runs on its own STA thread with its own message loop because OpenDwg
 			// blocks this thread. It must start before the load begins.
+			formShown.Reset();
 			showThread = new System.Threading.Thread(Show_Form);
 			showThread.SetApartmentState(System.Threading.ApartmentState.STA);
 			showThread.Start();
 
 			if (!snowDraw.OpenDwg(dialog.FileName))
 			{
-				showThread.Abort();
+				CloseWaitForm();
 				System.Windows.Forms.MessageBox.Show("Unable to open file.");
 			}
 			else
 			{
-				showThread.Abort();
+				CloseWaitForm();
 			}
-			fileShowForm.Close();
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -72,7 +72,15 @@ namespace EvroZo
 		public void Show_Form()
 		{
 			fileShowForm = new FileShowForm();
+			fileShowForm.HandleCreated += delegate { formShown.Set(); };
 			System.Windows.Forms.Application.Run(fileShowForm);
+		}
+
+		private void CloseWaitForm()
+		{
+			formShown.WaitOne();
+			fileShowForm.Invoke(new System.Windows.Forms.MethodInvoker(fileShowForm.Close));
+			showThread.Join();
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -174,6 +182,7 @@ namespace EvroZo
 		private EProject project;
 		private FileShowForm fileShowForm;
 		private System.Threading.Thread showThread;
+		private System.Threading.ManualResetEvent formShown = new System.Threading.ManualResetEvent(false);
 
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.ToolStrip toolStrip;
