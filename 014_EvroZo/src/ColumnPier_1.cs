@@ -249,6 +249,11 @@ namespace EvroZo
 			}
 			if (!IsCalculate())
 			{
+				if (_Side == 0)
+				{
+					_JB3Data[1] = _JB3Data[2] = 0;
+					_JB3Data[0] = -1;
+				}
 				return;
 			}
 
