@@ -39,6 +39,7 @@ namespace EvroZo
             else
             {
                 var dim = (DbAlignedDim)Doc.DynamicEntity;
+                dim.End = Doc.FindPoint().To2d();
                 // The add is wrapped in its own record. Clearing DynamicEntity afterwards keeps
                 // the tool active for the next dimension.
                 Doc.StartRecord();
