@@ -112,6 +112,10 @@ namespace EvroZo
 					}
 				}
 				n += "_new";
+				while (dimTypeS.ContainsKey(n))
+				{
+					n += "_new";
+				}
 				dimTypeS.Add(n, d);
 				return n;
 			}
@@ -386,11 +390,11 @@ namespace EvroZo
 						string c = a.FullName;
 						if (c.StartsWith("EvroZo.Entitys.AcDimRot"))
 						{
-							c = "EvroZo.AcDimAligned" + c.Substring(8);
+							c = "EvroZo.AcDimAligned" + c.Substring("EvroZo.Entitys.AcDimRot".Length);
 						}
 						if (c.StartsWith("EvroZo.Entitys.AcDim"))
 						{
-							c = "EvroZo.AcDimAligned" + c.Substring(7);
+							c = "EvroZo." + c.Substring("EvroZo.Entitys.".Length);
 						}
 						// When the placeholder's renamed type can be created, its data moves into
 						// that instance and the placeholder is dropped.
