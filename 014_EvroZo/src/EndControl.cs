@@ -65,12 +65,12 @@ namespace EvroZo
             if (_index < 0)
                 return;
             String _item = _comboBox.Items[_index].ToString();
-            if (!Char.IsDigit(_item, 0))
+            if (Char.IsDigit(_item, 0))
             {
                 _ev.DrawBackground();
                 StringFormat _sfBase = new StringFormat();
                 _sfBase.LineAlignment = StringAlignment.Center;
-                _ev.Graphics.DrawString(_comboBox.Items[0].ToString(), _ev.Font, ((_ev.State & DrawItemState.Selected) == DrawItemState.Selected) ? Brushes.White : Brushes.Black, _ev.Bounds, _sfBase);
+                _ev.Graphics.DrawString(_item, _ev.Font, ((_ev.State & DrawItemState.Selected) == DrawItemState.Selected) ? Brushes.White : Brushes.Black, _ev.Bounds, _sfBase);
             }
             else
             {
@@ -207,6 +207,8 @@ namespace EvroZo
             // Indexing below requires the text to hold one number for SteelEnd_1 types and two for
             // SteelEnd_2 types. The "a|b" form written by validation and by selection gives that.
             uint[] _re = UtilityB.GetUInt(ref _r);
+            if (_re.Length == 0)
+                return null;
 
             // Plate_* types pass true and EOP_* types pass false. The angle is 90 or 45. Plate_NDD
             // and EOP_DD negate the second length.
@@ -282,7 +284,7 @@ namespace EvroZo
                 else
                 {
                     uint[] _nums = UtilityB.GetUInt(ref _text);
-                    if (_name == "Plate_W" || _name == "Plate_D" || _name == "EOP_W" || _name == "EOP_D")
+                    if (_name == "Plate_W" || _name == "Plate_D" || _name == "EOP_W")
                     {
                         // Single-length types keep the first number only if it is at least 50. For
                         // example "30" becomes "50" and "120|7" becomes "120".
@@ -291,7 +293,7 @@ namespace EvroZo
                         else
                             _textBox.Text = "50";
                     }
-                    else if (_name == "Plate_DD" || _name == "Plate_NDD" || _name == "Plate_45D" || _name == "Plate_45DD" || _name == "EOP_DD" || _name == "EOP_NDD")
+                    else if (_name == "Plate_DD" || _name == "Plate_NDD" || _name == "Plate_45D" || _name == "Plate_45DD" || _name == "EOP_D" || _name == "EOP_DD" || _name == "EOP_NDD" || _name == "EOP_45DD")
                     {
                         // Two-length types raise each part to at least 50 on its own. For example
                         // "40|70" becomes "50|70", "80|20" becomes "80|50", and text with no
