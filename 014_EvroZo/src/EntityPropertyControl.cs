@@ -254,7 +254,7 @@ namespace EvroZo
                     object v2 = p1.GetValue(item, null);
                     if (_DValues1[i].Item3 == typeof(SteelEnd))
                     { if (!SteelEnd.Identical((SteelEnd)_DValues1[i].Item4, (SteelEnd)v2)) return false; }
-                    else if (!_DValues1[i].Item4.Equals(v2)) return false;
+                    else if (!object.Equals(_DValues1[i].Item4, v2)) return false;
                 }
             }
 
@@ -279,7 +279,7 @@ namespace EvroZo
                             p.SetValue(item, _MValues1[i].Item4, null); flag = true;
                         }
                     }
-                    else if (!_MValues1[i].Item4.Equals(v1))
+                    else if (!object.Equals(_MValues1[i].Item4, v1))
                     {
                         p.SetValue(item, _MValues1[i].Item4, null);
                         flag = true;
