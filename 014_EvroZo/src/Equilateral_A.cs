@@ -246,6 +246,8 @@ namespace EvroZo
                     whole++;
                     ratio = 1 - ratio;
                 }
+                else
+                    ratio = -ratio;
 
                 int count = (int)whole;
                 if (count < 0)
@@ -572,6 +574,8 @@ namespace EvroZo
             fromCenter = f.ReadBool();
             if (f.ReadByte() != 0)
                 distBar = JB_ZJ_JJ.Read(f);
+            else
+                distBar = null;
 
             if (version > 0)
             {
