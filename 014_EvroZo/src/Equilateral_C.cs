@@ -428,6 +428,7 @@ namespace EvroZo
             {
                 mDistribution = JB_ZJ_JJ.Read(f);
             }
+            else mDistribution = null;
             // Version 0 has no hook block, so an end is built from 10 × mCheck.ZJ instead, e.g.
             // 160 for ZJ 16.
             if (byte1 > 0)
