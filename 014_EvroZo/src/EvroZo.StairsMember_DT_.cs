@@ -382,7 +382,7 @@ namespace EvroZo
             }
             else if (id == 13 || id == 14)
             {
-                string z = @"^\s*([+-]?[0-9]*\.?[0-9]*)\s*[*]\s*([0-9]*)\s*$";
+                string z = @"^\s*(?<v1>[+-]?[0-9]*\.?[0-9]*)\s*[*]\s*(?<v2>[0-9]*)\s*$";
                 if (!Regex.IsMatch(txt, z)) return false;
                 var ma = Regex.Match(txt, z);
                 float val1 = (float)Text.Val(ma.Groups["v1"].Value);
