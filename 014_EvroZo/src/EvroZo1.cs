@@ -98,7 +98,7 @@ namespace EvroZo
         }
 
         public int JB { get { return jB.ToByte(); } set { jB = (JB)value; } }
-        public float ZJ { get { return (int)zJ; } set { zJ = (ZJ)value; } }
+        public float ZJ { get { return (float)zJ; } set { zJ = (ZJ)value; } }
         /// <summary>
         /// Out-of-range values wrap instead of clamping, so 70000 is stored as 4464.
         /// </summary>
@@ -266,8 +266,8 @@ namespace EvroZo
 
         public int JB1 { get { return jB1.ToByte(); } set { jB1 = (JB)value; } }
         public int JB2 { get { return jB2.ToByte(); } set { jB2 = (JB)value; } }
-        public float ZJ1 { get { return (int)zJ1; } set { zJ1 = (ZJ)value; } }
-        public float ZJ2 { get { return (int)zJ2; } set { zJ2 = (ZJ)value; } }
+        public float ZJ1 { get { return (float)zJ1; } set { zJ1 = (ZJ)value; } }
+        public float ZJ2 { get { return (float)zJ2; } set { zJ2 = (ZJ)value; } }
         
 
         public bool isMethod
