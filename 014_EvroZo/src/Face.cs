@@ -268,8 +268,8 @@ namespace EvroZo
         }
 
         /// <summary>
-        /// Marks the face INSIDE if any face of the solid is hit directly below its centroid, on a
-        /// +Z line at smaller Z. No crossing parity is taken. A coplanar face found anywhere in the
+        /// Marks the face INSIDE if an odd number of faces of the solid are hit directly below its
+        /// centroid, on a +Z line at smaller Z. A coplanar face found anywhere in the
         /// scan gives SAME.
         /// </summary>
         public void TraceClassify(Solid3d solid)
@@ -280,6 +280,7 @@ namespace EvroZo
             Point3d p = CorePoint; // this面的核心点
 
             Line3d lineup = new Line3d(p, new Vector3d(0, 0, 1));
+            List<double> dlist = new List<double>();
 
             foreach (Face f2 in solid.Faces)
             {
@@ -292,23 +293,24 @@ namespace EvroZo
                 {
                     // 面重合
                     Status = FaceStatus.SAME;
-                    // SAME overrides an INSIDE found earlier in the loop.
                     break;
                 }
 
-                // After the first hit below, no more hits are tested, but the loop goes on so a
-                // later coplanar face can still set SAME.
+                // Hits below are collected, and a later coplanar face can still set SAME.
                 if (Status == FaceStatus.OUTSIDE)
                 {
                     Point3d? pintersect = lineup.Intersection(n2, f2.P1.Point);
 
                     if (pintersect.HasValue && pintersect.Value.Z < p.Z && f2.HasPoint(pintersect.Value))
                     {
-                        Status = FaceStatus.INSIDE;
+                        dlist.Add(p.Z - pintersect.Value.Z);
                     }
 
                 }
             }
+            // Hits less than 1 apart count once, as in TraceClassify2, so a line through an edge
+            // shared by adjacent triangles is not counted twice.
+            if (Status == FaceStatus.OUTSIDE && Overt.Distinct<double>(dlist, (a, b) => Math.Abs(a - b) < 1).Count % 2 > 0) Status = FaceStatus.INSIDE;
         }
 
         /// <summary>
