@@ -54,6 +54,7 @@ namespace EvroZo
             textMapping1.Validated += Mapping_Validated;
             textMapping2.Validated += Mapping_Validated;
 
+            textUpperInfo.Validated -= textUpperInfo_Validated;
             textUpperInfo.Validated += Info_Validated;
             textLowerInfo.Validated += Info_Validated;
 
@@ -346,6 +347,7 @@ namespace EvroZo
         static void SetLengthTable(string[] value)
         {
             ConfigKeeper.SetValues("分布长根段2", value);
+            lengthRules = null;
         }
 
         static string[] GetBarLengthTable()
@@ -355,6 +357,7 @@ namespace EvroZo
         static void SetBarLengthTable(string[] value)
         {
             ConfigKeeper.SetValues("分布长根段3", value);
+            barLengthRules = null;
         }
 
 
@@ -365,6 +368,7 @@ namespace EvroZo
         static void SetCountTable(string[] value)
         {
             ConfigKeeper.SetValues("分布根数根段2", value);
+            countRules = null;
         }
 
 
