@@ -186,6 +186,9 @@ namespace EvroZo{
         //+++  List 191005  +++//
         void entityTreeView_NodeMouseClick(Object sender,TreeNodeMouseClickEventArgs e){
             if(e.Button != MouseButtons.Left){
+                if(e.Button == MouseButtons.Right){
+                    entityTreeView.SelectedNode = e.Node;
+                }
                 return;
             }
             if(PropertyGridView != null){
