@@ -43,6 +43,7 @@ namespace EvroZo
             {
                 g.DrawImage(img, 0, 0);
             }
+            img.Dispose();
 
             FrameI++;
             if (FrameI >= FrameCount) { FrameI = 0; }
