@@ -388,9 +388,14 @@ namespace EvroZo
                 {
                     ring = newRing.Value;
                     // The mark is the text before the first newline, with trailing dashes and
-                    // spaces dropped. Without a newline, IndexOf gives -1, the loop never runs and
-                    // the mark is cleared.
-                    Int32 end = txt.IndexOf('\n') - 1;
+                    // spaces dropped. Without a newline, the text before the first colon is used;
+                    // without either, the loop never runs and the mark is cleared.
+                    Int32 end = txt.IndexOf('\n');
+                    if (end < 0)
+                    {
+                        end = txt.IndexOf(':');
+                    }
+                    end -= 1;
                     for (; end >= 0; end--)
                     {
                         Char ch = txt[end];
@@ -490,6 +495,7 @@ namespace EvroZo
         {
             startPoint = startPoint.Transform(m);
             endPoint = endPoint.Transform(m);
+            direction = (endPoint - startPoint).Normal();
         }
 
         /// <summary>
@@ -525,7 +531,7 @@ namespace EvroZo
                     {
                         if (Regex.IsMatch(text, @"B\d+"))
                         {
-                            Match match = Regex.Match(text, @"B\d+");
+                            Match match = Regex.Match(text, @"(?<b>B\d+)");
                             regex = new Regex(@"[BL]\d+");
                             text = regex.Replace(text, "", 1);
                             List<Int32> lengths = new List<Int32>();
@@ -548,7 +554,7 @@ namespace EvroZo
                                 {
                                     Int32 half = count / 2;
                                     list.Add(new BarItem(match.Groups["b"].Value, road.number, new Grand.JB_ZJ(grades.JB1, grades.ZJ1), half, lengths.ToArray(), road.ring.BZString()));
-                                    list.Add(new BarItem(match.Groups["b2"].Value, road.number, new Grand.JB_ZJ(grades.JB2, grades.ZJ2), count - half, lengths.ToArray(), road.ring.BZString()));
+                                    list.Add(new BarItem(match.Groups["b"].Value + "_2", road.number, new Grand.JB_ZJ(grades.JB2, grades.ZJ2), count - half, lengths.ToArray(), road.ring.BZString()));
                                 }
                                 else
                                 {
