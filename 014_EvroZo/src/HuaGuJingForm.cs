@@ -133,13 +133,13 @@ namespace EvroZo
         internal static string[] ParseDeleteItems(string text)
         {
             // Splitting on '\n' alone leaves a trailing '\r' on each line but the last, since the
-            // box joins lines with "\r\n".
+            // box joins lines with "\r\n"; it is trimmed from each line below.
             var lines = text.Split('\n');
 
             List<string> items = new List<string>();
             for (int i = 0; i < lines.Length; i++)
             {
-                var line = lines[i];
+                var line = lines[i].TrimEnd('\r');
 
                 // Branches are tried in order, so a line that parses as a size is never read as a
                 // direction, section code or elevation.
@@ -149,11 +149,11 @@ namespace EvroZo
                 {
                     items.Add($"{size.Value.Width}*{size.Value.Height1}");
                 }
-                else if (Regex.IsMatch(line, @"West|East|South|North"))
+                else if (Regex.IsMatch(line, @"West|East|South|North", RegexOptions.IgnoreCase))
                 {
-                    var direction = Regex.Match(line, @"West|East|South|North");
+                    var direction = Regex.Match(line, @"West|East|South|North", RegexOptions.IgnoreCase);
 
-                    line = new Regex(@"West|East|South|North").Replace(line, @"", 1);
+                    line = new Regex(@"West|East|South|North", RegexOptions.IgnoreCase).Replace(line, @"", 1);
 
                     var spans = new List<string>();
                     // Each pass removes the number it matched, so the next Match finds the
@@ -181,12 +181,12 @@ namespace EvroZo
                         items.Add($"{direction.Value.ToUpper()}跨{string.Join("+", spans)}");
                     }
                 }
-                else if (Regex.IsMatch(line, @"R\d+x\d+|C\d+x\d+|L\d+x\d+|MHL\d+x\d+|MHC\d+x\d+|MHR\d+x\d+|DAL\d+x\d+|DALLa\d+a\d+g\d+y\d+|DALLaMR\d+a\d+g\d+y\d"))
+                else if (Regex.IsMatch(line, @"R\d+x\d+|C\d+x\d+|L\d+x\d+|MHL\d+x\d+|MHC\d+x\d+|MHR\d+x\d+|DAL\d+x\d+|DALLa\d+a\d+g\d+y\d+|DALLaMR\d+a\d+g\d+y\d", RegexOptions.IgnoreCase))
                 {
                     // Regex.Match returns the leftmost match, so "MHL10x5" yields "MHL10x5" rather
-                    // than a shorter code. The 'x' must be lower case; ToUpper then stores it as
+                    // than a shorter code. Case is ignored; ToUpper then stores the 'x' as
                     // 'X'.
-                    var code = Regex.Match(line, @"R\d+x\d+|C\d+x\d+|L\d+x\d+|MHL\d+x\d+|MHC\d+x\d+|MHR\d+x\d+|DAL\d+x\d+|DALLa\d+a\d+g\d+y\d+|DALLaMR\d+a\d+g\d+y\d");
+                    var code = Regex.Match(line, @"R\d+x\d+|C\d+x\d+|L\d+x\d+|MHL\d+x\d+|MHC\d+x\d+|MHR\d+x\d+|DAL\d+x\d+|DALLa\d+a\d+g\d+y\d+|DALLaMR\d+a\d+g\d+y\d", RegexOptions.IgnoreCase);
                     items.Add($"{code.Value.ToUpper()}");
                 }
                 else if (Regex.IsMatch(line, @"S\d.*"))
