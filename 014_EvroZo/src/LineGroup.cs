@@ -146,7 +146,7 @@ namespace EvroZo
             if (t[0] == 2 || t[0] == 4)
             {
                 var d2 = Math.Abs(len1[0] - len2[0]) > 25 ? len2[0] : 0;
-                return SteelEnd.NewEnd(string.Format("M[{0}{1}]", t[1], len1[0], d2));
+                return SteelEnd.NewEnd(string.Format("M[{0}{1}{2}]", t[1], len1[0], d2));
             }
             if (t[0] == 8 || t[0] == 12)
             {
