@@ -843,7 +843,7 @@ namespace EvroZo
                 if (g.Data is string)
                 {
                     var d = (string)g.Data;
-                    if (d == "定位直线") { this.Point = labelPoint + offset; return; }
+                    if (d == "定位文本") { this.Point = labelPoint + offset; return; }
                 }
                 else if (g.Data is int) { var d = (int)g.Data; nodes[d].Offset(offset.X, offset.Y); }
             }
@@ -895,7 +895,7 @@ namespace EvroZo
                     if(s != null) { var ss = txt.Split('\n'); var jb = (ss == null || ss.Length <= 1 ? "" : ss[1].Trim()); if(remark != jb) { remark = jb; b = true; } }
                     if (s != null && s.Value != barSpec) { this.barSpec = s.Value; b = true; } return b;
                 }
-                else if(p == "编号_0101") { txt = txt.Trim(); if(txt != barNumber) { barNumber = txt; return true; } }
+                else if(p == "编号规格") { txt = txt.Trim(); if(txt != barNumber) { barNumber = txt; return true; } }
             }
             else if (data is int)
             {
