@@ -43,7 +43,7 @@ namespace EvroZo
         {
             // An empty name leaves the entity on the layer AutoCAD gave it. SetLayer("") is how
             // the caller stops one item's layer from carrying over to the next.
-            if (layer == "")
+            if (string.IsNullOrEmpty(layer))
             {
                 return;
             }
@@ -132,8 +132,7 @@ namespace EvroZo
             // and end widths.
             var acd = docx.ModelSpace.AddLightWeightPolyline(Q);
 
-            acd.SetWidth(0, startW, startW);
-            acd.SetWidth(1, endW, endW);
+            acd.SetWidth(0, startW, endW);
             acd.Color = AcadUtility.GetTrueColor(mColor);
             SetLayer(acd);
         }
@@ -198,8 +197,6 @@ namespace EvroZo
             // restores the caller's transform.
             PushMatrix();
             Translated(pt);
-            var a2x = worldMatrax * new Vector2d(Math.Cos(A), Math.Sin(A));
-            A = a2x.Angle();
             Rotated(new Vector3d(0, 0, 1), A);
 
             Point3d pnx = new Point3d();
