@@ -977,6 +977,7 @@ namespace EvroZo
                     return false;
                 }
                 copies = val;
+                return true;
             }
             else if (index > 22 && index < 31)
             {
@@ -2119,9 +2120,9 @@ namespace EvroZo
                 }
                 if (topGap != null)
                 {
-                    if (pp1[i].Position >= CC + topGap.Value.Offset)
+                    if (pp1[i].Position >= BB + topGap.Value.Offset)
                     {
-                        if (pp1[i].Position <= CC + topGap.Value.End)
+                        if (pp1[i].Position <= BB + topGap.Value.End)
                         {
                             pp1[i].End = C1C - 50;
                             pp1[i].EndHooked = false;
