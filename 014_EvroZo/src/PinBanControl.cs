@@ -128,7 +128,7 @@ namespace EvroZo
 			// Matches trailing digits plus any non-digit tail, e.g. "12" in "B12" or "12-A" in
 			// "B12-A". A number without digits, such as "AB", is returned as is and never
 			// advanced.
-			string pattern = "\\d+[^\\d]*$";
+			string pattern = "\\d+([^\\d]*)$";
 			if (Regex.IsMatch(hao, pattern))
 			{
 				Match match = Regex.Match(hao, pattern);
@@ -137,7 +137,7 @@ namespace EvroZo
 				// advances.
 				result = new Regex(pattern).Replace(hao, value, 1);
 				int num = (int)Grand.Text.Val(value) + 1;
-				hao = new Regex(pattern).Replace(hao, num.ToString() + "@" + match.Groups[1].Value, 1);
+				hao = new Regex(pattern).Replace(hao, num.ToString() + match.Groups[1].Value, 1);
 				Setup.BHao = hao;
 				// Reassigned so the grid shows the advanced number.
 				propertyGrid1.SelectedObject = Setup;
