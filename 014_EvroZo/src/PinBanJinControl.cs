@@ -423,7 +423,7 @@ namespace EvroZo
             var box5bbc = (Snow.SnowDraw)Snow.SnowAttribute.Command.Invoke("G12TE62010", null);
             if (box5bbc == null) { return; }
 
-            string text = DSpec;
+            string text = GSpec.ToString();
             JB_2ZJ_JJ? jbmbdaA = JB_2ZJ_JJ.Extract(ref text, true);
             if (jbmbdaA == null) { return; }
             AddDraw07.GList2 = jbmbdaA.Value;

@@ -77,13 +77,14 @@ namespace EvroZoTests
                 Assert.Equal(new[] { "D1 1C8 JJ200 500,800-500,2500", "D2 1C10 JJ150 500,500-5000,500" }, t.Bars.Select(Bar));
                 Assert.Equal("D3", PinBanJinControl.NAMED);
 
-                // One spec serves both directions; 选择G纵筋 lays it too, numbered from the G name, on the G bars' layer.
+                // 选择G纵筋 lays the G box's spec, numbered from the G name, on the G bars' layer.
                 PinBanJinControl.DSpec = "C12@100";
+                PinBanJinControl.GSpec = "C8@200";
                 t.Press("button36");
                 t.PickAll();
                 t.Press("btn_selectjj");
                 t.PickAll();
-                Assert.Equal(new[] { "1C12", "1C12", "1C12", "1C12" }, t.Bars.Skip(2).Select(b => b.JBZJString));
+                Assert.Equal(new[] { "1C12", "1C12", "1C8", "1C8" }, t.Bars.Skip(2).Select(b => b.JBZJString));
                 Assert.Equal(new[] { "G7", "G8" }, t.Bars.Where(b => b.Layer == "8Yg").Select(b => b.NumString));
 
                 // A spec that does not parse starts nothing.
