@@ -134,11 +134,11 @@ namespace EvroZo
             int d1 = Math.Abs((int)Grand.Exp.Eval(settings.起步距, false,
                                    O9tyYgWEjQ6WWwYR6kP.v4HaV1WJUUXiiXkxmMR.wJIIzs0LkC(39130), (double)secondaryBar.Value.JJ));
 
-            int X1 = (int)(Xs[1] - Xs[0] - d0);
-            int X2 = (int)(Xs[3] - Xs[2] - d0);
+            int X1 = (int)(Xs[1] - Xs[0] - d1);
+            int X2 = (int)(Xs[3] - Xs[2] - d1);
 
-            int Y1 = (int)(Ys[1] - Ys[0] - d1);
-            int Y2 = (int)(Ys[3] - Ys[2] - d1);
+            int Y1 = (int)(Ys[1] - Ys[0] - d0);
+            int Y2 = (int)(Ys[3] - Ys[2] - d0);
             int rsl1 = 0, rsl2 = 0;
             // Bars counted across the Y bands use the primary spacing, and bars across the X bands
             // use the secondary spacing. Each band is first reduced by the start distance.
