@@ -164,7 +164,7 @@ namespace EvroZo
 
         public bool Merge(PuddleSolid s)
         {
-            if (Solid == null)
+            if (Solid == null || s.Solid == null)
             {
                 return false;
             }
