@@ -171,10 +171,7 @@ namespace EvroZo
                 box.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) service.CloseDropDown(); };
                 service.DropDownControl(box);
                 string t = box.Text.Trim(), rest = t;
-                bool read;
-                // The reader throws on some texts it half matches: those are not read either.
-                try { read = SL_2JB_2ZJ_JJ.Create(ref rest) != null; }
-                catch (FormatException) { read = false; }
+                bool read = SL_2JB_2ZJ_JJ.Create(ref rest) != null;
                 return read ? t : value;
             }
         }

@@ -107,8 +107,9 @@ namespace EvroZo
                 // Both JBs start from group 3 through JB's implicit conversion from string. The
                 // second is replaced only when group 5 captured something.
                 jb1 = jb2 = m.Groups[3].Value;
-                // float.Parse throws FormatException on an empty group, so group 4 must hold
-                // digits.
+                // float.Parse throws FormatException on an empty group, so a match whose group 4
+                // holds no digits is not read.
+                if (m.Groups[4].Value == "") return null;
                 zj1 = (float)(float.Parse(m.Groups[4].Value));
 
                 if (m.Groups[5].Value != "") jb2 = m.Groups[5].Value;
