@@ -99,8 +99,9 @@ namespace EvroZo
                 var m = System.Text.RegularExpressions.Regex.Match(v, pattern);
 
                 jb1 = m.Groups[2].Value;
-                // float.Parse throws FormatException when group 3 is empty.
-                zj1 = (float)(float.Parse(m.Groups[3].Value));
+                // Group 3 may be empty; ZJ then stays zero.
+                if (m.Groups[3].Value != "")
+                    zj1 = (float)(float.Parse(m.Groups[3].Value));
 
                 if (m.Groups[4].Value != "")
                     sl = Convert.ToInt16(m.Groups[4].Value);
