@@ -117,7 +117,7 @@ namespace EvroZo
 		{
 			string val = "";
 			
-			string patt = @"^\s*(.*)$|^(\d+)\s*-\s*(\d+)$|^(\d+)$";
+			string patt = @"^(?<b3>(?<Number1>\d+)\s*-\s*(?<Number2>\d+))$|^(?<b4>\d+)$|^\s*(?<txt>.*)$";
 			
 			if (System.Text.RegularExpressions.Regex.IsMatch(txt, patt))
 			{
