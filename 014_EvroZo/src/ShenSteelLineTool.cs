@@ -25,7 +25,8 @@ namespace EvroZo
                 {
                    LineInfo line=lines[0];lines.RemoveAt(0);
                    // Align is called on each candidate with the picked line as argument, so it can
-                   // flip the picked line and set each candidate's Offset.
+                   // flip each candidate and set its Offset.
+                   line.Offset=0;
                    List<LineInfo> ss= lines.Where(e=>e.Align(line)).ToList();
                    foreach(LineInfo ll in ss)
                        lines.Remove(ll);
@@ -206,17 +207,17 @@ namespace EvroZo
 				// d1=3 and d2=-1, r1=0.75.
 				double r1=d1/(d1-d2);
 				a.Cross=a.Start+(a.End-a.Start)*r1;
-				// Align changes both lines: Offset is stored on this, while Cross and possibly the
-				// direction are stored on a. Offset is measured before any flip.
+				// Align changes both lines: Offset and possibly the direction are stored on this,
+				// while Cross is stored on a. Offset is measured before any flip.
 				Offset=a.Dir.Rotate90()*(this.Start-a.Start);
-				// Reverse a so every line in a group runs the same way as the lines aligned to it.
+				// Reverse this so every line in a group runs the same way as the line it is aligned to.
 				// This keeps Start and End pairing valid in SS_build.
 				if(a.Dir*this.Dir<0)
 				{
-				    Point2d p2=a.Start;
-				    a.Start=a.End;
-				    a.End=p2;
-				    a.Dir=a.Dir.R();
+				    Point2d p2=this.Start;
+				    this.Start=this.End;
+				    this.End=p2;
+				    this.Dir=this.Dir.R();
 				}
 				return true;
 			}
