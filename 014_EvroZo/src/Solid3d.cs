@@ -713,7 +713,7 @@ namespace EvroZo
             s.Points.Add(new Point3d(pt.X, pt.Y + yw, pt.Z + h));
 
             int[] ids = {
-                0,1,2,0,2,3,
+                0,2,1,0,3,2,
                 0,1,5,0,5,4,
                 1,2,6,1,6,5,
                 2,3,6,3,7,6,
@@ -936,7 +936,7 @@ namespace EvroZo
                     // After a removal the walk steps back one node and now is reset there, so the
                     // loop stops only after a full turn with no removal. The outline must form
                     // closed loops, because an unjoined node has a null Prev or Next.
-                    while (pnext != null)
+                    while (pnext != null && !pnext.Used)
                     {
                         if (Line3Point(v[pnext.Prev.PointId].Point, v[pnext.PointId].Point, v[pnext.Next.PointId].Point))
                         {

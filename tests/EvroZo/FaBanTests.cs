@@ -259,11 +259,12 @@ namespace EvroZoTests
         public void BoxSolid_LaysBarsPerPlaneAtSpecSpacing()
         {
             // 3000 x 2000 x 1000 at cover 50 and B16@200: top and bottom 10 bars across X and 15
-            // across Y (10 in from the edges), each side 5 lines from 0.7 spacing up.
+            // across Y (10 in from the edges), each side 4 lines over the 900 between the covers
+            // (a rest from 0.7 spacing up adds one).
             var s = new PuddleSolid(Solid3d.CreateCube(new Point3d(0, 0, -1000), 3000, 2000, 1000));
             Assert.Equal("B16@200", s.XJJ);
             var bars = s.BuZhiJin();
-            Assert.Equal(new[] { 5, 5, 5, 5, 10, 10, 15, 15 }, bars.Select(b => b.SL).OrderBy(x => x));
+            Assert.Equal(new[] { 4, 4, 4, 4, 10, 10, 15, 15 }, bars.Select(b => b.SL).OrderBy(x => x));
             Assert.Equal(6, s.Groups.Count);
         }
 
