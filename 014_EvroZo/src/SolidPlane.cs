@@ -138,7 +138,7 @@ namespace EvroZo
         {
             SolidPlane p = new SolidPlane();
             p.normal = normal;
-            List<m_LS> tempL = L.ToList();
+            List<m_LS> tempL = L.Select(a => new m_LS(P, a.p1, a.p2)).ToList();
             while (tempL.Count > 0)
             {
                 m_LS m = tempL[0];
@@ -167,6 +167,8 @@ namespace EvroZo
         
         public void Transform(Matrax3d m)
         {
+            Point3d o = new Point3d(0, 0, 0);
+            normal = ((o + normal).Transform(m) - o.Transform(m)).Normal();
             // Lines store indices, so they follow the moved points.
             for (int i = 0; i < P.Count; i++)
             {
