@@ -221,12 +221,12 @@ namespace EvroZo
             {
                 // These tags come back to ReceiveInput as Item1 and Item2: (1,0) edits the number,
                 // (1,1) the bar spec.
-                g.EditText(new Tuple<int, int>(1, 0));
+                g.EditText(new Tuple<int, int, object>(1, 0, null));
                 g.DrawLineString(jz, pt1, pt2, tHeight[0], true, tHeight[1] + ttHeight+60, 0.7);
             }
             int _s=0, len = 0, _tlen = 0;
             CalcCount(out _s, out len, out _tlen);
-            g.EditText(new Tuple<int, int>(1, 1));
+            g.EditText(new Tuple<int, int, object>(1, 1, null));
             g.DrawLineString(_s + jbzj.RepString, pt1, pt2, tHeight[1],true,ttHeight, 0.7);
             // Varying bars show the first and last lengths as a range.
             if (_tlen > 0)
