@@ -280,7 +280,7 @@ namespace EvroZo
             }
             else if (n == 9 || n == 10)
             {
-                string pattern = @"(?<w>\d{2,4}?)\D*(?<n>\d{1,3}?)";
+                string pattern = @"(?<w>\d{2,4})\D*(?<n>\d{1,3})";
                 if (!Regex.IsMatch(txt, pattern)) return false;
                 Match m = Regex.Match(txt, pattern);
                 float w = (float)Text.Val(m.Groups["w"].Value);
@@ -332,11 +332,11 @@ namespace EvroZo
             Point2d p2 = GetP(150, m_base_point.Y + m_model_grip[6].Y - 150 - 900);
             p1.X = p1.X + m_base_point.X;
             p2.X = p2.X + m_base_point.X;
-            CheckBoxGrip b1 = new CheckBoxGrip(p1, "镜像", 100, m_flip_right, 1, false);
+            CheckBoxGrip b1 = new CheckBoxGrip(p1, "右侧", 100, m_flip_right, 1, false);
             grips.Add(b1);
             CheckBoxGrip b2 = new CheckBoxGrip(p2, "左侧", 100, m_flip_left, 2, false);
             grips.Add(b2);
-            CheckBoxGrip b3 = new CheckBoxGrip(new Point2d(m_base_point.X + StepX / 2 - 100, m_base_point.Y - 900), "右侧", 100, m_flip_mirro, 3, false);
+            CheckBoxGrip b3 = new CheckBoxGrip(new Point2d(m_base_point.X + StepX / 2 - 100, m_base_point.Y - 900), "镜像", 100, m_flip_mirro, 3, false);
             grips.Add(b3);
         }
 
