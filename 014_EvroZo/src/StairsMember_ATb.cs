@@ -524,7 +524,7 @@ namespace EvroZo
             // landing underside, it stops there. The remaining length then turns downward.
             if(pt4.Y<=stairPts[5].Y- nosingHeight)
             {
-                pt = pt4; a -= lr2;
+                a -= (int)(pt - pt4).Length(); pt = pt4;
                 if (a >= 50) h1 = new double[] { 0, -1, a };
             }
             else
@@ -554,8 +554,8 @@ namespace EvroZo
             }
             tubian.Add(rebarpts[0]);
             tubian.Add(rebarpts[1]);
-            dx = Math.Min(dx, tubian[1].X);
-            dy = Math.Min(dy, tubian[1].Y);
+            dx = Math.Min(dx, rebarpts[1].X);
+            dy = Math.Min(dy, rebarpts[1].Y);
             len_list.Add(UtilityB.GetLen_1((int)(rebarpts[0] - rebarpts[1]).Length(), false).ToString());
 
             if (g2 != null)
