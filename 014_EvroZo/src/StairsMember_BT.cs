@@ -585,7 +585,7 @@ namespace EvroZo
                     // The top bar starts a quarter of the horizontal run back down the slope. With
                     // the defaults that is 910 horizontal, about 1032 along it.
                     BarLine3[1] = p6 - t * (len * LongWidth / 4d);
-                    BarLine3[0] = BarLine3[1] - rt * (Size2[0] - n * 2);
+                    BarLine3[0] = BarLine3[1] - rt * (Size2[1] - n * 2);
                 }
                 else
                 {
