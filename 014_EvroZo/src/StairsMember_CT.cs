@@ -419,9 +419,10 @@ namespace EvroZo
 			}
 			else if (field == 17)
 			{
-				// The name is only taken when Grand.Exp.Eval gives nonzero with a set to 10.
-				// Recalculate evaluates it again to get len1 and len2.
-				int n = (int)Grand.Exp.Eval(txt, false, "a", 10);
+				// The name is only taken when Grand.Exp.Eval gives nonzero with l1 or with l2 set
+				// as in Recalculate. Recalculate evaluates it again to get len1 and len2.
+				int n = (int)Grand.Exp.Eval(txt, false, "l1", railings[0].ZJ);
+				if (n == 0) n = (int)Grand.Exp.Eval(txt, false, "l2", railings[1].ZJ);
 				if (n == 0) return false;
 				this.memberName = txt.Trim();
 			}
@@ -694,7 +695,7 @@ namespace EvroZo
 				Vector2d v3 = this.keyPoints[7] - this.keyPoints[6] + Vector2d.XAxis * stepSizes[0];
 				len1 = (int)v3.Length();
 				c += UtilityB.GetSL(len1, (int)railings[2].JJ, 0.3);
-				len1 = (int)(this.keyPoints[6].X - this.keyPoints[5].X - this.stepSizes[0]);
+				len1 = (int)(this.keyPoints[5].X - this.keyPoints[6].X - this.stepSizes[0]);
 				if (len1 > railings[2].JJ)
 				{
 					c += UtilityB.GetSL(len1, (int)railings[2].JJ, 0.3);
