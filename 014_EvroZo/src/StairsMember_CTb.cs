@@ -544,6 +544,7 @@ namespace EvroZo
             jin2 = null;
             jin3 = null;
             jin4 = null;
+            jin6 = null;
             Vector2d dir = SlopeDir();
             Vector2d dir_l = dir.Rotate90();
             Point2d p = new Point2d(platformWidth, RiseHeight());
@@ -648,8 +649,11 @@ namespace EvroZo
                 minY = Math.Min(minY, pls[0].Y);
             }
             pls.AddRange(pll1);
-            minX = Math.Min(minX, pls[1].X);
-            minY = Math.Min(minY, pls[1].Y);
+            foreach (Point2d q in pll1)
+            {
+                minX = Math.Min(minX, q.X);
+                minY = Math.Min(minY, q.Y);
+            }
             strd1.Add(UtilityB.GetLen_1((int)(pll1[0] - pll1[1]).Length(), false).ToString());
             if (pll1.Length > 2)
                 strd1.Add(UtilityB.GetLen_1((int)(pll1[1] - pll1[2]).Length(), false).ToString());
