@@ -454,8 +454,8 @@ namespace EvroZo
             zj = GetKoujian(this.Angle, zj);
             L1 -= zj;
             L2 -= zj;
-            if (L1 < zj) L1 = 0;
-            if (L2 < zj) L2 = 0;
+            if (L1 < 0) L1 = 0;
+            if (L2 < 0) L2 = 0;
         }
         /// <summary>
         /// 根据表达式改变多边形的值

@@ -344,8 +344,8 @@ namespace EvroZo
             zj = GetKoujian(angle, zj) + GetKoujian(y, zj);
             L1 = L1-zj;
             L2=L2-zj;
-            if (L1 < zj) L1 = 0;
-            if (L2 < zj) L2 = 0;
+            if (L1 < 0) L1 = 0;
+            if (L2 < 0) L2 = 0;
         }
 
         /// <summary>

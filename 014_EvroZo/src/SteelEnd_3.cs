@@ -294,11 +294,11 @@ public class SteelEnd_3 : SteelEnd
 				zj = SteelEnd.GetKoujian(Angle, zj) + SteelEnd.GetKoujian(90 - Angle, zj);
 				L1 -= zj;
 				L2 -= zj;
-				if (L1 < zj)
+				if (L1 < 0)
 				{
 					L1 = 0;
 				}
-				if (L2 < zj)
+				if (L2 < 0)
 				{
 					L2 = 0;
 				}

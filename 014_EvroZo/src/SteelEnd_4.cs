@@ -392,11 +392,11 @@ namespace EvroZo
             zj = GetKoujian(angle, zj) + GetKoujian(90 - angle, zj) + GetKoujian(90, zj);
             L1 = L1 - zj;
             L2 = L2 - zj;
-            if (L1 < zj)
+            if (L1 < 0)
             {
                 L1 = 0;
             }
-            if (L2 < zj)
+            if (L2 < 0)
             {
                 L2 = 0;
             }
