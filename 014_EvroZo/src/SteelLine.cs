@@ -2326,7 +2326,7 @@ namespace EvroZo
                 int d2 = 0;
 
 
-                string reg = @"(\d+)[X/~～,][(\d+)]";
+                string reg = @"(?<a1>\d+)(?:[X/~～,](?<a2>\d+))?";
 
 
 
