@@ -250,9 +250,9 @@ namespace EvroZo
                     Point2d p2 = p0 + d1.Rotate90() * (weight / 2 + 10);
                     g.DrawString(GetDescString(), p2.To3d(), TextHeight2, d1.Angle(), 0.7, 1);
                     // A mark ending in '&' is not drawn on its own line; GetDescString puts it in
-                    // front of the description instead. One-character marks are drawn in neither
+                    // front of the description instead. A lone '&' is drawn in neither
                     // place.
-                    if (num != null && num.Length > 1 && num[num.Length - 1] != '&')
+                    if (num != null && num.Length > 0 && num[num.Length - 1] != '&')
                     {
                         g.DrawString(num, (p2 + d1.Rotate90() * 100).To3d(), (double)TextHeight1, d1.Angle(), 0.7, 1);
                     }
