@@ -126,6 +126,7 @@ namespace EvroZo
             if (this.mode == 4u)
             {
                 this.faces.Add(new Face(this.points, this.cache[0], this.cache[1], num));
+                this.count = 0;
                 return;
             }
             // 5 is GL_TRIANGLE_STRIP. count toggles between 2 and 3 to mark alternate triangles,
