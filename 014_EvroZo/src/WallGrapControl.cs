@@ -229,6 +229,11 @@ namespace EvroZo
             // right-clicked. The property is found by name on that grid's object.
             PropertyGrid propertyGrid = (PropertyGrid)this.contextMenuStrip1.SourceControl;
             GridItem selectedGridItem = propertyGrid.SelectedGridItem;
+            if (selectedGridItem == null || selectedGridItem.PropertyDescriptor == null || propertyGrid.SelectedObject == null)
+            {
+                e.Cancel = true;
+                return;
+            }
             PropertyInfo property = propertyGrid.SelectedObject.GetType().GetProperty(selectedGridItem.PropertyDescriptor.Name);
             // Only readable and writable properties carrying an EntityAttribute can be copied to
             // other entities.
