@@ -430,9 +430,9 @@ namespace EvroZo
                 var s = BuildText(JBH,Fw,ZJH,DA,Babi,Tj1eqZj);
                 if (s == "") return "";
                 var s1 = BuildText(XJBH, XFw, XZJH, XDA, XBabi, Bj1eqZj);
-                // The second block is appended only when the first is non-empty.
-                if (s1 != "") s = s + "}@{" + s1 + "}";
-                return s;
+                // The second set is appended only when the first is non-empty, inside the same braces.
+                if (s1 != "") s = s + "@" + s1;
+                return "{" + s + "}";
             }
             /// <summary>
             /// SL set to 0 marks no detail. This happens when Jbh is 0, or when ZJH is present
