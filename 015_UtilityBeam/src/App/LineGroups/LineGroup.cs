@@ -128,7 +128,7 @@ namespace App.LineGroups
                             return true;
                         }
                     }
-                    else
+                    else if (overlapsLast)
                     {
                         double newStep = Math.Abs(segment.line.Length - Segments.Last().line.Length);
                         double currentStep = Math.Abs(Segments[Segments.Count - 2].line.Length - Segments.Last().line.Length);
@@ -140,6 +140,8 @@ namespace App.LineGroups
                             return true;
                         }
                     }
+                    else
+                        return false;
 
 
 
