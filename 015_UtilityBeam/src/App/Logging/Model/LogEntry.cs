@@ -14,7 +14,7 @@ namespace App.Logging.Model
             if(Level == UtilityBeam.LogType.Info)
             {
                 string text = StringResources.StringTable.GetString2(38280);
-                string.Format(text, this.Message, UtilityBeam.EnumHelper.GetDescription(this.Level));
+                return string.Format(text, this.Message, UtilityBeam.EnumHelper.GetDescription(this.Level));
             }
 
             return Message;
