@@ -80,7 +80,7 @@ namespace App.Logging.Reporting
         {
             // Empty buffers are never committed, so each stored buffer has GetStatus 1 or 2.
             if (currentBuffer != null && !currentBuffer.IsEmpty())
-                Buffers.Add(currentBuffer);
+                (Buffers ?? (Buffers = new List<App.Logging.Buffers.LogBuffer>())).Add(currentBuffer);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
