@@ -59,7 +59,7 @@ namespace BeamLayerExtraction {
             textLayers = (List<string>)state[3];
             if (ReferenceLabels != null && ReferenceLabels.Count > 0) {
                 // The minimum skips zero levels but the maximum does not.
-                minLevel = ReferenceLabels.Where(label => label.MidLevel > 0).Min(label => label.MidLevel);
+                minLevel = ReferenceLabels.Where(label => label.MidLevel > 0).Select(label => label.MidLevel).DefaultIfEmpty().Min();
                 maxLevel = ReferenceLabels.Max(label => label.MidLevel);
             }
         }
@@ -212,7 +212,7 @@ namespace BeamLayerExtraction {
                 LabelTexts[a].FindShape(PolylineGroups);
                 LabelTexts[a].FindNumberText(PlainTexts);
                 //如果有设置的尺寸信息 匹配相同编号的洞口的中标高和上标高
-                Regex cleaner = new Regex(@"[\*★C@#\\s]*", RegexOptions.IgnoreCase);
+                Regex cleaner = new Regex(@"[\*★C@#\s]*", RegexOptions.IgnoreCase);
                 string code = cleaner.Replace(LabelTexts[a].Name.ToUpper(), "");
                 // Reference heights are used only when the label has no mid level of its own. The
                 // first reference with the same code wins.
