@@ -241,10 +241,9 @@ namespace BeamModels
                 if (List[i] != null)
                 {
                     BeamSegment v = List[i];
-                    // The whole search stops at the first non-null candidate whose start tier
-                    // differs from this end tier.
+                    // Candidates whose start tier differs from this end tier are skipped.
                     if (EndTier != List[i].StartTier)
-                        return -1;
+                        continue;
                     if (v.StartHook == null)
                     {
                         if (Spec == v.Spec)
@@ -523,7 +522,7 @@ namespace BeamModels
             {
                 // num2 / twist.SL is integer division before 0.85 is taken off. Example: 500 and
                 // 200 give round(1.15) = 1 bar per side. The gap then becomes 500 / 2 = 250.
-                num3 = (int)Math.Round((double)(num2 / twist.SL) - 0.85);
+                num3 = Math.Max(0, (int)Math.Round((double)(num2 / twist.SL) - 0.85));
             }
             num2 /= num3 + 1;
             int[] array = GeometryHelpers.Setup.GetMainBarOffsets(width, height);
@@ -539,14 +538,14 @@ namespace BeamModels
             BeamSegment rightSegment = new BeamSegment(layerKey, 2, rightPoint, startOwner, ToolWeiZhiEnum.开始, endOwner, ToolWeiZhiEnum.结束);
             List<BeamSegment> list = new List<BeamSegment>();
             // Left copies get odd numbers and right copies even ones. Each pair is raised by gap *
-            // i, so the first pair stays at z.
+            // (i + 1), so the first pair sits one gap above z.
             for (int i = 0; i < num3; i++)
             {
-                BeamSegment leftCopy = leftSegment.CopyRaised(num2 * i);
+                BeamSegment leftCopy = leftSegment.CopyRaised(num2 * (i + 1));
                 leftCopy.Number = 1 + i * 2;
                 list.Add(leftCopy);
 
-                BeamSegment rightCopy = rightSegment.CopyRaised(num2 * i);
+                BeamSegment rightCopy = rightSegment.CopyRaised(num2 * (i + 1));
                 rightCopy.Number = 2 + i * 2;
                 list.Add(rightCopy);
             }

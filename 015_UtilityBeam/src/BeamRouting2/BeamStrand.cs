@@ -726,9 +726,9 @@ namespace BeamRouting2
             if (a.IsSL)
                 LJGL = a.SL / 2;
             else
-                LJGL = (int)Math.Round(loadHeight / a.SL - 0.85);
-            // The height is split into LJGL + 1 gaps. Pair j is lowered by j gaps, so the first
-            // pair stays at z.
+                LJGL = Math.Max(0, (int)Math.Round(loadHeight / a.SL - 0.85));
+            // The height is split into LJGL + 1 gaps. Pair j is lowered by j + 1 gaps, so the first
+            // pair sits one gap below z.
             loadHeight /= LJGL + 1;
             int[] offsetValues = GeometryHelpers.Setup.zskEageSZ5(h, widthZJ);
             int index1 = h - (offsetValues[0] * 2);
@@ -745,10 +745,10 @@ namespace BeamRouting2
             // even Level 2, 4, 6…. An LJGL of 0 gives an empty list.
             for (int j = 0; j < LJGL; j++)
             {
-                BeamStrand H0 = MaxData.CloneWithOffset(loadHeight * j);
+                BeamStrand H0 = MaxData.CloneWithOffset(loadHeight * (j + 1));
                 H0.Level = 1 + (j * 2);
                 backData.Add(H0);
-                BeamStrand H1 = MinData.CloneWithOffset(loadHeight * j);
+                BeamStrand H1 = MinData.CloneWithOffset(loadHeight * (j + 1));
                 H1.Level = 2 + (j * 2);
                 backData.Add(H1);
             }
