@@ -165,15 +165,15 @@ public BeamConnectorPanel(Point2d a, int b)
                             {
                                 ConnPoint dc = cgj.joints[index];
                                 // Rows 1 to 6 map to joint types 0 to 5, so row 3 selects type 2.
-                                hoverIndex--;
-                                if ((byte)dc.GetJointType() == hoverIndex || index == -1)
+                                int jt = hoverIndex - 1;
+                                if ((byte)dc.GetJointType() == jt || index == -1)
                                 {
                                     // Choosing the type the point already has makes no edit and no
                                     // length change.
                                     return false;
                                 }
                                 StartEdit();
-                                dc.SetJointType((BeamJieTouEnum)(byte)hoverIndex);
+                                dc.SetJointType((BeamJieTouEnum)(byte)jt);
                                 bool f = cgj.GetRebarKind() == BeamGangJinType.左腰筋;
                                 // The length depends on the new joint type, so it must be computed
                                 // after SetJointType. The fourth argument is true only for a left
@@ -185,7 +185,6 @@ public BeamConnectorPanel(Point2d a, int b)
                         }
                         else if (Entity is GangJinFuShi)
                         {
-                            StartEdit();
                             var gjs = (GangJinFuShi)Entity;
                             if (hoverIndex == 0)
                             {
@@ -195,13 +194,13 @@ public BeamConnectorPanel(Point2d a, int b)
                             else
                             {
                                 var dc = gjs.Connectors[index];
-                                hoverIndex--;
-                                if ((byte)dc.GetJointType() == hoverIndex || index == -1)
+                                int jt = hoverIndex - 1;
+                                if ((byte)dc.GetJointType() == jt || index == -1)
                                 {
                                     return false;
                                 }
                                 StartEdit();
-                                dc.SetJointType((BeamJieTouEnum)(byte)hoverIndex);
+                                dc.SetJointType((BeamJieTouEnum)(byte)jt);
                                 var f = gjs.GetRebarKind() == BeamGangJinType.左腰筋;
                                 dc.Length = (ushort)BeamSettings.GeometryHelpers.UserSettings.GetJointLength(dc.GetJointType(), GarvoriaFrom.CurrentView.BeamType, f, (f && gjs.View.layerKey.Tier == 1), dc.ResolveFitting(gjs.View.Spec));
                                 gjs.Connectors[index] = dc;
