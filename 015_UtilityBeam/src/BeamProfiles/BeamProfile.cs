@@ -58,7 +58,7 @@ namespace BeamProfiles
             // Needs two top points and one bottom point. The offset from the first top point to
             // the first bottom point is projected on the perpendicular of the first top segment,
             // and Abs makes the side irrelevant.
-            Vector2d normal = (TopPoints[1] - TopPoints[0]).To2d().Rotate90();
+            Vector2d normal = (TopPoints[1] - TopPoints[0]).To2d().Normal().Rotate90();
 
             Vector2d offset = (BottomPoints[0] - TopPoints[0]).To2d();
 
@@ -616,6 +616,7 @@ namespace BeamProfiles
                         topData.RemoveAt(i--);
                     else
                         topData.RemoveAt(i + 1);
+                    continue;
                 }
 
                 Vector2d toPrevious = (l1.To2d() - l2.To2d()).Normal();
@@ -1097,7 +1098,7 @@ namespace BeamProfiles
 
                 for (int j = i; j < offsetOutline.Count; j++)
                 {
-                    Point3d E = outline[j];
+                    Point3d E = offsetOutline[j];
 
                     if (outline.Count > offsetOutline.Count && j == offsetOutline.Count - 1)
                     {
@@ -1108,7 +1109,7 @@ namespace BeamProfiles
                         break;
                     }
 
-                    Point3d C = outline[j + 1];
+                    Point3d C = offsetOutline[j + 1];
 
                     Vector3d normal3 = (E - C).Normal();
 
@@ -1431,7 +1432,7 @@ namespace BeamProfiles
 
             foreach (var m in area)
             {
-                if (X != Double.MinValue && A != Double.MinValue) break;
+                if (X != Double.MinValue && A != Double.MinValue && C != Double.MinValue && D != Double.MinValue) break;
 
                 if (p3 != null && p4 != null && C != Double.MinValue && D != Double.MinValue) break;
 
