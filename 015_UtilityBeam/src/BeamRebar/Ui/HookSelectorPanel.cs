@@ -235,7 +235,7 @@ namespace BeamRebar.Ui
 
 					hook = string.Format(hook,
 						BeamSettings.GeometryHelpers.UserSettings.CalcWanGou(gangJinType, _BeamType, beam, changGangJinView.Pai, 0, beamSize.Width, height, 0,
-							supportState, 0, _Ridge.Twist.IsN));
+							supportState, 0, _Ridge != null && _Ridge.Twist.IsN));
 					break;
 				case 2:
 					int length2 = 200;
