@@ -32,7 +32,7 @@ namespace BeamRebarDrafting {
         /// Same digit capture as ExpressionPattern, but anchored to the start of the input.
         /// TrimRebarEnds tries it before the looser character-class pattern.
         /// </summary>
-        internal static readonly string ValuePattern = @"^(" + ExpressionPattern + ")";
+        internal static readonly string ValuePattern = "(?<=^" + MarkedText.Exp + @"\s)(\d+)";
         /// <summary>
         /// Built on first use by the two length-text commands and then shared through this static
         /// field.
@@ -139,7 +139,9 @@ namespace BeamRebarDrafting {
                     int connIndex = fuShi.FindConnectorIndex(selection.Point.X);
                     if (connIndex == -1) continue;
                     editor.StartRecord();
+                    editor.AddRecord(new Snow.RevokeModify(fuShi));
                     fuShi.RemoveConnector(connIndex);
+                    editor.EndRecord();
                 }
             }
             while (true) {
@@ -885,7 +887,7 @@ namespace BeamRebarDrafting {
                     else if (regex.IsMatch(zD)) {
                         var m3 = regex.Match(zD);
                         rz = m3.Value;
-                        zD = Regex.Replace(zD, ExpressionPattern, "");
+                        zD = regex.Replace(zD, "");
                     }
                     // A leading "r" after the value is removed requests the hook (reset) path. It
                     // is saved as "r" plus the value.
@@ -907,7 +909,8 @@ namespace BeamRebarDrafting {
                 }
                 if (pillar == null) continue;
 
-                ChangGangJinView rebar = (ChangGangJinView)selected;
+                ChangGangJinView rebar = selected as ChangGangJinView;
+                if (rebar == null) continue;
                 // The end nearer to the pick is the one changed. An exact tie goes to the end
                 // point.
                 bool IsStart = (Math.Abs(pickPoint.X - rebar.StartPoint.X) < Math.Abs(pickPoint.X - rebar.EndPoint.X));//是不是在起始处判断
@@ -1082,7 +1085,7 @@ namespace BeamRebarDrafting {
                     else if (regex.IsMatch(zD)) {
                         var m3 = regex.Match(zD);
                         rz = m3.Value;
-                        zD = Regex.Replace(zD, ExpressionPattern, "");
+                        zD = regex.Replace(zD, "");
                     }
                     resetFlag = zD.StartsWith("r");
                     GeometryHelpers.Setup.Main_ResetLae = (resetFlag ? "r" : "") + rz;
@@ -1357,7 +1360,7 @@ namespace BeamRebarDrafting {
                                             case ToolWeiZhiEnum.结束: {
                                                     if (isStartX) {
                                                         int daJie = GeometryHelpers.Setup.GetDaJieLen(beamType, GeometryHelpers.Setup.CY_JiaLiJin_TChang, spec, false);
-                                                        int value = GeometryHelpers.RoundToTenth(start_End[0] - Pillar_Span * 0.33333333 - daJie);
+                                                        int value = GeometryHelpers.RoundToTenth(start_End[1] - Pillar_Span * 0.33333333 - daJie);
                                                         ChongTu = value - pointX;
                                                     }
                                                     else {
@@ -1581,7 +1584,7 @@ namespace BeamRebarDrafting {
                                         case ToolWeiZhiEnum.结束: {
                                                 if (isStartX) {
                                                     var daJie = GeometryHelpers.Setup.GetDaJieLen(beamType, GeometryHelpers.Setup.CY_JiaLiJin_TChang, spec, false);
-                                                    var value = GeometryHelpers.RoundToTenth(start_End[0] - Pillar_Span * 0.33333333 - daJie);
+                                                    var value = GeometryHelpers.RoundToTenth(start_End[1] - Pillar_Span * 0.33333333 - daJie);
                                                     ChongTu = value - pointX;
                                                 }
                                                 else {
