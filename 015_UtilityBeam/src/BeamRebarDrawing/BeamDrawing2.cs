@@ -363,6 +363,10 @@ namespace BeamRebarDrawing
 				{
 					list3.RemoveAt(i--);
 				}
+				else
+				{
+					return false;
+				}
 			}
 			if (list4.Count != list3.Count)
             {
