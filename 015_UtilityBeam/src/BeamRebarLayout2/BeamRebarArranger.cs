@@ -91,6 +91,8 @@ namespace BeamRebarLayout2
 					// When no copies are made, the bar stays in the drawing.
 					if (list3 == null)
 					{
+						list2.Add(item);
+						otherEntities.Add(item);
 						continue;
 					}
 					drawing.GetEntities().Remove(item);
