@@ -631,6 +631,11 @@ namespace BeamRebarTools
 		internal static void MergeRebarGroups(Editor a)
 		{
 			UtilityViewBase utilityViewBase = BeamRebarDrawing.BeamDrawing2.FindFocus(a);
+			if (utilityViewBase == null)
+			{
+				a.MsgBox("未知梁无法设置！");
+				return;
+			}
 			for (;;)
 			{
 				PromptEntityResult promptEntityResult = a.SelectEntity("选择钢筋1", (Entity F) => F is RooGangJinGroupView);
@@ -772,6 +777,11 @@ namespace BeamRebarTools
 		internal static void ExtendRebarGroup(Editor a)
 		{
 			UtilityViewBase utilityViewBase = BeamRebarDrawing.BeamDrawing2.FindFocus(a);
+			if (utilityViewBase == null)
+			{
+				a.MsgBox("未知梁无法设置！");
+				return;
+			}
 			PromptEntityResult promptEntityResult = a.SelectEntity("选择钢筋删开", (Entity F) => F is RooGangJinGroupView);
 			if (promptEntityResult.Status != PromptStatus.OK)
 			{
