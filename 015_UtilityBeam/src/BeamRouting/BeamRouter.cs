@@ -381,7 +381,12 @@ namespace BeamRouting
                     }
                     // A corner needs two adjoining regions. Without them, the rest of this bar is
                     // not split.
-                    if (constuSegmentLines == null || lconstuSegmentLines == null) break;
+                    if (constuSegmentLines == null || lconstuSegmentLines == null)
+                    {
+                        ys.AddRange(r.Points.Skip(sq - 1));
+                        xVs.Add(new ProfileLine { Points = ys.ToArray(), StartMove = r.StartMove });
+                        break;
+                    }
                     //将指向点向上一个点偏移
                     zptpoint = zptpoint + (qcv - qvv).To2d().Normal() * 5;
                     // Nudging the vertex 5 units back along the incoming leg tells which region
