@@ -513,9 +513,8 @@ namespace BeamRouting2
             {
                 if (List[i] == null) continue;
                 BeamStrand m = List[i];
-                // A kind mismatch ends the whole search with -1 instead of skipping the candidate,
-                // so later entries are never tested.
-                if (EndKind != List[i].StartKind) return -1;
+                // A kind mismatch skips the candidate, and later entries are still tested.
+                if (EndKind != List[i].StartKind) continue;
                 if (m.StartHook != null) continue;
                 if (Profile != m.Profile) continue;
                 // Z tolerance here is 2, much tighter than the 49 used by the nearby and nearest
@@ -792,13 +791,15 @@ namespace BeamRouting2
             for (int i = 1; i < baseData.Count; i++)
             {
                 BeamStrand data = baseData[i];
+                bool found = false;
                 for (int j = 0; j < backData.Count; j++)
                 {
                     if (data.Profile != backData[j][0].Profile) continue;
                     if (data.EndPosition != backData[j][0].EndPosition) continue;
                     if (data.StartPosition != backData[j][0].StartPosition) continue;
-                    backData[j].Add(baseData[i]); break;
+                    backData[j].Add(baseData[i]); found = true; break;
                 }
+                if (!found) backData.Add(new List<BeamStrand> { data });
             }
             // Orders groups by EndPosition, descending. OrderByDescending is stable, so equal keys
             // keep their order.
