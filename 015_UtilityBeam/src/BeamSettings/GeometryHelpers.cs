@@ -229,10 +229,10 @@ namespace BeamSettings {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static bool IsInsideBound(this Bound2d a, Point2d b, double t = 0) {
-			if (b.X > a.X1 + t) return false;
-			if (b.X < a.X2 - t) return false;
-			if (b.Y > a.Y1 + t) return false;
-			if (b.Y < a.Y2 - t) return false;
+			if (b.X < a.X1 - t) return false;
+			if (b.X > a.X2 + t) return false;
+			if (b.Y < a.Y1 - t) return false;
+			if (b.Y > a.Y2 + t) return false;
 			return true;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -272,6 +272,7 @@ namespace BeamSettings {
 				if (i == pts.Count - 2) output.Add(pt3);
 				i++;
 			}
+			if (pts.Count == 2) output.Add(pts[1]);
 			return output;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -388,7 +389,7 @@ namespace BeamSettings {
 			return pts.ToArray();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static bool IsCollinearLine(this Vector2d a, Vector2d b) { return b.X - a.X + a.Y - b.Y == 0; }
+		internal static bool IsCollinearLine(this Vector2d a, Vector2d b) { return a % b == 0; }
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static Vector2d ToVector2dXZ(this Vector3d a) { return new Vector2d(a.X, a.Z); }
 		[MethodImpl(MethodImplOptions.NoInlining)]
