@@ -281,9 +281,9 @@ internal class BeamCommands {
 				// 0.7854 is π/4. A horizontal type takes texts within 45° of the x axis (below π/4
 				// or above 5.5 rad), and a vertical type takes the rest. When the type and angle
 				// don't match, the row goes into a throwaway clone table and is not numbered.
-				if ((mytype == "水平梁" || mytype == "水平折梁") && (text.Angle < 0.7854 || text.Angle > 5.5))
+				if ((mytype == "水平梁" || mytype == "水平折梁" || mytype == "所有梁") && (text.Angle < 0.7854 || text.Angle > 5.5))
 					targetTable = brk1stDataTable;
-				else if ((mytype == "垂直梁" || mytype == "屋面折梁") && (text.Angle >= 0.7854 && text.Angle <= 5.5))
+				else if ((mytype == "垂直梁" || mytype == "屋面折梁" || mytype == "所有梁") && (text.Angle >= 0.7854 && text.Angle <= 5.5))
 					targetTable = kinktwoDataTable;
 
 
@@ -382,7 +382,7 @@ internal class BeamCommands {
 
 			a.StartRecord();
 			a.AddEntitys(EntData);
-			a.StartRecord();
+			a.EndRecord();
 			a.Created(null);
 
 			//保存最大编号
@@ -761,8 +761,8 @@ internal class BeamCommands {
 			{
 				UtilityBeam.UtilityViewBase vEntity = null;
 				Snow.PromptEntityResult hEntity = a.SelectEntity("\r\n 【设置梁折断数值，默“ " + qiufen + " ”mm】选择需要折断钢筋线【按ESC退出】：", BeamCommands.FilterCache.ViewFilter3 ?? (BeamCommands.FilterCache.ViewFilter3 = new Func<Snow.Entity,bool>(BeamCommands.FilterCache.Instance.IsViewForNode)));
-				// OK, Cancel and Keyboard keep the loop going; any other status ends the command.
-				if (!(hEntity.Status == Snow.PromptStatus.OK || hEntity.Status == Snow.PromptStatus.Cancel || hEntity.Status == Snow.PromptStatus.Keyboard))
+				// OK and Keyboard keep the loop going; any other status ends the command.
+				if (!(hEntity.Status == Snow.PromptStatus.OK || hEntity.Status == Snow.PromptStatus.Keyboard))
 					return;
 				// A view is taken only from keyboard input or an empty string result. A typed
 				// number sets the gap first, so a typed 30 becomes 50.
