@@ -562,7 +562,7 @@ namespace CadDimensionTools {
                             }
                         }
                         a.EndRecord();
-                        ssEntitys.Add(ss.Value.ToArray());
+                        ssEntitys.Add(ss.Value == null ? null : ss.Value.ToArray());
                     } else ssEntitys.Add(null);
                 }
                 if (li.Count > 0) {
@@ -1025,7 +1025,7 @@ namespace CadDimensionTools {
                 if (!ld.HasValue) break;
                 if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled) CadPickCommands.PlayPrompt("轴线2");
                 cad = CadPickCommands.acadUtility.SelectEntityS(selectionFilter);
-                tupTS.Add(new Tuple<Grand.Point2d, Grand.CAD.AcadEntity>(ld.Value.To2d(), cad == null ? null : cad[0]));
+                tupTS.Add(new Tuple<Grand.Point2d, Grand.CAD.AcadEntity>(ld.Value.To2d(), cad == null || cad.Count == 0 ? null : cad[0]));
             }
             if (tupTS.Count == 0) return;
             if (BeamSettings.GeometryHelpers.Setup.KqyyEnabled) CadPickCommands.PlayPrompt("轴线3");
@@ -1142,6 +1142,7 @@ namespace CadDimensionTools {
             var sz = (ElevationProfile.ElevationProfilePick)prIs[0];
             // Samples are measured along the line from the end of head to the start of the
             // rightmost segment.
+            if (ll.head == null) return;
             var startPoint = ll.head.GetCoordEnd();
             var endPoint = ll.head.FindRightmost().GetCoordStart();
             var direction = endPoint - startPoint;
