@@ -157,7 +157,7 @@ namespace ElevationProfile
                 {
                     if (EndElevation == double.MaxValue)
                     {
-                        StartElevation = EndElevation;
+                        EndElevation = StartElevation;
                         Samples = new List<Point3d>();
                     }
                 }
