@@ -347,7 +347,7 @@ namespace Lattice
         {
             // The table is built for whichever side useFirst selects. The rules still test both
             // sides' sizes.
-            LayoutTable table = new LayoutTable(useFirst ? countA : countB, true);
+            LayoutTable table = new LayoutTable(useFirst ? countA : countB);
             List<int> result = new List<int>();
 
             // The first rule with a non-null list wins. A rule that matches but holds a null list
