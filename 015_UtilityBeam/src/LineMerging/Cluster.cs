@@ -85,9 +85,8 @@ namespace LineMerging
                     // signed gap, e.g. a gap of -300 gives -150.
                     Segments.Add(new BeamTracing.Beam(m1.Mid(l1), m2.Mid(l2), offset * 0.5));
                     var otherRest = TrimRemainder(other, m1, m2);
-                    if (otherRest == null)
-                        Lines.RemoveAt(index--);
-                    else
+                    Lines.RemoveAt(index--);
+                    if (otherRest != null)
                         kept.AddRange(otherRest);
                     var lineRest = TrimRemainder(line, l1, l2);
                     if (lineRest == null)
@@ -99,6 +98,8 @@ namespace LineMerging
                     {
                         foreach (var piece in lineRest)
                             InsertLine(piece, index + 1);
+                        keepLine = false;
+                        break;
                     }
                 }
             }
@@ -114,15 +115,17 @@ namespace LineMerging
         {
             List<SegmentModel.Segment> pieces = new List<SegmentModel.Segment>();
             double head = segment.Direction * (start - segment.GetStart());
+            double tail = segment.Direction * (end - segment.GetStart());
+            double length = segment.Length2;
+            var segmentEnd = segment.GetEnd();
             if (head > 50)
             {
                 segment.SetEnd(segment.GetStart() + segment.Direction * head);
                 pieces.Add(new SegmentModel.Segment(segment.GetStart(), segment.GetEnd(), true));
             }
-            double tail = segment.Direction * (end - segment.GetStart());
-            if (tail < segment.Length2 - 50)
+            if (tail < length - 50)
             {
-                pieces.Add(new SegmentModel.Segment(segment.GetStart() + segment.Direction * tail, segment.GetEnd(), true));
+                pieces.Add(new SegmentModel.Segment(segment.GetStart() + segment.Direction * tail, segmentEnd, true));
                 segment.SetStart(pieces.Last().GetStart());
             }
             return pieces.Count == 0 ? null : pieces.ToArray();
