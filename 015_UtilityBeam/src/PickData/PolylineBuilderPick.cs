@@ -16,7 +16,7 @@ namespace PickData
     /// </summary>
     class PolylineBuilderPick: PickBase
     {
-        internal List<List<Point2d>> Polylines;
+        internal List<List<Point2d>> Polylines = new List<List<Point2d>>();
 
         /// <summary>
         /// In the entity-group constructor this holds one entry per group, null where no spec was
@@ -91,7 +91,6 @@ namespace PickData
 
         private void AddSegments(List<Point3d> points)
         {
-            // Most constructors leave Polylines unset, so the first added segment creates it.
             if (Polylines == null) Polylines = new List<List<Point2d>>();
 
             // Z is dropped, so each polyline keeps only X and Y.
