@@ -266,9 +266,11 @@ namespace Profile.Polyline
             var headLine = new ProfileLine();
             headLine.Points = head.ToArray();
             headLine.StartMove = StartMove;
+            headLine.StartIndex = StartIndex;
             headLine.StartState = StartState;
             headLine.EndState = BanGanJinDuan.Zhu;
             StartMove = Grand.Vector3d.ZERO;
+            StartIndex = 0;
             StartState = BanGanJinDuan.Zhu;
             return headLine;
         }
