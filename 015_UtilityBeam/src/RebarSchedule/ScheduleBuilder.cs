@@ -226,10 +226,10 @@ namespace RebarSchedule
                     if (pieces[0].Lines.Length != plate.Lines.Length) return false;
                     if (steelInfo.SL != plate.SpecSummary.SL) return false;
                 }
-                if (pieces[0].startHook == plate.startHook ||
-                    pieces[0].endHook == plate.endHook) return false;
-                if (pieces[0].startHook == plate.endHook ||
-                    pieces[0].endHook == plate.startHook) return false;
+                if ((!pieces[0].startHook.Same(plate.startHook) ||
+                    !pieces[0].endHook.Same(plate.endHook)) &&
+                    (!pieces[0].startHook.Same(plate.endHook) ||
+                    !pieces[0].endHook.Same(plate.startHook))) return false;
                 pieces.Add(plate);
                 return true;
             }
