@@ -70,7 +70,7 @@ namespace RecordData
                 Point2d offsetPoint = labels[i].Anchor +labels[i].Direction.Rotate90() * labels[0].Height * 0.4;
                AnchorPoint = GeometryHelpers.ToPoint3d(offsetPoint, labels[i].Angle);
                 TextHeight = labels[i].Height;
-                Angle = labels[i].Scale;
+                Angle = labels[i].Angle;
                     anchorFound = true;
                 }
 
