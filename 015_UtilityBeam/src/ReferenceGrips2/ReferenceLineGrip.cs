@@ -2,6 +2,7 @@ using Grand;
 using Snow;
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UtilityBeam;
 
@@ -62,7 +63,7 @@ namespace ReferenceGrips2
             if (!numberPattern.IsMatch(input)) return false;
 
             // Only the first number in the input is used; input with no digits returns false.
-            int value = int.Parse(numberPattern.Match(input).Value);
+            int value = (int)Math.Round(double.Parse(numberPattern.Match(input).Value, CultureInfo.InvariantCulture));
 
             // A leading C, in either case, adds a changed copy instead; e.g. "C200" with Direction
             // -1 gives the copy an XLen 200 shorter.
