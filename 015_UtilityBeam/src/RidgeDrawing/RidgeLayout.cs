@@ -182,7 +182,7 @@ namespace RidgeDrawing
                 return null;
             startsWithOffset = Offsets[0] > 0;
             List<Point2d> result = new List<Point2d>();
-            for (int i = 0; i < Offsets.Count; i++)
+            for (int i = 0; i < Offsets.Count - 1; i++)
             {
                 if(Offsets[i] > 0)
                 {
