@@ -399,7 +399,7 @@ namespace RoofRidgeGeometry
                 {
                     var reint = line1.IntersectPoint(line2);
                     Line.SetEnd(reint);
-                    Line.SetStart(reint);
+                    a.Line.SetStart(reint);
                 }
                 return false;
 
@@ -429,6 +429,7 @@ namespace RoofRidgeGeometry
                         double firstBulge = polyline.GetBulge(0);
                         double secondBulge = polyline.GetBulge(1);
                         if (firstBulge != 0 && secondBulge != 0) continue;
+                        if (firstBulge == 0 && secondBulge == 0) continue;
                         // A bulge on the second segment is negated so the arc runs from vertex 0
                         // to vertex 1.
                         if (secondBulge != 0) firstBulge = secondBulge * -1;
@@ -668,8 +669,8 @@ namespace RoofRidgeGeometry
                         Point2d p02 = a.GetStart() + a.Direction * f4;
                         Segments.Add(new RidgeSegment(p001.Mid(p01), p002.Mid(p02), distance * 0.5));
                         Segment[] dealRemainders = SplitOutside(deal, p001, p002);
-                        if (dealRemainders == null) Lines.RemoveAt(i--);
-                        else remove.AddRange(dealRemainders);
+                        Lines.RemoveAt(i--);
+                        if (dealRemainders != null) remove.AddRange(dealRemainders);
                         Segment[] lineRemainders = SplitOutside(a, p01, p02);
                         if (lineRemainders == null)
                             break;
@@ -682,6 +683,7 @@ namespace RoofRidgeGeometry
                                 // checked.
                                 AddRidgeLine(item, i + 1);
                             }
+                            break;
                         }
                     }
                     #endregion
