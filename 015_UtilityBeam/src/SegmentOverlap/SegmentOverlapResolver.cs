@@ -47,6 +47,7 @@ namespace SegmentOverlap
                         endProjection = Math.Max(length, endProjection);
                         segment.Start = this.Segments[i].Start + this.Segments[i].Direction * startProjection;
                         segment.End = this.Segments[i].Start + this.Segments[i].Direction * endProjection;
+                        segment.Direction = this.Segments[i].Direction;
 
                         // The merged segment can now overlap other stored segments, so the old one
                         // is removed and the merge restarts. The return stops the loop from
