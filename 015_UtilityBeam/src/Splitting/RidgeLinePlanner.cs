@@ -220,11 +220,11 @@ namespace Splitting
             Bound2d bound = GeometryHelpers.Inflate(new Bound2d(kuaLine.GetStart(), kuaLine.GetEnd()), LS.Width);
 
 
-            // Keep lines whose bounds meet the beam box inflated by its width and whose direction
-            // dot with the beam is below 0.77.
+            // Keep lines whose bounds meet the beam box inflated by its width and whose absolute
+            // direction dot with the beam is below 0.77.
             var items2 = lines.Where(F =>
             F.GetBounds().Intersect(bound) &&
-            F.Direction * kuaLine.Direction < 0.77).ToList();
+            Math.Abs(F.Direction * kuaLine.Direction) < 0.77).ToList();
 
 
             var tool2 = new RidgeLinePlanner(LS, items2);
@@ -252,7 +252,7 @@ namespace Splitting
             if (ents2 != null && ents2.Count > 0)
             {
                 var items2 = BeamExtractor.BuildBeamSegments(garvoriaLayers, ents2, null).Where(F =>
-                F.Direction * kuaLine.Direction < 0.77).ToList();
+                Math.Abs(F.Direction * kuaLine.Direction) < 0.77).ToList();
 
                 var tool2 = new RidgeLinePlanner(LS, items2);
 
