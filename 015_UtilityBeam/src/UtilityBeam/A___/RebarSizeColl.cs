@@ -351,6 +351,7 @@ namespace UtilityBeam.A常规梁
                     row.Cells[cell.ColumnIndex].Value = so.text;
                     return;
                 }
+                so.text = str;
             }
             // The drawing is redrawn after every bar edit, even one that was restored, and after
             // each accepted stirrup edit.
