@@ -35,7 +35,7 @@ namespace UtilityBeam {
 
 			// Accepts both the ASCII and full-width forms of =, % and the decimal point.
 			pattern = @"^[=＝%％平大小\d.．]+";
-			pattern = pattern + @"(" + pattern + @")";
+			pattern = @"(" + pattern + @")";
 			if (!Regex.IsMatch(text, pattern))
 				return "";
 
