@@ -293,13 +293,14 @@ namespace UtilityBeam
         {
             // 取出平面法向量
             Vector3d plane = GetPlaneNormal().Value;
-            // The plane through a, point 1 and point 0 must match the face normal up to sign.
+            // When a lies off the line through point 1 and point 0, the plane through a, point 1
+            // and point 0 must match the face normal up to sign.
             // 0.9996 allows about 1.6 degrees (acos 0.9996 ≈ 0.028 rad).
             Vector3d normalParrent = (a - GetPoint(1)).Normal();
             Vector3d normalPolygon = (GetPoint(0) - GetPoint(1)).Normal();
             Vector3d normal = (normalParrent % normalPolygon).Normal();
             // acos(⟨ei,n^⟩)≤ϵ for any edge normal ei
-            if (Math.Abs(plane * normal) < 0.9996)
+            if (normal != new Vector3d() && Math.Abs(plane * normal) < 0.9996)
             {
                 return false;
             }
