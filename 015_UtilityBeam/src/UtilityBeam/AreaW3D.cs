@@ -123,7 +123,8 @@ namespace UtilityBeam
                     first = FjdByPolygon(List[1], L, ep, Lae, BHC, ref bLeft) ;
                     if (first == null && bLeft)
                         return null;
-                    first = listTup[0];
+                    if (first == null)
+                        first = listTup[0];
                 }
                 ep = first.Item1;
                 return first.Item2;
@@ -191,8 +192,9 @@ namespace UtilityBeam
                         polygon = f.area.ProjectToYZPolygon();
                         break;
                 }
-                if (polygon.PointInPolygon(f.AType == AreaEnum.UpLMian ?
-                    point.Value.To2d() : new Point2d(point.Value.Y, point.Value.Z)) == 0)
+                if (polygon.PointInPolygon(f.AType == AreaEnum.UpLMian || f.AType == AreaEnum.BoLMian ?
+                    point.Value.To2d() : f.AType == AreaEnum.LCMian || f.AType == AreaEnum.RCMian ?
+                    new Point2d(point.Value.X, point.Value.Z) : new Point2d(point.Value.Y, point.Value.Z)) == 0)
                 {
                     continue;
                 }
@@ -310,7 +312,7 @@ namespace UtilityBeam
                 {
                     bLeft =List[0].Where(F => (int)F.AType > 4).ToList()[0].area.ContainsPoint(point.Value, 2);
                     L1.Point += L1.Vector * BHC[0];
-                    point = Inter(L1, L, v2, true);
+                    point = Inter(L1, L, v2, false);
                     f = new Tuple<Point3d, AreaW3D>(point.Value, List[0].Where(F => (int)F.AType > 4).ToList()[0]);
                 }
 
