@@ -312,7 +312,7 @@ namespace UtilityBeam
                     BeamGangJinType JinLeiX = ((ChangGangJinView)F).GetGangJinType();
                     if (calcType == JinLeiX) return true;
                     // 下部筋排除了左腰筋时，需要一并删除左腰筋
-                    if (cType1 != BeamGangJinType.未知 && JinLeiX == calcType) return true;
+                    if (cType1 != BeamGangJinType.未知 && JinLeiX == cType1) return true;
                     otherGangJin.Add((ChangGangJinView)F);
                 }
 
@@ -338,9 +338,9 @@ namespace UtilityBeam
                 }
 
                 // Stirrups are placed one spacing below the lowest remaining bar. For example, a
-                // lowest offset of -800 with spacing 300 gives ZOffset 1100. Min needs at least
-                // one bar left in otherGangJin.
-                BeamRebarPlanner.ZOffset = GeometryHelpers.RoundToTenth(-otherGangJin.Min(F => F.Offset.Y) + GeometryHelpers.Setup.QT_CeShiJianJun);
+                // lowest offset of -800 with spacing 300 gives ZOffset 1100. With no bar left in
+                // otherGangJin, the lowest offset is taken as 0.
+                BeamRebarPlanner.ZOffset = GeometryHelpers.RoundToTenth(-otherGangJin.Select(F => F.Offset.Y).DefaultIfEmpty(0).Min() + GeometryHelpers.Setup.QT_CeShiJianJun);
                 beamCompute.CalcGuJinDaJie(fangzhu3d.AddRing, DaJieData); // 加腋时 吊筋 表格显示的高度
             }
             else
@@ -391,17 +391,17 @@ namespace UtilityBeam
                 switch (calcType)
                 {
                     case BeamGangJinType.上部筋:   // 在非垂直加腋筋上都会加施工图的筋
-                        minY = otherGangJin.Max(F => F.Offset.Y);
+                        minY = otherGangJin.Select(F => F.Offset.Y).DefaultIfEmpty(int.MaxValue).Max();
                         break;
                     case BeamGangJinType.左腰筋:  // 找下部筋最大值
                         minY = otherGangJin.Where(F => F.GetGangJinType() == BeamGangJinType.下部筋).Select(F => F.Offset.Y).DefaultIfEmpty(int.MaxValue).Max();
                         // Without remaining bottom bars, the highest stirrup origin is used
                         // instead. DefaultIfEmpty keeps Max from throwing on the empty bottom bar
                         // list.
-                        if (minY == int.MaxValue) minY = otherRingJin.Max(F => F.Origin.Y);
+                        if (minY == int.MaxValue) minY = otherRingJin.Select(F => F.Origin.Y).DefaultIfEmpty(int.MaxValue).Max();
                         break;
                     case BeamGangJinType.下部筋:   // 箍筋脱出
-                        minY = otherRingJin.Max(F => F.Origin.Y);
+                        minY = otherRingJin.Select(F => F.Origin.Y).DefaultIfEmpty(int.MaxValue).Max();
                         break;
                 }
 
