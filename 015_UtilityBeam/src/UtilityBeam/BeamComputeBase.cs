@@ -503,7 +503,7 @@ namespace UtilityBeam
 					break;
 				}
 				if (IsConDaJie && JtLen > 0)
-						AddDaJieJiaGu(EX - JtLen / 2, JtLen);
+						AddDaJieJiaGu(EX - num - JtLen / 2, JtLen);
 				JieTou.Add(num);
 				EX -= num;
 				num = YcLen - JtLen;
