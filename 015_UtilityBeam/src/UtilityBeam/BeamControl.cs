@@ -1565,16 +1565,22 @@ namespace UtilityBeam {
                     draw.Command(BeamCommands.UnlockBeams, true);
             }
             else if (name == Str.GetString2(10898)) {
+                if (GarvoriaFrom.CurrentView == null)
+                    return;
                 GarvoriaFrom.CurrentView.SetLocked(state);
                 if (VerClass.BeamDrawFormWindow.BackupView != null)
                     VerClass.BeamDrawFormWindow.BackupView.SetLocked(state);
                 GarvoriaFrom.LoadLock(VerClass.BeamDrawFormWindow.lockButton, GarvoriaFrom.CurrentView);
             }
             else if (name == Str.GetString2(10920)) {
+                if (GarvoriaZheForm.CurrentView == null)
+                    return;
                 GarvoriaZheForm.CurrentView.SetLocked(state);
                 GarvoriaFrom.LoadLock(VerClass.FoldedBeamFormWindow.toolButtonLock, GarvoriaZheForm.CurrentView);
             }
             else if (name == Str.GetString2(10948)) {
+                if (GarvoriaRooForm.CurrentData == null)
+                    return;
                 GarvoriaRooForm.CurrentData.SetLocked(state);
                 GarvoriaFrom.LoadLock(VerClass.RoofBeamFormWindow.lockToolButton, GarvoriaRooForm.CurrentData);
             }
