@@ -78,7 +78,7 @@ namespace UtilityBeam
 
                     if (jbls.Count == 0) return; //无配筋数据
                     if (IsDiJin)
-                        jbls.Sort((a, b) => a.Key.Pair.ZJ.ToSingle().CompareTo(b.Key.SectionId.ToSingle()));
+                        jbls.Sort((a, b) => a.Key.Pair.ZJ.ToSingle().CompareTo(b.Key.Pair.ZJ.ToSingle()));
 
                     //提取设置排序全部钢筋
                     var index = 0;
