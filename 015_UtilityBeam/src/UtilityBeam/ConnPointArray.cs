@@ -277,7 +277,7 @@ namespace UtilityBeam
                 // it.
                 if (a + _jis[i].Length > b)
                 {
-                    int o = Count;
+                    int o = Count - 1;
                     // 删除后面的接头，不可以循环删除，因为会进入死循环
                     while (o >= i)
                     {
