@@ -195,7 +195,7 @@ namespace UtilityBeam
                         Count = uint.Parse(reg.Match(txt).Value);
                         matched = true;
                     }
-                    if (matched) return false;
+                    if (!matched) return false;
                     break;
             }
             outline = null;
