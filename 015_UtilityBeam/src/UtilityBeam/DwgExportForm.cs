@@ -201,7 +201,7 @@ namespace UtilityBeam
             // With c = 0 only the label text changes; the bar keeps its value.
             this.SetToInvisible("正在转化平面图和详图为梁图元...", count, 0, 100);
 
-            saveFileDialog.Filter = "DWG图形文件(*.dwg)|(*.dwg)";
+            saveFileDialog.Filter = "DWG图形文件(*.dwg)|*.dwg";
             saveFileDialog.InitialDirectory = text;
             //设置默认的文件名
             saveFileDialog.FileName = DefaultFileName;
