@@ -459,9 +459,9 @@ namespace UtilityBeam
             // leave snowDraw null.
             if (snowDraw == null) return;
             if (listBox1.SelectedItem == null) return;
-            selectedModel = ((GarvoriaListBoxItem)listBox1.SelectedItem).Model;
+            EModel clickedModel = ((GarvoriaListBoxItem)listBox1.SelectedItem).Model;
 
-            Bound2d bounds = BeamSettings.GeometryHelpers.ToBound2d(selectedModel.Details.BoundingBox());
+            Bound2d bounds = BeamSettings.GeometryHelpers.ToBound2d(clickedModel.Details.BoundingBox());
 
 
 
