@@ -127,6 +127,7 @@ namespace UtilityBeam
         /// </summary>
         private void SyncRingRidges()
         {
+            ridgeViewRings.Clear();
             if (ringJinDatas == null)
                 return;
 
