@@ -42,7 +42,7 @@ namespace UtilityBeam
 
 				internal int CompareFirstIndex(BarGroup a, BarGroup b)
 				{
-					return a[0].Anchor.SectionId > b[0].Anchor.SectionId ? 1 : 0;
+					return a[0].Anchor.SectionId.CompareTo(b[0].Anchor.SectionId);
 				}
 
 				internal bool IsZeroAndKindTwo(BeamBar F)
@@ -92,7 +92,7 @@ namespace UtilityBeam
 
 				internal int CompareNearestPivot(BarGroup a, BarGroup b)
 				{
-					return Math.Abs(a[0].FirstZ() - Pivot) > Math.Abs(b[0].FirstZ() - Pivot) ? 0 : 1;
+					return Math.Abs(b[0].FirstZ() - Pivot).CompareTo(Math.Abs(a[0].FirstZ() - Pivot));
 				}
 			}
 
