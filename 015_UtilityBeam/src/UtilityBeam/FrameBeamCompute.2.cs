@@ -357,9 +357,9 @@ namespace UtilityBeam
             protected static List<BeamBar> SelectExtremeLines(List<BeamBar> data, JB_ZJ a, bool b)
             {
                 if (data == null || data.Count == 0) return new List<BeamBar>();
-                // Only FrameIndex 4 bars; if none match, Min or Max throws
-                // InvalidOperationException.
+                // Only FrameIndex 4 bars; if none match, an empty list is returned.
                 List<BeamBar> s = data.Where(F => F.FrameIndex == 4 && Equals(F.Anchor, a)).ToList();
+                if (s.Count == 0) return new List<BeamBar>();
                 if (b)
                 {
                     // b true keeps the bars with the lowest ParentNode level; false keeps those
