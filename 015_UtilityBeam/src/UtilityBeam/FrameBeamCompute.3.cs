@@ -316,7 +316,7 @@ namespace UtilityBeam
                 if (lagouGap == 0) lagouGap = Xb - Xa;
 
                 // The divisor is at least 1, so a single bar does not divide by zero and sits at
-                // Ya. With 4 bars, n is 3 gaps across the width minus both covers.
+                // Ya plus the cover. With 4 bars, n is 3 gaps across the width minus both covers.
                 int n = bai[0].Count - 1 == 0 ? 1 : bai[0].Count - 1;
                 var boHeight = YeSize.Height - this.extraHeight;
                 // At the start support the low end is Xa; at the end support the low end is Xb.
@@ -329,7 +329,7 @@ namespace UtilityBeam
                     // Both ends of the bar are tied to this beam and to the same side.
                     var jin = new BeamBar(JBZJ, 8, this, stype, this, stype);
                     //为直线钢筋绑定
-                    var py = Ya + yspc * i;
+                    var py = Ya + BHC[0] + yspc * i;
                     jin.AddUniquePoint(new GangJinPoint(Xa, py, Za));
                     jin.AddUniquePoint(new GangJinPoint(Xb, py, Zb));
                     // Extra holds the slope angle in radians.
