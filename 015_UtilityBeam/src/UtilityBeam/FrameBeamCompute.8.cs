@@ -32,10 +32,9 @@ namespace UtilityBeam
                 this.Sort(delegate(BeamBar a, BeamBar b)
                 {
 
-                    // Yields only 0, 1 or -1 from one IsWithinBand test (10000 in height, 5000 in
-                    // Y). A closed bar goes after b unless b's band holds its start; an open bar
-                    // goes before b unless b's start lies in its band.
-                    return a.IsClosed == true ? -b.IsWithinBand(a.Points[0], 10000, 5000).CompareTo(true) : a.IsWithinBand(b.Points[0], 10000, 5000).CompareTo(true);
+                    // Yields only 0, 1 or -1. A closed bar goes after an open bar; bars that are
+                    // both open or both closed compare equal.
+                    return a.IsClosed.CompareTo(b.IsClosed);
 
 
                 });
