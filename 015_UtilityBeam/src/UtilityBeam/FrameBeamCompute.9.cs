@@ -136,7 +136,7 @@ namespace UtilityBeam
                 if (ddd == null)
                     return null;
                 if (ddd.Count > 1)
-                    ddd.Sort((BarGroup F, BarGroup B) => F[0].Points[0].Z > B[0].Points[0].Z ? 1 : 0);
+                    ddd.Sort((BarGroup F, BarGroup B) => F[0].Points[0].Z.CompareTo(B[0].Points[0].Z));
                 string[] printRes = new string[] { "", "" };
                 for (int i = 0; i < ddd.Count; i++)
                 {
@@ -189,7 +189,7 @@ namespace UtilityBeam
                 // Groups ending at or before MidX go to the end of the list, ordered by RightSide
                 // descending. Groups past MidX stay in front in first-fit order.
                 var leftHalf = newRes.Where(F => F[0].Points.Last().X <= BeamGeometry.MidX).ToList();
-                newRes.RemoveAll(F => F[0].Points.Last().X > BeamGeometry.MidX);
+                newRes.RemoveAll(F => F[0].Points.Last().X <= BeamGeometry.MidX);
                 if (leftHalf.Count > 1)
                     leftHalf = leftHalf.OrderByDescending(F => F.RightSide).ToList();
                 newRes.AddRange(leftHalf);
