@@ -379,16 +379,16 @@ namespace UtilityBeam
                 LayerKey topOrigin = beams == null ? new LayerKey(group[0].Anchor, 0) : beams[0].Key;
                 LayerKey buttOrigin = topOrigin;
 
-                // Parent and Child are both dereferenced here, so this overload requires both
-                // neighbours to be set.
+                // Parent is dereferenced here, so this overload requires a parent; without a child
+                // the end offset falls back to this span's end.
                 BeamLayer topLayerChecker = ((BarHolder)Parent).EndLayers.FindLayer(group.Index);
                 if (topLayerChecker != null) topOrigin = topLayerChecker[0].Key;
 
-                BeamLayer buttomLayerChecker = ((BarHolder)Child).LeftLayers.FindLayer(group.Index);
+                BeamLayer buttomLayerChecker = Child == null ? null : ((BarHolder)Child).LeftLayers.FindLayer(group.Index);
                 if (buttomLayerChecker != null) buttOrigin = buttomLayerChecker[0].Key;
 
                 int topOrigin_Num = ((BarHolder)Parent).RightEdgeOffset(group.Index, topOrigin);
-                int buttOrigin_Num = ((BarHolder)Child).LeftEdgeOffset(group.Index, buttOrigin);
+                int buttOrigin_Num = Child == null ? StartPoint.X + Length : ((BarHolder)Child).LeftEdgeOffset(group.Index, buttOrigin);
 
                 List<int> listxbr = new List<int> { 0 };
                 // A single bar at an edge keeps position 0 for the first edge or takes the last
@@ -464,7 +464,7 @@ namespace UtilityBeam
                         GangJinPoint prevPoint = new GangJinPoint((double)(topOrigin_Num - (fromParent ? j12 : 0)), (double)beams[i].Order, (double)beams[i].Level);
                         // The start is appended only when it lies beyond the current last point,
                         // which keeps X increasing along the bar.
-                        if (group[i].Points == null || group[i].Points.Count > 0 && prevPoint.X > group[i].Points.Last().X) group[i].AddUniquePoint(prevPoint);
+                        if (group[i].Points == null || group[i].Points.Count == 0 || prevPoint.X > group[i].Points.Last().X) group[i].AddUniquePoint(prevPoint);
 
                         // Without continuation, the end runs j12 past the child's edge offset.
                         prevPoint.X = buttOrigin_Num + (!needToCutUp ? j12 : 0);
