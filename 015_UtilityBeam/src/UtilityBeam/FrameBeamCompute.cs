@@ -250,12 +250,12 @@ namespace UtilityBeam
                     // A span with no neighbour on one side is treated as already matched.
                     alreadyMatched = true;
                 }
-                if (LeftLayers.Count > 0)
+                if (LeftLayers != null && LeftLayers.Count > 0)
                 {
                     BeamFrameBarCalc beamFrameBarCalc3 = (BeamFrameBarCalc)Parent;
                     LayoutLayers(LeftLayers, beamFrameBarCalc3.Width, beamFrameBarCalc3.SectionHeight, beamFrameBarCalc3.StartPoint);
                 }
-                if (EndLayers.Count > 0)
+                if (EndLayers != null && EndLayers.Count > 0)
                 {
                     BeamFrameBarCalc beamFrameBarCalc4 = (BeamFrameBarCalc)Child;
                     LayoutLayers(EndLayers, beamFrameBarCalc4.Width, beamFrameBarCalc4.SectionHeight, beamFrameBarCalc4.StartPoint);
@@ -287,7 +287,7 @@ namespace UtilityBeam
             [MethodImpl(MethodImplOptions.NoInlining)]
             public override void CommitChain()
             {
-                int num = EndLayers.Count;
+                int num = EndLayers?.Count ?? 0;
                 for (int i = 0; i < num; i++)
                 {
                     // Bars are grouped one layer index at a time. Middle groups are passed on to
@@ -312,7 +312,7 @@ namespace UtilityBeam
                         }
                     }
                 }
-                num = LeftLayers.Count;
+                num = LeftLayers?.Count ?? 0;
                 for (int k = 0; k < num; k++)
                 {
                     List<FrameBeamCompute.BarGroup> list2 = FrameBeamCompute.BarGroup.FromBars(LeftBars.Where((FrameBeamCompute.BeamBar bar) => bar.FrameIndex == k).ToList());
