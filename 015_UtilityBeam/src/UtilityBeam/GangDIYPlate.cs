@@ -130,6 +130,8 @@ namespace UtilityBeam
         /// </summary>
         public override void Transform(Matrax3d m)
         {
+            if (Polylines == null)
+                return;
             foreach (Point3d[] pts in Polylines)
             {
                 for (int i = 0; i < pts.Length; i++)
