@@ -943,10 +943,11 @@ namespace UtilityBeam
 		{
 			if (StartHookModel == null) return 0;
 
+			var spec = BaseSpec;
 			if (ConnectorCount > 0)
-				BaseSpec = Connectors[0].ResolveFitting(BaseSpec);
+				spec = Connectors[0].ResolveFitting(spec);
 
-			return StartHookModel.CalculateWeight(BaseSpec.ZJ.ToInt32());
+			return StartHookModel.CalculateWeight(spec.ZJ.ToInt32());
 		}
 
 		/// <summary>
