@@ -138,7 +138,7 @@ namespace UtilityBeam
             // Data is expected to be an int[]; a negative first element turns off the lap lengths
             // on the other bars, and so does an element not below entity.JointCount.
             int index = ((int[]) this.Data)[0];
-            if (index >= 0)
+            if ((index >= 0) && (this.GangJinList != null))
             {
                 BaseGangJinView entity = (BaseGangJinView) this.entity;
                 if (index < entity.JointCount)
