@@ -167,6 +167,8 @@ namespace UtilityBeam
             GangJinPoint Origin = mData[0];
             if (OrderData)
                 mData = mData.OrderBy(F => (F - Origin).Length()).ToList();
+            else
+                mData = mData.ToList();
             var OldIndex = 1; //第一个点保存
             for (; OldIndex < mData.Count; OldIndex++)
             {
@@ -312,6 +314,7 @@ namespace UtilityBeam
             GangJinPoint P1 = Datas[0], P2 = Datas[1];
             while (Len > 0 && Datas.Length > 1)
             {
+                P1 = Datas[0]; P2 = Datas[1];
                 var L = (P1 - P2).Length();
                 if ((Len - L) >= 0 || Math.Abs(Len - L) < 5)
                 {
@@ -339,7 +342,7 @@ namespace UtilityBeam
                 {
                     GangJinPoint P1 = Datas[ECount - 1];
                     GangJinPoint P2 = Datas[ECount - 2];
-                    var L = (P1 - P2).X;
+                    var L = (P1 - P2).Length();
                     if ((Len - L) >= 0 || Math.Abs(Len - L) < 5)
                     {
                         Grand.Overt.ArrayRemoveAt(ref Datas, ECount - 1);
@@ -495,9 +498,9 @@ namespace UtilityBeam
             CanYuDian = new GangJinPoint(X1 * GG, Y1 * GG, Z1 * GG);
 
             // The offset is truncated toward zero by the Int32 cast.
-            CXPoint.X += (Int32)(CanYuDian.X * MoveLen);
-            CXPoint.Y += (Int32)(CanYuDian.Y * MoveLen);
-            CXPoint.Z += (Int32)(CanYuDian.Z * MoveLen);
+            CXPoint.X += (Int32)(X1 * GG * MoveLen);
+            CXPoint.Y += (Int32)(Y1 * GG * MoveLen);
+            CXPoint.Z += (Int32)(Z1 * GG * MoveLen);
             return CXPoint;
         }
         public override string ToString()
@@ -506,7 +509,7 @@ namespace UtilityBeam
         }
         public override bool Equals(object o)
         {
-            return true;
+            return o is GangJinPoint && this == (GangJinPoint)o;
         }
 
         public override int GetHashCode()
