@@ -120,7 +120,7 @@ namespace UtilityBeam
 
         public override bool Equals(object o)
         {
-            return true;
+            return o is GangJinPoint2D && this == (GangJinPoint2D)o;
         }
 
         public override int GetHashCode()
