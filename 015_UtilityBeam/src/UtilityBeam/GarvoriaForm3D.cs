@@ -438,7 +438,7 @@ namespace UtilityBeam
             this.rightBaseRibButton.ImageTransparentColor = Color.Magenta;
             this.rightBaseRibButton.Name = "Gpzeg5bS6z";
             this.rightBaseRibButton.Size = new Size(64, 21);
-            this.rightBaseRibButton.Tag = "7";
+            this.rightBaseRibButton.Tag = "13";
             this.rightBaseRibButton.Text = "右底座肋板";
             this.rightBaseRibButton.ToolTipText = "显示或隐藏右底座肋板";
             this.rightBaseRibButton.Click += new EventHandler(this.ToggleButton_Click);
