@@ -530,7 +530,7 @@ namespace UtilityBeam
 				// This is the far end of the left ridge. With array[0] = 5000 and a ridge length
 				// of 3000, it is 2000.
 				int num3 = array[0] - pillarView.PillarData.LeftRidge.Length;
-				if (context.StartX < (double)array[0] + (double)pillarView.PillarData.LeftRidge.Length * 0.5)
+				if (context.StartX < (double)array[0] - (double)pillarView.PillarData.LeftRidge.Length * 0.5)
 				{
 					num2 = num3;
 				}
