@@ -785,9 +785,8 @@ namespace UtilityBeam
 
         void 半成品半积模ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // This command goes to snowDraw2, which is not among the form's controls, rather than
-            // to the visible snowDraw1.
-            snowDraw2.Command(new SnowDraw.CommandVoid(BeamRebarDrafting.BeamRebarCommands.InsertNoteText), true);
+            // This command goes to the visible snowDraw1.
+            snowDraw1.Command(new SnowDraw.CommandVoid(BeamRebarDrafting.BeamRebarCommands.InsertNoteText), true);
         }
 
         protected override void Dispose(bool disposing)
