@@ -173,8 +173,8 @@ namespace UtilityBeam
         {
             foreach (var item in list)
             {
-                // This is an exact comparison, not the 5-unit tolerance used elsewhere.
-                if (a == item.curPoint)
+                // The match uses the 5-unit tolerance used elsewhere.
+                if (IsSamePoint(a, item.curPoint))
                     return item;
             }
             return null;
@@ -225,18 +225,18 @@ namespace UtilityBeam
                             inter.Value.Y > Math.Max(list[i].Start.Y, list[i].End.Y))
                             continue;
 
-                        // A crossing at an end of line j splits neither line.
-                        if (IsSamePoint(inter.Value, list[j].Start) || IsSamePoint(inter.Value, list[j].End))
-                            continue;
+                        // A crossing at an end of line j does not split line j.
+                        if (!IsSamePoint(inter.Value, list[j].Start) && !IsSamePoint(inter.Value, list[j].End))
+                        {
+                            AcLine2D l1 = new AcLine2D(list[j].Start, inter.Value);
+                            AcLine2D l2 = new AcLine2D(inter.Value, list[j].End);
+                            list[j] = null;
+                            list.Add(l1);
+                            list.Add(l2);
+                        }
 
-                        AcLine2D l1 = new AcLine2D(list[j].Start, inter.Value);
-                        AcLine2D l2 = new AcLine2D(inter.Value, list[j].End);
-                        list[j] = null;
-                        list.Add(l1);
-                        list.Add(l2);
-
-                        // Line j is already split. Line i is split only if the crossing is not at
-                        // one of its own ends.
+                        // Line j is split unless the crossing is at one of its ends. Line i is split
+                        // only if the crossing is not at one of its own ends.
                         if (IsSamePoint(inter.Value, list[i].Start) || IsSamePoint(inter.Value, list[i].End))
                             continue;
                         AcLine2D l3 = new AcLine2D(list[i].Start, inter.Value);
@@ -422,6 +422,8 @@ namespace UtilityBeam
                 // A failed deeper walk clears the whole collected chain, not just its own part.
                 if (g1 == null)
                     linkList.Clear();
+                else
+                    return g1;
             }
             return null;
         }
