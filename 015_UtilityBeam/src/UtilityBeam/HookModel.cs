@@ -28,7 +28,7 @@ namespace UtilityBeam
         /// Any kind other than 多段 always counts as a hook. For 多段, the first segment must exist and
         /// have a non-zero length.
         /// </summary>
-        internal bool HasHook() { if (Kind != BeamHooKEnum.多段) return true; return Math.Abs(Segments[0].Length) > 0; }
+        internal bool HasHook() { if (Kind != BeamHooKEnum.多段) return true; return Segments != null && Segments.Length > 0 && Math.Abs(Segments[0].Length) > 0; }
 
         public HookModel() { Kind = BeamHooKEnum.多段; IsReversed = false; PlaneNormal = Vector3d.ZAxis; }
         public HookModel(BeamHooKEnum mType) { Kind = BeamHooKEnum.多段; IsReversed = false; PlaneNormal = Vector3d.ZAxis; Kind = mType; Segments = null; }
@@ -182,7 +182,7 @@ namespace UtilityBeam
                 // The 135/180 sketch uses fixed lengths of 30 and 100, not the stored length.
                 pt = pt + vec * 30;
                 list.Add(pt);
-                tan =int.Parse(GetDimensionText(BeamGangJinType.未知)) - 90;
+                tan = (Kind == BeamHooKEnum._135度勾 ? 135 : 180) - 90;
                 if (!(read == 1)) tan = -tan; //  方向
                 vec = vec.Rotate(tan);                          //  方向
                 pt = pt + vec * 100;
@@ -447,7 +447,7 @@ namespace UtilityBeam
             text = text.ToUpper();
             // Text with a "+J" prefix edits the angle; anything else edits the length.
             bool IsAngle = text.StartsWith("+J");
-            text = text.TrimStart('J');
+            text = IsAngle ? text.Remove(1, 1) : text.TrimStart('J');
             Regex rex = new Regex(@"^(\+|-)?(\d+)$");
             if (!rex.IsMatch(text)) return false;
             Match m = rex.Match(text);
@@ -966,7 +966,7 @@ namespace UtilityBeam
             {
                 // Every part of the pattern is optional, so it also produces empty matches. Those
                 // are dropped by the final else branch.
-                MatchCollection matches = Regex.Matches(name, @"(?<Angle>[\-+]?\d*\.?\d*)j?(?<Length>[\-+]?\d*\.?\d*)j?");
+                MatchCollection matches = Regex.Matches(name, @"(?<Angle>[\-+]?\d*\.?\d*)J?(?<Length>[\-+]?\d*\.?\d*)J?");
                 List<HMStruct> list = new List<HMStruct>();
                 foreach (Match match in matches)
                 {
@@ -1019,7 +1019,7 @@ namespace UtilityBeam
             //第二步   通过表达式获取钩筋
             if (hook == null)
             {
-                MatchCollection matches = Regex.Matches(name, @"(?<Angle>[\-+]?\d*\.?\d*)j?(?<Length>[\-+]?\d*\.?\d*)j?");
+                MatchCollection matches = Regex.Matches(name, @"(?<Angle>[\-+]?\d*\.?\d*)J?(?<Length>[\-+]?\d*\.?\d*)J?");
                 List<HMStruct> list = new List<HMStruct>();
                 foreach (Match match in matches)
                 {
