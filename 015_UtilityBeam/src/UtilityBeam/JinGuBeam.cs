@@ -148,8 +148,8 @@ internal  List<int> LayoutForward(int start  ,int end , RingJinDaJieArray denseZ
                         
                         if (end < zones[0].Start)
                         {
-                            if (start - end  < zones[0].Spacing / 2) end += zones[0].Spacing;
-                            else result.Add(start);
+                            if (zones[0].Start - end  < zones[0].Spacing / 2) end += zones[0].Spacing;
+                            else result.Add(end);
                             break;
                         }
                     }
