@@ -76,10 +76,11 @@ namespace UtilityBeam
                 }
                 else if (e is AcArc2D)
                 {
-                    if (pts.Contains((e as AcArc2D).StartPoint))
+                    if (isExist(pts, (e as AcArc2D).StartPoint))
                     {
                         continue;
                     }
+                    pts.Add((e as AcArc2D).StartPoint);
                     A = new PointEdges((e as AcArc2D).StartPoint);
                 }
 
@@ -211,7 +212,7 @@ namespace UtilityBeam
 
                             Line2d l2 = new Line2d(L2.Start, L2.End);
 
-                            bool isLine = (l1.Vector * l2.Vector.Rotate90() < 1e-2 &&
+                            bool isLine = (Math.Abs(l1.Vector * l2.Vector.Rotate90()) < 1e-2 &&
                                                 Math.Abs((L2.Start - L1.Start) * l1.Vector.Rotate90()) < 1);
 
                             // Reversing L2 changes the stored entity itself. It makes d2 no
@@ -258,6 +259,20 @@ namespace UtilityBeam
                                 list.Add(A);
                                 list.Add(B);
                                 list.Add(C);
+                            }
+                            else if (d2 > -1 && d3 < d1 + 1 && (isLine))
+                            {
+                                // L2 lies within L1: L2 is dropped and L1 is split at L2's ends.
+                                list[j] = null;
+                                if (d2 > 1)
+                                    list.Add(new AcLine2D(L1.Start, L2.Start));
+                                if (d3 < d1 - 1)
+                                    list.Add(new AcLine2D(L2.End, L1.End));
+                                if (d2 > 1 || d3 < d1 - 1)
+                                {
+                                    list[i] = null;
+                                    list.Add(new AcLine2D(L2.Start, L2.End));
+                                }
                             }
 
 

@@ -192,14 +192,14 @@ namespace UtilityBeam
                 }
                 else if (list[i] is AcArc2D)
                 {
-                    if ((list[i] as AcArc2D).StartPoint == Point)
+                    if (isSame((list[i] as AcArc2D).StartPoint, Point))
                     {
                         var E = new Arc2d((list[i] as AcArc2D).Center, (list[i] as AcArc2D).StartAngle, (list[i] as AcArc2D).EndAngle, (list[i] as AcArc2D).Radius);
                         var E1 = new ArcEdge(E);
                         if (!IsExist(E1.EndPoint))
                             mEdges.Add(E1);
                     }
-                    else if ((list[i] as AcArc2D).EndPoint == Point)
+                    else if (isSame((list[i] as AcArc2D).EndPoint, Point))
                     {
                         // An arc that ends here is stored reversed, with its angles swapped, and
                         // clock set to 1.
