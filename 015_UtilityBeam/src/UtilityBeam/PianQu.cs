@@ -224,9 +224,9 @@ namespace UtilityBeam
             }
             else
             {
-                // Types below 3 use only the single text. Higher types also gather neighbouring
-                // lines.
-                if (this.OtherType < 3)
+                // Types below 3 and grips that are not BiaoZhuGrips use only the single text.
+                // Higher BiaoZhuGrip types also gather neighbouring lines.
+                if (this.OtherType < 3 || !(this.mGrip is BiaoZhuGrip))
                 {
                     result = eo.Text;
                 }
