@@ -396,7 +396,7 @@ namespace UtilityBeam
         {
             var txt0 = getTxtFromPoint2(point);
             if (txt0 == null) return;
-            if (point.Z == 1 && txt0[1] == txt[1]) return;
+            if (point.Z == 1 && object.Equals(txt0[1], txt[1])) return;
             switch ((BeamText)txt0[1])
             {
                 case BeamText.支座左侧:
