@@ -560,7 +560,7 @@ namespace UtilityBeam
                 bool isEnd = false;
                 if (i + 2 < Points.Count && Points[i + 1].Bulge == double.MaxValue)
                 {
-                    tempLen += V1 * (Points[i + 1] - P2).To2d();
+                    tempLen += V1 * (Points[i + 2] - P2).To2d();
                     if (i + 2 == Points.Count - 1)
                     {
                         tempLen += endCC;
@@ -957,7 +957,7 @@ namespace UtilityBeam
                     }
                 }
             }
-            while (Data.Length - 1 > preIndex)
+            while (preIndex != -1 && Data.Length - 1 > preIndex)
             {
                 Overt.ArrayRemoveAt(ref Data, Data.Length - 1);
             }
@@ -1535,7 +1535,7 @@ namespace UtilityBeam
                 if (i > 1 && Now_NChange.Bulge != double.MaxValue)
                 {
                     var V2 = (Now_NChange.To2d() - Last_NChange.To2d()).Normal();
-                    var c = -1 * HMStruct.ComputeKoujian((short)StaticDebugClass.ToDegrees((Last_NChange.To2dXZ() - Data[i - 2].To2d()).Normal().Angle(V2)), (int)this.BarSize.ZJ, 10);
+                    var c = -1 * HMStruct.ComputeKoujian((short)StaticDebugClass.ToDegrees((Last_NChange.To2d() - Data[i - 2].To2d()).Normal().Angle(V2)), (int)this.BarSize.ZJ, 10);
                     asdasd = c;
                 }
                 while (Len2 + dangqianSL + asdasd > dangQianLen)
@@ -1811,7 +1811,10 @@ namespace UtilityBeam
                                 if (P1.Bulge != double.MaxValue)
                                     Vv1 = Vv1.Normal();
                                 P1 = P2;
-                                index++;
+                                i++;
+                                if (i >= Data.Length)
+                                    break;
+                                line = new SegmentLine2d(P1.To2d(), Data[i].To2d());
                                 continue;
                             }
                         }
@@ -2364,7 +2367,7 @@ namespace UtilityBeam
                             a.AddPoint(itemData.X, itemData.Y, 0);
                             a.SLJBZJ = (SL_JB_ZJ)(ds.ToString() + item3.ToString());
                             a.JSL = qsSL;
-                            if (connections[item1.Item3].GetJointType() == BeamJieTouEnum.套筒)
+                            if (connections[item1.Item2].GetJointType() == BeamJieTouEnum.套筒)
                                 a.AddJentou(item2.ZJ.ToInt32().ToString() + "钢筋", 0);
                             useConn = false;
                         }
