@@ -15,7 +15,7 @@ namespace Grand
 
         /// <summary>
         /// A second size in a stirrup text, "200x500", "200x500/250", "200x500-2" (rebuilt from the group indexes
-        /// 015 RooRingJinView and PingRingJinView read: 1 width, 2 height, 4 a width that replaces group 1, 6 a count).
+        /// 015 RooRingJinView and PingRingJinView read: 1 width, 2 height, 4 a second height, 6 a count).
         /// </summary>
         public const string Exp2 = @"(\d+)\s*[xX×*]\s*(\d+)(\s*/\s*(\d+))?(\s*-\s*(\d+))?";
 

@@ -68,9 +68,9 @@ namespace UtilityBeam
 
                 if (node.Value.Offset > 0)
                 {
-                    kv[1] += $"/{node.Value.Flags}";
-                    if (node.Value.ExtraSpacing > 0) kv[1] += $"({node.Value.ExtraSpacing}";
-                    if (node.Value.Offset > 1) kv[1] += $"-{node.Value.Offset}";
+                    kv[1] += $"-{node.Value.Flags}";
+                    if (node.Value.ExtraSpacing > 0) kv[1] += $"/{node.Value.ExtraSpacing}";
+                    if (node.Value.Offset > 1) kv[1] += $"({node.Value.Offset})";
                 }
                 if (Rings.Pitch > 0)
                 {
@@ -142,7 +142,7 @@ namespace UtilityBeam
                             var m = regSize.Match(txt);
                             v.BottomSize.Width = int.Parse(m.Groups[1].Value);
                             v.BottomSize.Height1 = int.Parse(m.Groups[2].Value);
-                            if (m.Groups[4].Value != "") v.BottomSize.Width = int.Parse(m.Groups[4].Value);
+                            if (m.Groups[4].Value != "") v.BottomSize.Height2 = int.Parse(m.Groups[4].Value);
                             // Layers defaults to 1 when the text gives none.
                             if (m.Groups[6].Value != "") v.Layers = byte.Parse(m.Groups[6].Value); else v.Layers = 1;
                         }
@@ -359,13 +359,13 @@ namespace UtilityBeam
                     }
                 }
                 // Crossings on a side whose Height2 is nonzero are folded into this ring's own
-                // count. They are added for the outer pass, then removed along with n2 for the
+                // count. n1 is added for the outer pass, then removed, and n2 is added for the
                 // inner pass. With SL 10, n1 2 and n2 3, the outer pass is called with 12 and the
-                // inner pass with 7.
+                // inner pass with 13.
                 if (n1 > 0) R.Load.SL += n1;
                 Fun2(R, true);
                 if (n1 > 0) R.Load.SL -= n1;
-                if (n2 > 0) R.Load.SL -= n2;
+                if (n2 > 0) R.Load.SL += n2;
                 Fun2(R, false);
                 nd = nd.Next;
                 if (nd == null) break;

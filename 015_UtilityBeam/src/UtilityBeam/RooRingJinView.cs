@@ -305,7 +305,7 @@ namespace UtilityBeam
                         ff.secondarySize.Width = Int32.Parse(mm.Groups[1].Value);
                         ff.secondarySize.Height1 = Int32.Parse(mm.Groups[2].Value);
                         if (mm.Groups[4].Value != "")
-                            ff.secondarySize.Width = Int32.Parse(mm.Groups[4].Value);
+                            ff.secondarySize.Height2 = Int32.Parse(mm.Groups[4].Value);
 
                         // A missing count group means one bar.
                         if (mm.Groups[6].Value != "") 
