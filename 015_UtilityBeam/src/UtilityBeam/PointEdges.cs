@@ -71,8 +71,10 @@ namespace UtilityBeam
                     if (v.Length() < 1e-2)
                         continue;
                 }
-                else if (e is ArcEdge && wE is ArcEdge && (e as ArcEdge).Arc.StartAngle == (wE as ArcEdge).Arc.StartAngle &&
-                    (e as ArcEdge).Arc.EndAngle == (wE as ArcEdge).Arc.EndAngle)
+                else if (e is ArcEdge && wE is ArcEdge && (((e as ArcEdge).Arc.StartAngle == (wE as ArcEdge).Arc.StartAngle &&
+                    (e as ArcEdge).Arc.EndAngle == (wE as ArcEdge).Arc.EndAngle) ||
+                    ((e as ArcEdge).Arc.StartAngle == (wE as ArcEdge).Arc.EndAngle &&
+                    (e as ArcEdge).Arc.EndAngle == (wE as ArcEdge).Arc.StartAngle)))
                 {
                     continue;
                 }
