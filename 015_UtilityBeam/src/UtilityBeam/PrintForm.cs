@@ -448,9 +448,9 @@ namespace UtilityBeam
 				int zoom = int.Parse(cboSetting.SelectedItem.ToString().Replace("%", ""));
 				printerScale = ((float)zoom) / 100;
 			}
-			// The zoom is multiplied rather than assigned, so it compounds on each call. 0.67 is
+			// The zoom is assigned from the scale on each call. 0.67 is
 			// used when the scale is not positive.
-			ptv.Zoom *= printerScale > 0 ? printerScale : 0.67;
+			ptv.Zoom = printerScale > 0 ? printerScale : 0.67;
 		}
 
 		private void cboSizeSetting_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -577,7 +577,8 @@ namespace UtilityBeam
 		private void cboPaperSize_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			cboMargin_SelectedIndexChanged(null, null);
-			cboAdjustment.SelectedIndex = 0;
+			if (cboAdjustment.SelectedIndex == 0) cboAdjustment_SelectedIndexChanged(null, null);
+			else cboAdjustment.SelectedIndex = 0;
 			ptv.InvalidatePreview();
 
 			Properties.Settings.Default.PrintSizeIndex = cboPaperSize.SelectedIndex;
@@ -608,6 +609,8 @@ namespace UtilityBeam
 			if (bOritation != compare)
 			{
 				printDocument.DefaultPageSettings.Landscape = compare;
+				cboPages_SelectedIndexChanged(cboAdjustment.SelectedIndex);
+				ptv.Columns = colCnt;
 				ptv.InvalidatePreview();
 			}
 		}
