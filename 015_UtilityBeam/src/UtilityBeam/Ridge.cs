@@ -250,9 +250,9 @@ namespace UtilityBeam
         {
             Ridge first = GetFirstRidge();
             var bottom = new RooBeamBottom(Grand.JB.Replace(value, true));
-            if (first.mTop != null)
+            if (first.mBottom != null)
             {
-                mBottom.ButMain = bottom.ButMain;
+                first.mBottom.ButMain = bottom.ButMain;
             }
             else
                 first.mBottom = bottom;
@@ -279,17 +279,17 @@ namespace UtilityBeam
             // Cleared before parsing, including when the parse fails and nothing else changes.
             first.needsUpdate = false;
             Grand.BeamSize? size = Grand.BeamSize.Extract(ref value, false);
-            // With top info present, an unparsable value resets the size to its default. Without
+            // With bottom info present, an unparsable value resets the size to its default. Without
             // it, an unparsable value changes nothing, and a valid one creates the bottom info.
-            if (first.mTop != null)
+            if (first.mBottom != null)
             {
-                this.mBottom.Size = size ?? new Grand.BeamSize();
+                first.mBottom.Size = size ?? new Grand.BeamSize();
             }
             else
             {
                 if (!size.HasValue) return;
                 first.mBottom = new RooBeamBottom();
-                this.mBottom.Size = size.Value;
+                first.mBottom.Size = size.Value;
             }
         }
 
@@ -312,15 +312,15 @@ namespace UtilityBeam
         {
             Ridge first = GetFirstRidge();
             var t = Grand.BeamYeSize.Extract(ref value, false);
-            if (first.mTop != null)
+            if (first.mBottom != null)
             {
-                this.mBottom.YeSize = t ?? new Grand.BeamYeSize();
+                first.mBottom.YeSize = t ?? new Grand.BeamYeSize();
             }
             else
             {
                 if (!t.HasValue) return;
                 first.mBottom = new RooBeamBottom();
-                this.mBottom.YeSize = t.Value;
+                first.mBottom.YeSize = t.Value;
             }
         }
 
@@ -343,15 +343,15 @@ namespace UtilityBeam
         {
             Ridge first = GetFirstRidge();
             var t = Grand.BeamRachel.Extract(ref value, false);
-            if (first.mTop != null)
+            if (first.mBottom != null)
             {
-                this.mBottom.Rachel = t ?? new Grand.BeamRachel();
+                first.mBottom.Rachel = t ?? new Grand.BeamRachel();
             }
             else
             {
                 if (!t.HasValue) return;
                 first.mBottom = new RooBeamBottom();
-                this.mBottom.Rachel = t.Value;
+                first.mBottom.Rachel = t.Value;
             }
         }
 
@@ -375,15 +375,15 @@ namespace UtilityBeam
         {
             Ridge first = GetFirstRidge();
             var t = GuJinData.FromString(ref value, false);
-            if (first.mTop != null)
+            if (first.mBottom != null)
             {
-                this.mBottom.Ring = t ?? new GuJinData();
+                first.mBottom.Ring = t ?? new GuJinData();
             }
             else
             {
                 if (!t.HasValue) return;
                 first.mBottom = new RooBeamBottom();
-                this.mBottom.Ring = t.Value;
+                first.mBottom.Ring = t.Value;
             }
         }
 
@@ -406,15 +406,15 @@ namespace UtilityBeam
         {
             Ridge first = GetFirstRidge();
             var t = Grand.BeamTwist.Extract(ref value, false);
-            if (first.mTop != null)
+            if (first.mBottom != null)
             {
-                this.mBottom.Twist = t ?? new Grand.BeamTwist();
+                first.mBottom.Twist = t ?? new Grand.BeamTwist();
             }
             else
             {
                 if (!t.HasValue) return;
                 first.mBottom = new RooBeamBottom();
-                this.mBottom.Twist = t.Value;
+                first.mBottom.Twist = t.Value;
             }
         }
 
@@ -1476,6 +1476,7 @@ namespace UtilityBeam
             var pts = new List<List<Grand.Point2d>>();
             var txtPts = new Grand.Point2d[2];
             var bottom = this.GetDrawPts(pts, txtPts);
+            if (bottom == null) return;
             //描述两个标注点
             var isFuhao = false;
             var readN = bottom.GetReadN(ref isFuhao);
@@ -2335,7 +2336,7 @@ namespace UtilityBeam
             {
                 list = this.beamModel.RightPillarEdge.BuildEndAreas(this.JieMian);
                 var t = list[3][0];
-                for (int i = a.Length - 1; i > 1; i--)
+                for (int i = a.Length - 1; i >= 1; i--)
                 {
                     var r = t.GetIntersection(a[i].To3d(), a[i - 1].To3d());
                     if (r == null) sum1 += (a[i] - a[i - 1]).Length();
@@ -2521,8 +2522,8 @@ namespace UtilityBeam
                     break;
                 }
                 if (R.RightObject == null || R.RightObject is BasePoint || R.RightObject is Pillar) { R = null; break; }
-                R = (Ridge)R.RightObject;
                 count += (R.ILength);
+                R = (Ridge)R.RightObject;
             }
             if (R == null) return;
             //修改另外的
