@@ -322,10 +322,10 @@ namespace UtilityBeam
                     BaseLength = (ushort)intlist.Last();
                     intlist.RemoveAt(intlist.Count - 1);
                     SegmentLengths = intlist.Select(a => (ushort)a).ToArray();
-                    break;
+                    return true;
                 case 1:
                     bool needRefreshSTR = false;
-                    var r1 = new Regex(@"(\d)[\/、](?:(\d+))");
+                    var r1 = new Regex(@"(?<v1>\d)[\/、](?:(?<v2>\d+))");
                     if (r1.IsMatch(text))
                     {
                         var match = r1.Match(text);
@@ -384,7 +384,7 @@ namespace UtilityBeam
                     if (r4.IsMatch(text))
                     {
                         var mx = r4.Match(text);
-                        BaseLength = ushort.Parse(mx.Groups[3].Value);
+                        BaseLength = ushort.Parse(mx.Groups[2].Value);
                         JbType = (JB_ZJ)mx.Groups[1].Value;
                     }
 
@@ -736,7 +736,7 @@ namespace UtilityBeam
                         // A vertical piece of the line crosses at its own x.
                         if (lp2.X - lp1.X != 0)
                         {
-                            var delt = (lp1.Y - lp2.Y) / (lp2.X - lp1.X);
+                            var delt = (lp2.Y - lp1.Y) / (lp2.X - lp1.X);
                             delt = (p.Y - lp1.Y) / delt;
                             RPX1 = lp1.X + delt;
                         }
