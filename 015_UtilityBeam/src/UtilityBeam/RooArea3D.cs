@@ -212,7 +212,9 @@ namespace UtilityBeam {
 		  // Get 2d_point.
 		  a = ToLocal2d(pto);
 		  // Return if point is inside a polygon.
-		  Polygon _polygon = new Polygon(_contour);
+		  List<Point2d> _local = _contour.ToList();
+		  _local.Insert(0, new Point2d());
+		  Polygon _polygon = new Polygon(_local);
 		  if (_polygon.PointInPolygon(a)==0) return null;
 		  return pto;	}
 
@@ -424,7 +426,7 @@ namespace UtilityBeam {
 			int resPa = GeometryHelpers.SignWithTolerance(_pa, 1);
 			int resPb = GeometryHelpers.SignWithTolerance(_pb, 1);
 			// Points not on opposite sides of the plane. Return null.
-			if (resPa + resPb != 0 && (resPa != 0 || resPb != 0)) return null;
+			if (resPa + resPb != 0 || (resPa == 0 && resPb == 0)) return null;
 			// Calculate point.
 			double comble = _pa-_pb;
 			// Fraction of the way from pa to pb where the signed distance reaches zero. Example:
@@ -471,8 +473,15 @@ namespace UtilityBeam {
 
 		  internal void
 		  Transform(Matrax3d mat)
-		  { normal = normal.Transform(mat);
+		  { List<Point3d> w = GetWorldVertices();
+			normal = normal.Transform(mat);
 			origin = origin.Transform(mat);
+			// Rotate plane.
+			Vector3d ax   = normal % Vector3d.ZAxis;
+			double angle  = Math.Acos(normal * Vector3d.ZAxis);
+			_m = Matrax3d.CreateRotate(ax, angle);
+			_mi = Matrax3d.CreateRotate(ax, -angle);
+			if (w != null) _contour = w.Skip(1).Select(F=>ToLocal2d(F.Transform(mat))).ToList();
 			UpdateBoundary();}
 
 		  internal RooArea3D
