@@ -621,7 +621,7 @@ namespace UtilityBeam
                 newRoo = (RooPlateGangJin)a.Copy();
                 newRoo.Lines = d.ToArray();
             }
-            else if (d2.Count > 9 && !last(d2[0]))
+            else if (d2.Count > 0 && !last(d2[0]))
             {
                 newRoo = (RooPlateGangJin)a.Copy();
                 newRoo.Lines = d2.ToArray();
