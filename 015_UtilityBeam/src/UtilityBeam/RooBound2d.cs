@@ -113,6 +113,7 @@ namespace UtilityBeam
         }
         public void Merge(RooBound2d box)
         {
+            if (box.IsError) return;
             Add(box.MPt);
             Add(box.NPt);
         }
