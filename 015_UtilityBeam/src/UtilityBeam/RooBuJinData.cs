@@ -96,7 +96,7 @@ namespace UtilityBeam
 
             for (int i = 0; i < number; i++)
             {
-                jb = (number % 2 == 1) ? PrimaryType : SecondaryType;
+                jb = (i % 2 == 1) ? PrimaryType : SecondaryType;
 
                 // Each point pair is one piece of the cross line inside the slab area.
                 List<Point3d[]> pointsList = RooData.ClipSegments(line2);
@@ -269,7 +269,7 @@ namespace UtilityBeam
             int number = int.Parse(match.Groups [ "n" ].Value);
             string preStr = string.Format(fmt, number++);
 
-            BanBianHao = string.Format(fmt, number++ + "-");
+            BanBianHao = string.Format(fmt, number++ + (BanBianHao.Substring(match.Index + match.Length).StartsWith("-") ? "" : "-"));
 
             return preStr;
         }
