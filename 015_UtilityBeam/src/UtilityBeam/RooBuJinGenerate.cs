@@ -250,6 +250,8 @@ namespace UtilityBeam
                 item.TransformBy(m);
             if (startCap != null)
                 startCap.Transform(m);
+            if (endCap != null)
+                endCap.Transform(m);
         }
 
     }
