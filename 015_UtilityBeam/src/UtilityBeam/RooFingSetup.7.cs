@@ -147,7 +147,7 @@ public int GetStirrupDenseZone(int Width, int Height, int LLen)
     "拉勾长度", LLen));
     // A formula mentioning the dense zone forces at least twice the section height, e.g. height
     // 600 gives at least 1200.
-    if (AnchorBeamFormula.Contains("加密区"))
+    if (RebarDenseZone.Contains("加密区"))
         {
         result = Math.Max(result, 2 * Height);
         }
