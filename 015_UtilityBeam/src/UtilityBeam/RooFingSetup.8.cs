@@ -562,11 +562,12 @@ namespace UtilityBeam
             double[] res = new double[strArray.Length];
             for (int i = 0; i < strArray.Length; i++)
             {
-                res[i] = Exp.Eval(strArray[i], false,
+                res[i] = Exp.Eval(strArray[i], true,
                     @"La", GetLae(Grand.BeamType.进度条_其他构件, jzb, false, false, false),
                     @"KuaLen", Ln,
                     @"L", L,
                     @"H", LH,
+                    @"ZJ", jzb.ZJ,
                     @"B", LW
                 );
             }
