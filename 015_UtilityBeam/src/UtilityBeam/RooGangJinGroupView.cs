@@ -654,7 +654,7 @@ namespace UtilityBeam
 					//梁腹板范围内的柱
 					List<RooPillarView> VseColu = Pillar.Where(C => RooBound2d.IntersectBound(C.GetBounds(), Bf)).OrderBy(c => c.pillarData.Position).ToList();
 
-					if (VseColu.Count == 0 && BjRidge.Count == 0) { }
+					if (VseColu.Count == 0 && BjRidge.Count != 1) { }
 					//左右无支座
 					else if (VseColu.Count == 0 && BjRidge.Count == 1)
 					{
@@ -686,14 +686,14 @@ namespace UtilityBeam
 						}
 						else
 						{
-							bool rs = VseColu[0].pillarData.Position > BjRidge[0].beamData.Position;
+							bool rs = BjRidge.Count > 0 && VseColu[0].pillarData.Position > BjRidge[0].beamData.Position;
 							string rs1 = VseColu[0].pillarData.GetBeiZhu(true);
 							if (rs)
 							{
 								double[] w = MeasureAlong(points, new Line2d(BjRidge[0].RightSegment()));
 								if (w != null && w[0] >= BjRidge[0].beamData.GetTotalLength() * 0.2) rs1 += "且伸至中间支座边";
 							}
-							rs = VseColu.Last().pillarData.Position < BjRidge.Last().beamData.Position;
+							rs = BjRidge.Count > 0 && VseColu.Last().pillarData.Position < BjRidge.Last().beamData.Position;
 							rs1 += $"~{VseColu.Last().pillarData.GetBeiZhu(true)}";
 							if (rs)
 							{
@@ -1820,6 +1820,12 @@ namespace UtilityBeam
 				var npoint = connPoints[0];
 				if (len > npoint.Span - npoint.Length / 2 + 50)//把前段删了
 				{
+					if (ConnCount > 1)
+					{
+						var next = connPoints[1];
+						next.Span = (uint)(next.Span + npoint.Span - len);
+						connPoints[1] = next;
+					}
 					connPoints.RemoveAt(0);
 				}
 				else
@@ -2862,6 +2868,7 @@ namespace UtilityBeam
 			endHookModel = (flags & (1 << 1)) == (1 << 1) ? HookModel.ReadFile(a) : null;
 			connPoints = (flags & (1 << 2)) == (1 << 2) ? a.ReadObject<ConnPointArray>() : null;
 			if ((flags & (1 << 3)) == (1 << 3)) paths = GangJinPoint.ReadPathList(a).ToArray();
+			else paths = new GangJinPoint[0][];
 
 			// RefreshGeometry overwrites Color from the bar type, so it must run before the saved
 			// color is read back. Otherwise the stored color would be lost.
