@@ -477,7 +477,7 @@ namespace UtilityBeam
 						if (d)
 						{
 							tempRooPlateGangJin.line.EndPoint = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.EndPoint.To2d() + tempRooPlateGangJin.line.mNormal.To2d() * (double)(tempRooPlateGangJin.endWidth - RooBuJinData.DuanBuBHC));
-							int d5 = RooBuJinData.EvaluateFormula(RooBuJinData.FabricationNote, tempRooPlateGangJin.Layer, tempRooPlateGangJin.startWidth);
+							int d5 = RooBuJinData.EvaluateFormula(RooBuJinData.FabricationNote, tempRooPlateGangJin.Layer, tempRooPlateGangJin.endWidth);
 							tempRooPlateGangJin.endCap = new TelosModel(new Vector3d(0.0, 0.0, -1.0), d5);
 						}
 						else
