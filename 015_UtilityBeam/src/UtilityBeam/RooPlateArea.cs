@@ -317,10 +317,10 @@ namespace UtilityBeam
             barFlags = (byte)(RoofPlanning.Commands.PlateCommands.SideMode == 0 ? 0 : 3);
             if (CalcEnum == BanCalcEnum.All || CalcEnum == BanCalcEnum.Mian)
             {
-                MianXBar.BuildSegments(onY[1], MianJinXSpec.First, true);
+                MianXBar.BuildSegments(onY[0], MianJinXSpec.First, true);
                 MianXBar.ApplyLoads(roos, MianJinXSpec.First, true, BHC);
 
-                MianYBar.BuildSegments(onY[1], MianJinYSpec.First, true);
+                MianYBar.BuildSegments(onY[0], MianJinYSpec.First, true);
                 MianYBar.ApplyLoads(roos, MianJinYSpec.First, true, BHC);
             }
             //下部钢筋
@@ -328,10 +328,10 @@ namespace UtilityBeam
             DiYBar.IsSolved = false;
             if (CalcEnum == BanCalcEnum.All || CalcEnum == BanCalcEnum.Bottom)
             {
-                DiXBar.BuildSegments(onY[0], DiJinXSpec.First,false);
+                DiXBar.BuildSegments(onY[1], DiJinXSpec.First,false);
                 DiXBar.ApplyLoads(roos, DiJinXSpec.First,false, BHC);
 
-                DiYBar.BuildSegments(onY[0],  DiJinYSpec.First,false);
+                DiYBar.BuildSegments(onY[1],  DiJinYSpec.First,false);
                 DiYBar.ApplyLoads(roos, DiJinYSpec.First, false, BHC);
             }
         }
@@ -531,7 +531,7 @@ namespace UtilityBeam
             if (aeq)
                 tuples = tuples.Where(F => Math.Abs(F.Item2 - defaultArea.Item2) > 5).ToList();
             if (tuples.Count == 0) return defaultArea;
-            if (tuples.Count > 2)
+            if (tuples.Count > 1)
                 tuples.Sort((a, b) => b.Item2.CompareTo(a.Item2));
             return tuples[0];
         }
