@@ -176,6 +176,7 @@ namespace UtilityBeam
             if (topBarComboBox.SelectedIndex == 1)
             {
                 topBarComboBox.Text = RooBuJinData.BanMianJin;
+                topBarComboBox.Items[0] = RooBuJinData.BanMianJin;
                 topBarComboBox.SelectedIndex = 0;
                 var draw = GetSnowDraw();
                 if (draw is null) return;
@@ -197,6 +198,7 @@ namespace UtilityBeam
             if (bottomBarComboBox.SelectedIndex == 1)
             {
                 bottomBarComboBox.Text = RooBuJinData.SlabBottomCover;
+                bottomBarComboBox.Items[0] = RooBuJinData.SlabBottomCover;
                 bottomBarComboBox.SelectedIndex = 0;
                 var draw = GetSnowDraw();
                 if (draw is null) return;
