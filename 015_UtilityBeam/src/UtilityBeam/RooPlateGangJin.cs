@@ -380,7 +380,7 @@ namespace UtilityBeam
                         var value = SL_JB_ZJ.Extract(ref txt);
                         if (value == null) return false;
                         SpecSummary = value.Value;
-                        break;
+                        return true;
                     }
                 case 1: // 编号
                     {
@@ -622,7 +622,7 @@ namespace UtilityBeam
 
                 if (pts[offset].Z > pts[offset + 1].Z)
                 {
-                    var rz = Vector3d.ZAxis;
+                    var rz = Vector3d.YAxis;
                     var rmax = Matrax3d.CreateRotate(rz, Math.PI);
                     for (int i = 0; i < pts.Count; i++)
                     {
