@@ -60,7 +60,7 @@ namespace UtilityBeam
             {
                 return null;
             }
-            string pattern = @"^\s*([0-9])+\s*(?:,(?:\w*)([0-9]+))?\s*$";
+            string pattern = @"^\s*([0-9]+)\s*(?:,(?:\w*?)([0-9]+))?\s*$";
             GroupCollection gc = Grand.Text.GetGroups(ref v, pattern, del);
             if (gc == null)
             {
