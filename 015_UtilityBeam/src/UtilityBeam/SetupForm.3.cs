@@ -314,7 +314,7 @@ namespace UtilityBeam
             {
                 if (pendingCount >= 0) ResultGrid.Rows.Insert(pendingCount);
             }
-            else if ((new string[] { "直径", "XML", "强度", "根数", "级别", "一级抗震", "二级抗震", "三级抗震", "四级抗震" }).Contains(str))
+            else if (Enum.GetNames(typeof(BeamJieTouEnum)).Contains(str))
             {
                 if (pendingCount >= 0)
                 {
