@@ -370,7 +370,8 @@ namespace UtilityBeam
         {          
             var aa = NumberRegex.Match(text);
             text = NumberRegex.Replace(text, replacement, 1);
-            var cc = double.Parse(aa.Value.TrimStart(new char[] {'+'}));//删除 + 没用处
+            double cc;
+            if (!double.TryParse(aa.Value.TrimStart(new char[] {'+'}), out cc)) return "";//删除 + 没用处
             // A bound is applied only once it is moved off its sentinel. For example, MaxNum 40
             // turns "+50" into "40".
             if (this.MaxNum != int.MaxValue && cc > this.MaxNum) cc = this.MaxNum;
@@ -381,7 +382,8 @@ namespace UtilityBeam
         {
             var aa = DoubleNumberRegex.Match(text);
             text = DoubleNumberRegex.Replace(text,replacement,1);
-            var cc = double.Parse(aa.Value.TrimStart(new char[] { '+' }));
+            double cc;
+            if (!double.TryParse(aa.Value.TrimStart(new char[] { '+' }), out cc)) return "";
             if (this.MaxNum!=int.MaxValue&&cc > this.MaxNum) cc = this.MaxNum;
             if (this.MinNum != int.MinValue  && cc < this.MinNum) cc = this.MinNum;
             return cc.ToString();
@@ -390,7 +392,8 @@ namespace UtilityBeam
         string ParseDiameterAbs(ref string text,string replacement = " ")
         {
             var baseq = SignedNumberRegex.Match(text);
-            var required = int.Parse(baseq.Value);
+            int required;
+            if (!int.TryParse(baseq.Value, out required)) return "";
             // The sign is read before clamping because the clamp writes the positive bound itself.
             // With MaxNum 25, "-32" becomes "-25".
             var bs = required > 0 ? "+" : "-";//判断正负
@@ -449,7 +452,8 @@ namespace UtilityBeam
             // leaves just "h".
             if (baseq.Groups[2].Value != "")
             {
-                var ww = int.Parse(baseq.Groups[4].Value);
+                double ww;
+                double.TryParse(baseq.Groups[4].Value, out ww);
                 if (ww > this.HMiuMaxNum) ww = this.HMiuMaxNum;
                 if (ww < this.HMiuMinNum) ww = this.HMiuMinNum;
                 if (ww != 0) bs += baseq.Groups[3].Value + ww.ToString();
@@ -464,7 +468,8 @@ namespace UtilityBeam
             // Same group layout as ParseH: 2 is "mi", 3 is "pre" and 4 is "value".
             if (baseq.Groups[2].Value != "")
             {
-                var ww = int.Parse(baseq.Groups[4].Value);
+                double ww;
+                double.TryParse(baseq.Groups[4].Value, out ww);
                 if (ww > this.HMiuMaxNum) ww = this.HMiuMaxNum;
                 if (ww < this.HMiuMinNum) ww = this.HMiuMinNum;
                 if (ww != 0) bs += baseq.Groups[3].Value + ww.ToString();
@@ -478,7 +483,8 @@ namespace UtilityBeam
             string bs = "h";
             if (baseq.Groups[2].Value != "")
             {
-                var ww = int.Parse(baseq.Groups[4].Value);
+                double ww;
+                double.TryParse(baseq.Groups[4].Value, out ww);
                 if (ww > this.HMiuMaxNum) ww = this.HMiuMaxNum;
                 if (ww < this.HMiuMinNum) ww = this.HMiuMinNum;
                 if (ww != 0) bs += baseq.Groups[3].Value + ww.ToString();
@@ -638,8 +644,8 @@ namespace UtilityBeam
                     {
                         // Up to two numbers, joined with a comma, each clamped to MinNum and
                         // MaxNum.
-                        string rr = ParseDoubleNumber(ref text, "l");
-                        if (DoubleNumberRegex.IsMatch(text)) rr += "," + ParseDoubleNumber(ref text, "g");
+                        string rr = ParseDoubleNumber(ref text, "");
+                        if (DoubleNumberRegex.Match(text).Value != "") rr += "," + ParseDoubleNumber(ref text, "g");
                         return rr;                      
                     }
                     break;
@@ -647,16 +653,16 @@ namespace UtilityBeam
                     {
                         // "dj" in any case, ignoring surrounding spaces, short-circuits to "DJ".
                         if (text.ToLower().Trim() == "dj") return "DJ";
-                        string Wqrd = takeFirst("Pd");
-                        string b = SignedNumberRegex.IsMatch(text) ? ParseDiameterAbs(ref text, "Pd") : null;
+                        string Wqrd = takeFirst("PB");
+                        string b = SignedNumberRegex.IsMatch(text) ? ParseDiameterAbs(ref text, "PA") : null;
                         ico = Compose(text, "", b, Wqrd, "");
                         if (ico != "") return ico;
                         break;           
                     }
                 case SetupTextBoxEnum.Lae_5D_Num:
                     {
-                        string PAEq = takeFirst("Pd");
-                        string R = SignedNumberRegex.IsMatch(text) ? ParseDiameterAbs(ref text, "Pd") : null;
+                        string PAEq = takeFirst("PA");
+                        string R = SignedNumberRegex.IsMatch(text) ? ParseDiameterAbs(ref text, "PB") : null;
                         ico = Compose(text, "", PAEq, R, "");
                         if (ico != "") return ico.TrimStart('-');
                         break;
@@ -672,8 +678,8 @@ namespace UtilityBeam
                         if (re1.IsMatch(text)) return re1.Match(text).Value;
                         // The two calls take successive tokens because takeFirst consumes what it
                         // matches.
-                        string R = takeFirst("Pj");
-                        string r2 = takeFirst("Pj");
+                        string R = takeFirst("PA");
+                        string r2 = takeFirst("PB");
                         // The "+" separator joins the two parts, and Compose then collapses any
                         // doubled signs.
                         ico = Compose(text, "+", R, r2, "");
@@ -709,7 +715,7 @@ namespace UtilityBeam
                         if (text.ToLower().Trim() == "mj") return "MJ";
                         var re = new Regex(@"inf|-inf",RegexOptions.IgnoreCase);
                         if(re.IsMatch(text)) return "InfCd999";
-                        re = new Regex(@"d+\+d|d|d999|d+999", RegexOptions.IgnoreCase);
+                        re = new Regex(@"^(d+\+d|d|d999|d+999)$", RegexOptions.IgnoreCase);
                         if (re.IsMatch(text)) return "Cd999+d";               
                         string AA = LaeRegex.IsMatch(text) ? ParseLae(ref text, "PAlae") : null;
                         string R = HRegex.IsMatch(text) ? ParseH(ref text, "H[Hc]") : null;
