@@ -170,10 +170,10 @@ namespace UtilityBeam
                 }
                 else
                 {
-                    if (tb.Rows[i][0].ToString() == "" || buhan(tb.Rows[i][0].ToString(), lx)) sss = xiang(tb.Rows[i][1].ToString());
-                    else if (buhan(tb.Rows[i][0].ToString(), lx) && tb.Rows[i][1].ToString() == "")
+                    if (buhan(tb.Rows[i][0].ToString(), lx) && tb.Rows[i][1].ToString() == "") return i;
+                    else if (tb.Rows[i][0].ToString() == "" || buhan(tb.Rows[i][0].ToString(), lx))
                     {
-                        return i;
+                        sss = xiang(tb.Rows[i][1].ToString());
                     }
                     else continue;
                 }
