@@ -354,7 +354,7 @@ namespace UtilityBeam
         private void dataT_KeyDown(object sender, KeyEventArgs e)
         {
             // Any other key returns here without effect.
-            if (e.KeyValue != 131086 + 72) return;
+            if (e.KeyData != (Keys.Control | Keys.V)) return;
 
             IDataObject w_dao = Clipboard.GetDataObject();
             if (w_dao.GetDataPresent(DataFormats.Text))
