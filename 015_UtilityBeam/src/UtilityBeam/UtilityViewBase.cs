@@ -799,7 +799,7 @@ namespace UtilityBeam
             BianHao = a.Prefix;
             origin = a.AnchorPoint;
             TextHeight = BeamSettings.GeometryHelpers.RoundToTenth(a.TextHeight);
-            TextScale = a.Angle;
+            origin.Z = a.Angle;
         }
         /// <summary> 识别梁编号和集中标注外 矫正所有文字位置 [已修复智能定位] </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1160,8 +1160,8 @@ namespace UtilityBeam
                     if (ent != null && ent.Count > 0)
                     {
                         // A segment is kept only if its dot product with the span direction is
-                        // below 0.77 (about 40 degrees).
-                        List<SegmentModel.Segment> DaLA = BeamLayerExtraction.BeamExtractor.BuildBeamSegments(garvoriaLayers, ent, null).Where(F => F.Direction * kuaLine.Direction < 0.77).ToList();
+                        // below 0.77 in size (over about 40 degrees off it, either way).
+                        List<SegmentModel.Segment> DaLA = BeamLayerExtraction.BeamExtractor.BuildBeamSegments(garvoriaLayers, ent, null).Where(F => Math.Abs(F.Direction * kuaLine.Direction) < 0.77).ToList();
                         Splitting.RidgeLinePlanner diaoClass = new Splitting.RidgeLinePlanner(garvoria, DaLA);
                         diaoClass.PlaceItems(index);
                     }
