@@ -418,24 +418,24 @@ namespace UtilityBeam
                 // Through bars are joined before anchoring, so anchoring sees the merged bars.
                 if (pianJin == BeamGangJinType.上部筋|| pianJin==BeamGangJinType.未知)
                 {
-                    ConnectThroughBars(ridge2.RightBars, ridge.TopBars, ridge, ll, kc);
-                    ridge.TopBars.ForEach(F => { AnchorStart(F, BeamGangJinType.上部筋, lc, lLen, p); });
-                    ridge2.RightBars.ForEach(F => { AnchorEnd(F, BeamGangJinType.上部筋, rc, rLen, p2); });
+                    if (ridge2.RightBars != null && ridge.TopBars != null) ConnectThroughBars(ridge2.RightBars, ridge.TopBars, ridge, ll, kc);
+                    if (ridge.TopBars != null) ridge.TopBars.ForEach(F => { AnchorStart(F, BeamGangJinType.上部筋, lc, lLen, p); });
+                    if (ridge2.RightBars != null) ridge2.RightBars.ForEach(F => { AnchorEnd(F, BeamGangJinType.上部筋, rc, rLen, p2); });
                 }
                 if (pianJin == BeamGangJinType.下部筋 || pianJin == BeamGangJinType.未知)
                 {
                     // Bottom bars are joined only when the through-bottom setting is on. Top bars
                     // are always joined.
-                    if (GeometryHelpers.Setup.Main_DiJinTongChang) ConnectThroughBars(ridge2.BottomBars, ridge.BottomBars, ridge, ll, kc);
-                    ridge.BottomBars.ForEach(F => { AnchorStart(F, BeamGangJinType.下部筋, lc, lLen, p); });
-                    ridge2.BottomBars.ForEach(F => { AnchorEnd(F, BeamGangJinType.下部筋, rc, rLen, p2); });
+                    if (GeometryHelpers.Setup.Main_DiJinTongChang && ridge2.BottomBars != null && ridge.BottomBars != null) ConnectThroughBars(ridge2.BottomBars, ridge.BottomBars, ridge, ll, kc);
+                    if (ridge.BottomBars != null) ridge.BottomBars.ForEach(F => { AnchorStart(F, BeamGangJinType.下部筋, lc, lLen, p); });
+                    if (ridge2.BottomBars != null) ridge2.BottomBars.ForEach(F => { AnchorEnd(F, BeamGangJinType.下部筋, rc, rLen, p2); });
                 }
                 if (pianJin == BeamGangJinType.左腰筋 || pianJin == BeamGangJinType.未知)
                 {
                     // Waist bars are joined only when the run has no bend.
                     if(kc<1 && GeometryHelpers.Setup.Main_YaoJinTongChang) ConnectWaistBars(ridge2.WaistBars, ridge.WaistBars, ridge);
-                    ridge.WaistBars.ForEach(F => { AnchorStart(F, BeamGangJinType.左腰筋, lc, lLen, p); });
-                    ridge2.WaistBars.ForEach(F => { AnchorEnd(F, BeamGangJinType.左腰筋, rc, rLen, p2); });
+                    if (ridge.WaistBars != null) ridge.WaistBars.ForEach(F => { AnchorStart(F, BeamGangJinType.左腰筋, lc, lLen, p); });
+                    if (ridge2.WaistBars != null) ridge2.WaistBars.ForEach(F => { AnchorEnd(F, BeamGangJinType.左腰筋, rc, rLen, p2); });
                 }
             }
         }
