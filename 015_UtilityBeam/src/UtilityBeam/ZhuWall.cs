@@ -187,6 +187,8 @@ namespace UtilityBeam {
         /// <summary>几何变换</summary>
         public override void Transform(Matrax3d m) {
             for (int i = 0; i < Li2D.Length; i++) Li2D[i] = Li2D[i].Transform(m);
+            if (Li3D != null)
+                for (int i = 0; i < Li3D.Count; i++) Li3D[i] = GeometryHelpers.ToPoint3d(Li3D[i].To2d().Transform(m), Li3D[i].Z);
             // Only the anchor moves. Offset is relative, so the label keeps its place beside the
             // moved anchor.
             if (hoek != null) hoek.Anchor = hoek.Anchor.Transform(m);
@@ -320,7 +322,7 @@ namespace UtilityBeam {
                 }
                 else if (item is IPolyline2D) {
                     IPolyline2D temt = (IPolyline2D)item;
-                    int count = temt.Count + (temt.Colsed ? 1 : 0);
+                    int count = temt.Count - (temt.Colsed ? 0 : 1);
                     for (int i = 0; i < count; i++) {
                         // The segment from the last vertex wraps back to vertex 0.
                         int index = (i == temt.Count - 1) ? 0 : i + 1;
@@ -448,7 +450,7 @@ namespace UtilityBeam {
                 }
                 else if (item is IPolyline2D) {
                     IPolyline2D temt = (IPolyline2D)item;
-                    int count = temt.Count + (temt.Colsed ? 1 : 0);
+                    int count = temt.Count - (temt.Colsed ? 0 : 1);
                     for (int i = 0; i < count; i++) {
                         int index = (i == temt.Count - 1) ? 0 : i + 1;
                         PolyPoint polyPoint = new PolyPoint(temt[i], temt.GetBulge(i));
@@ -465,7 +467,6 @@ namespace UtilityBeam {
                     Line2DO.Add((AcArc2D)item);
                 }
             }
-            e.Remove(Line2DR);
             //按照某种方式排序这些线
             Line2D.Sort((a, b) => ((AcLine2D)a).Start.X.CompareTo(((AcLine2D)b).Start.X));
             Line2D.AddRange(Line2DO);
@@ -475,6 +476,7 @@ namespace UtilityBeam {
             myWall.GetWall(gzList);
             //开始记录
             e.StartRecord();
+            e.Remove(Line2DR);
             e.AddEntitys(gzList.ToArray());
             e.EndRecord();
         }
