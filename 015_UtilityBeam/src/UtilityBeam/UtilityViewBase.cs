@@ -1752,8 +1752,11 @@ namespace UtilityBeam
                         // offset. The local end moves along Y by ZouXian when that is non-zero.
                         if (ZouXian == 0) APNms = AngleData * (EndPt - StartPt).Normal();
                         EndPt += AngleData;
-                        Ro.coordinates[2] = BeamSettings.GeometryHelpers.RoundToTenth(EndPt.X);
-                        Ro.coordinates[3] = BeamSettings.GeometryHelpers.RoundToTenth(EndPt.Y);
+                        if (Ro.coordinates.Length > 3)
+                        {
+                            Ro.coordinates[2] = BeamSettings.GeometryHelpers.RoundToTenth(EndPt.X);
+                            Ro.coordinates[3] = BeamSettings.GeometryHelpers.RoundToTenth(EndPt.Y);
+                        }
                         if (ZouXian != 0) Ro.End += Vector2d.YAxis * ZouXian;
                         else Ro.End += AngleData;
                     }

@@ -40,7 +40,7 @@ namespace UtilityBeam
             else if (RightObject == null)
                 return GetCoordStart();
             else if (RightObject is BasePoint)
-                return new Grand.Point2d(coordinates[2], coordinates[3]);
+                return coordinates.Length < 4 ? End : new Grand.Point2d(coordinates[2], coordinates[3]);
             else
                 return ((RooBase)RightObject).GetCoordStart();
         }
@@ -207,10 +207,10 @@ namespace UtilityBeam
 
         public virtual void Transform(Grand.Matrax3d m)
         {
+            startPoint.Transform(m);
+
             if (RightObject == null)
                 return;
-
-            startPoint.Transform(m);
 
             if (RightObject != null && RightObject is BasePoint)
             {
@@ -244,7 +244,8 @@ namespace UtilityBeam
             {
                 RooBase right = (RooBase)RightObject;
                 left.RightObject = right;
-                right.LeftObject = left;
+                if (right != null)
+                    right.LeftObject = left;
             }
         }
 
