@@ -66,6 +66,7 @@ namespace UtilityBeam
                 if (((Last.Value.Point() - aspt).LengthSqrd() <= 1))
                 {
                     // Start after the shared vertex so the joint point is not added twice.
+                    Last.Value = a.First.Value;
                     for (var i = a.First.Next; i != null; i = i.Next)
                     {
                         last = base.AddLast(i.Value);
