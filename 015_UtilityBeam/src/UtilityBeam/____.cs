@@ -361,8 +361,9 @@ public struct RooRingJinStruct
           {
             z1 = new Point2d?(pt + vector2d * (double) this.secondarySize.Width * 0.5);
             z2 = new Point2d?(pt - vector2d * (double) this.secondarySize.Width * 0.5);
-            this.secondarySize.Height1 += cell.GetSegmentIndices(point2d1, z1.Value, new Point2d?(), new Point2d?())[0];
-            placement.SecondBeam = this.secondarySize;
+            BeamSize slopeBeam = this.secondarySize;
+            slopeBeam.Height1 += cell.GetSegmentIndices(point2d1, z1.Value, new Point2d?(), new Point2d?())[0];
+            placement.SecondBeam = slopeBeam;
           }
           int[] numArray = cell.GetSegmentIndices(point2d1, point2d2, z1, z2);
           if (numArray[0] > 5)
