@@ -46,7 +46,8 @@ if(Math.Abs(q1-q2) > 5 ) return false;
 
 Candidates.Insert(0 , 别);return true;}
 
-else{double q1 = Math.Abs(别.Length - Candidates.Last().Length);
+else{if(!h1) return false;
+double q1 = Math.Abs(别.Length - Candidates.Last().Length);
 double q2 = Math.Abs(Candidates[Candidates.Count - 2].Length - Candidates.Last().Length );
 if(Math.Abs(q1-q2) > 5 ) return false;  
 Candidates.Add(别);return true;}}}}
