@@ -286,7 +286,7 @@ namespace PolygonOffset
                 Points[index]=next0;
             }
             var polygon = new Polygon(Points.Select(G => G.start.ToPoint2dPrecise()).ToList());
-            if(polygon.Area() < 0) Points.Reverse();
+            if(polygon.Area() < 0) { Array.Reverse(Points); NormalizeOutline(); }
         }
         internal void SetPointFlag(int index,int flag)
         {
