@@ -116,7 +116,7 @@ namespace ZhuangGouJian
 
                         g.Translated(new Point3d(0, _j + 20, -75));
                         List<Point3d> bl = np.ToList();
-                        if (bl.Count > 2)
+                        if (bl.Count > 3)
                         {
                             // On the far side, end points 0 and 3 are pulled back by twice Depth
                             // in Y.
