@@ -101,7 +101,10 @@ namespace ZhuangGouJian
                 }                
             }
             else
+            {
+                this.kind = LabelKind.无;
                 this.text = null;
+            }
         }
 
         internal void Draw(Snow.Geometry geo, int Q1, int Q2, int Q3, int Q4)
