@@ -712,8 +712,8 @@ namespace ZhuangGouJian
 				}
 				if ( merge )
 				{
-					if ( p1.Length != 0 )
-						p0.Length = (uint)GeometryHelpers.RoundToOneDecimal(v.Length() + p1.Length);
+					if ( p0.Length != 0 || p1.Length != 0 )
+						p0.Length = (uint)GeometryHelpers.RoundToOneDecimal((p0.Length != 0 ? p0.Length : v.Length()) + (p1.Length != 0 ? p1.Length : (list[i +1].Point -p1.Point).Length()));
 
 					// Stepping back re-tests the same index against its new neighbour.
 					list.RemoveAt(i--);
