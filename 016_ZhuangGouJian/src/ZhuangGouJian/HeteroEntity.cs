@@ -143,7 +143,7 @@ namespace ZhuangGouJian
                     _Wangou = "";
                     return;
                 }
-                Regex r = new Regex(@"^(?<D>\d*d/?)?(?<Le>[-+]?\d{0,})(?<R>(?<=[dD/])r)?$");
+                Regex r = new Regex(@"^(?<D>\d*[dD]/?)?(?<Le>[-+]?\d{0,})(?<R>(?<=[dD/])r)?$");
                 // Text that does not match leaves the previous hook unchanged. On a match, only
                 // the three captured parts are stored.
                 if (r.IsMatch(value))
