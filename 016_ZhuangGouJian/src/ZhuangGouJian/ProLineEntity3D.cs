@@ -46,6 +46,8 @@ namespace ZhuangGouJian
                 ps0.Add(ps1_3d[0]);
                 ps1.Add(ps1_3d.Last());
             }
+            if (ps0.Count == 0)
+                return;
             // Repeating the first point closes each joining loop.
             ps0.Add(ps0[0]);
             ps1.Add(ps1[0]);
