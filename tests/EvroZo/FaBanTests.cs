@@ -119,6 +119,31 @@ namespace EvroZoTests
         }
 
         [Fact]
+        public void EndTypes_ValidatedLengthsGiveTheirEnds()
+        {
+            using (var p = new RaftPage())
+            {
+                var end = p.C<EndControl>("straightEndControl");
+                Action validate = () => typeof(EndControl).GetMethod("PlateLeft_Validating", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(end, new object[] { typeof(EndControl).GetField("tbPlateLeft", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(end), EventArgs.Empty });
+                // EOP_D and EOP_45DD take two lengths, as GetEnd reads them.
+                end.SelectedIndex = 7;
+                end.Lenght = "80|120";
+                validate();
+                Assert.Equal("80|120", end.Lenght);
+                Assert.True(end.GetEnd() is SteelEnd_2);
+                end.SelectedIndex = 10;
+                validate();
+                Assert.Equal("50|300", end.Lenght);
+                Assert.True(end.GetEnd() is SteelEnd_2);
+                // Plate_D with its length box emptied gives no end.
+                end.SelectedIndex = 1;
+                end.Lenght = "";
+                Assert.Null(end.GetEnd());
+            }
+        }
+
+        [Fact]
         public void SlantButtons_TurnPickedLineAboutRightLeftMiddle()
         {
             using (var p = new RaftPage())
@@ -253,6 +278,16 @@ namespace EvroZoTests
                 Assert.NotNull(a.Solid);
                 Assert.Same(sb, b.Solid);
             }
+        }
+
+        [Fact]
+        public void Union_KeepsTheTopOfASolidStackedOverAnother()
+        {
+            // B (2000 x 2000, z 500..1500) overlaps A (z 0..1000) in x 1000..2000: B's whole top stays on the union.
+            Solid3d u = Solid3d.Union(Solid3d.CreateCube(new Point3d(0, 0, 0), 2000, 2000, 1000), Solid3d.CreateCube(new Point3d(1000, 0, 500), 2000, 2000, 1000));
+            double top = u.Faces.Where(f => f.Normal.Z > 0.999 && Math.Abs(f.P1.Point.Z - 1500) < 1)
+                .Sum(f => ((f.P2.Point - f.P1.Point) % (f.P3.Point - f.P1.Point)).Length() / 2);
+            Assert.Equal(4000000, Math.Round(top));
         }
 
         [Fact]

@@ -52,6 +52,19 @@ namespace EvroZoTests
         }
 
         [Fact]
+        public void RuleTable_EditedConditionCell_KeepsNumberRangeOrText()
+        {
+            using (var f = new ScopeForm("分布筋长度变量表", "", "", new System.Drawing.Point(0, 0),
+                new[] { "5\tA8@200", "8-3\tA8@200", ">=20\tA8@200" }, ScopeForm.FunA0, ScopeForm.FunB0))
+            {
+                // As the grid does when each condition cell's edit ends.
+                MethodInfo end = typeof(ScopeForm).GetMethod("datagridview2_CellEndEdit", BindingFlags.NonPublic | BindingFlags.Instance);
+                for (int row = 0; row < 3; row++) end.Invoke(f, new object[] { null, new DataGridViewCellEventArgs(0, row) });
+                Assert.Equal(new[] { "5\tA8@200", "3』8\tA8@200", ">=20\tA8@200" }, f.DataString());
+            }
+        }
+
+        [Fact]
         public void TypedLengthSpec_KeptThroughSavedConfig_InNewPanel()
         {
             FieldInfo keeper = typeof(ConfigKeeper).GetField("m_Keeper", BindingFlags.NonPublic | BindingFlags.Static);

@@ -182,5 +182,21 @@ namespace EvroZoTests
                 Assert.Equal(2, Bars(b)[0].SL);
             }
         }
+
+        [Fact]
+        public void GridMenu_OnThePresetGridWithNoPresetPicked_StaysShut()
+        {
+            var page = new WallGrapControl();
+            using (var d = new Desk(page))
+            {
+                var menu = F<ContextMenuStrip>(page, "contextMenuStrip1");
+                var grid = F<PropertyGrid>(page, "propertyGrid1");
+                // As a right click on the grid opens it (Mono's ContextMenuStrip learns its source control from the click).
+                typeof(ContextMenuStrip).GetMethod("SetSourceControl", Any).Invoke(menu, new object[] { grid });
+                menu.Show(grid, new System.Drawing.Point(5, 5));
+                Assert.False(menu.Visible);
+                menu.Close();
+            }
+        }
     }
 }

@@ -79,5 +79,16 @@ namespace EvroZoTests
                 Assert.All(bars, b => Assert.Equal(2, b.SL));
             }
         }
+
+        [Fact]
+        public void StirrupTexts_TakeTwoWidthsOrOneLength()
+        {
+            SteelLine s = SteelLine.CreateStirrup(new SL_2JB_2ZJ_JJ(""), new Point2d(500, 500), new Point2d(2500, 500), 300);
+            // The width text (4,0) and the length text (4,1), as the stirrup tags them when drawn.
+            Assert.True(s.ReceiveInput("200/300", new System.Tuple<int, int, object>(4, 0, s)));
+            Assert.Equal((300u << 16) | 200u, s.CustomLen_1);
+            Assert.True(s.ReceiveInput("1500", new System.Tuple<int, int, object>(4, 1, s)));
+            Assert.Equal(1500, System.Math.Round(s.Vector.Length()));
+        }
     }
 }

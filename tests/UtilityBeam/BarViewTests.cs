@@ -50,6 +50,14 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void TypedPieceLengthPastTheBarsEndDropsTheJoint()
+        {
+            var bar = Bar(BeamGangJinType.上部筋);
+            bar.ReceiveInput("+7000", new object[] { 1, 0, 3000 });
+            Assert.Equal(0, bar.joints.Count);
+        }
+
+        [Fact]
         public void BarsOfOneKindMergeAndOtherKindsAreRefused()
         {
             var a = Bar(BeamGangJinType.上部筋);
@@ -58,6 +66,36 @@ namespace UtilityBeamTests
             Assert.True(a.IsSameAs(b, false));
             a.AbsorbBars(new List<BaseGangJinView> { b });
             Assert.Equal(2, a.SL);
+        }
+
+        [Fact]
+        public void HookTextSplitsAngleAndLengthAtJAndA135HookIsSketched()
+        {
+            HookModel shaped = HookModel.ParseBarShape("-90j150", BeamGangJinType.上部筋, "C20", true);
+            Assert.Single(shaped.Segments);
+            Assert.Equal(-90, shaped.Segments[0].Angle);
+            Assert.Equal(150, shaped.Segments[0].Length);
+            var hook = new HookModel(BeamHooKEnum._135度勾);
+            hook.Add(45, 5);
+            Assert.Equal(2, hook.GetHookPoints2d(new Point2d(0, 0), Vector2d.XAxis).Count);
+        }
+
+        [Fact]
+        public void RemovingTheFirstJointOfAHookedBarKeepsTheBarsSpec()
+        {
+            var bar = Bar(BeamGangJinType.上部筋, Bend());
+            var joints = new ConnPointArray();
+            var reducer = new ConnPoint(BeamJieTouEnum.套筒, 0, 2000) { Fitting = "C25" };
+            reducer.SetHasFitting(true);
+            joints.Add(reducer);
+            joints.Add(new ConnPoint(BeamJieTouEnum.套筒, 0, 2000));
+            bar.SetConnPointArray(joints);
+            RooFingSetup.RefreshSetupPaths(); // the stock length, from the settings store
+            var copy = new GangJinFuShi(bar, 0, 0);
+            JB_ZJ spec = copy.GetBaseSpec();
+            copy.RemoveConnector(0);
+            Assert.Equal(1, copy.ConnectorCount);
+            Assert.Equal(spec, copy.GetBaseSpec());
         }
     }
 }

@@ -245,6 +245,14 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void AnExtensionListItemUsesTheBarDiameter()
+        {
+            // A "-" list takes its largest item: 10 diameters of a C25 bar beat 100.
+            Rules(58172, "-(10*ZJ,100)");
+            Assert.Equal(250, BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(1, 6000, 6000, 300, 600, "C25"));
+        }
+
+        [Fact]
         public void ALockedBeamIsSkipped()
         {
             Rules();
@@ -269,6 +277,33 @@ namespace UtilityBeamTests
             UtilityBeam.Properties.Settings.Default.ShowSet = false;
             RunOnPlan(BeamCommands.CreateBeams, beam);
             Assert.Null(VerClass.CurrentSelection.Buffers);
+        }
+
+        [Fact]
+        public void AReporterWhoseMessagesWereDiscardedTakesTheNextOnes()
+        {
+            var beam = Beam(Mark);
+            var log = new App.Logging.Reporting.LogReporter();
+            UtilityBeam.Properties.Settings.Default.ShowSet = false;
+            log.ShowErrors();
+            log.AddMessage("x", beam);
+            log.CommitBuffer();
+            Assert.Same(beam, log.Buffers.Single().View);
+        }
+
+        [Fact]
+        public void SideBarsSplitTheWebEvenlyAndAWebShallowerThanTheirSpacingGetsNone()
+        {
+            // The web is the height less the slab allowance (120 + 20 by default): 460 of a 600 beam, in three gaps for
+            // two bars a side. Plane and roof beams measure it from opposite faces.
+            Rules();
+            string text = "G4C12 GC12@200";
+            BeamTwist count = BeamTwist.Extract(ref text).Value, spacing = BeamTwist.Extract(ref text).Value;
+            Assert.Equal(new[] { -307, -307, -154, -154 }, BeamModels.BeamSegment.CreateSideBars(count, 0, 300, 600, null, null).Select(s => s.Points[0].Z));
+            Assert.Equal(new[] { 307, 307, 154, 154 }, BeamRouting2.BeamStrand.CreateFromTwist(count, 0, 300, 600, null, null).Select(s => s.Points[0].Z));
+            // 110 of web under a 200 spacing.
+            Assert.Empty(BeamModels.BeamSegment.CreateSideBars(spacing, 0, 300, 250, null, null));
+            Assert.Empty(BeamRouting2.BeamStrand.CreateFromTwist(spacing, 0, 300, 250, null, null));
         }
     }
 }

@@ -164,6 +164,43 @@ namespace UtilityBeamTests
             }
         }
 
+        [Fact]
+        public void EachKindIsRecalculatedByItsButtonOnABeamStrippedOfAllBars()
+        {
+            using (GarvoriaFrom editor = Editor())
+            {
+                List<Entity> entities = GarvoriaFrom.CurrentView.editor.GetEntities();
+                foreach (string button in new[] { "OnTopBarCalcClick", "OnBottomBarCalcClick", "OnStirrupCalcClick" })
+                {
+                    entities.RemoveAll(e => e is ChangGangJinView || e is RingJinView);
+                    Press(editor, button);
+                }
+                Assert.NotEmpty(entities.OfType<RingJinView>());
+                entities.RemoveAll(e => e is ChangGangJinView || e is RingJinView);
+                Press(editor, "OnTopBarCalcClick");
+                Press(editor, "OnBottomBarCalcClick");
+                Assert.Equal(new[] { BeamGangJinType.上部筋, BeamGangJinType.下部筋 },
+                    entities.OfType<ChangGangJinView>().Select(b => b.GetGangJinType()).Distinct().OrderBy(k => k).ToArray());
+            }
+        }
+
+        [Fact]
+        public void LockingWithNoBeamOpenInTheBeamViewDoesNothing()
+        {
+            Form active = VerClass.ActiveForm;
+            VerClass.ActiveForm = null;
+            SnowAttribute.Command = (k, v) => new SnowDraw { Name = Key(10898) };
+            try
+            {
+                BeamControl.SetVisibleState(true);
+                BeamControl.SetVisibleState(false);
+            }
+            finally
+            {
+                VerClass.ActiveForm = active;
+            }
+        }
+
         ChangGangJinView Top() => canvas.OfType<ChangGangJinView>().Single(b => b.GetGangJinType() == BeamGangJinType.上部筋);
 
         [Fact]

@@ -29,6 +29,20 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void ARoofGroupLeftWithoutPathsReadsBack()
+        {
+            var group = new RooGangJinGroupView(new[] { new GangJinPoint(0, 0), new GangJinPoint(3000, 0) }, 0, BeamGangJinType.上部筋, new LayerKey(3, 20, 0), 0);
+            group.paths[0] = new GangJinPoint[0];
+            group.RemoveEmptyPaths();
+            var f = new SnowFile();
+            group.WriteFiele(f);
+            f.Position = 0;
+            var back = new RooGangJinGroupView();
+            back.ReadFiele(f);
+            Assert.Empty(back.paths);
+        }
+
+        [Fact]
         public void ARoofGroupsBarsAreFoundAmongTheEditorsEntities()
         {
             var group = new RooGangJinGroupView();
@@ -38,6 +52,16 @@ namespace UtilityBeamTests
             var drawing = new BeamDrawing2(null);
             drawing.SetEntities(new List<Entity> { first, new RooGangJinView(other, 0), group, second });
             Assert.Equal(new[] { first, second }, drawing.FindGangJinsOf(group));
+        }
+
+        [Fact]
+        public void TypingAPlusJAngleOnAHookSegmentTurnsIt()
+        {
+            var bar = new ChangGangJinView(new List<Point2d> { new Point2d(0, 0), new Point2d(3000, 0) }, "2C20");
+            bar.startHook = new HookModel { Segments = new[] { new HMStruct(90, 200) } };
+            bar.ApplyEdit("+J45", new object[] { 2, 0, -1 }, IGarvoriaType.常规梁);
+            Assert.Equal(45, bar.startHook.Segments[0].Angle);
+            Assert.Equal(200, bar.startHook.Segments[0].Length);
         }
     }
 }

@@ -75,6 +75,36 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void ASlopedRoofTakesPointsByItsFirstCornerMeetsNoSegmentLyingInItAndTurnsWhole()
+        {
+            var corners = new[] { new Point3d(0, 0, 3000), new Point3d(6000, 0, 3000), new Point3d(6000, 4000, 5000), new Point3d(0, 4000, 5000) };
+            var roof = new RooArea3D(corners);
+            // Inside the roof, near its first corner.
+            Assert.NotNull(roof.ProjectIfInside(new Point2d(500, 1000)));
+            // Both ends lie on the roof: no single crossing point.
+            Assert.Null(roof.IntersectSegment(new Point3d(1000, 0, 3000), new Point3d(1000, 4000, 5000)));
+            // A quarter turn about Z turns every corner with the roof.
+            Matrax3d turn = Matrax3d.CreateRotate(Vector3d.ZAxis, Math.PI / 2);
+            roof.Transform(turn);
+            Point3d turned = roof.GetWorldVertices()[2], expected = corners[2].Transform(turn);
+            Assert.Equal(expected.X, turned.X, 3);
+            Assert.Equal(expected.Y, turned.Y, 3);
+            Assert.Equal(expected.Z, turned.Z, 3);
+        }
+
+        [Fact]
+        public void BottomTextsTypedOnABeamWithOnlyTopInfoAreKept()
+        {
+            Ridge main = new Ridge(new BasePoint(new Point2d(400, 0)), null), size = new Ridge(new BasePoint(new Point2d(400, 0)), null);
+            main.SetTopElevation(3000);
+            size.SetTopElevation(3000);
+            main.SetBottomMainText("4C22");
+            size.SetBottomSizeText("300x600");
+            Assert.Equal("4C22", main.GetBottomMainText());
+            Assert.Equal("300x600", size.GetBottomSizeText());
+        }
+
+        [Fact]
         public void AnArcSegmentsCentreComesFromItsEndsAndBulge()
         {
             Point2d half = new ArcGeometry.ArcSegment(new Point2d(0, 0), new Point2d(1000, 0), 1, 0).GetCenter();
@@ -84,6 +114,52 @@ namespace UtilityBeamTests
             Assert.True(quarter.Equals(new Point2d(500, 500), 1e-6));
             Assert.True(circle.IsFullCircle());
             Assert.True(circle.GetCenter().Equals(new Point2d(100, 200), 1e-6));
+        }
+
+        [Fact]
+        public void TwoFourBarLayersOfFiveAndSixSlotsTakeTheirPairedPositions()
+        {
+            // The pair rule lines the 6-slot layer up with the 5-slot one instead of the table's 0,2,3,5.
+            Assert.Equal(new[] { 0, 1, 3, 4 }, Lattice.LayoutTable.QueryPairPositions(4, 5, 4, 6, 0, true, false));
+            Assert.Equal(new[] { 0, 1, 4, 5 }, Lattice.LayoutTable.QueryPairPositions(4, 5, 4, 6, 0, false, false));
+        }
+
+        [Fact]
+        public void AnUnreadableEndElevationTakesTheStartOne()
+        {
+            // Start 3.6, one middle sample without text, an end text with no number.
+            var texts = new List<Tuple<Point2d, Snow.Entity>>
+            {
+                Tuple.Create(new Point2d(), (Snow.Entity)new Snow.AcText("3.6", new Point3d(), 300)),
+                Tuple.Create(new Point2d(3000, 0), (Snow.Entity)null),
+                Tuple.Create(new Point2d(), (Snow.Entity)new Snow.AcText("标高", new Point3d(), 300)),
+            };
+            var pick = new ElevationProfile.ElevationProfilePick(ShiQuType.拾取标高, texts);
+            Assert.Equal(new[] { 3600d, 3600d }, new[] { pick.StartElevation, pick.EndElevation });
+            Assert.Empty(pick.Samples);
+        }
+
+        [Fact]
+        public void APathTrimmedAtEitherEndLosesThatLengthAlongItsSegments()
+        {
+            // 1000 along X, then 2000 along Y.
+            var path = new[] { new GangJinPoint(0, 0), new GangJinPoint(1000, 0), new GangJinPoint(1000, 2000) };
+            GangJinPoint[] head = GangJinPoint.TrimHead((GangJinPoint[])path.Clone(), 1500);
+            Assert.Equal(new[] { 1000, 1000 }, head.Select(p => p.X));
+            Assert.Equal(new[] { 500, 2000 }, head.Select(p => p.Y));
+            GangJinPoint[] tail = GangJinPoint.TrimTail((GangJinPoint[])path.Clone(), 2500);
+            Assert.Equal(new[] { 0, 500 }, tail.Select(p => p.X));
+            Assert.Equal(new[] { 0, 0 }, tail.Select(p => p.Y));
+        }
+
+        [Fact]
+        public void ABarPointMovesAlongADiagonalAndPointsAreFoundByTheirCoordinates()
+        {
+            GangJinPoint moved = GangJinPoint.MovePoint(new GangJinPoint(300, 400), new GangJinPoint(0, 0), 500);
+            Assert.Equal(new[] { 600, 800 }, new[] { moved.X, moved.Y });
+            var points = new List<GangJinPoint> { new GangJinPoint(0, 0), new GangJinPoint(1000, 0) };
+            Assert.Equal(1, points.IndexOf(new GangJinPoint(1000, 0)));
+            Assert.DoesNotContain(new GangJinPoint(500, 0), points);
         }
     }
 }

@@ -74,6 +74,28 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void AnotherBeamClickedInTheListWhileOneIsEditedLeavesTheEditsToTheEditedOne()
+        {
+            using (var canvas = new SnowDraw())
+            using (EGarvoriaList list = ListOf(canvas, Calculated("2C25;4C22", 0), Calculated("2C20;3C20", 3000)))
+            {
+                var box = Get<ListBox>(list, "listBox1");
+                var set = Get<BeamCollection>(list, "beamCollection");
+                set.FilePath = Path.Combine(dir, "a.dliang");
+                box.SelectedIndex = 0;
+                Press(list, "listBox1_DoubleClick");
+                using (GarvoriaFrom editor = VerClass.BeamDrawFormWindow)
+                {
+                    box.SelectedIndex = 1;
+                    list.GetType().GetMethod("listBox1_MouseClick", Any).Invoke(list, new object[] { null, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                    set.Beams.ForEach(m => m.Summary = "old");
+                    editor.stateHolder(null);
+                    Assert.Equal(new[] { "", "old" }, set.Beams.Select(m => m.Summary));
+                }
+            }
+        }
+
+        [Fact]
         public void BeamsPickedIntoTheListAreSavedToABeamSetAndLoadBackEqualAndAFileOfAnotherHeaderIsRefused()
         {
             using (var canvas = new SnowDraw())

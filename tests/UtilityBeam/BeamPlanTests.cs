@@ -172,6 +172,15 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void AClosedOutlineMakesAWallAndAnOpenOneIsNotClosed()
+        {
+            var corners = new[] { new Point2d(3000, -150), new Point2d(3400, -150), new Point2d(3400, 150), new Point2d(3000, 150) };
+            Assert.Single(ZhuWall.BuildWallsFromEntities(new List<Entity> { new AcPolyline2D(corners, 0, true) }));
+            // Three edges enclose nothing: no closing edge is made up for them.
+            Assert.Empty(ZhuWall.BuildWallsFromEntities(new List<Entity> { new AcPolyline2D(corners, 0, false) }));
+        }
+
+        [Fact]
         public void ANoteIsInsertedAtThePickedPointAsOneUndoStep()
         {
             Run(BeamRebarCommands.InsertNoteText).Click(5000, 1000).Done();

@@ -42,6 +42,15 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void ALengthTextKeepsEveryDigit()
+        {
+            // The text as SLongLength writes it: the main length, then the end length after its marker.
+            string one = "1500", two = new SLongLength(1500, 2000).ToString();
+            Assert.Equal(1500, SLongLength.Extract(ref one).Value[0]);
+            Assert.Equal(new[] { 1500, 2000 }, new[] { SLongLength.Extract(ref two).Value[0], SLongLength.Extract(ref two).Value[1] });
+        }
+
+        [Fact]
         public void ASlopedBeamsBoundsTakeAllFourCorners()
         {
             // Axis (0,0)-(3000,4000), 300 wide: the edges lie 150 either side of it.
@@ -51,6 +60,18 @@ namespace UtilityBeamTests
             Assert.Equal(-90, b.Y1, 6);
             Assert.Equal(3120, b.X2, 6);
             Assert.Equal(4090, b.Y2, 6);
+        }
+
+        [Fact]
+        public void ACoverBarsLabelTakesATypedSpecOrCountAndRefusesOtherText()
+        {
+            var bar = new CoverBar();
+            Assert.True(bar.ReceiveInput("C10@200", 4));
+            Assert.Equal(200, bar.spec.JJ);
+            Assert.True(bar.ReceiveInput("12", 4));
+            Assert.Equal(12u, bar.Count);
+            Assert.False(bar.ReceiveInput("abc", 4));
+            Assert.Equal(12u, bar.Count);
         }
     }
 
@@ -168,6 +189,18 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void TheCustomEntryShowsTheTopBarTextSavedLast()
+        {
+            var combo = Field<ComboBox>(panel, "topBarComboBox");
+            Store.Default.BanMianJin = "C12@100"; // as leaving the combo after typing saves it
+            combo.SelectedIndex = 1;
+            Prompt();
+            draw.Escape();
+            Done();
+            Assert.Equal("C12@100", combo.Text);
+        }
+
+        [Fact]
         public void TheAreaReportMakesAPlateOfTheRoofAndItsAreaText()
         {
             Press("AreaReportButton_Click");
@@ -254,6 +287,21 @@ namespace UtilityBeamTests
             Assert.Empty(top.Where(y => y > 1350 - 50 && y < 1650 + 50));
             Assert.Contains(1250, top);
             Assert.Equal(new[] { 20.0, 2980 }, bars.Single(b => b.GetBaseCode() == 1).Lines[0].Select(p => p.Y));
+        }
+
+        [Fact]
+        public void BottomBarsStayInTheBottomLayerAcrossAStep()
+        {
+            // The slab's far half lies 300 lower; the bottom layer sits 100 under the surface (thickness 120, cover 20).
+            var high = new UtilityRooFing(Rect(0, 0, 6000, 1500).Select(p => p.To3d()).ToList());
+            var low = new UtilityRooFing(Rect(0, 1500, 6000, 3000).Select(p => new Point3d(p.X, p.Y, -300)).ToList());
+            var area = new RooPlateArea(new Polygon(Rect(0, 0, 6000, 3000)), new List<UtilityRooFing> { high, low });
+            draw.AddEntity(area);
+            Press("TrimButton_Click");
+            Select(area);
+            Done();
+            var bottom = draw.OfType<RooPlateGangJinArea>().Where(b => b.GetBaseCode() >= 2).SelectMany(b => b.Lines[0]).ToList();
+            Assert.All(bottom, p => Assert.True(p.Z <= -100, p.Y + "," + p.Z));
         }
 
         [Fact]

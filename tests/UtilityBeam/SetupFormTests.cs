@@ -81,5 +81,38 @@ namespace UtilityBeamTests
                 Assert.Equal("AB12C", range.Text);
             }
         }
+
+        [Fact]
+        public void AJointKindPickedFromTheGridMenuFillsTheSelectedGradeCell()
+        {
+            const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Instance;
+            using (var form = new SetupForm())
+            {
+                form.Show();
+                var grid = (DataGridView)typeof(SetupForm).GetField("ResultGrid", Any).GetValue(form);
+                grid.Rows.Clear();
+                grid.Rows.Add("8,32", "9000", "搭接", "搭接", "搭接", "222");
+                grid.ClearSelection();
+                grid.Rows[0].Cells[2].Selected = true; // under 级别
+                typeof(SetupForm).GetField("pendingCount", Any).SetValue(form, 0);
+                typeof(SetupForm).GetMethod("ColumnMenu_ItemClicked", Any).Invoke(form, new object[] { form, new ToolStripItemClickedEventArgs(new ToolStripMenuItem("套筒")) });
+                Assert.Equal("套筒", grid.Rows[0].Cells[2].Value);
+            }
+        }
+
+        [Fact]
+        public void ANumberBoxLeftEmptyOrWithLettersGetsItsTextBack()
+        {
+            using (var box = new SetupTextBox { Text = "300" })
+            {
+                Raise(box, "OnEnter", EventArgs.Empty);
+                foreach (string typed in new[] { "", "abc" })
+                {
+                    box.Text = typed;
+                    Raise(box, "OnLeave", EventArgs.Empty);
+                    Assert.Equal("300", box.Text);
+                }
+            }
+        }
     }
 }

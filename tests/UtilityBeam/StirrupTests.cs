@@ -32,6 +32,28 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void SpanLaidOutBackwardKeepsTheStepBelowADenseZoneLikeForward()
+        {
+            // Below the zone 300..800 the run lands on 200, a full zone spacing below its start, and keeps it.
+            var s = new RingJinStruct { Spacing = 200 };
+            int first = 0;
+            s.LayoutBackward(0, 1000, RingJinDaJieArray.FromData(new List<int[]> { new[] { 300, 800, 100 } }), true, null, ref first);
+            Assert.Equal(new[] { 0, 200, 300, 400, 500, 600, 700, 800, 1000 }, s.Positions.Distinct());
+            Assert.Equal(0, first);
+        }
+
+        [Fact]
+        public void ALengthEditOfTheRingDataIsTakenAndReported()
+        {
+            var data = new RingJinData { BaseLength = 400, SegmentLengths = new ushort[] { 300, 350 } };
+            data.AddLast(new RingJinStruct { Spacing = 200, LegCount = 4, Length = 3000, Spec = new SL_JB_ZJ(15, 3, 10), OuterSize = new BeamSize(300, 600, 0) });
+            // Kind 2 takes as many lengths as SegmentLengths; the largest of them and BaseLength becomes BaseLength.
+            Assert.True(data.ChangeVal("600 200", new object[] { 2, 0 }));
+            Assert.Equal(600, data.BaseLength);
+            Assert.Equal(new ushort[] { 200, 400 }, data.SegmentLengths);
+        }
+
+        [Fact]
         public void RingDataReadsBackWhatItWrites()
         {
             RooFingSetup.RefreshSetupPaths(); // reading recalculates from the settings store

@@ -41,5 +41,24 @@ namespace Tests.ZhuangGouJian
             Assert.Equal(new[] { "C12", "2000 1500", "10", "2", "20", "点到边(距离：X、单立柱柱心到边(距离：Y、" }, new[] { r[1], r[3], r[4], r[5], r[6], r[7] });
             Assert.Equal(new[] { "C10", "900 900", "5" }, new[] { rows[1][1], rows[1][3], rows[1][4] });
         }
+
+        [Fact]
+        public void ACapsHookTakesTheUppercaseDItShowsByDefault()
+        {
+            var cap = new HeteroEntity();
+            Assert.Equal("10D", cap.Hook);
+            cap.Hook = "15D";
+            Assert.Equal("15D", cap.Hook);
+        }
+
+        [Fact]
+        public void AClockwiseOutlineIsTurnedAndItsCoverCornersLieInside()
+        {
+            var outline = new PolygonOffset.OutlinePolygon
+                { Points = new[] { new Pointf(0, 0), new Pointf(0, 300), new Pointf(300, 300), new Pointf(300, 0) }.Select(p => new KPoint(p, 15)).ToArray() };
+            outline.NormalizeOutline();
+            Assert.Equal(new[] { "300,0", "300,300", "0,300", "0,0" }, outline.Points.Select(p => p.start.X + "," + p.start.Y));
+            Assert.Equal(new[] { "285,15", "285,285", "15,285", "15,15" }, outline.Points.Select(p => p.end.X + "," + p.end.Y));
+        }
     }
 }
