@@ -811,7 +811,6 @@ namespace CADTool
 
                             dt[2] = Common.Round(iwz_kj * (Common.TextToInt(kkk[1]) - 1) + g1.zj + g4.zj * 2 + 10, 10) + "*" + (igaodu - igaokj);
                             dt[3] = g4.gg;
-                            gs_fs = g4.zhishu == 10 ? g4.gs * 2 : g4.gs;
                             if (sl > 1) dt[4] = gs_fs + "*" + sl;
                             else dt[4] = gs_fs.ToString();
 

@@ -416,16 +416,9 @@ namespace PillarOper
                     ed.ContentChange(0);
                     JB_2ZJ_2JJ jb=new JB_2ZJ_2JJ();
                     ZJ zj = sh.mJB.ZJ1;
-                    if (!zj.IsZero)
-                    {
-                        // Units are given an empty specification, not SETJB, whenever SETJB
-                        // equals the shape's own specification.
-                        if (SETJB != ((JB_2ZJ_2JJ)sh.mJB))
-                        {
-                            jb = SETJB;
-                        }
-                    }
-                    else
+                    // Units are given an empty specification, not SETJB, whenever the shape has a
+                    // ZJ1 and SETJB equals the shape's own specification.
+                    if (zj.IsZero || SETJB != ((JB_2ZJ_2JJ)sh.mJB))
                     {
                         jb = SETJB;
                     }

@@ -235,9 +235,10 @@ namespace PillarOper
             // block file does not exist, or Open returns null. Either way the returned shape is
             // already in the list.
             string db3 = Application.StartupPath + Loader.dbSeat;
-            if (name != "" && name != @"新建" && File.Exists(db3 + @"图形块\" + name + @".shape"))
+            string path = db3 + @"图形块\" + name + @".shape";
+            if (name != "" && name != @"新建" && File.Exists(path))
             {
-                Shape s = Shape.Open(db3 + @"图形块\" + name + @".shape");
+                Shape s = Shape.Open(path);
                 if (s != null)
                 {
                     this.Shapes.Add(s);

@@ -33,7 +33,6 @@ namespace PillarProject
 			g.SetMode(GMode.Face);
 			g.SetColor(0, 100, 100, 100);
 			g.EnableBlend();
-			g.SetMode(GMode.Face);
 			g.FillPolyline(array);
 			g.SetMode(GMode.PolygonLine);
 			g.DisableBlend();

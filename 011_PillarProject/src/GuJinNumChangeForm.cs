@@ -189,7 +189,7 @@ namespace PillarProject
                 }
             }
             /// <summary>
-            /// Splits mNumChange over count entries. Example: 7 over 3 gives n=2, n2=1 and n3=2, so
+            /// Splits mNumChange over count entries. Example: 7 over 3 gives n=2 and n2=1, so
             /// the result is [3,2,2]. If |mNumChange| &lt; count, n is 0 and every entry stays 0.
             /// </summary>
             internal int[] GetNumChange(int count)
@@ -201,10 +201,9 @@ namespace PillarProject
                 if (n == 0)
                     return ret;
                 int n2 = mNumChange % count;
-                int n3 = (mNumChange - n2) / count;
                 for (int i = 0; i < ret.Length; i++)
                 {
-                    ret[i] = n3;
+                    ret[i] = n;
                 }
                 for (int i = 0; i < Math.Abs(n2); i++)
                 {

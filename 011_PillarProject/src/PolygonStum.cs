@@ -118,13 +118,8 @@ namespace PillarProject
             {
                 var mat = Mat();
 
-                var tops = GetTops().Select(p => new Point3d(p.X, p.Y, mZxis)).ToArray();
-                var bots = GetBots().Select(p => new Point3d(p.X, p.Y, mZxis)).ToArray();
-                // Every bottom vertex is lowered by the height.
-                for (int i = 0; i < bots.Length; i++)
-                {
-                    bots[i].Z -= mHeight;
-                }
+                var tops = GetTops();
+                var bots = GetBots();
 
                 // Index equal to the vertex count is the bottom face. Other indexes are side faces
                 // from vertex index to the next one.

@@ -533,9 +533,9 @@ namespace PillarProject
             // One row whose horizontal and vertical bars differ becomes two equal entries, each
             // carrying the vertical bar in VJ. One row with equal bars becomes a single entry with
             // Pai 2 plus the number of leading middle rows that copy it.
+            int start = 0;
             if (mGridInOut.Length == 1)
             {
-                int start = 0;
                 WallXJin tp = new WallXJin(mGridInOut[0].Horizon);
                 if (mGridInOut[0].Vertical != mGridInOut[0].Horizon)
                 {
@@ -556,15 +556,6 @@ namespace PillarProject
                     ary.Add(tp);
                  
                 }
-                for (int i = start; i < mGridMid.Count; i++)
-                {
-                    WallXJin mp = new WallXJin(mGridMid[i].Horizon);
-                    if (mGridMid[i].Vertical != mGridMid[i].Horizon)
-                    {
-                        mp.VJ = (JB_ZJ_JJ)(""+mGridMid[i].Vertical);
-                    }
-                    ary.Add(mp);
-                }
             }
             else
             {
@@ -577,15 +568,16 @@ namespace PillarProject
                     }
                     ary.Add(tp);
                 }
-                for (int i = 0; i < mGridMid.Count; i++)
+            }
+            // The middle rows follow, less those the single row took in.
+            for (int i = start; i < mGridMid.Count; i++)
+            {
+                WallXJin tp = new WallXJin(mGridMid[i].Horizon);
+                if (mGridMid[i].Vertical != mGridMid[i].Horizon)
                 {
-                    WallXJin tp = new WallXJin(mGridMid[i].Horizon);
-                    if (mGridMid[i].Vertical != mGridMid[i].Horizon)
-                    {
-                        tp.VJ = (JB_ZJ_JJ)(""+mGridMid[i].Vertical);
-                    }
-                    ary.Add(tp);
+                    tp.VJ = (JB_ZJ_JJ)(""+mGridMid[i].Vertical);
                 }
+                ary.Add(tp);
             }
 
             mJbArray = ary.ToArray();

@@ -190,13 +190,6 @@ namespace EvroZo
 				{
 					_EndB = SteelEnd.NewEnd("L(0°135)");
 				}
-
-				// A count of -1 marks JB3 as unused. WriteSheet skips the tie rows on this value.
-				if (_Side == 0)
-				{
-					_JB3Data[1] = _JB3Data[2] = 0;
-					_JB3Data[0] = -1;
-				}
 			}
 			else
 			{
@@ -249,6 +242,7 @@ namespace EvroZo
 			}
 			if (!IsCalculate())
 			{
+				// A count of -1 marks JB3 as unused. WriteSheet skips the tie rows on this value.
 				if (_Side == 0)
 				{
 					_JB3Data[1] = _JB3Data[2] = 0;

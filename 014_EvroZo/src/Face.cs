@@ -293,24 +293,19 @@ namespace EvroZo
                 {
                     // 面重合
                     Status = FaceStatus.SAME;
-                    break;
+                    return;
                 }
 
-                // Hits below are collected, and a later coplanar face can still set SAME.
-                if (Status == FaceStatus.OUTSIDE)
+                Point3d? pintersect = lineup.Intersection(n2, f2.P1.Point);
+
+                if (pintersect.HasValue && pintersect.Value.Z < p.Z && f2.HasPoint(pintersect.Value))
                 {
-                    Point3d? pintersect = lineup.Intersection(n2, f2.P1.Point);
-
-                    if (pintersect.HasValue && pintersect.Value.Z < p.Z && f2.HasPoint(pintersect.Value))
-                    {
-                        dlist.Add(p.Z - pintersect.Value.Z);
-                    }
-
+                    dlist.Add(p.Z - pintersect.Value.Z);
                 }
             }
             // Hits less than 1 apart count once, as in TraceClassify2, so a line through an edge
             // shared by adjacent triangles is not counted twice.
-            if (Status == FaceStatus.OUTSIDE && Overt.Distinct<double>(dlist, (a, b) => Math.Abs(a - b) < 1).Count % 2 > 0) Status = FaceStatus.INSIDE;
+            if (Overt.Distinct<double>(dlist, (a, b) => Math.Abs(a - b) < 1).Count % 2 > 0) Status = FaceStatus.INSIDE;
         }
 
         /// <summary>

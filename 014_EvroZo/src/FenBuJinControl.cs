@@ -54,7 +54,6 @@ namespace EvroZo
             textMapping1.Validated += Mapping_Validated;
             textMapping2.Validated += Mapping_Validated;
 
-            textUpperInfo.Validated -= textUpperInfo_Validated;
             textUpperInfo.Validated += Info_Validated;
             textLowerInfo.Validated += Info_Validated;
 
@@ -70,12 +69,6 @@ namespace EvroZo
             comboLengthSpec.SelectedIndexChanged += comboLengthSpec_SelectedIndexChanged;
             comboCountSpec.SelectedIndexChanged += comboCountSpec_SelectedIndexChanged;
             comboRounding.SelectedIndexChanged += comboRounding_SelectedIndexChanged;
-        }
-
-        private void textUpperInfo_Validated(object a, EventArgs b)
-        {
-            int aa = (int)Grand.Text.Val(textUpperInfo.Text);
-            textUpperInfo.Text = aa.ToString();
         }
 
         private void Mapping_Validated(object a, EventArgs b)
@@ -1519,7 +1512,6 @@ namespace EvroZo
             this.textUpperInfo.TabIndex = 3;
             this.textUpperInfo.Text = "";
             this.textUpperInfo.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
-            this.textUpperInfo.Validated += new System.EventHandler(this.textUpperInfo_Validated);
             // 
             // textMapping1
             // 

@@ -167,8 +167,7 @@ namespace EvroZo
         
         public void Transform(Matrax3d m)
         {
-            Point3d o = new Point3d(0, 0, 0);
-            normal = ((o + normal).Transform(m) - o.Transform(m)).Normal();
+            normal = normal.Transform(m).Normal();
             // Lines store indices, so they follow the moved points.
             for (int i = 0; i < P.Count; i++)
             {

@@ -209,15 +209,16 @@ namespace TableData
 			int j=i+1;
 			while(!end)
 			{
-				if(j>=F.Count){i=j-1;break;}
+				if(j>=F.Count)break;
 				Annotations.Annotation F2=F[j];
 				if( X1<F2.bounds.X2 &&
 				X2>F2.bounds.X1)
 				{
 					j++;tl.Add(F2);
 				}
-				else {end=true;i=j-1;}
+				else end=true;
 			}
+			i=j-1;
 			var id= getIndex(new double[]{X1,X2});
 			if(id!=-1)
 			{

@@ -368,10 +368,6 @@ namespace BeamRebarDrawing
 					return false;
 				}
 			}
-			if (list4.Count != list3.Count)
-            {
-				return false;
-            }
 			List<ChangGangJinView> left = (from F in list
 			where F.barType == BeamGangJinType.上部筋
 			select F).ToList<ChangGangJinView>();

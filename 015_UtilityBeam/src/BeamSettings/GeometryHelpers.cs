@@ -267,12 +267,10 @@ namespace BeamSettings {
 					output.Add(pt2);
 					pt1 = pt2;
 				}
-
-				// The last point is appended on the final pass.
-				if (i == pts.Count - 2) output.Add(pt3);
 				i++;
 			}
-			if (pts.Count == 2) output.Add(pts[1]);
+			// The last point is always kept.
+			if (pts.Count > 1) output.Add(pts[pts.Count - 1]);
 			return output;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]

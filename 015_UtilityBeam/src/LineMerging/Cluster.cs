@@ -89,18 +89,13 @@ namespace LineMerging
                     if (otherRest != null)
                         kept.AddRange(otherRest);
                     var lineRest = TrimRemainder(line, l1, l2);
-                    if (lineRest == null)
-                    {
-                        keepLine = false;
-                        break;
-                    }
-                    else
+                    if (lineRest != null)
                     {
                         foreach (var piece in lineRest)
                             InsertLine(piece, index + 1);
-                        keepLine = false;
-                        break;
                     }
+                    keepLine = false;
+                    break;
                 }
             }
             if (keepLine) kept.Add(line);

@@ -29,8 +29,6 @@ namespace PickData
         internal PolylineBuilderPick(ShiQuType type):base(type)
         {
             this.Texts = new List<string>();
-
-            this.Polylines = new List<List<Point2d>>();
         }
 
         internal PolylineBuilderPick(ShiQuType type,List<Point3d> points) : base(type)
@@ -91,8 +89,6 @@ namespace PickData
 
         private void AddSegments(List<Point3d> points)
         {
-            if (Polylines == null) Polylines = new List<List<Point2d>>();
-
             // Z is dropped, so each polyline keeps only X and Y.
             Polylines.Add(points.Select(F => F.To2d()).ToList());
         }

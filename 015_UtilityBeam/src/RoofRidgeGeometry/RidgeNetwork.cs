@@ -672,9 +672,7 @@ namespace RoofRidgeGeometry
                         Lines.RemoveAt(i--);
                         if (dealRemainders != null) remove.AddRange(dealRemainders);
                         Segment[] lineRemainders = SplitOutside(a, p01, p02);
-                        if (lineRemainders == null)
-                            break;
-                        else
+                        if (lineRemainders != null)
                         {
                             foreach (var item in lineRemainders)
                             {
@@ -683,8 +681,8 @@ namespace RoofRidgeGeometry
                                 // checked.
                                 AddRidgeLine(item, i + 1);
                             }
-                            break;
                         }
+                        break;
                     }
                     #endregion
                 }

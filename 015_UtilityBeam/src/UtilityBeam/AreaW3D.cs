@@ -177,24 +177,25 @@ namespace UtilityBeam
                     continue;
                 }
                 Polygon polygon = null;
+                Point2d probe = new Point2d(point.Value.Y, point.Value.Z);
                 switch (f.AType)
                 {
                     case AreaEnum.UpLMian:
                     case AreaEnum.BoLMian:
                         polygon = f.area.ProjectToXYPolygon();
+                        probe = point.Value.To2d();
                         break;
                     case AreaEnum.LCMian:
                     case AreaEnum.RCMian:
                         polygon = f.area.ProjectToXZPolygon();
+                        probe = new Point2d(point.Value.X, point.Value.Z);
                         break;
                     case AreaEnum.LPMian:
                     case AreaEnum.RPMian:
                         polygon = f.area.ProjectToYZPolygon();
                         break;
                 }
-                if (polygon.PointInPolygon(f.AType == AreaEnum.UpLMian || f.AType == AreaEnum.BoLMian ?
-                    point.Value.To2d() : f.AType == AreaEnum.LCMian || f.AType == AreaEnum.RCMian ?
-                    new Point2d(point.Value.X, point.Value.Z) : new Point2d(point.Value.Y, point.Value.Z)) == 0)
+                if (polygon.PointInPolygon(probe) == 0)
                 {
                     continue;
                 }

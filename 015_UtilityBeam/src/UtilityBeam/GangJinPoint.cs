@@ -495,8 +495,6 @@ namespace UtilityBeam
                 return CXPoint;
             var GG = 1.0 / G;
 
-            CanYuDian = new GangJinPoint(X1 * GG, Y1 * GG, Z1 * GG);
-
             // The offset is truncated toward zero by the Int32 cast.
             CXPoint.X += (Int32)(X1 * GG * MoveLen);
             CXPoint.Y += (Int32)(Y1 * GG * MoveLen);

@@ -418,7 +418,7 @@ namespace UtilityBeam
                 // Through bars are joined before anchoring, so anchoring sees the merged bars.
                 if (pianJin == BeamGangJinType.上部筋|| pianJin==BeamGangJinType.未知)
                 {
-                    if (ridge2.RightBars != null && ridge.TopBars != null) ConnectThroughBars(ridge2.RightBars, ridge.TopBars, ridge, ll, kc);
+                    ConnectThroughBars(ridge2.RightBars, ridge.TopBars, ridge, ll, kc);
                     if (ridge.TopBars != null) ridge.TopBars.ForEach(F => { AnchorStart(F, BeamGangJinType.上部筋, lc, lLen, p); });
                     if (ridge2.RightBars != null) ridge2.RightBars.ForEach(F => { AnchorEnd(F, BeamGangJinType.上部筋, rc, rLen, p2); });
                 }
@@ -426,7 +426,7 @@ namespace UtilityBeam
                 {
                     // Bottom bars are joined only when the through-bottom setting is on. Top bars
                     // are always joined.
-                    if (GeometryHelpers.Setup.Main_DiJinTongChang && ridge2.BottomBars != null && ridge.BottomBars != null) ConnectThroughBars(ridge2.BottomBars, ridge.BottomBars, ridge, ll, kc);
+                    if (GeometryHelpers.Setup.Main_DiJinTongChang) ConnectThroughBars(ridge2.BottomBars, ridge.BottomBars, ridge, ll, kc);
                     if (ridge.BottomBars != null) ridge.BottomBars.ForEach(F => { AnchorStart(F, BeamGangJinType.下部筋, lc, lLen, p); });
                     if (ridge2.BottomBars != null) ridge2.BottomBars.ForEach(F => { AnchorEnd(F, BeamGangJinType.下部筋, rc, rLen, p2); });
                 }
@@ -703,7 +703,7 @@ namespace UtilityBeam
 
         void ConnectThroughBars(List<BeamSegment> LeftLine, List<BeamSegment> RightLine, ZheRidgeView ridge, Line2d Line, int zheCount)
         {
-            if (zheCount > 1) return;
+            if (zheCount > 1 || LeftLine == null || RightLine == null) return;
             // This removes degenerate bars from the caller's own lists, not from copies.
             LeftLine.RemoveAll(F => F.Points.Count < 2);
             RightLine.RemoveAll(F => F.Points.Count < 2);
