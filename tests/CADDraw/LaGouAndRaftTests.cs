@@ -20,8 +20,8 @@ namespace CADDrawTests
     public class LaGouAndRaftTests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-        static object Field(object o, string name) => o.GetType().GetField(name, Any).GetValue(o);
-        static void Call(object o, string handler) => o.GetType().GetMethod(handler, Any).Invoke(o, new object[] { o, EventArgs.Empty });
+        internal static object Field(object o, string name) => o.GetType().GetField(name, Any).GetValue(o);
+        internal static void Call(object o, string handler) => o.GetType().GetMethod(handler, Any).Invoke(o, new object[] { o, EventArgs.Empty });
 
         static Polyline[] Outlines(Host host)
         {

@@ -100,7 +100,7 @@ namespace CADDrawTests
             host.Answer(plain);
             Assert.True(host.Run("SX"));                                    // nothing passes the filter, no dialog
             host.Answer(bar);
-            OnDialog(host, "SX", f => { ((TextBox)f.GetType().GetField("textBox4", Any).GetValue(f)).Text = "K7"; f.GetType().GetMethod("button1_Click", Any).Invoke(f, new object[] { f, EventArgs.Empty }); });
+            OnDialog(host, "SX", f => { ((TextBox)LaGouAndRaftTests.Field(f, "textBox4")).Text = "K7"; LaGouAndRaftTests.Call(f, "button1_Click"); });
             Assert.Equal("K7", Bars(host).Single().BH);
 
             string wall = Wall(host, "Q1");
@@ -117,7 +117,7 @@ namespace CADDrawTests
             var host = Start();
             string bar = Add(host, Bar(0, 500, 3000, 500));
             host.Answer(bar);
-            OnDialog(host, "SX", f => { ((TextBox)f.GetType().GetField("textBox5", Any).GetValue(f)).Text = "2900~3100"; f.GetType().GetMethod("button1_Click", Any).Invoke(f, new object[] { f, EventArgs.Empty }); });
+            OnDialog(host, "SX", f => { ((TextBox)LaGouAndRaftTests.Field(f, "textBox5")).Text = "2900~3100"; LaGouAndRaftTests.Call(f, "button1_Click"); });
             Assert.Equal(200, Bars(host).Single().EndLength);
         }
 
@@ -131,9 +131,9 @@ namespace CADDrawTests
             using (var f = new FenBuJin_Attribute(text))
             {
                 f.Show();
-                ((TextBox)typeof(FenBuJin_Attribute).GetField("txt上风口数量", Any).GetValue(f)).Text = "x";
-                typeof(FenBuJin_Attribute).GetMethod("txtOutletCount_Validated", Any).Invoke(f, new object[] { f, EventArgs.Empty });
-                typeof(FenBuJin_Attribute).GetMethod("buttonOk_Click", Any).Invoke(f, new object[] { f, EventArgs.Empty });
+                ((TextBox)LaGouAndRaftTests.Field(f, "txt上风口数量")).Text = "x";
+                LaGouAndRaftTests.Call(f, "txtOutletCount_Validated");
+                LaGouAndRaftTests.Call(f, "buttonOk_Click");
                 Assert.Equal(DialogResult.OK, f.DialogResult);
             }
         }

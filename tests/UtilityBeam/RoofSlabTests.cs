@@ -47,7 +47,8 @@ namespace UtilityBeamTests
             // The text as SLongLength writes it: the main length, then the end length after its marker.
             string one = "1500", two = new SLongLength(1500, 2000).ToString();
             Assert.Equal(1500, SLongLength.Extract(ref one).Value[0]);
-            Assert.Equal(new[] { 1500, 2000 }, new[] { SLongLength.Extract(ref two).Value[0], SLongLength.Extract(ref two).Value[1] });
+            var both = SLongLength.Extract(ref two).Value;
+            Assert.Equal(new[] { 1500, 2000 }, new[] { both[0], both[1] });
         }
 
         [Fact]
@@ -271,7 +272,13 @@ namespace UtilityBeamTests
             var area = Area();
             var beam = new RooGarvoria { FouceTag = "WKL1(1) 300x600", LTypeString = "KL" };
             beam.BuildFromLines(SegmentModel.Segment.FromPoints(new[] { 0, 400, 5600, 6000 }.Select(x => new Point2d(x, 1500)).ToArray()), SbEnum.Zhu, false);
-            draw.AddEntityS(new Entity[] { area, beam });
+            return Trim(area, beam);
+        }
+
+        /// <summary>Adds the area and the other entities, then runs the trim button's command on the area.</summary>
+        List<RooPlateGangJinArea> Trim(RooPlateArea area, params Entity[] with)
+        {
+            draw.AddEntityS(new Entity[] { area }.Concat(with));
             Press("TrimButton_Click");
             Select(area);
             Done();
@@ -296,11 +303,7 @@ namespace UtilityBeamTests
             var high = new UtilityRooFing(Rect(0, 0, 6000, 1500).Select(p => p.To3d()).ToList());
             var low = new UtilityRooFing(Rect(0, 1500, 6000, 3000).Select(p => new Point3d(p.X, p.Y, -300)).ToList());
             var area = new RooPlateArea(new Polygon(Rect(0, 0, 6000, 3000)), new List<UtilityRooFing> { high, low });
-            draw.AddEntity(area);
-            Press("TrimButton_Click");
-            Select(area);
-            Done();
-            var bottom = draw.OfType<RooPlateGangJinArea>().Where(b => b.GetBaseCode() >= 2).SelectMany(b => b.Lines[0]).ToList();
+            var bottom = Trim(area).Where(b => b.GetBaseCode() >= 2).SelectMany(b => b.Lines[0]).ToList();
             Assert.All(bottom, p => Assert.True(p.Z <= -100, p.Y + "," + p.Z));
         }
 
