@@ -412,7 +412,7 @@ namespace CadCommands
             {
                 if (type == 2)
                 {
-                    Snow.PromptPointResult res2 = edit.GetPoint(Resources.StringTable.Get(8976), lPoints.Count == 0 ? null : new PolylineJigs2.BoundaryDrawJig(lPoints, false));
+                    Snow.PromptPointResult res2 = edit.GetPoint(Resources.StringTable.Get(8976), lPoints.Count == 0 ? null : new PolylineJigs.BoundaryDrawJig(lPoints, false));
 
                     if (res2.Status == Snow.PromptStatus.KeyWord)
                     {
@@ -464,7 +464,7 @@ namespace CadCommands
                 }
                 else
                 {
-                    Snow.PromptPointResult res = edit.GetPoint(Resources.StringTable.Get(9122), lPoints.Count == 0 ? null : new PolylineJigs2.BoundaryDrawJig(lPoints, true));
+                    Snow.PromptPointResult res = edit.GetPoint(Resources.StringTable.Get(9122), lPoints.Count == 0 ? null : new PolylineJigs.BoundaryDrawJig(lPoints, true));
 
                     if (res.Status == Snow.PromptStatus.KeyWord)
                     {

@@ -5,7 +5,7 @@ using Grand;
 using Snow;
 using System.Runtime.CompilerServices;
 
-namespace PolylineJigs2
+namespace PolylineJigs
 {
     internal class BoundaryDrawJig : DrawJig
     {
