@@ -15,7 +15,7 @@ namespace DrawCommands
     static class DrawCommands2
     {
         internal static System.Windows.Forms.ComboBox FilterComboBox;
-        internal static L2fqhWlZiRrutslv4Wi.NameHandler PendingTextCallback;   
+        internal static NameEvents.NameHandler PendingTextCallback;   
         [MethodImpl(MethodImplOptions.NoInlining)]internal static Snow.SnowDraw GetActiveDrawing()
         {
             var dd = (Snow.SnowDraw)Snow.SnowAttribute.Command(StringTable.ResourceStrings.phdteOv8Jp(9548), null);

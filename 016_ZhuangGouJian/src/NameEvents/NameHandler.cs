@@ -1,4 +1,4 @@
-namespace L2fqhWlZiRrutslv4Wi
+namespace NameEvents
 {
 	/// <summary>
 	/// Callback carrying one name string; invoking with no subscribers throws
