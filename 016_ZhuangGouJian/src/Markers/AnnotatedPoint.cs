@@ -107,7 +107,7 @@ namespace Markers
 
             List<DuanStruct> list = Entries.Where(F => F.IsMarked()).ToList();
             if (list == null || list.Count == 0) return null;
-            // Only entries passing MhTYJg6WGv are kept, and they are ordered by their text parsed
+            // Only entries passing IsMarked are kept, and they are ordered by their text parsed
             // as an integer, so "900" comes before "1200".
             if (list.Count > 0) list.Sort((a, b) => int.Parse(a.text).CompareTo(int.Parse(b.text)));
             return list;
@@ -176,7 +176,7 @@ namespace Markers
             if (Entries == null) Entries = new DuanStruct[0];
 
             DuanStruct oldValue = FindEntry(tt);
-            // A leading "-" sets HBjYjJC2Ds and is stripped from the stored text. "-120" stores
+            // A leading "-" sets showPrefix and is stripped from the stored text. "-120" stores
             // "120" with the flag true. TrimStart drops every leading dash.
             bool main = val.StartsWith("-");
             val = val.TrimStart('-');
