@@ -512,9 +512,9 @@ namespace ZhuangGouJian
 		public override void GetGripPoints(List<Grip> grips)
 		{
 			for ( int i = 0; i < points.Length; i++ )
-				grips.Add(new Grip(points[i].Point, (object)new int[]{0, i}));
+				grips.Add(new Grip(points[i].Point, new int[]{0, i}));
 
-			grips.Add(new Grip(HandlePoint, (object)new int[]{1}));
+			grips.Add(new Grip(HandlePoint, new int[]{1}));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
