@@ -17,11 +17,7 @@ namespace PolygonLayout
 		/// polygon, 1 to 4 the projecting notch. Points from index 6 on are the remaining polygon
 		/// vertices.
 		/// </summary>
-		internal BPoint[] BoundaryPoints = ((Func<BPoint[]>)(() =>
-		{
-			BPoint[] bp = new BPoint[6];
-			return bp;
-		}))();
+		internal BPoint[] BoundaryPoints = new BPoint[6];
 
 		internal FileRecord[] XTags = null;
 		internal FileRecord[] YTags = null;
