@@ -1858,7 +1858,7 @@ namespace Nodes
             Vector3d oldNormal = (Side == MenKanType.Top) ? new Vector3d(0, 0, -1) : Vector3d.ZAxis;
             for (Int32 i = 0; i < cgs.Length; ++i)
             {
-                GripState Zdg3ndiVMe = Action(i);
+                GripState gripState = Action(i);
                 WallSegment cg = cgs[i];
                 Point3d leftP = cg.StartPoint + cuts;
                 Point3d rghtP = cg.EndPoint + cuts;
@@ -1868,10 +1868,10 @@ namespace Nodes
                 List<Tuple<PlanarRegion, Point3d, Point3d, Int32>> leftL = null;
                 // When a grip state exists, each end extends by a fixed amount. A fixed end uses
                 // the setting length; a free end uses s or e and records that extension.
-                if (Zdg3ndiVMe.Index != -1)
+                if (gripState.Index != -1)
                 {
                     Int32 hods = length;
-                    if (!Zdg3ndiVMe.IsFixedX)
+                    if (!gripState.IsFixedX)
                     {
                         cg.StartExtension = UserSettings.EvaluateMinimumLength(b, a, cg.Category, s);
                         hods = s;
@@ -1887,7 +1887,7 @@ namespace Nodes
                     if (leftL.Count > 0)
                     {
                         leftP = leftL[0].Item3;
-                        if (Zdg3ndiVMe.Index != -1 && Zdg3ndiVMe.IsFixedX)
+                        if (gripState.Index != -1 && gripState.IsFixedX)
                         {
                             leftP -= v;
                         }
@@ -1916,10 +1916,10 @@ namespace Nodes
                     }
                 }
                 //计算右边的点
-                if (Zdg3ndiVMe.Index != -1)
+                if (gripState.Index != -1)
                 {
                     Int32 hods = length;
-                    if (!Zdg3ndiVMe.IsFixedY)
+                    if (!gripState.IsFixedY)
                     {
                         cg.EndExtension = UserSettings.EvaluateMinimumLength(b, a, cg.Category, e);
                         hods = e;
@@ -1934,7 +1934,7 @@ namespace Nodes
                     if (rghtL.Count > 0)
                     {
                         rghtP = rghtL.Last().Item3;
-                        if (Zdg3ndiVMe.Index != -1 && Zdg3ndiVMe.IsFixedY)
+                        if (gripState.Index != -1 && gripState.IsFixedY)
                         {
                             rghtP += v;
                         }
