@@ -26,8 +26,7 @@ namespace PointMarkerJigs
 			Grand.Point2d point2D = pointf.ToPoint2dExact();
 			for (int i = 0; i < this.Points.Count; i++)
 			{
-				bool flag = this.Points[i].ToPoint2dExact().IsNearlyEqual2d(point2D, 5.0);
-				if (flag)
+				if (this.Points[i].ToPoint2dExact().IsNearlyEqual2d(point2D, 5.0))
 				{
 					return;
 				}

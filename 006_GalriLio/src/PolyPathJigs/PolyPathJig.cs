@@ -81,8 +81,7 @@ namespace PolyPathJigs
 			VertexF[] array = null;
 			// Until the second point exists, the first segment stretches from the first point to
 			// the cursor.
-			bool flag = !this.SecondPoint.HasValue;
-			if (flag)
+			if (!this.SecondPoint.HasValue)
 			{
 				array = new VertexF[]
 				{
@@ -96,15 +95,13 @@ namespace PolyPathJigs
 			}
 			monitor.SetColor(VerClass.PrimaryRed);
 			monitor.Around(array, 3, 3, 5f, 8f);
-			bool flag2 = !this.ThirdPoint.HasValue;
-			if (flag2)
+			if (!this.ThirdPoint.HasValue)
 			{
 				return;
 			}
 			// The second segment follows the cursor from the third point only until the fourth
 			// point is placed.
-			bool flag3 = !this.FourthPoint.HasValue;
-			if (flag3)
+			if (!this.FourthPoint.HasValue)
 			{
 				array = new VertexF[]
 				{

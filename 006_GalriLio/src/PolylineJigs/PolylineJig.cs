@@ -37,11 +37,9 @@ namespace PolylineJigs
 			// more than two vertices exist, so the shape can be closed on it.
 			for (int i = 0; i < this.Vertices.Length - 1; i++)
 			{
-				bool flag = this.Vertices[i].Point.Equals(point, 10.0);
-				if (flag)
+				if (this.Vertices[i].Point.Equals(point, 10.0))
 				{
-					bool flag2 = this.Vertices.Length <= 2 || i != 0;
-					if (flag2)
+					if (this.Vertices.Length <= 2 || i != 0)
 					{
 						return;
 					}
@@ -50,13 +48,11 @@ namespace PolylineJigs
 			// Snap to the last fixed vertex's X or Y within 10 so near-orthogonal segments come
 			// out exactly horizontal or vertical.
 			VertexF vertexF = this.Vertices[this.Vertices.Length - 2];
-			bool flag3 = Math.Abs(vertexF.X - point.X) < 10f;
-			if (flag3)
+			if (Math.Abs(vertexF.X - point.X) < 10f)
 			{
 				point.X = vertexF.X;
 			}
-			bool flag4 = Math.Abs(vertexF.Y - point.Y) < 10f;
-			if (flag4)
+			if (Math.Abs(vertexF.Y - point.Y) < 10f)
 			{
 				point.Y = vertexF.Y;
 			}
@@ -70,8 +66,7 @@ namespace PolylineJigs
 		{
 			// Mode 0 discards the vertex list and rebuilds a closed five-vertex rectangle from the
 			// anchor to the cursor, with the first vertex repeated at the end.
-			bool flag = this.Mode == 0;
-			if (flag)
+			if (this.Mode == 0)
 			{
 				Pointf anchor = this.anchorPoint;
 				double num = anchor.X;
@@ -81,14 +76,12 @@ namespace PolylineJigs
 				double num2 = anchor2.Y;
 				Pointf pointf3 = pointf;
 				double y = pointf3.Y;
-				bool flag2 = num > x;
-				if (flag2)
+				if (num > x)
 				{
 					x = num;
 					num = pointf2.X;
 				}
-				bool flag3 = num2 > y;
-				if (flag3)
+				if (num2 > y)
 				{
 					y = num2;
 					num2 = pointf3.Y;
@@ -107,13 +100,11 @@ namespace PolylineJigs
 				// Apply the same 10-unit axis snap as AddVertex, so the preview matches what a
 				// click will add.
 				VertexF vertexF = this.Vertices[this.Vertices.Length - 2];
-				bool flag4 = Math.Abs(vertexF.X - pointf.X) < 10f;
-				if (flag4)
+				if (Math.Abs(vertexF.X - pointf.X) < 10f)
 				{
 					pointf.X = vertexF.X;
 				}
-				bool flag5 = Math.Abs(vertexF.Y - pointf.Y) < 10f;
-				if (flag5)
+				if (Math.Abs(vertexF.Y - pointf.Y) < 10f)
 				{
 					pointf.Y = vertexF.Y;
 				}
@@ -121,8 +112,7 @@ namespace PolylineJigs
 			}
 			monitor.SetColor(VerClass.PrimaryRed);
 			// A width of 1 draws a plain line; any other width goes through Around.
-			bool flag6 = this.LineWidth == 1;
-			if (flag6)
+			if (this.LineWidth == 1)
 			{
 				monitor.DrawPolyline(this.Vertices, (float)this.LineWidth, false);
 			}

@@ -24,14 +24,12 @@ namespace RectangleJigs
 			Pointf pointf2 = new Pointf(corner.X, corner.Y);
 			// Sort the two X and the two Y values so pointf holds the minimum and pointf2 the
 			// maximum, whichever way the user drags.
-			bool flag = pointf.X > corner.X;
-			if (flag)
+			if (pointf.X > corner.X)
 			{
 				pointf2.X = pointf.X;
 				pointf.X = corner.X;
 			}
-			bool flag2 = pointf.Y > pointf2.Y;
-			if (flag2)
+			if (pointf.Y > pointf2.Y)
 			{
 				pointf2.Y = pointf.Y;
 				pointf.Y = corner.Y;

@@ -28,13 +28,11 @@ namespace SpacingJigs
 		{
 			// Snap to the start point's axis within 10 so near-straight bars come out exactly
 			// horizontal or vertical.
-			bool flag = Math.Abs(this.startPoint.X - pointf.X) < 10f;
-			if (flag)
+			if (Math.Abs(this.startPoint.X - pointf.X) < 10f)
 			{
 				pointf.X = this.startPoint.X;
 			}
-			bool flag2 = Math.Abs(this.startPoint.Y - pointf.Y) < 10f;
-			if (flag2)
+			if (Math.Abs(this.startPoint.Y - pointf.Y) < 10f)
 			{
 				pointf.Y = this.startPoint.Y;
 			}
@@ -44,8 +42,7 @@ namespace SpacingJigs
 			monitor.FillCircle(this.startPoint, 10f);
 			monitor.FillCircle(this.endPoint, 10f);
 			int num = 100;
-			bool flag3 = num > 0;
-			if (flag3)
+			if (num > 0)
 			{
 				monitor.SetColor(VerClass.MagentaHighlight);
 				Pointf pointf2 = this.startPoint;
