@@ -237,11 +237,11 @@ namespace OutlineExtraction
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool ExtendEnd(Point2d[] pts)
         {
-            bool flag = this.endPoint.IsNearlyEqual2d(pts[0], 5.0);
-            bool flag2 = this.endPoint.IsNearlyEqual2d(pts[1], 5.0);
-            // Both flags true means a degenerate segment near the end; both false means it does
+            bool touchesFirst = this.endPoint.IsNearlyEqual2d(pts[0], 5.0);
+            bool touchesSecond = this.endPoint.IsNearlyEqual2d(pts[1], 5.0);
+            // Touching at both points means a degenerate segment near the end; at neither, it does
             // not touch. Either way it is left for another pass.
-            if (flag == flag2)
+            if (touchesFirst == touchesSecond)
             {
                 return false;
             }
@@ -264,7 +264,7 @@ namespace OutlineExtraction
                 return true;
             }
             // Keeps the far point of the segment, the one not touching the current end.
-            Point2d item = flag ? pts[1] : pts[0];
+            Point2d item = touchesFirst ? pts[1] : pts[0];
             Point2d previous = this.endPoint;
             this.Outline.Add(item);
             this.endPoint = item;
@@ -275,10 +275,10 @@ namespace OutlineExtraction
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool ExtendStart(Point2d[] pts)
         {
-            bool flag = this.startPoint.IsNearlyEqual2d(pts[0], 5.0);
-            bool flag2 = this.startPoint.IsNearlyEqual2d(pts[1], 5.0);
+            bool touchesFirst = this.startPoint.IsNearlyEqual2d(pts[0], 5.0);
+            bool touchesSecond = this.startPoint.IsNearlyEqual2d(pts[1], 5.0);
             // Same rule as ExtendEnd, applied to the start of the chain.
-            if (flag == flag2)
+            if (touchesFirst == touchesSecond)
             {
                 return false;
             }
@@ -297,7 +297,7 @@ namespace OutlineExtraction
                 }
                 return true;
             }
-            Point2d point2d = flag ? pts[1] : pts[0];
+            Point2d point2d = touchesFirst ? pts[1] : pts[0];
             Point2d previous = this.startPoint;
             this.Outline.Insert(0, point2d);
             this.startPoint = point2d;

@@ -86,21 +86,21 @@ namespace WallSegments {
 				return false;
 			if (this.Rank != a.Rank)
 				return false;
-			bool flag = this.StartExtension == a.StartExtension;
-			bool flag2 = this.EndExtension == a.EndExtension;
-			bool flag3 = this.EndExtension == a.StartExtension;
-			bool flag4 = this.StartExtension == a.EndExtension;
+			bool sameStart = this.StartExtension == a.StartExtension;
+			bool sameEnd = this.EndExtension == a.EndExtension;
+			bool endMatchesStart = this.EndExtension == a.StartExtension;
+			bool startMatchesEnd = this.StartExtension == a.EndExtension;
 			// Extensions must match either in the same direction or reversed. The two checks here
 			// reject any pair that fits neither pairing.
-			if (!(flag | flag4))
+			if (!(sameStart | startMatchesEnd))
 				return false;
-			if (!(flag3 | flag2))
+			if (!(endMatchesStart | sameEnd))
 				return false;
 			double num = (StartPoint - EndPoint).Length();
 			double b = (a.StartPoint - a.EndPoint).Length();
 			// Lengths may differ by up to 3 units and still count as equal. For example, 100 and
 			// 102.5 match.
-			if (Math.Abs(num - b) > (double)3)
+			if (Math.Abs(num - b) > 3.0)
 				return false;
 			if (StartSegment == null && a.StartSegment != null)
 				return false;
@@ -116,7 +116,7 @@ namespace WallSegments {
 				return false;
 			// The two checks above let a mixed pairing through, so this line demands that both
 			// extensions agree in one consistent direction.
-			return (flag & flag2) || (flag4 & flag3);
+			return (sameStart & sameEnd) || (startMatchesEnd & endMatchesStart);
 		}
 
 		internal WallSegment AdjustForOutType(GalriLio.OutType a, int b) {
