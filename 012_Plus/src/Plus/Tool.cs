@@ -2,7 +2,7 @@ using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.EditorInput;
 using System.Windows.Forms;
-using sb8ckqpoQ2uMRmLMbj;
+using CommandBars;
 using System.Windows;
 using Controls;
 

@@ -1,7 +1,7 @@
 using System.Data;
 using Microsoft.VisualBasic.CompilerServices;
 using LateBinding;
-namespace sb8ckqpoQ2uMRmLMbj
+namespace CommandBars
 {
 	/// <summary>
 	/// Late-bound view of a toolbar. Every member name is read from the string table at call time,
