@@ -138,20 +138,18 @@ namespace CommandBars
 
 		public void ExecuteWithArg(int argument)
 		{
-			CommandBar commandBar = this;
 			string methodName = Resources.StringTable.Get(9984);
 			// Boxes the int so the late-bound call receives it as a single argument.
 			object[] arguments = new object[1] { argument };
-			commandBar.InvokeMethod(methodName, arguments);
+			InvokeMethod(methodName, arguments);
 		}
 
 		public void InvokeWithCoordinates(int first, int second, int third)
 		{
-			CommandBar commandBar = this;
 			string methodName = Resources.StringTable.Get(9996);
 			// The three values are passed in this order, and the member matches them by position.
 			object[] arguments = new object[3] { first, second, third };
-			commandBar.InvokeMethod(methodName, arguments);
+			InvokeMethod(methodName, arguments);
 		}
 
 		/// <summary>
@@ -160,11 +158,10 @@ namespace CommandBars
 		/// </summary>
 		public Controls.CommandBarControl FindControl(int id)
 		{
-			CommandBar commandBar = this;
 			string memberName = Resources.StringTable.Get(10008);
 			object control;
 			object[] arguments = new object[1] { id };
-			control = commandBar.GetValue(memberName, arguments);
+			control = GetValue(memberName, arguments);
 			if (control != null)
 			{
 				return new Controls.CommandBarControl(control);
@@ -180,11 +177,10 @@ namespace CommandBars
 		{
 			get
 			{
-				CommandBar commandBar = this;
 				string memberName = Resources.StringTable.Get(10036);
 				object control;
 				object[] arguments = new object[1] { index };
-				control = commandBar.GetValue(memberName, arguments);
+				control = GetValue(memberName, arguments);
 				if (control != null)
 				{
 					return new Controls.CommandBarControl(control);
@@ -199,11 +195,10 @@ namespace CommandBars
 		/// </summary>
 		public Controls.CommandBarControl AddControl(int type, string id, string parameter, string before, bool temporary = false)
 		{
-			CommandBar commandBar = this;
 			string memberName = Resources.StringTable.Get(10048);
 			object control;
 			object[] arguments = new object[5] { type, id, parameter, before, temporary };
-			control = commandBar.GetValue(memberName, arguments);
+			control = GetValue(memberName, arguments);
 			if (control != null)
 			{
 				return new Controls.CommandBarControl(control);
