@@ -307,7 +307,7 @@ namespace CADDraw.Control
                 // when wrapped.
                 this.MinPoint = Text.GeometricExtents.MinPoint;
                 this.MaxPoint = Text.GeometricExtents.MaxPoint;
-                this.Center = Tools.hDmpZ9qw1K(Tools.MidPoint(this.MinPoint, this.MaxPoint));
+                this.Center = Tools.ToPlanPoint(Tools.MidPoint(this.MinPoint, this.MaxPoint));
                 // DiagonalLength is the bounds' diagonal, e.g. extents (0,0)-(3,4) give 5.
                 this.DiagonalLength = (this.MinPoint - this.MaxPoint).Length;
             }

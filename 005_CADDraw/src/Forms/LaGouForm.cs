@@ -348,7 +348,7 @@ namespace CADDraw.Forms
                     // the segment stays default-constructed.
                     for (int i = 0; i < numberOfVertices; i++)
                     {
-                        bool flag9 = polyline.GetLineSegment2dAt(i).IsOn(Tools.hDmpZ9qw1K(closestPointTo));
+                        bool flag9 = polyline.GetLineSegment2dAt(i).IsOn(Tools.ToPlanPoint(closestPointTo));
                         if (flag9)
                         {
                             lineSegment2dAt = polyline.GetLineSegment2dAt(i);

@@ -35,7 +35,7 @@ namespace CADDraw.Shape
             for (int i = 0; i < pts.Count; i++)
             {
                 // The bulge list must have at least as many entries as pts, or this throws.
-                mPoly.AddVertexAt(i, pts[i].hDmpZ9qw1K(), b[i], 0, 0);
+                mPoly.AddVertexAt(i, pts[i].ToPlanPoint(), b[i], 0, 0);
             }
 
             // This needs at least two points to pick the reference segment. The first segment is
@@ -100,7 +100,7 @@ namespace CADDraw.Shape
                 this.Start = p.GetPoint3dAt(maxindex);
                 // vector2 points from the longer segment's end back to its start, and vector3 is
                 // derived from it for text placement.
-                this.vector2 = (B1.hDmpZ9qw1K() - Start.hDmpZ9qw1K()).GetNormal();
+                this.vector2 = (B1.ToPlanPoint() - Start.ToPlanPoint()).GetNormal();
                 this.vector3 = Tools.ToVector3d(this.vector2);
                 this.mPoly = p;
                 this.startPoint = p.StartPoint;
@@ -450,7 +450,7 @@ namespace CADDraw.Shape
                 dbPoly = new Autodesk.AutoCAD.DatabaseServices.Polyline(this.vectors.Count);
                 for (int i = 0; i < this.vectors.Count; i++)
                 {
-                    dbPoly.AddVertexAt(i, vectors[i].Pt.hDmpZ9qw1K(), this.vectors[i].Bulge, 0, 0);
+                    dbPoly.AddVertexAt(i, vectors[i].Pt.ToPlanPoint(), this.vectors[i].Bulge, 0, 0);
                 }
             }
             if (xdata)
@@ -500,7 +500,7 @@ namespace CADDraw.Shape
                 // without touching mPoly.
                 for (int i = 0; i < this.vectors.Count; i++)
                 {
-                    dbPoly.AddVertexAt(i, this.vectors[i].Pt.hDmpZ9qw1K(), 0, 0, 0);
+                    dbPoly.AddVertexAt(i, this.vectors[i].Pt.ToPlanPoint(), 0, 0, 0);
                     dbPoly.SetBulgeAt(i, this.vectors[i].Bulge);
                 }
                 // 增加小钩
@@ -898,7 +898,7 @@ namespace CADDraw.Shape
 
                     for (int i = 0; i < this.vectors.Count; i++)
                     {
-                        dbpl1.AddVertexAt(i, vectors[i].Pt.hDmpZ9qw1K(), 0, 0, 0);
+                        dbpl1.AddVertexAt(i, vectors[i].Pt.ToPlanPoint(), 0, 0, 0);
                     }
                     db.AddToPoly(dbpl1);
 
@@ -1080,7 +1080,7 @@ namespace CADDraw.Shape
                     Autodesk.AutoCAD.DatabaseServices.Polyline dbpl1 = new Autodesk.AutoCAD.DatabaseServices.Polyline();
                     for (int i = 0; i < this.vectors.Count; i++)
                     {
-                        dbpl1.AddVertexAt(i, vectors[i].Pt.hDmpZ9qw1K(), 0, 0, 0);
+                        dbpl1.AddVertexAt(i, vectors[i].Pt.ToPlanPoint(), 0, 0, 0);
                     }
                     new Duanbu(RDb, RDbAngle, RDbType, RDbJT, false).AddToPoly(dbpl1);
                     // The right hook vertices come after the bar. The first leg is measured from
@@ -1212,7 +1212,7 @@ namespace CADDraw.Shape
             // The end is matched within 30 units of either the first or the last segment. The
             // first segment is tried before the last, so on a one-segment bar only the start is
             // extended.
-            if (ls.IsOn(Pos.hDmpZ9qw1K(), new Tolerance(1.0, 30.0)))
+            if (ls.IsOn(Pos.ToPlanPoint(), new Tolerance(1.0, 30.0)))
             {
                 Point2d p1 = ls.StartPoint + (ls.Direction) * (double)(-l);
                 this.mPoly.SetPointAt(0, p1);
@@ -1221,7 +1221,7 @@ namespace CADDraw.Shape
             }
 
             ls = this.mPoly.GetLineSegment2dAt(this.mPoly.NumberOfVertices - 2);
-            if (ls.IsOn(Pos.hDmpZ9qw1K(), new Tolerance(1.0, 30.0)))
+            if (ls.IsOn(Pos.ToPlanPoint(), new Tolerance(1.0, 30.0)))
             {
                 Point2d p1 = ls.EndPoint + (ls.Direction) * (double)(l);
                 this.mPoly.SetPointAt(this.mPoly.NumberOfVertices - 1, p1);
@@ -1306,8 +1306,8 @@ namespace CADDraw.Shape
             {
                 for (int i = 0; i < this.mPoly.NumberOfVertices - 1; i++)
                 {
-                    LineSegment2d l1 = new LineSegment2d(mPoly.GetPoint3dAt(i).hDmpZ9qw1K(), mPoly.GetPoint3dAt(i + 1).hDmpZ9qw1K());
-                    LineSegment2d l2 = new LineSegment2d(ent.mPoly.GetPoint3dAt(i).hDmpZ9qw1K(), ent.mPoly.GetPoint3dAt(i + 1).hDmpZ9qw1K());
+                    LineSegment2d l1 = new LineSegment2d(mPoly.GetPoint3dAt(i).ToPlanPoint(), mPoly.GetPoint3dAt(i + 1).ToPlanPoint());
+                    LineSegment2d l2 = new LineSegment2d(ent.mPoly.GetPoint3dAt(i).ToPlanPoint(), ent.mPoly.GetPoint3dAt(i + 1).ToPlanPoint());
                     // Segment lengths may differ by up to 9 units. Direction has to match only for
                     // bars that are not spliced.
                     if ((Math.Abs(l1.Length - l2.Length) > 9) || (this.JYB.X == 0 && l1.Direction != l2.Direction))

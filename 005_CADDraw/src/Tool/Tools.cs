@@ -94,7 +94,7 @@ namespace CADDraw.Tool
         public static Point2d TransPoint3dTo2d(Point3d pt) => new Point2d(pt.X, pt.Y);
 
         /// <summary>The point in the plan, Z dropped.</summary>
-        public static Point2d hDmpZ9qw1K(this Point3d pt) => new Point2d(pt.X, pt.Y);
+        public static Point2d ToPlanPoint(this Point3d pt) => new Point2d(pt.X, pt.Y);
 
         public static Point2d To2D(this Point3d pt) => new Point2d(pt.X, pt.Y);
 
