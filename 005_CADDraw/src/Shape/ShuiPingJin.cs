@@ -1627,11 +1627,11 @@ namespace CADDraw.Shape
                                 pt
                                 };
                                 // A bar with JieTous may get two different split points from
-                                // mJm6gdWwk7. Without them both pieces meet at the single point
+                                // SplitPoints. Without them both pieces meet at the single point
                                 // pt.
                                 if (steelShape.JieTous.Count > 0)
                                 {
-                                    array = steelShape.mJm6gdWwk7(pt);
+                                    array = steelShape.SplitPoints(pt);
                                 }
                                 SteelShape steelShape2 = new SteelShape(steelShape.Spt, array[0]);
                                 SteelShape steelShape3 = new SteelShape(array[1], steelShape.Ept);

@@ -629,7 +629,7 @@ namespace CADDraw.Shape
         /// Where the bar is split at pt: at pt itself for both pieces, or, when pt lies on a joint, at the two ends
         /// of the joint's lap (the first piece reaches to its far end, the second starts at its near end).
         /// </summary>
-        public Point3d[] mJm6gdWwk7(Point3d pt)
+        public Point3d[] SplitPoints(Point3d pt)
         {
             double p = PositionOf(pt);
             var positions = JointPositions();
