@@ -169,7 +169,7 @@ namespace CADDraw
                     for (int i = 0; i < SpjAll.Count; i++)
                     {
                         System.Text.RegularExpressions.Match mc = System.Text.RegularExpressions.Regex.Match(SpjAll[i].Number, O3XWBfyD3G(6160));
-                        if (Control.ETreeView.ExportSort == O3XWBfyD3G(6300) && mc.Groups[O3XWBfyD3G(6310)].Value.Length > 0) SpjAll[i].qeH5EPxlFt = mc.Groups[O3XWBfyD3G(6316)].Value;
+                        if (Control.ETreeView.ExportSort == O3XWBfyD3G(6300) && mc.Groups[O3XWBfyD3G(6310)].Value.Length > 0) SpjAll[i].QuotaGroup = mc.Groups[O3XWBfyD3G(6316)].Value;
                         if (mc.Groups[O3XWBfyD3G(6322)].Value.Length > 0) SpjAll[i].bh_int = Convert.ToInt32(mc.Groups[O3XWBfyD3G(6328)].Value);
                         // If SpjIns has no match, the value is an empty string and the conversion
                         // throws.

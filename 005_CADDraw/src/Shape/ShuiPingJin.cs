@@ -52,7 +52,7 @@ namespace CADDraw.Shape
 
         public int bh_int;                   //水平金编号
         /// <summary>The wall's quota group, read off its number when the export is sorted by quota (ExportToLb).</summary>
-        public string qeH5EPxlFt = "";
+        public string QuotaGroup = "";
         public int zj = 0;
         public double cd = 0;
         /// <summary>
