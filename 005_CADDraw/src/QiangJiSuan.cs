@@ -245,11 +245,11 @@ namespace CADDraw
                                             {
                                                 // The cast truncates toward zero, e.g. 12.7 becomes
                                                 // 12.
-                                                spj.liJin[j].YJoqwLRTEa = (int)(spj.liJin[j].SteelSpec.FirstValue);
+                                                spj.liJin[j].WholeDiameter = (int)(spj.liJin[j].SteelSpec.FirstValue);
                                             }
-                                            // This is also a stable re-sort, so YJoqwLRTEa
+                                            // This is also a stable re-sort, so WholeDiameter
                                             // descending leads, then ShangJie, then SegmentCount.
-                                            List<VerticalRibShape> jinDatas = spj.liJin.OrderByDescending(L => L.SegmentCount).OrderByDescending(L => L.ShangJie).OrderByDescending(L => L.YJoqwLRTEa).ToList();
+                                            List<VerticalRibShape> jinDatas = spj.liJin.OrderByDescending(L => L.SegmentCount).OrderByDescending(L => L.ShangJie).OrderByDescending(L => L.WholeDiameter).ToList();
                                             for (int x = 0; x < jinDatas.Count; x++)
                                             {
                                                 for (int y = x + 1; y < jinDatas.Count; y++)

@@ -266,7 +266,7 @@ namespace CADDraw.Shape
         public int SpacerCount = 0;
 
         /// <summary>The diameter as a whole number, the first sort key of a wall's vertical bars in the export (ExportToLb).</summary>
-        public int YJoqwLRTEa;
+        public int WholeDiameter;
 
         /// <summary>
         /// Reads the XData that GetBuffer writes. Index 2 is the version. Index 3, the stored
