@@ -84,7 +84,7 @@ namespace CADDraw.Forms
                 // Index 0 holds the style code and the style values start at index 3. Style 1 and
                 // 2 use one value, style 3 four and style 4 five, in the same order that GetData
                 // writes them.
-                string[] array = LaGouForm.laGou.fJu3nNxJEM;
+                string[] array = LaGouForm.laGou.StyleFields;
                 bool flag = array[0] == "1" || array[0] == "2";
                 if (flag)
                 {

@@ -51,7 +51,7 @@ namespace CADDraw.Shape
         /// The style data as LaGouForm's edit load reads it: 0 the style code, 1 and 2 empty (read by nothing), then the
         /// style's values in the order Data (LaGouForm.GetData) holds them.
         /// </summary>
-        public string[] fJu3nNxJEM
+        public string[] StyleFields
         {
             get
             {
