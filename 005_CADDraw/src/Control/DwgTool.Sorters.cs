@@ -14,13 +14,13 @@ namespace CADDraw.Control
 			internal int CompareByX(Text_Join a, Text_Join b)
 			{
 				// Orders labels left to right by insertion point; equal X values compare as equal.
-				return a.NW2WZEn2yP.Position.X.CompareTo(b.NW2WZEn2yP.Position.X);
+				return a.Text.Position.X.CompareTo(b.Text.Position.X);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal int CompareByY(Text_Join a, Text_Join b)
 			{
-				return a.NW2WZEn2yP.Position.Y.CompareTo(b.NW2WZEn2yP.Position.Y);
+				return a.Text.Position.Y.CompareTo(b.Text.Position.Y);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -28,13 +28,13 @@ namespace CADDraw.Control
 			{
 				// Arguments are swapped against CompareByY, so larger Y sorts first, giving
 				// top-to-bottom order.
-				return b.NW2WZEn2yP.Position.Y.CompareTo(a.NW2WZEn2yP.Position.Y);
+				return b.Text.Position.Y.CompareTo(a.Text.Position.Y);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal int CompareByXAscending(Text_Join a, Text_Join b)
 			{
-				return a.NW2WZEn2yP.Position.X.CompareTo(b.NW2WZEn2yP.Position.X);
+				return a.Text.Position.X.CompareTo(b.Text.Position.X);
 			}
 		}
 
