@@ -1343,7 +1343,7 @@ namespace CADDraw.Control {
 				}
 				s.RoundLength = Tools.ceiling(s.Length,s.QZ);//上取整
 				// Total length is the rounded length plus both hooks, truncated to int.
-				s.TotalLength = (int)((s.RoundLength + s.StartHook + s.EndHook));//总长
+				s.TotalLength = s.RoundLength + s.StartHook + s.EndHook;//总长
 				if(s.JieTous.Count>0) {
 					// Only the first joint's distance is used as a sort key.
 					s.JointDistance = s.JieTous[0].Distance;
@@ -1737,7 +1737,7 @@ namespace CADDraw.Control {
 					Entity _ent = _Trans3.GetObject(per2.ObjectId ,OpenMode.ForWrite) as Entity;
 					ResultBuffer tvs = _ent.GetXDataForApplication(AutoDraw.AppName);
 					if(tvs != null) {
-						TypedValue[] xarr = (TypedValue[])tvs.AsArray();
+						TypedValue[] xarr = tvs.AsArray();
 
 						short _xdnu = (short)xarr[1].Value;
 						if(_ent is Line) {
@@ -1844,7 +1844,7 @@ namespace CADDraw.Control {
 					Entity _ent = _Trans3.GetObject(per2.ObjectId,OpenMode.ForWrite) as Entity;
 					ResultBuffer tvs = _ent.GetXDataForApplication(AutoDraw.AppName);
 					if(tvs == null) { return; }
-					TypedValue[] xarr = (TypedValue[])tvs.AsArray();
+					TypedValue[] xarr = tvs.AsArray();
 
 					short _xdnu = (short)xarr[1].Value;
 					if(_ent is Line && (_xdnu == 1 || _xdnu == 6 || _xdnu == 13 || _xdnu == 14)) {

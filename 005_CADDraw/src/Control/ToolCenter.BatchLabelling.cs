@@ -227,7 +227,7 @@ namespace CADDraw.Control
                                 // BJL is the length rounded up by QZ. SortLength truncates the
                                 // summed length to int.
                                 steels[i].BJL = Tools.ceiling(steels[i].Length, steels[i].QZ);
-                                steels[i].SortLength = (int)(steels[i].BJL + steels[i].ChuCjJu + steels[i].WChangDi);
+                                steels[i].SortLength = steels[i].BJL + steels[i].ChuCjJu + steels[i].WChangDi;
                                 if (steels[i].JieTous.Count > 0) steels[i].FirstJointDistance = steels[i].JieTous[0].Distance;
                             }
                             // Each later OrderByDescending re-sorts the whole list, and LINQ

@@ -205,10 +205,10 @@ namespace CADDraw.Control
                     {
                         switch (type)
                         {
-                            case (short)EbBaoLuo.WQiang:
-                            case (short)EbBaoLuo.LDJYS:
-                            case (short)EbBaoLuo.LDJYJ:
-                            case (short)EbBaoLuo.FZJYQ:
+                            case EbBaoLuo.WQiang:
+                            case EbBaoLuo.LDJYS:
+                            case EbBaoLuo.LDJYJ:
+                            case EbBaoLuo.FZJYQ:
                                 TypedValue[] types = entity.GetXDataForApplication(AutoDraw.AppName).AsArray();
                                 // 50 is the allowed distance between the pick and the line.
                                 if (Tools.PointOnLine(center, jydiccgl_Line.StartPoint, jydiccgl_Line.EndPoint, 50))

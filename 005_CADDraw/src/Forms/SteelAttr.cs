@@ -147,7 +147,7 @@ namespace CADDraw.Forms
                     // Half the gap between the two ends. Example: {"6000","6200"} gives 100, so CD
                     // spans Length-100 to Length+100 as the "a~b" that Jietou.ComputeJt reads into
                     // EndLength.
-                    int length = Math.Abs((int) (int.Parse(str[0]) - int.Parse(str[1]))) / 2;
+                    int length = Math.Abs(int.Parse(str[0]) - int.Parse(str[1])) / 2;
                     r_s.CD = ((int) (r_s.Length - length)) + "~" + ((int) (r_s.Length + length));
                 }
                 if (r_s.JieTous.Count > 0)

@@ -546,8 +546,8 @@ namespace CADDraw.Shape
             var gang1 = new GangJin(gg);
 
             // By default both the hook and the other length are 15 times the bar diameter zj1.
-            int Gjd = (int)(gang1.zj1 * 15);
-            int Jj = (int)(gang1.zj1 * 15);
+            int Gjd = gang1.zj1 * 15;
+            int Jj = gang1.zj1 * 15;
 
             if (ggj.Length > 1)
             {
@@ -556,7 +556,7 @@ namespace CADDraw.Shape
                 // 120.
                 if (Regex.IsMatch(ggj[0], @"^\d.{2}"))
                 {
-                    Gjd = (int)(int.Parse(Regex.Match(ggj[0], @"\d+").Value) * gang1.zj1);
+                    Gjd = int.Parse(Regex.Match(ggj[0], @"\d+").Value) * gang1.zj1;
                 }
                 else
                 {
@@ -566,7 +566,7 @@ namespace CADDraw.Shape
                 {
                     if (Regex.IsMatch(ggj[2], @"^\d.{2}"))
                     {
-                        Jj = (int)(int.Parse(Regex.Match(ggj[2], @"\d+").Value) * gang1.zj1);
+                        Jj = int.Parse(Regex.Match(ggj[2], @"\d+").Value) * gang1.zj1;
                     }
                     else
                     {

@@ -274,11 +274,11 @@ namespace CADDraw.Shape
                     {
                         string d;
                         var p = Tools.MidPoint(Vertices[i], Vertices[i + 1]);
-                        d = ((int)Tools.ceiling((Vertices[i] - Vertices[i + 1]).Length, 5)).ToString();
+                        d = Tools.ceiling((Vertices[i] - Vertices[i + 1]).Length, 5).ToString();
                         if (Bugles[i] != 0)
                         {
                             p = Tools.MidArcPoint(Vertices[i], Vertices[i + 1], (float)Bugles[i]);
-                            d = ((int)Tools.ceiling(Tools.getArcLength(Vertices[i], Vertices[i + 1], Bugles[i]), 5)).ToString();
+                            d = Tools.ceiling(Tools.getArcLength(Vertices[i], Vertices[i + 1], Bugles[i]), 5).ToString();
                         }
                         // A non-empty stored length replaces the measured label, so parametric
                         // lengths survive edits to the geometry.
@@ -308,11 +308,11 @@ namespace CADDraw.Shape
                     for (int i = 0; i < Vertices.Count - 1; i++)
                     {
                         var p = Tools.MidPoint(Vertices[i], Vertices[i + 1]);
-                        string d = ((int)Tools.ceiling((Vertices[i] - Vertices[i + 1]).Length, 5)).ToString();
+                        string d = Tools.ceiling((Vertices[i] - Vertices[i + 1]).Length, 5).ToString();
                         if (Bugles[i] != 0)
                         {
                             p = Tools.MidArcPoint(Vertices[i], Vertices[i + 1], (float)Bugles[i]);
-                            d = ((int)Tools.ceiling(Tools.getArcLength(Vertices[i], Vertices[i + 1], Bugles[i]), 5)).ToString();
+                            d = Tools.ceiling(Tools.getArcLength(Vertices[i], Vertices[i + 1], Bugles[i]), 5).ToString();
                         }
                         if (SegmentLengths.Count > i)
                         {
@@ -433,7 +433,7 @@ namespace CADDraw.Shape
                 // One entry per segment, from the straight distance between vertices, so an arc
                 // segment gets its chord rather than its arc length. The list is cleared first, so
                 // it holds exactly Vertices.Count - 1 entries.
-                SegmentLengths.Add(((int)Tools.ceiling((Vertices[i] - Vertices[i - 1]).Length, 5)).ToString());
+                SegmentLengths.Add(Tools.ceiling((Vertices[i] - Vertices[i - 1]).Length, 5).ToString());
             }
         }
         /// <summary>
@@ -539,11 +539,11 @@ namespace CADDraw.Shape
                     {
                         string d;
                         p = Tools.MidPoint(Vertices[i], Vertices[i + 1]);
-                        d = ((int)Tools.ceiling((Vertices[i] - Vertices[i + 1]).Length, 5)).ToString();
+                        d = Tools.ceiling((Vertices[i] - Vertices[i + 1]).Length, 5).ToString();
                         if (this.Bugles[i] != 0)
                         {
                             p = Tools.MidArcPoint(Vertices[i], Vertices[i + 1], (float)Bugles[i]);
-                            d = ((int)Tools.ceiling(Tools.getArcLength(Vertices[i], Vertices[i + 1], Bugles[i]), 5)).ToString();
+                            d = Tools.ceiling(Tools.getArcLength(Vertices[i], Vertices[i + 1], Bugles[i]), 5).ToString();
                         }
                         if (SegmentLengths.Count > i)
                         {
@@ -570,11 +570,11 @@ namespace CADDraw.Shape
                     for (int i = 0; i < Vertices.Count - 1; i++)
                     {
                         Point3d bp = Tools.MidPoint(Vertices[i], Vertices[i + 1]);
-                        string d = ((int)Tools.ceiling((Vertices[i] - Vertices[i + 1]).Length, 5)).ToString();
+                        string d = Tools.ceiling((Vertices[i] - Vertices[i + 1]).Length, 5).ToString();
                         if (Bugles[i] != 0)
                         {
                             bp = Tools.MidArcPoint(Vertices[i], Vertices[i + 1], (float)Bugles[i]);
-                            d = ((int)Tools.ceiling(Tools.getArcLength(Vertices[i], Vertices[i + 1], Bugles[i]), 5)).ToString();
+                            d = Tools.ceiling(Tools.getArcLength(Vertices[i], Vertices[i + 1], Bugles[i]), 5).ToString();
                         }
                         // Tracks the longest segment by its label value. A tie keeps the earlier
                         // segment. That segment's midpoint p anchors the code and spec text.
@@ -768,11 +768,11 @@ namespace CADDraw.Shape
                     {
                         if (Bugles[i] == 0)
                         {
-                            cd[i] = ((int)Tools.ceiling((Vertices[i + 1] - Vertices[i]).Length, 5)).ToString();
+                            cd[i] = Tools.ceiling((Vertices[i + 1] - Vertices[i]).Length, 5).ToString();
                         }
                         else
                         {
-                            cd[i] = ((int)Tools.ceiling(Tools.getArcLength(Vertices[i], Vertices[i + 1], Bugles[i]), 5)).ToString();
+                            cd[i] = Tools.ceiling(Tools.getArcLength(Vertices[i], Vertices[i + 1], Bugles[i]), 5).ToString();
                         }
                     }
                 }
@@ -895,11 +895,11 @@ namespace CADDraw.Shape
                     }
                     else if (Bugles[i] == 0)
                     {
-                        cd[i] = ((int)Tools.ceiling((Vertices[i + 1] - Vertices[i]).Length, 5)).ToString();
+                        cd[i] = Tools.ceiling((Vertices[i + 1] - Vertices[i]).Length, 5).ToString();
                     }
                     else
                     {
-                        cd[i] = ((int)Tools.ceiling(Tools.getArcLength(Vertices[i], Vertices[i + 1], Bugles[i]), 5)).ToString();
+                        cd[i] = Tools.ceiling(Tools.getArcLength(Vertices[i], Vertices[i + 1], Bugles[i]), 5).ToString();
                     }
                 }
             }

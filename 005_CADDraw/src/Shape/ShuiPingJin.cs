@@ -92,7 +92,7 @@ namespace CADDraw.Shape
             using (transaction10)
             {
                 BlockTable blockTable = CADDraw.Tool.BlockTools.WorkingBlockTable(transaction10);
-                BlockTableRecord blockRecord = transaction10.GetObject((ObjectId)blockTable[blockReference.Name], OpenMode.ForRead) as BlockTableRecord;
+                BlockTableRecord blockRecord = transaction10.GetObject(blockTable[blockReference.Name], OpenMode.ForRead) as BlockTableRecord;
                 ((DBObject)blockReference).UpgradeOpen();//将块参照升级为可写性打开
                 foreach (ObjectId id2 in blockRecord)
                 {
@@ -128,7 +128,7 @@ namespace CADDraw.Shape
             using (transaction10)
             {
                 BlockTable blockTable = CADDraw.Tool.BlockTools.WorkingBlockTable(transaction10);
-                BlockTableRecord blockRecord = transaction10.GetObject((ObjectId)blockTable[blockReference.Name], OpenMode.ForRead) as BlockTableRecord;
+                BlockTableRecord blockRecord = transaction10.GetObject(blockTable[blockReference.Name], OpenMode.ForRead) as BlockTableRecord;
                 EGrip eGrip1 = new EGrip();
                 eGrip1.Tag = EDrawType.HuaChengZaoJin.ToString();
                 eGrip1.GripPoint = TextPoint;
@@ -274,7 +274,7 @@ namespace CADDraw.Shape
                 using (transaction10)
                 {
                     BlockTable blockTable = CADDraw.Tool.BlockTools.WorkingBlockTable(transaction10);
-                    BlockTableRecord blockRecord = transaction10.GetObject((ObjectId)blockTable[blockReference.Name], OpenMode.ForRead) as BlockTableRecord;
+                    BlockTableRecord blockRecord = transaction10.GetObject(blockTable[blockReference.Name], OpenMode.ForRead) as BlockTableRecord;
                     foreach (ObjectId id2 in blockRecord)
                     {
                         Entity EntityOld = transaction10.GetObject(id2, OpenMode.ForWrite) as Entity;
@@ -369,7 +369,7 @@ namespace CADDraw.Shape
                     this.blockReference = (transaction.GetObject(this.blockReferenceId, OpenMode.ForWrite) as BlockReference);
                 }
                 BlockTable blockTable = CADDraw.Tool.BlockTools.WorkingBlockTable(transaction);
-                BlockTableRecord blockRecord = transaction.GetObject((ObjectId)blockTable[blockReference.Name], OpenMode.ForWrite) as BlockTableRecord;
+                BlockTableRecord blockRecord = transaction.GetObject(blockTable[blockReference.Name], OpenMode.ForWrite) as BlockTableRecord;
                 foreach (ObjectId id2 in blockRecord)
                 {
                     Entity EntityOld = transaction.GetObject(id2, OpenMode.ForWrite) as Entity;
