@@ -92,7 +92,7 @@ namespace HaunchSlab
         ParsedMeasure? first = ParsedMeasure.TryParse(ref value, true);
         if (!first.HasValue)
         {
-          this.mainBars = (ParsedMeasure[]) null;
+          this.mainBars = null;
         }
         else
         {

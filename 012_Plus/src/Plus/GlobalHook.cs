@@ -202,7 +202,7 @@ namespace Plus {
 			else {
 				Autodesk.AutoCAD.DatabaseServices.TypedValue[] array = new Autodesk.AutoCAD.DatabaseServices.TypedValue[num];
 				for (int i = 0; i < num; i++) {
-					array[i] = new Autodesk.AutoCAD.DatabaseServices.TypedValue(mappedFileStream.ReadInt32(), (object)mappedFileStream.ReadText());
+					array[i] = new Autodesk.AutoCAD.DatabaseServices.TypedValue(mappedFileStream.ReadInt32(), mappedFileStream.ReadText());
 				}
 				SelectionFilter filter = new SelectionFilter(array);
 				selection = Desk.Editor.GetSelection(filter);
@@ -372,7 +372,7 @@ namespace Plus {
 		private object GetMember(object a, string b) {
 			object result;
 			try {
-				result = NewLateBinding.LateGet(a, (Type)null, b, new object[0], (string[])null, (Type[])null, (bool[])null);
+				result = NewLateBinding.LateGet(a, null, b, new object[0], null, null, null);
 			}
 			catch {
 				result = null;
@@ -383,9 +383,9 @@ namespace Plus {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SetMember(object a, string b, object c) {
 			try {
-				NewLateBinding.LateSet(a, (Type)null, b, new object[1] {
+				NewLateBinding.LateSet(a, null, b, new object[1] {
 					c
-				}, (string[])null, (Type[])null);
+				}, null, null);
 			}
 			catch {
 			}
@@ -398,7 +398,7 @@ namespace Plus {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static int GetTypeName(MappedFileStream a, Transaction b, DBObject c) {
 			a.Position = 0;
-			string text = ((object)c).GetType().Name;
+			string text = c.GetType().Name;
 			if (text.StartsWith(Resources.StringTable.hsQUYfKccX(9550))) {
 				text = Resources.StringTable.hsQUYfKccX(9558) + text.Substring(2);
 			}
