@@ -688,7 +688,7 @@ namespace CADTool
                     double X = Math.Abs(ptSt[0] - ptEd[0]); double Y = Math.Abs(ptSt[1] - ptEd[1]);
                     // The longer axis span plus 2 is passed to Common.Round with step 10. The
                     // results are joined with "+" for the text window.
-                    list.Add((int)(Common.Round(Math.Max(X, Y) + 2, 10)));
+                    list.Add(Common.Round(Math.Max(X, Y) + 2, 10));
                 }
             }
             catch { }
