@@ -1640,7 +1640,7 @@ namespace CADDraw.Control {
 						TypedValue[] xarr = tvs.AsArray();
 						short _xdnu = (short)xarr[1].Value;
 						if(dbl is Line) {
-							if(_xdnu == 1 || _xdnu == 6 || _xdnu == 13 || _xdnu == 14) {
+							if(_xdnu == EbBaoLuo.WQiang || _xdnu == EbBaoLuo.LDJYS || _xdnu == EbBaoLuo.LDJYJ || _xdnu == EbBaoLuo.FZJYQ) {
 								Line _CLe = dbl as Line;
 								SteelShape sshp = new SteelShape(_CLe,xarr);
 								// Renames only the bar ends that lie inside the dragged rectangle.
@@ -1741,7 +1741,7 @@ namespace CADDraw.Control {
 
 						short _xdnu = (short)xarr[1].Value;
 						if(_ent is Line) {
-							if(_xdnu == 1 || _xdnu == 6 || _xdnu == 13 || _xdnu == 14) {
+							if(_xdnu == EbBaoLuo.WQiang || _xdnu == EbBaoLuo.LDJYS || _xdnu == EbBaoLuo.LDJYJ || _xdnu == EbBaoLuo.FZJYQ) {
 								Line _LiB1 = _ent as Line;
 								// The pick must be within 200 of the bar.
 								if(Tools.FootAndDistance(per2.PickedPoint,_LiB1.StartPoint,_LiB1.EndPoint,25).Item2 < 200) {
@@ -1847,7 +1847,7 @@ namespace CADDraw.Control {
 					TypedValue[] xarr = tvs.AsArray();
 
 					short _xdnu = (short)xarr[1].Value;
-					if(_ent is Line && (_xdnu == 1 || _xdnu == 6 || _xdnu == 13 || _xdnu == 14)) {
+					if(_ent is Line && (_xdnu == EbBaoLuo.WQiang || _xdnu == EbBaoLuo.LDJYS || _xdnu == EbBaoLuo.LDJYJ || _xdnu == EbBaoLuo.FZJYQ)) {
 						new SteelShape(_ent as Line,xarr).ModifyJtType(JTType,per2.PickedPoint);
 					}
 					else if(_ent is Polyline polyline && _xdnu == 17) {
@@ -1932,7 +1932,7 @@ namespace CADDraw.Control {
                         short _xdnu = (short)res.AsArray()[1].Value;
                         if (acEnt is Line cLine)
                         {
-                            if (_xdnu == 1 || _xdnu == 6 || _xdnu == 13 || _xdnu == 14)
+                            if (_xdnu == EbBaoLuo.WQiang || _xdnu == EbBaoLuo.LDJYS || _xdnu == EbBaoLuo.LDJYJ || _xdnu == EbBaoLuo.FZJYQ)
                             {
                                 new SteelShape(cLine, res.AsArray()).ModifyZG(ZG);
                                 continue;

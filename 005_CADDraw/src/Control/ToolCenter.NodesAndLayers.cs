@@ -77,7 +77,7 @@ namespace CADDraw.Control
                     Line line = ent as Line;
                     if (line != null)
                     {
-                        if (typeCode == 1 || typeCode == 6 || typeCode == 13 || typeCode == 14)
+                        if (typeCode == EbBaoLuo.WQiang || typeCode == EbBaoLuo.LDJYS || typeCode == EbBaoLuo.LDJYJ || typeCode == EbBaoLuo.FZJYQ)
                         {
                             SteelShape steelShape = new SteelShape(line, buffer.AsArray());
 
@@ -504,7 +504,7 @@ namespace CADDraw.Control
                     Line line = ent as Line;
                     if (line != null)
                     {
-                        if (typeCode == 1 || typeCode == 6 || typeCode == 13 || typeCode == 14)
+                        if (typeCode == EbBaoLuo.WQiang || typeCode == EbBaoLuo.LDJYS || typeCode == EbBaoLuo.LDJYJ || typeCode == EbBaoLuo.FZJYQ)
                         {
                             gangJiaLs.Add(new SteelShape(line, buffer.AsArray()));
                             continue;
