@@ -27,8 +27,7 @@ namespace CADTool
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.Text = "钢板规格下料参数计算";
-			bool flag = File.Exists(Application.StartupPath + "\\DaoLiuSheBei.ico");
-			if (flag)
+			if (File.Exists(Application.StartupPath + "\\DaoLiuSheBei.ico"))
 			{
 				base.Icon = new Icon(Application.StartupPath + "\\DaoLiuSheBei.ico");
 			}
@@ -46,8 +45,7 @@ namespace CADTool
 			foreach (object obj in Controls)
 			{
 				Control control = (Control)obj;
-				bool flag = control is TabControl || control is GroupBox || control is TabPage;
-				if (flag)
+				if (control is TabControl || control is GroupBox || control is TabPage)
 				{
 					this.ControlSetEvent(control.Controls);
 				}
@@ -64,11 +62,9 @@ namespace CADTool
 		private void 量取尺寸_Click(object sender, EventArgs e)
 		{
 			// Type 外 requires "抬" in textBox_wmpd before any picking starts.
-			bool flag = this.comboBox_gjxz.Text == "外";
-			if (flag)
+			if (this.comboBox_gjxz.Text == "外")
 			{
-				bool flag2 = !this.textBox_wmpd.Text.Contains("抬");
-				if (flag2)
+				if (!this.textBox_wmpd.Text.Contains("抬"))
 				{
 					MessageBox.Show("该箍筋类型缺少抬筋，不符合《16G101-1》规范，请先识别抬筋！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					return;
@@ -85,8 +81,7 @@ namespace CADTool
 				{
 					// An empty pick reuses jm from the previous run. Otherwise only the last
 					// space-separated token is kept.
-					bool flag5 = text == "";
-					if (flag5)
+					if (text == "")
 					{
 						text = this.jm;
 					}
@@ -98,8 +93,7 @@ namespace CADTool
 					int[] array2 = Common.Width_Height(this.jm);
 					// A zero width or height gets one manual entry, and the result is not checked
 					// again.
-					bool flag6 = array2[0] == 0 || array2[1] == 0;
-					if (flag6)
+					if (array2[0] == 0 || array2[1] == 0)
 					{
 						this.jm = Common.PromptInputString("◆缺少中线尺寸，请手动输入表格尺寸：", "");
 						array2 = Common.Width_Height(this.jm);
@@ -115,8 +109,7 @@ namespace CADTool
 					{
 						Common.VoicePlayback("请拾取文字");
 						text = Common.拾取文字("★★开始 (Esc)键退出 (Del)重选 按空格键或者右键确认拾取：", 0);
-						bool flag7 = text != "";
-						if (flag7)
+						if (text != "")
 						{
 							this.pj = Common.ReplaceGJFH(text);
 						}
@@ -149,11 +142,9 @@ namespace CADTool
 					int[] array5 = new int[2];
 					// End-zone lengths are gathered only when jj2 exceeds jj1; otherwise array5
 					// stays zero.
-					bool flag8 = gangJinS.jj2 > gangJinS.jj1;
-					if (flag8)
+					if (gangJinS.jj2 > gangJinS.jj1)
 					{
-						bool flag9 = this.comboBox_jmgd.Text == "自动";
-						if (flag9)
+						if (this.comboBox_jmgd.Text == "自动")
 						{
 							string[] array6 = new string[] { "◆请拾取钢筋边距：  ", "◆请拾取钢筋边距：  " };
 							for (int num6 = 0; num6 < 2; num6++)
@@ -178,8 +169,7 @@ namespace CADTool
 					// This is the count at the single spacing jj1. The label shows end-zone
 					// lengths only when the zoned count falls below it.
 					int num8 = Common.Round((num5 - 100) / gangJinS.jj1 + 1.0 + 0.3, 1);
-					bool flag10 = gangJinS.jj1 >= gangJinS.jj2;
-					if (flag10)
+					if (gangJinS.jj1 >= gangJinS.jj2)
 					{
 						gangJinS.jj2 = gangJinS.jj1;
 						num7 = num8;
@@ -189,8 +179,7 @@ namespace CADTool
 						num7 = this.GarvoriaGuJin(num5, array5[0], array5[1], gangJinS.jj1, gangJinS.jj2, 0.3f);
 					}
 					string text2 = "";
-					bool flag11 = num7 >= num8;
-					if (flag11)
+					if (num7 >= num8)
 					{
 						text2 = this.pj;
 					}
@@ -208,8 +197,7 @@ namespace CADTool
 					string text3 = num.ToString() + " * " + num2.ToString();
 					Common.创建图层("钢筋引注", 4);
 					double[] array8 = Common.获取坐标("◆请拾取文字的插入点：");
-					bool flag12 = this.comboBox_gjxz.Text == "内";
-					if (flag12)
+					if (this.comboBox_gjxz.Text == "内")
 					{
 						// Draws a sloped top. The left side is num2 + Gjlcbhc × num9 and the right
 						// side is higher by num × num9. Example: num 300, num2 500, Gjlcbhc 0,
@@ -243,12 +231,10 @@ namespace CADTool
 					Common.标注文字("", text4, array8, 200f, 0.0);
 					// Side bars are added when 自动 is chosen and height minus textBox_wmbh is at
 					// least 450, or when a positive count is typed.
-					bool flag13 = (this.comboBox_lgsl.Text == "自动" && array2[1] - int.Parse(this.textBox_wmbh.Text) >= 450) || Common.TextToNum(this.comboBox_lgsl.Text, 0) > 0f;
-					if (flag13)
+					if ((this.comboBox_lgsl.Text == "自动" && array2[1] - int.Parse(this.textBox_wmbh.Text) >= 450) || Common.TextToNum(this.comboBox_lgsl.Text, 0) > 0f)
 					{
 						int num10 = 1;
-						bool flag14 = this.comboBox_lgsl.Text == "自动";
-						if (flag14)
+						if (this.comboBox_lgsl.Text == "自动")
 						{
 							// Rows are (h - wmbh - 50)/200 - 0.7 before rounding; with h - wmbh =
 							// 650 that gives 2.3.
@@ -278,8 +264,7 @@ namespace CADTool
 		private int GarvoriaGuJin(int jk, int zjmcd, int yjmcd, float jj, float fjmjj, float gssrsz)
 		{
 			int num = 0;
-			bool flag = jj >= fjmjj;
-			if (flag)
+			if (jj >= fjmjj)
 			{
 				num = Common.Round((jk - 100) / jj + 1f + gssrsz, 1);
 			}
@@ -288,8 +273,7 @@ namespace CADTool
 				int num2 = 0;
 				int num3 = 0;
 				int num4 = 0;
-				bool flag2 = zjmcd > 0;
-				if (flag2)
+				if (zjmcd > 0)
 				{
 					num2 = Common.Round((zjmcd - 50) / jj + 1f + gssrsz, 1);
 					// The end length is replaced by what its bars actually span, so the middle
@@ -298,8 +282,7 @@ namespace CADTool
 					// span stays 1000.
 					zjmcd = Common.Round((num2 - 1) * jj, 1);
 				}
-				bool flag3 = yjmcd > 0;
-				if (flag3)
+				if (yjmcd > 0)
 				{
 					num3 = Common.Round((yjmcd - 50) / jj + 1f + gssrsz, 1);
 					yjmcd = Common.Round((num3 - 1) * jj, 1);
@@ -316,8 +299,7 @@ namespace CADTool
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void 尺寸与标高_Click(object sender, EventArgs e)
 		{
-			bool flag = this.PickEachSpanSize();
-			if (flag)
+			if (this.PickEachSpanSize())
 			{
 				// Exceptions from elevation picking and drawing are swallowed, so cancelling
 				// partway through ends the command silently.
@@ -365,8 +347,7 @@ namespace CADTool
 				{
 					Common.VoicePlayback("请选取箍筋及料表区域");
 					string[] array = Common.栏选文字(0);
-					bool flag3 = array.Length == 0;
-					if (flag3)
+					if (array.Length == 0)
 					{
 						break;
 					}
@@ -374,15 +355,13 @@ namespace CADTool
 					{
 						// Texts are sorted by prefix: the 90 form goes to GuJinJiSuan and the
 						// 135.00 form to LaGouJiSuan. All others are ignored.
-						bool flag4 = array[i].Contains("割线\u3000直线-*\u300090\u3000N\u3000");
-						if (flag4)
+						if (array[i].Contains("割线\u3000直线-*\u300090\u3000N\u3000"))
 						{
 							this.GuJinJiSuan(array[i]);
 						}
 						else
 						{
-							bool flag5 = array[i].Contains("割线\u3000直线-*\u3000135.00");
-							if (flag5)
+							if (array[i].Contains("割线\u3000直线-*\u3000135.00"))
 							{
 								this.LaGouJiSuan(array[i]);
 							}
@@ -390,8 +369,7 @@ namespace CADTool
 					}
 				}
 				// The list is written only when arrL holds more than one row.
-				bool flag7 = Common.arrL.Count > 1;
-				if (flag7)
+				if (Common.arrL.Count > 1)
 				{
 					Common.写入料表2020();
 				}
@@ -405,8 +383,7 @@ namespace CADTool
 			// specification columns.
 			string[] array = bz.Split(new char[] { ',' });
 			string text = "^割线\u3000直线-\\*\u3000(?<组数>\\d+)\u3000N\u3000(?<直径>(.*))\u3000@(?<间距>(.*))割线\u3000直线-\\*\u3000180\u3000(?<内外箍水平段间距>(.*))。";
-			bool flag = Regex.IsMatch(array[0], text);
-			if (flag)
+			if (Regex.IsMatch(array[0], text))
 			{
 				// Each row has seven columns; slots 0 and 6 stay empty.
 				string[] array2 = new string[]
@@ -427,8 +404,7 @@ namespace CADTool
 				// An "a~b" spacing is read as a tapered stirrup. The slanted side is sqrt(d² + |b
 				// - a|²), with d taken from the 直径 group. Example: 300~400 with 200 gives
 				// sqrt(200² + 100²) ≈ 223.6 before Common.Round.
-				bool flag2 = value3.Contains("~");
-				if (flag2)
+				if (value3.Contains("~"))
 				{
 					string[] array3 = value3.Split(new char[] { '~' });
 					int num = int.Parse(array3[0]);
@@ -455,8 +431,7 @@ namespace CADTool
 		private void LaGouJiSuan(string bz)
 		{
 			string pattern = "^割线\u3000直线-\\*\u3000135.00°(\\s*)\u3000N\u3000(?<直径>(.*))\u3000@(?<间距>(.*))\u3000H\t=\u3000(?<腰的高度>\\d+)";
-			bool flag = Regex.IsMatch(bz, pattern);
-			if (flag)
+			if (Regex.IsMatch(bz, pattern))
 			{
 				string[] array = new string[]
 				{
@@ -503,8 +478,7 @@ namespace CADTool
 						// point. Each pick is relative to the previous one, with up to 39 picks
 						// after the start.
 						double[] array2 = Common.获取坐标(array, (i % 2 > 0) ? ("◆请拾取尺寸折角坐标" + ((i + 1) / 2).ToString() + "：  ") : ("◆请拾取尺寸标注线性坐标" + ((i + 1) / 2).ToString() + "：  "));
-						bool flag2 = array2 == null;
-						if (flag2)
+						if (array2 == null)
 						{
 							break;
 						}
@@ -516,8 +490,7 @@ namespace CADTool
 				{
 					// After an exception, the points already picked are kept unless fewer than two
 					// were taken.
-					bool flag3 = this.p_list.Count < 2;
-					if (flag3)
+					if (this.p_list.Count < 2)
 					{
 						return false;
 					}
@@ -537,8 +510,7 @@ namespace CADTool
 				for (int i = 0; i < 40; i++)
 				{
 					double[] array = Common.获取坐标("◆请拾取标高点坐标：  ");
-					bool flag = array == null;
-					if (flag)
+					if (array == null)
 					{
 						break;
 					}
@@ -577,8 +549,7 @@ namespace CADTool
 			int i = 0;
 			// Measures along whichever axis changes more between the first two points, so vertical
 			// runs also work.
-			bool flag = Math.Abs(this.p_list[1][0] - this.p_list[0][0]) < Math.Abs(this.p_list[1][1] - this.p_list[0][1]);
-			if (flag)
+			if (Math.Abs(this.p_list[1][0] - this.p_list[0][0]) < Math.Abs(this.p_list[1][1] - this.p_list[0][1]))
 			{
 				i = 1;
 			}
@@ -590,8 +561,7 @@ namespace CADTool
 				array2[3] = array2[1] + num;
 				// Every even point after the start closes a span from j-1 to j, and that span gets
 				// fraction lines.
-				bool flag2 = j > 0 && j % 2 == 0;
-				if (flag2)
+				if (j > 0 && j % 2 == 0)
 				{
 					this.hsfx(j, i, num, array);
 				}
@@ -607,8 +577,7 @@ namespace CADTool
 				// Consecutive tops are joined by a guide line.
 				array2[3] = array2[1] + 1500.0 + (this.bg_list[j][2] - (double)this.bg_min) * 1000.0;
 				Common.画多段线("标高M-标高线", array2, 0.25f, 1);
-				bool flag3 = j == 0;
-				if (flag3)
+				if (j == 0)
 				{
 					array3[0] = array2[2];
 					array3[1] = array2[3];
@@ -642,8 +611,7 @@ namespace CADTool
 				array[1] = p0[1] + 1000.0;
 				array[2] = array[0];
 				array[3] = p0[1] + xtcd - 400.0;
-				bool flag = num2 == 0 || num2 == 3;
-				if (flag)
+				if (num2 == 0 || num2 == 3)
 				{
 					Common.画多段线("红色HatchLine2x1", array, 0.25f, 3);
 				}
@@ -666,8 +634,7 @@ namespace CADTool
 				{
 					// Lines get one unrotated label at the midpoint; polylines get one per
 					// segment. An error is shown for that entity and the loop continues.
-					bool flag = selectionSet[i].ObjectName == "AcDbLine";
-					if (flag)
+					if (selectionSet[i].ObjectName == "AcDbLine")
 					{
 						this.c_Line = selectionSet[i];
 						double[] array = new double[3];
@@ -677,8 +644,7 @@ namespace CADTool
 					}
 					else
 					{
-						bool flag2 = selectionSet[i].ObjectName == "AcDbPolyline";
-						if (flag2)
+						if (selectionSet[i].ObjectName == "AcDbPolyline")
 						{
 							this.c_PLine = selectionSet[i];
 							this.DimensionLineSize1(this.c_PLine, bzzg);
@@ -751,8 +717,7 @@ namespace CADTool
 		{
 			try
 			{
-				bool flag = disposing && this.components != null;
-				if (flag)
+				if (disposing && this.components != null)
 				{
 					this.components.Dispose();
 				}

@@ -192,8 +192,7 @@ namespace CADDraw.Attributes
             {
                 // An empty zj falls back to the diameter of the current Ggjj. A null zj throws
                 // here.
-                bool flag = zj.Length == 0;
-                if (flag)
+                if (zj.Length == 0)
                 {
                     zj = new GangJin(EMenu.Current.Ggjj).zj;
                 }

@@ -76,16 +76,14 @@ namespace CADDraw.Control
             PromptEntityOptions promptEntityOptions = new PromptEntityOptions("选择要修改的组件");
             promptEntityOptions.AllowNone = true;
             PromptEntityResult entity = Tools.WorkingEditor.GetEntity(promptEntityOptions);
-            bool flag = entity.Status == PromptStatus.OK;
-            if (flag)
+            if (entity.Status == PromptStatus.OK)
             {
                 using (Transaction transaction = Tools.WorkingTransaction())
                 {
                     Tools.WorkingDocument.LockDocument();
                     Entity entity2 = transaction.GetObject(entity.ObjectId, OpenMode.ForWrite) as Entity;
                     ResultBuffer xdataForApplication = entity2.GetXDataForApplication(AutoDraw.AppName);
-                    bool flag2 = xdataForApplication != null;
-                    if (flag2)
+                    if (xdataForApplication != null)
                     {
                         // The second xdata item is the shape type code. Only 3 (SidePlateFitting)
                         // and 6 (JC_ChengTai) are handled here.
@@ -100,8 +98,7 @@ namespace CADDraw.Control
                                 SidePlateFitting sidePlateFitting = null;
                                 JC_ChengTai jc_ChengTai = null;
                                 BlockReference blockReference2 = null;
-                                bool flag5 = num == 3;
-                                if (flag5)
+                                if (num == 3)
                                 {
                                     sidePlateFitting = new SidePlateFitting(blockReference, xdataForApplication.AsArray());
                                     blockReference2 = sidePlateFitting.InnerBlock;
@@ -111,8 +108,7 @@ namespace CADDraw.Control
                                     jc_ChengTai = new JC_ChengTai(blockReference, xdataForApplication.AsArray());
                                     blockReference2 = jc_ChengTai.BlockRef;
                                 }
-                                bool flag6 = blockReference2 != null;
-                                if (flag6)
+                                if (blockReference2 != null)
                                 {
                                     int num2 = -1;
                                     int num3 = 0;
@@ -133,19 +129,16 @@ namespace CADDraw.Control
                                         Entity entity3 = transaction.GetObject(id, OpenMode.ForWrite) as Entity;
                                         bool flag7 = false;
                                         Line line = entity3 as Line;
-                                        bool flag8 = line != null;
-                                        if (flag8)
+                                        if (line != null)
                                         {
                                             ResultBuffer xdataForApplication2 = line.GetXDataForApplication(AutoDraw.AppName);
                                             SteelShape steelShape = new SteelShape(line, xdataForApplication2.AsArray());
-                                            bool flag9 = steelShape.IsSelSteel(entity.PickedPoint.Add(-offset));
-                                            if (flag9)
+                                            if (steelShape.IsSelSteel(entity.PickedPoint.Add(-offset)))
                                             {
                                                 // For an F spec on a line, only the label text BZ
                                                 // changes. JbZj spacing values are read here, not
                                                 // written.
-                                                bool flag10 = Regex.IsMatch(EMenu.Current.GSLZJ, "^F[0-9][0-9]+$");
-                                                if (flag10)
+                                                if (Regex.IsMatch(EMenu.Current.GSLZJ, "^F[0-9][0-9]+$"))
                                                 {
                                                     SteelShape steelShape2 = steelShape;
                                                     string text;
@@ -200,13 +193,11 @@ namespace CADDraw.Control
                                         else
                                         {
                                             Polyline polyline = entity3 as Polyline;
-                                            bool flag11 = polyline != null;
-                                            if (flag11)
+                                            if (polyline != null)
                                             {
                                                 ResultBuffer xdataForApplication2 = polyline.GetXDataForApplication(AutoDraw.AppName);
                                                 PolyLineShape polyLineShape = new PolyLineShape(polyline, xdataForApplication2.AsArray());
-                                                bool flag12 = polyLineShape.IsSelSteel(entity.PickedPoint.Add(-offset));
-                                                if (flag12)
+                                                if (polyLineShape.IsSelSteel(entity.PickedPoint.Add(-offset)))
                                                 {
                                                     // Polylines always go through ApplySpec, even when
                                                     // the spec is an F spec.
@@ -219,11 +210,9 @@ namespace CADDraw.Control
                                         // committed only after a hit. If nothing was hit, the
                                         // transaction is disposed without Commit and nothing is
                                         // saved.
-                                        bool flag13 = flag7;
-                                        if (flag13)
+                                        if (flag7)
                                         {
-                                            bool flag14 = num == 3;
-                                            if (flag14)
+                                            if (num == 3)
                                             {
                                                 sidePlateFitting.UpdateBlock(transaction);
                                             }
@@ -256,13 +245,11 @@ namespace CADDraw.Control
             PromptStringOptions promptStringOptions = new PromptStringOptions("\n改间距");
             promptStringOptions.DefaultValue = "200-200";
             PromptResult @string = Tools.WorkingEditor.GetString(promptStringOptions);
-            bool flag = @string.Status == PromptStatus.OK;
-            if (flag)
+            if (@string.Status == PromptStatus.OK)
             {
                 // Input shorter than 2 characters makes the command ask again.
                 string text = @string.StringResult.Trim();
-                bool flag2 = text.Length < 2;
-                if (flag2)
+                if (text.Length < 2)
                 {
                     this.GaiJianJu();
                 }
@@ -299,8 +286,7 @@ namespace CADDraw.Control
                     // digits; when the old part has 2 or more characters, it must be plain digits or
                     // digits+digits. Input that fails these checks shows the rule message and asks
                     // again.
-                    bool flag3 = text3.Length < 2 || Regex.IsMatch(text3, "^F[0-9][0-9]+$") || (text5.Length > 1 && !Regex.IsMatch(text3, "^([0-9]+|[0-9]+[+][0-9]+)$"));
-                    if (flag3)
+                    if (text3.Length < 2 || Regex.IsMatch(text3, "^F[0-9][0-9]+$") || (text5.Length > 1 && !Regex.IsMatch(text3, "^([0-9]+|[0-9]+[+][0-9]+)$")))
                     {
                         Tools.BoBao("指定范围结构件的“F数字”为细间距，必须为没有数字的选改筋高；范围选择时旧间距填空值；范围结构件未指定“F数字”时为统改间距，旧间距禁止填空值。");
                         this.GaiJianJu();
@@ -342,8 +328,7 @@ namespace CADDraw.Control
                     {
                         Entity entity = transaction.GetObject(selection.Value[i].ObjectId, OpenMode.ForWrite) as Entity;
                         ResultBuffer xdataForApplication = entity.GetXDataForApplication(AutoDraw.AppName);
-                        bool flag2 = xdataForApplication == null;
-                        if (flag2)
+                        if (xdataForApplication == null)
                         {
                             // Entities with no xdata make the selection prompt start again from
                             // inside the loop.
@@ -356,15 +341,13 @@ namespace CADDraw.Control
                         if (!flag3)
                         {
                             Line line = entity as Line;
-                            bool flag4 = line != null;
-                            if (flag4)
+                            if (line != null)
                             {
                                 list.Add(new SteelShape(line, xdataForApplication.AsArray()));
                                 // The color comes from the first collected line only, and every
                                 // rewritten bar in this range is redrawn with it. A value of -1
                                 // means not yet set.
-                                bool flag5 = colorIndex == -1;
-                                if (flag5)
+                                if (colorIndex == -1)
                                 {
                                     colorIndex = line.ColorIndex % 7;
                                 }
@@ -375,8 +358,7 @@ namespace CADDraw.Control
                     // other form gives 0, which means no diameter filter.
                     int num2 = Regex.IsMatch(oldJJ, "^G[0-9]+[.]5mm$") ? int.Parse(Regex.Match(oldJJ, "[0-9]+").Value) : 0;
                     int num3 = 0;
-                    bool flag6 = oldJJ.Length > 3 && Regex.IsMatch(oldJJ, "^F[0-9][0-9]+$");
-                    if (flag6)
+                    if (oldJJ.Length > 3 && Regex.IsMatch(oldJJ, "^F[0-9][0-9]+$"))
                     {
                         // The first digit after F is dropped. For example, "F1200" matches "1200",
                         // and Substring(1) gives 200.
@@ -384,8 +366,7 @@ namespace CADDraw.Control
                     }
                     else
                     {
-                        bool flag7 = oldJJ.Length > 1 && Regex.IsMatch(oldJJ, "^[0-9]+$");
-                        if (flag7)
+                        if (oldJJ.Length > 1 && Regex.IsMatch(oldJJ, "^[0-9]+$"))
                         {
                             // A bare number of 2 or more digits filters by old spacing. If num3
                             // stays 0, every collected bar is changed.
@@ -396,14 +377,12 @@ namespace CADDraw.Control
                     for (int j = 0; j < list.Count; j++)
                     {
                         // Bars already at the new spacing are skipped.
-                        bool flag8 = list[j].JbZj.jj1 != num4;
-                        if (flag8)
+                        if (list[j].JbZj.jj1 != num4)
                         {
                             // The rule is: change all bars when there is no old spacing, otherwise
                             // only bars whose jj1 equals it. When a diameter was given, zj1 must
                             // equal it as well.
-                            bool flag9 = num3 == 0 || (num2 == 0 && num3 > 0 && list[j].JbZj.jj1 == num3) || (num2 > 0 && list[j].JbZj.zj1 == num2 && list[j].JbZj.jj1 == num3);
-                            if (flag9)
+                            if (num3 == 0 || (num2 == 0 && num3 > 0 && list[j].JbZj.jj1 == num3) || (num2 > 0 && list[j].JbZj.zj1 == num2 && list[j].JbZj.jj1 == num3))
                             {
                                 int num5 = list[j].SL;
                                 double num6 = (list[j].Bjfw_e - list[j].Bjfw_s).Length;
@@ -411,16 +390,14 @@ namespace CADDraw.Control
                                 // If the stored count does not match the count computed from the
                                 // range length, the length is rebuilt from the count. For example,
                                 // SL 11, jj1 200 and Qbj 50 give 10*200 + 2*50 = 2100.
-                                bool flag10 = num5 != quantity;
-                                if (flag10)
+                                if (num5 != quantity)
                                 {
                                     num6 = (double)((num5 - 1) * list[j].JbZj.jj1 + list[j].Qbj * 2);
                                 }
                                 // The new count is computed from that length with the new spacing
                                 // and the same Qbj.
                                 list[j].SL = Tools.GetQuantity(num6, num4, list[j].Qbj);
-                                bool flag11 = list[j].BZ.Length > 2;
-                                if (flag11)
+                                if (list[j].BZ.Length > 2)
                                 {
                                     // Only labels longer than 2 characters are rewritten. The
                                     // match is the "^digits" that comes right after a leading "(".
@@ -442,8 +419,7 @@ namespace CADDraw.Control
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnMouseUpSendCommand(object sender, MouseEventArgs e)
         {
-            bool flag = e.Button == MouseButtons.Right;
-            if (flag)
+            if (e.Button == MouseButtons.Right)
             {
                 // The trailing space acts as Enter. SendStringToExecute queues the command so that
                 // it runs in the document's command context instead of inside the mouse event.
@@ -477,13 +453,11 @@ namespace CADDraw.Control
                     ObjectId objectId = entity.ObjectId;
                     Entity entity2 = objectId.GetObject(OpenMode.ForWrite) as Entity;
                     ResultBuffer xdataForApplication = entity2.GetXDataForApplication(AutoDraw.AppName);
-                    bool flag2 = xdataForApplication != null;
-                    if (flag2)
+                    if (xdataForApplication != null)
                     {
                         short num = (short)xdataForApplication.AsArray()[1].Value;
                         Line line = entity2 as Line;
-                        bool flag3 = line != null;
-                        if (flag3)
+                        if (line != null)
                         {
                             bool flag4 = num != 1 && num != 6 && num != 13 && num != 14;
                             if (!flag4)
@@ -500,8 +474,7 @@ namespace CADDraw.Control
                         // A Line is never a BlockReference, so only one of the two branches can
                         // run for a given pick.
                         BlockReference blockReference = entity2 as BlockReference;
-                        bool flag5 = blockReference != null;
-                        if (flag5)
+                        if (blockReference != null)
                         {
                             bool flag6 = num != 3 && num != 6;
                             if (!flag6)
@@ -509,8 +482,7 @@ namespace CADDraw.Control
                                 SidePlateFitting sidePlateFitting = null;
                                 JC_ChengTai jc_ChengTai = null;
                                 BlockReference blockReference2 = null;
-                                bool flag7 = num == 3;
-                                if (flag7)
+                                if (num == 3)
                                 {
                                     sidePlateFitting = new SidePlateFitting(blockReference, xdataForApplication.AsArray());
                                     blockReference2 = sidePlateFitting.InnerBlock;
@@ -520,8 +492,7 @@ namespace CADDraw.Control
                                     jc_ChengTai = new JC_ChengTai(blockReference, xdataForApplication.AsArray());
                                     blockReference2 = jc_ChengTai.BlockRef;
                                 }
-                                bool flag8 = blockReference2 != null;
-                                if (flag8)
+                                if (blockReference2 != null)
                                 {
                                     BlockTable blockTable = BlockTools.WorkingBlockTable(transaction);
                                     BlockTableRecord blockTableRecord = transaction.GetObject(blockTable[blockReference2.Name], OpenMode.ForRead) as BlockTableRecord;
@@ -533,21 +504,18 @@ namespace CADDraw.Control
                                     {
                                         Entity entity3 = transaction.GetObject(id, OpenMode.ForWrite) as Entity;
                                         Line line2 = entity3 as Line;
-                                        bool flag9 = line2 != null;
-                                        if (flag9)
+                                        if (line2 != null)
                                         {
                                             ResultBuffer xdataForApplication2 = line2.GetXDataForApplication(AutoDraw.AppName);
                                             SteelShape steelShape2 = new SteelShape(line2, xdataForApplication2.AsArray());
                                             // The distance is measured in 2D, so Z is ignored. The
                                             // first inner line within 50 drawing units of the pick
                                             // is the one chosen.
-                                            bool flag10 = Math.Abs(new LineSegment2d(Tools.ToPoint2d(steelShape2.StartPoint.Add(vector3d)), Tools.ToPoint2d(steelShape2.EndPoint.Add(vector3d))).GetDistanceTo(Tools.ToPoint2d(entity.PickedPoint))) < 50.0;
-                                            if (flag10)
+                                            if (Math.Abs(new LineSegment2d(Tools.ToPoint2d(steelShape2.StartPoint.Add(vector3d)), Tools.ToPoint2d(steelShape2.EndPoint.Add(vector3d))).GetDistanceTo(Tools.ToPoint2d(entity.PickedPoint))) < 50.0)
                                             {
                                                 steelShape2.Position = (int)((steelShape2.StartPoint.Add(vector3d) - entity.PickedPoint).Length - steelShape2.Length / 2.0);
                                                 steelShape2.GetLine(true, false, -1);
-                                                bool flag11 = num == 3;
-                                                if (flag11)
+                                                if (num == 3)
                                                 {
                                                     sidePlateFitting.UpdateBlock(transaction);
                                                 }
@@ -580,15 +548,13 @@ namespace CADDraw.Control
             // are used as entered.
             promptIntegerOptions.DefaultValue = 700;
             int value = Tools.WorkingEditor.GetInteger(promptIntegerOptions).Value;
-            bool flag = value > 2000;
-            if (flag)
+            if (value > 2000)
             {
                 value = 1500;
             }
             else
             {
-                bool flag2 = value < -2000;
-                if (flag2)
+                if (value < -2000)
                 {
                     value = -1500;
                 }
@@ -604,14 +570,12 @@ namespace CADDraw.Control
                 PromptSelectionOptions promptSelectionOptions = new PromptSelectionOptions();
                 promptSelectionOptions.MessageForAdding = "选择要移动的图元，按ESC键退出，本次指令X值为" + value.ToString() + "\n";
                 PromptSelectionResult selection = Tools.WorkingEditor.GetSelection(promptSelectionOptions, selectionFilter);
-                bool flag3 = selection.Status != PromptStatus.OK;
-                if (flag3)
+                if (selection.Status != PromptStatus.OK)
                 {
                     break;
                 }
                 SelectionSet value2 = selection.Value;
-                bool flag4 = value2.Count == 0;
-                if (flag4)
+                if (value2.Count == 0)
                 {
                     break;
                 }
@@ -624,8 +588,7 @@ namespace CADDraw.Control
                         DBObject @object = transaction.GetObject(value2[i].ObjectId, OpenMode.ForWrite);
                         ResultBuffer xdataForApplication = @object.GetXDataForApplication(AutoDraw.AppName);
                         Line line = @object as Line;
-                        bool flag5 = line != null && xdataForApplication != null;
-                        if (flag5)
+                        if (line != null && xdataForApplication != null)
                         {
                             short num = (short)xdataForApplication.AsArray()[1].Value;
                             // Only xdata-tagged lines of types 1, 6, 13 or 14 move; everything

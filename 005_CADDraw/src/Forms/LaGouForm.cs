@@ -85,12 +85,10 @@ namespace CADDraw.Forms
                 // 2 use one value, style 3 four and style 4 five, in the same order that GetData
                 // writes them.
                 string[] array = LaGouForm.laGou.StyleFields;
-                bool flag = array[0] == "1" || array[0] == "2";
-                if (flag)
+                if (array[0] == "1" || array[0] == "2")
                 {
                     this.a1TextBox.Text = array[3];
-                    bool flag2 = array[0] == "1";
-                    if (flag2)
+                    if (array[0] == "1")
                     {
                         this.style1RadioButton.Checked = true;
                     }
@@ -101,8 +99,7 @@ namespace CADDraw.Forms
                 }
                 else
                 {
-                    bool flag3 = array[0] == "3";
-                    if (flag3)
+                    if (array[0] == "3")
                     {
                         this.c1TextBox.Text = array[3];
                         this.e1TextBox.Text = array[4];
@@ -112,8 +109,7 @@ namespace CADDraw.Forms
                     }
                     else
                     {
-                        bool flag4 = array[0] == "4";
-                        if (flag4)
+                        if (array[0] == "4")
                         {
                             this.b4TextBox.Text = array[3];
                             this.h1TextBox.Text = array[4];
@@ -144,22 +140,19 @@ namespace CADDraw.Forms
             foreach (object obj in t)
             {
                 System.Windows.Forms.Control control = (System.Windows.Forms.Control)obj;
-                bool flag = control is TabControl;
-                if (flag)
+                if (control is TabControl)
                 {
                     this.WalkControls(control.Controls);
                 }
                 else
                 {
-                    bool flag2 = control is GroupBox;
-                    if (flag2)
+                    if (control is GroupBox)
                     {
                         this.WalkControls(control.Controls);
                     }
                     else
                     {
-                        bool flag3 = control is TabPage;
-                        if (flag3)
+                        if (control is TabPage)
                         {
                             this.WalkControls(control.Controls);
                         }
@@ -173,18 +166,15 @@ namespace CADDraw.Forms
             string data = this.GetData();
             // Only this caption queues the command. The edit-mode caption updates the stored data
             // in place.
-            bool flag = this.calculateButton.Text == "开始计算";
-            if (flag)
+            if (this.calculateButton.Text == "开始计算")
             {
-                bool flag2 = this.pickPointRadioButton.Checked;
-                if (flag2)
+                if (this.pickPointRadioButton.Checked)
                 {
                     LaGouForm.option = 2;
                 }
                 else
                 {
-                    bool flag3 = this.drawBoundaryRadioButton.Checked;
-                    if (flag3)
+                    if (this.drawBoundaryRadioButton.Checked)
                     {
                         LaGouForm.option = 3;
                     }
@@ -200,8 +190,7 @@ namespace CADDraw.Forms
             }
             else
             {
-                bool flag4 = this.calculateButton.Text == "重新计算";
-                if (flag4)
+                if (this.calculateButton.Text == "重新计算")
                 {
                     // Commit is reached only if SaveXData returns without throwing. Disposing an
                     // uncommitted transaction discards the change.
@@ -289,12 +278,10 @@ namespace CADDraw.Forms
             Point3d point3d = default(Point3d);
             // A rectangle gets a fixed horizontal direction (1,0) and IsJX true. The other modes
             // derive the direction from the outline edge.
-            bool flag = LaGouForm.option == 1;
-            if (flag)
+            if (LaGouForm.option == 1)
             {
                 polyline = Tools.GetRecPolyline();
-                bool flag2 = polyline != null;
-                if (flag2)
+                if (polyline != null)
                 {
                     LaGouForm.laGou.Vector2 = new Vector2d(1.0, 0.0);
                     LaGouForm.laGou.IsJX = true;
@@ -302,14 +289,12 @@ namespace CADDraw.Forms
             }
             else
             {
-                bool flag3 = LaGouForm.option == 2;
-                if (flag3)
+                if (LaGouForm.option == 2)
                 {
                     PromptPointOptions promptPointOptions = new PromptPointOptions("\n获取坐标值");
                     promptPointOptions.AllowNone = true;
                     PromptPointResult point = Tools.WorkingEditor.GetPoint(promptPointOptions);
-                    bool flag4 = point.Status == PromptStatus.OK;
-                    if (flag4)
+                    if (point.Status == PromptStatus.OK)
                     {
                         point3d = new Point3d(point.Value.X, point.Value.Y, 0.0);
                         polyline = Ban.GuDaoTangCeToPolyline(point3d);
@@ -317,12 +302,10 @@ namespace CADDraw.Forms
                 }
                 else
                 {
-                    bool flag5 = LaGouForm.option == 3;
-                    if (flag5)
+                    if (LaGouForm.option == 3)
                     {
                         polyline = Tools.DrawBanBianKuan();
-                        bool flag6 = polyline != null && polyline.NumberOfVertices > 2;
-                        if (flag6)
+                        if (polyline != null && polyline.NumberOfVertices > 2)
                         {
                             // The midpoint of the first edge serves as the reference point for
                             // finding the edge direction below.
@@ -333,11 +316,9 @@ namespace CADDraw.Forms
             }
             // With no outline, or fewer than three vertices, nothing is saved and no follow-up
             // command is queued.
-            bool flag7 = polyline != null && polyline.NumberOfVertices > 2;
-            if (flag7)
+            if (polyline != null && polyline.NumberOfVertices > 2)
             {
-                bool flag8 = LaGouForm.option > 1;
-                if (flag8)
+                if (LaGouForm.option > 1)
                 {
                     // point3d is the picked point for option 2 and the first-edge midpoint for
                     // option 3.
@@ -348,16 +329,14 @@ namespace CADDraw.Forms
                     // the segment stays default-constructed.
                     for (int i = 0; i < numberOfVertices; i++)
                     {
-                        bool flag9 = polyline.GetLineSegment2dAt(i).IsOn(Tools.ToPlanPoint(closestPointTo));
-                        if (flag9)
+                        if (polyline.GetLineSegment2dAt(i).IsOn(Tools.ToPlanPoint(closestPointTo)))
                         {
                             lineSegment2dAt = polyline.GetLineSegment2dAt(i);
                             break;
                         }
                     }
                     Vector2d vector2d = lineSegment2dAt.Direction;
-                    bool flag10 = !Tools.IsX(lineSegment2dAt, 0);
-                    if (flag10)
+                    if (!Tools.IsX(lineSegment2dAt, 0))
                     {
                         vector2d = Tools.PerpendicularVector(vector2d);
                     }
@@ -415,17 +394,14 @@ namespace CADDraw.Forms
                         // transaction.
                         DBObject @object = transaction.GetObject(selection.Value[i].ObjectId, OpenMode.ForWrite);
                         TypedValue[] array = @object.GetXDataForApplication(AutoDraw.AppName).AsArray();
-                        bool flag2 = array != null;
-                        if (flag2)
+                        if (array != null)
                         {
                             // Only entries whose second xdata item equals 19 are updated. The cast
                             // requires that item to be a short.
-                            bool flag3 = (short)array[1].Value == 19;
-                            if (flag3)
+                            if ((short)array[1].Value == 19)
                             {
                                 Polyline polyline = @object as Polyline;
-                                bool flag4 = polyline != null;
-                                if (flag4)
+                                if (polyline != null)
                                 {
                                     // Each outline gets its own LaGou built from its existing
                                     // xdata, so the static laGou is not touched.
@@ -458,8 +434,7 @@ namespace CADDraw.Forms
 
         protected override void Dispose(bool disposing)
         {
-            bool flag = disposing && this.components != null;
-            if (flag)
+            if (disposing && this.components != null)
             {
                 this.components.Dispose();
             }
