@@ -50,10 +50,10 @@ namespace EntityPickingTools
 			if (list.Count > 0)
 			{
 				this.Doc.AddSelection(list, false);
-				this.entityResult.U0mQyXIA7c = location;
-				this.entityResult.HkyQrZeWOB = this.Doc.GetPoint(location);
-				this.entityResult.gohQMnJBEW = list[0];
-				this.entityResult.NGEQTfg8eb = Snow.PromptStatus.OK;
+				this.entityResult.pixel = location;
+				this.entityResult.point = this.Doc.GetPoint(location);
+				this.entityResult.entity = list[0];
+				this.entityResult.status = Snow.PromptStatus.OK;
 				this.Doc.duJWjOnSQT(null);
 			}
 		}
@@ -65,15 +65,15 @@ namespace EntityPickingTools
 
 		public override void LoseFocus()
 		{
-			this.entityResult.UKJQWnI280();
+			this.entityResult.EndPrompt();
 		}
 
 		public override void InputString(string text)
 		{
 			if (!string.IsNullOrWhiteSpace(text))
 			{
-				this.entityResult.NGEQTfg8eb = Snow.PromptStatus.Keyword;
-				this.entityResult.hTmQoNRrhT = text;
+				this.entityResult.status = Snow.PromptStatus.Keyword;
+				this.entityResult.typedText = text;
 			}
 			this.Doc.duJWjOnSQT(null);
 		}

@@ -83,23 +83,23 @@ namespace EntitySelectionTools
 			// when that selection is not empty.
 			if (this.Doc.SeleEntityS.Count > 0)
 			{
-				this.selectionResult.aorQlcp22Z = this.Doc.SeleEntityS.ToArray();
-				this.selectionResult.NGEQTfg8eb = Snow.PromptStatus.OK;
+				this.selectionResult.entities = this.Doc.SeleEntityS.ToArray();
+				this.selectionResult.status = Snow.PromptStatus.OK;
 			}
 			this.Doc.duJWjOnSQT(null);
 		}
 
 		public override void LoseFocus()
 		{
-			this.selectionResult.UKJQWnI280();
+			this.selectionResult.EndPrompt();
 		}
 
 		public override void InputString(string text)
 		{
 			if (!string.IsNullOrWhiteSpace(text))
 			{
-				this.selectionResult.NGEQTfg8eb = Snow.PromptStatus.Keyword;
-				this.selectionResult.hTmQoNRrhT = text;
+				this.selectionResult.status = Snow.PromptStatus.Keyword;
+				this.selectionResult.typedText = text;
 			}
 			this.Doc.duJWjOnSQT(null);
 		}

@@ -90,20 +90,20 @@ namespace PointPickingTools
 
 		internal override void OnKeyDown(Keys key)
 		{
-			this.PointResult.XVNQecit48 = key;
+			this.PointResult.endKey = key;
 			// Escape cancels; any other key is handed back as a keyword with the key stored.
-			this.PointResult.NGEQTfg8eb = ((key != Keys.Escape) ? Snow.PromptStatus.Keyword : Snow.PromptStatus.Cancel);
+			this.PointResult.status = ((key != Keys.Escape) ? Snow.PromptStatus.Keyword : Snow.PromptStatus.Cancel);
 			this.Doc.duJWjOnSQT(null);
 		}
 
 		public override void LMouseDown(System.Drawing.Point location)
 		{
 			// The result's point comes from FindPoint, not from the raw click location.
-			this.PointResult.dGVQxGEvgA = this.Doc.FindPoint();
-			this.PointResult.PqOQPME3hO = location;
+			this.PointResult.point = this.Doc.FindPoint();
+			this.PointResult.pixel = location;
 			// The picked point is given to the document as the new base point.
-			this.Doc.vU3TpPgkwf = this.PointResult.dGVQxGEvgA;
-			this.PointResult.NGEQTfg8eb = Snow.PromptStatus.OK;
+			this.Doc.vU3TpPgkwf = this.PointResult.point;
+			this.PointResult.status = Snow.PromptStatus.OK;
 			this.Doc.duJWjOnSQT(null);
 		}
 
@@ -121,7 +121,7 @@ namespace PointPickingTools
 			// The point updates on every move, but a redraw only happens after a move of more than
 			// 5 pixels on either axis since the last redraw. For example, from (100,100) to
 			// (104,103) gives no redraw, and to (106,100) gives one.
-			this.PointResult.dGVQxGEvgA = this.Doc.FindPoint();
+			this.PointResult.point = this.Doc.FindPoint();
 			if (System.Math.Abs(this.lastMousePosition.X - location.X) > 5 || System.Math.Abs(this.lastMousePosition.Y - location.Y) > 5)
 			{
 				this.lastMousePosition = location;
@@ -131,17 +131,17 @@ namespace PointPickingTools
 
 		public override void LoseFocus()
 		{
-			this.PointResult.UKJQWnI280();
+			this.PointResult.EndPrompt();
 		}
 
 		public override void InputString(string text)
 		{
 			// Typed text has no click location, so the current cursor position is used instead.
-			this.PointResult.PqOQPME3hO = this.Doc.PointToClient(Control.MousePosition);
-			this.PointResult.NGEQTfg8eb = Snow.PromptStatus.Keyword;
-			this.PointResult.hTmQoNRrhT = text;
+			this.PointResult.pixel = this.Doc.PointToClient(Control.MousePosition);
+			this.PointResult.status = Snow.PromptStatus.Keyword;
+			this.PointResult.typedText = text;
 			// The key that handed the text on is the key that ended the prompt (Space or Enter on an empty line).
-			this.PointResult.XVNQecit48 = this.Doc.InputKey;
+			this.PointResult.endKey = this.Doc.InputKey;
 			this.Doc.duJWjOnSQT(null);
 		}
 	}

@@ -73,19 +73,19 @@ namespace Snow
         /// <summary>The entities in one box of two clicks (Bound gives the box); a right click ends with RightClick. Value is null when no box was picked.</summary>
         public PromptEntitySResult PickEntityS(string prompt, Func<Entity, bool> filter = null)
         {
-            var r = new PromptEntitySResult(wait) { aorQlcp22Z = null };
+            var r = new PromptEntitySResult(wait) { entities = null };
             PromptPointResult p1 = GetPoint(prompt);
             if (p1.Status != PromptStatus.OK)
             {
-                r.NGEQTfg8eb = p1.Status == PromptStatus.None ? PromptStatus.RightClick : p1.Status;
-                r.hTmQoNRrhT = p1.StringResult;
+                r.status = p1.Status == PromptStatus.None ? PromptStatus.RightClick : p1.Status;
+                r.typedText = p1.StringResult;
                 return r;
             }
             PromptPointResult p2 = GetPoint(prompt, new BoundsJig(p1.Value));
-            if (p2.Status != PromptStatus.OK) { r.NGEQTfg8eb = p2.Status; return r; }
+            if (p2.Status != PromptStatus.OK) { r.status = p2.Status; return r; }
             r.Box = new Bound2d(p1.Value.To2d(), p2.Value.To2d());
-            r.aorQlcp22Z = FindEntityAll(p1.Value, p2.Value, p1.Value.X < p2.Value.X, filter).ToArray();
-            r.NGEQTfg8eb = PromptStatus.OK;
+            r.entities = FindEntityAll(p1.Value, p2.Value, p1.Value.X < p2.Value.X, filter).ToArray();
+            r.status = PromptStatus.OK;
             return r;
         }
 

@@ -7,24 +7,24 @@ namespace Snow
 {
     /// <summary>
     /// What a prompt gave back. An Editor prompt builds one, sets the tool that answers it and
-    /// waits until the tool ends (LoseFocus calls UKJQWnI280, which releases the wait).
-    /// NGEQTfg8eb is the status and hTmQoNRrhT the typed text, as 013's tools name them.
+    /// waits until the tool ends (LoseFocus calls EndPrompt, which releases the wait).
+    /// The answering tool sets status and, for typed text, typedText.
     /// </summary>
     public class PromptResult
     {
-        internal PromptStatus NGEQTfg8eb = PromptStatus.None;
-        internal string hTmQoNRrhT = "";
+        internal PromptStatus status = PromptStatus.None;
+        internal string typedText = "";
         readonly EventWaitHandle wait;
         bool stopped;
 
         internal PromptResult(EventWaitHandle wait) { this.wait = wait; }
 
-        public PromptStatus Status { get { return NGEQTfg8eb; } }
+        public PromptStatus Status { get { return status; } }
         /// <summary>The text typed instead of an answer (Status Keyword).</summary>
-        public string StringResult { get { return hTmQoNRrhT; } }
+        public string StringResult { get { return typedText; } }
 
         /// <summary>Ends the prompt: the waiting command goes on (once, however often it is called).</summary>
-        internal void UKJQWnI280()
+        internal void EndPrompt()
         {
             if (stopped) return;
             stopped = true;
@@ -35,47 +35,47 @@ namespace Snow
     public class PromptPointResult : PromptResult
     {
         /// <summary>The point (snapped), the pixel clicked and the key that ended the prompt.</summary>
-        internal Point3d dGVQxGEvgA;
-        internal Point PqOQPME3hO;
-        internal Keys XVNQecit48;
+        internal Point3d point;
+        internal Point pixel;
+        internal Keys endKey;
 
         internal PromptPointResult(EventWaitHandle wait) : base(wait) { }
 
-        public Point3d Value { get { return dGVQxGEvgA; } }
-        public Keys KeyCode { get { return XVNQecit48; } }
+        public Point3d Value { get { return point; } }
+        public Keys KeyCode { get { return endKey; } }
     }
 
     public class PromptEntityResult : PromptResult
     {
         /// <summary>The entity, the drawing point and the pixel it was picked at.</summary>
-        internal Entity gohQMnJBEW;
-        internal Point3d HkyQrZeWOB;
-        internal Point U0mQyXIA7c;
+        internal Entity entity;
+        internal Point3d point;
+        internal Point pixel;
 
         internal PromptEntityResult(EventWaitHandle wait) : base(wait) { }
 
-        public Entity Value { get { return gohQMnJBEW; } }
-        public Point3d Point { get { return HkyQrZeWOB; } }
+        public Entity Value { get { return entity; } }
+        public Point3d Point { get { return point; } }
     }
 
     public class PromptEntitySResult : PromptResult
     {
-        internal Entity[] aorQlcp22Z = new Entity[0];
+        internal Entity[] entities = new Entity[0];
         /// <summary>The box a PickEntityS dragged; null for other prompts.</summary>
         internal Bound2d? Box;
 
         internal PromptEntitySResult(EventWaitHandle wait) : base(wait) { }
 
-        public Entity[] Value { get { return aorQlcp22Z; } }
+        public Entity[] Value { get { return entities; } }
         /// <summary>The box dragged (PickEntityS), else the plan box of the picked entities.</summary>
-        public Bound2d Bound { get { return Box ?? Entity.GetListBoundingBox(aorQlcp22Z); } }
+        public Bound2d Bound { get { return Box ?? Entity.GetListBoundingBox(entities); } }
     }
 
     public class PromptInputString : PromptResult
     {
         internal PromptInputString(EventWaitHandle wait) : base(wait) { }
 
-        public string Value { get { return hTmQoNRrhT; } }
+        public string Value { get { return typedText; } }
     }
 
     /// <summary>

@@ -36,13 +36,13 @@ namespace TextInputTools
 
 		public override void RMouseDown(System.Drawing.Point location)
 		{
-			this.inputResult.NGEQTfg8eb = Snow.PromptStatus.None;
+			this.inputResult.status = Snow.PromptStatus.None;
 			this.Doc.duJWjOnSQT(null);
 		}
 
 		public override void LoseFocus()
 		{
-			this.inputResult.UKJQWnI280();
+			this.inputResult.EndPrompt();
 			this.Doc.j3lTkoCuEl = false;
 		}
 
@@ -51,8 +51,8 @@ namespace TextInputTools
 			// Blank or whitespace-only text closes the prompt without setting OK or storing text.
 			if (!string.IsNullOrWhiteSpace(text))
 			{
-				this.inputResult.NGEQTfg8eb = Snow.PromptStatus.OK;
-				this.inputResult.hTmQoNRrhT = text;
+				this.inputResult.status = Snow.PromptStatus.OK;
+				this.inputResult.typedText = text;
 			}
 			this.Doc.duJWjOnSQT(null);
 		}
@@ -62,7 +62,7 @@ namespace TextInputTools
 		/// </summary>
 		internal override void SetPromptStatus(int status)
 		{
-			this.inputResult.NGEQTfg8eb = (Snow.PromptStatus)status;
+			this.inputResult.status = (Snow.PromptStatus)status;
 		}
 	}
 }
