@@ -33,7 +33,7 @@ namespace MoveTools
             Doc.vfaWUXl72F(1);
             // Records the grip's current point and whether the grip accepts typed input; both are
             // read before any mouse moves.
-            Doc.vU3TpPgkwf = Doc.FS7T2GR1Fh.Point;
+            Doc.BasePoint = Doc.FS7T2GR1Fh.Point;
             Doc.j3lTkoCuEl = Doc.FS7T2GR1Fh.InputString != null;
             return true;
         }

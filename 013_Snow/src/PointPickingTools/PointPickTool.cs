@@ -77,11 +77,11 @@ namespace PointPickingTools
 			this.Doc.vfaWUXl72F(1);
 			if (this.kvmQV1IbI3 != null)
 			{
-				this.Doc.vU3TpPgkwf = this.kvmQV1IbI3.Bukt5ARqwb;
+				this.Doc.BasePoint = this.kvmQV1IbI3.BasePoint;
 			}
 			else
 			{
-				this.Doc.vU3TpPgkwf = null;
+				this.Doc.BasePoint = null;
 			}
 			this.Doc.SetMouseString3(this.prompt);
 			this.Doc.j3lTkoCuEl = true;
@@ -102,7 +102,7 @@ namespace PointPickingTools
 			this.PointResult.point = this.Doc.FindPoint();
 			this.PointResult.pixel = location;
 			// The picked point is given to the document as the new base point.
-			this.Doc.vU3TpPgkwf = this.PointResult.point;
+			this.Doc.BasePoint = this.PointResult.point;
 			this.PointResult.status = Snow.PromptStatus.OK;
 			this.Doc.duJWjOnSQT(null);
 		}
@@ -112,7 +112,7 @@ namespace PointPickingTools
 		/// </summary>
 		public override void RMouseDown(System.Drawing.Point location)
 		{
-			this.Doc.vU3TpPgkwf = null;
+			this.Doc.BasePoint = null;
 			this.Doc.duJWjOnSQT(null);
 		}
 

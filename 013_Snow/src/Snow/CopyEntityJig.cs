@@ -16,7 +16,7 @@ namespace Snow {
 			this.basePoint = basePoint;
 			Entities = entities;
 			this.type = type;
-			Bukt5ARqwb = basePoint;
+			BasePoint = basePoint;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

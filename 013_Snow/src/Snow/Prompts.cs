@@ -79,12 +79,12 @@ namespace Snow
     }
 
     /// <summary>
-    /// Live drawing that follows the cursor while a point is asked for. Bukt5ARqwb is the base
+    /// Live drawing that follows the cursor while a point is asked for. BasePoint is the base
     /// point the prompt measures from (the orthogonal lock and the rubber line use it).
     /// </summary>
     public abstract class DrawJig
     {
-        internal Point3d? Bukt5ARqwb;
+        internal Point3d? BasePoint;
 
         public abstract void WorldDraw(Point3d pt, Geometry g);
     }
@@ -96,7 +96,7 @@ namespace Snow
 
         public RubberLineJig(Point3d? basePoint, Point3d start)
         {
-            Bukt5ARqwb = basePoint;
+            BasePoint = basePoint;
             this.start = start;
         }
 

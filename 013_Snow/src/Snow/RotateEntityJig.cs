@@ -21,7 +21,7 @@ namespace Snow
 			this.basePoint = basePoint;
 			this.vector = vector;
 			Entities = entities;
-			Bukt5ARqwb = basePoint;
+			BasePoint = basePoint;
 		}
 		                         
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -308,9 +308,9 @@ namespace Snow
                 }
             }
             Point3d pt = GetPoint(mouse);
-            if (Orthogonal && vU3TpPgkwf != null)
+            if (Orthogonal && BasePoint != null)
             {
-                Point3d b = vU3TpPgkwf.Value;
+                Point3d b = BasePoint.Value;
                 if (Math.Abs(pt.X - b.X) > Math.Abs(pt.Y - b.Y)) pt.Y = b.Y; else pt.X = b.X;
             }
             return pt;

@@ -26,7 +26,7 @@ namespace Snow
         Thread commandThread;
 
         /// <summary>The base point of the prompt under way (orthogonal lock, rubber line); null for none.</summary>
-        internal Point3d? vU3TpPgkwf;
+        internal Point3d? BasePoint;
         /// <summary>True while the tool takes typed text.</summary>
         internal bool j3lTkoCuEl;
         /// <summary>Half the side of the pick box, in pixels.</summary>
