@@ -35,17 +35,17 @@ namespace EntityPickingTools
 				CommandState.x62WxjgSVH(true);
 			}
 			this.Doc.SetMouseString3(this.prompt);
-			this.Doc.vfaWUXl72F(2);
+			this.Doc.SetCursorMode(2);
 			return true;
 		}
 
 		public override void LMouseDown(System.Drawing.Point location)
 		{
-			// The hit box is a square reaching WycTYDByWm pixels from the click on each side. For
+			// The hit box is a square reaching PickBoxHalfSide pixels from the click on each side. For
 			// example, a click at (50,50) with 3 gives a box from (47,47) to (53,53).
-			System.Drawing.Point corner1 = new System.Drawing.Point(location.X - this.Doc.WycTYDByWm, location.Y - this.Doc.WycTYDByWm);
-			System.Drawing.Point corner2 = new System.Drawing.Point(location.X + this.Doc.WycTYDByWm, location.Y + this.Doc.WycTYDByWm);
-			List<Snow.Entity> list = this.Doc.qjRWqsusV8(false, true, new IntRectangle(corner1, corner2), this.entityFilter, false);
+			System.Drawing.Point corner1 = new System.Drawing.Point(location.X - this.Doc.PickBoxHalfSide, location.Y - this.Doc.PickBoxHalfSide);
+			System.Drawing.Point corner2 = new System.Drawing.Point(location.X + this.Doc.PickBoxHalfSide, location.Y + this.Doc.PickBoxHalfSide);
+			List<Snow.Entity> list = this.Doc.PickEntities(false, true, new IntRectangle(corner1, corner2), this.entityFilter, false);
 			// A click that hits nothing keeps the prompt open, and only the first hit is returned.
 			if (list.Count > 0)
 			{
@@ -54,13 +54,13 @@ namespace EntityPickingTools
 				this.entityResult.point = this.Doc.GetPoint(location);
 				this.entityResult.entity = list[0];
 				this.entityResult.status = Snow.PromptStatus.OK;
-				this.Doc.duJWjOnSQT(null);
+				this.Doc.SwitchTool(null);
 			}
 		}
 
 		public override void RMouseDown(System.Drawing.Point location)
 		{
-			this.Doc.duJWjOnSQT(null);
+			this.Doc.SwitchTool(null);
 		}
 
 		public override void LoseFocus()
@@ -75,7 +75,7 @@ namespace EntityPickingTools
 				this.entityResult.status = Snow.PromptStatus.Keyword;
 				this.entityResult.typedText = text;
 			}
-			this.Doc.duJWjOnSQT(null);
+			this.Doc.SwitchTool(null);
 		}
 	}
 }

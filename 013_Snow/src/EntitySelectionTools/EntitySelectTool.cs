@@ -34,7 +34,7 @@ namespace EntitySelectionTools
 				CommandState.x62WxjgSVH(true);
 			}
 			this.Doc.SetMouseString3(this.prompt);
-			this.Doc.vfaWUXl72F(2);
+			this.Doc.SetCursorMode(2);
 			this.Doc.j3lTkoCuEl = true;
 			return true;
 		}
@@ -45,9 +45,9 @@ namespace EntitySelectionTools
 			// a box from that point.
 			if (this.kvmQV1IbI3 == null)
 			{
-				System.Drawing.Point corner1 = new System.Drawing.Point(location.X - this.Doc.WycTYDByWm, location.Y - this.Doc.WycTYDByWm);
-				System.Drawing.Point corner2 = new System.Drawing.Point(location.X + this.Doc.WycTYDByWm, location.Y + this.Doc.WycTYDByWm);
-				List<Snow.Entity> list = this.Doc.qjRWqsusV8(false, true, new IntRectangle(corner1, corner2), this.entityFilter, false);
+				System.Drawing.Point corner1 = new System.Drawing.Point(location.X - this.Doc.PickBoxHalfSide, location.Y - this.Doc.PickBoxHalfSide);
+				System.Drawing.Point corner2 = new System.Drawing.Point(location.X + this.Doc.PickBoxHalfSide, location.Y + this.Doc.PickBoxHalfSide);
+				List<Snow.Entity> list = this.Doc.PickEntities(false, true, new IntRectangle(corner1, corner2), this.entityFilter, false);
 				if (list.Count > 0)
 				{
 					this.Doc.AddSelection(list, true);
@@ -55,7 +55,7 @@ namespace EntitySelectionTools
 				else
 				{
 					this.kvmQV1IbI3 = new Snow.BoundsJig(this.Doc.GetPoint(location));
-					this.Doc.vfaWUXl72F(0);
+					this.Doc.SetCursorMode(0);
 				}
 			}
 			else
@@ -65,14 +65,14 @@ namespace EntitySelectionTools
 				IntRectangle rect = new IntRectangle(this.Doc.FormPoint(pt2), this.Doc.FormPoint(bj.Point));
 				// The dragged direction sets the first argument: it is true when the box runs from
 				// left to right and false when it runs from right to left.
-				List<Snow.Entity> list2 = this.Doc.qjRWqsusV8(bj.Point.X < pt2.X, false, rect, this.entityFilter, false);
+				List<Snow.Entity> list2 = this.Doc.PickEntities(bj.Point.X < pt2.X, false, rect, this.entityFilter, false);
 				if (list2.Count > 0)
 				{
 					this.Doc.AddSelection(list2, true);
 				}
 				// After the second corner, the jig is cleared so the next click starts a new pick.
 				this.kvmQV1IbI3 = null;
-				this.Doc.vfaWUXl72F(2);
+				this.Doc.SetCursorMode(2);
 			}
 			this.Doc.Draw();
 		}
@@ -86,7 +86,7 @@ namespace EntitySelectionTools
 				this.selectionResult.entities = this.Doc.SeleEntityS.ToArray();
 				this.selectionResult.status = Snow.PromptStatus.OK;
 			}
-			this.Doc.duJWjOnSQT(null);
+			this.Doc.SwitchTool(null);
 		}
 
 		public override void LoseFocus()
@@ -101,7 +101,7 @@ namespace EntitySelectionTools
 				this.selectionResult.status = Snow.PromptStatus.Keyword;
 				this.selectionResult.typedText = text;
 			}
-			this.Doc.duJWjOnSQT(null);
+			this.Doc.SwitchTool(null);
 		}
 	}
 }

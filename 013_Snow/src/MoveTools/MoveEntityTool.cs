@@ -30,11 +30,11 @@ namespace MoveTools
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override bool Initialization()
         {
-            Doc.vfaWUXl72F(1);
+            Doc.SetCursorMode(1);
             // Records the grip's current point and whether the grip accepts typed input; both are
             // read before any mouse moves.
-            Doc.BasePoint = Doc.FS7T2GR1Fh.Point;
-            Doc.j3lTkoCuEl = Doc.FS7T2GR1Fh.InputString != null;
+            Doc.BasePoint = Doc.DraggedGrip.Point;
+            Doc.j3lTkoCuEl = Doc.DraggedGrip.InputString != null;
             return true;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -42,16 +42,16 @@ namespace MoveTools
         {
             Point3d pd = Doc.FindPoint();
             Decompose(pd);
-            // The value of OPLTDC3Vch is switched only around duJWjOnSQT, then set back to
+            // The value of ResetOnToolEnd is switched only around SwitchTool, then set back to
             // 0xFFFFFFFF.
-            Doc.OPLTDC3Vch = 0xFFFFFFFC;
-            Doc.duJWjOnSQT(null);
-            Doc.OPLTDC3Vch = 0xFFFFFFFF;
+            Doc.ResetOnToolEnd = 0xFFFFFFFC;
+            Doc.SwitchTool(null);
+            Doc.ResetOnToolEnd = 0xFFFFFFFF;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void RMouseDown(Point pt)
         {
-            Doc.duJWjOnSQT(null);
+            Doc.SwitchTool(null);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void MouseUp(MouseButtons bt, System.Drawing.Point pt)
@@ -60,13 +60,13 @@ namespace MoveTools
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void MouseMove(Point pt)
         {
-            if (Doc.FS7T2GR1Fh == null)
+            if (Doc.DraggedGrip == null)
                 return;
             // Drags the grip live without recording an undo step; the committing step happens in
             // Decompose.
-            Vector3d v = Doc.FindPoint() - Doc.FS7T2GR1Fh.Point;
-            Doc.FS7T2GR1Fh.VJOdoHmEVm(v, false);
-            Doc.XcnWbfaQby();
+            Vector3d v = Doc.FindPoint() - Doc.DraggedGrip.Point;
+            Doc.DraggedGrip.VJOdoHmEVm(v, false);
+            Doc.Redraw();
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void MouseDoubleClick(MouseEventArgs e)
@@ -80,50 +80,50 @@ namespace MoveTools
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void LoseFocus()
         {
-            Doc.vfaWUXl72F(3);
+            Doc.SetCursorMode(3);
             Doc.UpdateGrips();
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void Decompose(Point3d pt)
         {
-            if (Doc.FS7T2GR1Fh == null)
+            if (Doc.DraggedGrip == null)
                 return;
-            Vector3d v = (pt - Doc.FS7T2GR1Fh.Point);
+            Vector3d v = (pt - Doc.DraggedGrip.Point);
             // Moves of 2 units or less on both axes count as a click, and nothing is committed.
             if (Math.Abs(v.X) > 2 || Math.Abs(v.Y) > 2)
             {
                 // The undo snapshot is taken before the grip moves the entity, so undo brings back
                 // the earlier shape.
-                RevokeModify rm = new RevokeModify(Doc.FS7T2GR1Fh.entity);
-                Doc.FS7T2GR1Fh.VJOdoHmEVm(v, true);
-                if (!Doc.FS7T2GR1Fh.PKfd3brTN9)
+                RevokeModify rm = new RevokeModify(Doc.DraggedGrip.entity);
+                Doc.DraggedGrip.VJOdoHmEVm(v, true);
+                if (!Doc.DraggedGrip.PKfd3brTN9)
                 {
                     Doc.StartRecord();
                     Doc.AddRecord(rm);
                     Doc.EndRecord();
-                    Doc.FS7T2GR1Fh.entity.Created();
+                    Doc.DraggedGrip.entity.Created();
                 }
             }
             // The active grip is always cleared, whether or not a change was committed.
-            Doc.FS7T2GR1Fh = null;
+            Doc.DraggedGrip = null;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void InputString(String s)
         {
-            // This dereferences FS7T2GR1Fh without a null check, unlike MouseMove and Decompose.
-            if (Doc.FS7T2GR1Fh.InputString == null)
+            // This dereferences DraggedGrip without a null check, unlike MouseMove and Decompose.
+            if (Doc.DraggedGrip.InputString == null)
                 return;
             Point3d pd = Doc.FindPoint();
-            RevokeModify rm = new RevokeModify(Doc.FS7T2GR1Fh.entity);
-            if (Doc.FS7T2GR1Fh.InputString(Doc.FS7T2GR1Fh.entity, Doc.FS7T2GR1Fh, s, pd))
+            RevokeModify rm = new RevokeModify(Doc.DraggedGrip.entity);
+            if (Doc.DraggedGrip.InputString(Doc.DraggedGrip.entity, Doc.DraggedGrip, s, pd))
             {
                 Doc.StartRecord();
                 Doc.AddRecord(rm);
                 Doc.EndRecord();
-                Doc.FS7T2GR1Fh.entity.Created();
+                Doc.DraggedGrip.entity.Created();
             }
-            Doc.m03W8wuFXn();
-            Doc.duJWjOnSQT(null);
+            Doc.ClearInput();
+            Doc.SwitchTool(null);
         }
     }
 }

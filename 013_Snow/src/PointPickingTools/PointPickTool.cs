@@ -74,7 +74,7 @@ namespace PointPickingTools
 		/// </summary>
 		public override bool Initialization()
 		{
-			this.Doc.vfaWUXl72F(1);
+			this.Doc.SetCursorMode(1);
 			if (this.kvmQV1IbI3 != null)
 			{
 				this.Doc.BasePoint = this.kvmQV1IbI3.BasePoint;
@@ -93,7 +93,7 @@ namespace PointPickingTools
 			this.PointResult.endKey = key;
 			// Escape cancels; any other key is handed back as a keyword with the key stored.
 			this.PointResult.status = ((key != Keys.Escape) ? Snow.PromptStatus.Keyword : Snow.PromptStatus.Cancel);
-			this.Doc.duJWjOnSQT(null);
+			this.Doc.SwitchTool(null);
 		}
 
 		public override void LMouseDown(System.Drawing.Point location)
@@ -104,7 +104,7 @@ namespace PointPickingTools
 			// The picked point is given to the document as the new base point.
 			this.Doc.BasePoint = this.PointResult.point;
 			this.PointResult.status = Snow.PromptStatus.OK;
-			this.Doc.duJWjOnSQT(null);
+			this.Doc.SwitchTool(null);
 		}
 
 		/// <summary>
@@ -113,7 +113,7 @@ namespace PointPickingTools
 		public override void RMouseDown(System.Drawing.Point location)
 		{
 			this.Doc.BasePoint = null;
-			this.Doc.duJWjOnSQT(null);
+			this.Doc.SwitchTool(null);
 		}
 
 		public override void MouseMove(System.Drawing.Point location)
@@ -125,7 +125,7 @@ namespace PointPickingTools
 			if (System.Math.Abs(this.lastMousePosition.X - location.X) > 5 || System.Math.Abs(this.lastMousePosition.Y - location.Y) > 5)
 			{
 				this.lastMousePosition = location;
-				this.Doc.XcnWbfaQby();
+				this.Doc.Redraw();
 			}
 		}
 
@@ -142,7 +142,7 @@ namespace PointPickingTools
 			this.PointResult.typedText = text;
 			// The key that handed the text on is the key that ended the prompt (Space or Enter on an empty line).
 			this.PointResult.endKey = this.Doc.InputKey;
-			this.Doc.duJWjOnSQT(null);
+			this.Doc.SwitchTool(null);
 		}
 	}
 }

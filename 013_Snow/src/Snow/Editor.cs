@@ -27,7 +27,7 @@ namespace Snow
         /// <summary>Sets t on the canvas and waits until it ends; t answers into r.</summary>
         T Prompt<T>(T r, ToolBase t) where T : PromptResult
         {
-            doc.Run(new Action(() => doc.duJWjOnSQT(t)));
+            doc.Run(new Action(() => doc.SwitchTool(t)));
             wait.WaitOne();
             return r;
         }

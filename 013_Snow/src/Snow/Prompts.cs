@@ -129,7 +129,7 @@ namespace Snow
 
     /// <summary>
     /// An interaction tool of the canvas: it gets the mouse and typed text while it is set
-    /// (SnowDraw.duJWjOnSQT) and ends itself by setting null; LoseFocus is its last call.
+    /// (SnowDraw.SwitchTool) and ends itself by setting null; LoseFocus is its last call.
     /// kvmQV1IbI3 is the jig drawn at the cursor while the tool is set. The base handles the
     /// idle canvas: clicks select and grips drag.
     /// </summary>
@@ -141,7 +141,7 @@ namespace Snow
         /// <summary>Called when the tool is set; false refuses it (the idle tool stays).</summary>
         public virtual bool Initialization() { return true; }
         public virtual void LMouseDown(Point pt) { Doc.IdleClick(pt); }
-        public virtual void RMouseDown(Point pt) { Doc.duJWjOnSQT(null); }
+        public virtual void RMouseDown(Point pt) { Doc.SwitchTool(null); }
         public virtual void MouseMove(Point pt) { Doc.IdleMove(pt); }
         public virtual void MouseUp(MouseButtons bt, Point pt) { }
         public virtual void MouseDoubleClick(MouseEventArgs e) { Doc.IdleDoubleClick(e.Location); }
@@ -153,7 +153,7 @@ namespace Snow
         {
             if (key != Keys.Escape) return;
             SetPromptStatus((int)PromptStatus.Cancel);
-            Doc.duJWjOnSQT(null);
+            Doc.SwitchTool(null);
         }
 
         internal virtual void SetPromptStatus(int status) { }
@@ -163,7 +163,7 @@ namespace Snow
     /// <summary>The tool of a canvas with no command running.</summary>
     sealed class IdleTool : ToolBase
     {
-        public override void LoseFocus() { Doc.vfaWUXl72F(3); }
+        public override void LoseFocus() { Doc.SetCursorMode(3); }
     }
 
     /// <summary>

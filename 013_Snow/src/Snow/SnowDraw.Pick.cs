@@ -13,8 +13,8 @@ namespace Snow
         readonly List<GripPanel> panels = new List<GripPanel>();
         GripPanel hoverPanel;
         /// <summary>The grip being dragged (MoveEntityTool).</summary>
-        internal Grip FS7T2GR1Fh;
-        Grip grip { get { return FS7T2GR1Fh; } }
+        internal Grip DraggedGrip;
+        Grip grip { get { return DraggedGrip; } }
         /// <summary>The snap point FindPoint found last (drawn as a green square).</summary>
         Point3d? snapped;
 
@@ -28,7 +28,7 @@ namespace Snow
         /// The visible entities drawn in the pixel rectangle, last drawn first: window (true)
         /// takes those lying wholly inside, else any touching it; one stops at the first.
         /// </summary>
-        internal List<Entity> qjRWqsusV8(bool window, bool one, IntRectangle rect, Func<Entity, bool> filter, bool hidden)
+        internal List<Entity> PickEntities(bool window, bool one, IntRectangle rect, Func<Entity, bool> filter, bool hidden)
         {
             var box = new Bound2d(new Point2d(rect.GetLeft(), rect.GetTop()),
                 new Point2d(rect.GetLeft() + rect.ComputeWidth(), rect.GetTop() + rect.ComputeHeight()));
@@ -52,14 +52,14 @@ namespace Snow
         /// <summary>The entities in the drawing box p1-p2: wholly inside (window) or touching it.</summary>
         public List<Entity> SeleEntity2(Point3d p1, Point3d p2, bool window, Func<Entity, bool> filter)
         {
-            return qjRWqsusV8(window, false, new IntRectangle(FormPoint(p1), FormPoint(p2)), filter, false);
+            return PickEntities(window, false, new IntRectangle(FormPoint(p1), FormPoint(p2)), filter, false);
         }
 
         /// <summary>Calls f for the entities under the pixel, topmost first, until it returns true.</summary>
         public void SeleEntityFun(Point pt, Func<Entity, bool> f)
         {
-            var r = new IntRectangle(new Point(pt.X - WycTYDByWm, pt.Y - WycTYDByWm), new Point(pt.X + WycTYDByWm, pt.Y + WycTYDByWm));
-            foreach (Entity e in qjRWqsusV8(false, false, r, null, false))
+            var r = new IntRectangle(new Point(pt.X - PickBoxHalfSide, pt.Y - PickBoxHalfSide), new Point(pt.X + PickBoxHalfSide, pt.Y + PickBoxHalfSide));
+            foreach (Entity e in PickEntities(false, false, r, null, false))
                 if (f(e)) return;
         }
 
@@ -90,7 +90,7 @@ namespace Snow
             SeleEntityS.Clear();
             grips.Clear();
             panels.Clear();
-            FS7T2GR1Fh = null;
+            DraggedGrip = null;
             if (had && SeleEntityChanged != null) SeleEntityChanged(SeleEntityS);
         }
 
@@ -157,17 +157,17 @@ namespace Snow
                 Point gp = FormPoint(g.Point);
                 if (!g.Pick(pt.X - gp.X, gp.Y - pt.Y, context.Zoom)) continue;
                 if (g.isButton) { if (g.MouseDown(pt.X - gp.X, gp.Y - pt.Y)) { UpdateGrips(); Draw(); } return; }
-                FS7T2GR1Fh = g;
-                OPLTDC3Vch = 0xFFFFFFFC;
-                duJWjOnSQT(new MoveTools.MoveEntityTool(Matrax3d.Normal, 1));
-                OPLTDC3Vch = 0xFFFFFFFF;
+                DraggedGrip = g;
+                ResetOnToolEnd = 0xFFFFFFFC;
+                SwitchTool(new MoveTools.MoveEntityTool(Matrax3d.Normal, 1));
+                ResetOnToolEnd = 0xFFFFFFFF;
                 return;
             }
             BoundsJig box = tool.kvmQV1IbI3 as BoundsJig;
             if (box == null)
             {
-                var r = new IntRectangle(new Point(pt.X - WycTYDByWm, pt.Y - WycTYDByWm), new Point(pt.X + WycTYDByWm, pt.Y + WycTYDByWm));
-                List<Entity> hit = qjRWqsusV8(false, true, r, null, false);
+                var r = new IntRectangle(new Point(pt.X - PickBoxHalfSide, pt.Y - PickBoxHalfSide), new Point(pt.X + PickBoxHalfSide, pt.Y + PickBoxHalfSide));
+                List<Entity> hit = PickEntities(false, true, r, null, false);
                 if (hit.Count > 0) AddSelection(hit, true);
                 else { tool.kvmQV1IbI3 = new BoundsJig(GetPoint(pt)); cursorMode = 0; }
             }
@@ -200,8 +200,8 @@ namespace Snow
         /// <summary>Idle double click: the entity under the cursor gets the names drawn there (DoubleClickEdit); else its text there is edited.</summary>
         internal void IdleDoubleClick(Point pt)
         {
-            var r = new IntRectangle(new Point(pt.X - WycTYDByWm, pt.Y - WycTYDByWm), new Point(pt.X + WycTYDByWm, pt.Y + WycTYDByWm));
-            List<Entity> hit = qjRWqsusV8(false, true, r, null, false);
+            var r = new IntRectangle(new Point(pt.X - PickBoxHalfSide, pt.Y - PickBoxHalfSide), new Point(pt.X + PickBoxHalfSide, pt.Y + PickBoxHalfSide));
+            List<Entity> hit = PickEntities(false, true, r, null, false);
             if (hit.Count == 0) return;
             Entity e = hit[0];
             RevokeModify rm = new RevokeModify(e);
@@ -217,7 +217,7 @@ namespace Snow
             else
             {
                 object key = EditTextAt(e, pt);
-                if (key != null) duJWjOnSQT(new TextTools.TextEditTool.ReceiveTool(e, key));
+                if (key != null) SwitchTool(new TextTools.TextEditTool.ReceiveTool(e, key));
             }
         }
 
@@ -226,7 +226,7 @@ namespace Snow
         {
             Point p = FormPoint(pt);
             var c = new PlotCapture.NamedEntityCollector { CapturedObjects = new List<object>() };
-            c.PickWindow = new Bound2d(new Point2d(p.X - WycTYDByWm, p.Y - WycTYDByWm), new Point2d(p.X + WycTYDByWm, p.Y + WycTYDByWm));
+            c.PickWindow = new Bound2d(new Point2d(p.X - PickBoxHalfSide, p.Y - PickBoxHalfSide), new Point2d(p.X + PickBoxHalfSide, p.Y + PickBoxHalfSide));
             c.Translated(new Point3d(view.V12, view.V13, view.V14));
             c.Scaled(view.V0, view.V5, 1);
             e.Draw(c);
@@ -252,7 +252,7 @@ namespace Snow
         /// <summary>The EditText key of e's text under the pixel; null for none.</summary>
         internal object EditTextAt(Entity e, Point pt)
         {
-            var f = new EditTextFinder(view, new Bound2d(new Point2d(pt.X - WycTYDByWm, pt.Y - WycTYDByWm), new Point2d(pt.X + WycTYDByWm, pt.Y + WycTYDByWm)));
+            var f = new EditTextFinder(view, new Bound2d(new Point2d(pt.X - PickBoxHalfSide, pt.Y - PickBoxHalfSide), new Point2d(pt.X + PickBoxHalfSide, pt.Y + PickBoxHalfSide)));
             e.Draw(f);
             return f.Found;
         }
@@ -284,7 +284,7 @@ namespace Snow
             Point2d m = new Point2d(mouse.X, mouse.Y);
             if (AllowFindPoint)
             {
-                double r = 2 * WycTYDByWm;
+                double r = 2 * PickBoxHalfSide;
                 var sc = new SnapCollector(view, new Bound2d(new Point2d(m.X - r, m.Y - r), new Point2d(m.X + r, m.Y + r)));
                 foreach (Entity e in entitys) if (e.Visible) e.Draw(sc);
                 Point2d? best = null;

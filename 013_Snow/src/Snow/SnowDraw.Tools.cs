@@ -9,7 +9,7 @@ using Snow.Bounds;
 
 namespace Snow
 {
-    /// <summary>The canvas's tools, commands, typed input and mouse handling (013's tools use the obfuscated names).</summary>
+    /// <summary>The canvas's tools, commands, typed input and mouse handling.</summary>
     public partial class SnowDraw
     {
         ToolBase tool;
@@ -30,28 +30,28 @@ namespace Snow
         /// <summary>True while the tool takes typed text.</summary>
         internal bool j3lTkoCuEl;
         /// <summary>Half the side of the pick box, in pixels.</summary>
-        internal int WycTYDByWm = 5;
+        internal int PickBoxHalfSide = 5;
         /// <summary>The key that handed the typed text on (Enter or Space; none for a right click).</summary>
         internal Keys InputKey;
         /// <summary>
         /// What ending a tool resets (bits as in Reduction: 1 grips, 2 selection, 4 text typed in
         /// place, 8 prompt text, 16 snap). The grip tool keeps grips and selection.
         /// </summary>
-        internal uint OPLTDC3Vch = 0xFFFFFFFF;
+        internal uint ResetOnToolEnd = 0xFFFFFFFF;
 
-        internal void vfaWUXl72F(int mode) { cursorMode = mode; }
+        internal void SetCursorMode(int mode) { cursorMode = mode; }
 
         /// <summary>Overlay redraw (jig, cursor, prompt).</summary>
-        internal void XcnWbfaQby() { Draw(); }
+        internal void Redraw() { Draw(); }
 
         /// <summary>Clears the typed text.</summary>
-        internal void m03W8wuFXn() { input.Length = 0; }
+        internal void ClearInput() { input.Length = 0; }
 
         /// <summary>
         /// Sets the tool (null: back to the idle tool). The old tool loses focus first (a prompt
-        /// tool then releases its waiting command); then the canvas state in OPLTDC3Vch is reset.
+        /// tool then releases its waiting command); then the canvas state in ResetOnToolEnd is reset.
         /// </summary>
-        internal void duJWjOnSQT(ToolBase t)
+        internal void SwitchTool(ToolBase t)
         {
             lock (gate) SetTool(t);
         }
@@ -62,7 +62,7 @@ namespace Snow
             tool = new IdleTool { Doc = this };
             old.LoseFocus();
             uint keep = CommandState.KeepSelection ? ~2u : 0xFFFFFFFF;
-            Reduction(OPLTDC3Vch & keep);
+            Reduction(ResetOnToolEnd & keep);
             if (t != null)
             {
                 t.Doc = this;
@@ -73,15 +73,15 @@ namespace Snow
         }
 
         /// <summary>Sets a modeless tool (null ends the current one).</summary>
-        public void setTool(ToolBase t) { duJWjOnSQT(t); }
+        public void setTool(ToolBase t) { SwitchTool(t); }
 
         /// <summary>The same as setTool (014's find-and-replace tool ends itself with it).</summary>
-        public void setTool2(ToolBase t) { duJWjOnSQT(t); }
+        public void setTool2(ToolBase t) { SwitchTool(t); }
 
-        /// <summary>Resets the canvas state the bits of mask name (see OPLTDC3Vch).</summary>
+        /// <summary>Resets the canvas state the bits of mask name (see ResetOnToolEnd).</summary>
         internal void Reduction(uint mask)
         {
-            if ((mask & 1) != 0) { grips.Clear(); FS7T2GR1Fh = null; }
+            if ((mask & 1) != 0) { grips.Clear(); DraggedGrip = null; }
             if ((mask & 2) != 0) ClearSeleEntityS();
             if ((mask & 4) != 0) inPlace = null;
             if ((mask & 8) != 0) { prompt = ""; input.Length = 0; j3lTkoCuEl = false; }
@@ -122,7 +122,7 @@ namespace Snow
         public void Command(CommandVoid c, bool thread = true)
         {
             lastSelection = SeleEntityS.Count > 0 ? SeleEntityS.ToArray() : null;
-            if (commandThread != null && commandThread.IsAlive) { duJWjOnSQT(null); commandThread.Join(1000); }
+            if (commandThread != null && commandThread.IsAlive) { SwitchTool(null); commandThread.Join(1000); }
             Editor ed = new Editor(this);
             if (!thread) { c(ed); Draw(); return; }
             commandThread = new Thread(() =>

@@ -106,7 +106,7 @@ namespace Snow
         public void LoadEntityS(IList<Entity> es)
         {
             if (BeginLoadEntityS != null) BeginLoadEntityS(this, entitys, es);
-            duJWjOnSQT(null);
+            SwitchTool(null);
             ClearSeleEntityS();
             ClearRecord();
             entitys = es as List<Entity> ?? new List<Entity>(es);
@@ -284,7 +284,7 @@ namespace Snow
                     gr.DrawLine(pen, mouse.X, mouse.Y - 20, mouse.X, mouse.Y + 20);
                 }
                 if (cursorMode != 1)
-                    gr.DrawRectangle(pen, mouse.X - WycTYDByWm, mouse.Y - WycTYDByWm, 2 * WycTYDByWm, 2 * WycTYDByWm);
+                    gr.DrawRectangle(pen, mouse.X - PickBoxHalfSide, mouse.Y - PickBoxHalfSide, 2 * PickBoxHalfSide, 2 * PickBoxHalfSide);
                 if (snapped != null && cursorMode == 1)
                 {
                     Point s = FormPoint(snapped.Value);

@@ -22,7 +22,7 @@ namespace TextInputTools
 		public override bool Initialization()
 		{
 			this.Doc.SetMouseString3(this.prompt);
-			this.Doc.vfaWUXl72F(1);
+			this.Doc.SetCursorMode(1);
 			this.Doc.j3lTkoCuEl = true;
 			return true;
 		}
@@ -37,7 +37,7 @@ namespace TextInputTools
 		public override void RMouseDown(System.Drawing.Point location)
 		{
 			this.inputResult.status = Snow.PromptStatus.None;
-			this.Doc.duJWjOnSQT(null);
+			this.Doc.SwitchTool(null);
 		}
 
 		public override void LoseFocus()
@@ -54,7 +54,7 @@ namespace TextInputTools
 				this.inputResult.status = Snow.PromptStatus.OK;
 				this.inputResult.typedText = text;
 			}
-			this.Doc.duJWjOnSQT(null);
+			this.Doc.SwitchTool(null);
 		}
 
 		/// <summary>

@@ -10,21 +10,21 @@ namespace TextTools
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override Boolean Initialization()
         {
-            Doc.vfaWUXl72F(2);
+            Doc.SetCursorMode(2);
             Doc.SetMouseString3(StringTable.StringLookup.kKFohySiAA(5702));
             return true;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void LMouseDown(System.Drawing.Point pt)
         {
-            Doc.duJWjOnSQT(null);
-            // Builds a pick square centred on the click, reaching WycTYDByWm pixels in each
+            Doc.SwitchTool(null);
+            // Builds a pick square centred on the click, reaching PickBoxHalfSide pixels in each
             // direction.
-            System.Drawing.Point p1 = new System.Drawing.Point(pt.X - Doc.WycTYDByWm, pt.Y - Doc.WycTYDByWm);
-            System.Drawing.Point p2 = new System.Drawing.Point(pt.X + Doc.WycTYDByWm, pt.Y + Doc.WycTYDByWm);
+            System.Drawing.Point p1 = new System.Drawing.Point(pt.X - Doc.PickBoxHalfSide, pt.Y - Doc.PickBoxHalfSide);
+            System.Drawing.Point p2 = new System.Drawing.Point(pt.X + Doc.PickBoxHalfSide, pt.Y + Doc.PickBoxHalfSide);
             // Only the entities under that square are passed on, so a click away from any text
             // does nothing.
-            List<Entity> ltse = Doc.qjRWqsusV8(false, true, new IntRectangle(p1, p2), null, false);
+            List<Entity> ltse = Doc.PickEntities(false, true, new IntRectangle(p1, p2), null, false);
             if (ltse.Count > 0)
             {
                 FindTextBox(ltse, pt);
@@ -36,7 +36,7 @@ namespace TextTools
             foreach (Entity e in es)
             {
                 object key = Doc.EditTextAt(e, pt);
-                if (key != null) { Doc.duJWjOnSQT(new ReceiveTool(e, key)); return; }
+                if (key != null) { Doc.SwitchTool(new ReceiveTool(e, key)); return; }
             }
         }
 
@@ -52,7 +52,7 @@ namespace TextTools
                 Doc.j3lTkoCuEl = true;
                 return true;
             }
-            public override void LMouseDown(System.Drawing.Point pt) { Doc.duJWjOnSQT(null); }
+            public override void LMouseDown(System.Drawing.Point pt) { Doc.SwitchTool(null); }
             public override void InputString(string text)
             {
                 RevokeModify rm = new RevokeModify(entity);
@@ -63,14 +63,14 @@ namespace TextTools
                     Doc.EndRecord();
                     entity.Created();
                 }
-                Doc.duJWjOnSQT(null);
+                Doc.SwitchTool(null);
             }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void RMouseDown(System.Drawing.Point pt)
         {
-            Doc.duJWjOnSQT(null);
+            Doc.SwitchTool(null);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void LoseFocus()
