@@ -41,16 +41,16 @@ namespace Tests.Snow
             Dot d = NewDot();
             List<Grip> grips = new List<Grip>();
             d.GetGripPoints(grips);
-            grips[0].VJOdoHmEVm(new Vector3d(10, 0, 0), false);
+            grips[0].MoveBy(new Vector3d(10, 0, 0), false);
             Assert.Equal(new Point3d(1, 2, 0), d.Position);
-            grips[0].VJOdoHmEVm(new Vector3d(10, 0, 0), true);
+            grips[0].MoveBy(new Vector3d(10, 0, 0), true);
             Assert.Equal(new Point3d(11, 2, 0), d.Position);
-            Assert.False(grips[0].PKfd3brTN9);
+            Assert.False(grips[0].Unchanged);
             grips.Clear();
             d.GetGripPoints(grips);
             Assert.Equal(new Point3d(11, 2, 0), grips[0].Point);
-            grips[0].VJOdoHmEVm(Vector3d.ZERO, true);
-            Assert.True(grips[0].PKfd3brTN9);
+            grips[0].MoveBy(Vector3d.ZERO, true);
+            Assert.True(grips[0].Unchanged);
         }
 
         [Fact]

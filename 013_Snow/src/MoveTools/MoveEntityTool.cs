@@ -65,7 +65,7 @@ namespace MoveTools
             // Drags the grip live without recording an undo step; the committing step happens in
             // Decompose.
             Vector3d v = Doc.FindPoint() - Doc.DraggedGrip.Point;
-            Doc.DraggedGrip.VJOdoHmEVm(v, false);
+            Doc.DraggedGrip.MoveBy(v, false);
             Doc.Redraw();
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -95,8 +95,8 @@ namespace MoveTools
                 // The undo snapshot is taken before the grip moves the entity, so undo brings back
                 // the earlier shape.
                 RevokeModify rm = new RevokeModify(Doc.DraggedGrip.entity);
-                Doc.DraggedGrip.VJOdoHmEVm(v, true);
-                if (!Doc.DraggedGrip.PKfd3brTN9)
+                Doc.DraggedGrip.MoveBy(v, true);
+                if (!Doc.DraggedGrip.Unchanged)
                 {
                     Doc.StartRecord();
                     Doc.AddRecord(rm);

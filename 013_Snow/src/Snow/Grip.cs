@@ -43,13 +43,13 @@ namespace Snow
         public Grip(Point2d pt, object data) : this(null, pt.To3d(), data) { }
 
         /// <summary>True when the last committed move left the entity's saved data unchanged.</summary>
-        public bool PKfd3brTN9 { get; private set; }
+        public bool Unchanged { get; private set; }
 
         /// <summary>
         /// Drags the grip by v. Without commit only V follows the cursor; with commit the entity
         /// is moved (by the MoveGripPoints delegate if it takes it, else by the entity) and V is cleared.
         /// </summary>
-        public void VJOdoHmEVm(Vector3d v, bool commit)
+        public void MoveBy(Vector3d v, bool commit)
         {
             V = v;
             if (!commit)
@@ -58,7 +58,7 @@ namespace Snow
             if (MoveGripPoints == null || !MoveGripPoints(entity, this, v))
                 entity.MoveGripPoints(this, v);
             byte[] after = entity.ToBytes();
-            PKfd3brTN9 = ((IStructuralEquatable)before).Equals(after, StructuralComparisons.StructuralEqualityComparer);
+            Unchanged = ((IStructuralEquatable)before).Equals(after, StructuralComparisons.StructuralEqualityComparer);
             V = Vector3d.ZERO;
         }
 
