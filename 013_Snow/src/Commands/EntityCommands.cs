@@ -333,7 +333,7 @@ namespace Commands
                 Snow.PromptPointResult pr = editor.GetPoint(StringTable.StringLookup.kKFohySiAA(5646), jig);
                 if (pr.Status != Snow.PromptStatus.OK)
                     return;
-                Snow.PromptResult res = editor.HU1YA3kbku(pr.Value, 200);
+                Snow.PromptResult res = editor.InputInPlace(pr.Value, 200);
                 if (res.Status != Snow.PromptStatus.OK)
                     return;
                 u.Text = res.StringResult;

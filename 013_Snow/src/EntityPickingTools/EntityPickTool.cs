@@ -32,7 +32,7 @@ namespace EntityPickingTools
 			if (this.prompt.StartsWith(StringTable.StringLookup.kKFohySiAA(4754)))
 			{
 				this.prompt = this.prompt.Substring(1);
-				CommandState.x62WxjgSVH(true);
+				CommandState.SetKeepSelection(true);
 			}
 			this.Doc.SetMouseString3(this.prompt);
 			this.Doc.SetCursorMode(2);

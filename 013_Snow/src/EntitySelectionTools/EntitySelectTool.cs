@@ -31,7 +31,7 @@ namespace EntitySelectionTools
 			if (this.prompt.StartsWith(StringTable.StringLookup.kKFohySiAA(4760)))
 			{
 				this.prompt = this.prompt.Substring(1);
-				CommandState.x62WxjgSVH(true);
+				CommandState.SetKeepSelection(true);
 			}
 			this.Doc.SetMouseString3(this.prompt);
 			this.Doc.SetCursorMode(2);

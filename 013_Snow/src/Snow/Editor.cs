@@ -106,7 +106,7 @@ namespace Snow
         }
 
         /// <summary>Text typed in place: it shows at pt, h high, while it is typed.</summary>
-        internal PromptResult HU1YA3kbku(Point3d pt, double h)
+        internal PromptResult InputInPlace(Point3d pt, double h)
         {
             doc.Run(new Action(() => doc.ShowInPlace(pt, h)));
             PromptInputString r = InputString("");

@@ -168,13 +168,13 @@ namespace Snow
 
     /// <summary>
     /// State of the running command. A prompt whose text starts with the keep marker asks that
-    /// the selection it makes stays selected when the prompt ends (x62WxjgSVH(true)); the
+    /// the selection it makes stays selected when the prompt ends (SetKeepSelection(true)); the
     /// canvas clears the flag when the command ends.
     /// </summary>
     static class CommandState
     {
         internal static volatile bool KeepSelection;
 
-        internal static void x62WxjgSVH(bool keep) { KeepSelection = keep; }
+        internal static void SetKeepSelection(bool keep) { KeepSelection = keep; }
     }
 }

@@ -18,7 +18,7 @@ namespace Snow
         Point mouse, downAt;
         string prompt = "";
         readonly StringBuilder input = new StringBuilder();
-        /// <summary>Where text typed in place shows (Editor.HU1YA3kbku), and its height.</summary>
+        /// <summary>Where text typed in place shows (Editor.InputInPlace), and its height.</summary>
         Point3d? inPlace;
         double inPlaceHeight;
         Entity[] lastSelection;
