@@ -26,8 +26,7 @@ namespace Rendering.Recorder
         {
             // Starts white with an identity transform and an empty transform stack; entities
             // accumulate in call order.
-            Color color = Color.White;
-            this.CurrentColor = color;
+            this.CurrentColor = Color.White;
             this.TransformStack = new Stack<Matrax3d>();
             this.CurrentTransform = Matrax3d.Normal;
             this.Entities = new List<Entity>();
@@ -38,7 +37,7 @@ namespace Rendering.Recorder
         {
             // Goes through the byte overload so the base LastColor fields stay in sync with the
             // recorded colour.
-            this.SetColor((byte)a.R, (byte)a.G, (byte)a.B);
+            this.SetColor(a.R, a.G, a.B);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -58,8 +57,7 @@ namespace Rendering.Recorder
             base.LastColor_A = 0;
             // Recorded colours are always fully opaque; the alpha from the four-byte overload is
             // discarded.
-            Color color = Color.FromArgb((int)byte.MaxValue, (int)a, (int)b, (int)c);
-            this.CurrentColor = color;
+            this.CurrentColor = Color.FromArgb((int)byte.MaxValue, (int)a, (int)b, (int)c);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -85,35 +83,29 @@ namespace Rendering.Recorder
         {
             // Popping with an empty stack leaves the current transform unchanged instead of
             // throwing.
-            bool flag = this.TransformStack.Count == 0;
-            if (flag == false) 
+            if (this.TransformStack.Count != 0)
             {
-                Matrax3d transform = this.TransformStack.Pop();
-                this.CurrentTransform = transform;
+                this.CurrentTransform = this.TransformStack.Pop();
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Translated(Point3d a)
         {
-            Vector3d vector3d = new Vector3d(a.X, a.Y, a.Z);
-            Matrax3d matrax3d = Matrax3d.CreateTranslated(vector3d);
+            Matrax3d matrax3d = Matrax3d.CreateTranslated(new Vector3d(a.X, a.Y, a.Z));
             // The new transform is applied on the right, so it acts in the local frame set up by
             // earlier calls.
-            Matrax3d transform = this.CurrentTransform * matrax3d;
-            this.CurrentTransform = transform;
+            this.CurrentTransform = this.CurrentTransform * matrax3d;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Rotated(Vector3d a, double b)
         {
             // A zero angle leaves the transform unchanged.
-            bool flag = b != 0.0;
-            if (flag)
+            if (b != 0.0)
             {
                 Matrax3d matrax3d = Matrax3d.CreateRotate(a, b);
-                Matrax3d transform = this.CurrentTransform * matrax3d;
-                this.CurrentTransform = transform;
+                this.CurrentTransform = this.CurrentTransform * matrax3d;
             }
         }
 
@@ -121,8 +113,7 @@ namespace Rendering.Recorder
         public override void Scaled(double a, double b, double c)
         {
             Matrax3d matrax3d = Matrax3d.CreateScaled(a, b, c);
-            Matrax3d transform = this.CurrentTransform * matrax3d;
-            this.CurrentTransform = transform;
+            this.CurrentTransform = this.CurrentTransform * matrax3d;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -180,14 +171,13 @@ namespace Rendering.Recorder
         public override void DrawString(string a, Point3d b, double c, double d, double e, int f)
         {
             // Null, empty or whitespace-only text records no entity.
-            bool flag = string.IsNullOrWhiteSpace(a) == false;
-            if (flag)
+            if (string.IsNullOrWhiteSpace(a) == false)
             {
                 // Only the insertion point is transformed; the height and angle values pass
                 // through unchanged.
-                DbText DbText = new DbText(this.CurrentTransform * b, a, c, f, d, e);
-                DbText.Color = this.CurrentColor;
-                this.Entities.Add(DbText);
+                DbText dbText = new DbText(this.CurrentTransform * b, a, c, f, d, e);
+                dbText.Color = this.CurrentColor;
+                this.Entities.Add(dbText);
             }
         }
 
@@ -196,20 +186,18 @@ namespace Rendering.Recorder
         {
             // Null, empty or whitespace-only text records nothing; individual blank lines in
             // multi-line text are dropped by DrawString.
-            bool flag = string.IsNullOrWhiteSpace(a) == false;
-            if (flag)
+            if (string.IsNullOrWhiteSpace(a) == false)
             {
                 // Only '\n' separates lines; a '\r' before it stays in the line text.
-                string[] array = a.Split(new char[]
+                string[] lines = a.Split(new char[]
                 {
                     '\n'
                 });
                 // A single line goes straight to DrawString with the original flags, without
                 // splitting the alignment bits.
-                bool flag2 = array.Length == 1;
-                if (flag2)
+                if (lines.Length == 1)
                 {
-                    this.DrawString(array[0], b, c, d, e, f);
+                    this.DrawString(lines[0], b, c, d, e, f);
                 }
                 else
                 {
@@ -218,34 +206,31 @@ namespace Rendering.Recorder
                     // transform afterwards.
                     this.PushMatrix();
                     this.Translated(b);
-                    Vector3d vector3d = new Vector3d(0.0, 0.0, 1.0);
-                    this.Rotated(vector3d, d);
+                    this.Rotated(Vector3d.ZAxis, d);
                     Point3d point3d = default(Point3d);
-                    double num = c * 0.2;
+                    double gap = c * 0.2;
                     // The low two bits of f are passed on to each line as its alignment; the
                     // remaining bits select vertical placement of the whole block.
-                    int num2 = f & 3;
-                    int num3 = f >> 2;
-                    bool flag3 = num3 > 0;
-                    if (flag3)
+                    int alignment = f & 3;
+                    int vertical = f >> 2;
+                    if (vertical > 0)
                     {
                         // Total block height: N lines of height c plus N-1 gaps of c*0.2. For 3
                         // lines at c=10: 3*10 + 2*2 = 34.
-                        double num4 = (double)array.Length * c + (double)(array.Length - 1) * num;
+                        double blockHeight = (double)lines.Length * c + (double)(lines.Length - 1) * gap;
                         // A vertical code of 1 shifts down by half the block (centre); any larger
                         // code shifts by the whole block, so the top line ends at the anchor.
-                        double num5 = (num3 != 1) ? num4 : (num4 / 2.0);
-                        point3d.Y -= num5;
+                        point3d.Y -= (vertical != 1) ? blockHeight : (blockHeight / 2.0);
                     }
                     // Lines are drawn from the last upwards, so the first line of the text ends up
                     // on top. Each step raises the baseline by one line height plus the gap.
-                    for (int i = array.Length - 1; i >= 0; i--)
+                    for (int i = lines.Length - 1; i >= 0; i--)
                     {
                         // point3d is local to the pushed transform; DrawString applies
                         // CurrentTransform to it, so no separate translation or rotation is needed
                         // per line.
-                        this.DrawString(array[i], point3d, c, d, e, num2);
-                        point3d.Y += c + num;
+                        this.DrawString(lines[i], point3d, c, d, e, alignment);
+                        point3d.Y += c + gap;
                     }
                     this.PopMatrix();
                 }
@@ -261,8 +246,7 @@ namespace Rendering.Recorder
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void DrawPolyline(IList<Point2d> ps, double a, [MarshalAs(UnmanagedType.U1)] bool b)
         {
-            bool flag = ps != null;
-            if (flag)
+            if (ps != null)
             {
                 int count = ps.Count;
             }
@@ -271,8 +255,7 @@ namespace Rendering.Recorder
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void DrawPolyline(IList<Point2d> ps, [MarshalAs(UnmanagedType.U1)] bool a)
         {
-            bool flag = ps != null;
-            if (flag)
+            if (ps != null)
             {
                 int count = ps.Count;
             }
@@ -286,8 +269,7 @@ namespace Rendering.Recorder
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void FillPolyline(IList<Point2d> ps)
         {
-            bool flag = ps != null;
-            if (flag)
+            if (ps != null)
             {
                 int count = ps.Count;
             }
