@@ -91,8 +91,7 @@ namespace LineIntersections
             // throwing, so unbalanced push and pop calls are tolerated.
             if (MatrixStack.Count != 0)
             {
-                Matrax3d target = MatrixStack.Pop();
-                Transform = target;
+                Transform = MatrixStack.Pop();
             }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -100,8 +99,7 @@ namespace LineIntersections
         {
             Vector3d j = new Vector3d(v.X, v.Y, v.Z);
             Matrax3d t = Matrax3d.CreateTranslated(j);
-            Matrax3d target = Transform * t;
-            Transform = target;
+            Transform = Transform * t;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void Rotated(Vector3d v, double increment)
@@ -111,16 +109,14 @@ namespace LineIntersections
             if (increment != 0.0)
             {
                 Matrax3d t = Matrax3d.CreateRotate(v, increment);
-                Matrax3d target = Transform * t;
-                Transform = target;
+                Transform = Transform * t;
             }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void Scaled(double x, double y, double z)
         {
             Matrax3d t = Matrax3d.CreateScaled(x, y, z);
-            Matrax3d target = Transform * t;
-            Transform = target;
+            Transform = Transform * t;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void StartName(object name)

@@ -240,8 +240,7 @@ namespace Plotting
 			// A pop without a matching push is ignored and leaves the current transform unchanged.
 			if (matrixStack.Count != 0)
 			{
-				Matrax3d matrix = matrixStack.Pop();
-				Transform = matrix;
+				Transform = matrixStack.Pop();
 			}
 		}
 		//平移

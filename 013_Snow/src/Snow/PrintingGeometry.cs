@@ -126,7 +126,7 @@ namespace Snow
                     // Weighted grey (r+2g+b)/4. The sum is at most 255+510+255=1020 and fits in
                     // int, and after >>2 it is at most 255, so the byte cast cannot wrap. Example:
                     // (200,100,40) gives (200+200+40)/4=110.
-                    r = g = b = (byte)((int)(r + (g << 1) + b) >> 2);
+                    r = g = b = (byte)((r + (g << 1) + b) >> 2);
                 }
                 else if(ColorMode == 2)//单色模式
                 {
@@ -417,8 +417,7 @@ namespace Snow
                 for(int i = 0; i < ps.Count; i++)
                 {
                     Point2d p = ps[i];
-                    PointF pt = ToScreenPoint(p);
-                    ps1[i] = pt;
+                    ps1[i] = ToScreenPoint(p);
                 }
                 if(close)
                 {
@@ -442,8 +441,7 @@ namespace Snow
                 for(int i = 0; i < ps.Count; i++)
                 {
                     Point2d p = ps[i];
-                    PointF pt = ToScreenPoint(p);
-                    ps1[i] = pt;
+                    ps1[i] = ToScreenPoint(p);
                 }
                 if(close)
                 {
@@ -467,8 +465,7 @@ namespace Snow
                 for(int i = 0; i < ps.Count; i++)
                 {
                     Point3d p = ps[i];
-                    PointF pt = ToScreenPoint(p);
-                    ps1[i] = pt;
+                    ps1[i] = ToScreenPoint(p);
                 }
                 if(close)
                 {
@@ -491,8 +488,7 @@ namespace Snow
                 for(int i = 0; i < ps.Count; i++)
                 {
                     Point2d p = ps[i];
-                    PointF pt = ToScreenPoint(p);
-                    ps1[i] = pt;
+                    ps1[i] = ToScreenPoint(p);
                 }
                 graphics.FillPolygon(new SolidBrush(mColor), ps1);
             }
@@ -639,8 +635,7 @@ namespace Snow
                 for(int i = 0; i < ps.Count; i++)
                 {
                     Point2d p = ps[i];
-                    PointF pt = ToScreenPoint(p);
-                    ps1[i] = pt;
+                    ps1[i] = ToScreenPoint(p);
                 }
                 graphics.DrawPolygon(new Pen(mColor, LineW), ps1);
             }

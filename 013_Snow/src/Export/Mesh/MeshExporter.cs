@@ -74,8 +74,7 @@ namespace Export.Mesh
         {
             // An unmatched pop keeps the current matrix rather than throwing.
             if (matrixStack.Count == 0) return;
-            Matrax3d matrix = matrixStack.Pop();
-            currentMatrix = matrix;
+            currentMatrix = matrixStack.Pop();
         }
 
         public void MultiplyMatrix(Matrax3d matrix)
@@ -89,8 +88,7 @@ namespace Export.Mesh
         {
             Vector3d vector = new Vector3d(pt.X, pt.Y, pt.Z);
             Matrax3d matrix = Matrax3d.CreateTranslated(vector);
-            Matrax3d r = currentMatrix * matrix;
-            currentMatrix = r;
+            currentMatrix = currentMatrix * matrix;
         }
 
         public override void Rotated(Vector3d axis, double angle)
@@ -98,15 +96,13 @@ namespace Export.Mesh
             // A zero angle leaves the matrix unchanged.
             if (angle == 0) return;
             Matrax3d matrix = Matrax3d.CreateRotate(axis, angle);
-            Matrax3d r = currentMatrix * matrix;
-            currentMatrix = r;
+            currentMatrix = currentMatrix * matrix;
         }
 
         public override void Scaled(double x, double y, double z)
         {
             Matrax3d matrix = Matrax3d.CreateScaled(x, y, z);
-            Matrax3d r = currentMatrix * matrix;
-            currentMatrix = r;
+            currentMatrix = currentMatrix * matrix;
         }
         
         /// <summary>
