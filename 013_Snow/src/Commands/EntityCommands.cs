@@ -297,22 +297,22 @@ namespace Commands
                     return;
                 entitys = res.Value;
             }
-            List<Snow.Entity> ltse = new List<Snow.Entity>();
-            List<Snow.Entity> lsre = new List<Snow.Entity>();
+            List<Snow.Entity> pieces = new List<Snow.Entity>();
+            List<Snow.Entity> exploded = new List<Snow.Entity>();
             foreach (var u in entitys)
             {
-                // Explode adds the resulting pieces to ltse and returns true when the source
+                // Explode adds the resulting pieces to the list and returns true when the source
                 // entity should be removed.
-                if (u.Explode(ltse))
-                    lsre.Add(u);
+                if (u.Explode(pieces))
+                    exploded.Add(u);
             }
             // Nothing is recorded unless at least one entity exploded, so no empty undo step is
             // added.
-            if (lsre.Count != 0 || ltse.Count != 0)
+            if (exploded.Count != 0 || pieces.Count != 0)
             {
                 editor.StartRecord();
-                editor.AddEntitys(ltse);
-                editor.Remove(lsre);
+                editor.AddEntitys(pieces);
+                editor.Remove(exploded);
                 editor.EndRecord();
 
             }

@@ -19,13 +19,13 @@ namespace MoveTools
         /// <summary>
         /// move tool
         /// </summary>
-        /// <param name="moveda"></param>
-        /// <param name="jigda"></param>
+        /// <param name="move"></param>
+        /// <param name="jig"></param>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public MoveEntityTool(Matrax3d moveda, double jigda)
+        public MoveEntityTool(Matrax3d move, double jig)
         {
-            transform = moveda;
-            jigData = jigda;
+            transform = move;
+            jigData = jig;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override bool Initialization()

@@ -24,10 +24,10 @@ namespace TextTools
             System.Drawing.Point p2 = new System.Drawing.Point(pt.X + Doc.PickBoxHalfSide, pt.Y + Doc.PickBoxHalfSide);
             // Only the entities under that square are passed on, so a click away from any text
             // does nothing.
-            List<Entity> ltse = Doc.PickEntities(false, true, new IntRectangle(p1, p2), null, false);
-            if (ltse.Count > 0)
+            List<Entity> hit = Doc.PickEntities(false, true, new IntRectangle(p1, p2), null, false);
+            if (hit.Count > 0)
             {
-                FindTextBox(ltse, pt);
+                FindTextBox(hit, pt);
             }
         }
         /// <summary>Starts editing the first text under pt that its entity marked with Geometry.EditText.</summary>
