@@ -8,7 +8,7 @@ namespace GlApi
     public static class GlImmediate
     {
         public const uint Triangles = 4, GL_TRIANGLES = 4, Quads = 7;
-        const uint Blend = 3042;
+        public const uint Blend = 3042;
 
         /// <summary>The Geometry the vertices are drawn into (set by ScreenGeometry).</summary>
         [System.ThreadStatic] public static Snow.Geometry Target;

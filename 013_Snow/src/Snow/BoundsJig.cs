@@ -24,7 +24,7 @@ namespace Snow
       // The box spans the anchor and the cursor, so any drag direction gives the same rectangle.
       Bound2d box=new Bound2d(Point.To2d(),pt.To2d());
       
-      GlApi.GlImmediate.Enable(3042u);
+      GlApi.GlImmediate.Enable(GlApi.GlImmediate.Blend);
       
       // Anchor right of the cursor means a leftward drag, filled green; a rightward drag is filled
       // blue.
@@ -44,7 +44,7 @@ namespace Snow
       GlApi.GlImmediate.End();
       
       // Switched off before the outline so it affects only the translucent fill.
-      GlApi.GlImmediate.Disable(3042u);
+      GlApi.GlImmediate.Disable(GlApi.GlImmediate.Blend);
       
       // This test must stay matched with the one below that turns the state off again.
       if(this.Point.X > pt.X)
