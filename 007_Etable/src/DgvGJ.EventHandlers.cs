@@ -95,7 +95,7 @@ namespace Etable
             if (!isUpdate || e.RowIndex < 0)
                 return;
             e_Table.Modified = true;
-            if (e.ColumnIndex == Table.table.TavoFHX)
+            if (e.ColumnIndex == Table.table.ColumnMember)
                 UpdateIndex();
         }
 
@@ -134,7 +134,7 @@ namespace Etable
             else if (e.KeyCode == Keys.Delete && !IsCurrentCellInEditMode)
             {
                 foreach (DataGridViewCell c in SelectedCells)
-                    if (!c.ReadOnly && !c.OwningRow.IsNewRow && c.ColumnIndex != Table.table.Tifjgr)
+                    if (!c.ReadOnly && !c.OwningRow.IsNewRow && c.ColumnIndex != Table.table.ColumnRowProp)
                     {
                         stackTemp0.Push(new object[] { c.RowIndex, RowValues(c.RowIndex) });
                         c.Value = null;
@@ -162,7 +162,7 @@ namespace Etable
         void Dgv_RowHeightChanged(object sender, DataGridViewRowEventArgs e)
         {
             // A height the user drags is kept, unzoomed, in the row's format.
-            if (isUpdate && !e.Row.IsNewRow && e.Row.Index >= 0 && Columns.Count > Table.table.Tifjgr)
+            if (isUpdate && !e.Row.IsNewRow && e.Row.Index >= 0 && Columns.Count > Table.table.ColumnRowProp)
                 SetRowStyle(e.Row.Index, "单行高度", null);
         }
 

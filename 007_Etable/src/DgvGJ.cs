@@ -192,11 +192,11 @@ namespace Etable
             {
                 if (n >= Rows.Count)
                     break;
-                // Only rows whose Tifjgr cell holds a byte array carry saved row properties. Every
+                // Only rows whose ColumnRowProp cell holds a byte array carry saved row properties. Every
                 // other row is sized by the height band check below.
-                if (this[Table.table.Tifjgr, n].Value is byte[])  //rowProp
+                if (this[Table.table.ColumnRowProp, n].Value is byte[])  //rowProp
                 {
-                    rowProp = RowProp.Read((byte[])this[Table.table.Tifjgr, n].Value, Rows[n].HeaderCell.Value);
+                    rowProp = RowProp.Read((byte[])this[Table.table.ColumnRowProp, n].Value, Rows[n].HeaderCell.Value);
                     // A stored height is used only from 30 to 935. Anything outside that range
                     // falls back to the setup row height. Stored heights are unzoomed, so 40 at
                     // zoom 1.5 becomes 60 when scaled by fZoom.
@@ -235,8 +235,8 @@ namespace Etable
             // keeps the rest. The result is always written back, even for an option name that
             // matches nothing.
             rowProp = new RowProp();
-            if (this[Table.table.Tifjgr, row].Value is byte[])
-                rowProp = RowProp.Read((byte[])this[Table.table.Tifjgr, row].Value, Rows[row].HeaderCell.Value);
+            if (this[Table.table.ColumnRowProp, row].Value is byte[])
+                rowProp = RowProp.Read((byte[])this[Table.table.ColumnRowProp, row].Value, Rows[row].HeaderCell.Value);
             if (xuanxiang == "切换背景颜色")
             {
                 if (Rows[row].DefaultCellStyle.BackColor == BackgroundColor)
@@ -272,7 +272,7 @@ namespace Etable
                 // value must be a boxed int here, or the cast throws.
                 rowProp.FontSize = (int)value;
                 rowProp.FontAlign = Table.setup.FontAlign;
-                this[Table.table.Tsuhao, row].Value = "备注";
+                this[Table.table.ColumnShape, row].Value = "备注";
             }
             else if (xuanxiang == "隐藏行")
             {
@@ -282,7 +282,7 @@ namespace Etable
             {
                 rowProp.Hide = false;
             }
-            this[Table.table.Tifjgr, row].Value = rowProp.Save();
+            this[Table.table.ColumnRowProp, row].Value = rowProp.Save();
         }
         /// <summary>
         /// 更新序号
@@ -290,11 +290,11 @@ namespace Etable
         public void UpdateIndex()
         {
             int ii = 0;
-            // Only rows with text in TavoFHX are counted, so numbers skip blank rows and those
+            // Only rows with text in ColumnMember are counted, so numbers skip blank rows and those
             // rows get an empty header.
             for (int n = 0; n < RowCount; n++)
             {
-                if (this[Table.table.TavoFHX, n].Value != null && this[Table.table.TavoFHX, n].Value.ToString().Length > 0)
+                if (this[Table.table.ColumnMember, n].Value != null && this[Table.table.ColumnMember, n].Value.ToString().Length > 0)
                 {
                     ii++;
                     Rows[n].HeaderCell.Value = ii.ToString();
@@ -325,24 +325,24 @@ namespace Etable
             }
             for (int n = 0; n < RowCount - 1; n++)
             {
-                // Only rows whose Tabend text is longer than one character are numbered and
+                // Only rows whose ColumnPart text is longer than one character are numbered and
                 // checked.
-                if ((((this[Table.table.Tabend, n].Value == null ? "" : this[Table.table.Tabend, n].Value.ToString()).Length > 1)))
+                if ((((this[Table.table.ColumnPart, n].Value == null ? "" : this[Table.table.ColumnPart, n].Value.ToString()).Length > 1)))
                 {
                     string s = index.ToString();
                     Rows[n].HeaderCell.Value = s;
-                    string xinghao = this[Table.table.Tsuhao, n].Value == null ? "" : this[Table.table.Tsuhao, n].Value.ToString();
+                    string xinghao = this[Table.table.ColumnShape, n].Value == null ? "" : this[Table.table.ColumnShape, n].Value.ToString();
                     if (xinghao.Length > 0)
                     {
                         if (((this[Table.table.Count_rebar1, n].Value == null ? "" : this[Table.table.Count_rebar1, n].Value.ToString()).Length > 0))
                         {
                             if (Table.setup.OverlengthMarkColor)
                             {
-                                // Rows whose Count_rebar2 is "r" skip the overlength check.
-                                if ((this[Table.table.Count_rebar2, n].Value == null ? "" : this[Table.table.Count_rebar2, n].Value.ToString()) != "r" && (this[Table.table.TJV, n].Value == null ? "" : this[Table.table.TJV, n].Value.ToString()).Length > 0)
+                                // Rows whose ColumnMark is "r" skip the overlength check.
+                                if ((this[Table.table.ColumnMark, n].Value == null ? "" : this[Table.table.ColumnMark, n].Value.ToString()) != "r" && (this[Table.table.ColumnSection, n].Value == null ? "" : this[Table.table.ColumnSection, n].Value.ToString()).Length > 0)
                                 {
                                     int length = MaxLength(xinghao);
-                                    int[] sy = ParseSizes(((this[Table.table.TJV, n].Value == null ? "" : this[Table.table.TJV, n].Value.ToString())).Substring(1));
+                                    int[] sy = ParseSizes(((this[Table.table.ColumnSection, n].Value == null ? "" : this[Table.table.ColumnSection, n].Value.ToString())).Substring(1));
                                     // A row is marked pink when its length exceeds the larger of
                                     // the two sizes by more than 80. For example, sizes 300 and
                                     // 500 allow up to 580.
@@ -500,9 +500,9 @@ namespace Etable
             for (int n = 0; n < RowCount; n++)
             {
                 int h = 45;
-                if (this[Table.table.Tifjgr, n].Value is byte[])
+                if (this[Table.table.ColumnRowProp, n].Value is byte[])
                 {
-                    rowProp = RowProp.Read((byte[])this[Table.table.Tifjgr, n].Value, Rows[n].HeaderCell.Value);
+                    rowProp = RowProp.Read((byte[])this[Table.table.ColumnRowProp, n].Value, Rows[n].HeaderCell.Value);
                     // Stored heights of 29 or below leave the row at a fixed 45, which is not
                     // zoomed. Paragraph rows (Classify 3) keep their stored height unscaled, while
                     // other stored heights such as 40 at zoom 1.5 become 60.

@@ -47,17 +47,17 @@ namespace Etable.Model
     public class TableColumns
     {
         public int ColumnJianghao = 0;   // 编号
-        public int TavoFHX = 1;          // 构件
-        public int Tabend = 2;           // 部位
-        public int TJV = 3;              // 截面, e.g. Z300x500
-        public int Tsuhao = 4;           // 型号 (shape lengths)
+        public int ColumnMember = 1;     // 构件
+        public int ColumnPart = 2;       // 部位
+        public int ColumnSection = 3;    // 截面, e.g. Z300x500
+        public int ColumnShape = 4;      // 型号 (shape lengths)
         public int ColumnXingh = 5;      // 直径
         public int ColumnLength = 6;     // 长度
         public int Count_rebar1 = 7;     // 根数
-        public int Count_rebar2 = 8;     // 标记 ("r": no overlength check)
+        public int ColumnMark = 8;       // 标记 ("r": no overlength check)
         public int ColumnWeight = 9;     // 重量
         public int ColumnProcess = 10;   // 接头
         public int ColumnNote = 11;      // 备注(单位)
-        public int Tifjgr = 12;          // row properties (hidden)
+        public int ColumnRowProp = 12;   // row properties (hidden)
     }
 }

@@ -63,7 +63,7 @@ namespace Etable
                 l.Add(new ColumnProp
                 {
                     Name = "c" + i, Text = c[i, 0], Text2 = c[i, 1], Width = int.Parse(c[i, 2]),
-                    Visible = i == table.Tifjgr ? 0 : 1, font = f, ReadOnly = i == table.ColumnWeight, DisplayIndex = i,
+                    Visible = i == table.ColumnRowProp ? 0 : 1, font = f, ReadOnly = i == table.ColumnWeight, DisplayIndex = i,
                 });
             return l;
         }

@@ -54,8 +54,8 @@ namespace EtableTests
             for (int i = 0; i < 3; i++)
             {
                 int n = g.Rows.Add();
-                g[t.Tabend, n].Value = rows[i, 0];
-                g[t.Tsuhao, n].Value = rows[i, 1];
+                g[t.ColumnPart, n].Value = rows[i, 0];
+                g[t.ColumnShape, n].Value = rows[i, 1];
                 g[t.ColumnXingh, n].Value = rows[i, 2];
                 g[t.ColumnLength, n].Value = rows[i, 3];
                 g[t.Count_rebar1, n].Value = rows[i, 4];
@@ -78,8 +78,8 @@ namespace EtableTests
             g.CreateTable();
             var t = Table.table;
             int n = g.Rows.Add();
-            g[t.Tabend, n].Value = "柱底";
-            g[t.Tsuhao, n].Value = "300+1500+300";
+            g[t.ColumnPart, n].Value = "柱底";
+            g[t.ColumnShape, n].Value = "300+1500+300";
             g[t.ColumnXingh, n].Value = "20";
             g[t.ColumnLength, n].Value = "2100";
             g[t.Count_rebar1, n].Value = "8";
