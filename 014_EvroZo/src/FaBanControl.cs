@@ -102,10 +102,10 @@ namespace EvroZo
             Grand.Text.Val(countTextBox.Text);
             // The same end shape is passed for both ends, so straight bars always get matching
             // ends. The count is truncated to int.
-            YafXqLCcauCDddXCoEY.U1p3k5CYkgHqYu7Jj6O.t3GeWchpVZ(jb, jf, steelEnd, steelEnd, (int)Grand.Text.Val(countTextBox.Text));
+            DanDaDianTool.SetUp(jb, jf, steelEnd, steelEnd, (int)Grand.Text.Val(countTextBox.Text));
             // The bar parameters are handed over first, because the command callback takes only
             // the editor.
-            draw.Command(new SnowDraw.CommandVoid(YafXqLCcauCDddXCoEY.U1p3k5CYkgHqYu7Jj6O.fKJeZ0aUGK), true);
+            draw.Command(new SnowDraw.CommandVoid(DanDaDianTool.LayLines), true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -133,8 +133,8 @@ namespace EvroZo
             }
             // The right, left and center buttons share this setup and differ only in the callback
             // they start.
-            sCDl4UCSxYbtpgEpEkA.t5aSghC7YhqxLLgSDfZ.MkFeJPDKcm(GetSteelEnd(false), angleTextBox.Text.Trim());
-            draw.Command(new SnowDraw.CommandVoid(sCDl4UCSxYbtpgEpEkA.t5aSghC7YhqxLLgSDfZ.S23e5mWBok), true);
+            XieDaDianTool.SetUp(GetSteelEnd(false), angleTextBox.Text.Trim());
+            draw.Command(new SnowDraw.CommandVoid(XieDaDianTool.TurnAboutRightEnd), true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -145,8 +145,8 @@ namespace EvroZo
             {
                 return;
             }
-            sCDl4UCSxYbtpgEpEkA.t5aSghC7YhqxLLgSDfZ.MkFeJPDKcm(GetSteelEnd(false), angleTextBox.Text.Trim());
-            draw.Command(new SnowDraw.CommandVoid(sCDl4UCSxYbtpgEpEkA.t5aSghC7YhqxLLgSDfZ.RxgeKFHG78), true);
+            XieDaDianTool.SetUp(GetSteelEnd(false), angleTextBox.Text.Trim());
+            draw.Command(new SnowDraw.CommandVoid(XieDaDianTool.TurnAboutLeftEnd), true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -157,8 +157,8 @@ namespace EvroZo
             {
                 return;
             }
-            sCDl4UCSxYbtpgEpEkA.t5aSghC7YhqxLLgSDfZ.MkFeJPDKcm(GetSteelEnd(false), angleTextBox.Text.Trim());
-            draw.Command(new SnowDraw.CommandVoid(sCDl4UCSxYbtpgEpEkA.t5aSghC7YhqxLLgSDfZ.rFHenDOpKR), true);
+            XieDaDianTool.SetUp(GetSteelEnd(false), angleTextBox.Text.Trim());
+            draw.Command(new SnowDraw.CommandVoid(XieDaDianTool.TurnAboutMiddle), true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -169,7 +169,7 @@ namespace EvroZo
             {
                 return;
             }
-            draw.Command(new SnowDraw.CommandVoid(h5YTfpCxUk3x03LSG4u.lZooUSC5djQSspEeSuc.BOfe9sCiod), true);
+            draw.Command(new SnowDraw.CommandVoid(DaDianTool.CutAtPoint), true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

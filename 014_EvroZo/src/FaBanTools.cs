@@ -1,15 +1,15 @@
-// The three plate-line tools of the page 筏板计算 (FaBanControl), known only by the names its
-// buttons call them under. Each makes or changes plate lines (FaBanLine) that the page's 生成钢筋
-// then turns into bars. What the page shows no more of is the plainest reading of the arguments
-// and the buttons' names, said at each member.
+// The three plate-line tools of the page 筏板计算 (FaBanControl), named after its buttons. Each
+// makes or changes plate lines (FaBanLine) that the page's 生成钢筋 then turns into bars. What
+// the page shows no more of is the plainest reading of the arguments and the buttons' names,
+// said at each member.
 using System;
 using Grand;
 using Snow;
 
-namespace EvroZo.YafXqLCcauCDddXCoEY
+namespace EvroZo
 {
     /// <summary>单打垫: a run of parallel plate lines along two picked points.</summary>
-    public static class U1p3k5CYkgHqYu7Jj6O
+    public static class DanDaDianTool
     {
         static JB_2ZJ_JJ lap;
         static SteelEnd left, right;
@@ -20,7 +20,7 @@ namespace EvroZo.YafXqLCcauCDddXCoEY
         /// of lines. The page hands over its 自动拆 spec too but tells nothing of what it does to a
         /// run: it changes no line.
         /// </summary>
-        public static void t3GeWchpVZ(JB_2ZJ_JJ lapSpec, JB_2ZJ_JJ autoSplitSpec, SteelEnd leftEnd, SteelEnd rightEnd, int n)
+        public static void SetUp(JB_2ZJ_JJ lapSpec, JB_2ZJ_JJ autoSplitSpec, SteelEnd leftEnd, SteelEnd rightEnd, int n)
         {
             lap = lapSpec;
             left = leftEnd;
@@ -33,7 +33,7 @@ namespace EvroZo.YafXqLCcauCDddXCoEY
         /// the spec further to the left of that direction, in the spec's two lanes by turns (one
         /// lane for a one-lane spec); every line has the set ends. One undo step.
         /// </summary>
-        public static void fKJeZ0aUGK(Editor ed)
+        public static void LayLines(Editor ed)
         {
             PromptPointResult a = ed.GetPoint("请点取起点");
             if (a.Status != PromptStatus.OK) return;
@@ -48,30 +48,27 @@ namespace EvroZo.YafXqLCcauCDddXCoEY
             ed.EndRecord();
         }
     }
-}
 
-namespace EvroZo.sCDl4UCSxYbtpgEpEkA
-{
     /// <summary>
     /// 斜打垫: turns a picked plate line by the typed angle (degrees, counter-clockwise) about its
     /// right end (右), its left end (左) or its middle (中), and gives both its ends the set end.
     /// </summary>
-    public static class t5aSghC7YhqxLLgSDfZ
+    public static class XieDaDianTool
     {
         static SteelEnd end;
         static string angle;
 
-        public static void MkFeJPDKcm(SteelEnd e, string a)
+        public static void SetUp(SteelEnd e, string a)
         {
             end = e;
             angle = a;
         }
 
-        public static void S23e5mWBok(Editor ed) { Turn(ed, 1); }
+        public static void TurnAboutRightEnd(Editor ed) { Turn(ed, 1); }
 
-        public static void RxgeKFHG78(Editor ed) { Turn(ed, 0); }
+        public static void TurnAboutLeftEnd(Editor ed) { Turn(ed, 0); }
 
-        public static void rFHenDOpKR(Editor ed) { Turn(ed, 0.5); }
+        public static void TurnAboutMiddle(Editor ed) { Turn(ed, 0.5); }
 
         /// <summary>at: where the pivot lies along the line, 0 its start, 1 its end. The line is replaced, one undo step.</summary>
         static void Turn(Editor ed, double at)
@@ -88,17 +85,14 @@ namespace EvroZo.sCDl4UCSxYbtpgEpEkA
             ed.EndRecord();
         }
     }
-}
 
-namespace EvroZo.h5YTfpCxUk3x03LSG4u
-{
     /// <summary>
     /// 打点: the point clicked on a plate line cuts it there in two lines of its spec and layer;
     /// the first keeps the left end, the second the right end.
     /// </summary>
-    public static class lZooUSC5djQSspEeSuc
+    public static class DaDianTool
     {
-        public static void BOfe9sCiod(Editor ed)
+        public static void CutAtPoint(Editor ed)
         {
             PromptEntityResult r = ed.SelectEntity("请点取板线上的点", e => e is FaBanLine);
             if (r.Status != PromptStatus.OK) return;
