@@ -176,8 +176,7 @@ namespace EvroZo
             {
                 Grand.Point2d[] points = Utility.OffsetPolyline(this.Points, offset, 1);
                 // An offset polyline with fewer than two points cannot be drawn and is skipped.
-                bool flag = points != null && points.Length > 1;
-                if (flag)
+                if (points != null && points.Length > 1)
                 {
                     g.DrawPolyline(points, false);
                 }
@@ -248,8 +247,7 @@ namespace EvroZo
                 Editor editor = (Editor)dc;
                 editor.ClearSeleEntityS();
                 PromptPointResult point = editor.GetPoint("画断点：");
-                bool flag = point.Status != PromptStatus.OK;
-                if (!flag)
+                if (point.Status == PromptStatus.OK)
                 {
                     point.Value.To2d();
                     CrossObject cross = (CrossObject)CrossObject.CrossObjectDrawObject.Copy();
@@ -272,14 +270,12 @@ namespace EvroZo
                             // place.
                             tracked.Points[count - 1] = cursor.To2d();
                         });
-                        bool flag2 = pointResult.Status != PromptStatus.OK;
-                        if (flag2)
+                        if (pointResult.Status != PromptStatus.OK)
                         {
                             // On cancel, the trailing cursor point is removed. At least two picked
                             // points are needed before the entity is added.
                             cross.Points.RemoveAt(cross.Points.Count - 1);
-                            bool flag3 = cross.Points.Count <= 1;
-                            if (!flag3)
+                            if (cross.Points.Count > 1)
                             {
                                 editor.AddEntity(cross, true);
                                 editor.Commit();

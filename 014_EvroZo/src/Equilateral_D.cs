@@ -10,8 +10,7 @@ namespace EvroZo
 		{
 			Equilateral_D equilateral_D = new Equilateral_D();
 			PromptPointResult point = e.GetPoint(StringTable.Get(9108), new PlaceEntityJig(equilateral_D));
-			bool flag = point.Status != PromptStatus.ON;
-			if (!flag)
+			if (point.Status == PromptStatus.ON)
 			{
 				equilateral_D.Point = point.Value.To2d();
 				e.StartRecord();
@@ -71,15 +70,13 @@ namespace EvroZo
 		public override bool ReceiveInput(string txt, object data)
 		{
 			int num = (int)data;
-			bool flag = num == 9;
 			bool result;
-			if (flag)
+			if (num == 9)
 			{
 				// The sign is dropped, so "-300" is taken as 300. Values outside 50..1000 are
 				// refused and the height is left unchanged.
 				int num2 = (int)Math.Abs(Text.Val(txt));
-				bool flag2 = num2 < 50 || num2 > 1000;
-				if (flag2)
+				if (num2 < 50 || num2 > 1000)
 				{
 					result = false;
 				}

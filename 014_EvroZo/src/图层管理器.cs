@@ -25,8 +25,7 @@ namespace EvroZo
 			// Trimmed first, so surrounding spaces never count toward the ten; the guard keeps
 			// Substring from throwing on shorter names. Example: "  abcdefghijkl " becomes
 			// "abcdefghij".
-			bool flag = this.Layer.Length > 10;
-			if (flag)
+			if (this.Layer.Length > 10)
 			{
 				this.Layer = this.Layer.Substring(0, 10);
 			}
@@ -44,8 +43,7 @@ namespace EvroZo
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Dispose(bool disposing)
 		{
-			bool flag = disposing && this.components != null;
-			if (flag)
+			if (disposing && this.components != null)
 			{
 				this.components.Dispose();
 			}
