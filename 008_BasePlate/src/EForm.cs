@@ -287,8 +287,7 @@ namespace BasePlate
                     }
                 case "snowdraw":
                     {
-                        SnowDraw result = (SnowDraw)eFormMDI1.GetProperty("snowdraw");
-                        return result;
+                        return (SnowDraw)eFormMDI1.GetProperty("snowdraw");
                     }
                 case "addform":
                     {
@@ -626,8 +625,7 @@ namespace BasePlate
             {
                 return null;
             }
-            object bitmap = rm.GetObject(n, null);
-            return (Bitmap)bitmap;
+            return (Bitmap)rm.GetObject(n, null);
         }
 
 

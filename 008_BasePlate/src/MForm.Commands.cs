@@ -37,8 +37,7 @@ namespace BasePlate
             {
                 return null;
             }
-            object s = resourceManager.GetObject(n);
-            return (Bitmap)s;
+            return (Bitmap)resourceManager.GetObject(n);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

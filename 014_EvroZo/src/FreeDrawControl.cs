@@ -322,8 +322,7 @@ namespace EvroZo
             {
                 get
                 {
-                    string javay = ConfigKeeper.GetValue<string>("BHAO", "");
-                    return javay;
+                    return ConfigKeeper.GetValue<string>("BHAO", "");
                 }
                 set
                 {
@@ -339,9 +338,7 @@ namespace EvroZo
             {
                 get
                 {
-                    string javay = ConfigKeeper.GetValue<string>("JJB_F", "Φ16/150");
-
-                    return javay;
+                    return ConfigKeeper.GetValue<string>("JJB_F", "Φ16/150");
                 }
                 set
                 {
@@ -370,8 +367,7 @@ namespace EvroZo
             {
                 get
                 {
-                    string javay = ConfigKeeper.GetValue<string>("LWG_F", "");
-                    return SteelEnd.NewEnd(javay);
+                    return SteelEnd.NewEnd(ConfigKeeper.GetValue<string>("LWG_F", ""));
                 }
                 set
                 {
@@ -397,8 +393,7 @@ namespace EvroZo
             {
                 get
                 {
-                    string javay = ConfigKeeper.GetValue<string>("RWG_F", "");
-                    return SteelEnd.NewEnd(javay);
+                    return SteelEnd.NewEnd(ConfigKeeper.GetValue<string>("RWG_F", ""));
                 }
                 set
                 {
@@ -423,8 +418,7 @@ namespace EvroZo
             {
                 get
                 {
-                    int javay = ConfigKeeper.GetValue<int>("TH_F", 200);
-                    return javay;
+                    return ConfigKeeper.GetValue<int>("TH_F", 200);
                 }
                 set
                 {
@@ -443,8 +437,7 @@ namespace EvroZo
             {
                 get
                 {
-                    int javay = ConfigKeeper.GetValue<int>("QBJ_F", 50);
-                    return javay;
+                    return ConfigKeeper.GetValue<int>("QBJ_F", 50);
                 }
                 set
                 {
@@ -463,8 +456,7 @@ namespace EvroZo
             {
                 get
                 {
-                    string javay = ConfigKeeper.GetValue<string>("BHC_F", "25,25");
-                    return javay;
+                    return ConfigKeeper.GetValue<string>("BHC_F", "25,25");
                 }
                 set
                 {
@@ -482,8 +474,7 @@ namespace EvroZo
             {
                 get
                 {
-                    ChineJointType javay = ConfigKeeper.GetValue<ChineJointType>("JtypeCC_F", default(ChineJointType));
-                    return javay;
+                    return ConfigKeeper.GetValue<ChineJointType>("JtypeCC_F", default(ChineJointType));
                 }
                 set
                 {
@@ -500,8 +491,7 @@ namespace EvroZo
             {
                 get
                 {
-                    string javay = ConfigKeeper.GetValue<string>("JLengCC_F", "45d");
-                    return javay;
+                    return ConfigKeeper.GetValue<string>("JLengCC_F", "45d");
                 }
                 set
                 {
@@ -521,8 +511,7 @@ namespace EvroZo
             {
                 get
                 {
-                    int javay = ConfigKeeper.GetValue<int>("YLengCC_F", 9000);
-                    return javay;
+                    return ConfigKeeper.GetValue<int>("YLengCC_F", 9000);
                 }
                 set
                 {
@@ -542,8 +531,7 @@ namespace EvroZo
             {
                 get
                 {
-                    string javay = ConfigKeeper.GetValue<string>("InSeat_YateCC", "7d,7d");
-                    return javay;
+                    return ConfigKeeper.GetValue<string>("InSeat_YateCC", "7d,7d");
                 }
                 set
                 {

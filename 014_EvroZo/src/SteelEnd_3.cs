@@ -106,8 +106,7 @@ public class SteelEnd_3 : SteelEnd
 				return 0;
 			}
 			// For example, Angle 30 and _length1 200 give a height of 100.
-			int result = (int)(System.Math.Sin((double)Angle / 180.0 * System.Math.PI) * (double)_length1);
-			return result;
+			return (int)(System.Math.Sin((double)Angle / 180.0 * System.Math.PI) * (double)_length1);
 		}
 
 		public override string GetValue(int i)

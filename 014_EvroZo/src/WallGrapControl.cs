@@ -500,8 +500,7 @@ namespace EvroZo
                 TreeNode treeNode = (TreeNode)obj;
                 if (treeNode.Checked)
                 {
-                    WallGrapControl.WallChengZaiTiao result = treeNode.Tag as WallGrapControl.WallChengZaiTiao;
-                    return result;
+                    return treeNode.Tag as WallGrapControl.WallChengZaiTiao;
                 }
             }
             return null;
