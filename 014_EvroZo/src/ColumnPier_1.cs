@@ -108,8 +108,8 @@ namespace EvroZo
 
 			// Side bar counts cover height or width plus both cover offsets, at the JB2 and JB3
 			// spacings.
-			_SideCount[0] = UtilityB.GetSL((int)(_Height + Home.X * 2), (int)_JB2.JJ, 0.3);
-			_SideCount[1] = UtilityB.GetSL((int)(_Width + Home.X * 2), (int)_JB3.JJ, 0.3);
+			_SideCount[0] = UtilityB.GetSL((int)(_Height + Home.X * 2), _JB2.JJ, 0.3);
+			_SideCount[1] = UtilityB.GetSL((int)(_Width + Home.X * 2), _JB3.JJ, 0.3);
 
 			Point2d p = new Point2d(Home.X, Home.Y);
 			var TempL = new Line2d(p, k).IntersectPoint(new Line2d(new Point2d(0, _BF[1]), Vector2d.XAxis));
@@ -136,7 +136,7 @@ namespace EvroZo
 				}
 			}
 			JB_2ZJ_JJ jb2 = _FOJB2 == null ? _JB2 : _FOJB2.Value;
-			double spacing2 = (int)jb2.JJ;
+			double spacing2 = jb2.JJ;
 			var tempN = GetFrozenNumberA(tempJ1, k, ref spacing2);
 			if (_IsDrawslash)
 			{

@@ -301,7 +301,7 @@ namespace EvroZo
                 // distances from the start.
                 int len = (int)v.Length();
 
-                int per = (int)Spacing.JJ;
+                int per = Spacing.JJ;
 
                 double r; //最后一个距离是否太近
 
@@ -313,7 +313,7 @@ namespace EvroZo
                 }
                 v = v.Normal();
 
-                int i = (int)Spacing.JJ;
+                int i = Spacing.JJ;
 
                 while (i < len)
                 {

@@ -540,7 +540,7 @@ namespace EvroZo
 					break;
 				case 6:
 					{
-						valueS.Add(key, (byte)f.ReadByte());
+						valueS.Add(key, f.ReadByte());
 					}
 					break;
 				case 7:

@@ -69,7 +69,7 @@ namespace EvroZo
             Entity entity = (Entity)propertyGrid1.SelectedObject;
             if (entity.Doc() != null && entity.Doc() is SnowDraw)
             {
-                SnowDraw db = (SnowDraw)entity.Doc();
+                SnowDraw db = entity.Doc();
                 db.StartRecord();
                 // The undo record takes the snapshot from before this change; the snapshot is then
                 // retaken so the next edit undoes only itself.

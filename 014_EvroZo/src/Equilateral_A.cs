@@ -568,7 +568,7 @@ namespace EvroZo
                 name = f.ReadText(Encoding.UTF8);
 
             for (int i = 0; i < 3; i++)
-                dims[i] = (ushort)f.ReadUInt16();
+                dims[i] = f.ReadUInt16();
             mainBar = SL_JB_ZJ_JJ.Read(f);
             flags = f.ReadUInt16();
             fromCenter = f.ReadBool();

@@ -269,7 +269,7 @@ namespace EvroZo
                     return;
                 }
                 //无论是平行边往内往外布置还是桩心往两边布置，x 都是对称的， 
-                var step = (int)owner._DiaoSize.Value.JJ;
+                var step = owner._DiaoSize.Value.JJ;
                 if ( (int)owner.mFen == 0 )
                 {
                     //先计算加密区内侧（往边缘那一侧）的起点，以及布筋数量,X方向 HorizontalBars 是上面， SlantBars 是下面

@@ -541,7 +541,7 @@ namespace EvroZo
                 // bars are placed from it.
                 var pt = Jins_1.Last().IntersectPoint(Jins_2.Last());
                 if (pt == null) return;
-                int fenjin_ddddd_ddd = (int)owner.mDistribution.Value.JJ;
+                int fenjin_ddddd_ddd = owner.mDistribution.Value.JJ;
                 //间距 2、纵筋分布
                 if (owner.mFen == 分布筋方式.轴向)
                 {

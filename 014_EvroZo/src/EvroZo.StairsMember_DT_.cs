@@ -714,14 +714,14 @@ namespace EvroZo
             var list = new List<object>();
 
             int s0 = HG[3] - 100;
-            int cdl = UtilityB.GetSL(s0, (int)jbzjs[0].JJ, 0.3);
+            int cdl = UtilityB.GetSL(s0, jbzjs[0].JJ, 0.3);
 
             var list2 = GetCLWord(b: this.kgp0hgp, c: jbzjs[0], d: cdl, $"#L1 双向板上板钢筋网   {jbzjs[0].JJ}");
             (list2[0] as string[])[0] = annotate + (this.pdFenshu > 1 ? " 钢板用于双连接构件 数量" + this.pdFenshu + "件" : "");
             list.Add(list2);
             list.Add(GetCLWord(b: this.xcpp0Nd, c: jbzjs[0], d: cdl, $"#L2 双向板下板钢筋网   {jbzjs[0].JJ}"));
 
-            cdl = UtilityB.GetSL(s0, (int)jbzjs[1].JJ, 0.3);
+            cdl = UtilityB.GetSL(s0, jbzjs[1].JJ, 0.3);
             list.Add(GetCLWord(b: this.wzp0TH, c: jbzjs[1], d: cdl, $"#L3 梯井钢筋网   {jbzjs[1].JJ}"));
             list.Add(GetCLWord(b: this.szp0tzp, c: jbzjs[1], d: cdl, $"#L4 {(jgb1 || jgb2 ? "翻卷梯梁钢筋网" : "梯梁钢筋网")}   {jbzjs[1].JJ}"));
             if (!jgb1 && !jgb2)
@@ -732,27 +732,27 @@ namespace EvroZo
             if (jgb2) l += SL[0] - bushu; //用于做弯钩
 
             // The count sums each profile segment, with each segment shortened by 50.
-            cdl = UtilityB.GetSL(l - 50, (int)jbzjs[2].JJ, 0.3);
+            cdl = UtilityB.GetSL(l - 50, jbzjs[2].JJ, 0.3);
             l = (int)(pts[2] - pts[3]).Length();
-            cdl += UtilityB.GetSL(l - 50, (int)jbzjs[2].JJ, 0.3);
+            cdl += UtilityB.GetSL(l - 50, jbzjs[2].JJ, 0.3);
             l = (int)(pts[3] - pts[4]).Length();
-            cdl += UtilityB.GetSL(l - 50, (int)jbzjs[2].JJ, 0.3);
+            cdl += UtilityB.GetSL(l - 50, jbzjs[2].JJ, 0.3);
             l = (int)(pts[9] - pts[10]).Length();
             if (jgb2) l += SL[0] - bushu; //用于做弯钩
-            cdl += UtilityB.GetSL(l - 50, (int)jbzjs[2].JJ, 0.3);
+            cdl += UtilityB.GetSL(l - 50, jbzjs[2].JJ, 0.3);
             l = (int)(pts[6] - pts[7]).Length();
-            cdl += UtilityB.GetSL(l - 50, (int)jbzjs[2].JJ, 0.3);
+            cdl += UtilityB.GetSL(l - 50, jbzjs[2].JJ, 0.3);
             if (!jgb1 && !jgb2)
             {
                 l = (int)(szp0tzp[1] - pts[9]).Length();
-                cdl += UtilityB.GetSL(l - 50, (int)jbzjs[2].JJ, 0.3);
+                cdl += UtilityB.GetSL(l - 50, jbzjs[2].JJ, 0.3);
                 l = (int)(shbp0wd[1] - pts[7]).Length();
-                cdl += UtilityB.GetSL(l - 50, (int)jbzjs[2].JJ, 0.3);
+                cdl += UtilityB.GetSL(l - 50, jbzjs[2].JJ, 0.3);
             }
             else
             {
                 l = (int)(pts[9] - pts[7]).Length();
-                cdl += UtilityB.GetSL(l - 50, (int)jbzjs[2].JJ, 0.3);
+                cdl += UtilityB.GetSL(l - 50, jbzjs[2].JJ, 0.3);
             }
             // Applied only above 4, so the count never drops to zero or below.
             if (cdl > 4) cdl -= 4; //两侧有保护层

@@ -58,7 +58,7 @@ namespace EvroZo
 		public override void ReadFiele(SnowFile f)
 		{
 			base.ReadFiele(f);
-			this.JB = (JB_ZJ)f.ReadObject<JB_ZJ>(); ;
+			this.JB = f.ReadObject<JB_ZJ>(); ;
 			if (f.ReadBool())
 				this.LEnd = SteelEnd.InFiele(f);
 			if (f.ReadBool())

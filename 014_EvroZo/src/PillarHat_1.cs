@@ -1757,7 +1757,7 @@ namespace EvroZo
             // Bars start 50 inside the outer edge. With a lower arm they are laid upward from the
             // bottom. Otherwise they are laid downward from the top edge.
             int stax = DD + 50, endy = D1D - 50;
-            int intval = (int)topLongBars.JJ;
+            int intval = topLongBars.JJ;
             if (arms[0] || arms[1])
             {
                 // With notches on both sides, the upward run stops 50 below the higher notch
@@ -2045,7 +2045,7 @@ namespace EvroZo
             // This follows the same layout as GetTopLongBars with the axes swapped: bars run along
             // Y, and Position is their X.
             int stax = PillarBeamB + 50, endy = PillarBeamB1 - 50;
-            int intval = (int)topTransBars.JJ;
+            int intval = topTransBars.JJ;
             if (arms[0] || arms[3])
             {
                 if (bottomGap != null && topGap != null)

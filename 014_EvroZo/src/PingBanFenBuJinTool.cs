@@ -144,20 +144,20 @@ namespace EvroZo
             // use the secondary spacing. Each band is first reduced by the start distance.
             if (Y1 > primaryBar.Value.JJ)
             {
-                rsl1 += UtilityB.GetSL(Y1, (int)primaryBar.Value.JJ, 0.3);
+                rsl1 += UtilityB.GetSL(Y1, primaryBar.Value.JJ, 0.3);
             }
             if (Y2 > primaryBar.Value.JJ)
             {
-                rsl1 += UtilityB.GetSL(Y2, (int)primaryBar.Value.JJ, 0.3);
+                rsl1 += UtilityB.GetSL(Y2, primaryBar.Value.JJ, 0.3);
             }
 
             if (X1 > secondaryBar.Value.JJ)
             {
-                rsl2 += UtilityB.GetSL(X1, (int)secondaryBar.Value.JJ, 0.3);
+                rsl2 += UtilityB.GetSL(X1, secondaryBar.Value.JJ, 0.3);
             }
             if (X2 > secondaryBar.Value.JJ)
             {
-                rsl2 += UtilityB.GetSL(X2, (int)secondaryBar.Value.JJ, 0.3);
+                rsl2 += UtilityB.GetSL(X2, secondaryBar.Value.JJ, 0.3);
             }
 
             // Both directions must yield at least one bar, or no symbol is placed.
@@ -223,7 +223,7 @@ namespace EvroZo
 
             YPS_1 = YPS_1 - 板属性.取整(3, YPS_1);
 
-            int rsl1 = UtilityB.GetSL(length, (int)primaryBar.Value.JJ, 0.3);
+            int rsl1 = UtilityB.GetSL(length, primaryBar.Value.JJ, 0.3);
 
             if (rsl1 < 0) return;
 
@@ -271,7 +271,7 @@ namespace EvroZo
                 return;
             }
 
-            int rsl1 = UtilityB.GetSL(SL, (int)primaryBar.Value.JJ, 0.3);
+            int rsl1 = UtilityB.GetSL(SL, primaryBar.Value.JJ, 0.3);
 
             if (rsl1 < 0) return;
 

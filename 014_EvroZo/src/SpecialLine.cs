@@ -118,7 +118,7 @@ namespace EvroZo
             // Both values are truncated to int before dividing, so this is the number of full
             // spacings. The s++ at the end turns it into the bar count. For example, len1=0,
             // len2=1000, qbLong=50, JJ=150 gives 950/150 = 6 gaps and 7 bars.
-            s = (int)ll / (int)jbzj.JJ;
+            s = (int)ll / jbzj.JJ;
             Line2d ls = new Line2d(sp, n1.Rotate90());
             Point2d bp1 = line1.IntersectPoint(ls);
             Point2d bp2 = line2.IntersectPoint(ls);
@@ -155,7 +155,7 @@ namespace EvroZo
             double l = len2 - len1 - qbLong;
             // This is the same count as in CalcCount, so the bars drawn match the number in the
             // label.
-            int s = (int)l / (int)jbzj.JJ + 1;
+            int s = (int)l / jbzj.JJ + 1;
             Line2d ls = new Line2d(sp, n1.Rotate90());
             while (s > 0)
             {

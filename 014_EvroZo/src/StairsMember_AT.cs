@@ -533,10 +533,10 @@ namespace EvroZo
         {
             List<object> ls = new List<object>();
             int i = m_stairs_size_mm[1] - 100;
-            int ii_1 = UtilityB.GetSL(i, (int)m_stair_angle[0].JJ);
+            int ii_1 = UtilityB.GetSL(i, m_stair_angle[0].JJ);
             string _2 = m_number > 1 ? "@" + m_number : "";
             ls.Add(new string[] { m_name + (m_number > 1 ? "@" + m_number + "," : ""), "("+ m_height.ToString()+")", m_model_mid_length[0].ToString(), m_stair_angle[0].JBZJ.ToString(), ii_1 + _2, "L=" + m_stair_angle[0].JJ.ToString(), ""});
-            ii_1 = UtilityB.GetSL(i, (int)m_stair_angle[1].JJ);
+            ii_1 = UtilityB.GetSL(i, m_stair_angle[1].JJ);
             ls.Add(MakeSL(m_model_right, m_stair_angle[1], ii_1, (m_flip_left ? "" : "1:int." ) + "L=" + m_stair_angle[1].JJ.ToString()));
             if (!m_flip_left)
             {
@@ -545,13 +545,13 @@ namespace EvroZo
             // Distribution bars cover the slope length from grip 1 to grip 4.
             Vector2d v1 = m_model_grip[1] - m_model_grip[4];
             int len = (int)v1.Length();
-            ii_1 = UtilityB.GetSL(len - 100, (int)m_stair_angle[2].JJ);
+            ii_1 = UtilityB.GetSL(len - 100, m_stair_angle[2].JJ);
             // Separate bars add two quarter-length sets at the ends. A joined bar doubles the main
             // set instead.
             if (!m_flip_left)
             {
                 len /= 4;
-                ii_1 += UtilityB.GetSL(len - 50, (int)m_stair_angle[2].JJ) * 2;
+                ii_1 += UtilityB.GetSL(len - 50, m_stair_angle[2].JJ) * 2;
             }
             else
             {

@@ -590,7 +590,7 @@ namespace EvroZo
         {
             List<object> list = new List<object>();
             int a = hangWallBeamWidth - 100;
-            int interval = UtilityB.GetSL(a, (int)longRebarTop.JJ, 0.3);
+            int interval = UtilityB.GetSL(a, longRebarTop.JJ, 0.3);
             Point2d[] reinforcingbarpts1 = null, reinforcingbarpts2 = null;
             double[] g1 = null, g2 = null, h1 = null, h2 = null;
             // The local names cross the parameter names: reinforcingbarpts1, g1 and g2 receive the
@@ -609,7 +609,7 @@ namespace EvroZo
             if (yStirrupBottom != longRebarTop.JBZJ)
                 list.Add(WriteBanZhethape(reinforcingbarpts2, h1, h2, 2, yStirrupBottom, "箍@100", false));
 
-            interval = UtilityB.GetSL(a, (int)stirrupTop.JJ, 0.3);
+            interval = UtilityB.GetSL(a, stirrupTop.JJ, 0.3);
             if (yStirrupBottom != stirrupTop.JBZJ)
                 interval -= 2;
             if (interval > 0)
@@ -618,7 +618,7 @@ namespace EvroZo
                 list.Add(WriteBanZhethape(reinforcingbarpts1, g1, g2, 2, yStirrupBottom, "箍@100", true));
 
             // Bottom bars are counted over the soffit length and doubled.
-            interval = UtilityB.GetSL((int)(stairPts[2] - stairPts[3]).Length(), (int)longRebarBottom.JJ, 0.3) * 2;
+            interval = UtilityB.GetSL((int)(stairPts[2] - stairPts[3]).Length(), longRebarBottom.JJ, 0.3) * 2;
             a = hangWallBeamWidth - cover * 2;int b = stairHeight1-cover*2;
             // With defaults, b = 100 and a = 1460, giving "100×1460×100". A depth of 30 or less
             // gives a straight bar of length a.

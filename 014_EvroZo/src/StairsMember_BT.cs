@@ -682,12 +682,12 @@ namespace EvroZo
             // Main-bar counts come from GetSL over Size2[2] less 100 at spacing JJ.
             int Le = Size2[2] - 100;
             //T0
-            int b = UtilityB.GetSL(Le, (int)Steel[0].JJ, 0.3);
+            int b = UtilityB.GetSL(Le, Steel[0].JJ, 0.3);
             ArrayList xq = BarRow(BarLine0, Steel[0], b, O9tyYgWEjQ6WWwYR6kP.v4HaV1WJUUXiiXkxmMR.wJIIzs0LkC(11226) + Steel[0].JJ);
             ((string[])xq[0])[0] = Name + (Sheetn > 1 ? O9tyYgWEjQ6WWwYR6kP.v4HaV1WJUUXiiXkxmMR.wJIIzs0LkC(11236) + Sheetn + O9tyYgWEjQ6WWwYR6kP.v4HaV1WJUUXiiXkxmMR.wJIIzs0LkC(11242) : "");
             list.Add(xq);
             //T1
-            b = UtilityB.GetSL(Le, (int)Steel[1].JJ, 0.3);
+            b = UtilityB.GetSL(Le, Steel[1].JJ, 0.3);
             list.Add(BarRow(BarLine1, Steel[1], b, O9tyYgWEjQ6WWwYR6kP.v4HaV1WJUUXiiXkxmMR.wJIIzs0LkC(11248) + Steel[1].JJ));
             // BarLine2 gets a row only when Draw draws it.
             if (!BottomFlat && !BottomType)
@@ -708,10 +708,10 @@ namespace EvroZo
                 }
                 Vector2d vx = p - p2;
                 int L = (int)vx.Length();
-                b = UtilityB.GetSL(L - 50, (int)Steel[2].JJ, 0.3);
+                b = UtilityB.GetSL(L - 50, Steel[2].JJ, 0.3);
                 vx = p2 - p3;
                 L = (int)vx.Length();
-                b += UtilityB.GetSL(L - 50, (int)Steel[2].JJ, 0.3);
+                b += UtilityB.GetSL(L - 50, Steel[2].JJ, 0.3);
                 l = new Line2d(BarLine2[1], dir);
                 p = l.IntersectPoint(new Line2d(BarLine1[1], Vector2d.XAxis));
                 L = (int)p.X;
@@ -719,23 +719,23 @@ namespace EvroZo
                 {
                     L -= (int)BarLine1[0].X;
                 }
-                b += UtilityB.GetSL(L - 50, (int)Steel[2].JJ, 0.3);
+                b += UtilityB.GetSL(L - 50, Steel[2].JJ, 0.3);
                 if (!BottomFlat && !BottomType)
                 {
                     vx = p - BarLine2[2];
                     L = (int)vx.Length();
-                    b += UtilityB.GetSL(L, (int)Steel[2].JJ, 0.3);
+                    b += UtilityB.GetSL(L, Steel[2].JJ, 0.3);
                     l = new Line2d(BarLine3[1], dir);
                     p3 = l.IntersectPoint(new Line2d(z[6], Vector2d.YAxis));
                     vx = p3 - BarLine3[1];
                     L = (int)vx.Length();
-                    b += UtilityB.GetSL(L - 50, (int)Steel[2].JJ, 0.3);
+                    b += UtilityB.GetSL(L - 50, Steel[2].JJ, 0.3);
                 }
                 else
                 {
                     vx = z[5] - z[7];
                     L = (int)vx.Length();
-                    b += UtilityB.GetSL(L - 50, (int)Steel[2].JJ, 0.3);
+                    b += UtilityB.GetSL(L - 50, Steel[2].JJ, 0.3);
                 }
             }
 

@@ -652,13 +652,13 @@ namespace EvroZo
 
 			int len = this.flightSizes[2] - 100;
 
-			int c = UtilityB.GetSL(len, (int)railings[0].JJ, 0.3);
+			int c = UtilityB.GetSL(len, railings[0].JJ, 0.3);
 			ArrayList cs = BuildRailRow(railPath1, railings[0], c, "HÃ۞ÁM10-" + railings[0].JJ);
 			((string[])cs[0])[0] = memberCode + ((this.memberCount > 1) ? ("x" + this.memberCount + "H") : "");
 			list.Add(cs);
 			list.Add(BuildRailRow(this.railPath2, railings[0], c, "HÃ۞ÁM10-" + railings[0].JJ));
 
-			c = UtilityB.GetSL(len, (int)railings[1].JJ, 0.3);
+			c = UtilityB.GetSL(len, railings[1].JJ, 0.3);
 			// railPath3 is listed with railings[1]. When tilted it already contains railPath4, so
 			// no fourth row follows.
 			list.Add(BuildRailRow(railPath3, railings[1], c, ((this.IsTiltedLeft())?"":"loff") +  "HôA۞ÁM20-" + railings[1].JJ));
@@ -672,33 +672,33 @@ namespace EvroZo
 			Vector2d v = this.keyPoints[1] - this.keyPoints[2];
 			len1 = (int)v.Length();
 			// 50 is taken off each sloped underside segment before counting.
-			c = UtilityB.GetSL(len1 - 50, (int)railings[2].JJ, 0.3);
+			c = UtilityB.GetSL(len1 - 50, railings[2].JJ, 0.3);
 			Vector2d v2 = this.keyPoints[2] - this.keyPoints[3];
 			len1 = (int)v2.Length();
-			c = c + UtilityB.GetSL(len1 - 50, (int)railings[2].JJ, 0.3);
+			c = c + UtilityB.GetSL(len1 - 50, railings[2].JJ, 0.3);
 			if (!IsTiltedLeft())
 			{
 				Vector2d vec1 = this.keyPoints[7] - this.railPath3[1];
 				len1 = (int)vec1.Length();
-				c += UtilityB.GetSL(len1, (int)railings[2].JJ, 0.3);
+				c += UtilityB.GetSL(len1, railings[2].JJ, 0.3);
 				Vector2d vec2 = this.railPath4[1] - this.railPath4[2];
 				len1 = (int)vec2.Length();
-				c += UtilityB.GetSL(len1, (int)railings[2].JJ, 0.3);
+				c += UtilityB.GetSL(len1, railings[2].JJ, 0.3);
 				len1 = (int)(this.keyPoints[5].X - this.keyPoints[6].X - this.stepSizes[0]);
 				if (len1 > railings[2].JJ)
 				{
-					c += UtilityB.GetSL(len1, (int)railings[2].JJ, 0.3);
+					c += UtilityB.GetSL(len1, railings[2].JJ, 0.3);
 				}
 			}
 			else
 			{
 				Vector2d v3 = this.keyPoints[7] - this.keyPoints[6] + Vector2d.XAxis * stepSizes[0];
 				len1 = (int)v3.Length();
-				c += UtilityB.GetSL(len1, (int)railings[2].JJ, 0.3);
+				c += UtilityB.GetSL(len1, railings[2].JJ, 0.3);
 				len1 = (int)(this.keyPoints[5].X - this.keyPoints[6].X - this.stepSizes[0]);
 				if (len1 > railings[2].JJ)
 				{
-					c += UtilityB.GetSL(len1, (int)railings[2].JJ, 0.3);
+					c += UtilityB.GetSL(len1, railings[2].JJ, 0.3);
 				}
 			}
 

@@ -689,7 +689,7 @@ namespace EvroZo
         {
             List<object> lst = new List<object>();
             int maxJJ = stairWidth - 100;
-            int dian = UtilityB.GetSL(maxJJ, (int)bar1.JJ, 0.3);
+            int dian = UtilityB.GetSL(maxJJ, bar1.JJ, 0.3);
             Point2d[] pll0 = null;//临时保存，计算不需要绘制间距
             double[] jin0 = null;
             double[] jin1 = null;
@@ -719,7 +719,7 @@ namespace EvroZo
                 lst.Add(BuildBarRow(pll1, jin4, jin5, 2, extraBar, "边剩余", false));
             }
 
-            dian = UtilityB.GetSL(maxJJ, (int)bar2.JJ, 0.3);
+            dian = UtilityB.GetSL(maxJJ, bar2.JJ, 0.3);
             if (extraBar != bar2.JBZJ)
                 dian -= 2;
             if (dian > 0)
@@ -728,8 +728,8 @@ namespace EvroZo
                 lst.Add(BuildBarRow(pll0, jin0, jin1, 2, extraBar, "边剩余", true));
             // Middle bars are counted over the slope length and over the soffit's landing X, each
             // doubled.
-            dian = UtilityB.GetSL((int)(outline[0] - outline[1]).Length(), (int)middleBar.JJ, 0.3) * 2;
-            dian += UtilityB.GetSL((int)outline[3].X, (int)middleBar.JJ, 0.3) * 2;
+            dian = UtilityB.GetSL((int)(outline[0] - outline[1]).Length(), middleBar.JJ, 0.3) * 2;
+            dian += UtilityB.GetSL((int)outline[3].X, middleBar.JJ, 0.3) * 2;
             maxJJ = stairWidth - rebarSize * 2;
             // Leg length of the bent bar above the section: slabThickness 140 with rebarSize 20
             // gives 100, and maxJJ 1500 - 40 = 1460.

@@ -783,12 +783,12 @@ namespace EvroZo
             // The main bar spread is the stair width less 100, which is 1400 with defaults.
             // GetSL's result fills the count column.
             int lenALL = mH[3] - 100;
-            int gbLen1 = UtilityB.GetSL(lenALL, (int)mBars[0].JJ, 0.3);
+            int gbLen1 = UtilityB.GetSL(lenALL, mBars[0].JJ, 0.3);
             ArrayList al = GetData(Ya0List, mBars[0], gbLen1, "剩余段水平筋l=" + mBars[0].JJ);
             ((string[])al[0])[0] = (mName + (mNum > 1 ? "[" + mNum + "套]" : "")); //名称 构件名称
             array.Add(al);
             array.Add(GetData(Ya1List, mBars[0], gbLen1, "多段线水平筋l=" + mBars[0].JJ));
-            gbLen1 = UtilityB.GetSL(lenALL, (int)mBars[1].JJ, 0.3);
+            gbLen1 = UtilityB.GetSL(lenALL, mBars[1].JJ, 0.3);
             array.Add(GetData(Ya2List, mBars[1], gbLen1, "剩余段垂直筋L=" + mBars[1].JJ));
             array.Add(GetData(PtbList, mBars[1], gbLen1, "平台板处垂直筋L=" + mBars[1].JJ));
             int len;
@@ -796,22 +796,22 @@ namespace EvroZo
             len = (int)(v.Length());
             // Side bars are counted along six outline segments, each shortened by 50: the three
             // soffits, the two nosing lines and the landing top.
-            int gbLen2 = UtilityB.GetSL(len - 50, (int)mBars[2].JJ, 0.3);
+            int gbLen2 = UtilityB.GetSL(len - 50, mBars[2].JJ, 0.3);
             Vector2d v1 = PList[2] - PList[3];
             len = (int)(v1.Length());
-            gbLen2 += UtilityB.GetSL(len - 50, (int)mBars[2].JJ, 0.3);
+            gbLen2 += UtilityB.GetSL(len - 50, mBars[2].JJ, 0.3);
             Vector2d v2 = PList[3] - PList[4];
             len = (int)(v2.Length());
-            gbLen2 += UtilityB.GetSL(len - 50, (int)mBars[2].JJ, 0.3);
+            gbLen2 += UtilityB.GetSL(len - 50, mBars[2].JJ, 0.3);
             Vector2d v3 = PList[11] - PList[9];
             len = (int)(v3.Length());
-            gbLen2 += UtilityB.GetSL(len - 50, (int)mBars[2].JJ, 0.3);
+            gbLen2 += UtilityB.GetSL(len - 50, mBars[2].JJ, 0.3);
             Vector2d v4 = PList[9] - PList[8];
             len = (int)(v4.Length());
-            gbLen2 += UtilityB.GetSL(len - 50, (int)mBars[2].JJ, 0.3);
+            gbLen2 += UtilityB.GetSL(len - 50, mBars[2].JJ, 0.3);
             Vector2d v5 = PList[8] - PList[7];
             len = (int)(v5.Length());
-            gbLen2 += UtilityB.GetSL(len - 50, (int)mBars[2].JJ, 0.3);
+            gbLen2 += UtilityB.GetSL(len - 50, mBars[2].JJ, 0.3);
 
             // Four are taken off only when the total exceeds 4, so this step never brings it below
             // 1.

@@ -416,7 +416,7 @@ namespace EvroZo
             base.ReadFiele(f);
             yanshen = f.ReadInt16();
             heightLen = f.ReadUInt16();
-            Ang = (byte)f.ReadByte();
+            Ang = f.ReadByte();
         }
         /// <summary>
         /// 长度

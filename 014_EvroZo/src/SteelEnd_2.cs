@@ -316,7 +316,7 @@ namespace EvroZo
             this.lenA2 = f.ReadUInt16();
             this.lenZ= f.ReadInt16();
             this.lenZ2 = f.ReadInt16();
-            this.angle = (byte)f.ReadByte();
+            this.angle = f.ReadByte();
 
         }
 

@@ -262,7 +262,7 @@ public class SteelEnd_3 : SteelEnd
 			_length1Alt = f.ReadUInt16();
 			_length2 = f.ReadInt16();
 			_length2Alt = f.ReadInt16();
-			_angle = (byte)f.ReadByte();
+			_angle = f.ReadByte();
 		}
 
 		public override int Length(int zj)

@@ -356,7 +356,7 @@ namespace EvroZo
             length2B = f.ReadInt16();
             length3 = f.ReadInt16();
             length3B = f.ReadInt16();
-            angle = (byte)f.ReadByte();
+            angle = f.ReadByte();
         }
 
         /// <summary>

@@ -1083,8 +1083,8 @@ namespace BasePlate
 			this.beiZhu = ss < 1 ? f.ReadText() : f.ReadText(Encoding.UTF8);
 			this.cdPoint = f.ReadPoint2d();
 			this.actPoint = f.ReadPoint2d();
-			this.l_r_end = (byte)f.ReadByte();
-			this.lineWidth = (byte)f.ReadByte();
+			this.l_r_end = f.ReadByte();
+			this.lineWidth = f.ReadByte();
 			this.TextHs = f.ReadInt32();
 			if ((l_r_end & 15) == 9) jentou_h = f.ReadUInt16();
 			if ((l_r_end >> 4) == 9) jentou_e = f.ReadUInt16();
@@ -1151,7 +1151,7 @@ namespace BasePlate
 		string PickText(Point3d pt)
 		{
 			if (Doc() == null) return null;
-			SnowDraw doc = (SnowDraw)Doc();
+			SnowDraw doc = Doc();
 			string txt = null;
 			doc.SeleEntityFun(doc.FormPoint(pt), (et) =>
 			{
@@ -1374,7 +1374,7 @@ namespace BasePlate
 			public Joint(SnowFile f)
 			{
 				this.Position = f.ReadFloat();
-				this.Kind = (byte)f.ReadByte();
+				this.Kind = f.ReadByte();
 				this.Width = f.ReadUInt16();
 			}
 		}
