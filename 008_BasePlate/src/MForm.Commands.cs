@@ -607,9 +607,9 @@ namespace BasePlate
                 return;
             }
 
-            Point3d p1 = (Point3d)en1.Value;
+            Point3d p1 = en1.Value;
 
-             Bound2d b2 = new Bound2d(p1.To2d(), ((Point3d)en2.Value).To2d()); 
+             Bound2d b2 = new Bound2d(p1.To2d(), en2.Value.To2d()); 
             
 
             // Regions under 100 units in width or height are ignored.
