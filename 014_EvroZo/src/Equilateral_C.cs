@@ -541,7 +541,7 @@ namespace EvroZo
                 // bars are placed from it.
                 var pt = Jins_1.Last().IntersectPoint(Jins_2.Last());
                 if (pt == null) return;
-                int fenjin_ddddd_ddd = owner.mDistribution.Value.JJ;
+                int fenJinSpacing = owner.mDistribution.Value.JJ;
                 //间距 2、纵筋分布
                 if (owner.mFen == 分布筋方式.轴向)
                 {
@@ -549,7 +549,7 @@ namespace EvroZo
                     // adds one more. For pt.X 700 and spacing 200: 1400 / 200 = 7, so ii = 7,
                     // giving 8 bars.
                     double len = pt[0].X * 2;
-                    double v = len / fenjin_ddddd_ddd;
+                    double v = len / fenJinSpacing;
                     double xx = Math.Truncate(v);
                     v -= xx;
                     if (v > 0.3) xx += 1;
@@ -564,16 +564,16 @@ namespace EvroZo
                     // Centers the bars on the first main bar's midpoint, shifting by half a
                     // spacing when ii is odd. With midpoint 0, ii 7 and spacing 200, the bars run
                     // from -700 to 700.
-                    if (ii % 2 > 0) xxx -= fenjin_ddddd_ddd / 2.0;
+                    if (ii % 2 > 0) xxx -= fenJinSpacing / 2.0;
 
-                    xxx = xxx - fenjin_ddddd_ddd * (ii / 2);
+                    xxx = xxx - fenJinSpacing * (ii / 2);
 
                     Jins_3 = new Grand.SegmentLine2d[ii + 1];
                     Jins_3[0] = new Grand.SegmentLine2d(new Grand.Point2d(xxx, yyy1), new Grand.Point2d(xxx, yyy2));
 
                     for (int i = 0; i < ii; i++)
                     {
-                        xxx += fenjin_ddddd_ddd;
+                        xxx += fenJinSpacing;
                         Jins_3[i + 1] = new Grand.SegmentLine2d(new Grand.Point2d(xxx, yyy1), new Grand.Point2d(xxx, yyy2));
                     }
 
@@ -588,7 +588,7 @@ namespace EvroZo
 
                     len = (pt[0] - pt0[0]).Length();
 
-                    v = len / fenjin_ddddd_ddd;
+                    v = len / fenJinSpacing;
                     xx = Math.Truncate(v);
                     v -= xx;
                     // When rounding up, v becomes the shortfall. Half of v × spacing then shifts
@@ -605,7 +605,7 @@ namespace EvroZo
                     var v1yy = v1f * (Jins_2[0].EndPoint - pt1) - 25;
 
                     var v1ff = v1[1].R();
-                    pt[0] = pt[0] - v1ff * (v * fenjin_ddddd_ddd * 0.5);
+                    pt[0] = pt[0] - v1ff * (v * fenJinSpacing * 0.5);
 
                     pt1 = pt[0] + v1f * 25;
                     pt2 = pt[0] + v1f * v1yy;
@@ -616,8 +616,8 @@ namespace EvroZo
                     Jins_4[0] = new Grand.SegmentLine2d(pt1, pt2);
                     for (int i = 0; i < ii; i++)
                     {
-                        pt1 = pt1 + v1ff * fenjin_ddddd_ddd;
-                        pt2 = pt2 + v1ff * fenjin_ddddd_ddd;
+                        pt1 = pt1 + v1ff * fenJinSpacing;
+                        pt2 = pt2 + v1ff * fenJinSpacing;
                         Jins_4[i + 1] = new Grand.SegmentLine2d(pt1, pt2);
                     }
                 }////////
@@ -637,17 +637,17 @@ namespace EvroZo
                     // spacing) bars are placed. 300 / 200 = 1.5 gives 2, and 500 / 200 = 2.5 also
                     // gives 2, since halves round to even.
                     double d_ta_length = Jins_1[0].Y1 - p3[0].Y;
-                    if (d_ta_length < fenjin_ddddd_ddd)
+                    if (d_ta_length < fenJinSpacing)
                     {
-                        if (d_ta_length >= fenjin_ddddd_ddd * 0.4)
+                        if (d_ta_length >= fenJinSpacing * 0.4)
                             ls.Add(new Grand.SegmentLine2d(p3[0].X, p3[0].Y + 30, p3[1].X, p3[0].Y + 30));
                     }
                     else
                     {
-                        int mak = (int)Math.Round(d_ta_length / fenjin_ddddd_ddd);
+                        int mak = (int)Math.Round(d_ta_length / fenJinSpacing);
                         for (int i = 0; i < mak; i++)
                         {
-                            d_ta_length = p3[0].Y + 30 + fenjin_ddddd_ddd * i;
+                            d_ta_length = p3[0].Y + 30 + fenJinSpacing * i;
                             ls.Add(new Grand.SegmentLine2d(p3[0].X, d_ta_length, p3[1].X, d_ta_length));
                         }
                     }
@@ -656,7 +656,7 @@ namespace EvroZo
                     // Steps up from pt by one spacing toward pt0. Bars below p3[5].Y span the full
                     // width and join Jins_5; higher ones are clipped to the slanted edges and go
                     // to Jins_3.
-                    int mm = (int)Math.Round((pt0[0].Y - pt[0].Y) / fenjin_ddddd_ddd) - 1; var pp = new Grand.Point2d(pt0[0].X, pt[0].Y + fenjin_ddddd_ddd);
+                    int mm = (int)Math.Round((pt0[0].Y - pt[0].Y) / fenJinSpacing) - 1; var pp = new Grand.Point2d(pt0[0].X, pt[0].Y + fenJinSpacing);
                     for (int i = 0; i < mm; i++)
                     {
                         if (pp.Y < p3[5].Y)
@@ -669,7 +669,7 @@ namespace EvroZo
                             var vtmp2 = new Grand.Line2d(v1[0], pp).IntersectPoint(new Grand.Line2d(v1[1], p3[2]));
                             ls.Add(new Grand.SegmentLine2d(vtmp1, vtmp2));
                         }
-                        pp.Y = pp.Y + fenjin_ddddd_ddd;
+                        pp.Y = pp.Y + fenJinSpacing;
                     }
                     if (ls.Count > 0) { Jins_3 = ls.ToArray(); ls.Clear(); }//////////////
 
@@ -678,9 +678,9 @@ namespace EvroZo
                     // Applies the same 0.4-spacing rule to the strip between the right slanted
                     // inner edge and the first slanted bar, measured along normal.
                     d_ta_length = normal * (Jins_2[0].StartPoint - p3[2]);
-                    if (d_ta_length < fenjin_ddddd_ddd)
+                    if (d_ta_length < fenJinSpacing)
                     {
-                        if (d_ta_length >= fenjin_ddddd_ddd * 0.4)
+                        if (d_ta_length >= fenJinSpacing * 0.4)
                         {
                             var nn1 = new Grand.Line2d(p3[2] + normal * 30, v1[1]).IntersectPoint(new Grand.Line2d(Grand.Vector2d.YAxis, p3[2]));
                             var nn2 = new Grand.Line2d(p3[2] + normal * 30, v1[1]).IntersectPoint(new Grand.Line2d(Grand.Vector2d.XAxis, p3[3]));
@@ -689,10 +689,10 @@ namespace EvroZo
                     }
                     else
                     {
-                        int mak = (int)Math.Round(d_ta_length / fenjin_ddddd_ddd);
+                        int mak = (int)Math.Round(d_ta_length / fenJinSpacing);
                         for (int i = 0; i < mak; i++)
                         {
-                            var tempppp = p3[2] + normal * (30 + fenjin_ddddd_ddd * i);
+                            var tempppp = p3[2] + normal * (30 + fenJinSpacing * i);
                             var nn1 = new Grand.Line2d(tempppp, v1[1]).IntersectPoint(new Grand.Line2d(Grand.Vector2d.YAxis, p3[2]));
                             var nn2 = new Grand.Line2d(tempppp, v1[1]).IntersectPoint(new Grand.Line2d(Grand.Vector2d.XAxis, p3[3]));
                             ls.Add(new Grand.SegmentLine2d(nn1, nn2));
@@ -702,13 +702,13 @@ namespace EvroZo
 
                     // These bars run parallel to the right slanted edge, stepping from pt along
                     // normal. Each runs from the inner bottom edge to the left slanted edge.
-                    mm = (int)Math.Round(normal * new Grand.Vector2d(-pt[0].X * 2, 0) / fenjin_ddddd_ddd) - 1; pp = pt[0] + normal * fenjin_ddddd_ddd;
+                    mm = (int)Math.Round(normal * new Grand.Vector2d(-pt[0].X * 2, 0) / fenJinSpacing) - 1; pp = pt[0] + normal * fenJinSpacing;
                     for (int i = 0; i < mm; i++)
                     {
                         var gg1 = new Grand.Line2d(v1[1], pp).IntersectPoint(new Grand.Line2d(v1[0], p3[0]));
                         var gg2 = new Grand.Line2d(v1[1], pp).IntersectPoint(new Grand.Line2d(v1[2], p3[4]));
                         ls.Add(new Grand.SegmentLine2d(gg1, gg2));
-                        pp += normal * fenjin_ddddd_ddd;
+                        pp += normal * fenJinSpacing;
                     }
                     if (ls.Count > 0) { Jins_4 = ls.ToArray(); }//////////////
                 }
@@ -716,17 +716,17 @@ namespace EvroZo
                 {
                     var ls = new System.Collections.Generic.List<Grand.SegmentLine2d>();
                     double d_ta_length = Jins_1[0].Y1 - p3[0].Y;
-                    if (d_ta_length < fenjin_ddddd_ddd)
+                    if (d_ta_length < fenJinSpacing)
                     {
-                        if (d_ta_length >= fenjin_ddddd_ddd * 0.4)
+                        if (d_ta_length >= fenJinSpacing * 0.4)
                             ls.Add(new Grand.SegmentLine2d(p3[0].X, p3[0].Y + 30, p3[1].X, p3[0].Y + 30));
                     }
                     else
                     {
-                        int mak = (int)Math.Round(d_ta_length / fenjin_ddddd_ddd);
+                        int mak = (int)Math.Round(d_ta_length / fenJinSpacing);
                         for (int i = 0; i < mak; i++)
                         {
-                            d_ta_length = p3[0].Y + 30 + fenjin_ddddd_ddd * i;
+                            d_ta_length = p3[0].Y + 30 + fenJinSpacing * i;
                             ls.Add(new Grand.SegmentLine2d(p3[0].X, d_ta_length, p3[1].X, d_ta_length));
                         }
                     }
@@ -734,7 +734,7 @@ namespace EvroZo
 
                     // Horizontal bars run from pt up to 50 below the top inner edge. The count is
                     // truncated here, not rounded.
-                    int mm = (int)(((p3[3].Y - 50) - pt[0].Y) / fenjin_ddddd_ddd); var pp = new Grand.Point2d(pt[0].X, pt[0].Y + fenjin_ddddd_ddd);
+                    int mm = (int)(((p3[3].Y - 50) - pt[0].Y) / fenJinSpacing); var pp = new Grand.Point2d(pt[0].X, pt[0].Y + fenJinSpacing);
                     for (int i = 0; i < mm; i++)
                     {
                         if (pp.Y < p3[5].Y)
@@ -747,7 +747,7 @@ namespace EvroZo
                             var vtmp2 = new Grand.Line2d(v1[0], pp).IntersectPoint(new Grand.Line2d(v1[1], p3[2]));
                             ls.Add(new Grand.SegmentLine2d(vtmp1, vtmp2));
                         }
-                        pp.Y = pp.Y + fenjin_ddddd_ddd;
+                        pp.Y = pp.Y + fenJinSpacing;
                     }
                     if (ls.Count > 0) { Jins_3 = ls.ToArray(); ls.Clear(); }//////////////
 
@@ -755,8 +755,8 @@ namespace EvroZo
                     // integer division, so spacing 250 starts at 125. Bars that reach the top edge
                     // are clipped to it and go to Jins_6; the rest end on the slanted edge and go
                     // to Jins_4. Draw mirrors both.
-                    mm = (int)Math.Round((p3[1].X - fenjin_ddddd_ddd / 2) / fenjin_ddddd_ddd);
-                    pp = new Grand.Point2d((double)(fenjin_ddddd_ddd / 2), 0);
+                    mm = (int)Math.Round((p3[1].X - fenJinSpacing / 2) / fenJinSpacing);
+                    pp = new Grand.Point2d((double)(fenJinSpacing / 2), 0);
                     for (int i = 0; i < mm; i++)
                     {
                         var vtmp1 = new Grand.Line2d(Grand.Vector2d.YAxis, pp).IntersectPoint(new Grand.Line2d(v1[0], p3[0]));
@@ -770,7 +770,7 @@ namespace EvroZo
                         {
                             ls.Add(new Grand.SegmentLine2d(vtmp1, vtmp2));
                         }
-                        pp.X = pp.X + fenjin_ddddd_ddd;
+                        pp.X = pp.X + fenJinSpacing;
                     }
                     if (ls.Count > 0) { Jins_4 = ls.ToArray(); }//////////////
                 }
