@@ -7,7 +7,7 @@ using System.Windows.Forms;
 namespace PillarProject
 {
     /// <summary>
-    /// The field part of the main window: the controls that InitializeComponent (PillarForm.8.cs)
+    /// The field part of the main window: the controls that InitializeComponent (PillarForm.InitializeComponent.cs)
     /// creates, and the window's state.
     /// </summary>
     public partial class PillarForm
@@ -204,7 +204,7 @@ namespace PillarProject
         /// <summary>Roof corners collected so far; later roofs snap to their heights.</summary>
         private static List<Grand.Point3d> ptList = new List<Grand.Point3d>();
 
-        // Cached delegates over the static helpers of PillarForm.9.cs, made on first use.
+        // Cached delegates over the static helpers of PillarForm.FloorViewAndHelpers.cs, made on first use.
         private static Action<Snow.Entity> tv;
         private static Func<Snow.Entity, bool> tw;
         private static Func<Grand.Point3d, Grand.Point2d> tx;
