@@ -437,9 +437,9 @@ namespace Forming
                 //在选择集上搜索一翻
                 ShowGrip(false);
                 List<Figure> es = new List<Figure>();
-                Pointf pt1French = Target.GetPoint(new Point(e.X - 10, e.Y - 10));
-                Pointf pt2French = Target.GetPoint(new Point(e.X + 10, e.Y + 10));
-                MonitorPick p2 = new MonitorPick(new Boundf(pt1French, pt2French), 1, false);
+                Pointf pickCorner1 = Target.GetPoint(new Point(e.X - 10, e.Y - 10));
+                Pointf pickCorner2 = Target.GetPoint(new Point(e.X + 10, e.Y + 10));
+                MonitorPick p2 = new MonitorPick(new Boundf(pickCorner1, pickCorner2), 1, false);
                 for (int i = 0; i < SelectionSet.Count; i++)
                 {
                     SelectionSet[i].I_Draw(p2);
@@ -447,7 +447,7 @@ namespace Forming
                 }
                 if (es.Count > 0)
                 {
-                    p2 = new MonitorPick(new Boundf(pt1French, pt2French), 2, false);
+                    p2 = new MonitorPick(new Boundf(pickCorner1, pickCorner2), 2, false);
                     int i = 0;
                     for (; i < es.Count; i++)
                     {
