@@ -134,7 +134,7 @@ namespace PillarProjectTests
                 Assert.Same(pattern, window.Get<PatternForm>("patternForm"));
                 PatternFormTests.Press(pattern, "toolStripButton1");          // its code 0 to the main window
             }
-            string saved = System.IO.Directory.GetFiles(dir, "*", System.IO.SearchOption.AllDirectories).Single();   // wherever issue 42 puts it
+            string saved = System.IO.Directory.GetFiles(dir, "*", System.IO.SearchOption.AllDirectories).Single();   // wherever the library save puts it
             Assert.Equal("KZ1", ShapeWare.ReadShape(saved).Single().Name);
             System.IO.Directory.Delete(dir, true);
         }

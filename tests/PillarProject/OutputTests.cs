@@ -15,7 +15,7 @@ using Xunit;
 
 namespace PillarProjectTests
 {
-    /// <summary>011's outputs: the rebar schedule, a region's print preview, the DWG export (issue 47).</summary>
+    /// <summary>011's outputs: the rebar schedule, a region's print preview, the DWG export.</summary>
     public class OutputTests : IClassFixture<MainWindow>, IDisposable
     {
         const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
