@@ -157,8 +157,7 @@ namespace Forming
                 int g = (int)((mColor >> 8) & 0xFF);
                 int b = (int)((mColor) & 0xFF);
 
-                Color clr = Color.FromArgb(a, r, g, b);
-                return clr;
+                return Color.FromArgb(a, r, g, b);
             }
             set
             {

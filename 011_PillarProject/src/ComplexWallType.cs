@@ -244,8 +244,7 @@ namespace PillarProject
                 pt = pt.Next;
             }
 
-            VertsWallArray ret = VertsWallArray.MergeArray(vws);
-            return ret;
+            return VertsWallArray.MergeArray(vws);
         }
         private void ChangeSteels()
         {

@@ -291,8 +291,7 @@ namespace PillarProject
                 ed = this.mY - this.mJieLength;
             }
 
-            int[] res = new int[] { st, ed };
-            return res;
+            return new int[] { st, ed };
         }
 
         private bool ChangeLength(int tp,int st,int ed,int len)

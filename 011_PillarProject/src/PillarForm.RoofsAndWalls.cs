@@ -182,8 +182,7 @@ namespace PillarProject
             // Solves n·(P − p1) = 0 for Z. Example: p1 (0,0,3000), p2 (1000,0,3000), p3
             // (0,1000,3500) give Z = 3000 + 0.5·y, so pt (1000,1000) gives 3500. When the three
             // corners lie on one line in plan, n.Z is 0 and the result is infinite or NaN.
-            double num = (((-(pt.X - p1.X) * vectord.X) - ((pt.Y - p1.Y) * vectord.Y)) / vectord.Z) + p1.Z;
-            return num;
+            return (((-(pt.X - p1.X) * vectord.X) - ((pt.Y - p1.Y) * vectord.Y)) / vectord.Z) + p1.Z;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -405,14 +405,12 @@ namespace PillarProject
             else if (str.Contains('x') || str.Contains('X') || str.Contains('*'))
             {
                 var ss = str.Split('x', 'X', '*');
-                int[] arr = ss.Select(p => Math.Abs((int)Grand.Text.Val(p))).ToArray();
-                return arr;
+                return ss.Select(p => Math.Abs((int)Grand.Text.Val(p))).ToArray();
             }
             else if (str.Contains('+'))
             {
                 var ss = str.Split('+');
-                int[] arr = ss.Select(p => Math.Abs((int)Grand.Text.Val(p))).ToArray();
-                return arr;
+                return ss.Select(p => Math.Abs((int)Grand.Text.Val(p))).ToArray();
             }
             return null;
         }
@@ -686,8 +684,7 @@ namespace PillarProject
             var dd4 = vv3 * vv4;
             // Interpolates by signed distance from the line. With p1 at 2 and p2 at -6, the hit is
             // a quarter of the way from p1 to p2.
-            var dd5 = p1 + (p2 - p1) * (dd3 / (dd3 - dd4));
-            return dd5;
+            return p1 + (p2 - p1) * (dd3 / (dd3 - dd4));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

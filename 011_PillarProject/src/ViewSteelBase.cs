@@ -291,7 +291,7 @@ namespace PillarProject
                         // The lower bar's top follows this bar's bottom by the same delta. A
                         // zero-length lower bar is moved as a whole so that it stays zero length.
                         int dis = mY - prevY;
-                        if (steelDn.Length == (int)0)
+                        if (steelDn.Length == 0)
                         {
                             steelDn.mY += dis;
                             steelDn.mY2 = steelDn.mY;

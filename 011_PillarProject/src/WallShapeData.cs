@@ -383,8 +383,7 @@ namespace PillarProject
         /// </summary>
         internal string GetString(double length,int tp)
         {
-            string rt =  GetInOutString(length, tp) + GetMidString(length,tp);
-            return rt;
+            return GetInOutString(length, tp) + GetMidString(length,tp);
         }
 
         //最外
