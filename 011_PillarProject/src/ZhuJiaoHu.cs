@@ -118,7 +118,7 @@ namespace PillarProject
 
         private static void ShiBieZhuDaYang(Editor e)
         {
-            PromptEntitySResult r = e.SelectEntityS("\n选择图名：", p => p.Layer == "PuBuJinDu");
+            PromptEntitySResult r = e.SelectEntityS("\n选择图名：", p => p.Layer == Define.RectangleLayer);
             if (r.Status != PromptStatus.OK) return;
             int fail = 0;
             // The cast assumes every selected frame is a StickRectangle.
