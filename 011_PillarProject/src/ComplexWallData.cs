@@ -188,8 +188,7 @@ namespace PillarProject
             ; ; ;
             int[] offsets = GetOffsets();
             List<List<Point2d>> pss = pd.GetVertLinePoints(offsets);
-            VertsWallArray steelsArray = GetVertSteels(pss, wall, setting);
-            return steelsArray;
+            return GetVertSteels(pss, wall, setting);
         }
         /// <summary>
         /// Offsets of each layer from the wall centreline, from +(width/2 - 50) down in equal

@@ -255,8 +255,7 @@ namespace PillarProject
             HorPoint[] hps = pts.Select(p => new HorPoint(p.Point())).ToArray();
 
             var hp = HorPoint.CreateHorLoop(hps);
-            var lines = hp.GetHorSteels(gouLen);
-            return lines;
+            return hp.GetHorSteels(gouLen);
         }
 
 

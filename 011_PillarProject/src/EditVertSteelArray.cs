@@ -64,8 +64,7 @@ namespace PillarProject
             {
                 steels.Add(mSteels[i].Clone());
             }
-            EditVertSteelArray arr = GetVertSteelArrayInstance(steels, this is OutVertEditSteelArray ? 1 : (this is InerVertEditSteelArray ? -1 : 0));
-            return arr;
+            return GetVertSteelArrayInstance(steels, this is OutVertEditSteelArray ? 1 : (this is InerVertEditSteelArray ? -1 : 0));
         }
     }
 

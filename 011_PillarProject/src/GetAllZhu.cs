@@ -72,8 +72,7 @@ namespace PillarProject
       {
         List<PolyPoint> pointList = GetPoints();
         List<Point2d> points = pointList.Select(p => p.To2d()).ToList();
-        Bound2d b = new Bound2d(points);
-        return b;
+        return new Bound2d(points);
       }
       private bool IsRectangle()
       {

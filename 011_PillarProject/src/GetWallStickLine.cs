@@ -66,8 +66,7 @@ namespace PillarProject
             // GetIronSteels2 reads sts[0] and sts[1] as the columns at the start and end, so the
             // segment must report at least two sticks.
             WallIronSteel[] wis = GetIronSteels2(wallLines, sts, wangou);
-            FirstWallTypeData wt = new FirstWallTypeData(sp, "6914", floor, pws, wis);
-            return wt;
+            return new FirstWallTypeData(sp, "6914", floor, pws, wis);
         }
 
         private WallTypeBase GetMediumWall(List<WallPoint> pws, int width, List<StickEntity> sts, PillarFloor floor, int wangou, WallListData sp)

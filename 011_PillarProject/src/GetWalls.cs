@@ -141,8 +141,7 @@ namespace PillarProject
                 i++;
             }
             // Side distances come from the opening point only.
-            StickPointData spd = new StickPointData(new PolyPoint(wps[tempI].mPoint), pts.ToArray(),wps[tempI].LeftDis,wps[tempI].RightDis);
-            return spd;
+            return new StickPointData(new PolyPoint(wps[tempI].mPoint), pts.ToArray(),wps[tempI].LeftDis,wps[tempI].RightDis);
         }
 
         private WallPointData GetWallPointData(List<WPoint> wps, ref int i)
@@ -158,8 +157,7 @@ namespace PillarProject
                 i++;
             }
             // Wall groups use the constructor's width instead of per-point distances.
-            WallPointData spd = new WallPointData(new PolyPoint(wps[tempI].mPoint), pts.ToArray(),mWidth);
-            return spd;
+            return new WallPointData(new PolyPoint(wps[tempI].mPoint), pts.ToArray(),mWidth);
         }
     }
 }

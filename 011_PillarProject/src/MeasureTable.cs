@@ -225,8 +225,7 @@ namespace PillarProject
                 throw new Exception("ReadTextNode");
             }
             ReadSymbol(doc, ref start, ':');
-            string result = ReadString(doc, ref start);
-            return result;
+            return ReadString(doc, ref start);
         }
         static internal void Read(PillarFloor floor, string doc)
         {

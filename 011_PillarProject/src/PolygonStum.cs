@@ -273,8 +273,7 @@ namespace PillarProject
         /// <returns></returns>
         public Point3d[] GetBots()
         {
-            var bots = mPts.Select(p => new Point3d(p.X, p.Y, mZxis - mHeight)).ToArray();
-            return bots;
+            return mPts.Select(p => new Point3d(p.X, p.Y, mZxis - mHeight)).ToArray();
         }
         /// <summary>
         /// 得到上部坐标
@@ -283,8 +282,7 @@ namespace PillarProject
         public Point3d[] GetTops()
         {
             Point2d[] pts = GetOffPoints(mOff);
-            var tops = pts.Select(p => new Point3d(p.X, p.Y, mZxis)).ToArray();
-            return tops;
+            return pts.Select(p => new Point3d(p.X, p.Y, mZxis)).ToArray();
         }
         /// <summary>
         /// 得到data的顶点，先底部，在上部

@@ -32,8 +32,7 @@ namespace PillarProject
                         break;
                     }
                 }
-                LinkViewSteel lt = mSteel.mSteels[0].mSteels[n];
-                return lt;
+                return mSteel.mSteels[0].mSteels[n];
             }
 
             /// <summary>

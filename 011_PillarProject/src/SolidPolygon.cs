@@ -54,14 +54,12 @@ namespace PillarProject
         //获取角点
         public override Point3d[] GetBots()
         { 
-             Point3d[] pts=mPts.Select(p=>new Point3d(p.X,p.Y,mZxis-mHeight)).ToArray();
-             return pts;
+             return mPts.Select(p=>new Point3d(p.X,p.Y,mZxis-mHeight)).ToArray();
         }
         public override Point3d[] GetTops()
         {
             Point2d[] points = GetOffPoints(mOff);
-            Point3d[] pts = points.Select(p => new Point3d(p.X, p.Y, mZxis)).ToArray();
-            return pts;
+            return points.Select(p => new Point3d(p.X, p.Y, mZxis)).ToArray();
         }
         private Point3d[] GetPoints()
         {
@@ -116,8 +114,7 @@ namespace PillarProject
             Point2d[] pts = GetOffPoints(BaohuCeng);
             // mHeight + BaohuCeng is cast to ushort again in the constructor, so a sum above 65535
             // wraps around.
-            SolidPolygon sp = new SolidPolygon(pts, mZxis, mHeight + BaohuCeng, 0,mOff);
-            return sp;
+            return new SolidPolygon(pts, mZxis, mHeight + BaohuCeng, 0,mOff);
         }
         public override List<Face> mFaces
         {

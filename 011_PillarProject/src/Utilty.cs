@@ -48,8 +48,7 @@ namespace PillarProject
             {
                 // The fallback searches only the assembly holding SnowDraw, is case-sensitive, and
                 // returns null when nothing matches.
-                var dInstance = typeof(Snow.SnowDraw).Assembly.CreateInstance(n);
-                return dInstance;
+                return typeof(Snow.SnowDraw).Assembly.CreateInstance(n);
             }
         }
 

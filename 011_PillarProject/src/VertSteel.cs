@@ -486,13 +486,11 @@ namespace PillarProject
             {
                 if (fSameSecDn)
                 {
-                    int chaJin = floor.DownFloor.GetZhiMaoLength(JB) + mDisBot;
-                    return chaJin;
+                    return floor.DownFloor.GetZhiMaoLength(JB) + mDisBot;
                 }
                 else
                 {
-                    int chaJin = floor.Thick + mDisBot;
-                    return chaJin;
+                    return floor.Thick + mDisBot;
                 }
             }
             else return ((int)mChaLen << 4) >> 4;

@@ -145,8 +145,7 @@ namespace PillarProject
                         return null;
                     }
                 }
-                WallListData listData = new WallListData(Name, WallWidth, HorJb, VertJb, LaGou);
-                return listData;
+                return new WallListData(Name, WallWidth, HorJb, VertJb, LaGou);
             }
             internal WallListData Shape
             {

@@ -24,8 +24,7 @@ namespace PillarProject {
 			} else {
 				vj = (JB_2ZJ_JJ)this.JJ.ToString( );
 			}
-			var grid = new WallGrid(this.JJ, vj);
-			return grid;
+			return new WallGrid(this.JJ, vj);
 		}
 
 		// 提前表达式。

@@ -363,8 +363,7 @@ namespace PillarOper.Dist
             }
             // The radius includes half the line width, so a thick outline is measured to its outer
             // edge.
-            Tendon a = new Tendon(p1, ((ps.Lwidth) / 2.0 + w));
-            return a;
+            return new Tendon(p1, ((ps.Lwidth) / 2.0 + w));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -420,8 +419,7 @@ namespace PillarOper.Dist
         {
             if (c.Radius * 2 < maxH)
             {
-                Tendon t = new Tendon(c.Center, c.Radius);
-                return t;
+                return new Tendon(c.Center, c.Radius);
             }
             return null;
         }
