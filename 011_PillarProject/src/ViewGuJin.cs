@@ -469,12 +469,12 @@ namespace PillarProject
                 g.DrawLine(mfrom, mto);
                 // The offset copy and its joining lines draw each stirrup as a closed four-sided
                 // outline.
-                Vectorf loadend = new Vectorf(80, 50);
-                Pointf drank = mfrom + loadend;
-                Pointf sleep = mto + loadend;
-                g.DrawLine(drank, sleep);
-                g.DrawLine(mfrom, drank);
-                g.DrawLine(mto, sleep);
+                Vectorf offset = new Vectorf(80, 50);
+                Pointf mfromOffset = mfrom + offset;
+                Pointf mtoOffset = mto + offset;
+                g.DrawLine(mfromOffset, mtoOffset);
+                g.DrawLine(mfrom, mfromOffset);
+                g.DrawLine(mto, mtoOffset);
                 num1 -= space90;
             }
             // Adds a last stirrup at -bsl when the leftover reach is at least 300. Example: botval
@@ -486,12 +486,12 @@ namespace PillarProject
                 Pointf mfrom1 = new Pointf(Convert.ToDouble(X - 150), num1);
                 Pointf mto2 = new Pointf(Convert.ToDouble(X + 150), num1);
                 g.DrawLine(mfrom1, mto2);
-                Vectorf sss1 = new Vectorf(80, 50);
-                Pointf dra1k = mfrom1 + sss1;
-                Pointf sle3ep = mto2 + sss1;
-                g.DrawLine(dra1k, sle3ep);
-                g.DrawLine(mfrom1, dra1k);
-                g.DrawLine(mto2, sle3ep);
+                Vectorf offset1 = new Vectorf(80, 50);
+                Pointf mfromOffset1 = mfrom1 + offset1;
+                Pointf mtoOffset2 = mto2 + offset1;
+                g.DrawLine(mfromOffset1, mtoOffset2);
+                g.DrawLine(mfrom1, mfromOffset1);
+                g.DrawLine(mto2, mtoOffset2);
             }
         }
         /// <summary>
