@@ -118,51 +118,51 @@ namespace PillarProject
             var sticks = floor.Ents.GetStickEnts();
             GetAllZhu gzz = new GetAllZhu(edges, sticks, texts, shapes);
 
-            var godie = new List<string>();
-            var ands = new List<string>();
-            // The long/short option is passed negated. GetStickEntitys fills ands (outlines with
-            // no single shape, overlaps included) and godie (several matching shapes).
-            var shines = gzz.GetStickEntitys(floor, mLinkCheckBox.Checked, !mChangDuanBox.Checked, mJiaoMaoBox.Checked, mOtherBox.Checked, ands, godie);
-            var godstr = "";
-            if (godie.Count > 0)
+            var repeatNames = new List<string>();
+            var noShapeNames = new List<string>();
+            // The long/short option is passed negated. GetStickEntitys fills noShapeNames (outlines
+            // with no single shape, overlaps included) and repeatNames (several matching shapes).
+            var newSticks = gzz.GetStickEntitys(floor, mLinkCheckBox.Checked, !mChangDuanBox.Checked, mJiaoMaoBox.Checked, mOtherBox.Checked, noShapeNames, repeatNames);
+            var warning = "";
+            if (repeatNames.Count > 0)
             {
-                godstr += "自动生成柱时，检测到以下柱标识拼的柱子在墙内的面积为0。生成柱时阿明检测过程中仅检测柱子轮廓线的中心点是否在墙内，有可能会有误判，请确认最终生成结果是否存在问题！\n";
+                warning += "自动生成柱时，检测到以下柱标识拼的柱子在墙内的面积为0。生成柱时阿明检测过程中仅检测柱子轮廓线的中心点是否在墙内，有可能会有误判，请确认最终生成结果是否存在问题！\n";
                 // At most six names are listed. "等..." is written right after the sixth name, even
                 // when it is the last one.
-                for (int i = 0; i < godie.Count; i++)
+                for (int i = 0; i < repeatNames.Count; i++)
                 {
-                    godstr += godie[i] + ";";
+                    warning += repeatNames[i] + ";";
                     if (i > 4)
                     {
-                        godstr += "等...";
+                        warning += "等...";
                         break;
                     }
                 }
             }
-            if (ands.Count > 0)
+            if (noShapeNames.Count > 0)
             {
-                godstr += "\n以下编号的柱生成时可能与其它柱重合: \n";
-                for (int i = 0; i < ands.Count; i++)
+                warning += "\n以下编号的柱生成时可能与其它柱重合: \n";
+                for (int i = 0; i < noShapeNames.Count; i++)
                 {
-                    godstr += ands[i] + ":";
+                    warning += noShapeNames[i] + ":";
                     if (i > 4)
                     {
-                        godstr += "等...";
+                        warning += "等...";
                         break;
                     }
                 }
             }
             // The warning is only informative. Generated columns are still added after it closes.
-            if (godstr != "")
+            if (warning != "")
             {
-                e.MsgBox(godstr, "柱生成过程中可能出现的问题");
+                e.MsgBox(warning, "柱生成过程中可能出现的问题");
 
             }
             // With no result, nothing is recorded or added.
-            if (shines == null || shines.Count == 0) return;
+            if (newSticks == null || newSticks.Count == 0) return;
             // All new columns are added between one StartRecord and EndRecord pair.
             e.StartRecord();
-            e.AddEntitys(shines.ToArray());
+            e.AddEntitys(newSticks.ToArray());
             e.EndRecord();
             System.Console.Beep();
         }
