@@ -37,7 +37,7 @@ namespace Forming
 
         private void Paint()
         {
-            Message Seend = new Message(Send);
+            Message send = new Message(Send);
             // The search box spans FindBox pixels on each side of the cursor, converted to world
             // coordinates.
             Pointf mpt1 = mForm.Target.GetPoint(new System.Drawing.Point(mPint.X - mForm.FindBox, mPint.Y - mForm.FindBox));
@@ -72,7 +72,7 @@ namespace Forming
             cp.EndFind();
             // Posted back through Invoke because Send sets the form's catch point and redraws. A
             // null result clears the marker.
-            mForm.Invoke(Seend, cp.CPoint);
+            mForm.Invoke(send, cp.CPoint);
         }
         void Send(CatchPoint pt)
         {

@@ -315,8 +315,8 @@ namespace PillarOper
                     // The counter i stops the walk after two children, whatever their class.
                     for (IntPtr h = API.GetWindow(m.LParam, GW_CHILD); h != IntPtr.Zero && i < 2; h = API.GetWindow(h, GW_HWNDNEXT), i++)
                     {
-                        string classDame = API.GetClassName(h);
-                        if (classDame == "ACL:60f80001")
+                        string className = API.GetClassName(h);
+                        if (className == "ACL:60f80001")
                         {
                             API.SetWindowText(h, i == 0 ? "Message" : "DrawingArea");
                         }

@@ -650,10 +650,10 @@ namespace PillarProject
                 }
                 else
                 {
-                    StickEntity tent = (StickEntity)result.Value;
+                    StickEntity picked = (StickEntity)result.Value;
                     // Picking an existing bar places a clone with its Point reset to the default,
                     // so the jig positions it from scratch.
-                    StickEntity ent = tent.Clone();
+                    StickEntity ent = picked.Clone();
                     ent.Point = new Point2d();
                     ShapeJig.DrawShape(e, ent, mLinkCheckBox.Checked, !mChangDuanBox.Checked, mJiaoMaoBox.Checked, mOtherBox.Checked, false);
                     continue;

@@ -417,10 +417,10 @@ namespace PillarProject
                 {
                     for (int i = 0; i < mBotJin.Length; i++)
                     {
-                        ViewSteelBase star= mBotJin[i].GetUpSteel();
-                        if (star != null)
+                        ViewSteelBase upSteel= mBotJin[i].GetUpSteel();
+                        if (upSteel != null)
                         {
-                            mBotJin[i].X = star.X;
+                            mBotJin[i].X = upSteel.X;
                         }
                         else
                         {
