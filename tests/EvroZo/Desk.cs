@@ -63,7 +63,7 @@ namespace EvroZoTests
         }
 
         /// <summary>Waits until the running command's prompt is up.</summary>
-        public void WaitPrompt() { Pump(() => Canvas.j3lTkoCuEl); }
+        public void WaitPrompt() { Pump(() => Canvas.TakesInput); }
 
         /// <summary>Waits until the running command has ended.</summary>
         public void WaitDone()

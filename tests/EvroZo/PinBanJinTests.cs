@@ -92,7 +92,7 @@ namespace EvroZoTests
                 t.Press("button36");
                 t.D.Pump(() => false, 300);
                 Assert.Equal(6, t.Bars.Length);
-                Assert.False(t.D.Canvas.j3lTkoCuEl);
+                Assert.False(t.D.Canvas.TakesInput);
             }
         }
 

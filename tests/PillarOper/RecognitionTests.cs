@@ -37,7 +37,7 @@ namespace PillarOperTests
         {
             for (int i = 0; i < xy.Length + (right ? 1 : 0); i += 2)
             {
-                Until(() => d.j3lTkoCuEl);
+                Until(() => d.TakesInput);
                 System.Drawing.Point p = i < xy.Length ? d.FormPoint(new Point3d(xy[i], xy[i + 1], 0)) : new System.Drawing.Point();
                 typeof(Control).GetMethod("OnMouseMove", Any).Invoke(d, new object[] { new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0) });
                 typeof(Control).GetMethod("OnMouseDown", Any).Invoke(d, new object[] { new MouseEventArgs(i < xy.Length ? MouseButtons.Left : MouseButtons.Right, 1, p.X, p.Y, 0) });
@@ -88,7 +88,7 @@ namespace PillarOperTests
                 // dialog the button shows first (Form2) disables the form too, before the canvas prompts.
                 t.Tick += (s, e) =>
                 {
-                    if (f.Enabled || !sd.j3lTkoCuEl) return;
+                    if (f.Enabled || !sd.TakesInput) return;
                     t.Stop();
                     try { picks(sd); }
                     catch (Exception x) { failed = x; sd.Command(ed => { }, false); }   // ends the pick, so the form's wait ends

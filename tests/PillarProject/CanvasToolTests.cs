@@ -137,7 +137,7 @@ namespace PillarProjectTests
             {
                 sd.Command(command, true);
                 Click(5000, 0);
-                Until(() => ((ToolBase)typeof(SnowDraw).GetField("tool", Any).GetValue(sd)).kvmQV1IbI3 is CopyEntityJig);
+                Until(() => ((ToolBase)typeof(SnowDraw).GetField("tool", Any).GetValue(sd)).CursorJig is CopyEntityJig);
                 System.Drawing.Point p = sd.FormPoint(new Point3d(5000, 5000, 0));
                 Call(sd, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
                 using (System.Drawing.Bitmap image = new System.Drawing.Bitmap(sd.Width, sd.Height))

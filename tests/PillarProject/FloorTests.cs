@@ -31,7 +31,7 @@ namespace PillarProjectTests
         /// <summary>Answers the canvas's next prompt with a click at the pixel of the drawing point (x, y); gives the point clicked.</summary>
         static Point3d Click(SnowDraw d, double x, double y, MouseButtons b = MouseButtons.Left)
         {
-            Until(() => d.j3lTkoCuEl);
+            Until(() => d.TakesInput);
             System.Drawing.Point p = d.FormPoint(new Point3d(x, y, 0));
             Call(d, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
             Call(d, "OnMouseDown", new MouseEventArgs(b, 1, p.X, p.Y, 0));
@@ -145,7 +145,7 @@ namespace PillarProjectTests
                 }, (read, plan) =>
                 {
                     Get<ToolStripMenuItem>(read, "拾取楼层表ToolStripMenuItem").PerformClick();
-                    Until(() => plan.j3lTkoCuEl);
+                    Until(() => plan.TakesInput);
                     plan.AddSelection(plan.Where(e => e is IText).ToList(), false);
                     Click(plan, 0, 0, MouseButtons.Right);
                     Until(() => read.gridView.Count == 3);

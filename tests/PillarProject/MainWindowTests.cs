@@ -107,7 +107,7 @@ namespace PillarProjectTests
                 };
                 closer.Start();
                 window.Get<ToolStripButton>("toolStripButton6").PerformClick();
-                Until(() => sd.j3lTkoCuEl);
+                Until(() => sd.TakesInput);
                 sd.AddSelection(new List<Entity> { stick }, false);
                 typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
                     .Invoke(sd, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0) });

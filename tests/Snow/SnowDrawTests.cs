@@ -44,7 +44,7 @@ namespace Tests.Snow
             public void Type(string s) { foreach (char c in s) OnKeyPress(new KeyPressEventArgs(c)); }
             public void DoubleClick(int x, int y) { Move(x, y); OnMouseDoubleClick(new MouseEventArgs(MouseButtons.Left, 2, x, y, 0)); }
             /// <summary>Waits until the running command's point prompt is up.</summary>
-            public void WaitPrompt() { Until(() => j3lTkoCuEl); }
+            public void WaitPrompt() { Until(() => TakesInput); }
         }
 
         static void Until(Func<bool> f)

@@ -155,7 +155,7 @@ namespace UtilityBeamTests
             Assert.True(done(), string.Join("; ", boxes));
         }
 
-        void Prompt() { Until(() => draw.j3lTkoCuEl); }
+        void Prompt() { Until(() => draw.TakesInput); }
 
         /// <summary>Runs the panel's handler as its button's click does.</summary>
         void Press(string handler) { panel.GetType().GetMethod(handler, Any).Invoke(panel, new object[] { panel, EventArgs.Empty }); }

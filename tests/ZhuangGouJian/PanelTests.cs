@@ -46,14 +46,14 @@ namespace Tests.ZhuangGouJian
             }
             public void Click(int x, int y, MouseButtons b = MouseButtons.Left)
             {
-                Until(() => j3lTkoCuEl);
+                Until(() => TakesInput);
                 Move(x, y);
                 OnMouseDown(new MouseEventArgs(b, 1, x, y, 0));
             }
             /// <summary>Window-selects the box, then ends the selection with a right click.</summary>
             public void Select(int x1, int y1, int x2, int y2) { Click(x1, y1); Click(x2, y2); Click(x2, y2, MouseButtons.Right); }
-            public void Type(string s) { Until(() => j3lTkoCuEl); foreach (char c in s + "\r") OnKeyPress(new KeyPressEventArgs(c)); }
-            public void Escape() { Until(() => j3lTkoCuEl); OnKeyDown(new KeyEventArgs(Keys.Escape)); }
+            public void Type(string s) { Until(() => TakesInput); foreach (char c in s + "\r") OnKeyPress(new KeyPressEventArgs(c)); }
+            public void Escape() { Until(() => TakesInput); OnKeyDown(new KeyEventArgs(Keys.Escape)); }
             protected override void Dispose(bool disposing) { closer.Dispose(); base.Dispose(disposing); }
             /// <summary>Waits until the running command has ended.</summary>
             public void Idle() { var t = (Thread)typeof(SnowDraw).GetField("commandThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this); Until(() => !t.IsAlive); }

@@ -35,7 +35,7 @@ namespace EntitySelectionTools
 			}
 			this.Doc.SetMouseString3(this.prompt);
 			this.Doc.SetCursorMode(2);
-			this.Doc.j3lTkoCuEl = true;
+			this.Doc.TakesInput = true;
 			return true;
 		}
 
@@ -43,7 +43,7 @@ namespace EntitySelectionTools
 		{
 			// With no box jig, a click either selects what is under it or, on empty space, starts
 			// a box from that point.
-			if (this.kvmQV1IbI3 == null)
+			if (this.CursorJig == null)
 			{
 				System.Drawing.Point corner1 = new System.Drawing.Point(location.X - this.Doc.PickBoxHalfSide, location.Y - this.Doc.PickBoxHalfSide);
 				System.Drawing.Point corner2 = new System.Drawing.Point(location.X + this.Doc.PickBoxHalfSide, location.Y + this.Doc.PickBoxHalfSide);
@@ -54,14 +54,14 @@ namespace EntitySelectionTools
 				}
 				else
 				{
-					this.kvmQV1IbI3 = new Snow.BoundsJig(this.Doc.GetPoint(location));
+					this.CursorJig = new Snow.BoundsJig(this.Doc.GetPoint(location));
 					this.Doc.SetCursorMode(0);
 				}
 			}
 			else
 			{
 				Grand.Point3d pt2 = this.Doc.GetPoint(location);
-				Snow.BoundsJig bj = this.kvmQV1IbI3 as Snow.BoundsJig;
+				Snow.BoundsJig bj = this.CursorJig as Snow.BoundsJig;
 				IntRectangle rect = new IntRectangle(this.Doc.FormPoint(pt2), this.Doc.FormPoint(bj.Point));
 				// The dragged direction sets the first argument: it is true when the box runs from
 				// left to right and false when it runs from right to left.
@@ -71,7 +71,7 @@ namespace EntitySelectionTools
 					this.Doc.AddSelection(list2, true);
 				}
 				// After the second corner, the jig is cleared so the next click starts a new pick.
-				this.kvmQV1IbI3 = null;
+				this.CursorJig = null;
 				this.Doc.SetCursorMode(2);
 			}
 			this.Doc.Draw();

@@ -34,7 +34,7 @@ namespace MoveTools
             // Records the grip's current point and whether the grip accepts typed input; both are
             // read before any mouse moves.
             Doc.BasePoint = Doc.DraggedGrip.Point;
-            Doc.j3lTkoCuEl = Doc.DraggedGrip.InputString != null;
+            Doc.TakesInput = Doc.DraggedGrip.InputString != null;
             return true;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

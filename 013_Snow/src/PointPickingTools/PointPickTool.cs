@@ -32,7 +32,7 @@ namespace PointPickingTools
 			this.prompt = prompt;
 			if (pt.HasValue)
 			{
-				this.kvmQV1IbI3 = new Snow.RubberLineJig(pt, pt.Value);
+				this.CursorJig = new Snow.RubberLineJig(pt, pt.Value);
 			}
 		}
 
@@ -40,7 +40,7 @@ namespace PointPickingTools
 		{
 			this.PointResult = result;
 			this.prompt = prompt;
-			this.kvmQV1IbI3 = jig;
+			this.CursorJig = jig;
 		}
 
 		/// <summary>
@@ -75,16 +75,16 @@ namespace PointPickingTools
 		public override bool Initialization()
 		{
 			this.Doc.SetCursorMode(1);
-			if (this.kvmQV1IbI3 != null)
+			if (this.CursorJig != null)
 			{
-				this.Doc.BasePoint = this.kvmQV1IbI3.BasePoint;
+				this.Doc.BasePoint = this.CursorJig.BasePoint;
 			}
 			else
 			{
 				this.Doc.BasePoint = null;
 			}
 			this.Doc.SetMouseString3(this.prompt);
-			this.Doc.j3lTkoCuEl = true;
+			this.Doc.TakesInput = true;
 			return true;
 		}
 

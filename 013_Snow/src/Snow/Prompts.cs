@@ -130,13 +130,13 @@ namespace Snow
     /// <summary>
     /// An interaction tool of the canvas: it gets the mouse and typed text while it is set
     /// (SnowDraw.SwitchTool) and ends itself by setting null; LoseFocus is its last call.
-    /// kvmQV1IbI3 is the jig drawn at the cursor while the tool is set. The base handles the
+    /// CursorJig is the jig drawn at the cursor while the tool is set. The base handles the
     /// idle canvas: clicks select and grips drag.
     /// </summary>
     public abstract class ToolBase
     {
         public SnowDraw Doc;
-        internal DrawJig kvmQV1IbI3;
+        internal DrawJig CursorJig;
 
         /// <summary>Called when the tool is set; false refuses it (the idle tool stays).</summary>
         public virtual bool Initialization() { return true; }

@@ -163,19 +163,19 @@ namespace Snow
                 ResetOnToolEnd = 0xFFFFFFFF;
                 return;
             }
-            BoundsJig box = tool.kvmQV1IbI3 as BoundsJig;
+            BoundsJig box = tool.CursorJig as BoundsJig;
             if (box == null)
             {
                 var r = new IntRectangle(new Point(pt.X - PickBoxHalfSide, pt.Y - PickBoxHalfSide), new Point(pt.X + PickBoxHalfSide, pt.Y + PickBoxHalfSide));
                 List<Entity> hit = PickEntities(false, true, r, null, false);
                 if (hit.Count > 0) AddSelection(hit, true);
-                else { tool.kvmQV1IbI3 = new BoundsJig(GetPoint(pt)); cursorMode = 0; }
+                else { tool.CursorJig = new BoundsJig(GetPoint(pt)); cursorMode = 0; }
             }
             else
             {
                 Point3d p2 = GetPoint(pt);
                 AddSelection(SeleEntity2(box.Point, p2, box.Point.X < p2.X, null), true);
-                tool.kvmQV1IbI3 = null;
+                tool.CursorJig = null;
                 cursorMode = 3;
             }
             Draw();

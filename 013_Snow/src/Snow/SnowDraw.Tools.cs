@@ -28,7 +28,7 @@ namespace Snow
         /// <summary>The base point of the prompt under way (orthogonal lock, rubber line); null for none.</summary>
         internal Point3d? BasePoint;
         /// <summary>True while the tool takes typed text.</summary>
-        internal bool j3lTkoCuEl;
+        internal bool TakesInput;
         /// <summary>Half the side of the pick box, in pixels.</summary>
         internal int PickBoxHalfSide = 5;
         /// <summary>The key that handed the typed text on (Enter or Space; none for a right click).</summary>
@@ -84,7 +84,7 @@ namespace Snow
             if ((mask & 1) != 0) { grips.Clear(); DraggedGrip = null; }
             if ((mask & 2) != 0) ClearSeleEntityS();
             if ((mask & 4) != 0) inPlace = null;
-            if ((mask & 8) != 0) { prompt = ""; input.Length = 0; j3lTkoCuEl = false; }
+            if ((mask & 8) != 0) { prompt = ""; input.Length = 0; TakesInput = false; }
             if ((mask & 16) != 0) snapped = null;
         }
 

@@ -270,7 +270,7 @@ namespace Snow
                 preview.Draw(g);
             }
             DrawPanels(g);
-            if (tool.kvmQV1IbI3 != null) tool.kvmQV1IbI3.WorldDraw(FindPoint(), g);
+            if (tool.CursorJig != null) tool.CursorJig.WorldDraw(FindPoint(), g);
             DrawCursor(gr, g);
         }
 

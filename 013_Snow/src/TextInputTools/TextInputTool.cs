@@ -23,7 +23,7 @@ namespace TextInputTools
 		{
 			this.Doc.SetMouseString3(this.prompt);
 			this.Doc.SetCursorMode(1);
-			this.Doc.j3lTkoCuEl = true;
+			this.Doc.TakesInput = true;
 			return true;
 		}
 
@@ -43,7 +43,7 @@ namespace TextInputTools
 		public override void LoseFocus()
 		{
 			this.inputResult.EndPrompt();
-			this.Doc.j3lTkoCuEl = false;
+			this.Doc.TakesInput = false;
 		}
 
 		public override void InputString(string text)

@@ -49,7 +49,7 @@ namespace TextTools
             public override bool Initialization()
             {
                 Doc.SetMouseString3(key.ToString());
-                Doc.j3lTkoCuEl = true;
+                Doc.TakesInput = true;
                 return true;
             }
             public override void LMouseDown(System.Drawing.Point pt) { Doc.SwitchTool(null); }
