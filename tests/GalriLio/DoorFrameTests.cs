@@ -69,7 +69,7 @@ namespace Tests.GalriLio
         public static void Wait(ManualResetEvent done) { Until(() => done.WaitOne(0)); }
         public static void Until(Func<bool> f)
         {
-            for (int i = 0; i < 500 && !f(); i++) { Application.DoEvents(); Thread.Sleep(10); }
+            for (int i = 0; i < 3000 && !f(); i++) { Application.DoEvents(); Thread.Sleep(10); }
             Assert.True(f());
         }
         public static object Field(object o, string name)

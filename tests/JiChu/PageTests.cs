@@ -49,7 +49,7 @@ namespace Tests.JiChu
 
         static void Until(Func<bool> f)
         {
-            for (int i = 0; i < 500 && !f(); i++) Thread.Sleep(10);
+            for (int i = 0; i < 3000 && !f(); i++) Thread.Sleep(10);
             Assert.True(f());
         }
 

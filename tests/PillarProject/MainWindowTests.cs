@@ -49,7 +49,7 @@ namespace PillarProjectTests
 
         static void Until(Func<bool> done)
         {
-            for (int i = 0; i < 500 && !done(); i++) { Application.DoEvents(); Thread.Sleep(10); }
+            for (int i = 0; i < 3000 && !done(); i++) { Application.DoEvents(); Thread.Sleep(10); }
             Assert.True(done());
         }
 

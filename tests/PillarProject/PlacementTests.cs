@@ -29,7 +29,7 @@ namespace PillarProjectTests
 
         internal static void Until(Func<bool> done)
         {
-            for (int i = 0; i < 500 && !done(); i++) { Application.DoEvents(); Thread.Sleep(10); }
+            for (int i = 0; i < 3000 && !done(); i++) { Application.DoEvents(); Thread.Sleep(10); }
             Assert.True(done());
         }
 

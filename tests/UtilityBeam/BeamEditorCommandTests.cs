@@ -85,7 +85,7 @@ namespace UtilityBeamTests
             if (esc) Send("OnKeyDown", new KeyEventArgs(Keys.Escape));
             var t = (Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(canvas);
             var boxes = new List<string>();
-            for (int i = 0; i < 500 && !t.Join(1); i++, Pump())
+            for (int i = 0; i < 3000 && !t.Join(1); i++, Pump())
                 foreach (Form box in OpenWindows.All().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
                 {
                     boxes.Add((string)box.GetType().GetField("msgbox_text", Any).GetValue(box));

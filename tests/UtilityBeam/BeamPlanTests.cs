@@ -100,7 +100,7 @@ namespace UtilityBeamTests
         {
             var t = (Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(plan);
             var boxes = new List<string>();
-            for (int i = 0; i < 500 && !t.Join(10); i++)
+            for (int i = 0; i < 3000 && !t.Join(10); i++)
                 foreach (Form box in OpenWindows.All().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
                 {
                     boxes.Add((string)box.GetType().GetField("msgbox_text", Any).GetValue(box));

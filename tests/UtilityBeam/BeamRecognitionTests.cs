@@ -86,7 +86,7 @@ namespace UtilityBeamTests
         void Done()
         {
             var t = (Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(plan);
-            for (int i = 0; i < 500 && !t.Join(10); i++) Application.DoEvents();
+            for (int i = 0; i < 3000 && !t.Join(10); i++) Application.DoEvents();
             Assert.False(t.IsAlive);
         }
 

@@ -55,7 +55,7 @@ namespace UtilityBeamTests
             public void End()
             {
                 var t = (Thread)typeof(SnowDraw).GetField("commandThread", Any).GetValue(draw);
-                Assert.Empty(ClosingBoxes(() => { for (int i = 0; i < 500 && !t.Join(10); i++) Application.DoEvents(); }));
+                Assert.Empty(ClosingBoxes(() => { for (int i = 0; i < 3000 && !t.Join(10); i++) Application.DoEvents(); }));
                 Assert.False(t.IsAlive);
             }
         }

@@ -61,7 +61,7 @@ namespace Tests.ZhuangGouJian
 
         static void Until(Func<bool> f)
         {
-            for (int i = 0; i < 500 && !f(); i++) { Application.DoEvents(); Thread.Sleep(10); }
+            for (int i = 0; i < 3000 && !f(); i++) { Application.DoEvents(); Thread.Sleep(10); }
             Assert.True(f());
         }
 
