@@ -8,7 +8,7 @@ using System.ComponentModel;
 using System.IO;
 using BeamSettings;
 using RebarSchedule;
-using fbamIhpkG1jfmdSnuQ;
+using RoofSlabGripPanels;
 using TextAlignment = Snowf.TextAlign;
 
 namespace UtilityBeam

@@ -659,7 +659,7 @@ namespace UtilityBeam
         public override void GetGripPanels(List<GripPanel> panels)
         {
             // The panel sits 50 units from the label, along X for X bars and along Y for Y bars.
-            panels.Add(new fbamIhpkG1jfmdSnuQ.RoofSlabGripPanel(labelPoint.To2d() + (GetBaseCode() % 2 == 0 ? Vector2d.XAxis : Vector2d.YAxis) * 50, this));
+            panels.Add(new RoofSlabGripPanels.RoofSlabGripPanel(labelPoint.To2d() + (GetBaseCode() % 2 == 0 ? Vector2d.XAxis : Vector2d.YAxis) * 50, this));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

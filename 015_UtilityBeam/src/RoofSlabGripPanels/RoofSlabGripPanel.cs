@@ -3,7 +3,7 @@ using Grand;
 using Snow;
 using UtilityBeam;
 
-namespace fbamIhpkG1jfmdSnuQ
+namespace RoofSlabGripPanels
 {
     /// <summary>
     /// The 10 by 10 box beside a roof-slab bar's label (RooPlateGangJin or RooPlateGangJinArea).
