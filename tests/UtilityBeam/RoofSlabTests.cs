@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using BeamRouting;
 using Grand;
 using Profile.Polyline;
-using psy8g2ZqMA1bl3navj;
+using SlabRebarLayout;
 using RoofPlanning.Commands;
 using Snow;
 using UtilityBeam;

@@ -51,7 +51,7 @@ namespace UtilityBeam
             Color = Color.White;
         }
 
-        internal RooPlateGangJinArea3D(psy8g2ZqMA1bl3navj.PlateRebarLayout jinLine, int p, bool[] bs)
+        internal RooPlateGangJinArea3D(SlabRebarLayout.PlateRebarLayout jinLine, int p, bool[] bs)
         {
             SegmentIndex = 0;
             ShowFirstSegment = false;

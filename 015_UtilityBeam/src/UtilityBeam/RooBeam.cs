@@ -10,7 +10,7 @@ using SegmentModel;
 using Segment = SegmentModel.Segment;
 using BeamRouting;
 using BeamSettings;
-using psy8g2ZqMA1bl3navj;
+using SlabRebarLayout;
 
 namespace UtilityBeam
 {

@@ -1,7 +1,7 @@
 using BeamSettings;
 using Grand;
 using Profile.Polyline;
-using psy8g2ZqMA1bl3navj;
+using SlabRebarLayout;
 using Snow;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,7 @@ using System.Linq;
 using Grand;
 using Snow;
 
-namespace psy8g2ZqMA1bl3navj {
+namespace SlabRebarLayout {
         using System.Drawing;
         using System.Runtime;
         using System.Runtime.CompilerServices;
