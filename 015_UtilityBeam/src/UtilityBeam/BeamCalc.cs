@@ -44,7 +44,7 @@ namespace UtilityBeam
             curView.Color = VerClass.BrightGreenLine;
             // Setup is prepared before it is handed to FrameBeamCompute, because the computation
             // reads it.
-            GeometryHelpers.Setup.Prepare(51 ,51 , curView.pCyCssLD8y);
+            GeometryHelpers.Setup.Prepare(51 ,51 , curView.IsFoundationBeam);
 
             FrameBeamCompute beamCompute = new FrameBeamCompute(GeometryHelpers.Setup, BeamGangJinType.未知, curView.BeamType, curView.FristRoo);
             BeamRebarPlanner fangzhu3d = new BeamRebarPlanner();
@@ -284,7 +284,7 @@ namespace UtilityBeam
             BeamGangJinType cType1 = calcType == BeamGangJinType.上部筋 ? BeamGangJinType.垂直加腋筋 : BeamGangJinType.未知;
             // In a flipped view, top and bottom swap, so the type kept apart from the calculation
             // swaps too. A side bar calculation is never swapped.
-            if (curView.pCyCssLD8y && calcType != BeamGangJinType.左腰筋)
+            if (curView.IsFoundationBeam && calcType != BeamGangJinType.左腰筋)
                 cType1 = calcType == BeamGangJinType.上部筋 ? BeamGangJinType.下部筋 : BeamGangJinType.上部筋;
 
             VerClass.PrimaryLoadValue = 0D; // 一些变量赋初值
@@ -320,7 +320,7 @@ namespace UtilityBeam
             });
 
             // 修改后的计算过程（按名字段名计算）
-            GeometryHelpers.Setup.Prepare(51, 51, curView.pCyCssLD8y);
+            GeometryHelpers.Setup.Prepare(51, 51, curView.IsFoundationBeam);
 
             FrameBeamCompute beamCompute = new FrameBeamCompute(GeometryHelpers.Setup, calcType, curView.BeamType, curView.FristRoo);
             BeamRebarPlanner fangzhu3d = new BeamRebarPlanner();

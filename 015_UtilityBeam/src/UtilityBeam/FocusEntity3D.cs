@@ -335,7 +335,7 @@ namespace UtilityBeam
                         // When the flag is false, BottomText goes under the bottom edge and the
                         // remark with UpText goes above. When it is true, the remark with
                         // BottomText goes above and UpText goes under.
-                        if (!Owner.pCyCssLD8y)
+                        if (!Owner.IsFoundationBeam)
                         {
                             //墙下梁
                             DrawTextLines(g, r.BottomText, xx + xd, y2 - 170);

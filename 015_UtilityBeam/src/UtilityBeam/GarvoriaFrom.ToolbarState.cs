@@ -14,7 +14,7 @@ namespace UtilityBeam
         {
             if (CurrentView != null)
             {
-                if (CurrentView.pCyCssLD8y)
+                if (CurrentView.IsFoundationBeam)
                     bottomThroughButton.Text = "地加筋↓↑";
                 else
                     bottomThroughButton.Text = "地加筋↑↓";

@@ -238,7 +238,7 @@ namespace UtilityBeam
                     }
                     if (!string.IsNullOrWhiteSpace(ZuoTxt))
                         return ZuoTxt;
-                    if (view.pCyCssLD8y)
+                    if (view.IsFoundationBeam)
                         return view.sDiJin;
                     return view.sMianJin;
                 case BeamText.支座右侧:
@@ -278,7 +278,7 @@ namespace UtilityBeam
                     }
                     if (!string.IsNullOrWhiteSpace(YouTxt))
                         return YouTxt;
-                    if (view.pCyCssLD8y)
+                    if (view.IsFoundationBeam)
                         return view.sDiJin;
                     return view.sMianJin;
                 case BeamText.支座左侧加腋:
@@ -593,7 +593,7 @@ namespace UtilityBeam
             Ridge RRD = FP.LeftRidge;
             Ridge RRC = LP.RightRidge;
 
-            bool zy = view.pCyCssLD8y;
+            bool zy = view.IsFoundationBeam;
             if (view.GetFlagOne())
             {
                 if (RRD != null)
@@ -995,7 +995,7 @@ namespace UtilityBeam
             Ridge RRD = FP.LeftRidge;
             Ridge RRC = LP.RightRidge;
 
-            bool zy = view.pCyCssLD8y;
+            bool zy = view.IsFoundationBeam;
             if (RRD != null)
             {
                 bool b = false;

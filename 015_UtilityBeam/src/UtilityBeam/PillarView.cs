@@ -249,7 +249,7 @@ namespace UtilityBeam
             // Dimension line height: 50 above the larger half width. With o1=0, hw=100 and hw2=150
             // it is 200.
             minyv += (hw > hw2 ? hw : hw2)+50;
-            var fx = PillarData.view.pCyCssLD8y==true ? -1 :1;
+            var fx = PillarData.view.IsFoundationBeam==true ? -1 :1;
             int jl = 50;
             // A reversed view puts the side texts on the other side and 150 further out. With
             // tmpo=0 and hw=100 the left anchor Y is 150 normally and -300 reversed.

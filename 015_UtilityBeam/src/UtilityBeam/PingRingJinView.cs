@@ -371,7 +371,7 @@ namespace UtilityBeam
                 if (nd == null) break;
             }
             bool use_jiantu2 = GeometryHelpers.Setup.FiveDimensionFlagEnabled && ShuangLu.beam.view.CurrentBeamType == BeamType.G梁 && !ShuangLu.beam.Twist.IsN;
-            if (!use_jiantu2 && ShuangLu.beam.GetFirstRidge().view.pCyCssLD8y && GeometryHelpers.Setup.FiveDimensionCheckEnabled)
+            if (!use_jiantu2 && ShuangLu.beam.GetFirstRidge().view.IsFoundationBeam && GeometryHelpers.Setup.FiveDimensionCheckEnabled)
                 use_jiantu2 = true;
             ListRingW.ForEach(F =>
             {

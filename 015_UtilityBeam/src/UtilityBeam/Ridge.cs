@@ -431,7 +431,7 @@ namespace UtilityBeam
                 // the focus value.
                 int val = (int)(this.GetTopElevation() * 1000);
                 if (val == 0) val = GeometryHelpers.RoundToTenth(view.beamFocus.Weight * 1000);
-                if (view.pCyCssLD8y && GeometryHelpers.Setup.Jcl_IsDiPing)
+                if (view.IsFoundationBeam && GeometryHelpers.Setup.Jcl_IsDiPing)
                 {
                     Ridge bottomRidge = FindRidge();
                     // In this mode the value is shifted by the height difference from the ridge
@@ -633,14 +633,14 @@ namespace UtilityBeam
                 case BeamText.跨上中:
                     var top = GetFirstRidge().mTop == null ? null : GetFirstRidge().mTop.TopMain;
                     if (!string.IsNullOrWhiteSpace(top)) return top;
-                    if (view.pCyCssLD8y) return view.sDiJin;
+                    if (view.IsFoundationBeam) return view.sDiJin;
                     if (LeftPillar == null && RightPillar != null && !string.IsNullOrEmpty(RightPillar.RightTxt)) return RightPillar.RightTxt;
                     if (RightPillar == null && LeftPillar != null && !string.IsNullOrEmpty(LeftPillar.LeftTxt)) return LeftPillar.LeftTxt;
                     return view.sMianJin;
                 case BeamText.跨下中:
                     var bottom = GetFirstRidge().mBottom == null ? null : GetFirstRidge().mBottom.ButMain;
                     if (!string.IsNullOrWhiteSpace(bottom)) return bottom;
-                    if (view.pCyCssLD8y) return view.sMianJin;
+                    if (view.IsFoundationBeam) return view.sMianJin;
                     return view.sDiJin;
                 case BeamText.加腋截面:
                     var ye = GetFirstRidge().mBottom == null ? null : GetFirstRidge().mBottom.YeSize.ToString();
@@ -1164,7 +1164,7 @@ namespace UtilityBeam
                 else return;
                 //绘制变量替换文字
                 if (!view.GetFlagOne()) return;
-                var flag = view.pCyCssLD8y;
+                var flag = view.IsFoundationBeam;
                 bool isFuhao = false;
                 var readN = bottom.GetReadN(ref isFuhao);
                 var readN2 = readN.Rotate90();
@@ -1231,7 +1231,7 @@ namespace UtilityBeam
                 first = (Ridge)first.RightObject;
             }
             g.DrawPolyline(sps, Width, false);
-            var Qg = view.pCyCssLD8y;
+            var Qg = view.IsFoundationBeam;
 
             //绘制文字
             var radio = new Grand.Vector2d[2];
@@ -1422,7 +1422,7 @@ namespace UtilityBeam
             //描述两个标注点
             var radio = new Grand.Vector2d[2];
             Grand.Point2d[] pp = this.GetFirstRidge().GetTextPoints(radio);
-            var flag = view.pCyCssLD8y;
+            var flag = view.IsFoundationBeam;
             if (flag) pp = Enumerable.Reverse(pp).ToArray();
             a.Add(pp[0] + radio[1] * (flag ? -30 : 180), new object[] { Position }, 3);
             a.Add(pp[1] + radio[1] * (flag ? 180 : -30), new object[] { Position }, 4);
@@ -1481,7 +1481,7 @@ namespace UtilityBeam
             var isFuhao = false;
             var readN = bottom.GetReadN(ref isFuhao);
             var readN2 = readN.Rotate90();
-            var flag = view.pCyCssLD8y;
+            var flag = view.IsFoundationBeam;
             if ((isFuhao && !flag) | (!isFuhao & flag)) txtPts = Enumerable.Reverse(txtPts).ToArray();
             grips.Add(txtPts[0] + readN2 * (flag ? -30 : 180), new object[] { Position }, 3);
             grips.Add(txtPts[1] + readN2 * (flag ? 180 : -30), new object[] { Position }, 4);

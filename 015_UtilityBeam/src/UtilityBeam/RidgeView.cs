@@ -178,12 +178,12 @@ namespace UtilityBeam
                 (endPoint - direction.R() * 10).To3d(),
                 150, 0,
                 VerClass.EffectiveScale(), 9);
-            bool b = this.ridge.view.pCyCssLD8y;
+            bool b = this.ridge.view.IsFoundationBeam;
             string txt = ridge.UpText;
             // Code 3 routes an edit of this note back to UpText in ReceiveInput, and code 4 below
             // routes to BottomText.
             g.EditText(new object[] { this.ridge.Position, 3 });
-            // An empty note shows a gray placeholder, chosen by pCyCssLD8y, unless VerClass.IsBusy
+            // An empty note shows a gray placeholder, chosen by IsFoundationBeam, unless VerClass.IsBusy
             // is set. Only the local txt changes; nothing is written back to the ridge.
             if (string.IsNullOrEmpty(txt) && !VerClass.IsBusy)
             {
@@ -435,10 +435,10 @@ namespace UtilityBeam
                 points[1] = new Point2d(x2, y1 + w);
                 points[2] = new Point2d(x2, y2 - w);
                 points[3] = new Point2d(x1, y2 - w);
-                // With pCyCssLD8y set, the two note anchors swap sides: the top note sits 230
+                // With IsFoundationBeam set, the two note anchors swap sides: the top note sits 230
                 // below the bottom edge and the bottom note 50 above the top edge. Draw swaps its
                 // alignment codes 9 and 1 to match.
-                if (this.ridge.view.pCyCssLD8y)
+                if (this.ridge.view.IsFoundationBeam)
                 {
                     points[4] = points[2].Mid(points[3]) - Vector2d.YAxis * 230;
                     points[5] = points[0].Mid(points[1]) + Vector2d.YAxis * 50;

@@ -680,7 +680,7 @@ namespace UtilityBeam
             bool use_jiantu2 = GeometryHelpers.UserSettings.FiveDimensionFlagEnabled
                 && view.ridge.view.CurrentBeamType == BeamType.墙梁
                 && !view.ridge.Twist.IsN;
-            if (!use_jiantu2 && view.ridge.GetFirstRidge().view.pCyCssLD8y && GeometryHelpers.UserSettings.FiveDimensionCheckEnabled) use_jiantu2 = true;
+            if (!use_jiantu2 && view.ridge.GetFirstRidge().view.IsFoundationBeam && GeometryHelpers.UserSettings.FiveDimensionCheckEnabled) use_jiantu2 = true;
 
             Action<List<RingJinStruct>> 加Removetgjmx = F =>
             {

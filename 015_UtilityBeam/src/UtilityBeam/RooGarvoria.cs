@@ -490,9 +490,9 @@ namespace UtilityBeam
             //这个是最高级梁形状
             if (IsHorizontalFold()) mfold = IGarvoriaType.水平折梁;
             //是否需要强制判断成折梁
-            if (pCyCssLD8y && mfold != IGarvoriaType.常规梁)
+            if (IsFoundationBeam && mfold != IGarvoriaType.常规梁)
             {
-                // When pCyCssLD8y is set, any type other than 常规梁 is only reported and 未知 is
+                // When IsFoundationBeam is set, any type other than 常规梁 is only reported and 未知 is
                 // returned, so DoubleClickEdit opens no window.
                 MessageBox.Show("该图元将会匹配为" + EnumHelper.GetDescription(mfold) + "。");
                 return IGarvoriaType.未知;
@@ -1243,10 +1243,10 @@ namespace UtilityBeam
             {
                 //矩形框外 - 400
                 //我要说明一下：200是 - 200的数据得出的，是图纸宽度占用，400是 - 400的数据得出的是梁统计内容的实际宽度，因为矩形比实际需要宽200
-                var borderMoveTo = pCyCssLD8y ? 400 : 200;
+                var borderMoveTo = IsFoundationBeam ? 400 : 200;
                 g.SetColor(Color.White);
                 // The frame lies 700 left of the content, 400 right, 500 below min_z, and 200 or
-                // 400 above (400 when pCyCssLD8y is set). With X 0..6000, Y2 0 and min_z -2000,
+                // 400 above (400 when IsFoundationBeam is set). With X 0..6000, Y2 0 and min_z -2000,
                 // the corners are (-700,200), (6400,200), (6400,-2500), (-700,-2500).
                 g.DrawPolyline(new Point2d[] { new Point2d(bound_.X1 - 700, bound_.Y2 + borderMoveTo), new Point2d(bound_.X2 + 400, bound_.Y2 + borderMoveTo), new Point2d(bound_.X2 + 400, min_z - 500), new Point2d(bound_.X1 - 700, min_z - 500) }, 1, true);
             }

@@ -248,7 +248,7 @@ namespace UtilityBeam
         /// 地梁(基础梁)：上下翻转，顶部的文字和钢筋取底部的，底部的取顶部的。
         /// </summary>
         [Browsable(false)]
-        internal bool pCyCssLD8y
+        internal bool IsFoundationBeam
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
