@@ -460,7 +460,7 @@ namespace CadDimensionTools {
                     if (ptEs.Value != null) {
                         foreach (var ll in ptEs.Value) {
                             a.AddRecord(new Snow.RevokeModify(ll));
-                            ll.Color = BeamSettings.GeometryHelpers.Setup.zjRE2ACVDt();
+                            ll.Color = BeamSettings.GeometryHelpers.Setup.GetLevelColor();
                         }
                     }
                     SelectionEntities.EntitySelectionPick pp = new SelectionEntities.EntitySelectionPick(CadPickCommands.currentType, ptEs.Value);
@@ -558,7 +558,7 @@ namespace CadDimensionTools {
                         if (ss.Value != null) {
                             foreach (var ls in ss.Value) {
                                 a.AddRecord(new Snow.RevokeModify(ls));
-                                ls.Color = BeamSettings.GeometryHelpers.Setup.zjRE2ACVDt();
+                                ls.Color = BeamSettings.GeometryHelpers.Setup.GetLevelColor();
                             }
                         }
                         a.EndRecord();

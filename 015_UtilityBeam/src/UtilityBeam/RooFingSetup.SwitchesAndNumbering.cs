@@ -175,7 +175,7 @@ namespace UtilityBeam
         }
 
         /// <summary>
-        /// Holds a position, not a colour. zjRE2ACVDt maps it, so saved values depend on the
+        /// Holds a position, not a colour. GetLevelColor maps it, so saved values depend on the
         /// case order there. The setter does no range check, so any int is stored.
         /// </summary>
         public int LevelIndex
@@ -195,7 +195,7 @@ namespace UtilityBeam
         /// 5 Magenta. Reordering or inserting cases changes the colour of every saved index. With
         /// the default index 0, the marker is Red.
         /// </summary>
-        internal Color zjRE2ACVDt()
+        internal Color GetLevelColor()
         {
             switch (this.LevelIndex)
             {
