@@ -646,7 +646,7 @@ namespace BeamRouting2
         internal static List<BeamStrand> CreateFromLayers(BeamLayerSet bandData, object order, object k, ToolWeiZhiEnum weiZhi, ToolWeiZhiEnum weizhi1, int widthZJ, int step, int h)
         {
             List<BeamStrand> backData = new List<BeamStrand>();
-            int[] offsetValues = GeometryHelpers.Setup.zskEageSZ5(step, h);
+            int[] offsetValues = GeometryHelpers.Setup.GetGuJinCover(step, h);
             int index1 = step - (offsetValues[0] * 2);
             double maxy = index1 * 0.5;
             double stepY = widthZJ - (offsetValues[1]);
@@ -676,7 +676,7 @@ namespace BeamRouting2
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static List<BeamStrand> CreateFromLayerSet(BeamLayerSet bandData, object order, object k, int step, int h, int H)
         {
-            int[] offsetValues = GeometryHelpers.Setup.zskEageSZ5(h, H);
+            int[] offsetValues = GeometryHelpers.Setup.GetGuJinCover(h, H);
             int index1 = h - (offsetValues[0] * 2);
             double maxy = index1 * 0.5;
             double stepY = H - (offsetValues[1]);
@@ -729,7 +729,7 @@ namespace BeamRouting2
             // The height is split into LJGL + 1 gaps. Pair j is lowered by j + 1 gaps, so the first
             // pair sits one gap below z.
             loadHeight /= LJGL + 1;
-            int[] offsetValues = GeometryHelpers.Setup.zskEageSZ5(h, widthZJ);
+            int[] offsetValues = GeometryHelpers.Setup.GetGuJinCover(h, widthZJ);
             int index1 = h - (offsetValues[0] * 2);
             double maxy = index1 * 0.5;
             double miny = -index1 * 0.5;

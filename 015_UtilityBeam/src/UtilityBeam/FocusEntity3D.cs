@@ -598,7 +598,7 @@ namespace UtilityBeam
                 // keeps its default value.
                 if (r11 != null)
                 {
-                    gzhd = BeamSettings.GeometryHelpers.UserSettings.zskEageSZ5(r11.ridge.JieMian.Width, r11.ridge.JieMian.MaxHeight);
+                    gzhd = BeamSettings.GeometryHelpers.UserSettings.GetGuJinCover(r11.ridge.JieMian.Width, r11.ridge.JieMian.MaxHeight);
                     point = r11.ridge.StartPoint;
                 }
                 // Walks the linked list of variable sections from First until Next is null, so

@@ -186,7 +186,7 @@ public int GetGuJinLaGouLen(int Garvoria_Width)
 /// <summary>
 /// 计算箍筋保护层
 /// </summary>
-public int[] zskEageSZ5(int Width, int Height)
+public int[] GetGuJinCover(int Width, int Height)
     {
     int ws = Width - this.GetGuJinWidth(Width);
     int hs = Height - this.GetGuJinHeight(Height);

@@ -578,7 +578,7 @@ namespace UtilityBeam
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int[] GetRebarBendingCount(int Width, int Height)
         {
-            return zskEageSZ5(Width, Height);
+            return GetGuJinCover(Width, Height);
         }
 
         /// <summary>

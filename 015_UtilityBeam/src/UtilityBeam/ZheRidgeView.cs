@@ -1436,8 +1436,8 @@ namespace UtilityBeam
             }
             Point2d[] centerLine = Points()[2];
             int _W = beam.Width;
-            int[] cover = BeamSettings.GeometryHelpers.Setup.zskEageSZ5(_W, beam.Height);
-            // These are the two lines inset by the first entry of the zskEageSZ5 array from each
+            int[] cover = BeamSettings.GeometryHelpers.Setup.GetGuJinCover(_W, beam.Height);
+            // These are the two lines inset by the first entry of the GetGuJinCover array from each
             // beam face. The hooks at the break points are cut against them.
             List<Point2d> side0 = Utility.OffsetPolyline(centerLine, _W / 2 - cover[0], 0).ToList();
             List<Point2d> side1 = Utility.OffsetPolyline(centerLine, cover[0] - _W / 2, 0).ToList();
