@@ -330,7 +330,7 @@ namespace UtilityBeam
                             // Bend height comes from the beam's maximum height, and the remark
                             // divides it by the sine of the angle in degrees. Height 500 at 45°
                             // gives 707.1, written "707.1×" followed by the spacing.
-                            int bendHeight = GeometryHelpers.Setup.nu9EJeaCIt(ShuangLu.beam.JieMian.MaxHeight);
+                            int bendHeight = GeometryHelpers.Setup.GetDiaoJinHeight(ShuangLu.beam.JieMian.MaxHeight);
                             var R3 = new CutItem()
                             {
                                 Note = BeiZhu,

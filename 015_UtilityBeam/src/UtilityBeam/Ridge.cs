@@ -2229,7 +2229,7 @@ namespace UtilityBeam
             {
                 var height2 = first.JieMian.MaxHeight;
                 a.SetYei(GeometryHelpers.Setup.g5NEGNLKud(height2));
-                a.pangId = (ushort)GeometryHelpers.Setup.nu9EJeaCIt(height2);
+                a.pangId = (ushort)GeometryHelpers.Setup.GetDiaoJinHeight(height2);
                 if (a.Length.SL == 0) a.Length = (Grand.SL_JB_ZJ)GeometryHelpers.Setup.ConfigurationText;
                 a.CalUp();
             }

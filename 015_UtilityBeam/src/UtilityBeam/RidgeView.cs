@@ -778,7 +778,7 @@ namespace UtilityBeam
             {
                 int maxh = ridge.JieMian.MaxHeight;
                 hanger.SetYei(BeamSettings.GeometryHelpers.Setup.g5NEGNLKud(maxh));
-                hanger.pangId = (ushort)BeamSettings.GeometryHelpers.Setup.nu9EJeaCIt(maxh);
+                hanger.pangId = (ushort)BeamSettings.GeometryHelpers.Setup.GetDiaoJinHeight(maxh);
                 hanger.CalUp();
             }
             BeamKouList bkl = GarvoriaKou;

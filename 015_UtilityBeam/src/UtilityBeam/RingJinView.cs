@@ -618,7 +618,7 @@ namespace UtilityBeam
                             {
                                 qiao_bi.CalUp();
 
-                                int hou = GeometryHelpers.UserSettings.nu9EJeaCIt(view.ridge.JieMian.MaxHeight);
+                                int hou = GeometryHelpers.UserSettings.GetDiaoJinHeight(view.ridge.JieMian.MaxHeight);
 
                                 CutItem info;
                                 info = new CutItem();

@@ -702,7 +702,7 @@ namespace UtilityBeam
         /// <summary>
         /// 获取吊筋高度值
         /// </summary>
-        internal ushort nu9EJeaCIt(int pai)
+        internal ushort GetDiaoJinHeight(int pai)
         {
             double res = Exp.Eval(BottomHeightFormula, false,
                 @"pai", pai);

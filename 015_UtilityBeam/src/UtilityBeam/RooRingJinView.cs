@@ -775,7 +775,7 @@ namespace UtilityBeam
                         {
                             ab.CalUp();
 
-                            int t5 = GeometryHelpers.Setup.nu9EJeaCIt(RidgeG.beamData.JieMian.MaxHeight);
+                            int t5 = GeometryHelpers.Setup.GetDiaoJinHeight(RidgeG.beamData.JieMian.MaxHeight);
                             CuttingModel.CutItem ssE = new CuttingModel.CutItem()
                             {
                                 Note = BeiZhu,
