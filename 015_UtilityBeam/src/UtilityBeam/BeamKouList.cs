@@ -236,7 +236,7 @@ namespace UtilityBeam
 				BeamKou kou = this[index];
 				// Only openings with rebar take the section.
 				if (!kou.IsRestraint()) continue;
-				kou.SetYei(GeometryHelpers.UserSettings.g5NEGNLKud(value));
+				kou.SetYei(GeometryHelpers.UserSettings.IsBend45(value));
 				this[index] = kou;
 			}
 		}

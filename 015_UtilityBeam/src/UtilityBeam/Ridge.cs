@@ -2228,7 +2228,7 @@ namespace UtilityBeam
             if (a.IsRestraint())
             {
                 var height2 = first.JieMian.MaxHeight;
-                a.SetYei(GeometryHelpers.Setup.g5NEGNLKud(height2));
+                a.SetYei(GeometryHelpers.Setup.IsBend45(height2));
                 a.pangId = (ushort)GeometryHelpers.Setup.GetDiaoJinHeight(height2);
                 if (a.Length.SL == 0) a.Length = (Grand.SL_JB_ZJ)GeometryHelpers.Setup.ConfigurationText;
                 a.CalUp();

@@ -777,7 +777,7 @@ namespace UtilityBeam
             if (hanger.IsRestraint())
             {
                 int maxh = ridge.JieMian.MaxHeight;
-                hanger.SetYei(BeamSettings.GeometryHelpers.Setup.g5NEGNLKud(maxh));
+                hanger.SetYei(BeamSettings.GeometryHelpers.Setup.IsBend45(maxh));
                 hanger.pangId = (ushort)BeamSettings.GeometryHelpers.Setup.GetDiaoJinHeight(maxh);
                 hanger.CalUp();
             }

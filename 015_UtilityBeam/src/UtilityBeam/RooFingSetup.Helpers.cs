@@ -14,7 +14,7 @@ namespace UtilityBeam
             return (ushort)BeamSettings.GeometryHelpers.RoundToTenth(calibre);
         }
 
-        internal bool g5NEGNLKud(int length)
+        internal bool IsBend45(int length)
         {
             // AngleMode 3 forces true and 2 forces false. Any other mode accepts lengths up to
             // 800.
