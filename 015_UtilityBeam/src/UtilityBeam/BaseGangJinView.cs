@@ -764,14 +764,14 @@ namespace UtilityBeam
                     switch ((int)data[2])
                     {
                         case -1:
-                            // When the text equals VerClass.ySIHsiUS8v the start hook is removed;
+                            // When the text equals VerClass.StartHookRemoveText the start hook is removed;
                             // any other text updates segment data[1] of the hook. data[2] is -1
                             // for the start hook and 1 for the end hook.
-                            if (text == VerClass.ySIHsiUS8v) startHook = null;
+                            if (text == VerClass.StartHookRemoveText) startHook = null;
                             else startHook.TryUpdateSegment(text, (int)data[1]);
                             break;
                         case 1:
-                            if (text == VerClass.j7NHkCxA7p) endHook = null;
+                            if (text == VerClass.EndHookRemoveText) endHook = null;
                             else endHook.TryUpdateSegment(text, (int)data[1]);
                             break;
                     }

@@ -117,13 +117,13 @@ namespace UtilityBeam
 		internal static Form ActiveForm;
 
 		/// <summary>
-		/// The text that, typed on a start (ySIHsiUS8v) or end (j7NHkCxA7p) hook in place, removes
+		/// The text that, typed on a start (StartHookRemoveText) or end (EndHookRemoveText) hook in place, removes
 		/// the hook: "0", which no segment length can be (TryUpdateSegment refuses lengths under 50;
 		/// ApplyEdit drops empty text before it gets here).
 		/// </summary>
-		internal static readonly string ySIHsiUS8v;
+		internal static readonly string StartHookRemoveText;
 
-		internal static readonly string j7NHkCxA7p;
+		internal static readonly string EndHookRemoveText;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void CacheEntities(int key, List<Entity> ents)
@@ -321,8 +321,8 @@ namespace UtilityBeam
 			VerClass.IsBusy = false;
 			VerClass.CurrentSelection = null;
 			VerClass.ActiveForm = null;
-			VerClass.ySIHsiUS8v = "0";
-			VerClass.j7NHkCxA7p = "0";
+			VerClass.StartHookRemoveText = "0";
+			VerClass.EndHookRemoveText = "0";
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
