@@ -695,8 +695,7 @@ namespace UtilityBeam
 							bookOut.AddLength (LenS [i - 1], 0);
 					}
 				} else {
-					string a4AL0q6MuW = startHook.GetDimensionText (GangJinType);
-					bookOut.AddJentou (a4AL0q6MuW, 0);
+					bookOut.AddJentou (startHook.GetDimensionText (GangJinType), 0);
 					Tu = false;
 				}
 			}
@@ -814,8 +813,7 @@ namespace UtilityBeam
 						bookOut.AddLength (LenS [i],0);
 					}
 				} else {
-					string a4AL0q6MuW = endHook.GetDimensionText (GangJinType);
-					bookOut.AddJentou (a4AL0q6MuW,0);
+					bookOut.AddJentou (endHook.GetDimensionText (GangJinType),0);
 				}
 			} else
 				bookOut.AddJentou ("",0);
@@ -1557,7 +1555,7 @@ namespace UtilityBeam
         /// The window is the joint X ± GetRequiredLength, open at the right end. Returns -1 when no
         /// joint matches.
         /// </summary>
-        internal int FindConnIndexAt (double TDfOJs5K1)
+        internal int FindConnIndexAt (double x)
         {
             var LastX = StartPoint.X;
             for (int i = 0; i < joints.Count; i++)
@@ -1565,7 +1563,7 @@ namespace UtilityBeam
                 var CS = joints[i].GetRequiredLength();
 
                 int CheckX = LastX + (int)joints[i].Span;
-                if (TDfOJs5K1 >= CheckX - CS && TDfOJs5K1 < CheckX + CS)
+                if (x >= CheckX - CS && x < CheckX + CS)
                     return i;
                 LastX = CheckX;
             }

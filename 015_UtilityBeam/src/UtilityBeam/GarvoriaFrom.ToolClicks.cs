@@ -319,10 +319,10 @@ if(a==null)
             rebarSizeForm.SetEntities(CurrentView.editor.GetEntities());
           
 
-            List<Snow.Entity> lSH5pGiqJ = CurrentView.GetGarvoriaDataEntity(IGarvoriaType.常规梁);
+            List<Snow.Entity> beamEntities = CurrentView.GetGarvoriaDataEntity(IGarvoriaType.常规梁);
            
             // Only regular-beam entities whose head is the current head become rows.
-            rebarSizeForm.LoadRows(0,lSH5pGiqJ.Where(p=>
+            rebarSizeForm.LoadRows(0,beamEntities.Where(p=>
                 CurrentView.GetHeadOf(p)==CurrentView.head)
                 .Select(p2=>new PillarView(((PillarView)p2).PillarData)).ToList());
                 

@@ -98,14 +98,14 @@ namespace UtilityBeam
             if (CurrentView == null) return;
             if (CurrentView.editor == null) return;
             if (CurrentView.editor.GetEntities().Count(BeamLambdaCache.Instance.IsRingOrChangGangView) == 0) return;
-            int pu1Ylhzar =
+            int partitionCount =
                 CurrentView.editor.GetEntities().Count(BeamLambdaCache.Instance.IsPartitionLineEntity);
-            if (pu1Ylhzar == 0)
+            if (partitionCount == 0)
             {
                 CurrentView.editor.BuildNormalBook(null, -1);
                 return;
             }
-            PartForm UvPartForm = new PartForm(pu1Ylhzar);
+            PartForm UvPartForm = new PartForm(partitionCount);
             if (UvPartForm.ShowDialog() == DialogResult.OK)
                 CurrentView.editor.BuildNormalBook(null, UvPartForm.Part);
         }
