@@ -674,7 +674,7 @@ namespace CadDimensionTools {
 
 
         /// <summary>
-        /// Texts whose TextSegment has a non-empty BmY445L9OjR become table segments. All other
+        /// Texts whose TextSegment has a non-empty Name become table segments. All other
         /// texts become labels that BuildTableText attaches to them.
         /// </summary>
         internal static void ExtractTextTable() {

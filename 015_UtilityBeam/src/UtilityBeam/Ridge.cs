@@ -766,7 +766,7 @@ namespace UtilityBeam
                         {
                             // Bars are sorted by position and labels by their projection along the
                             // beam, so the k-th label inside the span goes to the k-th unused bar
-                            // that has the jD6VwG13XZ flag.
+                            // that has the IsRestraint flag.
                             GetFirstRidge().hangingBars.Sort((a, b) => a.dibaTheta.CompareTo(b.dibaTheta));
                             var par = (SelectionEntities.EntitySelectionPick)pickBase;
                             par.Entities.ForEach(a => a.LateralOffset = line.Direction * (a.Anchor - line.GetStart()));
@@ -2241,7 +2241,7 @@ namespace UtilityBeam
             if (kouArray.Count != 0)
             {
                 kouArray.ForEach(F => first.hangingBars.Remove(F));
-                // If the incoming bar lacks the jD6VwG13XZ flag but a replaced one had it, the
+                // If the incoming bar lacks the IsRestraint flag but a replaced one had it, the
                 // first flagged old bar is kept instead, so a plain pick does not wipe a flagged
                 // bar.
                 if (!a.IsRestraint() && kouArray.Count(F => F.IsRestraint()) != 0)

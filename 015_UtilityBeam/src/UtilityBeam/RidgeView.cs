@@ -246,7 +246,7 @@ namespace UtilityBeam
                     g.DrawPolyline(new Point2d[] { p2 + offset, p2 - offset }, 4, false);
                 }
                 // The bent bar runs 10 inside one edge between the ends. At each end it crosses
-                // over 100 to 10 inside the other edge, then continues MRwV3mdVOf further.
+                // over 100 to 10 inside the other edge, then continues hanger.Slide further.
                 if (hanger.IsRestraint())
                 {
                     offset = axis.Rotate90() * (r - 10.0);
@@ -772,7 +772,7 @@ namespace UtilityBeam
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void AddHanger(BeamKou hanger, Point3d point)
         {
-            // Bars with jD6VwG13XZ true take their settings from Setup, based on the section's
+            // Bars with IsRestraint true take their settings from Setup, based on the section's
             // maximum height.
             if (hanger.IsRestraint())
             {

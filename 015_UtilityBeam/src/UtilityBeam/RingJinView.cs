@@ -490,7 +490,7 @@ namespace UtilityBeam
 
             // Each group is keyed by its first element. Outer entries need OuterSize.Width > 0,
             // and inner entries need InnerSize.Width > 0 and InnerCount > 0. For outer entries
-            // mXVx6vEkv8 gets true only on an open ring.
+            // CanMerge's outer gets true only on an open ring.
             Action<RingJinStruct, bool> Add_OutLines = (R, IsWaiGu) =>
             {
                 bool isFound = false;

@@ -762,7 +762,7 @@ namespace UtilityBeam
         private void ReplaceOrRemove(List<BeamSegment> List, BeamSegment a, BeamSegment b)
         {
             // Puts the joined bar a in place of piece b. If a and b are equal, the piece is
-            // removed only when fT0l29OW5s() is under 50. The joined bar can end up in several top
+            // removed only when GetLength() is under 50. The joined bar can end up in several top
             // lists, and AddBarViews skips repeats through CollList.
             if (b == null) return;
             //首先判断是否相同
