@@ -608,7 +608,7 @@ namespace BeamRebarDrawing
 			List<RooRingJinView> list2 = (from F in this.GetEntities()
 			where F is RooRingJinView
 			select (RooRingJinView)F.Copy()).ToList<RooRingJinView>();
-			string[] array = GeometryHelpers.Setup.FHOE9pvWUb();
+			string[] array = GeometryHelpers.Setup.GetBookBarOrder();
 			List<RooPillarView> pillars = (from F in garvoriaDataEntity
 			where F is RooPillarView
 			select (RooPillarView)F into F
@@ -740,7 +740,7 @@ namespace BeamRebarDrawing
 			List<PingRingJinView> list2 = (from F in this.GetEntities()
 			where F is PingRingJinView
 			select (PingRingJinView)F.Copy()).ToList<PingRingJinView>();
-			string[] array = GeometryHelpers.Setup.FHOE9pvWUb();
+			string[] array = GeometryHelpers.Setup.GetBookBarOrder();
 			List<ZhePillarView> pillars = (from F in garvoriaDataEntity
 			where F is ZhePillarView
 			select (ZhePillarView)F into F
@@ -1041,7 +1041,7 @@ namespace BeamRebarDrawing
 				where F is BaseGangJinView
 				select F).Cast<BaseGangJinView>().ToList<BaseGangJinView>();
             }
-			string[] array = GeometryHelpers.Setup.FHOE9pvWUb();
+			string[] array = GeometryHelpers.Setup.GetBookBarOrder();
 			List<Entity> ridgeAndPillar = this.BeamView.GetGarvoriaDataEntity(c);
 			List<int[]> list = ridgeAndPillar.Select(delegate(Entity F)
 			{

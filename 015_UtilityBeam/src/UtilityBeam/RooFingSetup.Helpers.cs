@@ -82,7 +82,7 @@ namespace UtilityBeam
         /// The bar kinds in the order the calculation book lists them: QT_BookShuXu 0 puts the top
         /// bars first, any other value the bottom bars.
         /// </summary>
-        internal string[] FHOE9pvWUb()
+        internal string[] GetBookBarOrder()
         {
             return QT_BookShuXu == 0 ? new[] { "上部筋", "下部筋", "左腰筋", "右腰筋" } : new[] { "下部筋", "上部筋", "左腰筋", "右腰筋" };
         }
