@@ -263,8 +263,8 @@ namespace UtilityBeam
                 double num = ((StartPoint.Y + (this.Width * 0.5)) - b[0]) + BeamSettings.GeometryHelpers.Setup.MainStepSize;
                 double num2 = ((StartPoint.Y - (this.Width * 0.5)) + b[0]) - BeamSettings.GeometryHelpers.Setup.MainStepSize;
                 RooBound2d d = new RooBound2d();
-                double[] vh73ydprkOn = new double[] { num, (StartPoint.Z - b[1]) + BeamSettings.GeometryHelpers.Setup.MainStepSize };
-                d.AddCoordinates(vh73ydprkOn);
+                double[] topCorner = new double[] { num, (StartPoint.Z - b[1]) + BeamSettings.GeometryHelpers.Setup.MainStepSize };
+                d.AddCoordinates(topCorner);
                 double[] array = new double[] { num2, ((StartPoint.Z - this.Section.MaxHeight) + b[1]) - BeamSettings.GeometryHelpers.Setup.MainStepSize };
                 d.AddCoordinates(array);
                 double[] pt = new double[] { a.Y, a.Z };

@@ -486,7 +486,7 @@ namespace UtilityBeam
             var ListRingW = new List<List<RingJinStruct>>();
             var ListRingN = new List<List<RingJinStruct>>();
             var ListRingDanZhi = new List<List<RingJinStruct>>();
-            var PJGCXftVYbn = new List<List<CutItem>>();
+            var kouItems = new List<List<CutItem>>();
 
             // Each group is keyed by its first element. Outer entries need OuterSize.Width > 0,
             // and inner entries need InnerSize.Width > 0 and InnerCount > 0. For outer entries
@@ -638,7 +638,7 @@ namespace UtilityBeam
                                 bool isExist = false;
                                 // Kou items merge when Size text, Remark and Grade all match.
                                 // Their quantities are summed into the first item at 662.
-                                foreach (var c in PJGCXftVYbn)
+                                foreach (var c in kouItems)
                                 {
                                     var stl = c[0];
                                     if (stl.Size.ToString() != info.Size.ToString())
@@ -652,7 +652,7 @@ namespace UtilityBeam
                                     break;
                                 }
                                 if (!isExist)
-                                    PJGCXftVYbn.Add(new List<CutItem> { info });
+                                    kouItems.Add(new List<CutItem> { info });
                             }
                         }
                     }
@@ -761,7 +761,7 @@ namespace UtilityBeam
             ListRingN.ForEach(加Removegjmx);
             ListRingDanZhi.ForEach(加Removexlgjmx);
             #region 整理竖筋钢筋简要成为同一类
-            PJGCXftVYbn.ForEach(加Removetgjmx_GuJinjiansuo);
+            kouItems.ForEach(加Removetgjmx_GuJinjiansuo);
             #endregion
         }
 
