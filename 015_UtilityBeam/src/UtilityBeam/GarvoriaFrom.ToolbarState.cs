@@ -33,16 +33,16 @@ namespace UtilityBeam
             {
                 case 3:
                     autoRecognizeButton.Text = "洗为主";
-                    autoRecognizeButton.Image = (System.Drawing.Image)UtilityBeam.Properties.Resources._3;
+                    autoRecognizeButton.Image = UtilityBeam.Properties.Resources._3;
                     break;
 
                 case 1:
-                    autoRecognizeButton.Image = (System.Drawing.Image)UtilityBeam.Properties.Resources._3;
+                    autoRecognizeButton.Image = UtilityBeam.Properties.Resources._3;
                     autoRecognizeButton.Text = "表为主";
                     break;
 
                 case 2:
-                    autoRecognizeButton.Image = (System.Drawing.Image)UtilityBeam.Properties.Resources._3;
+                    autoRecognizeButton.Image = UtilityBeam.Properties.Resources._3;
                     autoRecognizeButton.Text = "板为主";
                     break;
             }
@@ -256,8 +256,8 @@ namespace UtilityBeam
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetButtonState(ToolStripButton a, bool b, bool c)
         {
-            if (b) a.Image = (System.Drawing.Image)UtilityBeam.Properties.Resources._3;
-            else a.Image = (System.Drawing.Image)UtilityBeam.Properties.Resources._2;
+            if (b) a.Image = UtilityBeam.Properties.Resources._3;
+            else a.Image = UtilityBeam.Properties.Resources._2;
             if (c) UserSettings.Save();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -273,18 +273,18 @@ namespace UtilityBeam
             {
                 case 1:
                     autoRecognizeButton.Text = "板为主";
-                    autoRecognizeButton.Image = (System.Drawing.Image)UtilityBeam.Properties.Resources._3;
+                    autoRecognizeButton.Image = UtilityBeam.Properties.Resources._3;
                     Main_ZiDongShiBie = 2;
                     break;
 
                 case 2:
-                    autoRecognizeButton.Image = (System.Drawing.Image)UtilityBeam.Properties.Resources._3;
+                    autoRecognizeButton.Image = UtilityBeam.Properties.Resources._3;
                     autoRecognizeButton.Text = "洗为主";
                     Main_ZiDongShiBie = 3;
                     break;
 
                 case 3:
-                    autoRecognizeButton.Image = (System.Drawing.Image)UtilityBeam.Properties.Resources._3;
+                    autoRecognizeButton.Image = UtilityBeam.Properties.Resources._3;
                     autoRecognizeButton.Text = "表为主";
                     Main_ZiDongShiBie = 1;
                     break;
