@@ -8,6 +8,6 @@ namespace UtilityBeam
     /// </summary>
     internal static class Natalie
     {
-        internal const string abgJKeyq = @"-N(" + JB.Exp + @"\d+(\.\d+)?)@(\d+)";
+        internal const string TieBarPattern = @"-N(" + JB.Exp + @"\d+(\.\d+)?)@(\d+)";
     }
 }

@@ -316,7 +316,7 @@ namespace UtilityBeam
 
                 // These values are stored on Data, so they change the -N suffix for every span,
                 // not just this one.
-                Ex1 = new Regex(Natalie.abgJKeyq);
+                Ex1 = new Regex(Natalie.TieBarPattern);
 
                 if (Ex1.IsMatch(txt))
                 {
