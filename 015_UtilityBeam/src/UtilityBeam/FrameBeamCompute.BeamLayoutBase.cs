@@ -68,8 +68,8 @@ namespace UtilityBeam
                 // BH is the width left after the cover on both sides, and Y1 is the first bar's
                 // edge. With b 300 and bhc[0] 25, BH is 250 and Y1 is d.Y+125.
                 int[] bhc = this.Owner.Settin.GetBendingCount(b, c);
-                double BH = (double)(b - bhc[0] * 2);
-                double Y1 = (double)d.Y + BH * 0.5;
+                double BH = b - bhc[0] * 2;
+                double Y1 = d.Y + BH * 0.5;
                 // In IsCalcJCL mode layers stack upward by 50 from d.Z - c + bhc[1]. This branch
                 // leaves the IsUsed flags as they are.
                 if (this.Owner.Settin.IsCalcJCL)
@@ -83,11 +83,11 @@ namespace UtilityBeam
                         // spacing is 83.33, so Orders are Y1, Y1-83, Y1-166 and Y1-250 after int
                         // truncation. A single bar divides by 2 to avoid dividing by zero, and
                         // sits at Y1.
-                        double num3 = BH / (double)(layer.Count == 1 ? 2 : layer.Count - 1);
+                        double num3 = BH / (layer.Count == 1 ? 2 : layer.Count - 1);
                         for (int index2 = 0; index2 < layer.Count; ++index2)
                         {
                             layer[index2].Level = num2;
-                            layer[index2].Order = (int)(Y1 - num3 * (double)index2);
+                            layer[index2].Order = (int)(Y1 - num3 * index2);
                             layer[index2].JianGe = (int)num3;
                         }
                     }
@@ -99,15 +99,15 @@ namespace UtilityBeam
                     foreach (BeamLayer layer in a)
                     {
                         // Clears every slot so TakeUnusedLayer starts from free slots.
-                        layer.ForEach((Action<JBLayer>)(s => s.IsUsed = false));
-                        double num2 = BH / (double)(layer.Count == 1 ? 2 : layer.Count - 1);
+                        layer.ForEach(s => s.IsUsed = false);
+                        double num2 = BH / (layer.Count == 1 ? 2 : layer.Count - 1);
                         // Layers step down by 50. With d.Z 600 and bhc[1] 35, layer 1 is at 565
                         // and layer 2 at 515.
                         int num3 = num1 - (layer.Layer - 1) * 50;
                         for (int index = 0; index < layer.Count; ++index)
                         {
                             layer[index].Level = num3;
-                            layer[index].Order = (int)(Y1 - num2 * (double)index);
+                            layer[index].Order = (int)(Y1 - num2 * index);
                             layer[index].JianGe = (int)num2;
                         }
                     }
@@ -117,15 +117,15 @@ namespace UtilityBeam
             protected void LayoutLayersRight(BeamLayerSet a, int b, int c, GangJinPoint d)
             {
                 int[] bhc = this.Owner.Settin.GetBendingCount(b, c);
-                double BH = (double)(b - bhc[0] * 2);
-                double Y = (double)d.Y + BH * 0.5;
+                double BH = b - bhc[0] * 2;
+                double Y = d.Y + BH * 0.5;
                 // Max throws on an empty layer set. The base Z here is the reverse of
                 // LayoutLayers: d.Z - bhc[1] with IsCalcJCL, and d.Z - c + bhc[1] without it.
-                int num1 = a.Max((Func<BeamLayer, int>)(item => item.Layer)); int z = d.Z - (this.Owner.Settin.IsCalcJCL ? bhc[1] : c - bhc[1]);
+                int num1 = a.Max(item => item.Layer); int z = d.Z - (this.Owner.Settin.IsCalcJCL ? bhc[1] : c - bhc[1]);
                 foreach(var layer in a)
                 {
-                    layer.ForEach((Action<JBLayer>)(s => s.IsUsed = false));
-                    double num2 = BH / (double)(layer.Count == 1 ? 2 : layer.Count - 1);
+                    layer.ForEach(s => s.IsUsed = false);
+                    double num2 = BH / (layer.Count == 1 ? 2 : layer.Count - 1);
                     int num3 = 0;
                     // Without IsCalcJCL the highest layer number sits at z and lower numbers rise
                     // 50 each. With num1 3, layer 1 is at z+100, layer 2 at z+50 and layer 3 at z.
@@ -136,7 +136,7 @@ namespace UtilityBeam
                     for (int index = 0; index < layer.Count; ++index)
                     {
                         layer[index].Level = num3;
-                        layer[index].Order = (int)(Y - num2 * (double)index);
+                        layer[index].Order = (int)(Y - num2 * index);
                         layer[index].JianGe = (int)num2;
                     }
                 }
@@ -202,14 +202,14 @@ namespace UtilityBeam
                                     // The end without a hook moves along its own end segment by
                                     // PL. A positive PL lengthens the bar and a negative PL pulls
                                     // the end back. The change is written into bar.Points.
-                                    Grand.Vector3d v1 = (bar.Points[bar.Points.Count - 1] - bar.Points[bar.Points.Count - 2]).Normal() * (double)PL;
+                                    Grand.Vector3d v1 = (bar.Points[bar.Points.Count - 1] - bar.Points[bar.Points.Count - 2]).Normal() * PL;
                                     bar.Points[bar.Points.Count - 1] += v1;
                                 }
                                 else if (hooks[1] != null)
                                 {
                                     // The same rule applies at the start when only the end has a
                                     // hook. The direction runs from the second point to the first.
-                                    Grand.Vector3d v2 = (bar.Points[0] - bar.Points[1]).Normal() * (double)PL;
+                                    Grand.Vector3d v2 = (bar.Points[0] - bar.Points[1]).Normal() * PL;
                                     bar.Points[0] += v2;
                                 }
                             }
@@ -217,13 +217,13 @@ namespace UtilityBeam
 
                         // The points are copied after the end adjustment, so the action sees the
                         // moved end.
-                        bar.Points.ForEach((Action<GangJinPoint>)(point => collector.points.Add(new double[3] { (double)point.X, (double)point.Y, (double)point.Z })));
+                        bar.Points.ForEach(point => collector.points.Add(new double[3] { point.X, point.Y, point.Z }));
                         // Waist and vertical haunch bars take their type from FrameIndex. Top bars
                         // with Kind 1 and EndFlag 1 become 架立筋. The test reads this.BarType, not
                         // the local type.
                         if (this.BarType == BeamGangJinType.左腰筋)
                             type = (BeamGangJinType)bar.FrameIndex;
-                        else if (this.BarType == BeamGangJinType.上部筋 && bar.Kind == (byte)1 && bar.EndFlag == (byte)1)
+                        else if (this.BarType == BeamGangJinType.上部筋 && bar.Kind == 1 && bar.EndFlag == 1)
                             type = BeamGangJinType.架立筋;
                         else if (this.BarType == BeamGangJinType.垂直加腋筋)
                             type = (BeamGangJinType)bar.FrameIndex;
@@ -508,7 +508,7 @@ namespace UtilityBeam
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 internal int GetLayerNumber(BeamLayer F)
                 {
-                    return (int)F.Layer;
+                    return F.Layer;
                 }
 
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -538,7 +538,7 @@ namespace UtilityBeam
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 internal void AddPoint(GangJinPoint F)
                 {
-                    points.Add(new double[3] { (double)F.X, (double)F.Y, (double)F.Z });
+                    points.Add(new double[3] { F.X, F.Y, F.Z });
                 }
             }
 

@@ -132,14 +132,14 @@ public class RooRingJinData : LinkedList<RooRingJinStruct>
     }
     if (rooRidgeView == null)
       return;
-    int num = (int) rooRidgeView.halfCount;
+    int num = rooRidgeView.halfCount;
     if (num == 0)
       return;
     this.rowCount = (byte) num;
     // Throws on an empty list, as does this.First.Value below.
-    int val1_1 = (int) this.Max<RooRingJinStruct, ushort>(u => u.Spacing) * 2;
+    int val1_1 = this.Max<RooRingJinStruct, ushort>(u => u.Spacing) * 2;
     Ridge roo1 = rooRidgeView.beamData;
-    int hunningTuKuang = (int) roo1.Rachel.JJ1;
+    int hunningTuKuang = roo1.Rachel.JJ1;
     // The divisor is JJ1 when positive, else twice the largest spacing. For example, length 2100,
     // largest spacing 200 and JJ1 0 give (2100 - 100) / 400 = 5.
     int val2 = hunningTuKuang > 0 ? hunningTuKuang : val1_1;
@@ -189,12 +189,12 @@ public class RooRingJinData : LinkedList<RooRingJinStruct>
       // Uses the first node's gauge and the first two distinct spacings; later spacings are not
       // shown. An empty list gives zeros.
       if (num3 == 0)
-        num3 = (int) first.Value.gauge;
+        num3 = first.Value.gauge;
       if (num1 == 0)
-        num1 = (int) first.Value.Spacing;
-      else if (num1 != 0 && num1 != (int) first.Value.Spacing && num2 == 0)
+        num1 = first.Value.Spacing;
+      else if (num1 != 0 && num1 != first.Value.Spacing && num2 == 0)
       {
-        num2 = (int) first.Value.Spacing;
+        num2 = first.Value.Spacing;
         break;
       }
     }
@@ -219,9 +219,9 @@ public class RooRingJinData : LinkedList<RooRingJinStruct>
   {
     // Fields must be written in the order ReadFile reads them. ReadFile expects version 0 to hold
     // an extra bool after interval.
-    f.WriteByte((byte) 1);
+    f.WriteByte(1);
     f.WriteByte(RJinData.rowCount);
-    RJinData.specification.Write((IWriteObject) f);
+    RJinData.specification.Write(f);
     f.WriteUInt16(RJinData.stirrupLength);
     f.WriteUInt16(RJinData.interval);
     f.WritePoint3d(RJinData.GetOrigin());
@@ -229,7 +229,7 @@ public class RooRingJinData : LinkedList<RooRingJinStruct>
     int num = RJinData.segments == null ? 0 : RJinData.segments.Count;
     f.WriteUInt16((ushort) num);
     for (int index = 0; index < num; ++index)
-      f.WriteVector3dArray((IList<Vector3d>) RJinData.segments[index]);
+      f.WriteVector3dArray(RJinData.segments[index]);
     LinkedListNode<RooRingJinStruct> node = RJinData.First;
     // Each struct is preceded by a true flag and the list ends with false, so an empty list writes
     // a single false.
@@ -244,17 +244,17 @@ public class RooRingJinData : LinkedList<RooRingJinStruct>
 
   public static RooRingJinData ReadFile(SnowFile f)
   {
-    int num = (int) f.ReadByte();
+    int num = f.ReadByte();
     RooRingJinData rooRingJinData = new RooRingJinData();
-    rooRingJinData.rowCount = (byte) f.ReadByte();
+    rooRingJinData.rowCount = f.ReadByte();
     rooRingJinData.specification = f.ReadObject<JB_ZJ>();
-    rooRingJinData.stirrupLength = (ushort) f.ReadUInt16();
-    rooRingJinData.interval = (ushort) f.ReadUInt16();
+    rooRingJinData.stirrupLength = f.ReadUInt16();
+    rooRingJinData.interval = f.ReadUInt16();
     bool legacyStyle = false;
     if (num == 0)
       legacyStyle = f.ReadBool();
     rooRingJinData.SetOrigin(f.ReadPoint3d());
-    for (int index = (int) f.ReadUInt16(); index > 0; --index)
+    for (int index = f.ReadUInt16(); index > 0; --index)
     {
       if (rooRingJinData.segments == null)
         rooRingJinData.segments = new List<List<Vector3d>>();
@@ -278,16 +278,16 @@ public class RooRingJinData : LinkedList<RooRingJinStruct>
     // serialized. The stream is rewound before reading.
     SnowFile f = new SnowFile();
     RooRingJinData.WriteFile(f, this);
-    ((ArrayStream) f).Position = 0L;
+    f.Position = 0L;
     RooRingJinData rooRingJinData = RooRingJinData.ReadFile(f);
-    ((ArrayStream) f).Close();
+    f.Close();
     return rooRingJinData;
   }
 
   public RooRingJinData()
   {
-    this.interval = (ushort) 0;
-    this.segments = (List<List<Vector3d>>) null;
+    this.interval = 0;
+    this.segments = null;
   }
 }
 public struct RooRingJinStruct
@@ -325,18 +325,18 @@ public struct RooRingJinStruct
       double num5 = num4 + num3;
       // Leftover length carries into the next segment, so spacing runs on across bends. Spacing
       // must be non-zero.
-      double num6 = num5 % (double) this.Spacing;
-      int num7 = (int) (num5 / (double) this.Spacing);
+      double num6 = num5 % this.Spacing;
+      int num7 = (int) (num5 / this.Spacing);
       // Open ends (endType false) count one more bar, since n gaps need n+1 bars. For example, 900
       // at spacing 200 gives 4 gaps and 5 bars, leaving 100.
       if (!endType)
         ++num7;
       if (index < VS.Count - 1)
         num3 = num6;
-      else if (num6 >= (double) this.Spacing * 0.5)
+      else if (num6 >= this.Spacing * 0.5)
       {
         ++num7;
-        num3 = (double) this.Spacing - num6;
+        num3 = this.Spacing - num6;
       }
       else
         num3 = num6;
@@ -353,14 +353,14 @@ public struct RooRingJinStruct
           // Unit normal to the segment. The probe points sit half the main beam width on either
           // side of the midpoint.
           Vector2d vector2d = VS[index].To2d().Normal().Rotate90();
-          Point2d point2d1 = pt + vector2d * (double) this.mainSize.Width * 0.5;
-          Point2d point2d2 = pt - vector2d * (double) this.mainSize.Width * 0.5;
+          Point2d point2d1 = pt + vector2d * this.mainSize.Width * 0.5;
+          Point2d point2d2 = pt - vector2d * this.mainSize.Width * 0.5;
           Point2d? z1 = new Point2d?();
           Point2d? z2 = new Point2d?();
           if (this.secondarySize.Width > 0)
           {
-            z1 = new Point2d?(pt + vector2d * (double) this.secondarySize.Width * 0.5);
-            z2 = new Point2d?(pt - vector2d * (double) this.secondarySize.Width * 0.5);
+            z1 = new Point2d?(pt + vector2d * this.secondarySize.Width * 0.5);
+            z2 = new Point2d?(pt - vector2d * this.secondarySize.Width * 0.5);
             BeamSize slopeBeam = this.secondarySize;
             slopeBeam.Height1 += cell.GetSegmentIndices(point2d1, z1.Value, new Point2d?(), new Point2d?())[0];
             placement.SecondBeam = slopeBeam;
@@ -410,19 +410,19 @@ public struct RooRingJinStruct
       if (index == VS.Count - 1)
         num2 -= b;
       double num3 = num2 + num1;
-      double num4 = num3 % (double) this.Spacing;
-      int num5 = (int) (num3 / (double) this.Spacing) + 1;
+      double num4 = num3 % this.Spacing;
+      int num5 = (int) (num3 / this.Spacing) + 1;
       List<Vector3d> vector3dList = new List<Vector3d>();
       Vector3d vector3d = VS[index].Normal();
       // Offsets run along the segment direction. The start trim a applies only to the first
       // segment, because a is zeroed after it.
       for (int index1 = 0; index1 < num5; ++index1)
-        vector3dList.Add(vector3d * (a - num1 + (double) this.Spacing * (double) index1));
+        vector3dList.Add(vector3d * (a - num1 + this.Spacing * (double) index1));
       if (index < VS.Count - 1)
         num1 = num4;
-      else if (num4 >= (double) this.Spacing * 0.5)
+      else if (num4 >= this.Spacing * 0.5)
       {
-        num1 = (double) this.Spacing - num4;
+        num1 = this.Spacing - num4;
       }
       else
         num1 = num4;
@@ -449,11 +449,11 @@ public struct RooRingJinStruct
     int index2 = 1;
     string str2 = strArray3[index2] + StringResources.StringTable.GetString2(35146) + this.mainSize.ToString();
     strArray3[index2] = str2;
-    if ((int) this.barCount > 0)
+    if (this.barCount > 0)
     {
       string[] strArray4 = strArray;
       int index3 = 1;
-      string str3 = strArray4[index3] + StringResources.StringTable.GetString2(35152) + this.secondarySize.ToString() + ((int) this.barCount > 1 ? StringResources.StringTable.GetString2(35158) + this.barCount.ToString() : "");
+      string str3 = strArray4[index3] + StringResources.StringTable.GetString2(35152) + this.secondarySize.ToString() + (this.barCount > 1 ? StringResources.StringTable.GetString2(35158) + this.barCount.ToString() : "");
       strArray4[index3] = str3;
     }
     return strArray;
@@ -463,11 +463,11 @@ public struct RooRingJinStruct
   {
     // Record versions: 3 and up add extraLength, 2 and 3 store style as a bool, 4 stores it as a
     // ushort. Version 0 carries a point array that is read and dropped, and has no pieces.
-    int num = (int) a.ReadByte();
+    int num = a.ReadByte();
     this.sectionSpec = a.ReadObject<SL_JB_ZJ>();
     this.mainSize = a.ReadObject<BeamSize>();
     this.secondarySize = a.ReadObject<BeamSize>();
-    this.barCount = (byte) a.ReadByte();
+    this.barCount = a.ReadByte();
     this.isSpecial = a.ReadBool();
     this.endLength = a.ReadUInt16();
     if (num > 2)
@@ -488,10 +488,10 @@ public struct RooRingJinStruct
   internal void WriteTo(SnowFile a)
   {
     // Always writes version 4; ReadFrom must keep accepting 0 to 3.
-    a.WriteByte((byte) 4);
-    this.sectionSpec.Write((IWriteObject) a);
-    this.mainSize.Write((IWriteObject) a);
-    this.secondarySize.Write((IWriteObject) a);
+    a.WriteByte(4);
+    this.sectionSpec.Write(a);
+    this.mainSize.Write(a);
+    this.secondarySize.Write(a);
     a.WriteByte(this.barCount);
     a.WriteBool(this.isSpecial);
     a.WriteUInt16(this.endLength);
@@ -505,9 +505,9 @@ public struct RooRingJinStruct
   internal bool IsSameAs(RooRingJinStruct a, bool jIeMianEqual)
   {
     // Only this instance's heights are checked for being uniform; a's are not.
-    if (this.mainSize.Height2 != 0 && (int) this.mainSize.Height1 != (int) this.mainSize.Height2)
+    if (this.mainSize.Height2 != 0 && this.mainSize.Height1 != this.mainSize.Height2)
       return false;
-    if (this.secondarySize.Height2 != 0 && (int) this.secondarySize.Height1 != (int) this.secondarySize.Height2)
+    if (this.secondarySize.Height2 != 0 && this.secondarySize.Height1 != this.secondarySize.Height2)
       return false;
     if ((int) this.sectionSpec.JB != (int) a.sectionSpec.JB)
       return false;
@@ -521,9 +521,9 @@ public struct RooRingJinStruct
     {
       if (this.secondarySize.ToString() != a.secondarySize.ToString())
         return false;
-      if ((int) this.barCount != (int) a.barCount)
+      if (this.barCount != a.barCount)
         return false;
     }
-    return (int) this.endLength == (int) a.endLength && (int) this.extraLength == (int) a.extraLength && (int) this.gauge == (int) a.gauge && (int) this.style == (int) a.style;
+    return this.endLength == a.endLength && this.extraLength == a.extraLength && this.gauge == a.gauge && this.style == a.style;
   }
 }

@@ -87,11 +87,11 @@ namespace UtilityBeam
                 button_wide.Visible = false;
                 rightWide = 110;
             }
-            ((DataGridHelper)dataT).isSift = false;
-            ((DataGridView)dataT).ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.EnableResizing;
-            ((DataGridView)dataT).ColumnHeadersHeight = 30;
-            ((DataGridView)dataT).RowHeadersWidth = 35;
-            ((DataGridView)dataT).RowTemplate.Height = 25;
+            dataT.isSift = false;
+            dataT.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.EnableResizing;
+            dataT.ColumnHeadersHeight = 30;
+            dataT.RowHeadersWidth = 35;
+            dataT.RowTemplate.Height = 25;
         }
         /// <summary>
         /// 最初の読み込みこみ時のイベントハンドラ。
@@ -152,7 +152,7 @@ namespace UtilityBeam
         private void ResetColumns(int count = 1)
         {
 
-            ((DataGridView)dataT).Columns.Clear();
+            dataT.Columns.Clear();
 
             
             // Worked example with count 3 and rightWide 90: the widths are 100, 90, 90. Only
@@ -288,20 +288,20 @@ namespace UtilityBeam
         {
             DataGridViewTextBoxColumn NewColumn = new DataGridViewTextBoxColumn();
             // Runs only with exactly one selected cell.
-            if (((DataGridView)dataT).SelectedCells!=null && ((DataGridView)dataT).SelectedCells.Count == 1)
+            if (dataT.SelectedCells!=null && dataT.SelectedCells.Count == 1)
             {
                 // Worked example with 3 columns and column 0 selected: the new column goes to
                 // index 1 and its name ends in 2.
-                int c1 = ((DataGridView)dataT).SelectedCells[0].ColumnIndex;
-                int c2 = ((DataGridView)dataT).Columns.Count - 1;
+                int c1 = dataT.SelectedCells[0].ColumnIndex;
+                int c2 = dataT.Columns.Count - 1;
                 //列の名前、列見出しのテキストを指定
                 NewColumn.Name = StringResources.StringTable.GetString2(80762) + c2;
                 NewColumn.HeaderText = "";
                 //カラム追加
-                ((DataGridView)dataT).Columns.Insert(c1 + 1, NewColumn);
+                dataT.Columns.Insert(c1 + 1, NewColumn);
                 //列ヘッダーの並べ替え不能を設定。
-                ((DataGridView)dataT).Columns[c1 + 1].SortMode = DataGridViewColumnSortMode.NotSortable;
-                ((DataGridView)dataT).Columns[c1 + 1].Width = 90;                
+                dataT.Columns[c1 + 1].SortMode = DataGridViewColumnSortMode.NotSortable;
+                dataT.Columns[c1 + 1].Width = 90;                
             }
 
         }
@@ -313,9 +313,9 @@ namespace UtilityBeam
         private void RemoveColumn_Click(object sender, EventArgs e)
         {
             //カレント
-            if (((DataGridView)dataT).Columns.Count > 1)
+            if (dataT.Columns.Count > 1)
             {
-                ((DataGridView)dataT).Columns.RemoveAt(((DataGridView)dataT).CurrentCell.ColumnIndex);
+                dataT.Columns.RemoveAt(dataT.CurrentCell.ColumnIndex);
             }
             
         }
@@ -361,8 +361,8 @@ namespace UtilityBeam
             {
 
                 string str = (string)w_dao.GetData(DataFormats.UnicodeText);
-                int rowNum = ((DataGridView)dataT).CurrentCell.RowIndex;
-                int cellNum = ((DataGridView)dataT).CurrentCell.ColumnIndex;
+                int rowNum = dataT.CurrentCell.RowIndex;
+                int cellNum = dataT.CurrentCell.ColumnIndex;
 
                 string[] words1 = str.Split(new string[] { StringResources.StringTable.GetString2(80870) }, StringSplitOptions.None);
                 if (words1.Length > 0)
@@ -371,20 +371,20 @@ namespace UtilityBeam
                     // Column count is grown to the number of fields in the clipboard's first line.
                     // Worked example: a 2-column grid and a first line of 4 fields add columns 2
                     // and 3, each 100 wide.
-                    if (((DataGridView)dataT).ColumnCount < words2.Length)//ヘッダーを含まない表データを仮定。
+                    if (dataT.ColumnCount < words2.Length)//ヘッダーを含まない表データを仮定。
                     {
                         //テーブルに幅が足りなければ、列を増やす。
-                        for (int i = ((DataGridView)dataT).ColumnCount; i < words2.Length; i++)
+                        for (int i = dataT.ColumnCount; i < words2.Length; i++)
                         {
                             DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
                             //列の名前、列見出しのテキストを指定
                             column.Name = StringResources.StringTable.GetString2(80884) + i;
                             column.HeaderText = "";
                             //カラム追加
-                            ((DataGridView)dataT).Columns.Add(column);
+                            dataT.Columns.Add(column);
                             //列ヘッダーの並べ替え不能を設定。
-                            ((DataGridView)dataT).Columns[i].SortMode = DataGridViewColumnSortMode.NotSortable;
-                            ((DataGridView)dataT).Columns[i].Width = 100;
+                            dataT.Columns[i].SortMode = DataGridViewColumnSortMode.NotSortable;
+                            dataT.Columns[i].Width = 100;
                         }
                     }
                 }
