@@ -149,7 +149,7 @@ namespace BeamModels
             {
                 Line2d other = new Line2d(this.GetPoint(0).To2d(), this.GetPoint(1).To2d());
                 Point2d ints = line.IntersectPoint(other);
-                list.Add(new GangJinPoint(ints.X, ints.Y, (double)this.GetPoint(0).Z));
+                list.Add(new GangJinPoint(ints.X, ints.Y, this.GetPoint(0).Z));
                 list.Add(GetPoint(0));
             }
             else
@@ -157,7 +157,7 @@ namespace BeamModels
                 Line2d other = new Line2d(this.GetPoint(-1).To2d(), this.GetPoint(-2).To2d());
                 Point2d ints = line.IntersectPoint(other);
                 list.Add(GetPoint(-1));
-                list.Add(new GangJinPoint(ints.X, ints.Y, (double)this.GetPoint(0).Z));
+                list.Add(new GangJinPoint(ints.X, ints.Y, this.GetPoint(0).Z));
             }
 
             ski.Points = list;
@@ -284,7 +284,7 @@ namespace BeamModels
                 if ((point2d3 - point2d4).Length() < 50.0)
                     vector = line2d3.Vector * (point2d3 - point2d4).Length() * 0.5;
                 GangJinPoint endPoint = GetPoint(-1);
-                endPoint = new GangJinPoint(endPoint.X + vector.X, endPoint.Y + vector.Y, (double)endPoint.Z);
+                endPoint = new GangJinPoint(endPoint.X + vector.X, endPoint.Y + vector.Y, endPoint.Z);
                 // double.MaxValue is written into the extended end point's Bulge.
                 endPoint.Bulge = double.MaxValue;
                 SetPoint(-1, endPoint);
@@ -295,7 +295,7 @@ namespace BeamModels
                 if ((point2d3 - point2d4).Length() < 50.0)
                     vector = line2d4.Vector * (point2d3 - point2d4).Length() * 0.5;
                 GangJinPoint startPoint = other.Points[0];
-                startPoint = new GangJinPoint(startPoint.X + vector.X, startPoint.Y + vector.Y, (double)startPoint.Z);
+                startPoint = new GangJinPoint(startPoint.X + vector.X, startPoint.Y + vector.Y, startPoint.Z);
                 other.SetPoint(0, startPoint);
             }
             // This modifies other as well: its start may be moved and, when it lies within 2 of
@@ -336,10 +336,10 @@ namespace BeamModels
                     // GeometryHelpers.RoundToTenth, and is truncated to int when carried into the
                     // next leg. Example: length 300 over legs of 200 and 400 drops the first
                     // point, carries 100, then puts the new start 100 along the second leg.
-                    double rest = (double)(length - GeometryHelpers.RoundToTenth(vector3d.Length()));
+                    double rest = length - GeometryHelpers.RoundToTenth(vector3d.Length());
                     if (rest <= 1.0)
                     {
-                        GangJinPoint gangJinPoint3 = gangJinPoint + vector3d.Normal() * (double)length;
+                        GangJinPoint gangJinPoint3 = gangJinPoint + vector3d.Normal() * length;
                         item.Add(this.Points[0]);
                         item.Add(gangJinPoint3);
                         this.Points[0] = gangJinPoint3;
@@ -394,7 +394,7 @@ namespace BeamModels
                     Point2d p = segmentLine.IntersectPoint(line);
                     if (StaticDebugClass.IsWithinSegmentBounds(segment, p, 5))
                     {
-                        GangJinPoint gangJinPoint2 = new GangJinPoint(p, (double)gangJinPoint.Z, 0);
+                        GangJinPoint gangJinPoint2 = new GangJinPoint(p, gangJinPoint.Z, 0);
                         list.Add(gangJinPoint2);
                         this.Points[0] = gangJinPoint2;
                         break;
@@ -426,7 +426,7 @@ namespace BeamModels
             if ((point2d3 - point2d4).Length() < 50.0)
                 vector = line2d3.Vector * (point2d3 - point2d4).Length() * 0.5;
             GangJinPoint endPoint = GetPoint(-1);
-            endPoint = new GangJinPoint(endPoint.X + vector.X, endPoint.Y + vector.Y, (double)endPoint.Z);
+            endPoint = new GangJinPoint(endPoint.X + vector.X, endPoint.Y + vector.Y, endPoint.Z);
             endPoint.Bulge = double.MaxValue;
             SetPoint(-1, endPoint);
 
@@ -436,7 +436,7 @@ namespace BeamModels
             if ((point2d3 - point2d4).Length() < 50.0)
                 vector = line2d4.Vector * (point2d3 - point2d4).Length() * 0.5;
             GangJinPoint startPoint = other.Points[0];
-            startPoint = new GangJinPoint(startPoint.X + vector.X, startPoint.Y + vector.Y, (double)startPoint.Z);
+            startPoint = new GangJinPoint(startPoint.X + vector.X, startPoint.Y + vector.Y, startPoint.Z);
             other.SetPoint(0, startPoint);
             this.Points.AddRange(other.Points);
             this.EndPosition = other.EndPosition;
@@ -450,8 +450,8 @@ namespace BeamModels
             List<BeamSegment> list = new List<BeamSegment>();
             int[] array = GeometryHelpers.Setup.GetMainBarOffsets(width, height);
             int num = width - array[0] * 2;
-            double num2 = ((double)num) * 0.5;
-            double num3 = (double)(top - array[1]);
+            double num2 = num * 0.5;
+            double num3 = top - array[1];
             {
                 foreach (BeamLayer current in layers)
                 {
@@ -463,13 +463,13 @@ namespace BeamModels
                     // Integer division before the cast: a clear width of 250 with 4 bars gives
                     // spacing 83, so bars sit at 125, 42, -41 and -124. A single bar gets divisor
                     // 1 and sits at +num/2.
-                    double num4 = (double)(num / ((int)((current.Count == 1) ? 1 : (-1 + current.Count))));
+                    double num4 = num / ((current.Count == 1) ? 1 : (-1 + current.Count));
                     // Each further layer sits 50 lower. Example: top 600 and cover 30 put layer 1
                     // at 570 and layer 2 at 520.
-                    int num5 = GeometryHelpers.RoundToTenth(num3 - (double)((-1 + current.Layer) * 50));
+                    int num5 = GeometryHelpers.RoundToTenth(num3 - (-1 + current.Layer) * 50);
                     for (int i = 0; i < current.Count; i++)
                     {
-                        GangJinPoint point = new GangJinPoint(0.0, (double)((int)(num2 - num4 * (double)i)), (double)num5);
+                        GangJinPoint point = new GangJinPoint(0.0, (int)(num2 - num4 * i), num5);
                         BeamSegment segment = new BeamSegment(current[i].Key, current.Layer, point, startOwner, startPosition, endOwner, endPosition);
                         segment.Spacing = num4;
                         list.Add(segment);
@@ -482,20 +482,20 @@ namespace BeamModels
         {
             int[] array = GeometryHelpers.Setup.GetMainBarOffsets(width, height);
             int num = width - array[0] * 2;
-            double num2 = ((double)num) * 0.5;
-            double num3 = (double)(top - height + array[1]);
+            double num2 = num * 0.5;
+            double num3 = top - height + array[1];
             int num4 = layers.Max(F => F.Layer);
             List<BeamSegment> list = new List<BeamSegment>();
             int index = layers.Count;
             foreach (BeamLayer current in layers)
             {
-                double num5 = (double)(num / ((current.Count == 1) ? 1 : (current.Count - 1)));
+                double num5 = num / ((current.Count == 1) ? 1 : (current.Count - 1));
                 // The layer with the highest number sits at the bottom cover level, and each
                 // lower-numbered layer sits 50 above it. Numbering counts down from layers.Count.
-                int num6 = GeometryHelpers.RoundToTenth(num3 + (double)((num4 - current.Layer) * 50));
+                int num6 = GeometryHelpers.RoundToTenth(num3 + (num4 - current.Layer) * 50);
                 for (int i = 0; i < current.Count; i++)
                 {
-                    GangJinPoint point = new GangJinPoint(0.0, (double)((int)(num2 - num5 * (double)i)), (double)num6);
+                    GangJinPoint point = new GangJinPoint(0.0, (int)(num2 - num5 * i), num6);
                     BeamSegment item = new BeamSegment(current[i].Key, index, point, startOwner, ToolWeiZhiEnum.开始, endOwner, ToolWeiZhiEnum.结束);
                     list.Add(item);
                 }
@@ -522,17 +522,17 @@ namespace BeamModels
             {
                 // num2 / twist.SL is integer division before 0.85 is taken off. Example: 500 and
                 // 200 give round(1.15) = 1 bar per side. The gap then becomes 500 / 2 = 250.
-                num3 = Math.Max(0, (int)Math.Round((double)(num2 / twist.SL) - 0.85));
+                num3 = Math.Max(0, (int)Math.Round(num2 / twist.SL - 0.85));
             }
             num2 /= num3 + 1;
             int[] array = GeometryHelpers.Setup.GetMainBarOffsets(width, height);
             int num4 = width - array[0] * 2;
-            double y = (double)num4 * 0.5;
+            double y = num4 * 0.5;
             double y2 = (double)(-(double)num4 * 0.5);
             LayerKey layerKey = new LayerKey(twist.JZ, twist.IsN ? 1 : 0);
             int z = top - height + num;
-            GangJinPoint leftPoint = new GangJinPoint(0.0, y, (double)z);
-            GangJinPoint rightPoint = new GangJinPoint(0.0, y2, (double)z);
+            GangJinPoint leftPoint = new GangJinPoint(0.0, y, z);
+            GangJinPoint rightPoint = new GangJinPoint(0.0, y2, z);
             BeamSegment leftSegment = new BeamSegment(layerKey, 1, leftPoint, startOwner, ToolWeiZhiEnum.开始, endOwner, ToolWeiZhiEnum.结束);
 
             BeamSegment rightSegment = new BeamSegment(layerKey, 2, rightPoint, startOwner, ToolWeiZhiEnum.开始, endOwner, ToolWeiZhiEnum.结束);

@@ -200,7 +200,7 @@ namespace BeamRebarDrawing
 				num2--;
 				// One type byte comes before each entity body. It indexes EntityTypes, so this
 				// must mirror the index written in WriteTo.
-				int num3 = (int)a.ReadByte();
+				int num3 = a.ReadByte();
 				Entity entity = (Entity)Activator.CreateInstance(EntityTypes[num3]);
 				entity.ReadFiele(a);
 				this.entities.Add(entity);
@@ -951,7 +951,7 @@ namespace BeamRebarDrawing
 							// outside this cut, and the ring is dropped. int.MaxValue leaves it
 							// untouched. Any other value becomes the new range end on that side
 							// (left cut for index 0, right cut for index 1).
-							int num = list2[k].RingData.FindCutX(array[i], list2[k].Origin, flag, flag ? double.MaxValue : ((double)array2[0]));
+							int num = list2[k].RingData.FindCutX(array[i], list2[k].Origin, flag, flag ? double.MaxValue : array2[0]);
 							if (num == int.MinValue)
 							{
 								list2.RemoveAt(k--);
@@ -1209,7 +1209,7 @@ namespace BeamRebarDrawing
 			{
 				// Automatic tie spec: the largest JB and the largest ZJ among the top bars are
 				// taken independently, and ZJ is raised to at least 25.
-				int jb = (int)list2.Max((BaseGangJinView u) => u.layerKey.JunctionId.ToByte());
+				int jb = list2.Max((BaseGangJinView u) => u.layerKey.JunctionId.ToByte());
 				int zj = list2.Max((BaseGangJinView u) => u.layerKey.SectionId.ToInt32());
 				if (zj < 25)
                 {
@@ -1246,14 +1246,14 @@ namespace BeamRebarDrawing
 						});
 						// A span wholly outside the range [b0, b1] ends the current run. Any ties
 						// gathered so far are stored at the current span's tie length.
-						if (x2 <= (double)b[0] || (double)b[1] <= x1)
+						if (x2 <= b[0] || b[1] <= x1)
 						{
 							if (num4 != 0)
 							{
 								list3.Add(new double[]
 								{
 									num5,
-									(double)num4
+									num4
 								});
 							}
 							num4 = 0;
@@ -1263,7 +1263,7 @@ namespace BeamRebarDrawing
 							// The span sticks out of the range on at least one side. Its counts
 							// are then scaled by the share that lies inside, and the product is
 							// truncated toward zero.
-							bool flag = b[0] > x1 || x2 > (double)b[1];
+							bool flag = b[0] > x1 || x2 > b[1];
 							// Layers start at 2 and select Pai == layer - 1, so bars with Pai 0
 							// never produce ties. num3 is one more than the highest Pai, which
 							// makes the top layer the last one checked.
@@ -1295,7 +1295,7 @@ namespace BeamRebarDrawing
 								if (list5.Count > 0)
 								{
 									int num6 = 0;
-									if ((double)Ridge[j].ridge.Length > 50.0 + (double)num)
+									if (Ridge[j].ridge.Length > 50.0 + num)
                                     {
 										num6++;
                                     }
@@ -1304,7 +1304,7 @@ namespace BeamRebarDrawing
 									// setting, then one per spacing (num2) over the rest. Example:
 									// length 5000, num 50, num2 400 gives 1 + (5000 - 100) / 400 =
 									// 1 + 12.25, that is 13 whole ties.
-									double num7 = ((double)Ridge[j].ridge.Length - 50.0 - (double)num) / (double)num2;
+									double num7 = (Ridge[j].ridge.Length - 50.0 - num) / num2;
 									num6 += (int)num7;
 									// When QT_DianTie_GenShu is 0, any leftover fraction adds a
 									// tie, so 12.25 gives 14. Otherwise the fraction adds one only
@@ -1319,7 +1319,7 @@ namespace BeamRebarDrawing
                                     }
 									if (flag)
                                     {
-										num6 = (int)((double)num6 * this.OverlapRatio(x1, x2, b));
+										num6 = (int)(num6 * this.OverlapRatio(x1, x2, b));
                                     }
 									num4 += num6;
 								}
@@ -1335,7 +1335,7 @@ namespace BeamRebarDrawing
 											// end counts. It is measured from the span edge, and
 											// the same tie formula is applied to that reach in
 											// place of the span length.
-											double num9 = (k == 0) ? ((double)list8[l].EndPoint.X - x1) : (x2 - (double)list8[l].StartPoint.X);
+											double num9 = (k == 0) ? (list8[l].EndPoint.X - x1) : (x2 - list8[l].StartPoint.X);
 											if (num9 > num8)
 											{
 												num8 = num9;
@@ -1344,11 +1344,11 @@ namespace BeamRebarDrawing
 										if (num8 > 0.0)
 										{
 											int num10 = 0;
-											if (num8 > 50.0 + (double)num)
+											if (num8 > 50.0 + num)
                                             {
 												num10++;
                                             }
-											double num11 = (num8 - 50.0 - (double)num) / (double)num2;
+											double num11 = (num8 - 50.0 - num) / num2;
 											num10 += (int)num11;
 											if (GeometryHelpers.Setup.QT_DianTie_GenShu == 0 && num11 % 1.0 > 0.0)
                                             {
@@ -1369,7 +1369,7 @@ namespace BeamRebarDrawing
                                                 {
 													num12 = this.OverlapRatio(x2 - num8, x2, b);
                                                 }
-												num10 = (int)((double)num10 * num12);
+												num10 = (int)(num10 * num12);
 											}
 											num4 += num10;
 										}
@@ -1387,7 +1387,7 @@ namespace BeamRebarDrawing
 									list3.Add(new double[]
 									{
 										num5,
-										(double)num4
+										num4
 									});
 								}
 								num4 = 0;
@@ -1428,8 +1428,8 @@ namespace BeamRebarDrawing
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private double OverlapRatio(double a, double b, int[] c)
 		{
-			double num = Math.Max(a, (double)c[0]);
-			double num2 = Math.Min(b, (double)c[1]);
+			double num = Math.Max(a, c[0]);
+			double num2 = Math.Min(b, c[1]);
 			if (num2 < num)
             {
 				return 0.0;
@@ -1706,7 +1706,7 @@ namespace BeamRebarDrawing
 				List<List<BaseGangJinView>> list = new List<List<BaseGangJinView>>();
 				for (int i = 0; i < this.spans.Count; i++)
 				{
-					double num = (double)(this.spans[i][1] - this.spans[i][0]);
+					double num = this.spans[i][1] - this.spans[i][0];
 					List<List<BaseGangJinView>> list2 = new List<List<BaseGangJinView>>();
 					for (int j = 0; j < this.Groups.Count; j++)
 					{
@@ -1719,7 +1719,7 @@ namespace BeamRebarDrawing
 						// start must be before 5400.
 						if ((x <= this.spans[i][1] && x2 >= this.spans[i][1]) || (x >= this.spans[i][0] && x2 <= this.spans[i][1]))
 						{
-							if ((double)(this.spans[i][1] - x) > num * 0.1)
+							if (this.spans[i][1] - x > num * 0.1)
 							{
 								list2.Add(list3);
 								this.Groups.RemoveAt(j--);
@@ -1753,7 +1753,7 @@ namespace BeamRebarDrawing
 					list2.Sort((BaseGangJinView a, BaseGangJinView b) => a.StartPoint.X.CompareTo(b.StartPoint.X));
 					// Groups whose type byte is 0, and left side bars, are set aside before the
 					// span pass. They end up at the end, ordered by start X.
-					if ((byte)list2[0].barType == 0 || list2[0].GetCategory() == BeamGangJinType.左腰筋)
+					if (list2[0].barType == 0 || list2[0].GetCategory() == BeamGangJinType.左腰筋)
 					{
 						this.Groups.RemoveAt(i--);
 						list.Add(list2);
@@ -1762,7 +1762,7 @@ namespace BeamRebarDrawing
 				List<List<BaseGangJinView>> list3 = new List<List<BaseGangJinView>>();
 				for (int j = 0; j < this.spans.Count; j++)
 				{
-					double num = (double)(this.spans[j][1] - this.spans[j][0]);
+					double num = this.spans[j][1] - this.spans[j][0];
 					List<List<BaseGangJinView>> list4 = new List<List<BaseGangJinView>>();
 					for (int k = 0; k < this.Groups.Count; k++)
 					{
@@ -1774,7 +1774,7 @@ namespace BeamRebarDrawing
 						// step.
 						if (x <= this.spans[j][1] && x2 >= this.spans[j][1])
 						{
-							if ((double)(this.spans[j][1] - x) > num * 0.1)
+							if (this.spans[j][1] - x > num * 0.1)
 							{
 								list4.Add(list5);
 								this.Groups.RemoveAt(k--);
@@ -1791,7 +1791,7 @@ namespace BeamRebarDrawing
 				}
 				// Leftover groups are reordered longest first only when the first one has a
 				// nonzero type byte. Either way they come after the span-matched groups.
-				if (this.Groups.Count > 1 && (byte)this.Groups[0][0].barType != 0)
+				if (this.Groups.Count > 1 && this.Groups[0][0].barType != 0)
 				{
 					this.Groups = (from F in this.Groups
 					orderby F[0].EndPoint.X - F[0].StartPoint.X descending

@@ -192,7 +192,7 @@ namespace UtilityBeam
         {
             // A barCount of 0 means the count follows the number of paths. A nonzero barCount is
             // an explicit count, used for copied or detached bars.
-            get { return barCount == 0 ? (bars == null ? 0 : bars.Length) : (int)barCount; }
+            get { return barCount == 0 ? (bars == null ? 0 : bars.Length) : barCount; }
             set
             {
                 // Assignment only takes effect when an explicit count already exists. Values
@@ -659,7 +659,7 @@ namespace UtilityBeam
                                         if (joints.Count > 0)
                                         {
                                             ConnPoint cpNext = joints[0];
-                                            while ((long)cpNext.Span + dif <= 0 && joints.Count > 0)
+                                            while (cpNext.Span + dif <= 0 && joints.Count > 0)
                                             {
                                                 dif += (int)cpNext.Span;
                                                 cpNext = joints[0];
@@ -667,7 +667,7 @@ namespace UtilityBeam
                                             }
                                             if (joints.Count > 0)
                                             {
-                                                cpNext.Span = (uint)((long)cpNext.Span + dif);
+                                                cpNext.Span = (uint)(cpNext.Span + dif);
                                                 joints[0] = cpNext;
                                                 lenChanged = true;
                                             }
@@ -681,7 +681,7 @@ namespace UtilityBeam
                                         cpCurrent.Span = (uint)len;
                                         joints[Index] = cpCurrent;
                                         ConnPoint cpNext = joints[0];
-                                        while ((long)cpNext.Span + dif <= 0 && joints.Count > 0)
+                                        while (cpNext.Span + dif <= 0 && joints.Count > 0)
                                         {
                                             dif += (int)cpNext.Span;
                                             joints.RemoveAt(0);
@@ -689,7 +689,7 @@ namespace UtilityBeam
                                         }
                                         if (joints.Count > 0)
                                         {
-                                            cpNext.Span = (uint)((long)cpNext.Span + dif);
+                                            cpNext.Span = (uint)(cpNext.Span + dif);
                                             joints[0] = cpNext;
                                             lenChanged = true;
                                         }
@@ -704,10 +704,10 @@ namespace UtilityBeam
                                         if (jietou_lenString != null)
                                         {
                                             ConnPoint cp_temp = joints[0];
-                                            while (jietou_lenString != null && (int)(cp_temp.Span - cp_temp.Length) > (int)jietou_lenString.Item1)
+                                            while (jietou_lenString != null && (int)(cp_temp.Span - cp_temp.Length) > jietou_lenString.Item1)
                                             {
-                                                dif = (int)joints[0].Span - (int)jietou_lenString.Item1;
-                                                cp_temp.Span = (uint)((int)jietou_lenString.Item1 - cp_temp.Length);
+                                                dif = (int)joints[0].Span - jietou_lenString.Item1;
+                                                cp_temp.Span = (uint)(jietou_lenString.Item1 - cp_temp.Length);
                                                 joints[0] = cp_temp;
                                                 cp_temp.Span = (uint)dif;
                                                 joints.Insert(0, cp_temp);
@@ -963,8 +963,8 @@ namespace UtilityBeam
                                 // Odd joint lengths round up to even, so each half is whole.
                                 // Example: 35 becomes 36, giving 18 per side. Each piece label
                                 // adds half of this joint and half of the previous one.
-                                int totalLen = (int)(cp.Length % 2 == 1 ? cp.Length + 1 : cp.Length);
-                                int lastLen = (int)(joints[dc - 1].Length % 2 == 1 ? joints[dc - 1].Length + 1 : joints[dc - 1].Length);
+                                int totalLen = cp.Length % 2 == 1 ? cp.Length + 1 : cp.Length;
+                                int lastLen = joints[dc - 1].Length % 2 == 1 ? joints[dc - 1].Length + 1 : joints[dc - 1].Length;
                                 drawLen(g, SL + liString, totalLen / 2 + (dc == 0 ? 0 : lastLen / 2), len1, 0, dc, newPoints, lengthTextHeight, countTextHeight, LineWidth, false);
                                 // Joint marks change newPoints after the labels, so the labels
                                 // measure the plain piece.
@@ -1259,13 +1259,13 @@ namespace UtilityBeam
         {
             int ver = f.ReadByte();
             barType = (BeamGangJinType)f.ReadByte();
-            rowIndex = (ushort)f.ReadUInt16();
+            rowIndex = f.ReadUInt16();
             // This goes through the LineWidth property, so a stored value is clamped to 1..100.
             LineWidth = f.ReadUInt16();
-            jointTextHeight = (ushort)f.ReadUInt16();
-            countTextHeight = (ushort)f.ReadUInt16();
-            lengthTextHeight = (ushort)f.ReadUInt16();
-            hookTextHeight = (ushort)f.ReadUInt16();
+            jointTextHeight = f.ReadUInt16();
+            countTextHeight = f.ReadUInt16();
+            lengthTextHeight = f.ReadUInt16();
+            hookTextHeight = f.ReadUInt16();
 
             layerKey = f.ReadObject<LayerKey>();
             barCount = f.ReadUInt16();
@@ -1275,7 +1275,7 @@ namespace UtilityBeam
             // An absent part reads as none, so a snapshot read back over a changed bar (undo) clears what was added.
             startHook = (byteData & 0x01) == 0x01 ? HookModel.ReadFile(f) : null;
             endHook = (byteData & 0x02) == 0x02 ? HookModel.ReadFile(f) : null;
-            joints = (byteData & 0x04) == 0x04 ? (ConnPointArray)f.ReadObject<ConnPointArray>() : null;
+            joints = (byteData & 0x04) == 0x04 ? f.ReadObject<ConnPointArray>() : null;
             if ((byteData & 0x08) == 0x08) bars = GangJinPoint.ReadPathList(f).ToArray();
             Color = f.ReadColor();
             if (barType == BeamGangJinType.垂直加腋筋)
@@ -1516,7 +1516,7 @@ namespace UtilityBeam
                     ConnPoint next = joints[jtidx];
                     // The following joint's span shrinks by the new span, so every later joint
                     // keeps its absolute X.
-                    next.Span -= (uint)cscp.Span;
+                    next.Span -= cscp.Span;
                     joints[jtidx] = next;
                     joints.Insert(jtidx, cscp);
                 }

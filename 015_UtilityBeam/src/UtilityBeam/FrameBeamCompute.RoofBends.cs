@@ -34,7 +34,7 @@ namespace UtilityBeam
 					// bottom.
 					int[] cover = Owner.Settin.GetBendingCount(Width, SectionHeight);
 					int innerWidth = Width - cover[0] * 2;
-					double centerY = StartPoint.Y + (double)innerWidth * 0.5;
+					double centerY = StartPoint.Y + innerWidth * 0.5;
 					double startX = StartPoint.X;
 					double endX = StartPoint.X + Length;
 					int topZ = -cover[1] + BaseZ;
@@ -74,8 +74,8 @@ namespace UtilityBeam
 							new GangJinPoint(startX, centerY, bottomZ),
 							new GangJinPoint(endX, centerY, topZ)
 						};
-						Vector3d fallingExt = (fallingBar[1] - fallingBar[0]).Normal() * (double)duiZheLa;
-						Vector3d risingExt = (risingBar[1] - risingBar[0]).Normal() * (double)duiZheLa;
+						Vector3d fallingExt = (fallingBar[1] - fallingBar[0]).Normal() * duiZheLa;
+						Vector3d risingExt = (risingBar[1] - risingBar[0]).Normal() * duiZheLa;
 						// With GJ_DingCengLL the near ends get a horizontal lead as an extra
 						// point, giving a three-point bar. Otherwise they are stretched along the
 						// slope. The far ends below are always stretched along the slope.
@@ -98,13 +98,13 @@ namespace UtilityBeam
 						// An extended end within 25 of the left support's start is cut back to the
 						// face at Parent.StartPoint.X + zhiZuoBHC. A nonzero angle is what later
 						// adds a hook, so an end left uncut gets none.
-						if ((double)fallingBar[0].X < Parent.StartPoint.X + 25.0)
+						if (fallingBar[0].X < Parent.StartPoint.X + 25.0)
 						{
 							Point3d leftCut = IntersectAtElevation(fallingBar[0].To3d(), fallingBar[1].To3d(), Parent.StartPoint.X + (double)zhiZuoBHC);
 							fallingLeftAngle = leftCut.Y;
 							fallingBar[0] = new GangJinPoint(leftCut.X, fallingBar[0].Y, leftCut.Z);
 						}
-						if (Child.StartPoint.X + Child.Length - 25.0 < (double)fallingBar.Last().X)
+						if (Child.StartPoint.X + Child.Length - 25.0 < fallingBar.Last().X)
 						{
 							// Uses the last two points, so this works whether or not a horizontal
 							// lead was inserted at the start.
@@ -113,13 +113,13 @@ namespace UtilityBeam
 							fallingRightAngle = rightCut.Y;
 							fallingBar[lastIndex] = new GangJinPoint(rightCut.X, fallingBar[lastIndex].Y, rightCut.Z);
 						}
-						if ((double)risingBar[0].X < Parent.StartPoint.X + 25.0)
+						if (risingBar[0].X < Parent.StartPoint.X + 25.0)
 						{
 							Point3d leftCut2 = IntersectAtElevation(risingBar[0].To3d(), risingBar[1].To3d(), Parent.StartPoint.X + (double)zhiZuoBHC);
 							risingLeftAngle = leftCut2.Y;
 							risingBar[0] = new GangJinPoint(leftCut2.X, risingBar[0].Y, leftCut2.Z);
 						}
-						if (Child.StartPoint.X + Child.Length - 25.0 < (double)risingBar.Last().X)
+						if (Child.StartPoint.X + Child.Length - 25.0 < risingBar.Last().X)
 						{
 							int lastIndex2 = risingBar.Count - 1;
 							Point3d rightCut2 = IntersectAtElevation(risingBar[lastIndex2].To3d(), risingBar[lastIndex2 - 1].To3d(), Child.StartPoint.X + Child.Length - (double)zhiZuoBHC2);
@@ -136,7 +136,7 @@ namespace UtilityBeam
 						List<int> barYs = new List<int>();
 						for (int j = 0; j < beamLayer.Count; j++)
 						{
-							barYs.Add(GeometryHelpers.RoundToTenth(centerY - (double)j * barSpacing));
+							barYs.Add(GeometryHelpers.RoundToTenth(centerY - j * barSpacing));
 						}
 						ExtraEntity.AddRebarGroup(bars, barYs, BeamGangJinType.对角斜筋);
 						// Hooks sit on the single shared entity, so each layer replaces the
@@ -174,7 +174,7 @@ namespace UtilityBeam
 						// Length 6000 give 2975 and 3025.
 						double bendLeftX = StartPoint.X + Length * 0.5 - 25.0;
 						double bendRightX = bendLeftX + 50.0;
-						double midZ = (double)topZ + ((double)bottomZ - (double)topZ) * 0.5;
+						double midZ = topZ + (bottomZ - (double)topZ) * 0.5;
 						int barCount = BottomDiagonalLayers[0].Count;
 						double bentSpacing = innerWidth / ((barCount < 2) ? 1 : (barCount - 1));
 						// The bent bars take their length from their own spec JBZJ2, not from the
@@ -191,7 +191,7 @@ namespace UtilityBeam
 						// A horizontal probe one duiZheLa beyond the corner. The offset found is
 						// reused for both top and bottom straight ends.
 						Point3d probe = leftCorner + leftShift;
-						if ((double)probe.X < Parent.StartPoint.X + 25.0)
+						if (probe.X < Parent.StartPoint.X + 25.0)
 						{
 							leftStraight = ProjectToSupportFace(probe, leftCorner, Parent.StartPoint.X + (double)zhiZuoBHC, ref leftStraightAngle);
 						}
@@ -202,12 +202,12 @@ namespace UtilityBeam
 						}
 						// Each slant direction follows a sloped leg of the bent bars, extended
 						// past the end by duiZheLa.
-						Vector3d leftSlantDir = (new GangJinPoint(startX, centerY, midZ) - new GangJinPoint(bendRightX, centerY, topZ)).Normal() * (double)duiZheLa;
-						Vector3d rightSlantDir = (new GangJinPoint(endX, centerY, midZ) - new GangJinPoint(bendLeftX, centerY, bottomZ)).Normal() * (double)duiZheLa;
+						Vector3d leftSlantDir = (new GangJinPoint(startX, centerY, midZ) - new GangJinPoint(bendRightX, centerY, topZ)).Normal() * duiZheLa;
+						Vector3d rightSlantDir = (new GangJinPoint(endX, centerY, midZ) - new GangJinPoint(bendLeftX, centerY, bottomZ)).Normal() * duiZheLa;
 						Vector3d leftSlant = leftSlantDir;
 						Vector3d rightSlant = rightSlantDir;
 						probe = leftCorner + leftSlantDir;
-						if ((double)probe.X < Parent.StartPoint.X + 25.0)
+						if (probe.X < Parent.StartPoint.X + 25.0)
 						{
 							leftSlant = ProjectToSupportFace(probe, leftCorner, Parent.StartPoint.X + (double)zhiZuoBHC, ref leftSlantAngle);
 						}
@@ -248,7 +248,7 @@ namespace UtilityBeam
 						});
 						for (int k = 0; k < barCount; k++)
 						{
-							bentYs.Add(GeometryHelpers.RoundToTenth(centerY - (double)k * bentSpacing));
+							bentYs.Add(GeometryHelpers.RoundToTenth(centerY - k * bentSpacing));
 						}
 						ExtraEntity.AddRebarGroup(bentBars, bentYs, BeamGangJinType.折线筋);
 						if (leftStraightAngle != 0.0)

@@ -315,7 +315,7 @@ namespace UtilityBeam
 			TempRooPlateGangJin[] array4 = new TempRooPlateGangJin[0];
 			RooArea3D[] array5 = new RooArea3D[]
 			{
-				this.slabArea.Offset((int)this.Cover)
+				this.slabArea.Offset(this.Cover)
 			};
 			SegmentLine3d[] array6 = this.slabArea.ComputeBoundingSegments(array5, this.GetDirectionVector());
 			a[0] = array6[0].Vector().Normal();
@@ -346,7 +346,7 @@ namespace UtilityBeam
 				// and 25 that is 125, while the top layer uses the offset of 25 from the array
 				// above. The ushort operands are promoted to int, so a Cover larger than Thickness
 				// gives a negative offset and does not wrap.
-				rooBuJinData.RooData = new PlateSectionCutter(this.slabArea.Offset((int)(this.Thickness - this.Cover)));
+				rooBuJinData.RooData = new PlateSectionCutter(this.slabArea.Offset(this.Thickness - this.Cover));
 				rooBuJinData.Amount = this.bottomXBar.Amount;
 				rooBuJinData.PrimaryType = this.bottomXBar.First;
 				rooBuJinData.SecondaryType = this.bottomXBar.Second;
@@ -407,9 +407,9 @@ namespace UtilityBeam
 				return;
 			}
 			RooArea3D[] a2 = (from F in list
-			select F.Offset((int)this.StartDistance)).ToArray<RooArea3D>();
+			select F.Offset(this.StartDistance)).ToArray<RooArea3D>();
 			RooArea3D[] b = (from F in list
-			select F.Offset((int)(this.Thickness - this.StartDistance))).ToArray<RooArea3D>();
+			select F.Offset(this.Thickness - this.StartDistance)).ToArray<RooArea3D>();
 			List<PlateTrimmer> list3 = PlateTrimmer.CreateTrimmers(StaticDebugClass.PointsToSegmentLines(this.slabArea.GetBoundary(), true, 0.0), this.slabArea.normal, a2, b);
 			foreach (PlateTrimmer plateTrimmer in list3)
 			{
@@ -421,8 +421,8 @@ namespace UtilityBeam
 				plateTrimmer.AddCandidates(GangJin[3], false);
 				plateTrimmer.TrimBothSides();
 			}
-			RooArea3D a3 = this.slabArea.Offset((int)(this.Thickness - this.StartDistance));
-			RooArea3D a4 = this.slabArea.Offset((int)this.StartDistance);
+			RooArea3D a3 = this.slabArea.Offset(this.Thickness - this.StartDistance);
+			RooArea3D a4 = this.slabArea.Offset(this.StartDistance);
 			this.ExtendRebarEnds(GangJin[0], a4, a3, true);
 			this.ExtendRebarEnds(GangJin[1], a4, a3, true);
 			this.ExtendRebarEnds(GangJin[2], a4, a3, false);
@@ -441,7 +441,7 @@ namespace UtilityBeam
 			{
 				return;
 			}
-			RooArea3D rooArea3D = d ? this.slabArea.Offset((int)this.StartDistance) : this.slabArea.Offset((int)(this.Thickness - this.StartDistance));
+			RooArea3D rooArea3D = d ? this.slabArea.Offset(this.StartDistance) : this.slabArea.Offset(this.Thickness - this.StartDistance);
 			foreach (TempRooPlateGangJin tempRooPlateGangJin in a)
 			{
 				if (tempRooPlateGangJin.startCap == null || tempRooPlateGangJin.endCap == null)
@@ -453,19 +453,19 @@ namespace UtilityBeam
 						{
 							// For a top bar the end moves out by the support width minus
 							// DuanBuBHC. For example, a width of 200 and DuanBuBHC of 15 give 185.
-							tempRooPlateGangJin.line.StartPoint = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.StartPoint.To2d() - tempRooPlateGangJin.line.mNormal.To2d() * (double)(tempRooPlateGangJin.startWidth - RooBuJinData.DuanBuBHC));
+							tempRooPlateGangJin.line.StartPoint = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.StartPoint.To2d() - tempRooPlateGangJin.line.mNormal.To2d() * (tempRooPlateGangJin.startWidth - RooBuJinData.DuanBuBHC));
 							int d2 = RooBuJinData.EvaluateFormula(RooBuJinData.FabricationNote, tempRooPlateGangJin.Layer, tempRooPlateGangJin.startWidth);
 							tempRooPlateGangJin.startCap = new TelosModel(new Vector3d(0.0, 0.0, -1.0), d2);
 						}
 						else
 						{
 							int d3 = RooBuJinData.EvaluateFormula(RooBuJinData.BottomReinforcement, tempRooPlateGangJin.Layer, tempRooPlateGangJin.startWidth);
-							tempRooPlateGangJin.line.StartPoint = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.StartPoint.To2d() - tempRooPlateGangJin.line.mNormal.To2d() * (double)d3);
+							tempRooPlateGangJin.line.StartPoint = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.StartPoint.To2d() - tempRooPlateGangJin.line.mNormal.To2d() * d3);
 						}
 					}
 					else if (tempRooPlateGangJin.startCap == null)
 					{
-						tempRooPlateGangJin.line.StartPoint = (d ? b : c).LiftToPlane(tempRooPlateGangJin.line.StartPoint.To2d() + vector * (double)this.Cover);
+						tempRooPlateGangJin.line.StartPoint = (d ? b : c).LiftToPlane(tempRooPlateGangJin.line.StartPoint.To2d() + vector * this.Cover);
 						if (d)
 						{
 							int d4 = RooBuJinData.EvaluateFormula(RooBuJinData.BanZhongWG, tempRooPlateGangJin.Layer, tempRooPlateGangJin.endWidth);
@@ -476,19 +476,19 @@ namespace UtilityBeam
 					{
 						if (d)
 						{
-							tempRooPlateGangJin.line.EndPoint = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.EndPoint.To2d() + tempRooPlateGangJin.line.mNormal.To2d() * (double)(tempRooPlateGangJin.endWidth - RooBuJinData.DuanBuBHC));
+							tempRooPlateGangJin.line.EndPoint = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.EndPoint.To2d() + tempRooPlateGangJin.line.mNormal.To2d() * (tempRooPlateGangJin.endWidth - RooBuJinData.DuanBuBHC));
 							int d5 = RooBuJinData.EvaluateFormula(RooBuJinData.FabricationNote, tempRooPlateGangJin.Layer, tempRooPlateGangJin.endWidth);
 							tempRooPlateGangJin.endCap = new TelosModel(new Vector3d(0.0, 0.0, -1.0), d5);
 						}
 						else
 						{
 							int d6 = RooBuJinData.EvaluateFormula(RooBuJinData.BottomReinforcement, tempRooPlateGangJin.Layer, tempRooPlateGangJin.endWidth);
-							tempRooPlateGangJin.line.EndPoint = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.EndPoint.To2d() + tempRooPlateGangJin.line.mNormal.To2d() * (double)d6);
+							tempRooPlateGangJin.line.EndPoint = rooArea3D.LiftToPlane(tempRooPlateGangJin.line.EndPoint.To2d() + tempRooPlateGangJin.line.mNormal.To2d() * d6);
 						}
 					}
 					else if (tempRooPlateGangJin.endCap == null)
 					{
-						tempRooPlateGangJin.line.EndPoint = (d ? b : c).LiftToPlane(tempRooPlateGangJin.line.EndPoint.To2d() - vector * (double)this.Cover);
+						tempRooPlateGangJin.line.EndPoint = (d ? b : c).LiftToPlane(tempRooPlateGangJin.line.EndPoint.To2d() - vector * this.Cover);
 						if (d)
 						{
 							int d7 = RooBuJinData.EvaluateFormula(RooBuJinData.BanZhongWG, tempRooPlateGangJin.Layer, tempRooPlateGangJin.endWidth);

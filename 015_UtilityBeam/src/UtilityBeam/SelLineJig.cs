@@ -95,7 +95,7 @@ namespace UtilityBeam
                                 List<Point2d> point2s1 = Utility.OffsetPolyline(point2s, garvoriaWidth, 0).ToList<Point2d>();
                                 point2s1.Reverse();
                                 point2s.AddRange(point2s1);
-                                e.DrawPolyline(point2s, (double)2, true);
+                                e.DrawPolyline(point2s, 2, true);
                             }
                             else
                             {
@@ -114,7 +114,7 @@ namespace UtilityBeam
                                     // Perpendicular offset of the strip width. For a segment from
                                     // (0,0) to (1000,0) with width 300, the far edge is 300 units
                                     // off the line.
-                                    Vector2d vector2d = (point2ds[1] - point2ds[0]).Normal().Rotate90() * (double)garvoriaWidth;
+                                    Vector2d vector2d = (point2ds[1] - point2ds[0]).Normal().Rotate90() * garvoriaWidth;
                                     List<Point2d> point2s2 = new List<Point2d>()
                                     {
                                         point2ds[1] + vector2d,
@@ -123,17 +123,17 @@ namespace UtilityBeam
                                     if (!close)
                                     {
                                         point2ds.AddRange(point2s2);
-                                        e.DrawPolyline(point2ds, (double)2, true);
+                                        e.DrawPolyline(point2ds, 2, true);
                                         if (i > 1)
                                         {
-                                            e.DrawLine(point3, point2ds[0].Mid(point2s2[1]), (double)2, (double)2);
+                                            e.DrawLine(point3, point2ds[0].Mid(point2s2[1]), 2, 2);
                                         }
 
                                         if (i == 1)
                                         {
-                                            e.DrawLine(point3, point2ds[0].Mid(point2s2[1]), (double)5, (double)5);
-                                            vector2d = (point2s[1] - point2s[0]).Normal().Rotate90() * (double)garvoriaWidth;
-                                            e.DrawLine(point2s[0], point2s[0] + vector2d, (double)2, (double)2);
+                                            e.DrawLine(point3, point2ds[0].Mid(point2s2[1]), 5, 5);
+                                            vector2d = (point2s[1] - point2s[0]).Normal().Rotate90() * garvoriaWidth;
+                                            e.DrawLine(point2s[0], point2s[0] + vector2d, 2, 2);
                                         }
 
                                         point3 = point2ds[1].Mid(point2s2[0]);
@@ -142,8 +142,8 @@ namespace UtilityBeam
                                     {
                                         if (i == point2s.Count - 2)
                                         {
-                                            e.DrawLine(point3, point2ds[1].Mid(point2s2[0]), (double)5, (double)5);
-                                            e.DrawLine(point2ds[1], point2s2[0], (double)2, (double)2);
+                                            e.DrawLine(point3, point2ds[1].Mid(point2s2[0]), 5, 5);
+                                            e.DrawLine(point2ds[1], point2s2[0], 2, 2);
                                         }
 
                                         if (i == 0)
@@ -162,12 +162,12 @@ namespace UtilityBeam
                 {
                     e.DrawPolyline((
                         from F in this.List
-                        select new Point2d(F.X, F.Y)).ToList<Point2d>(), (double)(this.IsDrawLine ? 1 : 10), this.IsClose);
+                        select new Point2d(F.X, F.Y)).ToList<Point2d>(), this.IsDrawLine ? 1 : 10, this.IsClose);
                     if (!this.IsDrawLine)
                     {
                         for (int j = 0; j < this.List.Count; j++)
                         {
-                            e.DrawCircle(new Point3d(this.List[j].X, this.List[j].Y, 0), (double)15);
+                            e.DrawCircle(new Point3d(this.List[j].X, this.List[j].Y, 0), 15);
                         }
                     }
                 }
