@@ -212,7 +212,7 @@ namespace BeamRebarTools
 										// required length. An overlap of 500 with 420 required
 										// gives 80. The hook text is cleared because the end is
 										// now a straight anchorage.
-										double num7 = roo3.MeasureBarOverlap(roo.points, yes) - (double)num5;
+										double num7 = roo3.MeasureBarOverlap(roo.points, yes) - num5;
 										if (yes)
 										{
 											roo.StartHook = "";
@@ -426,7 +426,7 @@ namespace BeamRebarTools
 										{
 											num2 = 60;
 										}
-										num4 = GeometryHelpers.Setup.ComputeSpan(num, (double)num2);
+										num4 = GeometryHelpers.Setup.ComputeSpan(num, num2);
 									}
 									text = string.Format(text2 + num2.ToString() + "4 }x.x+200)+15d,{0})", num4);
 									break;
@@ -444,7 +444,7 @@ namespace BeamRebarTools
 										{
 											num2 = 60;
 										}
-										num5 = GeometryHelpers.Setup.ComputeSpan(num, (double)num2);
+										num5 = GeometryHelpers.Setup.ComputeSpan(num, num2);
 									}
 									text = text2 + num2.ToString() + "4 }x.xx+" + num2.ToString() + "*d(h_c/-2d+" + GeometryHelpers.Setup.MJ_0_Height_Bottom.ToString();
 									text = string.Format(text, num5);
@@ -463,7 +463,7 @@ namespace BeamRebarTools
 									// Each row steps inward by one shrink amount, taken from
 									// MJ_SuoJin for top bars and DJ_SuoJin otherwise. Row 2 with a
 									// shrink of 25 takes 50 off.
-									int num6 = GeometryHelpers.Setup.ComputeSpan(num, (double)num2, true) - roo.RowIndex * ((beamGangJinType == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
+									int num6 = GeometryHelpers.Setup.ComputeSpan(num, num2, true) - roo.RowIndex * ((beamGangJinType == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
 									text = text2 + "3x.xx+" + GeometryHelpers.Setup.MJ_0_Height_Bottom.ToString();
 									text = string.Format(text, num6);
 									break;
@@ -478,7 +478,7 @@ namespace BeamRebarTools
 									{
 										num2 = 60;
 									}
-									int num7 = GeometryHelpers.Setup.ComputeSpan(num, (double)num2, true) - roo.RowIndex * ((beamGangJinType == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
+									int num7 = GeometryHelpers.Setup.ComputeSpan(num, num2, true) - roo.RowIndex * ((beamGangJinType == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
 									text = text2 + "3x.xx+" + GeometryHelpers.Setup.MJ_0_Height_Bottom.ToString();
 									text = string.Format(text, num7);
 									break;
@@ -493,7 +493,7 @@ namespace BeamRebarTools
 									{
 										num2 = 60;
 									}
-									int num8 = GeometryHelpers.Setup.ComputeSpan(num, (double)num2, true) - roo.RowIndex * ((beamGangJinType == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
+									int num8 = GeometryHelpers.Setup.ComputeSpan(num, num2, true) - roo.RowIndex * ((beamGangJinType == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
 									text = text2 + "3x.xx+" + GeometryHelpers.Setup.MJ_0_Height_Bottom.ToString() + "+200),{0}),{1})";
 									// The second value is the first minus 70.
 									text = string.Format(text, num8, num8 - 70);
@@ -509,7 +509,7 @@ namespace BeamRebarTools
 									{
 										num2 = 60;
 									}
-									int num9 = GeometryHelpers.Setup.ComputeSpan(num, (double)num2, true) - roo.RowIndex * ((beamGangJinType == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
+									int num9 = GeometryHelpers.Setup.ComputeSpan(num, num2, true) - roo.RowIndex * ((beamGangJinType == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
 									text = text2 + "3x.xx+" + GeometryHelpers.Setup.MJ_0_Height_Bottom.ToString() + "+200),{0}),{1}),{2})";
 									text = string.Format(text, new object[]
 									{
@@ -529,11 +529,11 @@ namespace BeamRebarTools
 									{
 										num2 = 60;
 									}
-									int num10 = GeometryHelpers.Setup.ComputeSpan(num, (double)num2, true) - roo.RowIndex * ((beamGangJinType == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
+									int num10 = GeometryHelpers.Setup.ComputeSpan(num, num2, true) - roo.RowIndex * ((beamGangJinType == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep);
 									text = text2 + "3x.xx+" + GeometryHelpers.Setup.MJ_0_Height_Bottom.ToString() + "+200),{0}),{1},{0}+10*d+6*(h_c/-2d+" + num2.ToString() + "*d+200),{1}+10*d+" + num2.ToString() + "*d+400),{2})";
 									// A second XTL pass on the row-adjusted length fills
 									// placeholder {1}.
-									int num11 = GeometryHelpers.Setup.ComputeSpan(num10, (double)num2);
+									int num11 = GeometryHelpers.Setup.ComputeSpan(num10, num2);
 									text = string.Format(text, new object[]
 									{
 										num10,

@@ -72,7 +72,7 @@ namespace BeamRouting
                 // A spacing is accepted when it is within 2 of the base. For example, with a base
                 // of 150, a spacing of 152 is accepted and 153 is rejected, and 153 comes back in
                 // pt.
-                if (Math.Abs(BaseOffset - nt) > 2) { pt = (int)nt; return false; }
+                if (Math.Abs(BaseOffset - nt) > 2) { pt = nt; return false; }
                 AccumulatedOffset += (uint)nt;
             }
             // pt is 0 whenever the bar was added.
@@ -130,7 +130,7 @@ namespace BeamRouting
                         v.StartMove = new Vector3d(0, 0, -ret);
                         // With anchoring, the straight extension is the end index minus DuanBuBHC.
                         // Without it, the extension comes from the bottom-reinforcement formula.
-                        wgZjChangDu = (long)v.StartIndex - RooBuJinData.DuanBuBHC;
+                        wgZjChangDu = v.StartIndex - RooBuJinData.DuanBuBHC;
                     }
                     else wgZjChangDu = RooBuJinData.EvaluateFormula(RooBuJinData.BottomReinforcement, j, (int)v.StartIndex);
                     v.ExtendStart(wgZjChangDu);
@@ -155,7 +155,7 @@ namespace BeamRouting
                     {
                         var ret = RooBuJinData.EvaluateFormula(RooBuJinData.FabricationNote, j, (int)v.EndIndex);
                         v.EndMove = new Vector3d(0, 0, -ret);
-                        wgZjChangDu = (long)v.EndIndex - RooBuJinData.DuanBuBHC;
+                        wgZjChangDu = v.EndIndex - RooBuJinData.DuanBuBHC;
                     }
                     else wgZjChangDu = RooBuJinData.EvaluateFormula(RooBuJinData.BottomReinforcement, j, (int)v.EndIndex);
                     v.ExtendEnd(wgZjChangDu);
@@ -410,13 +410,13 @@ namespace BeamRouting
                     // the piece.
                     if (ys.Count == 1) ys.Add(qvv);
                     ProfileLine pgan = new ProfileLine { Points = ys.ToArray() };
-                    pgan.EndMove = (zgcv - qvv).Normal() * (double)rets;
+                    pgan.EndMove = (zgcv - qvv).Normal() * rets;
                     pgan.StartMove = r.StartMove;
                     xVs.Add(pgan);
                     vt = (qvv - zgcv).Normal();
                     // Mutating r.StartMove means every later piece cut from this bar inherits a
                     // start hook pointing back along the incoming leg.
-                    r.StartMove = (qcv - qvv).Normal() * (double)rets;
+                    r.StartMove = (qcv - qvv).Normal() * rets;
                     iD = constuSegmentLines.IntersectSegment((qvv + vt * 10).To3d(), (qvv + vt * 10000).To3d());
                     // The remainder now starts where the backward extension meets the incoming
                     // region's outline, so the next iteration's qcv is this cut point.

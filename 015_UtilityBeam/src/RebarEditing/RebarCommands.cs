@@ -478,7 +478,7 @@ namespace RebarEditing
                                     {
                                         step = 60;
                                     }
-                                    spacing = GeometryHelpers.Setup.ComputeSpan(height, (double) step);
+                                    spacing = GeometryHelpers.Setup.ComputeSpan(height, step);
                                 }
                                 format = string.Format(prefix + step.ToString() + "@{0}", spacing);
                                 break;
@@ -496,7 +496,7 @@ namespace RebarEditing
                                     {
                                         step = 60;
                                     }
-                                    spacing = GeometryHelpers.Setup.ComputeSpan(height, (double) step);
+                                    spacing = GeometryHelpers.Setup.ComputeSpan(height, step);
                                 }
                                 format = prefix + step.ToString() + "@{0}/" + step.ToString() + "@" + GeometryHelpers.Setup.MJ_0_Height_Bottom;
                                 format = string.Format(format, spacing);
@@ -524,7 +524,7 @@ namespace RebarEditing
                                     // The length is shortened once per row: by MJ_SuoJin for top
                                     // bars and by DJ_SuoJin for the others. Row 2 subtracts it
                                     // twice.
-                                    length = GeometryHelpers.Setup.ComputeSpan(height, (double) step, true) - (bar.Row * ((barKind == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep));
+                                    length = GeometryHelpers.Setup.ComputeSpan(height, step, true) - (bar.Row * ((barKind == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep));
                                 }
                                 format = prefix + "N@{0}/N@" + GeometryHelpers.Setup.MJ_0_Height_Bottom;
                                 format = string.Format(format, length);
@@ -547,7 +547,7 @@ namespace RebarEditing
                                     {
                                         step = 60;
                                     }
-                                    length = GeometryHelpers.Setup.ComputeSpan(height, (double) step, true) - (bar.Row * ((barKind == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep));
+                                    length = GeometryHelpers.Setup.ComputeSpan(height, step, true) - (bar.Row * ((barKind == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep));
                                 }
                                 format = prefix + "A@{0}/A@" + GeometryHelpers.Setup.MJ_0_Height_Bottom;
                                 format = string.Format(format, length);
@@ -570,7 +570,7 @@ namespace RebarEditing
                                     {
                                         step = 60;
                                     }
-                                    length = GeometryHelpers.Setup.ComputeSpan(height, (double) step, true) - (bar.Row * ((barKind == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep));
+                                    length = GeometryHelpers.Setup.ComputeSpan(height, step, true) - (bar.Row * ((barKind == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep));
                                 }
                                 format = prefix + "A@{0}/A@" + GeometryHelpers.Setup.MJ_0_Height_Bottom + "/H@{1}";
                                 // The second value is 70 less than the first, for example 250 and
@@ -595,7 +595,7 @@ namespace RebarEditing
                                     {
                                         step = 60;
                                     }
-                                    length = GeometryHelpers.Setup.ComputeSpan(height, (double) step, true) - (bar.Row * ((barKind == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep));
+                                    length = GeometryHelpers.Setup.ComputeSpan(height, step, true) - (bar.Row * ((barKind == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep));
                                 }
                                 format = prefix + "A@{0}/A@" + GeometryHelpers.Setup.MJ_0_Height_Bottom + "/H@{1}加强筋H@{2}";
                                 // The third value is 20 times spec.ZJ, for example a ZJ of 16
@@ -620,13 +620,13 @@ namespace RebarEditing
                                     {
                                         step = 60;
                                     }
-                                    length = GeometryHelpers.Setup.ComputeSpan(height, (double) step, true) - (bar.Row * ((barKind == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep));
+                                    length = GeometryHelpers.Setup.ComputeSpan(height, step, true) - (bar.Row * ((barKind == BeamGangJinType.上部筋) ? GeometryHelpers.Setup.ContractionAllowance : GeometryHelpers.Setup.ZoomStep));
                                 }
                                 format = prefix + "A@{0}/A@" + GeometryHelpers.Setup.MJ_0_Height_Bottom + "/" + step.ToString() + "D" + step.ToString() + StringTable.GetString2(37590);
                                 // This count is passed as argument 1, and 20 times spec.ZJ as
                                 // argument 2. Only placeholders present in the built format,
                                 // including any from the string table, use them.
-                                int count = GeometryHelpers.Setup.ComputeSpan(length, (double) step);
+                                int count = GeometryHelpers.Setup.ComputeSpan(length, step);
                                 format = string.Format(format, length, count, 20 * spec.ZJ.ToInt32());
                                 break;
                             }

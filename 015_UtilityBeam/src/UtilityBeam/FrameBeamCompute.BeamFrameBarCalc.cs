@@ -237,7 +237,7 @@ namespace UtilityBeam
                             var mLayers = sttg[0];
                             var mChecks = sttg[1];
 
-                            buttomDownLen = buttom.LeftEdgeOffset(layer, new LayerKey(markData[0].Anchor, (int)markData[0].Kind));
+                            buttomDownLen = buttom.LeftEdgeOffset(layer, new LayerKey(markData[0].Anchor, markData[0].Kind));
                             // A bottom bar is carried up only when its left edge is at most one
                             // unit past this span's start: with scanUpMax 1000, an edge of 1000
                             // passes (0 > -1) but 1001 does not.
@@ -449,7 +449,7 @@ namespace UtilityBeam
                             // In this branch fromParent is false and needToCutUp is true, so the
                             // start sits 50 past the parent edge and the end 50 short of the child
                             // edge: topOrigin_Num 3000 gives 3050, buttOrigin_Num 6000 gives 5950.
-                            GangJinPoint prevPoint = new GangJinPoint((double)(topOrigin_Num - (fromParent ? j12 : -50)), (double)beams[i].Order, (double)beams[i].Level);
+                            GangJinPoint prevPoint = new GangJinPoint(topOrigin_Num - (fromParent ? j12 : -50), beams[i].Order, beams[i].Level);
                             group[i].AddUniquePoint(prevPoint);
 
                             prevPoint.X = buttOrigin_Num + (!needToCutUp ? j12 : -50);
@@ -461,7 +461,7 @@ namespace UtilityBeam
                     }
                     else
                     {
-                        GangJinPoint prevPoint = new GangJinPoint((double)(topOrigin_Num - (fromParent ? j12 : 0)), (double)beams[i].Order, (double)beams[i].Level);
+                        GangJinPoint prevPoint = new GangJinPoint(topOrigin_Num - (fromParent ? j12 : 0), beams[i].Order, beams[i].Level);
                         // The start is appended only when it lies beyond the current last point,
                         // which keeps X increasing along the bar.
                         if (group[i].Points == null || group[i].Points.Count == 0 || prevPoint.X > group[i].Points.Last().X) group[i].AddUniquePoint(prevPoint);

@@ -238,7 +238,7 @@ namespace UtilityBeam
                         BeamFrameBarCalc beamFrameBarCalc2 = (BeamFrameBarCalc)Child;
                         // With IsCalcJCL the neighbouring start points are lowered by each span's
                         // section height, so the offset check compares the bottom faces.
-                        alreadyMatched = Owner.Settin.IsDislocation(Parent.StartPoint - Vector3d.ZAxis * (double)beamFrameBarCalc.SectionHeight, Child.StartPoint - Vector3d.ZAxis * (double)beamFrameBarCalc2.SectionHeight, Parent.Width, Child.Width, Child.StartPoint.X - StartPoint.X);
+                        alreadyMatched = Owner.Settin.IsDislocation(Parent.StartPoint - Vector3d.ZAxis * beamFrameBarCalc.SectionHeight, Child.StartPoint - Vector3d.ZAxis * beamFrameBarCalc2.SectionHeight, Parent.Width, Child.Width, Child.StartPoint.X - StartPoint.X);
                     }
                     else
                     {
@@ -507,7 +507,7 @@ namespace UtilityBeam
                 // For laps and welds the value is the larger of 1.4 × 40d and 1.3 × the splice
                 // length. With d = 20 and a splice of 960 that is max(1120, 1248) = 1248, before
                 // RoundToTenth.
-                num2 = BeamSettings.GeometryHelpers.RoundToTenth(Math.Max((double)num2 * 1.4, (double)num * 1.3));
+                num2 = BeamSettings.GeometryHelpers.RoundToTenth(Math.Max(num2 * 1.4, num * 1.3));
             }
             else
             {

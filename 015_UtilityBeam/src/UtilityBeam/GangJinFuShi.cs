@@ -336,7 +336,7 @@ namespace UtilityBeam
 			{
 				allLen += buzhiLen;
 
-				g.DrawString(string.Format("{0}",(int)allLen),tP,
+				g.DrawString(string.Format("{0}",allLen),tP,
 					150,0,VerClass.EffectiveScale(), 0);
 			}
 
@@ -552,7 +552,7 @@ namespace UtilityBeam
 			// strictly inside the bar's X range.
 			if (Layer != "Hook")
 				return;
-			var db = (SnowDraw)base.Doc();
+			var db = base.Doc();
 			int sx = points[0].X;
 			int ex = points.Last().X;
 			var listZhu = new List<PillarView>();
@@ -733,7 +733,7 @@ namespace UtilityBeam
 					if(Math.Abs((FSmid[0].Y+MM.Y)-NewPoint.Y)>10)
 						  continue;
 
-					var Db = (SnowDraw)base.Doc();
+					var Db = base.Doc();
 					Db.StartRecord();
 					var s1 = this; var s2 = FS;
 
@@ -815,9 +815,9 @@ namespace UtilityBeam
 
 			var pointys = points.Select(e => new Point2d(e.X,e.Y * GeometryHelpers.Setup.QT_FuShiFangDa)).ToList();
 
-			var ridgelines = ((SnowDraw)base.Doc()).Where(e => e is RidgeView).Select(e => (RidgeView)e).ToList();
+			var ridgelines = base.Doc().Where(e => e is RidgeView).Select(e => (RidgeView)e).ToList();
 
-			var fuzhu = ((SnowDraw)base.Doc()).Where(e => e is FocusEntity).Select(e => (FocusEntity)e).ToList();
+			var fuzhu = base.Doc().Where(e => e is FocusEntity).Select(e => (FocusEntity)e).ToList();
 			var beamType = default(BeamType);
 			if (fuzhu.Count > 0)
 				beamType = fuzhu[0].View.CurrentBeamType;
@@ -991,7 +991,7 @@ namespace UtilityBeam
 
 				if (delpos == 0) yuancailen -= GetHookExtension();
 
-				if ((long)tmpCp.Span + tmpCp.Length / 2 > yuancailen)
+				if (tmpCp.Span + tmpCp.Length / 2 > yuancailen)
 					tmpCp.Span = (uint)(yuancailen - tmpCp.Length / 2);
 				Connectors[delpos + 1] = tmpCp;
 			}

@@ -35,7 +35,7 @@ namespace UtilityBeam
             {
                 this.RidgeViews = new List<RidgeView>();
                 this.GangJinList = new List<BaseGangJinView>();
-                SnowDraw dwg = (SnowDraw) base.entity.Doc();
+                SnowDraw dwg = base.entity.Doc();
                 BaseGangJinView gangjin = (BaseGangJinView)this.entity;
                 BeamGangJinType gjType = gangjin.GetCategory();
                 dwg.ForEach(delegate (Snow.Entity F) {
@@ -80,7 +80,7 @@ namespace UtilityBeam
         public override void SelectDraw(Snow.Geometry g, double z)
         {
             // The marker is drawn at X rather than Point.X; the two can differ.
-            Point3d d = new Point3d((double) this.X, this.Point.Y, 0.0);
+            Point3d d = new Point3d(this.X, this.Point.Y, 0.0);
             DrawPt(g, z, VerClass.GreenLine, d);
             DrawJointInfo(g, z);
         }
@@ -96,7 +96,7 @@ namespace UtilityBeam
             g.SetColor(Color.FromArgb(0xff, 0x7f, 0));
             if (this.IsRight)
             {
-                g.DrawLine((double) this.X, y, this.X + arm, y + arm);
+                g.DrawLine(this.X, y, this.X + arm, y + arm);
                 g.DrawLine((double) (this.X + arm), (double) (y + arm), (double) (this.X + arrowEnd), (double) (y + arm));
                 g.DrawLine((double) (this.X + arrowEnd), (double) (y + arm), (double) ((this.X + arrowEnd) - head), (double) ((y + arm) + head));
                 g.DrawLine((double) (this.X + arrowEnd), (double) (y + arm), (double) ((this.X + arrowEnd) - head), (double) ((y + arm) - head));
@@ -104,7 +104,7 @@ namespace UtilityBeam
             }
             else
             {
-                g.DrawLine((double) this.X, y, this.X - arm, y - arm);
+                g.DrawLine(this.X, y, this.X - arm, y - arm);
                 g.DrawLine((double) (this.X - arm), (double) (y - arm), (double) (this.X - arrowEnd), (double) (y - arm));
                 g.DrawLine((double) (this.X - arrowEnd), (double) (y - arm), (double) ((this.X - arrowEnd) + head), (double) ((y - arm) + head));
                 g.DrawLine((double) (this.X - arrowEnd), (double) (y - arm), (double) ((this.X - arrowEnd) + head), (double) ((y - arm) - head));
@@ -119,20 +119,20 @@ namespace UtilityBeam
                 {
                     int[] span = list[0].GetSpanRange();
                     g.SetColor(Color.SlateBlue);
-                    double left = (double) span[0];
-                    double right = (double) span[1];
+                    double left = span[0];
+                    double right = span[1];
                     // 0x1c2 is 450. Extension lines run from y+80 to y+450, and the dimension line
                     // sits at y+350.
                     double top = y + 0x1c2;
                     double bottom = y + 80.0;
                     double dimY = y + 350.0;
                     g.DrawLine(left, dimY, right, dimY);
-                    g.DrawLine((double) this.X, top, (double) this.X, bottom);
+                    g.DrawLine(this.X, top, this.X, bottom);
                     g.DrawLine(left, top, left, bottom);
                     g.DrawLine(right, top, right, bottom);
                     // With span [500, 6000] and X 2000, the labels read 1500 and 4000.
-                    Snow.Geometry.DrawLineString(g, $"{this.X - span[0]}", new Point2d(left, dimY), new Point2d((double) this.X, dimY), 150.0, 0.0, 0.8);
-                    Snow.Geometry.DrawLineString(g, $"{span[1] - this.X}", new Point2d((double) this.X, dimY), new Point2d(right, dimY), 150.0, 0.0, 0.8);
+                    Snow.Geometry.DrawLineString(g, $"{this.X - span[0]}", new Point2d(left, dimY), new Point2d(this.X, dimY), 150.0, 0.0, 0.8);
+                    Snow.Geometry.DrawLineString(g, $"{span[1] - this.X}", new Point2d(this.X, dimY), new Point2d(right, dimY), 150.0, 0.0, 0.8);
                 }
             }
             // Data is expected to be an int[]; a negative first element turns off the lap lengths

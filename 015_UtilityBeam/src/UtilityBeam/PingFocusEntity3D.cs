@@ -288,7 +288,7 @@ namespace UtilityBeam
                         a.SetColor(VerClass.GetRebarColor(type, !this.BarFlags[1], HasBarType(type), pingGangJinView.Row + 1));
                         // BeamGangJinType.左腰筋 bars are drawn with radius 7 and all other kinds
                         // with 11.
-                        Geometry.DrawCylinderPolyline(a, pingGangJinView.GetAllPoints(), (double)((type == BeamGangJinType.左腰筋) ? 7 : 11), 40.0);
+                        Geometry.DrawCylinderPolyline(a, pingGangJinView.GetAllPoints(), (type == BeamGangJinType.左腰筋) ? 7 : 11, 40.0);
                     }
                 }
                 if (!this.BarFlags[1])
@@ -400,13 +400,13 @@ namespace UtilityBeam
                         // Alternate placements start half the top width to opposite sides of the
                         // placement point along the segment's perpendicular, and extend downward
                         // by Height1.
-                        Point3d point3d2 = point3d + datas[i][j] - vector3d2 * (double)beamSize.Width / 2.0;
-                        Geometry.DrawGuJing(c, point3d2, vector3d2 * (double)beamSize.Width, new Vector3d(0.0, 0.0, (double)(-(double)beamSize.Height1)), 80, 5.0, 15.0);
+                        Point3d point3d2 = point3d + datas[i][j] - vector3d2 * beamSize.Width / 2.0;
+                        Geometry.DrawGuJing(c, point3d2, vector3d2 * beamSize.Width, new Vector3d(0.0, 0.0, (double)(-(double)beamSize.Height1)), 80, 5.0, 15.0);
                     }
                     else
                     {
-                        Point3d point3d3 = point3d + datas[i][j] + vector3d2 * (double)beamSize.Width / 2.0;
-                        Geometry.DrawGuJing(c, point3d3, vector3d3 * (double)beamSize.Width, new Vector3d(0.0, 0.0, (double)(-(double)beamSize.Height1)), 80, 5.0, 15.0);
+                        Point3d point3d3 = point3d + datas[i][j] + vector3d2 * beamSize.Width / 2.0;
+                        Geometry.DrawGuJing(c, point3d3, vector3d3 * beamSize.Width, new Vector3d(0.0, 0.0, (double)(-(double)beamSize.Height1)), 80, 5.0, 15.0);
                     }
                     // The second stirrup is drawn only when the bottom size has a positive width.
                     if (flag2)
@@ -417,13 +417,13 @@ namespace UtilityBeam
                         Point3d point3d4 = point3d + datas[i][j] - datas[i][j].Normal() * 5.0;
                         if (!flag)
                         {
-                            point3d4 -= vector3d2 * (double)beamSize2.Width / 2.0;
-                            Geometry.DrawGuJing(c, point3d4, vector3d2 * (double)beamSize2.Width, new Vector3d(0.0, 0.0, (double)(-(double)beamSize2.Height1)), 80, 5.0, 15.0);
+                            point3d4 -= vector3d2 * beamSize2.Width / 2.0;
+                            Geometry.DrawGuJing(c, point3d4, vector3d2 * beamSize2.Width, new Vector3d(0.0, 0.0, (double)(-(double)beamSize2.Height1)), 80, 5.0, 15.0);
                         }
                         else
                         {
-                            point3d4 += vector3d2 * (double)beamSize2.Width / 2.0;
-                            Geometry.DrawGuJing(c, point3d4, vector3d3 * (double)beamSize2.Width, new Vector3d(0.0, 0.0, (double)(-(double)beamSize2.Height1)), 80, 5.0, 15.0);
+                            point3d4 += vector3d2 * beamSize2.Width / 2.0;
+                            Geometry.DrawGuJing(c, point3d4, vector3d3 * beamSize2.Width, new Vector3d(0.0, 0.0, (double)(-(double)beamSize2.Height1)), 80, 5.0, 15.0);
                         }
                     }
                     // This alternates on every placement and is not reset between segments. The

@@ -1540,7 +1540,7 @@ namespace UtilityBeam
                             // means the last vertex, the chain's end point, is the one being
                             // moved.
                             RooBase first = this;
-                            var cc = (int)((object[])(object)((GLGrip)(object)g).mGrip.Data)[2];
+                            var cc = (int)((object[])((GLGrip)(object)g).mGrip.Data)[2];
                             //如果要改的是最后一个顶点要手动调整
                             bool isEnd = false;
 
@@ -1741,7 +1741,7 @@ namespace UtilityBeam
                 }
                 else
                 {
-                    var cc = (int)((object[])(object)h.Data)[1];
+                    var cc = (int)((object[])h.Data)[1];
                     Ridge rr2 = this;
                     while (cc > 0)
                     {
@@ -2050,8 +2050,8 @@ namespace UtilityBeam
             int num = 0;
             var PointS = GetMidPoint(ref num);//中心线
             int w = this.Width / 2;
-            var points = Snow.Utility.OffsetPolyline(PointS, (double)w, 1).ToList();
-            var pointsc = Snow.Utility.OffsetPolyline(PointS, (double)(-w), 1).ToList();
+            var points = Snow.Utility.OffsetPolyline(PointS, w, 1).ToList();
+            var pointsc = Snow.Utility.OffsetPolyline(PointS, -w, 1).ToList();
 
             Action<List<Grand.Point2d>, Grand.Line2d> a0 = (p, L) =>
             {
@@ -2130,7 +2130,7 @@ namespace UtilityBeam
             // that.
             try
             {
-                points = Snow.Utility.OffsetPolyline(PointS, (double)w, 1).ToList();
+                points = Snow.Utility.OffsetPolyline(PointS, w, 1).ToList();
                 points2 = Snow.Utility.OffsetPolyline(PointS, -(double)w, 1).ToList();
             }
             catch
@@ -2229,7 +2229,7 @@ namespace UtilityBeam
             {
                 var height2 = first.JieMian.MaxHeight;
                 a.SetYei(GeometryHelpers.Setup.IsBend45(height2));
-                a.pangId = (ushort)GeometryHelpers.Setup.GetDiaoJinHeight(height2);
+                a.pangId = GeometryHelpers.Setup.GetDiaoJinHeight(height2);
                 if (a.Length.SL == 0) a.Length = (Grand.SL_JB_ZJ)GeometryHelpers.Setup.ConfigurationText;
                 a.CalUp();
             }
@@ -2707,7 +2707,7 @@ namespace UtilityBeam
             List<Grand.Point2d> points2 = new List<Grand.Point2d>();
             try
             {
-                points = Snow.Utility.OffsetPolyline(PointS, (double)w, 1).ToList();
+                points = Snow.Utility.OffsetPolyline(PointS, w, 1).ToList();
                 points2 = Snow.Utility.OffsetPolyline(PointS, -(double)w, 1).ToList();
             }
             catch

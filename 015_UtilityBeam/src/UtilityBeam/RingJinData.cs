@@ -317,7 +317,7 @@ namespace UtilityBeam
                     var intlist = Grand.Text.ToIntS(text);
                     if (intlist.Count != SegmentLengths.Length)
                         return false;
-                    intlist.Add((int)BaseLength);
+                    intlist.Add(BaseLength);
                     intlist.Sort((a, b) => a.CompareTo(b));
                     BaseLength = (ushort)intlist.Last();
                     intlist.RemoveAt(intlist.Count - 1);
@@ -635,7 +635,7 @@ namespace UtilityBeam
                 if (t == null)
                     break;
                 // Between nodes the block start moves on by the next node's Spacing.
-                Block_Start = Block_Start + (int)t.Value.Spacing;
+                Block_Start = Block_Start + t.Value.Spacing;
             }
             // Ridge data is refreshed only on a changing pass, and then without recomputing
             // Multiplier or GroupCount.
@@ -880,10 +880,10 @@ namespace UtilityBeam
 
             RingJinData RJinData = new RingJinData();
 
-            RJinData.Multiplier = (byte)file.ReadByte();
+            RJinData.Multiplier = file.ReadByte();
             RJinData.JbType = file.ReadObject<JB_ZJ>();
-            RJinData.BaseLength = (ushort)file.ReadUInt16();
-            RJinData.GroupCount = (ushort)file.ReadUInt16();
+            RJinData.BaseLength = file.ReadUInt16();
+            RJinData.GroupCount = file.ReadUInt16();
             byte isTKConst = 0;
             if (fileVersion < 4)
                 isTKConst = (byte)(file.ReadBool() ? 1 : 0);
@@ -925,7 +925,7 @@ namespace UtilityBeam
                     {
                         RJinData.SegmentLengths = new ushort[dlen];
                         for (int i = 0; i < dlen; i++)
-                            RJinData.SegmentLengths[i] = (ushort)file.ReadUInt16();
+                            RJinData.SegmentLengths[i] = file.ReadUInt16();
                     }
                 }
             }

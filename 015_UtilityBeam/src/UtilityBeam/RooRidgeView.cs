@@ -679,10 +679,10 @@ namespace UtilityBeam
                                     var aaa1 = !lf ? GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(
                                         i + 1, fr1, footlenght + 5, Width, Height, smL.Count > 0 ? smL[0].Key.Pair : new Grand.JB_ZJ()) :
                                         KuaMidLenght / 5;
-                                    aaa = (int)aaa1;
+                                    aaa = aaa1;
                                     var bbb1 = !rt ? GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(
                                     i + 1, fr2, footlenght + 5, Width, Height, bgL.Count > 0 ? bgL[0].Key.Pair : new Grand.JB_ZJ()) : KuaMidLenght / 5;
-                                    bbb = (int)bbb1;
+                                    bbb = bbb1;
                                     if (set3.Count > i)
                                         set3[i] = null;
 
@@ -703,7 +703,7 @@ namespace UtilityBeam
                                         strIndex2 += (strIndex2 != "" ? StringResources.StringTable.GetString2(30288) : "") + strr;
                                     }
                                     else if ((aaa >= footlenght && bbb >= footlenght)
-                                      || ((long)aaa + (long)bbb >= footlenght && smL.Count == bgL.Count))
+                                      || (aaa + (long)bbb >= footlenght && smL.Count == bgL.Count))
                                     {
                                         var arr = smL.Count > bgL.Count ? smL : bgL;
                                         var strr = arr.ToString();
@@ -1050,7 +1050,7 @@ namespace UtilityBeam
                     if (TryApplyTable(ref ap, count)) return ap;
                     break;
                 case 4:
-                    if (TryApplyTable(ref ap, Math.Max(secondRowCount, (int)ap.gauge))) return ap;
+                    if (TryApplyTable(ref ap, Math.Max(secondRowCount, ap.gauge))) return ap;
                     break;
             }
             return CalcRingWidths(ap);
@@ -1333,12 +1333,12 @@ namespace UtilityBeam
                     if (item.Item1[0] == null)
                     {
                         bg1 = GeometryHelpers.Setup.GetJiaLiJin(beamData.view.BeamType,
-                            new LayerKey(item.Item1[1].Profile, (int)item.Item1[1].StartKind));
+                            new LayerKey(item.Item1[1].Profile, item.Item1[1].StartKind));
                     }
                     if (item.Item1[2] == null)
                     {
                         bg2 = GeometryHelpers.Setup.GetJiaLiJin(beamData.view.BeamType,
-                            new LayerKey(item.Item1[1].Profile, (int)item.Item1[1].EndKind));
+                            new LayerKey(item.Item1[1].Profile, item.Item1[1].EndKind));
                     }
                 }
 
@@ -2296,7 +2296,7 @@ namespace UtilityBeam
                         groupView = new RooGangJinGroupView(
                             data.ToArray(), dsd10,
                             type10,
-                            new LayerKey(tt.Profile.JB, tt.Profile.ZJ, (int)tt.StartKind)
+                            new LayerKey(tt.Profile.JB, tt.Profile.ZJ, tt.StartKind)
                            , tt.flags);
                         groupView.Origin = new Grand.Point3d(0, -GeometryHelpers.Setup.QT_FuShiJianJun *
                             tt.Level, 0);

@@ -315,7 +315,7 @@ namespace UtilityBeam
                 }
                 Vector2d aDirection2 = aDirection.Rotate90() * TT;
                 Point2d p1 = SP + aDirection * Jl;
-                Point2d p2 = p1 + aDirection * (double)Line.Id;
+                Point2d p2 = p1 + aDirection * Line.Id;
 
                 //绘制边线
                 for (int ai = 0; ai < 3; ai++)
@@ -815,11 +815,11 @@ namespace UtilityBeam
                     {
                         if (line.Item1[0] == null)
                         {
-                            JiaL = BeamSettings.GeometryHelpers.Setup.GetJiaLiJin(beam.view.BeamType, new LayerKey(line.Item1[1].Spec, (int)line.Item1[1].StartTier));
+                            JiaL = BeamSettings.GeometryHelpers.Setup.GetJiaLiJin(beam.view.BeamType, new LayerKey(line.Item1[1].Spec, line.Item1[1].StartTier));
                         }
                         if (line.Item1[2] == null)
                         {
-                            JiaR = BeamSettings.GeometryHelpers.Setup.GetJiaLiJin(beam.view.BeamType, new LayerKey(line.Item1[1].Spec, (int)line.Item1[1].EndTier));
+                            JiaR = BeamSettings.GeometryHelpers.Setup.GetJiaLiJin(beam.view.BeamType, new LayerKey(line.Item1[1].Spec, line.Item1[1].EndTier));
                         }
                     }
                     //获取钢筋规格
@@ -871,10 +871,10 @@ namespace UtilityBeam
                         if (line.Item1[1] == null)
                         {
                             //全通长
-                            if (MaxLen0 >= MaxLen) { nLine.EndPosition = ToolWeiZhiEnum.结束; nLine.EndOwner = RightPillar == null ? (object)beam : RightPillar; }
+                            if (MaxLen0 >= MaxLen) { nLine.EndPosition = ToolWeiZhiEnum.结束; nLine.EndOwner = RightPillar == null ? beam : RightPillar; }
                             else nLine.CutStartAt(line3, true);
                         }
-                        else { nLine.EndPosition = ToolWeiZhiEnum.结束; nLine.EndOwner = RightPillar == null ? (object)beam : RightPillar; }
+                        else { nLine.EndPosition = ToolWeiZhiEnum.结束; nLine.EndOwner = RightPillar == null ? beam : RightPillar; }
                     }
                     else if (line.Item2 == 1)
                     {
@@ -961,7 +961,7 @@ namespace UtilityBeam
                     // These counts are read by the inner stirrup rule and stay as set until this
                     // runs again. With supports at both ends LeftPillar is set, so TopBars is the
                     // list that is counted.
-                    if (BeamSettings.GeometryHelpers.Setup.InnerBoneDivision == 4) mainLegCount = (LeftPillar == null ? RightBars : TopBars).Count(s => (int)s.StartPosition == 0 && s.EndPosition == ToolWeiZhiEnum.结束 && s.Number == 1);
+                    if (BeamSettings.GeometryHelpers.Setup.InnerBoneDivision == 4) mainLegCount = (LeftPillar == null ? RightBars : TopBars).Count(s => s.StartPosition == 0 && s.EndPosition == ToolWeiZhiEnum.结束 && s.Number == 1);
                     else
                     {
                         if (ExistZhuZuo)
@@ -1279,7 +1279,7 @@ namespace UtilityBeam
                         // are number 1 on each side, and rows 3 and 4 are number 2.
                         int NNum = f.Number / 2;
                         if (f.Number % 2 == 1) { je = BeamGangJinType.左腰筋; NNum++; }
-                        GangL = new PingGangJinView(points.ToArray(), NNum, je, new LayerKey(f.Spec.JB, f.Spec.ZJ, (int)f.StartTier), f.Flags);
+                        GangL = new PingGangJinView(points.ToArray(), NNum, je, new LayerKey(f.Spec.JB, f.Spec.ZJ, f.StartTier), f.Flags);
                         GangL.MovePoint = new Point3d(0, -BeamSettings.GeometryHelpers.Setup.QT_FuShiJianJun * f.Number, 0);
                         GangL.startHookModel = f.StartHook;
                         GangL.endHookModel = f.EndHook;
@@ -1380,7 +1380,7 @@ namespace UtilityBeam
                         if (p.Points.Count < 3) continue;
                         // Only bars with 3 or more points, a StartPosition of 开始 and an end set to 结束
                         // are broken.
-                        if ((int)p.StartPosition != 0 || p.EndPosition != ToolWeiZhiEnum.结束) continue;
+                        if (p.StartPosition != 0 || p.EndPosition != ToolWeiZhiEnum.结束) continue;
                         List<int[]> breakData = new List<int[]>();
                         int startIdx = 0;
                         int side = -1;

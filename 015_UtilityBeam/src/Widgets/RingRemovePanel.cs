@@ -25,22 +25,22 @@ namespace Widgets
             graphics.DrawPolyline(new Point2d[2]
             {
                 new Point2d(0.0, 0.0),
-                new Point2d((double)Width, (double)(-Height))
+                new Point2d(Width, -Height)
             }, isHovered ? 4 : 2, false);
             
             graphics.DrawPolyline(new Point2d[2]
             {
-                new Point2d((double)Width, 0.0),
-                new Point2d(0.0, (double)(-Height))
+                new Point2d(Width, 0.0),
+                new Point2d(0.0, -Height)
             }, isHovered ? 4 : 2, false);
             
             graphics.SetColor(Color.Lime);
             graphics.DrawPolyline(new Point2d[4]
             {
                 new Point2d(0.0, 0.0),
-                new Point2d((double)Width, 0.0),
-                new Point2d((double)Width, (double)(-Height)),
-                new Point2d(0.0, (double)(-Height))
+                new Point2d(Width, 0.0),
+                new Point2d(Width, -Height),
+                new Point2d(0.0, -Height)
             }, 1.0,true);
         }
         
