@@ -312,7 +312,7 @@ namespace PillarProject
                     mDiameters[i] = f.ReadInt32();
                 }
             }
-            mType = (byte)f.ReadByte();
+            mType = f.ReadByte();
             // For types 0 and 1, mLenTxt is not read and keeps whatever it held before.
             if (mType == 0 || mType == 1)
                 return;
@@ -470,7 +470,7 @@ namespace PillarProject
         }
         internal void ReadFile(FStream f,Encoding e)
         {
-            mType = (byte)f.ReadByte();
+            mType = f.ReadByte();
             if(mType>1)
                 mLenTxt = f.ReadText(e);
             else

@@ -109,7 +109,7 @@ namespace PillarProject
             SetDefault();
             // Skips the leading zero byte WriteFile puts before each record.
             f.ReadByte();
-            ID = (byte)f.ReadByte();
+            ID = f.ReadByte();
             int state = f.ReadByte();
             if ((state & 0x01) == 0x01) LLenght = f.ReadInt32();
             if ((state & 0x02) == 0x02) HLenght = f.ReadInt32();

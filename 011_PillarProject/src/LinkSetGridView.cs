@@ -273,7 +273,7 @@ namespace PillarProject
                 {
                     if (v < 0)
                     {
-                        v = (int)(str[i] - '0');
+                        v = str[i] - '0';
                         if (v == 0)
                             v = -1;
                     }
@@ -286,7 +286,7 @@ namespace PillarProject
                             ls.Add(v);
                             v = 0;
                         }
-                        v = v * 10 + (int)(str[i] - '0');
+                        v = v * 10 + (str[i] - '0');
                     }
                 }
                 else if (v != -1)

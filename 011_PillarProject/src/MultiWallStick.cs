@@ -110,7 +110,7 @@ namespace PillarProject
         [MethodImpl(MethodImplOptions.NoInlining)]
         int GetLongLineIndex() {
             double len, len2;
-            var s = (PolyPoint[])mPts;
+            var s = mPts;
             len = (s[1].Point() - s[0].Point()).Length();
             len2 = (s[2].Point() - s[1].Point()).Length();
 

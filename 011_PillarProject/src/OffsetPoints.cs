@@ -112,7 +112,7 @@ namespace PillarProject
                 spt = sp.Point() + N * len;
                 ept = ep.Point() + N * len;
 
-                ArcEdge ege = ((ArcEdge)e2);
+                ArcEdge ege = e2;
                 Circle2d cc;
                 if (ege.Clock)
                     cc = new Circle2d(ege.arc.Circle, ege.arc.Radius + len);

@@ -536,8 +536,8 @@ namespace PillarProject
                 // 65535. Mode 1 uses that value as the lower bound with Height as the upper one.
                 // Mode 2 uses it as the upper bound from 0. Any other mode counts over 0 to
                 // Height.
-                Int32 a = OutBook.__OutMod == 1 ? (Int32)((UInt32)Stick.mGuJinDis >> 16) : 0;
-                Int32 b = OutBook.__OutMod == 2 ? (Int32)((UInt32)Stick.mGuJinDis >> 16) : Stick.Height;
+                Int32 a = OutBook.__OutMod == 1 ? (Int32)(Stick.mGuJinDis >> 16) : 0;
+                Int32 b = OutBook.__OutMod == 2 ? (Int32)(Stick.mGuJinDis >> 16) : Stick.Height;
 
                 ThreeInt taoslBook = new ThreeInt();
                 if (OutBook.__OutMod == 1 && !OutBook.__NotOt && OutBook.__Taosl && jb.Seat == 0)

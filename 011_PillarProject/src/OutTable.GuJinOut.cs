@@ -156,8 +156,8 @@ namespace PillarProject
                 // zone give "9+3".
                 if (jb.JJ2 == 0)
                 {
-                    int num3 = ent.GetCount((int)(ent.Height - ent.BeamHeight), ent.Height, ds);
-                    str = ((int)(ds.Length - num3)) + "";
+                    int num3 = ent.GetCount(ent.Height - ent.BeamHeight, ent.Height, ds);
+                    str = (ds.Length - num3) + "";
                     if (num3 > 0)
                     {
                         str = str + "+" + num3;
@@ -170,14 +170,14 @@ namespace PillarProject
                     int topJiaMi = ent.GetTopJiaMi(true);
                     // The unsigned shift takes the upper 16 bits of mGuJinDis without sign
                     // extension.
-                    int floorDis = (int)((uint)ent.mGuJinDis >> 0x10);
+                    int floorDis = (int)(ent.mGuJinDis >> 0x10);
                     int num8 = ent.GetCount(floorDis, botJiaMi + jj1, ds);
                     int num9 = Math.Max(floorDis, botJiaMi);
                     int num10 = ent.GetCount(num9 + jj1, (ent.Height - topJiaMi) - ent.BeamHeight - jj1, ds);
                     // Zones run bottom dense, middle, top dense, then beam; zones with a zero
                     // count are left out.
                     int num11 = ent.GetCount((ent.Height - topJiaMi) - ent.BeamHeight - jj1, ent.Height - ent.BeamHeight, ds);
-                    int num12 = ent.GetCount((int)(ent.Height - ent.BeamHeight), ent.Height, ds);
+                    int num12 = ent.GetCount(ent.Height - ent.BeamHeight, ent.Height, ds);
                     if (num8 != 0)
                     {
                         str = str + num8;

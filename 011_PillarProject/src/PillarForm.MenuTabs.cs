@@ -713,7 +713,7 @@ namespace PillarProject
                                     // hook becomes 15 × ZJ instead, e.g. 300 for ZJ 20.
                                     if (len1 < rl)
                                     {
-                                        wgLen = (int)(15 * vs.JB.ZJ);
+                                        wgLen = 15 * vs.JB.ZJ;
                                     }
                                     vs.SetWanGouB(wgLen);
                                 }

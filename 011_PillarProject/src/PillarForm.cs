@@ -149,7 +149,7 @@ namespace PillarProject
             else
             {
                 if (FloorGridView != null)
-                    FloorGridView.mColor = (System.Drawing.Color)colors[mColorBox.SelectedIndex];
+                    FloorGridView.mColor = colors[mColorBox.SelectedIndex];
             }
             // defaultColor is what the closed combo paints at index -1. Entity.DefaultColor makes
             // new entities take the same colour.
@@ -230,7 +230,7 @@ namespace PillarProject
                 return;
             }
             else
-                s = new SolidBrush((System.Drawing.Color)colors[e.Index]);
+                s = new SolidBrush(colors[e.Index]);
             // The common swatch is a 28-pixel-wide outlined box. Its fill is inset one pixel so
             // the outline stays visible, and the text starts at x+30.
             Rectangle b2 = b;

@@ -621,7 +621,7 @@ namespace PillarProject
         {
             Stick = stick;
             int num = f.ReadByte();
-            Wg = (byte)f.ReadByte();
+            Wg = f.ReadByte();
             // Records tagged below 3 still carry the hook byte, but its value is replaced by 0x33,
             // that is SHook = 3 and EHook = 3. Tag 0 has no UserString, and tags below 2 have no
             // JBZJ, which then stays unset.

@@ -397,7 +397,7 @@ namespace PillarProject
             {
                 JB2 = (JB_ZJ)f.ReadText(Encoding.UTF8);
             }
-            mJiLu = (byte)f.ReadByte();
+            mJiLu = f.ReadByte();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void Transform(MatrixF mat)

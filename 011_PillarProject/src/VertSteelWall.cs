@@ -110,7 +110,7 @@ namespace PillarProject
 		{
 			// Length is wall height plus top offset minus bottom offset; for example a height of
 			// 3000, top 500 and bottom -400 give 3900.
-			return (int)(this.mWall.Height + mDisTop - mDisBot);
+			return this.mWall.Height + mDisTop - mDisBot;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

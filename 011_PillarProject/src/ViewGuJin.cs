@@ -130,7 +130,7 @@ namespace PillarProject
                     if (3 == mViewSteels[i].JieType)
                     {
                         int Y2 = mViewSteels[i].Y;
-                        int Y1 = Y2 - (int)mViewSteels[i].JieLength;
+                        int Y1 = Y2 - mViewSteels[i].JieLength;
                         if (Y2 > Y1)
                             ls.Add(new Pair<int, int>(Y1, Y2));
                     }

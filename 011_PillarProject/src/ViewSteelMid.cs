@@ -118,7 +118,7 @@ namespace PillarProject
                 if (mDnSteel == null)
                 {
                     // 恢复插入长度
-                    ChaLen = (int)Floor().DownFloor.GetZhiMaoLength(JB) + Y;
+                    ChaLen = Floor().DownFloor.GetZhiMaoLength(JB) + Y;
                     mBotGou = 0;
                 }
             }

@@ -39,7 +39,7 @@ namespace PillarProject
                 if (mDnSteel == null)
                 {
                     // 恢复插入长度
-                    ChaLen = (int)Floor().GetZhiMaoLength(JB) + Y;
+                    ChaLen = Floor().GetZhiMaoLength(JB) + Y;
                 }
             }
             get

@@ -58,7 +58,7 @@ namespace PillarProject
             Point2d pt = f.ReadPoint2d();
             double j = f.ReadDouble();
             mPoint = new PolyPoint(pt, j);
-            mNextTp = (byte)f.ReadByte();
+            mNextTp = f.ReadByte();
         }
     }
 }
