@@ -289,7 +289,7 @@ namespace PillarOper
             // Version 0 files still carry the hook byte. It is read to keep the stream position
             // and then replaced by the default 0x33.
             int version = f.ReadByte();//0
-            mHook = (byte)f.ReadByte();//1
+            mHook = f.ReadByte();//1
             if (version < 1)
                 mHook = 0x33;
             int state = f.ReadByte();

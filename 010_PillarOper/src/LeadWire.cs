@@ -293,7 +293,7 @@ namespace PillarOper
             Shape sh = (Shape)ed.Entitys;
             // Units with a zero ZJ1 are labelled with the shape's specification, or with "L1S"
             // when the shape has none either.
-            JB_2ZJ_2JJ_BTE jb = sh.mJB.ZJ1.IsZero ? "L1S" : (JB_2ZJ_2JJ_BTE)sh.mJB;
+            JB_2ZJ_2JJ_BTE jb = sh.mJB.ZJ1.IsZero ? "L1S" : sh.mJB;
 
             // Keeps picking units until the prompt is cancelled; other statuses just prompt again.
             for (; ; )

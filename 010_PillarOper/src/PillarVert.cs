@@ -318,7 +318,7 @@ namespace PillarOper
 			f.ReadByte();
 			mPoint = f.ReadPointf();
 			mJB.Read(f);
-			Sign = (byte)f.ReadByte();
+			Sign = f.ReadByte();
 		}
 
         /// <summary>
