@@ -339,7 +339,7 @@ namespace Forming
             // whichever pair was set last.
             this.AddArc = delegate (Grand.Arcf arc, int f) {
                 float size = arc.Radius * 2f;
-                path.AddArc(new RectangleF(((float) arc.Center.X) - arc.Radius, ((float) arc.Center.Y) - arc.Radius, size, size), MathUtil.TODU((f < 0) ? arc.EAngle : arc.SAngle), MathUtil.TODU((f < 0) ? -arc.TotalAngle : arc.TotalAngle));
+                path.AddArc(new RectangleF(arc.Center.X - arc.Radius, arc.Center.Y - arc.Radius, size, size), MathUtil.TODU((f < 0) ? arc.EAngle : arc.SAngle), MathUtil.TODU((f < 0) ? -arc.TotalAngle : arc.TotalAngle));
             };
             this.AddLine = delegate (Grand.Pointf sp, Grand.Pointf ep) {
                 path.AddLine((PointF) sp, (PointF) ep);
@@ -352,13 +352,13 @@ namespace Forming
         private GraphicsPath CirclePath(float w)
         {
             w += Radius;
-            Grand.Vectorf vector = (Grand.Vectorf) ((this.m_pts[1].Point - this.m_pts[0].Point) * 0.5f);
+            Grand.Vectorf vector = (this.m_pts[1].Point - this.m_pts[0].Point) * 0.5f;
             Grand.Pointf center = this.m_pts[0].Point + vector;
             float half = vector.Length();
             GraphicsPath path = new GraphicsPath();
             this.AddArc = delegate (Grand.Arcf arc, int f) {
                 float size = arc.Radius * 2f;
-                path.AddArc(new RectangleF(((float) arc.Center.X) - arc.Radius, ((float) arc.Center.Y) - arc.Radius, size, size), MathUtil.TODU((f < 0) ? arc.EAngle : arc.SAngle), MathUtil.TODU((f < 0) ? -arc.TotalAngle : arc.TotalAngle));
+                path.AddArc(new RectangleF(arc.Center.X - arc.Radius, arc.Center.Y - arc.Radius, size, size), MathUtil.TODU((f < 0) ? arc.EAngle : arc.SAngle), MathUtil.TODU((f < 0) ? -arc.TotalAngle : arc.TotalAngle));
             };
             this.AddLine = delegate (Grand.Pointf sp, Grand.Pointf ep) {
                 path.AddLine((PointF) sp, (PointF) ep);
@@ -413,7 +413,7 @@ namespace Forming
             if (this.isCirc)
             {
                 w += Radius;
-                Grand.Vectorf vector = (Grand.Vectorf) ((this.m_pts[1].Point - this.m_pts[0].Point) * 0.5f);
+                Grand.Vectorf vector = (this.m_pts[1].Point - this.m_pts[0].Point) * 0.5f;
                 Grand.Pointf center = this.m_pts[0].Point + vector;
                 float half = vector.Length();
                 Grand.Circlef bc = new Grand.Circlef(center, half + w);
