@@ -171,14 +171,12 @@ namespace PillarProject
             {
                 int rowIndex = this.dataGridView1.SelectedCells[0].RowIndex;
                 int columnIndex = this.dataGridView1.SelectedCells[0].ColumnIndex;
-                bool flag = columnIndex < 2;
-                if (!flag)
+                if (!(columnIndex < 2))
                 {
                     Rectangle cellDisplayRectangle = this.dataGridView1.GetCellDisplayRectangle(columnIndex, rowIndex, false);
                     int num = cellDisplayRectangle.X + cellDisplayRectangle.Width;
                     int num2 = cellDisplayRectangle.Y + cellDisplayRectangle.Height;
-                    bool flag2 = Math.Abs(e.X - num) < 10 && Math.Abs(e.Y - num2) < 7;
-                    if (flag2)
+                    if (Math.Abs(e.X - num) < 10 && Math.Abs(e.Y - num2) < 7)
                     {
                         this.dataGridView1.Cursor = Cursors.Cross;
                         this.isFill = true;
@@ -200,8 +198,7 @@ namespace PillarProject
         {
             if (this.isFill)
             {
-                bool flag = this.dataGridView1.SelectedCells.Count > 1;
-                if (flag)
+                if (this.dataGridView1.SelectedCells.Count > 1)
                 {
                     int count = this.dataGridView1.SelectedCells.Count;
                     for (int i = 0; i < count - 1; i++)
@@ -222,15 +219,13 @@ namespace PillarProject
         {
             try
             {
-                bool flag = s == 1;
-                if (flag)
+                if (s == 1)
                 {
                     app.WindowState = Grand.CAD.AcWindowState.acMin;
                 }
                 else
                 {
-                    bool flag2 = s == -1;
-                    if (flag2)
+                    if (s == -1)
                     {
                         app.WindowState = Grand.CAD.AcWindowState.acMax;
                     }
@@ -260,8 +255,7 @@ namespace PillarProject
             }
             else
             {
-                bool flag2 = this.dataGridView1.RowCount == 0;
-                if (flag2)
+                if (this.dataGridView1.RowCount == 0)
                 {
                     result = false;
                 }
@@ -278,16 +272,14 @@ namespace PillarProject
                     for (int i = this.dataGridView1.RowCount - 1; i >= 0; i--)
                     {
                         // A blank name is filled with "CONCRETE".
-                        bool flag4 = Convert.ToString(this.dataGridView1[0, i].Value).Trim() == "";
-                        if (flag4)
+                        if (Convert.ToString(this.dataGridView1[0, i].Value).Trim() == "")
                         {
                             this.dataGridView1[0, i].Value = "CONCRETE";
                         }
                         // The grade is upper-cased and kept only if it contains "POUR". Otherwise
                         // it is cleared.
                         string text = Convert.ToString(this.dataGridView1[3, i].Value).Trim().ToUpper();
-                        bool flag5 = text.Contains("POUR");
-                        if (flag5)
+                        if (text.Contains("POUR"))
                         {
                             this.dataGridView1[3, i].Value = text;
                         }
@@ -295,19 +287,16 @@ namespace PillarProject
                         {
                             this.dataGridView1[3, i].Value = "";
                         }
-                        bool flag6 = !flag3;
-                        if (flag6)
+                        if (!flag3)
                         {
                             // Rows below the base whose elevation is null are skipped without an
                             // error. A failed parse marks the cell MistyRose and moves the search
                             // one row up.
-                            bool flag7 = this.dataGridView1[1, i].Value != null;
-                            if (flag7)
+                            if (this.dataGridView1[1, i].Value != null)
                             {
                                 string value = Convert.ToString(this.dataGridView1[1, i].Value);
                                 bool setBG = Engineering.GetSetBG(ref value, ref out_);
-                                bool flag8 = setBG;
-                                if (flag8)
+                                if (setBG)
                                 {
                                     this.dataGridView1[1, i].Value = value;
                                     flag3 = true;
@@ -331,8 +320,7 @@ namespace PillarProject
                         float num2 = 1f;
                         string value2 = Convert.ToString(this.dataGridView1[2, i].Value);
                         bool setCG = Engineering.GetSetCG(ref value2, ref num, ref num2);
-                        bool flag9 = setCG;
-                        if (flag9)
+                        if (setCG)
                         {
                             this.dataGridView1[2, i].Style.BackColor = Color.White;
                             this.dataGridView1[2, i].Value = value2;
@@ -366,22 +354,19 @@ namespace PillarProject
         /// </summary>
         private void buttonYes_Click(object sender, EventArgs e)
         {
-            bool flag = this.dataGridView1.Rows.Count == 0;
-            if (flag)
+            if (this.dataGridView1.Rows.Count == 0)
             {
                 MessageBox.Show(ProtectedStrings.StringTable.Get(15292));
             }
             else
             {
-                bool flag2 = this.ComboBox_kz.SelectedIndex == -1 || this.ComboBox_tong.SelectedIndex == -1;
-                if (flag2)
+                if (this.ComboBox_kz.SelectedIndex == -1 || this.ComboBox_tong.SelectedIndex == -1)
                 {
                     MessageBox.Show(ProtectedStrings.StringTable.Get(15310));
                 }
                 else
                 {
-                    bool flag3 = !this.CheckBGAO();
-                    if (flag3)
+                    if (!this.CheckBGAO())
                     {
                         this.dgv0 = this.dataGridView1;
                         this.DialogResult = DialogResult.OK;
@@ -406,14 +391,12 @@ namespace PillarProject
 				"",
 				""
 			};
-            bool flag = this.dgv0 != null;
-            if (flag)
+            if (this.dgv0 != null)
             {
                 kzt[0] = Convert.ToString(this.ComboBox_kz.SelectedIndex + 1);
                 kzt[1] = this.ComboBox_tong.SelectedItem.ToString();
             }
-            bool flag2 = this.dgv0 != null;
-            if (flag2)
+            if (this.dgv0 != null)
             {
                 this.maxFormHandler.Invoke(this.dgv0, kzt);
             }
@@ -421,8 +404,7 @@ namespace PillarProject
 
         private void dgv1_RowHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            bool flag = e.Button == MouseButtons.Right;
-            if (flag)
+            if (e.Button == MouseButtons.Right)
             {
                 this.contextMenuStrip1.Show(Control.MousePosition);
             }
@@ -468,8 +450,7 @@ namespace PillarProject
 
         private void dataGridView1_RowHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            bool flag = e.Button == MouseButtons.Right;
-            if (flag)
+            if (e.Button == MouseButtons.Right)
             {
                 this.contextMenuStrip1.Show(Control.MousePosition);
             }
@@ -503,8 +484,7 @@ namespace PillarProject
                 // A cancelled pick returns before the post. DataRows was already cleared.
                 return;
             }
-            bool flag2 = promptEntitySResult.Value.Length > 0;
-            if (flag2)
+            if (promptEntitySResult.Value.Length > 0)
             {
                 Player.Play(ProtectedStrings.StringTable.Get(15392));
                 for (int i = 0; i < promptEntitySResult.Value.Length; i++)
@@ -512,8 +492,7 @@ namespace PillarProject
                     Snow.IText iText = promptEntitySResult.Value[i] as Snow.IText;
                     // Only texts within 0.01 of zero rotation are grouped. Rotated labels would
                     // break the vertical-overlap grouping.
-                    bool flag4 = Math.Abs(iText.Angle) < 0.01;
-                    if (flag4)
+                    if (Math.Abs(iText.Angle) < 0.01)
                     {
                         action(new LouCengForm.TEXT(iText));
                     }
@@ -524,36 +503,31 @@ namespace PillarProject
                 // Scans from the highest Y down, so the topmost title row wins.
                 for (int j = ts.Count - 1; j >= 0; j--)
                 {
-                    bool flag5 = ts[j].IsTitle();
-                    if (flag5)
+                    if (ts[j].IsTitle())
                     {
                         row = ts[j];
                         break;
                     }
                 }
-                bool flag6 = row == null;
-                if (flag6)
+                if (row == null)
                 {
                     return;
                 }
                 row.DealTitle();
-                bool flag7 = row.Count < 3;
-                if (flag7)
+                if (row.Count < 3)
                 {
                     return;
                 }
                 for (int k = 0; k < ts.Count; k++)
                 {
                     // Other rows that also pass IsTitle are left out of the data.
-                    bool flag8 = ts[k] != row && ts[k].Count >= 3 && !ts[k].IsTitle();
-                    if (flag8)
+                    if (ts[k] != row && ts[k].Count >= 3 && !ts[k].IsTitle())
                     {
                         string[] duiYingString = row.GetDuiYingString(ts[k]);
                         LouCengForm.DataRows.Add(duiYingString);
                     }
                 }
-                bool flag9 = LouCengForm.DataRows.Count < 1;
-                if (flag9)
+                if (LouCengForm.DataRows.Count < 1)
                 {
                     return;
                 }
@@ -586,16 +560,14 @@ namespace PillarProject
             else
             {
                 Grand.CAD.AcadDocument activeDocument = acadApption.ActiveDocument;
-                bool flag2 = activeDocument == null;
-                if (flag2)
+                if (activeDocument == null)
                 {
                     result = text;
                 }
                 else
                 {
                     Grand.CAD.AcadUtility utility = activeDocument.Utility;
-                    bool flag3 = utility == null;
-                    if (flag3)
+                    if (utility == null)
                     {
                         result = text;
                     }
@@ -605,8 +577,7 @@ namespace PillarProject
                         acadApption.ForegroundWindow();
                         Grand.CAD.AcadSelectionSet acadSelectionSet = LouCengForm.mySelectionSets(utility, "");
                         Grand.API.SetForegroundWindow(Handle.ToInt32());
-                        bool flag4 = acadSelectionSet.Count > 0;
-                        if (flag4)
+                        if (acadSelectionSet.Count > 0)
                         {
                             Player.Play(ProtectedStrings.StringTable.Get(15404));
                             List<LouCengForm.ROW> ts = new List<LouCengForm.ROW>();
@@ -625,8 +596,7 @@ namespace PillarProject
                             for (int i = 0; i < acadSelectionSet.Count; i++)
                             {
                                 Grand.CAD.AcadEntity acadEntity = acadSelectionSet[i];
-                                bool flag7 = acadEntity.Rotation == 0.0;
-                                if (flag7)
+                                if (acadEntity.Rotation == 0.0)
                                 {
                                     action(new LouCengForm.TEXT(acadEntity));
                                 }
@@ -635,8 +605,7 @@ namespace PillarProject
                             LouCengForm.ROW row = null;
                             for (int j = ts.Count - 1; j >= 0; j--)
                             {
-                                bool flag8 = ts[j].IsTitle();
-                                if (flag8)
+                                if (ts[j].IsTitle())
                                 {
                                     row = ts[j];
                                 }
@@ -644,11 +613,9 @@ namespace PillarProject
                             int k = 0;
                             while (k < ts.Count)
                             {
-                                bool flag9 = row != null && ts[k] != row;
-                                if (flag9)
+                                if (row != null && ts[k] != row)
                                 {
-                                    bool flag10 = ts[k].Count >= 3;
-                                    if (flag10)
+                                    if (ts[k].Count >= 3)
                                     {
                                         string[] duiYingString = row.GetDuiYingString(ts[k]);
                                         LouCengForm.DataRows.Add(duiYingString);
@@ -680,8 +647,7 @@ namespace PillarProject
 
         protected override void Dispose(bool disposing)
         {
-            bool flag = disposing && this.components != null;
-            if (flag)
+            if (disposing && this.components != null)
             {
                 this.components.Dispose();
             }
@@ -951,8 +917,7 @@ namespace PillarProject
                 {
                     for (int i = 0; i < base.Count; i++)
                     {
-                        bool flag = base[i].Pt.X > t.Pt.X;
-                        if (flag)
+                        if (base[i].Pt.X > t.Pt.X)
                         {
                             base.Insert(i, t);
                             return true;
@@ -988,29 +953,25 @@ namespace PillarProject
                     {
                         bool flag2 = false;
                         string text = base[i].Text.Trim();
-                        bool flag3 = text.Contains("首层") || text.Contains("底层");
-                        if (flag3)
+                        if (text.Contains("首层") || text.Contains("底层"))
                         {
                             result = true;
                             return result;
                         }
-                        bool flag4 = text.Length == 0 || (int)text[0] < 127;
-                        if (flag4)
+                        if (text.Length == 0 || (int)text[0] < 127)
                         {
                             result = false;
                             return result;
                         }
                         for (int j = 0; j < text.Length; j++)
                         {
-                            bool flag5 = (int)text[j] > 127 || char.IsLetter(text[j]);
-                            if (flag5)
+                            if ((int)text[j] > 127 || char.IsLetter(text[j]))
                             {
                                 flag2 = true;
                                 break;
                             }
                         }
-                        bool flag6 = !flag2;
-                        if (flag6)
+                        if (!flag2)
                         {
                             result = false;
                             return result;
@@ -1034,15 +995,13 @@ namespace PillarProject
                     bool flag = false;
                     for (int j = 0; j < base[i].Text.Length; j++)
                     {
-                        bool flag2 = (int)base[i].Text[j] > 127 && !char.IsPunctuation(base[i].Text[j]);
-                        if (flag2)
+                        if ((int)base[i].Text[j] > 127 && !char.IsPunctuation(base[i].Text[j]))
                         {
                             flag = true;
                             break;
                         }
                     }
-                    bool flag3 = !flag;
-                    if (flag3)
+                    if (!flag)
                     {
                         rOW.Add(base[i]);
                     }
@@ -1065,15 +1024,13 @@ namespace PillarProject
                     bool flag = false;
                     for (int j = 0; j < r.Count; j++)
                     {
-                        bool flag2 = base[i].DuiYing(r[j]);
-                        if (flag2)
+                        if (base[i].DuiYing(r[j]))
                         {
                             array[i] = r[j].Text;
                             flag = true;
                         }
                     }
-                    bool flag3 = !flag;
-                    if (flag3)
+                    if (!flag)
                     {
                         array[i] = "";
                     }
