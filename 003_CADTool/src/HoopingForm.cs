@@ -70,14 +70,12 @@ namespace CADTool
 					return;
 				}
 			}
-			bool flag3 = !Apption.Connect1(true, true);
-			if (!flag3)
+			if (Apption.Connect1(true, true))
 			{
 				this.BackColor = Color.Lime;
 				Common.VoicePlayback("请拾取尺寸 ,空白默认");
 				string text = Common.拾取文字("★★开始 (Esc)键退出 (Del)重选 按空格键或者右键确认拾取：", 0);
-				bool flag4 = text == null;
-				if (!flag4)
+				if (!(text == null))
 				{
 					// An empty pick reuses jm from the previous run. Otherwise only the last
 					// space-separated token is kept.
@@ -317,8 +315,7 @@ namespace CADTool
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void 标注钢筋尺寸_Click(object sender, EventArgs e)
 		{
-			bool flag = !Apption.Connect1(true, true);
-			if (!flag)
+			if (Apption.Connect1(true, true))
 			{
 				this.DimensionLineSize(200f);
 			}
@@ -327,8 +324,7 @@ namespace CADTool
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void 拾取主筋数据_Click(object sender, EventArgs e)
 		{
-			bool flag = !Apption.Connect1(true, true);
-			if (!flag)
+			if (Apption.Connect1(true, true))
 			{
 				this.BackColor = Color.Lime;
 				Common.PickShape_Info();
@@ -339,8 +335,7 @@ namespace CADTool
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void 拾取箍筋数据_Click(object sender, EventArgs e)
 		{
-			bool flag = !Apption.Connect1(true, true);
-			if (!flag)
+			if (Apption.Connect1(true, true))
 			{
 				// Allows at most 99 fence selections; an empty one ends picking.
 				for (int num = 1; num < 100; num++)
