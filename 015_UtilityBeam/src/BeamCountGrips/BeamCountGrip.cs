@@ -59,7 +59,7 @@ namespace BeamCountGrips
         {
             var view = (ChangGangJinView)ent;
             JB_ZJ spec = Direction == -1 ? view.GetStartSpec() : view.GetSpec();
-            var doc = (SnowDraw)grip.entity.Doc();
+            var doc = grip.entity.Doc();
             // The formula can use two named variables: the spec's ZJ value and the computed Lae.
             // The result is rounded with RoundToTenth.
             int len = GeometryHelpers.RoundToTenth(Exp.Eval(text, false, new object[]

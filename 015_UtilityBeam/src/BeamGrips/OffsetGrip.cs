@@ -90,7 +90,7 @@ namespace BeamGrips
                 view.GetStartSpec() :
                 view.GetSpec();
 
-            Snow.SnowDraw doc = (Snow.SnowDraw)grip.entity.Doc();
+            Snow.SnowDraw doc = grip.entity.Doc();
 
             // The expression may use x (the spec's ZJ value) and d (the Lae value for this bar).
             // The result is rounded with RoundToTenth.

@@ -132,7 +132,7 @@ namespace PillarGrips
             // int.Parse throws unless the match is an integer in int range.
             int length = int.Parse(number.Match(input).Value);
             UtilityViewBase view = (UtilityViewBase)entity;
-            SnowDraw draw = (SnowDraw)entity.Doc();
+            SnowDraw draw = entity.Doc();
             draw.StartRecord();
             // The undo record is taken before the chain changes, so undo brings back the prior
             // links.

@@ -48,7 +48,7 @@ namespace RebarMatchGrips
             if (MatchedRebars == null)
             {
                 MatchedRebars = new List<GangJinFuShi>();
-                var doc = (SnowDraw)entity.Doc();
+                var doc = entity.Doc();
                 // The owning entity must be a GangJinFuShi, or the cast throws.
                 var gangjin = (GangJinFuShi)entity;
                 var gjType = gangjin.View.GetGangJinType();

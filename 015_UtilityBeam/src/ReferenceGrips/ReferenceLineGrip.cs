@@ -50,7 +50,7 @@ namespace ReferenceGrips
             // target to the left gives x = 700.
             var x = BeamSettings.GeometryHelpers.RoundToTenth(Point.X) + (toRight ? 1 : -1) * distance;
             var line = new UtilityBeam.ReferenceLine(x, (short)(BeamSettings.GeometryHelpers.RoundToTenth(grip.Point.Y) + 200), toRight);
-            var doc = (SnowDraw)grip.entity.Doc();
+            var doc = grip.entity.Doc();
             // The record brackets make the added line a single undo step.
             doc.StartRecord();
             doc.AddEntity(line);

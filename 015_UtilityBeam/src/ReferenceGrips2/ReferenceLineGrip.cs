@@ -70,7 +70,7 @@ namespace ReferenceGrips2
             if (input.ToUpper().StartsWith("C"))
             {
                 ReferenceLine copy = (ReferenceLine)entity.Copy();
-                SnowDraw doc = (SnowDraw)grip.entity.Doc();
+                SnowDraw doc = grip.entity.Doc();
                 copy.XLen += value * Direction;
                 doc.StartRecord();
                 doc.AddEntity(copy);

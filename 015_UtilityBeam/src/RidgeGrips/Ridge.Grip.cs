@@ -132,7 +132,7 @@ namespace RidgeGrips
             // int.Parse throws if the matched text is not an integer within int range.
             int length = int.Parse(number.Match(input).Value);
             UtilityViewBase view = (UtilityViewBase)entity;
-            SnowDraw draw = (SnowDraw)entity.Doc();
+            SnowDraw draw = entity.Doc();
             // The RevokeModify record is added before any relinking, so undo restores the chain as
             // it was.
             draw.StartRecord();

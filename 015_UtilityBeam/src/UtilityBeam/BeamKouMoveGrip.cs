@@ -63,7 +63,7 @@ namespace UtilityBeam
 
         private string ReadNearText()
         {
-            var doc2 = (SnowDraw)entity.Doc();
+            var doc2 = entity.Doc();
             var pt = Point + V;
             var txt1 = FindTextEntity(doc2, pt);
             if(txt1 == null) return null;

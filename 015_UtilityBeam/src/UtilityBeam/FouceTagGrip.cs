@@ -110,7 +110,7 @@ namespace UtilityBeam
         private string GetBaseTextStr()
         {
 
-            SnowDraw doc = (SnowDraw)this.entity.Doc();
+            SnowDraw doc = this.entity.Doc();
             Point3d pt = this.Point + V;
 
             //先找标注点附近的相关第一个文本对象

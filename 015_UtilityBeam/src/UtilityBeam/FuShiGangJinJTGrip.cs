@@ -49,7 +49,7 @@ namespace UtilityBeam
             {
                 Ridges = new List<RidgeView>();
                 gjs = new List<GangJinFuShi>();
-                var instance = (SnowDraw)entity.Doc();
+                var instance = entity.Doc();
                 var gangjin = entity as GangJinFuShi;
                 var gjType = gangjin.View.GetCategory();
                 instance.ForEach(F =>

@@ -34,7 +34,7 @@ namespace UtilityBeam
             // matches, MatchedRidge stays null and the search repeats on the next Draw.
             if (MatchedRidge == null && RangeStart != int.MinValue && RangeEnd != int.MinValue)
             {
-                ((SnowDraw)entity.Doc()).ForEach(e =>
+                entity.Doc().ForEach(e =>
                 {
                     if (e is RidgeView a && MatchedRidge == null)
                     {

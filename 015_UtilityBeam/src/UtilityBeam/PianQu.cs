@@ -215,7 +215,7 @@ namespace UtilityBeam
         }
         private string CollectText()
         {
-            SnowDraw snowDraw = (SnowDraw)this.mGrip.entity.Doc();
+            SnowDraw snowDraw = this.mGrip.entity.Doc();
             IText eo = this.FindTextNear(snowDraw, this.Point.To3d());
             string result;
             if (eo == null)

@@ -359,7 +359,7 @@ namespace UtilityBeam
                 // the drop point, 200 above the grip. The flag is true when the grip was dragged
                 // to the right.
                 var lineref = new ReferenceLine(GeometryHelpers.RoundToTenth(pt.X), (short)(GeometryHelpers.RoundToTenth(g.Point.Y)+200), g.Point.X < pt.X);
-                var lens = g.entity.Doc() as SnowDraw;
+                var lens = g.entity.Doc();
                 lens.StartRecord();
                 lens.AddEntity(lineref);
                 lens.EndRecord();

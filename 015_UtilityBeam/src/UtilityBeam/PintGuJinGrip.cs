@@ -33,7 +33,7 @@ namespace UtilityBeam
             // The search stops once a ridge is matched, so later draws reuse it.
             if (MatchedRidge == null && RangeStart != int.MinValue && RangeEnd != int.MinValue)
             {
-                ((SnowDraw)entity.Doc()).ForEach(FindTuZhuang);
+                entity.Doc().ForEach(FindTuZhuang);
             }
         }
 

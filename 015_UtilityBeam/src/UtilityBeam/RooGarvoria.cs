@@ -337,7 +337,7 @@ namespace UtilityBeam
         {
             // Returns an empty list when the document is not a SnowDraw, but null when it holds no
             // roofs, so callers must accept both.
-            var dr = Doc() as SnowDraw;
+            var dr = Doc();
             if (dr == null) return new List<UtilityRooFing>();
             var list = dr.Where(F => F is UtilityRooFing);
             if (list == null || list.Count() == 0) return null;
@@ -534,7 +534,7 @@ namespace UtilityBeam
         public override bool DoubleClickEdit(DoubleClickEntity e)
         {
             // Doc() must be a SnowDraw here.
-            int sbxj = (Doc() as SnowDraw).EntitySHashCode;
+            int sbxj = Doc().EntitySHashCode;
             //假如处于编辑状态，直接进入编辑
             if (editor != null  && editor.SplitBeam != null)
             {

@@ -26,7 +26,7 @@ namespace UtilityBeam
             // ridge is kept and both ends are set.
             if (MatchedRidge == null && RangeStart != int.MinValue && RangeEnd != int.MinValue)
             {
-                ((SnowDraw)entity.Doc()).ForEach(MatchRidge);
+                entity.Doc().ForEach(MatchRidge);
             }
         }
         public override void SelectDraw(Geometry g, double z)

@@ -1194,7 +1194,7 @@ namespace UtilityBeam
             }
             else
             {
-                SnowDraw drw = (SnowDraw)this.Doc();
+                SnowDraw drw = this.Doc();
                 Point3d ptmin = new Point3d();
                 Point3d ptmax = new Point3d();
                 SnowDraw.GetListBoundingBox(new List<Entity> { this }, ref ptmin, ref ptmax);

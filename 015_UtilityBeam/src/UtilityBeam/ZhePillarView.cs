@@ -289,7 +289,7 @@ namespace UtilityBeam
                 // Y is cast to short, so it must stay within -32768..32767. The flag is true when
                 // the grip is dragged to the right.
                 var ent = new ReferenceLine(GeometryHelpers.RoundToTenth(pt.X), (short)(GeometryHelpers.RoundToTenth(g.Point.Y)+200) , g.Point.X < pt.X);
-                var doc = g.entity.Doc() as SnowDraw;
+                var doc = g.entity.Doc();
                 doc.StartRecord();
                 doc.AddEntity(ent);
                 doc.EndRecord();

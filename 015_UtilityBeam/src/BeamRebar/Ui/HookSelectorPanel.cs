@@ -463,7 +463,7 @@ namespace BeamRebar.Ui
 					fuShi.EndHook = hook;
 			}
 
-			((SnowDraw) Entity.Doc()).ClearSeleEntityS();
+			Entity.Doc().ClearSeleEntityS();
 			EndEdit();
 			this.Invalidate();
 			return true;
