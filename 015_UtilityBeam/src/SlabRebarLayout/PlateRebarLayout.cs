@@ -318,8 +318,8 @@ namespace SlabRebarLayout {
                     sw.EndMove = a.ReadVector3d();
                     sw.StartIndex = a.ReadUInt32();
                     sw.EndIndex = a.ReadUInt32();
-                    sw.StartState = (UtilityBeam.BanGanJinDuan)(byte)a.ReadByte();
-                    sw.EndState = (UtilityBeam.BanGanJinDuan)(byte)a.ReadByte();
+                    sw.StartState = (UtilityBeam.BanGanJinDuan)a.ReadByte();
+                    sw.EndState = (UtilityBeam.BanGanJinDuan)a.ReadByte();
                     Strips[i].Beams[j] = sw;
                 }
             }

@@ -143,7 +143,7 @@ namespace UtilityBeam
         public void Read(IReadObject file)
         {
             var Ver = file.ReadByte();
-            flg = (byte)file.ReadByte();
+            flg = file.ReadByte();
             dibaTheta = file.ReadInt32();
             Id = file.ReadUInt16();
             pangId = file.ReadUInt16();

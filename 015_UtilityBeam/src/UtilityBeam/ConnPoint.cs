@@ -161,7 +161,7 @@ public struct ConnPoint : IFileObject {
     }
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void Read(IReadObject f) {
-        jointFlags = (byte)f.ReadByte();
+        jointFlags = f.ReadByte();
         Length = f.ReadUInt16();
         Span = f.ReadUInt32();
         // When the flag is clear, nothing more is read for this point.

@@ -69,7 +69,7 @@ namespace UtilityBeam
             s.Details.fromText = true;
             s.Details.ReadBody(a);
             s.IsActive = a.ReadBool();
-            s.Grade = (byte)a.ReadByte();
+            s.Grade = a.ReadByte();
             return s;
         }
 

@@ -1118,7 +1118,7 @@ namespace UtilityBeam
             // is read and dropped so the kind byte that follows lines up.
             if (ver == 0) VerClass.ReadFileText(f, VerClass.TextEncoding);
             else if (ver > 0) hook.IsReversed = f.ReadBool();
-            hook.Kind = (BeamHooKEnum)(byte)f.ReadByte();
+            hook.Kind = (BeamHooKEnum)f.ReadByte();
             // This condition is true exactly for the kinds WriteFile writes an array for. Keep the
             // two lists in step.
             if (!(hook.Kind != BeamHooKEnum.多段 && hook.Kind != BeamHooKEnum._135度勾 && hook.Kind != BeamHooKEnum._180度勾 && hook.Kind != BeamHooKEnum.变径套筒) || hook.Kind == BeamHooKEnum.搭接)

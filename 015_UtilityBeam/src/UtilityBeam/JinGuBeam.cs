@@ -221,7 +221,7 @@ internal  List<int> LayoutForward(int start  ,int end , RingJinDaJieArray denseZ
             OuterSize = sf.ReadObject<BeamSize>();
             InnerSize = sf.ReadObject<BeamSize>();
 
-            InnerCount = (byte)sf.ReadByte();
+            InnerCount = sf.ReadByte();
             Locked = sf.ReadBool();
             Length = sf.ReadUInt32();
             SingleLegLength = sf.ReadUInt16();
@@ -236,7 +236,7 @@ internal  List<int> LayoutForward(int start  ,int end , RingJinDaJieArray denseZ
 
             if (version > 1)
             {
-                ExtraFlag = (byte)sf.ReadByte();
+                ExtraFlag = sf.ReadByte();
                 // Before version 4, SingleLegCount was a bool and maps to 0 or 1.
                 if (version < 4)
                 {
@@ -244,7 +244,7 @@ internal  List<int> LayoutForward(int start  ,int end , RingJinDaJieArray denseZ
                 }
                 else if (version > 3)
                 {
-                    SingleLegCount = (byte)sf.ReadByte();
+                    SingleLegCount = sf.ReadByte();
                 }
             }
             

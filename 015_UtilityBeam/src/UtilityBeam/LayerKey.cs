@@ -92,7 +92,7 @@ namespace UtilityBeam
         {
             JunctionId = f.ReadObject<JB>();
             SectionId = f.ReadObject<ZJ>();
-            Tier = (byte)f.ReadByte();
+            Tier = f.ReadByte();
         }
        
     }

@@ -1205,8 +1205,8 @@ namespace UtilityBeam
         {
             var v = f.ReadByte();
             this.MovePoint = f.ReadPoint3d();
-            this.barType = (BeamGangJinType)(byte)f.ReadByte();
-            this.vByte = (byte)f.ReadByte();
+            this.barType = (BeamGangJinType)f.ReadByte();
+            this.vByte = f.ReadByte();
             Pailist = f.ReadUInt16();
             线宽 = f.ReadUInt16();
             接头长度字高 = f.ReadUInt16();

@@ -342,7 +342,7 @@ namespace UtilityBeam
             var c = f.ReadByte();
 
 
-            quantity = (byte)f.ReadByte();
+            quantity = f.ReadByte();
             if (c > 0)
                 this.Weight = f.ReadDouble();
             base.Read(f);

@@ -2850,8 +2850,8 @@ namespace UtilityBeam
 			int version = a.ReadByte();
 			Origin = a.ReadPoint3d();
 
-			rebarType = (BeamGangJinType)(byte)a.ReadByte();
-			hookFlags = (byte)a.ReadByte();
+			rebarType = (BeamGangJinType)a.ReadByte();
+			hookFlags = a.ReadByte();
 
 			rowIndex = a.ReadUInt16();
 			lineWidth = a.ReadUInt16();

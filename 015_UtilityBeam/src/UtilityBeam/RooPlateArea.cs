@@ -819,7 +819,7 @@ namespace UtilityBeam
             MianJinYSpec = f.ReadObject<JointBond>();
             DiJinXSpec = f.ReadObject<JointBond>();
             DiJinYSpec = f.ReadObject<JointBond>(); 
-            barFlags = (byte)f.ReadByte();
+            barFlags = f.ReadByte();
             // True means the group was null when saved, so nothing follows for it.
             if (!f.ReadBool())
             {

@@ -956,7 +956,7 @@ namespace UtilityBeam
         private void ReadData(SnowFile a)
         {
             a.ReadByte();
-            layoutFlags = (byte)a.ReadByte();
+            layoutFlags = a.ReadByte();
             quantityOverride = a.ReadUInt32();
             DrawLine = a.ReadBool();
             BianHao = a.ReadText(VerClass.TextEncoding);

@@ -1608,7 +1608,7 @@ namespace UtilityBeam
             //版本号
             f.ReadByte();
 
-            shapeCode = (byte)f.ReadByte();
+            shapeCode = f.ReadByte();
             countOverride = f.ReadUInt32();
             DrawLine = f.ReadBool();
             BianHao = f.ReadText(VerClass.TextEncoding);

@@ -718,7 +718,7 @@ namespace UtilityBeam
             }
             if (Ver > 1)
             {
-                flags = (byte)f.ReadByte();
+                flags = f.ReadByte();
             }
             origin = f.ReadPoint3d();
             TextHeight = f.ReadInt32();
@@ -751,7 +751,7 @@ namespace UtilityBeam
             }
             beamFocus = new RooBeamFocus();
             beamFocus.ReadFile(f);
-            beamType = (BeamType)(byte)f.ReadByte();
+            beamType = (BeamType)f.ReadByte();
             ErrorMsg = f.ReadText(VerClass.TextEncoding);
             if (f.ReadBool())
             {

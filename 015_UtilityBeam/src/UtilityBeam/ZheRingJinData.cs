@@ -261,7 +261,7 @@ namespace UtilityBeam
         {
             int id = f.ReadByte();
             ZheRingJinData RJinData = new ZheRingJinData();
-            RJinData.PairCount = (byte)f.ReadByte();
+            RJinData.PairCount = f.ReadByte();
             RJinData.Joint = f.ReadObject<JB_ZJ>();
             RJinData.PullLength = f.ReadUInt16();
             RJinData.Pitch = f.ReadUInt16();

@@ -113,7 +113,7 @@ namespace UtilityBeam
             this.Load = f.ReadObject<SL_JB_ZJ>();
             this.TopSize = f.ReadObject<BeamSize>();
             this.BottomSize = f.ReadObject<BeamSize>();
-            this.Layers = (Byte) f.ReadByte();
+            this.Layers = f.ReadByte();
             this.IsFlipped = f.ReadBool();
             this.Flags = f.ReadUInt16();
             // Version 2 and later store ExtraSpacing. Version 0 stores no Offset, versions 1–2
