@@ -474,7 +474,7 @@ namespace BeamRouting2
                     if (StaticDebugClass.IsWithinSegmentBounds(C, I2, 2) || Points.Count == 2)
                     {
                         // The cut point takes the Z of the segment end and a Bulge of 0.
-                        GangJinPoint P3 = new GangJinPoint(I2, (int)P2.Z, 0);
+                        GangJinPoint P3 = new GangJinPoint(I2, P2.Z, 0);
                         R.Add(P3);
                         Points[0] = P3;
                         break;

@@ -107,7 +107,7 @@ namespace Splitting
                 {
                     Point = p,
                     Line = k,
-                    Distance = (int)GeometryHelpers.RoundToTenth(normal * (p - LS.Start))
+                    Distance = GeometryHelpers.RoundToTenth(normal * (p - LS.Start))
                 });
             }
 

@@ -392,7 +392,7 @@ namespace UtilityBeam
                     {
                         // Rounded, then truncated. With dx 600 and a hit 250.46 away, 250.5
                         // becomes 250 and dx becomes 350.
-                        dx -= (int)GeometryHelpers.RoundToTenth((listTup[0].Item1 - maoDian).Length());
+                        dx -= GeometryHelpers.RoundToTenth((listTup[0].Item1 - maoDian).Length());
                         // The dot product of the normals is used as a cosine, so both must be unit
                         // length. ji must see the old v4, before it is reassigned below.
                         v2 = ji(listTup[0].Item1, v4, Area.GetNormalAxis().Vector * i2.Vector, dx, Area.GetNormalAxis().Vector % i2.Vector);

@@ -59,7 +59,7 @@ namespace UtilityBeam
                     {
                         if (gjType == gf.View.GetCategory() &&
                             gf.YOffset == gangjin.YOffset)
-                            gjs.Add(gf as GangJinFuShi);
+                            gjs.Add(gf);
                     }
                 });
             }

@@ -704,7 +704,7 @@ namespace UtilityBeam
                             // Piece -1 is geometry with no joint after it, so the segment under
                             // the label's midpoint is stretched by the difference. Other pieces
                             // change only the joint Span.
-                            if (调整段长度((Point2d)Data1[3], (int)a - (int)Data1[2]) == false)
+                            if (调整段长度((Point2d)Data1[3], a - (int)Data1[2]) == false)
                                 return false;
                         }
                         else
@@ -712,7 +712,7 @@ namespace UtilityBeam
                             var ConnPoint = connections[index];
                             // Example: Span 6000 shown as 6000 and typed as 6500 becomes 6500. A
                             // result below 0 is rejected.
-                            var LengthPoint = (int)ConnPoint.Span - (int)Data1[2] + (int)a;
+                            var LengthPoint = (int)ConnPoint.Span - (int)Data1[2] + a;
                             if (LengthPoint < 0)
                                 return false;
                             ConnPoint.Span = (uint)LengthPoint;

@@ -778,7 +778,7 @@ namespace UtilityBeam
             {
                 int maxh = ridge.JieMian.MaxHeight;
                 hanger.SetYei(BeamSettings.GeometryHelpers.Setup.IsBend45(maxh));
-                hanger.pangId = (ushort)BeamSettings.GeometryHelpers.Setup.GetDiaoJinHeight(maxh);
+                hanger.pangId = BeamSettings.GeometryHelpers.Setup.GetDiaoJinHeight(maxh);
                 hanger.CalUp();
             }
             BeamKouList bkl = GarvoriaKou;

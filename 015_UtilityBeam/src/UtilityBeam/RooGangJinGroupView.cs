@@ -2603,7 +2603,7 @@ namespace UtilityBeam
 				newLen -= len;
 
 				//修改
-				int red = (int)conn.Span + (int)newLen;
+				int red = (int)conn.Span + newLen;
 
 				var pr = sIndex > 0 ? connPoints[sIndex - 1] : new ConnPoint();
 
