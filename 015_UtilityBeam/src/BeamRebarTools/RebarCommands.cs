@@ -287,8 +287,7 @@ namespace BeamRebarTools
 					// Snapshot taken before AddJoint. A record is opened only when it reports
 					// a change, so a pick with no effect leaves no undo step.
 					RevokeModify revokeModify = new RevokeModify(roo2);
-					bool flag = roo2.AddJoint((BeamJieTouEnum)jointType, promptEntityResult2.Point.To2d(), utilityViewBase.CurrentBeamType);
-					if (flag)
+					if (roo2.AddJoint((BeamJieTouEnum)jointType, promptEntityResult2.Point.To2d(), utilityViewBase.CurrentBeamType))
 					{
 						a.StartRecord();
 						a.AddRecord(revokeModify);

@@ -416,15 +416,13 @@ namespace RoofRidgeGeometry
             for (int i = 0; i < Ents.Count; i++)
             {
                 Entity Enti = Ents[i];
-                bool flag = Enti is AcPolyline2D;
                 #region 
-                if (flag)
+                if (Enti is AcPolyline2D)
                 {
                     AcPolyline2D polyline = (AcPolyline2D)Enti;
                     // Candidates are a closed two-vertex polyline or an open three-vertex
                     // polyline. When both bulges are non-zero, the polyline is skipped as a ridge.
-                    bool flag2 = (polyline.Count != 2 || !polyline.Colsed) && (polyline.Count != 3 || polyline.Colsed);
-                    if (!flag2)
+                    if (!((polyline.Count != 2 || !polyline.Colsed) && (polyline.Count != 3 || polyline.Colsed)))
                     {
                         double firstBulge = polyline.GetBulge(0);
                         double secondBulge = polyline.GetBulge(1);
@@ -458,20 +456,17 @@ namespace RoofRidgeGeometry
             for (int i = 0; i < Ents.Count; i++)
             {
                 Entity Enti = Ents[i];
-                bool flag = Enti is AcPolyline2D;
                 #region 
-                if (flag)
+                if (Enti is AcPolyline2D)
                 {
                     AcPolyline2D polyline = (AcPolyline2D)Enti;
-                    bool flag2 = (polyline.Count != 2 || !polyline.Colsed) && (polyline.Count != 3 || polyline.Colsed);
-                    if (!flag2)
+                    if (!((polyline.Count != 2 || !polyline.Colsed) && (polyline.Count != 3 || polyline.Colsed)))
                     {
                         double firstBulge = polyline.GetBulge(0);
                         double secondBulge = polyline.GetBulge(1);
-                        bool flag3 = firstBulge != 0 && secondBulge != 0;
                         // A polyline with both bulges set is taken as a round pillar and goes to
                         // the circle list, not the line list.
-                        if (flag3)
+                        if (firstBulge != 0 && secondBulge != 0)
                         {
                             ArcSegment arc = new ArcSegment(polyline[0], polyline[1], 1, 1);
                             AddCircleLine(arc, CirZhuLine);

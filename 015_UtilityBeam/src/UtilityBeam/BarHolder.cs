@@ -52,8 +52,7 @@ namespace UtilityBeam
                     var e = group[0].Points != null ? group[0].Points.Last().X : Parent.StartPoint.X;
                     // When the parent is the first span of the chain, both the reference X and the
                     // bar end snap to the parent start.
-                    var flag = Parent != null && Parent.Parent == null;
-                    if (flag)
+                    if (Parent != null && Parent.Parent == null)
                     {
                         e = Parent.StartPoint.X;
                         tK = e;
