@@ -118,7 +118,7 @@ namespace CADDraw.Forms
                             // Example: Length 6000 and JtLength 300 give a floor of max(400, 1000)
                             // = 1000. On failure the handler returns with no DialogResult, and the
                             // reference lines, number and batch written above stay changed.
-                            if (((r_s.Length > 1000.0) && (length < Math.Max((double) (EMenu.Current.JtLength(r_s.JbZj.zj) + 100), Math.Min((double) (r_s.Length - 10.0), (double) 1000.0)))) || (length > EMenu.Current.Yccd))
+                            if (((r_s.Length > 1000.0) && (length < Math.Max((double) (EMenu.Current.JtLength(r_s.JbZj.zj) + 100), Math.Min(r_s.Length - 10.0, 1000.0)))) || (length > EMenu.Current.Yccd))
                             {
                                 Tools.WorkingEditor.WriteMessage("已错开端板与型钢边线，切勿绘制错开节点板!");
                                 return;

@@ -526,7 +526,7 @@ namespace CADDraw.Shape
                     new Duanbu(new Point3d(), EndHook, false).AddToPoly(pline, wd);
                 }
                 pline.ConstantWidth = LineWidth;
-                (wd.Geometry as Geometry).Polyline(pline, 0, pline.NumberOfVertices - 1);
+                wd.Geometry.Polyline(pline, 0, pline.NumberOfVertices - 1);
                 Point3d p = new Point3d();
                 int longI = 0;
                 // With SPJType set, longI stays 0 and p ends at the midpoint of the last segment.

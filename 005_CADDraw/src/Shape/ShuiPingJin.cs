@@ -733,7 +733,7 @@ namespace CADDraw.Shape
                 }
                 Vector3d vector3d2 = normal.RotateBy(-1.5707963267948966, Vector3d.ZAxis);
                 Point3d point3d = CADDraw.Tool.Tools.MidPoint(this.Spt, this.Ept);
-                Point3d point3d2 = point3d + (double)num * vector3d2 * (double)(-(double)(Qianghou / 2 + Pianyi + CADDraw.Attributes.EQiangMenu.Current.QT_TextHeight.GGHeight + CADDraw.Attributes.EQiangMenu.Current.QT_TextHeight.BHHeight));
+                Point3d point3d2 = point3d + (double)num * vector3d2 * (-(double)(Qianghou / 2 + Pianyi + CADDraw.Attributes.EQiangMenu.Current.QT_TextHeight.GGHeight + CADDraw.Attributes.EQiangMenu.Current.QT_TextHeight.BHHeight));
                 return point3d2 + TextVec;
             }
             set
@@ -749,7 +749,7 @@ namespace CADDraw.Shape
                     num = -1;
                 }
                 Point3d point3d = CADDraw.Tool.Tools.MidPoint(this.Spt, this.Ept);
-                Point3d point3d2 = point3d + (double)num * vector3d2 * (double)(-(double)(Qianghou / 2 + Pianyi + CADDraw.Attributes.EQiangMenu.Current.QT_TextHeight.GGHeight + CADDraw.Attributes.EQiangMenu.Current.QT_TextHeight.BHHeight));
+                Point3d point3d2 = point3d + (double)num * vector3d2 * (-(double)(Qianghou / 2 + Pianyi + CADDraw.Attributes.EQiangMenu.Current.QT_TextHeight.GGHeight + CADDraw.Attributes.EQiangMenu.Current.QT_TextHeight.BHHeight));
                 // The setter stores only the offset from the default point, so the getter returns
                 // the same point until the bar or settings change.
                 TextVec = value - point3d2;
@@ -884,8 +884,8 @@ namespace CADDraw.Shape
                 DBText numberText = this.CreateNumberText(Number, this.textPt[0], normal);
                 steelShape.SetQiangXData(3, this);
                 steelShape2.SetQiangXData(1, this);
-                steelShape.ZD = new Point3d(90.0, Qianghou - CeBhc * 2, (double)(-(double)num));
-                steelShape2.YD = new Point3d(-90.0, Qianghou - CeBhc * 2, (double)(-(double)num));
+                steelShape.ZD = new Point3d(90.0, Qianghou - CeBhc * 2, -(double)num);
+                steelShape2.YD = new Point3d(-90.0, Qianghou - CeBhc * 2, -(double)num);
                 Transaction transaction101 = CADDraw.Tool.Tools.WorkingTransaction();
                 using (transaction101)
                 {
@@ -1441,7 +1441,7 @@ namespace CADDraw.Shape
             }
             Point3d point3d3 = CADDraw.Tool.Tools.MidPoint(point3d, point3d2);
             //文字点位置——中点
-            Point3d point3d4 = point3d3 + (double)num * vector3d2 * (double)(-(double)(Qianghou / 2 + Pianyi + CADDraw.Attributes.EQiangMenu.Current.QT_TextHeight.GGHeight + CADDraw.Attributes.EQiangMenu.Current.QT_TextHeight.BHHeight));
+            Point3d point3d4 = point3d3 + (double)num * vector3d2 * (-(double)(Qianghou / 2 + Pianyi + CADDraw.Attributes.EQiangMenu.Current.QT_TextHeight.GGHeight + CADDraw.Attributes.EQiangMenu.Current.QT_TextHeight.BHHeight));
             // textPt layout: [0] is the label point. [1]/[2] and [3]/[4] are the two sides pulled
             // in a further 100. [5]/[6] is the bar on one side and [7] its midpoint. [8]/[9] is
             // the bar on the other side and [10] its midpoint. With three or more rows, [11]/[12]
@@ -1450,12 +1450,12 @@ namespace CADDraw.Shape
             if (this.Paishu < 3)//如果小于三排
             {
                 this.textPt.Add(point3d4);
-                this.textPt.Add(point3d + vector3d2 * (double)(-(double)(Qianghou / 2 + Pianyi)) + value - value.GetNormal() * 100.0);
-                this.textPt.Add(point3d2 + vector3d2 * (double)(-(double)(Qianghou / 2 + Pianyi)) - value + value.GetNormal() * 100.0);
+                this.textPt.Add(point3d + vector3d2 * (-(double)(Qianghou / 2 + Pianyi)) + value - value.GetNormal() * 100.0);
+                this.textPt.Add(point3d2 + vector3d2 * (-(double)(Qianghou / 2 + Pianyi)) - value + value.GetNormal() * 100.0);
                 this.textPt.Add(point3d + vector3d2 * (double)(Qianghou / 2 + Pianyi) + value - value.GetNormal() * 100.0);
                 this.textPt.Add(point3d2 + vector3d2 * (double)(Qianghou / 2 + Pianyi) - value + value.GetNormal() * 100.0);
-                this.textPt.Add(point3d + vector3d2 * (double)(-(double)(Qianghou / 2 + Pianyi)) + value);
-                this.textPt.Add(point3d2 + vector3d2 * (double)(-(double)(Qianghou / 2 + Pianyi)) - value);
+                this.textPt.Add(point3d + vector3d2 * (-(double)(Qianghou / 2 + Pianyi)) + value);
+                this.textPt.Add(point3d2 + vector3d2 * (-(double)(Qianghou / 2 + Pianyi)) - value);
                 this.textPt.Add(CADDraw.Tool.Tools.MidPoint(this.textPt[5], this.textPt[6]));
                 this.textPt.Add(point3d + vector3d2 * (double)(Qianghou / 2 + Pianyi) + value);
                 this.textPt.Add(point3d2 + vector3d2 * (double)(Qianghou / 2 + Pianyi) - value);
@@ -1464,12 +1464,12 @@ namespace CADDraw.Shape
             else//几排
             {
                 this.textPt.Add(point3d4);
-                this.textPt.Add(point3d + vector3d2 * (double)(-(double)(Qianghou / 2 + Pianyi)) + value - value.GetNormal() * 100.0);
-                this.textPt.Add(point3d2 + vector3d2 * (double)(-(double)(Qianghou / 2 + Pianyi)) - value + value.GetNormal() * 100.0);
+                this.textPt.Add(point3d + vector3d2 * (-(double)(Qianghou / 2 + Pianyi)) + value - value.GetNormal() * 100.0);
+                this.textPt.Add(point3d2 + vector3d2 * (-(double)(Qianghou / 2 + Pianyi)) - value + value.GetNormal() * 100.0);
                 this.textPt.Add(point3d + vector3d2 * (double)(Qianghou / 2 + Pianyi * 2) + value - value.GetNormal() * 100.0);
                 this.textPt.Add(point3d2 + vector3d2 * (double)(Qianghou / 2 + Pianyi * 2) - value + value.GetNormal() * 100.0);
-                this.textPt.Add(point3d + vector3d2 * (double)(-(double)(Qianghou / 2 + Pianyi)) + value);
-                this.textPt.Add(point3d2 + vector3d2 * (double)(-(double)(Qianghou / 2 + Pianyi)) - value);
+                this.textPt.Add(point3d + vector3d2 * (-(double)(Qianghou / 2 + Pianyi)) + value);
+                this.textPt.Add(point3d2 + vector3d2 * (-(double)(Qianghou / 2 + Pianyi)) - value);
                 this.textPt.Add(CADDraw.Tool.Tools.MidPoint(this.textPt[5], this.textPt[6]));
                 this.textPt.Add(point3d + vector3d2 * (double)(Qianghou / 2 + Pianyi) + value);
                 this.textPt.Add(point3d2 + vector3d2 * (double)(Qianghou / 2 + Pianyi) - value);
