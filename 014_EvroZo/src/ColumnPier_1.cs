@@ -527,7 +527,7 @@ namespace EvroZo
 				double rise = slope.Y * _SteelEnd[1];
 				hcub = _T1 / slope.Y;
 				double shift = slope.X * hcub - offset.X;
-				int step = (int)Math.Max(_JB2.JJ, _JB3.JJ);
+				int step = Math.Max(_JB2.JJ, _JB3.JJ);
 				Point3d bottom = new Point3d(-a + Math.Abs(offset.X), _Height - Math.Abs(offset.X), _T1);
 				Point3d top = new Point3d(-a - _Wing + shift, _Height + _Wing - shift, _BF[1]);
 				Vector3d way = (top - bottom).Normal();
@@ -1140,7 +1140,7 @@ namespace EvroZo
 				double rise = dir.Y * _SteelEnd[1];
 				double hcub = _T1 / dir.Y;
 				double shift = dir.X * hcub - offset.X;
-				int step = (int)Math.Max(_JB2.JJ, _JB3.JJ);
+				int step = Math.Max(_JB2.JJ, _JB3.JJ);
 				Point3d top = new Point3d(_Wing - shift + Math.Abs(offset.X), _Wing - shift + Math.Abs(offset.X), _BF[1] - _T1);
 				Vector3d way = (top - Point3d.ZERO).Normal();
 				hcub = rise / way.Z;

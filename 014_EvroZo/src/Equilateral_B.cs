@@ -22,7 +22,7 @@ namespace EvroZo
         [Category("设置")]
         [DisplayName( "构件数量" )]
         public int SL {
-            get { return (int)( _flag & 4095 ); }
+            get { return _flag & 4095; }
             // SL uses only the low 12 bits of _flag and keeps the top four; mFen sits in bits 13
             // to 15. With _flag 16385 (1 plus 2 shifted left 13), SL reads 1 and mFen reads 2. A
             // count above 4095 wraps, so 5000 is stored as 904.
@@ -521,7 +521,7 @@ namespace EvroZo
             /// checks count &gt; 0.
             /// </summary>
             private int SpacingCount( double length, int step ) {
-                double ratio = (double)length / step;
+                double ratio = length / step;
                 double whole = Math.Truncate( ratio );
                 ratio -= whole;
                 if ( ratio > 0.3 )

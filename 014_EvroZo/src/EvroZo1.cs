@@ -146,7 +146,7 @@ namespace EvroZo
         }
         public SL_2JB_2ZJ(int sl, JB_2ZJ_JJ n)
         {
-            jB1 = (JB)n.JB1; jB2 = (JB)n.JB2; zJ1 = (ZJ)n.ZJ1; zJ2 = (ZJ)n.ZJ2;
+            jB1 = n.JB1; jB2 = n.JB2; zJ1 = n.ZJ1; zJ2 = n.ZJ2;
             if (sl < 1)
                 sl = 1;
             this.sl = (uint)sl;

@@ -267,7 +267,7 @@ namespace EvroZo
                 f((FaBanLine)i);
                 if (FaBanLine.UseFaBanLine)
                 {
-                    wlss.Add((Entity)i);
+                    wlss.Add(i);
                 }
             }
             if (FaBanLine.UseFaBanLine)

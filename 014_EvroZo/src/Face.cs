@@ -193,7 +193,7 @@ namespace EvroZo
             Vector3d n1 = v1.Normal(), n2 = v2.Normal();
             double cos = n1 * n2;
             double x = Math.Acos(cos);
-            angle = (double)x;
+            angle = x;
             r = d1 * d2 * Math.Sin(angle) / 2;
             return r;
         }

@@ -669,7 +669,7 @@ namespace EvroZo
                         if (jj < 50)
                         {
                             jj = 50;
-                            sl = (int)(h / jj - 1);
+                            sl = h / jj - 1;
                         }
                     }
                     else if (sl == 0)
@@ -678,7 +678,7 @@ namespace EvroZo
                         if (sl > 50)
                         {
                             jj = 50;
-                            sl = (int)(h / jj - 1);
+                            sl = h / jj - 1;
                         }
                     }
 
@@ -2316,7 +2316,7 @@ namespace EvroZo
                 if (jj < 50)
                 {
                     jj = 50;
-                    sl = (int)(TT / jj - 1);
+                    sl = TT / jj - 1;
                 }
             }
             else if (sl == 0)
@@ -2325,7 +2325,7 @@ namespace EvroZo
                 if (sl > 50)
                 {
                     jj = 50;
-                    sl = (int)(TT / jj - 1);
+                    sl = TT / jj - 1;
                 }
             }
             List<Point2d> pp2 = new List<Point2d>();

@@ -53,7 +53,7 @@ namespace EvroZo
             n = mroat * n;
             planeclone.Transform(mroat);
             n = n * 1000.0;
-            double t = ((Vector2d)new Vector2d(n.Z, -n.Y)).Angle();
+            double t = new Vector2d(n.Z, -n.Y).Angle();
             Point3d pt2 = planeclone.Point;
             mx = Matrax3d.CreateTranslated(pt2.ToVector().R());
             mx *= Matrax3d.CreateRotate(Vector3d.XAxis, -t);

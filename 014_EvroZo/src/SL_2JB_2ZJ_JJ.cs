@@ -110,12 +110,12 @@ namespace EvroZo
                 // float.Parse throws FormatException on an empty group, so a match whose group 4
                 // holds no digits is not read.
                 if (m.Groups[4].Value == "") return null;
-                zj1 = (float)(float.Parse(m.Groups[4].Value));
+                zj1 = float.Parse(m.Groups[4].Value);
 
                 if (m.Groups[5].Value != "") jb2 = m.Groups[5].Value;
 
                 if (m.Groups[6].Value != "")
-                    zj2 = (float)(float.Parse(m.Groups[6].Value));
+                    zj2 = float.Parse(m.Groups[6].Value);
 
                 // Convert.ToInt16 throws OverflowException for values above 32767.
                 if (m.Groups[7].Value != "")
@@ -247,7 +247,7 @@ namespace EvroZo
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
-                Zj1 = (ZJ)(float)value;
+                Zj1 = (ZJ)value;
             }
         }
         //---------------------------------------------------------------------------
@@ -261,7 +261,7 @@ namespace EvroZo
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
-                Zj2 = (ZJ)(float)value;
+                Zj2 = (ZJ)value;
             }
         }
         //---------------------------------------------------------------------------

@@ -58,7 +58,7 @@ namespace EvroZo
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
-                Zj = (ZJ)(float)value;
+                Zj = (ZJ)value;
             }
         }
         //---------------------------------------------------------------------------
@@ -101,7 +101,7 @@ namespace EvroZo
                 jb1 = m.Groups[2].Value;
                 // Group 3 may be empty; ZJ then stays zero.
                 if (m.Groups[3].Value != "")
-                    zj1 = (float)(float.Parse(m.Groups[3].Value));
+                    zj1 = float.Parse(m.Groups[3].Value);
 
                 if (m.Groups[4].Value != "")
                     sl = Convert.ToInt16(m.Groups[4].Value);

@@ -551,7 +551,7 @@ namespace EvroZo
             pt12 = pt12 + v * rnVal;
             int _s = 0, len = 0, _tlen = 0;
             CalcCount(out _s, out len, out _tlen);
-            var xl = new SteelLine(new SL_2JB_2ZJ(_s,(JB)jbzj.JB1,(ZJ)(float)jbzj.ZJ1,(JB)jbzj.JB2,(ZJ)(float)jbzj.ZJ2), pt11, pt12, kpos);
+            var xl = new SteelLine(new SL_2JB_2ZJ(_s,jbzj.JB1,(ZJ)(float)jbzj.ZJ1,jbzj.JB2,(ZJ)(float)jbzj.ZJ2), pt11, pt12, kpos);
             xl.LineWidth = (uint)lineWidth;
             xl.NumString = NumString;
             xl.LEnd = LEnd;
@@ -588,7 +588,7 @@ namespace EvroZo
             j1.BZ = "缩尺" + jbzj.JJ;
             // The length column holds the longer of the first and last bars.
             j1.Cang = Math.Max(len, _tlen);
-            j1.JB = new JB_ZJ((JB)jbzj.JB1, (ZJ)(float)jbzj.ZJ1);
+            j1.JB = new JB_ZJ(jbzj.JB1, (ZJ)(float)jbzj.ZJ1);
             j1.isHeBing = _tlen == 0;
             // With two diameters the bars alternate, so they go in two rows. s=7 gives 4 in the
             // first row and 3 in the second, matching the grouping in FenLeng.
@@ -608,7 +608,7 @@ namespace EvroZo
                 j1.SL = s - j2.SL;
                 j1.LEN = new string[] { fnl[0] };
                 j2.LEN = new string[] { fnl[1] };
-                j2.JB = new JB_ZJ((JB)jbzj.JB2, (ZJ)(float)jbzj.ZJ2);
+                j2.JB = new JB_ZJ(jbzj.JB2, (ZJ)(float)jbzj.ZJ2);
             }
             else
             {

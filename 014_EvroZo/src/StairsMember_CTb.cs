@@ -308,9 +308,9 @@ namespace EvroZo
                 g.EditText(14);
                 g.DrawString("改变平台宽度度 " + extraBar.RepString, MirrorPt(x + 150, y - 200).To3d(), 100, 0, 0.7, 1);
                 g.DrawString("让编辑框读取数值且自动计算", MirrorPt(x + 150, y - 210).To3d(), 50, 0, 1, 9);
-                g.DrawString("自定义注脚位置", MirrorPt(x + rebarSize + (int)(stairWidth / 2), y + 20).To3d(), 150, 0, 1, 2);
+                g.DrawString("自定义注脚位置", MirrorPt(x + rebarSize + stairWidth / 2, y + 20).To3d(), 150, 0, 1, 2);
                 g.EditText(15);
-                g.DrawString(middleBar.RepString, MirrorPt(x + rebarSize + (int)(stairWidth / 2), y + 20).To3d(), 150, 0, 0.7, 0);
+                g.DrawString(middleBar.RepString, MirrorPt(x + rebarSize + stairWidth / 2, y + 20).To3d(), 150, 0, 0.7, 0);
 
                 x = (platformWidth + RunLength()) / 2;
                 y = -600;

@@ -325,7 +325,7 @@ namespace EvroZo
             int len = lenA + Math.Abs(lenZ);
             if (NoYanShen) return len;
             //y用于求交点
-            int y =(int)( lenZ < 0 ? 180 - angle : angle);
+            int y = lenZ < 0 ? 180 - angle : angle;
             zj = GetKoujian(angle, zj) + GetKoujian(y, zj);
             // Returns 0 rather than a negative length.
             if (len < zj) return 0;
@@ -340,7 +340,7 @@ namespace EvroZo
             L2= (lenA2 == 0 ? lenA : lenA2);
             L2 = L2 + (lenZ2 == 0 ? Math.Abs(lenZ) : Math.Abs(lenZ2));
             if (NoYanShen) return;
-            int y = (int)(lenZ < 0 ? 180 - angle : angle);
+            int y = lenZ < 0 ? 180 - angle : angle;
             zj = GetKoujian(angle, zj) + GetKoujian(y, zj);
             L1 = L1-zj;
             L2=L2-zj;

@@ -54,7 +54,7 @@ namespace EvroZo
                 if ((bd & (1 << 2)) != 0) out1 = f.ReadFloat();
                 // Read as a byte and then cast to sbyte, so a negative offset written as (byte)pot
                 // comes back negative.
-                if ((bd & (1 << 3)) != 0) pot = (sbyte)(byte)f.ReadByte();
+                if ((bd & (1 << 3)) != 0) pot = (sbyte)f.ReadByte();
                 // Only the low two bits are the length count once the flag bits are used.
                 bd &= 3;
                 if (bd > 0) 

@@ -30,7 +30,7 @@ namespace EvroZo
         {
             number = "@";
             lagou = "";
-            textheight = (int)200;
+            textheight = 200;
             steellines = new List<SteelLine>();
         }
 
@@ -38,7 +38,7 @@ namespace EvroZo
         {
             number = "@";
             lagou = "";
-            textheight = (int)200;
+            textheight = 200;
             steellines = new List<SteelLine>();
             this.sp = sp;
             this.ep = ep;
@@ -572,7 +572,7 @@ namespace EvroZo
         {
             // Only the low 16 bits count, so 70000 reads as 4464. The constructor assigns width
             // directly, so the field can hold higher bits that this getter hides.
-            get { return (uint)(width & UInt16.MaxValue); }
+            get { return width & UInt16.MaxValue; }
             set
             {
                 value = (value & UInt16.MaxValue);
@@ -587,7 +587,7 @@ namespace EvroZo
             set
             {
                 // Values below 100 become 100.
-                height = (uint)Math.Max((int)100, value);
+                height = Math.Max(100, value);
             }
         }
 

@@ -812,7 +812,7 @@ namespace BasePlate
 
 		void DrawBeiGan(Geometry g, List<Snow.PolyPoint> pts)
 		{
-			int tp = (int)(l_r_end & 15);
+			int tp = l_r_end & 15;
 			if (tp == 0)
 			{
 				pts.Add(points[0].P);
