@@ -89,11 +89,9 @@ namespace CADDraw.Control
                         // and 6 (JC_ChengTai) are handled here.
                         short num = (short)xdataForApplication.AsArray()[1].Value;
                         BlockReference blockReference = entity2 as BlockReference;
-                        bool flag3 = blockReference == null;
-                        if (!flag3)
+                        if (!(blockReference == null))
                         {
-                            bool flag4 = num != 3 && num != 6;
-                            if (!flag4)
+                            if (!(num != 3 && num != 6))
                             {
                                 SidePlateFitting sidePlateFitting = null;
                                 JC_ChengTai jc_ChengTai = null;
@@ -317,8 +315,7 @@ namespace CADDraw.Control
                 new TypedValue(1001, AutoDraw.AppName)
             });
             PromptSelectionResult selection = Tools.WorkingEditor.GetSelection(promptSelectionOptions, selectionFilter);
-            bool flag = selection.Status != PromptStatus.OK;
-            if (!flag)
+            if (!(selection.Status != PromptStatus.OK))
             {
                 using (Transaction transaction = Tools.WorkingTransaction())
                 {
@@ -337,8 +334,7 @@ namespace CADDraw.Control
                         short num = (short)xdataForApplication.AsArray()[1].Value;
                         // Only lines with type codes 1, 6, 13 or 14 are collected; other selected
                         // entities are left as they are.
-                        bool flag3 = num != 1 && num != 6 && num != 13 && num != 14;
-                        if (!flag3)
+                        if (!(num != 1 && num != 6 && num != 13 && num != 14))
                         {
                             Line line = entity as Line;
                             if (line != null)
@@ -444,8 +440,7 @@ namespace CADDraw.Control
             promptEntityOptions.AddAllowedClass(typeof(Line), true);
             promptEntityOptions.AddAllowedClass(typeof(BlockReference), true);
             PromptEntityResult entity = Tools.WorkingEditor.GetEntity(promptEntityOptions);
-            bool flag = entity.Status != PromptStatus.OK;
-            if (!flag)
+            if (!(entity.Status != PromptStatus.OK))
             {
                 Tools.WorkingDocument.LockDocument();
                 using (Transaction transaction = Tools.WorkingTransaction())
@@ -459,8 +454,7 @@ namespace CADDraw.Control
                         Line line = entity2 as Line;
                         if (line != null)
                         {
-                            bool flag4 = num != 1 && num != 6 && num != 13 && num != 14;
-                            if (!flag4)
+                            if (!(num != 1 && num != 6 && num != 13 && num != 14))
                             {
                                 SteelShape steelShape = new SteelShape(line, xdataForApplication.AsArray());
                                 // Position is measured from the bar's midpoint. For example, a
@@ -476,8 +470,7 @@ namespace CADDraw.Control
                         BlockReference blockReference = entity2 as BlockReference;
                         if (blockReference != null)
                         {
-                            bool flag6 = num != 3 && num != 6;
-                            if (!flag6)
+                            if (!(num != 3 && num != 6))
                             {
                                 SidePlateFitting sidePlateFitting = null;
                                 JC_ChengTai jc_ChengTai = null;
@@ -593,8 +586,7 @@ namespace CADDraw.Control
                             short num = (short)xdataForApplication.AsArray()[1].Value;
                             // Only xdata-tagged lines of types 1, 6, 13 or 14 move; everything
                             // else in the selection is skipped.
-                            bool flag6 = num != 1 && num != 6 && num != 13 && num != 14;
-                            if (!flag6)
+                            if (!(num != 1 && num != 6 && num != 13 && num != 14))
                             {
                                 SteelShape steelShape = new SteelShape(line, xdataForApplication.AsArray());
                                 // Shifts the label along the bar by the entered value; a negative
