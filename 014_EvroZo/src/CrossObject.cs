@@ -202,8 +202,7 @@ namespace EvroZo
                 Grand.SegmentLine2d segment = new Grand.SegmentLine2d(this.Points[i - 1], this.Points[i]);
                 Grand.SegmentLine2d offsetSegment = new Grand.SegmentLine2d(offsetPoints[i - 1], offsetPoints[i]);
                 int length = (int)segment.Length();
-                bool flag = length < minLength || !(offsetSegment.Length() >= minLength);
-                if (!flag)
+                if (!(length < minLength || !(offsetSegment.Length() >= minLength)))
                 {
                     Grand.Vector2d normal = segment.Vector().Normal();
                     int startOffset = (int)(normal * (offsetPoints[i - 1] - this.Points[i - 1]));
