@@ -101,7 +101,7 @@ namespace JiChu
             if (version > 4)
             {
                 if (version > 6) mTag = f.ReadInt32();
-                Opr = (byte)f.ReadByte();
+                Opr = f.ReadByte();
                 mPointRotate = f.ReadPoint2d();
                 mAngRotate = f.ReadDouble();
                 mPointRo = f.ReadPoint2d();
@@ -124,7 +124,7 @@ namespace JiChu
             }
             else
             {
-                Opr = (byte)f.ReadByte();
+                Opr = f.ReadByte();
                 if (version > 0)
                 {
                     mPointRotate = f.ReadPoint2d();

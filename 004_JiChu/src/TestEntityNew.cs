@@ -295,7 +295,7 @@ namespace JiChu
             datas = new SolidData[count];
             for (int i = 0; i < count; i++)
             {
-                byte b = (byte)f.ReadByte();
+                byte b = f.ReadByte();
                 if (b == 0) datas[i] = new SolidKen();
                 else if (b == 1) datas[i] = new SolidPolygon();
                 else if (b == 2) datas[i] = new SolidClip();

@@ -114,7 +114,7 @@ namespace JiChu.基坑
                 }
                 else if (item is PolygonFrame wll)
                 {
-                    var wl = (PolygonFrame)wll;
+                    var wl = wll;
                     var ww = (SolidPolygon)wl;
                     ww.mPointRo = wll.mPointRotate;
                     ww.mAngRo = wll.mAngRotate;                          //设置 物体 的 角度 。
