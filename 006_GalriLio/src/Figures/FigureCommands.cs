@@ -152,7 +152,7 @@ namespace Figures
                     if (jiaoGouJiggle.Vertices.Length > 1)
                     {
                         int llth = 0;
-                        if (int.TryParse((string)((Forming.Result)pt).InPutText, out llth))
+                        if (int.TryParse(((Forming.Result)pt).InPutText, out llth))
                         {
                             // A typed length puts the new vertex along the direction from the last
                             // fixed vertex toward the cursor vertex. Example: from (0,0) with the
@@ -224,7 +224,7 @@ namespace Figures
             if ((Forming.ResultStatus.Keyword == ((Forming.Result)pt10).Status))//提示输入
             {
                 int llth = 0;
-                if (int.TryParse((string)((Forming.Result)pt10).InPutText, out llth))
+                if (int.TryParse(((Forming.Result)pt10).InPutText, out llth))
                 {
                     // The second point lies the typed length from the first point, toward the
                     // cursor.

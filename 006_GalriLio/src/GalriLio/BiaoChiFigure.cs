@@ -76,12 +76,12 @@ namespace GalriLio
 					if (document.Side == MenKanType.Top) direction = -1;
 					// The label sits at the segment midpoint, 200 off the line. For 100..500 that
 					// is 300.
-					l = new Pointf((int)_xBiaoChi[i] + ((int)_xBiaoChi[i + 1] - (int)_xBiaoChi[i]) * (0.5), _y + direction * 200);
+					l = new Pointf(_xBiaoChi[i] + (_xBiaoChi[i + 1] - _xBiaoChi[i]) * (0.5), _y + direction * 200);
 				}
 				else
 				{
 					if (document.Side != MenKanType.Left) direction = -1;
-					l = new Pointf(_y + direction * 200, (int)_xBiaoChi[i] + ((int)_xBiaoChi[i + 1] - (int)_xBiaoChi[i]) * (0.5));
+					l = new Pointf(_y + direction * 200, _xBiaoChi[i] + (_xBiaoChi[i + 1] - _xBiaoChi[i]) * (0.5));
 				}
 				if (isInterval)
 				{
@@ -197,12 +197,12 @@ namespace GalriLio
 				if (_isX)
 				{
 					if (document.Side == MenKanType.Top) j = -1;
-					l = new Pointf((int)_xBiaoChi[i] + ((int)_xBiaoChi[i + 1] - (int)_xBiaoChi[i]) * (0.5), _y + j * 200);
+					l = new Pointf(_xBiaoChi[i] + (_xBiaoChi[i + 1] - _xBiaoChi[i]) * (0.5), _y + j * 200);
 				}
 				else
 				{
 					if (document.Side != MenKanType.Left) j = -1;
-					l = new Pointf(_y + j * 200, (int)_xBiaoChi[i] + ((int)_xBiaoChi[i + 1] - (int)_xBiaoChi[i]) * (0.5));
+					l = new Pointf(_y + j * 200, _xBiaoChi[i] + (_xBiaoChi[i + 1] - _xBiaoChi[i]) * (0.5));
 				}
 				// One grip per segment, at the label position.
 				gs.Add(new MarkerGrip(l, new object[] { "空" + i, this })); // 编辑间距

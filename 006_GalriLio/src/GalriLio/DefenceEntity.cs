@@ -920,7 +920,7 @@ namespace GalriLio
 		{
 			// With no picked name, a double-click opens the shared 3D view, unless an embedded
 			// editor is attached.
-			if ((e.Names == null ? true : (int)e.Names.Length == 0))
+			if ((e.Names == null ? true : e.Names.Length == 0))
 			{
 				if (this.EditHandler != null && this.EditCallback != null)
 				{
@@ -988,7 +988,7 @@ namespace GalriLio
 							}
 							this.Rebuild();
 							this.Created();
-							((SnowDraw)this.Doc()).Draw();
+							this.Doc().Draw();
 						}
 						if (newListForm != null)
 						{
@@ -1170,7 +1170,7 @@ namespace GalriLio
 				return;
 			}
 			int item1 = this.xStops.Last<int>() - this.xStops[0];
-			for (int i = 0; i < (int)this.Markers.Length; i++)
+			for (int i = 0; i < this.Markers.Length; i++)
 			{
 				Point3d point3d = this.Markers[i];
 				grips.Add(new ArrowGrip(point3d, i));

@@ -660,7 +660,7 @@ namespace GalriLio
         private void ReadContents(FStream fs)
         {
             int yearb = fs.ReadByte();
-            Side = (MenKanType)(byte)fs.ReadByte();
+            Side = (MenKanType)fs.ReadByte();
             int len = fs.ReadInt32();
             byte[] bs = new byte[len];
             fs.Read(bs, len);

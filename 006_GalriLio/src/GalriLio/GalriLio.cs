@@ -38,7 +38,7 @@ namespace GalriLio
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void Read(IReadObject f)
 		{
-			Width = (byte)f.ReadByte();
+			Width = f.ReadByte();
 			Position = new Pointf(f.ReadFloat(), f.ReadFloat());
 		}
 
@@ -134,7 +134,7 @@ namespace GalriLio
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void Read(IReadObject f)
 		{
-			Weight = (byte)f.ReadByte();
+			Weight = f.ReadByte();
 			Start = new Pointf(f.ReadFloat(), f.ReadFloat());
 			End = new Pointf(f.ReadFloat(), f.ReadFloat());
 		}

@@ -1164,12 +1164,12 @@ namespace Nodes
                 for (Int32 j = 0; j < l.Points.Length; ++j)
                 {
                     Pointf ps = l.Points[j];
-                    image.FillCircle(new Pointf((Single)ps.X, (Single)ps.Y), 12);
+                    image.FillCircle(new Pointf(ps.X, ps.Y), 12);
                 }
                 Point2d[] l2 = l.GetArrowPoints();
                 image.DrawLine((float)l2[0].X, (float)l2[0].Y, (float)l2[1].X, (float)l2[1].Y);
                 Point2d nest = (l.IsForward ? l2[0] : l2[1]);
-                image.DrawLine((float)l.Points[(Int32)l.SelectedIndex].X, (float)l.Points[(Int32)l.SelectedIndex].Y, (float)nest.X, (float)nest.Y);
+                image.DrawLine(l.Points[(Int32)l.SelectedIndex].X, l.Points[(Int32)l.SelectedIndex].Y, (float)nest.X, (float)nest.Y);
                 nest = l2[0].Mid(l2[1]);
                 Rain.TextStyle.DrawString(image, l.BuildLabel(), new Pointf(nest.X, nest.Y + 20), (float)VerClass.DefaultTextSize, 0, 0.7f, 1);
             }
@@ -1193,7 +1193,7 @@ namespace Nodes
                 Point2d[] posP = gang.GetArrowPoints();
                 image.DrawLine((float)posP[0].X, (float)posP[0].Y, (float)posP[1].X, (float)posP[1].Y);
                 Point2d anotherP = posP[gang.IsReversed ? 0 : 1];
-                image.DrawLine((float)gang.StartPoint.X, (float)gang.StartPoint.Y, (float)anotherP.X, (float)anotherP.Y);
+                image.DrawLine(gang.StartPoint.X, gang.StartPoint.Y, (float)anotherP.X, (float)anotherP.Y);
                 anotherP = posP[0].Mid(posP[1]);
                 Rain.TextStyle.DrawString(image, gang.GetLabelText(), new Pointf(anotherP.X, anotherP.Y + 20), (float)VerClass.DefaultTextSize, 0, 0.7f, 1);
             }
@@ -1213,7 +1213,7 @@ namespace Nodes
                 Point2d[] posP = huikou.GetLabelSegment();
                 image.DrawLine((float)posP[0].X, (float)posP[0].Y, (float)posP[1].X, (float)posP[1].Y);
                 Point2d anotherP = posP[huikou.LabelOnRight ? 0 : 1];
-                image.DrawLine((float)huikou.StartPoint.X, (float)huikou.StartPoint.Y, (float)anotherP.X, (float)anotherP.Y);
+                image.DrawLine(huikou.StartPoint.X, huikou.StartPoint.Y, (float)anotherP.X, (float)anotherP.Y);
                 anotherP = posP[0].Mid(posP[1]);
                 Rain.TextStyle.DrawString(image, huikou.LabelText(), new Pointf(anotherP.X, anotherP.Y + 20), (float)VerClass.DefaultTextSize, 0, 0.7f, 1);
             }

@@ -275,7 +275,7 @@ namespace PolygonLayout
 			// midpoint of Index3 and Index4, so the opening ends lie f from the axis.
 			a = a.Select(F => F - WW * f - Shift).ToArray();
 
-			int Cc = (int)UserSettings.Current.RefreshInterval;
+			int Cc = UserSettings.Current.RefreshInterval;
 			Move = a[nIndex1];
 			BoundaryPoints[0] = new BPoint(a[nIndex1], Cc);
 			BoundaryPoints[5] = new BPoint(a[nIndex2], Cc);

@@ -271,7 +271,7 @@ namespace PolylineModel
 			// Fields are read back in the exact order ReadFrom writes them; the leading byte tells
 			// whether a grip-state block follows.
 			int _StructType = stream.ReadByte();
-			SelectedIndex = (byte)stream.ReadByte();
+			SelectedIndex = stream.ReadByte();
 			Struct = new BaseStruct();
 			Struct.ReadFile(stream);
 			Points = App.Geometry.Extensions.GeometryHelpers.ReadPointfs(stream).ToArray();

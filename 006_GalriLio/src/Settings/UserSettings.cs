@@ -224,7 +224,7 @@ namespace Settings
             TopMargin = snowFile.ReadUInt16();
             Width = snowFile.ReadUInt16();
             Height = snowFile.ReadUInt16();
-            Theme = (byte)snowFile.ReadByte();
+            Theme = snowFile.ReadByte();
             // Layout values from files before version 3 are read to advance the stream, then
             // replaced with the constructor defaults.
             if (num < 3)

@@ -69,7 +69,7 @@ namespace StructureLines
         {
             get
             {
-                var sp = (Point2d)Bounds.MPoint + textOffset;
+                var sp = Bounds.MPoint + textOffset;
                 // The label's span grows with character count times the zoom factor, so a
                 // 4-character label at zoom 2 is 8 units wide.
                 Point2d ep = sp + Vector2d.XAxis * Label.Length * VerClass.DefaultTextSize;

@@ -60,7 +60,7 @@ namespace TextMarkers
                 }
                 else return false;
             }
-            SnowDraw T = (SnowDraw)entity.Doc();
+            SnowDraw T = entity.Doc();
             Point3d P = Point + V;
 
             T.GetEditor().FindEntityAll(P + new Vector3d(-50, -50, 0), P + new Vector3d(50, 50, 0), false, Accepts);
