@@ -246,7 +246,7 @@ namespace Grand
             zj1.Write(f);
             jb2.Write(f);
             zj2.Write(f);
-            f.WriteInt32((int)JJ);
+            f.WriteInt32(JJ);
         }
 
         /// <summary>
@@ -455,7 +455,7 @@ namespace Grand
             // Read expects jb, zj, then JJ, so this order must stay.
             jb.Write(f);
             zj.Write(f);
-            f.WriteInt32((int)JJ);
+            f.WriteInt32(JJ);
         }
 
         /// <summary>
