@@ -35,7 +35,7 @@ namespace ZhuangGouJian
         {
             // Fields are read in the order Write stores them: kind byte, prefix flag, text. Both
             // methods must change together.
-            kind = (LabelKind)(byte)f.ReadByte();
+            kind = (LabelKind)f.ReadByte();
             showPrefix = f.ReadBool();
             text = f.ReadText(DrawingDefaults.DrawingSettings.TextEncoding);
         }
@@ -113,7 +113,7 @@ namespace ZhuangGouJian
             // The name wraps only the base line from (Q1,Q2) to (Q1,Q3), not the marker or
             // dimension.
             geo.StartName(("段套" + Q4.ToString()));
-            geo.DrawPolyline((IList<Grand.Point2d>)(new Grand.Point2d[] { (Grand.Point2d)point2d, new Grand.Point2d((double)Q1, (double)Q3) }), 10, false);
+            geo.DrawPolyline((IList<Grand.Point2d>)(new Grand.Point2d[] { point2d, new Grand.Point2d((double)Q1, (double)Q3) }), 10, false);
             geo.EndName();
             // Kind 无 draws just the base line. Any other kind needs an integer in text.
             if (this.kind == LabelKind.无)

@@ -656,7 +656,7 @@ namespace ZhuangGouJian
 			TextHeights = f.ReadInt32();
 			// Out-of-range end codes read from a file become 0, so EndTypeNames indexing cannot
 			// throw.
-			HookCodes = NormalizeHookCodes((byte)f.ReadByte());
+			HookCodes = NormalizeHookCodes(f.ReadByte());
 			LeftHookValue = f.ReadUInt16();
 			RightHookValue = f.ReadUInt16();
 			int count = f.ReadInt32();

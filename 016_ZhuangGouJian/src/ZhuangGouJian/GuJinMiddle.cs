@@ -69,7 +69,7 @@ namespace ZhuangGouJian
         {
             // Nodes stays null until Read fills it. The geometry members need it set first.
             Nodes = null;
-            Style = (Grand.JB_ZJ_JJ)Grand.JB.JZJJ[8];
+            Style = Grand.JB.JZJJ[8];
             LabelOnRight = true;
             Offset = new Grand.Vector2d();
             LabelOffset = new Grand.Vector2d();
@@ -80,7 +80,7 @@ namespace ZhuangGouJian
         internal GuJinMiddle(Grand.Pointf[ ] pts)
         {
             Nodes = null;
-            Style = (Grand.JB_ZJ_JJ)Grand.JB.JZJJ[16];
+            Style = Grand.JB.JZJJ[16];
             LabelOnRight = true;
             Offset = new Grand.Vector2d();
             LabelOffset = new Grand.Vector2d();

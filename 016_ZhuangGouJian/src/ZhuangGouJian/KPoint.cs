@@ -12,7 +12,7 @@ namespace ZhuangGouJian
         public void Read(IReadObject f)
         {
             // Layout is width byte, then start X, Y, end X, Y as floats, matching Write.
-            width = (byte)f.ReadByte();
+            width = f.ReadByte();
             this.start = new Grand.Pointf(f.ReadFloat(), f.ReadFloat());
             this.end = new Grand.Pointf(f.ReadFloat(), f.ReadFloat());
         }

@@ -215,7 +215,7 @@ namespace ZhuangGouJian
 
         public override bool DoubleClickEdit(DoubleClickEntity e)
         {
-            object[] info = (object[])e.Names;
+            object[] info = e.Names;
             if (info == null || info.Length == 0) return false;
             foreach (object item in info)
             {
@@ -275,7 +275,7 @@ namespace ZhuangGouJian
         {
             base.ReadFiele(f);
             f.ReadByte();
-            m_bits = (byte)f.ReadByte();
+            m_bits = f.ReadByte();
             Pt = f.ReadPoint2d();
             Vx = f.ReadVector2d();
             Vy = f.ReadVector2d();
