@@ -75,7 +75,7 @@ namespace CADTool
 				this.BackColor = Color.Lime;
 				Common.VoicePlayback("请拾取尺寸 ,空白默认");
 				string text = Common.拾取文字("★★开始 (Esc)键退出 (Del)重选 按空格键或者右键确认拾取：", 0);
-				if (!(text == null))
+				if (text != null)
 				{
 					// An empty pick reuses jm from the previous run. Otherwise only the last
 					// space-separated token is kept.

@@ -171,7 +171,7 @@ namespace PillarProject
             {
                 int rowIndex = this.dataGridView1.SelectedCells[0].RowIndex;
                 int columnIndex = this.dataGridView1.SelectedCells[0].ColumnIndex;
-                if (!(columnIndex < 2))
+                if (columnIndex >= 2)
                 {
                     Rectangle cellDisplayRectangle = this.dataGridView1.GetCellDisplayRectangle(columnIndex, rowIndex, false);
                     int num = cellDisplayRectangle.X + cellDisplayRectangle.Width;

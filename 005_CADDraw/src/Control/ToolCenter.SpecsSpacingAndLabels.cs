@@ -89,9 +89,9 @@ namespace CADDraw.Control
                         // and 6 (JC_ChengTai) are handled here.
                         short num = (short)xdataForApplication.AsArray()[1].Value;
                         BlockReference blockReference = entity2 as BlockReference;
-                        if (!(blockReference == null))
+                        if (blockReference != null)
                         {
-                            if (!(num != 3 && num != 6))
+                            if (num == EbBaoLuo.SPJY || num == EbBaoLuo.JCCT)
                             {
                                 SidePlateFitting sidePlateFitting = null;
                                 JC_ChengTai jc_ChengTai = null;
@@ -315,7 +315,7 @@ namespace CADDraw.Control
                 new TypedValue(1001, AutoDraw.AppName)
             });
             PromptSelectionResult selection = Tools.WorkingEditor.GetSelection(promptSelectionOptions, selectionFilter);
-            if (!(selection.Status != PromptStatus.OK))
+            if (selection.Status == PromptStatus.OK)
             {
                 using (Transaction transaction = Tools.WorkingTransaction())
                 {
@@ -334,7 +334,7 @@ namespace CADDraw.Control
                         short num = (short)xdataForApplication.AsArray()[1].Value;
                         // Only lines with type codes 1, 6, 13 or 14 are collected; other selected
                         // entities are left as they are.
-                        if (!(num != 1 && num != 6 && num != 13 && num != 14))
+                        if (num == EbBaoLuo.WQiang || num == EbBaoLuo.LDJYS || num == EbBaoLuo.LDJYJ || num == EbBaoLuo.FZJYQ)
                         {
                             Line line = entity as Line;
                             if (line != null)
@@ -440,7 +440,7 @@ namespace CADDraw.Control
             promptEntityOptions.AddAllowedClass(typeof(Line), true);
             promptEntityOptions.AddAllowedClass(typeof(BlockReference), true);
             PromptEntityResult entity = Tools.WorkingEditor.GetEntity(promptEntityOptions);
-            if (!(entity.Status != PromptStatus.OK))
+            if (entity.Status == PromptStatus.OK)
             {
                 Tools.WorkingDocument.LockDocument();
                 using (Transaction transaction = Tools.WorkingTransaction())
@@ -454,7 +454,7 @@ namespace CADDraw.Control
                         Line line = entity2 as Line;
                         if (line != null)
                         {
-                            if (!(num != 1 && num != 6 && num != 13 && num != 14))
+                            if (num == EbBaoLuo.WQiang || num == EbBaoLuo.LDJYS || num == EbBaoLuo.LDJYJ || num == EbBaoLuo.FZJYQ)
                             {
                                 SteelShape steelShape = new SteelShape(line, xdataForApplication.AsArray());
                                 // Position is measured from the bar's midpoint. For example, a
@@ -470,7 +470,7 @@ namespace CADDraw.Control
                         BlockReference blockReference = entity2 as BlockReference;
                         if (blockReference != null)
                         {
-                            if (!(num != 3 && num != 6))
+                            if (num == EbBaoLuo.SPJY || num == EbBaoLuo.JCCT)
                             {
                                 SidePlateFitting sidePlateFitting = null;
                                 JC_ChengTai jc_ChengTai = null;
@@ -586,7 +586,7 @@ namespace CADDraw.Control
                             short num = (short)xdataForApplication.AsArray()[1].Value;
                             // Only xdata-tagged lines of types 1, 6, 13 or 14 move; everything
                             // else in the selection is skipped.
-                            if (!(num != 1 && num != 6 && num != 13 && num != 14))
+                            if (num == EbBaoLuo.WQiang || num == EbBaoLuo.LDJYS || num == EbBaoLuo.LDJYJ || num == EbBaoLuo.FZJYQ)
                             {
                                 SteelShape steelShape = new SteelShape(line, xdataForApplication.AsArray());
                                 // Shifts the label along the bar by the entered value; a negative

@@ -381,7 +381,7 @@ namespace CADDraw.Forms
             };
             PromptSelectionResult selection = Tools.WorkingEditor.GetSelection(new SelectionFilter(value));
             // A cancelled or empty selection leaves the dialog open and changes nothing.
-            if (!(selection.Status != PromptStatus.OK || selection.Value.Count < 1))
+            if (selection.Status == PromptStatus.OK && selection.Value.Count >= 1)
             {
                 Transaction transaction = Tools.WorkingTransaction();
                 try
