@@ -121,8 +121,7 @@ namespace UtilityBeam
                     break;
                 }
             }
-            // The rounded result is truncated to int by the cast.
-            return (int)DataGridHelper.Round(l + c, 5);
+            return DataGridHelper.Round(l + c, 5);
         }
 
         /// <summary>

@@ -429,14 +429,14 @@ namespace UtilityBeam
         internal int[] GetSpanRange()
         {
             // Projects onto hx, which the data constructor takes from the ridge normal; the
-            // default constructor uses the X axis. The int cast truncates, so 1234.56 becomes
-            // 1234.6 and then 1234.
+            // default constructor uses the X axis. RoundToTenth rounds to whole units, so 1234.56
+            // becomes 1235.
             Point2d start = PillarData.FindRidge().Start;
             Vector2d lstart = PillarData.Start - start;
             Vector2d lend = PillarData.End - start;
             var s1 = GeometryHelpers.RoundToTenth(lstart * hx);
             var s2 = GeometryHelpers.RoundToTenth(lend * hx);
-            return new int[] { (int)s1, (int)s2 };
+            return new int[] { s1, s2 };
         }
 
         internal bool IsWithinSpan(Point3d point)

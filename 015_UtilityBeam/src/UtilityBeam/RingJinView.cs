@@ -637,7 +637,7 @@ namespace UtilityBeam
 
                                 bool isExist = false;
                                 // Kou items merge when Size text, Remark and Grade all match.
-                                // Their quantities are summed into the first item at 662.
+                                // Their quantities are summed into the first item when the list is queued below.
                                 foreach (var c in kouItems)
                                 {
                                     var stl = c[0];
