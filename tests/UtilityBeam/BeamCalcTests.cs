@@ -300,10 +300,10 @@ namespace UtilityBeamTests
             string text = "G4C12 GC12@200";
             BeamTwist count = BeamTwist.Extract(ref text).Value, spacing = BeamTwist.Extract(ref text).Value;
             Assert.Equal(new[] { -307, -307, -154, -154 }, BeamModels.BeamSegment.CreateSideBars(count, 0, 300, 600, null, null).Select(s => s.Points[0].Z));
-            Assert.Equal(new[] { 307, 307, 154, 154 }, BeamRouting2.BeamStrand.CreateFromTwist(count, 0, 300, 600, null, null).Select(s => s.Points[0].Z));
+            Assert.Equal(new[] { 307, 307, 154, 154 }, BeamRouting.BeamStrand.CreateFromTwist(count, 0, 300, 600, null, null).Select(s => s.Points[0].Z));
             // 110 of web under a 200 spacing.
             Assert.Empty(BeamModels.BeamSegment.CreateSideBars(spacing, 0, 300, 250, null, null));
-            Assert.Empty(BeamRouting2.BeamStrand.CreateFromTwist(spacing, 0, 300, 250, null, null));
+            Assert.Empty(BeamRouting.BeamStrand.CreateFromTwist(spacing, 0, 300, 250, null, null));
         }
     }
 }

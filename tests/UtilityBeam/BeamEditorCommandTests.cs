@@ -464,7 +464,7 @@ namespace UtilityBeamTests
                 Pick(window, "but_jyfs", "but_jyfs_Item_Clicked", 3);
                 Click(On(canvas, group)).Done();
                 BeamJieTouEnum was = group.connPoints[0].GetJointType();
-                PanelRow<BeamGripPanels2.TypeSelectorPanel>(group, was == 0 ? 2 : 1, 30);
+                PanelRow<BeamGripPanels.TypeSelectorPanel>(group, was == 0 ? 2 : 1, 30);
                 Assert.Equal(was == 0 ? 1 : 0, (int)group.connPoints[0].GetJointType());
                 canvas.PushRecord();
                 Assert.Equal(was, group.connPoints[0].GetJointType());

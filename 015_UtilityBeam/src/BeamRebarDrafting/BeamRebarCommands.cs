@@ -8,7 +8,7 @@ namespace BeamRebarDrafting {
     using System.Text.RegularExpressions;
     using BeamSettings;
     using BeamRebarDrawing;
-    using BeamRebarLayout2;
+    using BeamRebarLayout;
     using ReferenceJigs;
     using PartitionJigs;
     using Drafting.Displacement;

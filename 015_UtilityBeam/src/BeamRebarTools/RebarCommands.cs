@@ -839,7 +839,7 @@ namespace BeamRebarTools
 											   where F is RooGangJinGroupView
 											   select F into F
 											   select (RooGangJinGroupView)F).ToList<RooGangJinGroupView>();
-			BeamRebar2.RebarGangPlanner planner = new BeamRebar2.RebarGangPlanner();
+			BeamRebar.RebarGangPlanner planner = new BeamRebar.RebarGangPlanner();
 			planner.AddGroupViews(listJinGroup);
 			planner.GetRingEntities();
 			b.Created(null);

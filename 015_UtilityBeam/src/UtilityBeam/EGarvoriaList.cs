@@ -54,7 +54,7 @@ namespace UtilityBeam
 
             // If the edit window is still open and the arranger is not ready, its view action runs
             // before the beam is reopened.
-            if (VerClass.BeamDrawFormWindow != null && !VerClass.BeamDrawFormWindow.IsDisposed && !BeamRebarLayout2.BeamRebarArranger.IsReady)
+            if (VerClass.BeamDrawFormWindow != null && !VerClass.BeamDrawFormWindow.IsDisposed && !BeamRebarLayout.BeamRebarArranger.IsReady)
             {
                 VerClass.BeamDrawFormWindow.OnViewClick(null, null);
             }

@@ -8,7 +8,7 @@ using Snow;
 using Grand;
 using Etable;
 using System.Data;
-using BeamRebarLayout2;
+using BeamRebarLayout;
 using BeamSettings;
 using BeamRebarDrafting;
 using BeamRebar.Ui;

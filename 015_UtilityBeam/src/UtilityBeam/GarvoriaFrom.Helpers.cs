@@ -7,7 +7,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using App.Logging.Buffers;
-using BeamRebarLayout2;
+using BeamRebarLayout;
 using BeamSettings;
 using Grand;
 using Snow;

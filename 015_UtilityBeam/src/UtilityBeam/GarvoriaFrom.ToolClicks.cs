@@ -8,7 +8,7 @@ using Snow;
 using UtilityBeam.A常规梁;
 using CadDimensionTools;
 using BeamSettings;
-using BeamRebarLayout2;
+using BeamRebarLayout;
 using BeamRebarDrafting;
 
 using System.Speech.Synthesis;

@@ -50,7 +50,7 @@ namespace UtilityBeam
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void OnViewClick(object a, EventArgs b)
         {
-            if (BeamRebarLayout2.BeamRebarArranger.IsReady)
+            if (BeamRebarLayout.BeamRebarArranger.IsReady)
             {
                 drawCanvas.ShowAll();
                 return;
@@ -58,13 +58,13 @@ namespace UtilityBeam
             SetToolbarEnabled(
                     true);
 
-            BeamRebarLayout2.BeamRebarArranger UvBase = new BeamRebarLayout2.BeamRebarArranger();
+            BeamRebarLayout.BeamRebarArranger UvBase = new BeamRebarLayout.BeamRebarArranger();
             UvBase.RebuildBeamRebar(drawCanvas, CurrentView);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnCloseViewClick(object a, EventArgs b)
         {
-            if (!BeamRebarLayout2.BeamRebarArranger.IsReady)
+            if (!BeamRebarLayout.BeamRebarArranger.IsReady)
             {
                 drawCanvas.ShowAll();
                 return;
@@ -73,14 +73,14 @@ namespace UtilityBeam
                 rebarSizeForm.Close();
             SetToolbarEnabled(
                         false);
-            BeamRebarLayout2.BeamRebarArranger UvBase = new BeamRebarLayout2.BeamRebarArranger();
+            BeamRebarLayout.BeamRebarArranger UvBase = new BeamRebarLayout.BeamRebarArranger();
             UvBase.ArrangeBars(drawCanvas, CurrentView);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SetToolbarEnabled(bool a)
         {
             drawCanvas.ClearRecord();
-            BeamRebarLayout2.BeamRebarArranger.IsReady = a;
+            BeamRebarLayout.BeamRebarArranger.IsReady = a;
             directionButton.Enabled = a;
             moveButton.Enabled = a;
             redoButton.Enabled = a;

@@ -435,7 +435,7 @@ namespace UtilityBeam
 			GarvoriaFrom.BeamLambdaCache cache = GarvoriaFrom.BeamLambdaCache.Instance;
 			// If the arranger is not ready, only the ridges are drawn, once per row group, and the
 			// row labels are skipped.
-			if (!BeamRebarLayout2.BeamRebarArranger.IsReady)
+			if (!BeamRebarLayout.BeamRebarArranger.IsReady)
 			{
 				GarvoriaFrom.GangJinCollector collector = new GarvoriaFrom.GangJinCollector();
 				collector.DrawContext = context;
@@ -444,7 +444,7 @@ namespace UtilityBeam
 				GarvoriaFrom.RidgeDrawContext ridgeContext = new GarvoriaFrom.RidgeDrawContext();
 				ridgeContext.Parent = collector;
 				ridgeContext.Index = 0;
-				while (ridgeContext.Index < BeamRebarLayout2.BeamRebarArranger.RowGroupCount)
+				while (ridgeContext.Index < BeamRebarLayout.BeamRebarArranger.RowGroupCount)
 				{
 					ridgeContext.Parent.DrawContext.listRidge.ForEach(new Action<RidgeView>(ridgeContext.DrawRidge));
 					ridgeContext.Index++;

@@ -357,7 +357,7 @@ namespace UtilityBeam
             g.SetColor(Color.White);
             // PushMatrix and PopMatrix keep the row offset for pai local to this call.
             g.PushMatrix();
-            g.Translated(BeamRebarLayout2.BeamRebarArranger.ComputeLayerOffset(pai));
+            g.Translated(BeamRebarLayout.BeamRebarArranger.ComputeLayerOffset(pai));
             Point2d[] V = this.GetOutlinePoints();
             // Only the four corners are scaled vertically by QT_FuShiFangDa. The array is a copy,
             // so the cached outline stays unscaled.

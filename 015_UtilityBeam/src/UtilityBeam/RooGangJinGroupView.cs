@@ -2781,7 +2781,7 @@ namespace UtilityBeam
 				var v2 = Points2.Last() - Points2[Points2.Count - 2];
 				v2 = v2.Normal();
 				v2 = v2.Rotate90() * (lineWidth + 50);
-				panels.Add(new BeamGripPanels2.TypeSelectorPanel(new Point2d(v1.X + Origin.X + v2.X, v1.Y + Origin.Y + v2.Y), i));
+				panels.Add(new BeamGripPanels.TypeSelectorPanel(new Point2d(v1.X + Origin.X + v2.X, v1.Y + Origin.Y + v2.Y), i));
 
 				len += (int)connpoint.Span;
 			}

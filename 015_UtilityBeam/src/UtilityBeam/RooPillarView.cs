@@ -4,7 +4,7 @@ using System.Linq;
 using Grand;
 using System.ComponentModel;
 using Snow;
-using BeamRouting2;
+using BeamRouting;
 using BeamSettings;
 
 namespace UtilityBeam

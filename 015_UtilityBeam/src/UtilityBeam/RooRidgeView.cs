@@ -5,7 +5,7 @@ using System.Drawing.Design;
 using System.Linq;
 using Grand;
 using BeamSettings;
-using BeamRouting2;
+using BeamRouting;
 
 namespace UtilityBeam
 {

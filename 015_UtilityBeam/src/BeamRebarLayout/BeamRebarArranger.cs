@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UtilityBeam;
 
-namespace BeamRebarLayout2
+namespace BeamRebarLayout
 {
 	internal class BeamRebarArranger
 	{

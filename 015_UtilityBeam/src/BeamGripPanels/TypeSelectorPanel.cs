@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UtilityBeam;
 
-namespace BeamGripPanels2
+namespace BeamGripPanels
 {
 	class TypeSelectorPanel : Snow.GripPanel
 	{

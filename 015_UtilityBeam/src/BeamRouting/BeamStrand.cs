@@ -7,7 +7,7 @@ using Grand;
 using UtilityBeam;
 using BeamSettings;
 
-namespace BeamRouting2
+namespace BeamRouting
 {
     /// <summary>
     /// 功能段信息

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UtilityBeam;
 
-namespace BeamRebar2
+namespace BeamRebar
 {
     class RebarGangPlanner
     {
