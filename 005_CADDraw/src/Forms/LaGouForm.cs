@@ -225,20 +225,17 @@ namespace CADDraw.Forms
         private string GetData()
         {
             string result = "";
-            bool @checked = this.style1RadioButton.Checked;
-            if (@checked)
+            if (this.style1RadioButton.Checked)
             {
                 result = "1," + this.a1TextBox.Text;
             }
-            bool checked2 = this.style2RadioButton.Checked;
-            if (checked2)
+            if (this.style2RadioButton.Checked)
             {
                 result = "2," + this.a1TextBox.Text;
             }
             else
             {
-                bool checked3 = this.style3RadioButton.Checked;
-                if (checked3)
+                if (this.style3RadioButton.Checked)
                 {
                     result = string.Format("{0},{1},{2},{3},{4}", new object[]
                     {
@@ -251,8 +248,7 @@ namespace CADDraw.Forms
                 }
                 else
                 {
-                    bool @checked4 = this.style4RadioButton.Checked;
-                    if (@checked4)
+                    if (this.style4RadioButton.Checked)
                     {
                         result = string.Format("{0},{1},{2},{3},{4},{5}", new object[]
                         {
