@@ -532,7 +532,7 @@ namespace PillarProject
                     return;
                 }
 
-                // The cast to UInt32 makes the shift logical, so a and b always fall in 0 to
+                // mGuJinDis is unsigned, so the shift is logical and a and b always fall in 0 to
                 // 65535. Mode 1 uses that value as the lower bound with Height as the upper one.
                 // Mode 2 uses it as the upper bound from 0. Any other mode counts over 0 to
                 // Height.

@@ -173,7 +173,7 @@ namespace PillarProject
             FloorGridView.ChangeTimer += new ChangeTimerEventHandler(ChangeTimer);
             
             // Internal is in minutes, so 5 gives 300000 ms. A WinForms Timer throws when Interval
-            // is set below 1, so Internal must be at least one minute after the cast.
+            // is set below 1, so Internal must be at least one minute.
             timer1.Interval =FloorGridView.Internal*60*1000; 
             timer1.Start();
             // mPathString becomes the project folder that later saves and backups use.
