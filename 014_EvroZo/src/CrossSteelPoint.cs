@@ -297,7 +297,7 @@ namespace EvroZo
 
                 var v = EndPoint - StartPoint;
 
-                // The length and spacing are truncated to whole units, so positions are whole
+                // The length is truncated to whole units and the spacing is whole, so positions are whole
                 // distances from the start.
                 int len = (int)v.Length();
 

@@ -115,7 +115,7 @@ namespace EvroZo
             Point2d sp = line1.Point + n1 * len1;
             sp = sp + n1 * qbLong;
             double ll = len2 - len1 - qbLong;
-            // Both values are truncated to int before dividing, so this is the number of full
+            // ll is truncated to int and JJ is an int, so this whole division is the number of full
             // spacings. The s++ at the end turns it into the bar count. For example, len1=0,
             // len2=1000, qbLong=50, JJ=150 gives 950/150 = 6 gaps and 7 bars.
             s = (int)ll / jbzj.JJ;
