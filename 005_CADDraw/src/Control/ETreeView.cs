@@ -1342,7 +1342,7 @@ namespace CADDraw.Control {
 					Array.ForEach(Encoding.Unicode.GetBytes(s.BH),delegate(byte a) { s.SortNum += a; });//如果找不到数字
 				}
 				s.RoundLength = Tools.ceiling(s.Length,s.QZ);//上取整
-				// Total length is the rounded length plus both hooks, truncated to int.
+				// Total length is the rounded length plus both hooks.
 				s.TotalLength = s.RoundLength + s.StartHook + s.EndHook;//总长
 				if(s.JieTous.Count>0) {
 					// Only the first joint's distance is used as a sort key.

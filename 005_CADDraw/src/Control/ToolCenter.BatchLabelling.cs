@@ -224,8 +224,8 @@ namespace CADDraw.Control
                         {
                             for (int i = 0; i < steels.Count; i++)
                             {
-                                // BJL is the length rounded up by QZ. SortLength truncates the
-                                // summed length to int.
+                                // BJL is the length rounded up by QZ. SortLength adds the joints' lengths
+                                // (ChuCjJu) and WChangDi to it.
                                 steels[i].BJL = Tools.ceiling(steels[i].Length, steels[i].QZ);
                                 steels[i].SortLength = steels[i].BJL + steels[i].ChuCjJu + steels[i].WChangDi;
                                 if (steels[i].JieTous.Count > 0) steels[i].FirstJointDistance = steels[i].JieTous[0].Distance;
