@@ -20,12 +20,12 @@ namespace MoveTools
         /// move tool
         /// </summary>
         /// <param name="move"></param>
-        /// <param name="jig"></param>
+        /// <param name="jigValue"></param>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public MoveEntityTool(Matrax3d move, double jig)
+        public MoveEntityTool(Matrax3d move, double jigValue)
         {
             transform = move;
-            jigData = jig;
+            jigData = jigValue;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override bool Initialization()
