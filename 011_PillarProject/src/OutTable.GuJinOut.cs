@@ -515,50 +515,35 @@ namespace PillarProject
                 }
                 Polygon polygon = new Polygon(this.mPts.Select(p => p.Point()).ToArray());
                 fCCW = polygon.Area() > 0;
-                if (this.UserString == null || this.UserString == "")
+                int[] userData = (this.UserString == null || this.UserString == "") ? null : Utilty.DealUserString(this.UserString);
+                // User values are used only when there is one per segment. Non-positive
+                // entries are dropped, so mData can end up shorter than the segment count.
+                if (userData != null && userData.Length == this.mPts.Count - 1)
                 {
-                    if (this.fCircle)
+                    List<int> oData = new List<int>();
+                    for (int i = 0; i < userData.Length; i++)
                     {
-                        // Circle length is the diameter plus mLineDis minus twice the cover. For
-                        // example, radius 300 and cover 25 give 600 + 80 - 50 = 630. The radius is
-                        // cast to int before doubling.
-                        int cir = (int)this.mArc.Value.Radius * 2 + this.mLineDis - this.mBaoHu * 2;
-                        this.mData = new int[] { cir };
-                        return;
+                        if (userData[i] > 0)
+                        {
+                            oData.Add(Rounding.Round(userData[i], 10));  //取整
+                        }
                     }
-                    else
-                    {
-                        // Segment lengths are measured on the outline offset by 40 - mBaoHu, on
-                        // the side given by fCCW.
-                        var offLens = Utilty.GetOffSetLens(this.mPts, (40 - this.mBaoHu), fCCW);
-                        this.mData = offLens.Select(p => (int)p).ToArray();
-                    }
+                    this.mData = oData.ToArray();
+                }
+                else if (this.fCircle)
+                {
+                    // Circle length is the diameter plus mLineDis minus twice the cover. For
+                    // example, radius 300 and cover 25 give 600 + 80 - 50 = 630. The radius is
+                    // cast to int before doubling.
+                    int cir = (int)this.mArc.Value.Radius * 2 + this.mLineDis - this.mBaoHu * 2;
+                    this.mData = new int[] { cir };
                 }
                 else
                 {
-                    int[] userData = Utilty.DealUserString(this.UserString);
-                    // User values are used only when there is one per segment. Non-positive
-                    // entries are dropped, so mData can end up shorter than the segment count.
-                    if (userData != null && userData.Length == this.mPts.Count - 1)
-                    {
-                        List<int> oData = new List<int>();
-                        for (int i = 0; i < userData.Length; i++)
-                        {
-                            if (userData[i] > 0)
-                            {
-                                oData.Add(Rounding.Round(userData[i], 10));  //取整
-                            }
-                        }
-                        this.mData = oData.ToArray();
-                    }
-                    else if (this.fCircle)
-                    {
-                        this.mData = new int[] { (int)this.mArc.Value.Radius * 2 + this.mLineDis - this.mBaoHu * 2 };
-                    }
-                    else
-                    {
-                        this.mData = Utilty.GetOffSetLens(this.mPts, (40 - this.mBaoHu), fCCW).Select(p => (int)p).ToArray();
-                    }
+                    // Segment lengths are measured on the outline offset by 40 - mBaoHu, on
+                    // the side given by fCCW.
+                    var offLens = Utilty.GetOffSetLens(this.mPts, (40 - this.mBaoHu), fCCW);
+                    this.mData = offLens.Select(p => (int)p).ToArray();
                 }
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
