@@ -482,13 +482,8 @@ namespace CADDraw.Shape
                             SL = sl; zzGs2 = zz; qb_bzJm = qb; _qbjQbj = qq;
                         }
                     }
-                    else
-                    {
-                        g1 = gang中;
-                        g1.gs = SL;
-                    }
                 }
-                else
+                if (g1 == null)
                 {
                     // This is the shared gang中 object, so setting gs also changes its stored
                     // count.
