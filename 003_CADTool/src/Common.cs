@@ -773,9 +773,9 @@ namespace CADTool
         //判断字符串是否为数字
         public static int IsNumeric(string str)
         {
-            if (str != "" && Regex.IsMatch(str, @"\d+(\.\d+)?"))
+            var m = Regex.Match(str, @"-?\d+(\.\d+)?");
+            if (m.Success)
             {
-                var m = Regex.Match(str, @"-?\d+(\.\d+)?");
                 // Returns a number, not a flag. "12.5" gives 13 through Round, and text without
                 // digits gives 0.
                 if (m.Value.Contains("."))
