@@ -102,11 +102,7 @@ namespace UtilityBeam {
 		normal = ((p1%p2).Normal());
 			// Contour (3D to 2D).
 		_contour = new List<Point2d>();
-		  // Rotate plane.
-		Vector3d ax		= normal % Vector3d.ZAxis;
-		double angle	= Math.Acos(normal*Vector3d.ZAxis);
-		_m  = Matrax3d.CreateRotate(ax, angle);
-		_mi = Matrax3d.CreateRotate(ax, -angle);
+		SetRotation();
 			// Pass all Vertex_2D with transform.
 		for (int i=1; i<pts.Count; i++) _contour.Add(ToLocal2d(pts[i]));  }
 
@@ -463,12 +459,16 @@ namespace UtilityBeam {
 			origin = c.ReadPoint3d();
 			_contour = c.ReadPoint2dArray().ToList();
 			normal = c.ReadVector3d();
-			// Rotate plane.
-			Vector3d ax   = normal % Vector3d.ZAxis;
+			SetRotation();
+			UpdateBoundary();}
+
+		  // Rotate plane.
+		  private void
+		  SetRotation()
+		  { Vector3d ax   = normal % Vector3d.ZAxis;
 			double angle  = Math.Acos(normal * Vector3d.ZAxis);
 			_m = Matrax3d.CreateRotate(ax, angle);
-			_mi = Matrax3d.CreateRotate(ax, -angle);
-			UpdateBoundary();}
+			_mi = Matrax3d.CreateRotate(ax, -angle);}
 
 
 		  internal void
@@ -476,11 +476,7 @@ namespace UtilityBeam {
 		  { List<Point3d> w = GetWorldVertices();
 			normal = normal.Transform(mat);
 			origin = origin.Transform(mat);
-			// Rotate plane.
-			Vector3d ax   = normal % Vector3d.ZAxis;
-			double angle  = Math.Acos(normal * Vector3d.ZAxis);
-			_m = Matrax3d.CreateRotate(ax, angle);
-			_mi = Matrax3d.CreateRotate(ax, -angle);
+			SetRotation();
 			if (w != null) _contour = w.Skip(1).Select(F=>ToLocal2d(F.Transform(mat))).ToList();
 			UpdateBoundary();}
 
