@@ -59,6 +59,27 @@ namespace CADDrawTests
         }
 
         [Fact]
+        public void PanelEndsMoveByTheCoverOrItsMultipleOfTheDiameter()
+        {
+            var saved = (EBan.Current.BH_PB, EBan.Current.BHC_DJ);
+            try
+            {
+                EBan.Current.BH_PB = "1";
+                foreach (var (setting, cover) in new[] { ("30", 30), ("10L", 100) })
+                {
+                    EBan.Current.BHC_DJ = setting;
+                    // a half circle of radius 1000: each end moves along the arc by a chord of the cover
+                    var pts = new Point3dCollection { new Point3d(0, 0, 0), new Point3d(2000, 0, 0) };
+                    var p = new PolyLineShape(pts, new System.Collections.Generic.List<double> { 1, 0 }) { JbZj = new GangJinS("C10@200") };
+                    p.AdjustEnds(3000);
+                    Assert.Equal(cover, p.vectors[0].Pt.DistanceTo(new Point3d(0, 0, 0)), 6);
+                    Assert.Equal(cover, p.vectors[1].Pt.DistanceTo(new Point3d(2000, 0, 0)), 6);
+                }
+            }
+            finally { (EBan.Current.BH_PB, EBan.Current.BHC_DJ) = saved; }
+        }
+
+        [Fact]
         public void JointsFollowTheStockLengthLessTheLap()
         {
             var m = EMenu.Current;

@@ -376,7 +376,7 @@ namespace CADDraw.Shape
             // taken as a multiple of the bar diameter zj1 and rounded up.
             if (p1 == 0 || p2 == 0)
             {
-                if (Regex.IsMatch(EBan.Current.BHC_DJ, @"^().+"))
+                if (Regex.IsMatch(EBan.Current.BHC_DJ, @"^[+-]?\d+$"))
                 {
                     kxl = int.Parse(EBan.Current.BHC_DJ);
                 }
