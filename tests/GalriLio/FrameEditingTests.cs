@@ -74,6 +74,19 @@ namespace Tests.GalriLio
         }
 
         [Fact]
+        public void View3D_ShowsOneCopyOfTheFrameAtEachMarker()
+        {
+            if (UserSettings.Current == null) UserSettings.Load();
+            DefenceEntity d = DefenceEntity.CreateDoorEntity(new Point2d());
+            d.Markers = new[] { new Point3d(0, 0, 0), new Point3d(7000, 0, 0), new Point3d(0, 7000, 0) };
+            using (var v = new View3D())
+            {
+                v.ShowEntity(d);
+                Assert.Equal(3, ((System.Collections.IList)Canvas.Field(Canvas.Field(v, "snowFrame1"), "entities")).Count);
+            }
+        }
+
+        [Fact]
         public void PartEditor_OkHandsThePartWithTheDrawnBar_CancelHandsNull()
         {
             using (var f = new Form())

@@ -91,8 +91,8 @@ namespace GalriLio
                     DefenceDrawing.DefenceDrawable fc = new DefenceDrawing.DefenceDrawable(defp, this.IsShows);
                     fc.Placement = dot3d;
                     es.Add(fc);
-                    this.snowFrame1.AddEntityS(es);
                 }
+                this.snowFrame1.AddEntityS(es);
 
                 this.snowFrame1.AutoAdapt();
                 this.snowFrame1.ShowAll();
