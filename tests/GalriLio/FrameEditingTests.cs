@@ -125,6 +125,32 @@ namespace Tests.GalriLio
         }
 
         [Fact]
+        public void DoubleLine_AnEntryThatDoesNotParseStoresTheDoubleLineDefault()
+        {
+            if (UserSettings.Current == null) UserSettings.Load();
+            string file = Path.Combine(Application.StartupPath, "Config.png", "Config.dat");
+            string d = ((BaseStruct)typeof(FigureCommands).GetField("doubleLineModel", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).DefaultValue;
+            try
+            {
+                using (var f = new Form())
+                {
+                    var editor = new Forming.Forming { Dock = DockStyle.Fill, Entitys = new FigureList(MenKanType.Left) };
+                    f.Controls.Add(editor);
+                    f.Show();
+                    pressed = null;
+                    editor.Command(FigureCommands.DrawDoubleLine);
+                    WaitPoint(editor);
+                    pressed = tool.GetValue(editor);
+                    pressed.GetType().GetMethod("InPutString", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pressed, new object[] { "abc" });
+                    WaitPoint(editor);
+                    Assert.Equal(StructModel.ParseStruct(d, d, true).FullTxt, UserSettings.Current.Tag);
+                    typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { new KeyEventArgs(Keys.Escape) });
+                }
+            }
+            finally { File.Delete(file); UserSettings.Load(); }
+        }
+
+        [Fact]
         public void SetupForm_OkStoresTheSettingsThatTheNextLoadReads()
         {
             if (UserSettings.Current == null) UserSettings.Load();

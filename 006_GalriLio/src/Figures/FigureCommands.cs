@@ -339,9 +339,7 @@ namespace Figures
 
                 if ((Forming.ResultStatus.Keyword == ((Forming.Result)pt).Status))
                 {
-                    // A typed entry is parsed against the spline model's default, not the
-                    // double-line default.
-                    doubleLineModel = GalriLio.StructModel.ParseStruct(((Forming.Result)pt).InPutText, splineModel.DefaultValue, true);
+                    doubleLineModel = GalriLio.StructModel.ParseStruct(((Forming.Result)pt).InPutText, doubleLineModel.DefaultValue, true);
 
                     Settings.UserSettings.Current.Tag = doubleLineModel.FullTxt;
                     Settings.UserSettings.Current.Save( );
