@@ -22,11 +22,13 @@ namespace PillarProject {
                     oldfloor = mSteels[0].Floor();
                 }
                 if (oldfloor == null) { continue; }
+                // The bar and its flag are recorded before they change, so undo swaps them back.
+                steel.AddToRecord(owenrecord);
+                owenrecord.Add(steel, "IsGao");
                 // Length is looked up for the flipped state before IsGao is toggled, so the order
                 // of these two lines matters.
                 steel.Y = oldfloor.GetZhuangLength(!steel.IsGao, steel.JB);
                 steel.IsGao = !steel.IsGao;
-                steel.AddToRecord(owenrecord);
             }
             mRecord.Add(owenrecord);
         }

@@ -298,7 +298,7 @@ namespace PillarProjectTests
         }
 
         [Fact]
-        public void AnchorAndUpperSwapThePickedBarBetweenLongAndShort()
+        public void AnchorAndUpperSwapThePickedBarBetweenLongAndShortAndUndoSwapsItBack()
         {
             StickEntity c = Stacked();
             try
@@ -314,6 +314,9 @@ namespace PillarProjectTests
                     Assert.Equal(gao, bar.IsGao);
                     Assert.Equal(bar.Floor().GetZhuangLength(gao, bar.JB), bar.Y);
                 }
+                Call(Editor, "toolStripButton7_Click", null, null);                          // 撤销: back to the first swap
+                Assert.Equal(!gao, bar.IsGao);
+                Assert.Equal(bar.Floor().GetZhuangLength(!gao, bar.JB), bar.Y);
             }
             finally { CloseEditor(); }
         }
