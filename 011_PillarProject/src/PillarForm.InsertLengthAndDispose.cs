@@ -66,14 +66,14 @@ namespace PillarProject
                                         }
                                     }
                                 }
-                                // Only a step that holds changed bars is recorded, so undo never
-                                // meets an empty step.
-                                if (step.Count > 0)
-                                {
-                                    mRecord.Add(step);
-                                }
                             }
                         }
+                    }
+                    // The step of all selected columns is recorded once, and only when it holds
+                    // changed bars, so undo never meets an empty step.
+                    if (step.Count > 0)
+                    {
+                        mRecord.Add(step);
                     }
                     return;
                 }

@@ -290,7 +290,7 @@ namespace PillarProjectTests
         }
 
         [Fact]
-        public void StubHeightThrough1036AndStarterLowerLengthMoveAStartersBottom()
+        public void StubHeightThrough1036AndStarterLowerLengthMoveAStartersBottomTheLatterInOneUndoStep()
         {
             StickEntity st = Column(f[1], 0);
             VertSteel v = st.Shape.mVerts[0];
@@ -299,8 +299,12 @@ namespace PillarProjectTests
             Assert.Equal(600, v.DisBot);
             v.SetWanGouLen(0, false);                                   // no bottom hook: the typed length is the starter's
             int rest = v.GetChaJin(f[1]) - v.DisBot;
-            Run(() => Item("修改插筋下断长度").PerformClick(), "2500,2600", st);
+            Run(() => Item("改梁高").PerformClick(), "700", st);
+            Run(() => Item("修改插筋下断长度").PerformClick(), "2500,2600", st, Column(f[1], 5000));
             Assert.Equal(new[] { 2500, 2500 - rest }, new[] { v.GetChaJin(f[1]), v.DisBot });
+            Undo();
+            Undo();                                                     // the two columns' change is one step: this takes the beam back
+            Assert.Equal(500, st.BeamHeight);
         }
 
         [Fact]
