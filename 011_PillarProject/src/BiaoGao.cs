@@ -60,14 +60,8 @@ namespace PillarProject
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static BiaoGao operator +(BiaoGao b, int h)
         {
-            // h is added to the magnitude only, and the sign and hundredths bits are kept, so
-            // adding 1 to -3.25 gives -4.25.
-            int i1 = (int) ((uint) (b.Value & 16777215) + h);
-            int i2 = (int) ((uint) b.Value & 0xff000000);
-            return new BiaoGao
-            {
-                Value = i1 | i2
-            };
+            // h is added to the signed height, so adding 1 to -3.25 gives -2.25.
+            return (BiaoGao)((float)b + h); // convert to float first
         }
 
         // BiaoGao + BiaoGao == BiaoGao

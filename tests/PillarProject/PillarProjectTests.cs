@@ -57,5 +57,12 @@ namespace PillarProjectTests
             Assert.Equal(3100, roof.GetPointAt(new Point2d(200, 200)).Value.Z, 6);
             Assert.Null(roof.GetPointAt(new Point2d(800, 800)));
         }
+
+        [Fact]
+        public void AddingWholeMetresToAnElevationKeepsItsSignAndHundredths()
+        {
+            BiaoGao low = -3.25f, high = 3.25f;
+            Assert.Equal(new[] { "-2.25", "-1.75", "4.25" }, new[] { (low + 1).ToString(), (high + -5).ToString(), (high + 1).ToString() });
+        }
     }
 }
