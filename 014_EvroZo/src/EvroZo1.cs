@@ -194,14 +194,17 @@ namespace EvroZo
             ZJ z2 = (ZJ)0;
             if (string.IsNullOrEmpty(v))
                 return null;
-            string z = "^(\\d+)\\s*\\⊙*\\s*(JB)\\:(\\d+)\\|*(ZJ)\\:(\\d+\\.*\\d*)f*";
+            // The shape ToString writes: count, "~SL2⊙" when SL2 is set, grade and diameter, then
+            // "|" (or JB_2ZJ's "/") and the second diameter, its grade only when it differs. A "-"
+            // may follow the count, as in WallModifyForm's "1-C12".
+            string z = "^(\\d+)(~(\\d+))?\\s*[⊙-]*\\s*(" + JB.Exp + ")(" + ZJ.Exp + ")([|/,](" + JB.Exp + ")?(" + ZJ.Exp + "))?";
             if (Regex.IsMatch(v, z))
             {
                 Match m = Regex.Match(v, z);
-                j1 = j2 = (JB)m.Groups[3].Value;
+                j1 = j2 = (JB)m.Groups[4].Value;
                 z1 = (ZJ)float.Parse(m.Groups[5].Value);
-                if (m.Groups[6].Value != "") j2 = (JB)m.Groups[7].Value;
-                if (m.Groups[8].Value != "") z2 = (ZJ)float.Parse(m.Groups[9].Value);
+                if (m.Groups[7].Value != "") j2 = (JB)m.Groups[7].Value;
+                if (m.Groups[8].Value != "") z2 = (ZJ)float.Parse(m.Groups[8].Value);
                 // A count over 32767 throws OverflowException. A count of zero is raised to 1.
                 sl = Convert.ToInt16(m.Groups[1].Value);
                 if (sl < 1) sl = 1;
@@ -209,8 +212,8 @@ namespace EvroZo
                 // string is changed.
                 v = new Regex(z).Replace(v, rv, 1);
                 SL_2JB_2ZJ s = new SL_2JB_2ZJ(sl, j1, z1, j2, z2);
-                if (m.Groups[10].Value != "")
-                    s.SL2 = int.Parse(m.Groups[11].Value);
+                if (m.Groups[3].Value != "")
+                    s.SL2 = int.Parse(m.Groups[3].Value);
                 return s;
             }
             return null;

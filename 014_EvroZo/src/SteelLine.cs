@@ -2226,9 +2226,9 @@ namespace EvroZo
                     //钢筋类型
                     txt = JB.Replace( txt, true );
 
-                    // After parsing, the remaining text splits at '\r' into a number part and a
-                    // remark part.
-                    SL_2JB_2ZJ? re = SL_2JB_2ZJ.Create( ref txt, "φ,Φ,Ⅰ,Ⅱ,Ⅲ,Ⅳ,Ⅴ" );
+                    // The parsed spec is replaced by '\r', where the remaining text splits into a
+                    // number part and a remark part.
+                    SL_2JB_2ZJ? re = SL_2JB_2ZJ.Create( ref txt, "\r" );
 
                     if( re != null )
                     {

@@ -1069,8 +1069,8 @@ namespace EvroZo
                 if (zj.HasValue && !zj.Value.Equals((JB_2ZJ)j.JBZJ.ToString()))
                 {
                     is1 = true;
-                    // The new JBZJ text is the line's current JBZJ.SL followed by zj.
-                    j.JBZJ = new SL_2JB_2ZJ(j.JBZJ.SL + zj.Value.ToString());
+                    // The new JBZJ text is the line's current JBZJ.SL followed by zj; SL2 is kept.
+                    j.JBZJ = new SL_2JB_2ZJ(j.JBZJ.SL + zj.Value.ToString()) { SL2 = j.JBZJ.SL2 };
                 }
             }
 
