@@ -981,7 +981,7 @@ namespace EvroZo
 
         public static bool LaGouFormat(string txt, ref JB_ZJ jz, ref int j1, ref int j2, ref char fh, ref int bf)
         {
-            string s1 = @"(((H|h|N|n|E|e)?[Ψψ])|(Φ|φ))(([0-9]|\.)+/|:)?([0-9]|\.)+";
+            string s1 = @"(?<j>((H|h|N|n|E|e)?[Ψψ])|(Φ|φ))(([0-9]|\.)+/|:)?(?<zj>([0-9]|\.)+)(@(?<w>\d+)((?<fh>[xX*])(?<h>\d+))?)?";
             if (Regex.IsMatch(txt, s1))
             {
                 Match m = Regex.Match(txt, s1);
@@ -1019,7 +1019,7 @@ namespace EvroZo
 
         public static string LaGouFormat(string txt)
         {
-            string s1 = @"(((H|h|N|n|E|e)?[Ψψ])|(Φ|φ))(([0-9]|\.)+/|:)?([0-9]|\.)+";
+            string s1 = @"(?<j>((H|h|N|n|E|e)?[Ψψ])|(Φ|φ))(([0-9]|\.)+/|:)?(?<zj>([0-9]|\.)+)(@(?<w>\d+)((?<fh>[xX*])(?<h>\d+))?)?";
             if (Regex.IsMatch(txt, s1))
             {
                 Match m = Regex.Match(txt, s1);

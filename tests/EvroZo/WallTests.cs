@@ -197,6 +197,18 @@ namespace EvroZoTests
         }
 
         [Fact]
+        public void TieSpec_KeepsItsSpacingsAndIsListedOverTheCrossedStretch()
+        {
+            WallGrap w = Wall(0, 0, 4000, 0);
+            w.LaGou = "拉钩φ6@600*600";
+            Assert.Equal("φ6@600*600", w.LaGou);
+            var rows = new List<object>();
+            w.GetLiaoBiao_2(rows, new List<SegmentLine2d> { new SegmentLine2d(1000, 0, 3400, 0) }, true);
+            // 5 along the stretch by 5 up the storey (2600 at 600), staggered: 25 + 4 x 4.
+            Assert.Equal(new[] { "", "钢筋拉钩", "200", "A6", "41", "Φ14@600-600", "" }, (string[])rows.Single());
+        }
+
+        [Fact]
         public void GridMenu_OnThePresetGridWithNoPresetPicked_StaysShut()
         {
             var page = new WallGrapControl();
