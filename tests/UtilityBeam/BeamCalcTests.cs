@@ -136,6 +136,19 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void ARingThatNoListedSpanOverlapsIsStillBooked()
+        {
+            Rules();
+            var beam = Beam(Mark);
+            RunOnPlan(BeamCommands.CreateBeams, beam);
+            RingJinView ring = beam.editor.GetEntities().OfType<RingJinView>().First();
+            List<RidgeView> beyond = beam.editor.GetEntities().OfType<RidgeView>().Where(r => r.GetSpanRange()[0] > ring.RingData.TotalLength).ToList();
+            var writer = new BookLayout.BookLayoutWriter();
+            ring.BuildReport(writer, beyond, 1, new[] { int.MinValue, int.MinValue });
+            Assert.NotEmpty((System.Collections.IList)typeof(BookLayout.BookLayoutWriter).GetField("primaryItems", Any).GetValue(writer));
+        }
+
+        [Fact]
         public void EditorRecalculationLaysBarsPerKindAndStirrupsBySpacingAndDenseZones()
         {
             Rules();

@@ -677,10 +677,10 @@ namespace UtilityBeam
             }
             #endregion
 
-            bool use_jiantu2 = GeometryHelpers.UserSettings.FiveDimensionFlagEnabled
+            bool use_jiantu2 = view != null && GeometryHelpers.UserSettings.FiveDimensionFlagEnabled
                 && view.ridge.view.CurrentBeamType == BeamType.墙梁
                 && !view.ridge.Twist.IsN;
-            if (!use_jiantu2 && view.ridge.GetFirstRidge().view.IsFoundationBeam && GeometryHelpers.UserSettings.FiveDimensionCheckEnabled) use_jiantu2 = true;
+            if (!use_jiantu2 && view != null && view.ridge.GetFirstRidge().view.IsFoundationBeam && GeometryHelpers.UserSettings.FiveDimensionCheckEnabled) use_jiantu2 = true;
 
             Action<List<RingJinStruct>> 加Removetgjmx = F =>
             {
