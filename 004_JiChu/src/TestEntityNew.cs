@@ -1362,7 +1362,7 @@ namespace JiChu
             /// <summary>
             /// Checks one segment against the faces that do not point up. The first hit inside both
             /// the segment and a face replaces the start node when the segment runs along the face
-            /// normal, and otherwise the end node, marking it with state -1.
+            /// normal, and otherwise the end node, marking it with state -1; the node keeps its mNum.
             /// </summary>
             public void FaceCut(LinkedListNode<JPoint> pns, LinkedListNode<JPoint> pne, IList<Face> faces)
             {
@@ -1384,11 +1384,11 @@ namespace JiChu
                     if (!faces[i].Contains(pnt.Value)) continue;
                     if (v * faces[i].N > 0)
                     {
-                        pns.Value = new JPoint(pnt.Value, -1, -1);
+                        pns.Value = new JPoint(pnt.Value, -1, pns.Value.mNum);
                     }
                     else
                     {
-                        pne.Value = new JPoint(pnt.Value, -1, -1);
+                        pne.Value = new JPoint(pnt.Value, -1, pne.Value.mNum);
                     }
                     break;
                 }

@@ -78,5 +78,16 @@ namespace Tests.JiChu
             Assert.Contains("3145,50,0 3145,50,-950 3145,1950,-950 3145,1950,0", bars[1]);
             Assert.Contains("2950,1950,-20 3930,1950,-20 3930,1950,-20", bars[0]);              // on the clip's wall
         }
+
+        [Fact]
+        public void FaceCutStartsTheBarAtTheFaceItRunsInto()
+        {
+            // A bar 0..1000 along X with 100 hooks up, and a wall at x = 500 facing +X: the bar starts at the wall, without its hook.
+            var bar = new TestEntityNew.Gline(new Point3d(0, 0, 0), new Point3d(1000, 0, 0), Vector3d.ZAxis, Vector3d.ZAxis, 100, 100, -1, -1);
+            var wall = new Face(new[] { new Loop(new[] { new Point3d(500, -100, -100), new Point3d(500, 100, -100),
+                new Point3d(500, 100, 100), new Point3d(500, -100, 100) }, new Vector3d(1, 0, 0)) });
+            bar.FaceCut(new List<Face> { wall });
+            Assert.Equal(new[] { 500.0, 0, 0, 0, 100 }, new[] { bar.Sp.X, bar.Sp.Y, bar.Sp.Z, bar.sL, bar.eL });
+        }
     }
 }
