@@ -43,6 +43,21 @@ namespace Grand
          return base.CanConvertTo(context, destinationType);
       }
       //===========================================================================
+      // Method : public override object ConvertTo(ITypeDescriptorContext,
+      // CultureInfo, object, Type)
+      // Description : Describes a value for the designer as the constructor
+      // call on its text, which that constructor reads back.
+      //===========================================================================
+      [System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
+      public override object ConvertTo(System.ComponentModel.ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, System.Type destinationType)
+      {
+         if (destinationType == typeof(InstanceDescriptor) && value is JB_2ZJ_JJ)
+         {
+            return new InstanceDescriptor(typeof(JB_2ZJ_JJ).GetConstructor(new[] { typeof(string) }), new object[] { value.ToString() });
+         }
+         return base.ConvertTo(context, culture, value, destinationType);
+      }
+      //===========================================================================
       // Method : public override object ConvertFrom(ITypeDescriptorContext,
       // CultureInfo, object)
       // Description : Converts the given object to the converter's native type.

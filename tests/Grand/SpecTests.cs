@@ -91,5 +91,13 @@ namespace GrandTests
             Assert.Equal(new JB_ZJ(3, 12), new JB_ZJConverter().ConvertFrom(null, null, "C12"));
             Assert.Equal(default(JB_2ZJ_JJ), new JB_2ZJ_JJConverter().ConvertFrom(null, null, "C12"));
         }
+
+        [Fact]
+        public void Converters_DescribeASpecForTheDesigner()
+        {
+            var spec = new JB_2ZJ_JJ("C8/10@200");
+            var d = (System.ComponentModel.Design.Serialization.InstanceDescriptor)new JB_2ZJ_JJConverter().ConvertTo(spec, typeof(System.ComponentModel.Design.Serialization.InstanceDescriptor));
+            Assert.Equal(spec, d.Invoke());
+        }
     }
 }
