@@ -165,8 +165,8 @@ namespace DwgConverter
                         }
 
                         // Entries in KnownFontHashes only match if they were made by this same
-                        // GetHashCode on lower-case names that include the extension.
-                        int code = font.ToLower().GetHashCode();
+                        // FontHash on lower-case names that include the extension.
+                        int code = FontHash(font.ToLower());
                         if (!KnownFontHashes.Contains(code))
                         {
                             textStyle.FontFilename = StringTable.StringLookup.kKFohySiAA(560);
@@ -185,7 +185,7 @@ namespace DwgConverter
                             bigfont += StringTable.StringLookup.kKFohySiAA(596);
                         }
 
-                        int code = bigfont.ToLower().GetHashCode();
+                        int code = FontHash(bigfont.ToLower());
                         if (!KnownFontHashes.Contains(code))
                         {
                             textStyle.BigFontFilename = StringTable.StringLookup.kKFohySiAA(608);
@@ -193,6 +193,24 @@ namespace DwgConverter
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The string hash that KnownFontHashes was made with: the .NET Framework's in a 32-bit
+        /// process, which hashes the characters in pairs as 32-bit words, low half first.
+        /// string.GetHashCode differs between runtimes and between 32- and 64-bit processes.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private static int FontHash(string s)
+        {
+            int hash1 = (5381 << 16) + 5381, hash2 = hash1;
+            for (int i = 0; i < s.Length; i += 4)
+            {
+                hash1 = ((hash1 << 5) + hash1 + (hash1 >> 27)) ^ (s[i] | (i + 1 < s.Length ? s[i + 1] : 0) << 16);
+                if (i + 2 < s.Length)
+                    hash2 = ((hash2 << 5) + hash2 + (hash2 >> 27)) ^ (s[i + 2] | (i + 3 < s.Length ? s[i + 3] : 0) << 16);
+            }
+            return hash1 + hash2 * 1566083941;
         }
 
         private static int[] KnownFontHashes = new[]
