@@ -1301,15 +1301,15 @@ namespace CADTool
 
         void 两行合并_Click(object sender, EventArgs e)
         {
-            zhixing(@"\@.*|EL.*|FL.*|@.*|JG.*", @"\d*[.]?\d*[a-zA-Z]+.*", "[a-zA-Z]+", "@");
+            zhixing(@"\@.*|EL.*|FL.*|@.*|JG.*", @"\d*[.]?\d*[a-zA-Z]+.*", "[a-zA-Z]+", "JJK");
         }
         void 前后合并_Click(object sender, EventArgs e)
         {
-            zhixing("(?<!中|边)跨|悬跨|架立[筋区]|.N.Φ.*", "(^[1-9])|Φ", "[a-zA-Z]+", "End");
+            zhixing("(?<!中|边)跨|悬跨|架立[筋区]|.N.Φ.*", "(^[1-9])|Φ", "[a-zA-Z]+", "JJK");
         }
         void 根数和规格合并_Click(object sender, EventArgs e)
         {
-            zhixing("侧面(?!筋|抗扭筋)", "N.Φ", "[a-zA-Z]+", "");
+            zhixing("侧面(?!筋|抗扭筋)", "N.Φ", "[a-zA-Z]+", "JJK");
         }
         void zhixing(String reg1, String reg2, String juxing, String geshi)
         {
@@ -1421,9 +1421,8 @@ namespace CADTool
                             }
                             if (sChunk.Contains((int)obj2.InsertionPoint[0], (int)obj2.InsertionPoint[1]))
                             {
-                                String aaa = geshi.Replace("K", obj1.TextString);
-                                aaa = aaa.Replace("J", obj2.TextString);
-                                aaa = aaa.Replace("_", "");
+                                // One pass, so a "J" or "K" in the texts themselves stays as it is.
+                                String aaa = Regex.Replace(geshi.Replace("_", ""), "[KJ]", m => m.Value == "K" ? obj1.TextString : obj2.TextString);
                                 if (pos == "K")
                                 {
                                     obj1.TextString = aaa;

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
@@ -104,6 +105,20 @@ namespace CADToolTests
                 Cad.Click(f, "不伸入支座_Click");
                 Assert.Equal("2C25+21/4-2>/4 伸至梁端部", Cad.ModelSpace().Cast<DBText>().Single().TextString);
                 Assert.Equal("替换1个字符格式", Cad.Get(f, "label_hbts"));
+            }
+        }
+
+        [Fact]
+        public void CountAndSpecMergeJoinsTheTextsInReadingOrder()
+        {
+            Cad.NewDrawing("all");
+            Cad.Add(Text("N4Φ12", 0, 0), Text("侧面构造筋", 1000, 0));
+            using (var f = new SyntheticalForm())
+            {
+                Cad.Click(f, "根数和规格合并_Click");
+                var t = Cad.ModelSpace().Cast<DBText>().Single();
+                Assert.Equal("N4Φ12侧面构造筋@0", t.TextString + "@" + t.Position.X);
+                Assert.Equal(SystemColors.Control, f.BackColor);
             }
         }
 
