@@ -598,8 +598,8 @@ namespace EvroZo
                     b.AddRecord(new RevokeModify(item));
                     // The bar's existing count SL is kept and placed before the new
                     // grade-and-diameter text, which is also why the check above ignores the
-                    // count.
-                    ss.JBZJ = new SL_2JB_2ZJ(ss.JBZJ.SL + jbzj.ToString());
+                    // count; SL2 is kept too.
+                    ss.JBZJ = new SL_2JB_2ZJ(ss.JBZJ.SL + jbzj.ToString()) { SL2 = ss.JBZJ.SL2 };
 
                     item.Created();
 

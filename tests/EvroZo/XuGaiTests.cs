@@ -81,6 +81,21 @@ namespace EvroZoTests
         }
 
         [Fact]
+        public void DiameterMenu_WithASpecOnly_KeepsEachBarsCountAndSL2()
+        {
+            var page = new XuGaiControl();
+            using (var d = new Desk(page))
+            {
+                SteelLine bar = Bar(500, 3000);
+                bar.JBZJ = new SL_2JB_2ZJ(2, (JB_2ZJ)"C20") { SL2 = 3 };
+                d.Canvas.AddEntity(bar);
+                page.Setup.ZJ = "C25";
+                Menu(d, page, "ZJ", "修改箍筋直径数量");
+                Assert.Equal("2~3⊙C25", bar.JBZJString);
+            }
+        }
+
+        [Fact]
         public void StirrupTexts_TakeTwoWidthsOrOneLength()
         {
             SteelLine s = SteelLine.CreateStirrup(new SL_2JB_2ZJ_JJ(""), new Point2d(500, 500), new Point2d(2500, 500), 300);
