@@ -1044,7 +1044,8 @@ namespace EvroZo
                     continue;
                 }
 
-                if (tzj.HasValue && !tzj.Value.Equals((JB_2ZJ)j.JBZJ.ToString()))
+                // The spec text has its second diameter after '|', which JB_2ZJ reads after '/'.
+                if (tzj.HasValue && !tzj.Value.Equals((JB_2ZJ)j.JBZJ.ToString().Replace('|', '/')))
                 {
                     continue;
                 }
@@ -1066,7 +1067,7 @@ namespace EvroZo
                     }
                 }
 
-                if (zj.HasValue && !zj.Value.Equals((JB_2ZJ)j.JBZJ.ToString()))
+                if (zj.HasValue && !zj.Value.Equals((JB_2ZJ)j.JBZJ.ToString().Replace('|', '/')))
                 {
                     is1 = true;
                     // The new JBZJ text is the line's current JBZJ.SL followed by zj; SL2 is kept.

@@ -150,7 +150,7 @@ namespace EvroZo
                 }
                 if ((WallModifyForm.Mod & 2) == 2)
                 {
-                    this._Temp_ModifyC = new JB_2ZJ?((JB_2ZJ)WallModifyForm.Modify.ToString());
+                    this._Temp_ModifyC = new JB_2ZJ?((JB_2ZJ)WallModifyForm.Modify.ToString().Replace('|', '/'));
                 }
                 if ((WallModifyForm.Mod & 4) == 4)
                 {

@@ -81,7 +81,7 @@ namespace EvroZo
             else if ((Mod & 1) == 1)
                 Te.Text = Modify.SL.ToString();
             else if ((Mod & 2) == 2)
-                Te.Text = ((JB_2ZJ)Modify.ToString()).ToString();
+                Te.Text = ((JB_2ZJ)Modify.ToString().Replace('|', '/')).ToString();
             else
                 Te.Text = "";
 

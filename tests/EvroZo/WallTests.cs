@@ -191,6 +191,9 @@ namespace EvroZoTests
             bar.JBZJ = new SL_2JB_2ZJ(2, (JB_2ZJ)"C12") { SL2 = 3 };
             Assert.True(w.Modify(null, null, (JB_2ZJ)"C14/16", null, null));
             Assert.Equal("2~3⊙C14|16", bar.JBZJString);
+            // Picked by that two-diameter spec and set back to one diameter.
+            Assert.True(w.Modify(null, null, (JB_2ZJ)"C14", null, (JB_2ZJ)"C14/16"));
+            Assert.Equal("2~3⊙C14", bar.JBZJString);
             // The bar's spec label typed over, a remark after the spec.
             Assert.True(bar.ReceiveInput("3C10@200", new Tuple<int, int, object>(1, 1, bar)));
             Assert.Equal(new[] { "3C10", "@200" }, new[] { bar.JBZJString, bar.BZstring });
