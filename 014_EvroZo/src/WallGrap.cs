@@ -979,9 +979,12 @@ namespace EvroZo
             outS.Add(new string[] { "", "钢筋拉钩", l.ToString(), jz.ToString(), d1.ToString(), str1, "" });
         }
 
+        // A tie spec: grade, diameter, and the spacings along and up after '@' with the sign between them.
+        const string LaGouPattern = @"(?<j>((H|h|N|n|E|e)?[Ψψ])|(Φ|φ))(([0-9]|\.)+/|:)?(?<zj>([0-9]|\.)+)(@(?<w>\d+)((?<fh>[xX*])(?<h>\d+))?)?";
+
         public static bool LaGouFormat(string txt, ref JB_ZJ jz, ref int j1, ref int j2, ref char fh, ref int bf)
         {
-            string s1 = @"(?<j>((H|h|N|n|E|e)?[Ψψ])|(Φ|φ))(([0-9]|\.)+/|:)?(?<zj>([0-9]|\.)+)(@(?<w>\d+)((?<fh>[xX*])(?<h>\d+))?)?";
+            string s1 = LaGouPattern;
             if (Regex.IsMatch(txt, s1))
             {
                 Match m = Regex.Match(txt, s1);
@@ -1019,7 +1022,7 @@ namespace EvroZo
 
         public static string LaGouFormat(string txt)
         {
-            string s1 = @"(?<j>((H|h|N|n|E|e)?[Ψψ])|(Φ|φ))(([0-9]|\.)+/|:)?(?<zj>([0-9]|\.)+)(@(?<w>\d+)((?<fh>[xX*])(?<h>\d+))?)?";
+            string s1 = LaGouPattern;
             if (Regex.IsMatch(txt, s1))
             {
                 Match m = Regex.Match(txt, s1);
