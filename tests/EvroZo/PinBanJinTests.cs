@@ -116,7 +116,8 @@ namespace EvroZoTests
                 // The widths run from the beam's middle (1150), at the middle of the picked span.
                 SteelLine bar = t.Bars.Single();
                 Across(bar, 2350, 150, 2500);
-                Assert.Equal(new[] { "G1", "JJ150", "G2" }, new[] { bar.NumString, bar.BZstring, PinBanJinControl.NAMEG });
+                // The count and spec text ("21C10@150") is read into the bar's spec.
+                Assert.Equal(new[] { "G1", "JJ150", "G2", "21C10" }, new[] { bar.NumString, bar.BZstring, PinBanJinControl.NAMEG, bar.JBZJString });
                 Assert.Empty(t.D.Canvas.OfType<DbText>());
             }
         }
