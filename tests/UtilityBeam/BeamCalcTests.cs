@@ -266,6 +266,20 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void ABeamIsBookedWithAnotherOfItsNumberOnlyWhenTheirHangingBarsMatch()
+        {
+            Rules();
+            RooGarvoria a = Beam(Mark), b = Beam(Mark, new[] { 0, 400, 6400, 6800, 12800, 13200 }.Select(x => new Point2d(x, 3000)).ToArray());
+            RunOnPlan(BeamCommands.CreateBeams, a, b);
+            Func<RooGarvoria, int, BeamKouList> hanging = (g, id) => ((Pillar)g.head).RightRidge.hangingBars = new BeamKouList { new BeamKou { Id = (ushort)id } };
+            hanging(a, 1);
+            hanging(b, 2);
+            Assert.Empty(a.FindConnectedBeams(new List<RooGarvoria> { a, b }));
+            hanging(b, 1);
+            Assert.Same(b, a.FindConnectedBeams(new List<RooGarvoria> { a, b }).Single());
+        }
+
+        [Fact]
         public void ALockedBeamIsSkipped()
         {
             Rules();

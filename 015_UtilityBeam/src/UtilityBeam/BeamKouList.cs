@@ -288,7 +288,7 @@ namespace UtilityBeam
 				}
 				if (matched) RemoveAt(index--);
 			}
-			return other.Count == Count;
+			return Count == 0;
 		}
 
 
