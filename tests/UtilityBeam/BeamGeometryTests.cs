@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BeamModels;
 using Grand;
+using Snow;
 using UtilityBeam;
 using Xunit;
 
@@ -102,6 +103,83 @@ namespace UtilityBeamTests
             size.SetBottomSizeText("300x600");
             Assert.Equal("4C22", main.GetBottomMainText());
             Assert.Equal("300x600", size.GetBottomSizeText());
+        }
+
+        [Fact]
+        public void TheSectionOrTieTypedInASpansGridChangesOnlyThatPart()
+        {
+            Ridge span = (Ridge)BeamCalcTests.Beam("KL1(1) 300x600", new[] { 0, 400, 6400, 6800 }.Select(x => new Point2d(x, 0)).ToArray()).head.RightObject;
+            span.SetBottomMainText("4C22");
+            var view = new RidgeView(span);
+            view.sSize = "300x700";
+            Assert.Equal(new[] { "300x700", "4C22" }, new[] { span.GetBottomSizeText(), span.GetBottomMainText() });
+            view.sRachel = "LA6@400";
+            Assert.Equal(new[] { "LA6@400", "300x700", "4C22" }, new[] { view.sRachel, span.GetBottomSizeText(), span.GetBottomMainText() });
+            new ZheRidgeView(span, new Matrax3d()).sSize = "250x500";
+            Assert.Equal(new[] { "250x500", "4C22" }, new[] { span.GetBottomSizeText(), span.GetBottomMainText() });
+        }
+
+        static T Node<T>(double x, double y) where T : RooBase => (T)Activator.CreateInstance(typeof(T), new BasePoint(new Point2d(x, y)), null);
+
+        /// <summary>A beam of the nodes in order, ending at end.</summary>
+        static RooGarvoria Chain(Point2d end, params RooBase[] nodes)
+        {
+            var beam = new RooGarvoria { FouceTag = "KL1(1) 300x600" };
+            foreach (RooBase n in nodes) beam.AppendNode(n);
+            beam.head.FindRightmost().RightObject = new BasePoint(end);
+            return beam;
+        }
+
+        /// <summary>Drags vertex i of the support or span at position as its vertex grip does.</summary>
+        static void Drag(RooGarvoria beam, int position, int i, Point2d from, Point2d to) =>
+            beam.MoveGripPoints(new Grip(beam, from.To3d(), new object[] { position, 1, i }), (to - from).To3d());
+
+        static IEnumerable<double> Xs(RooGarvoria beam)
+        {
+            RooBase r = beam.head;
+            for (; r.RightObject is RooBase; r = (RooBase)r.RightObject) yield return r.Start.X;
+            yield return r.Start.X;
+            yield return r.End.X;
+        }
+
+        [Fact]
+        public void AFirstVertexDraggedInLineWithTheNextSegmentDropsTheBendBetweenThem()
+        {
+            // A support bent at (200,0) before its span; a span bent at (1000,0) before its support.
+            RooGarvoria support = Chain(new Point2d(6800, 0), Node<Pillar>(0, 200), Node<Pillar>(200, 0), Node<Ridge>(400, 0), Node<Pillar>(6400, 0));
+            RooGarvoria span = Chain(new Point2d(6400, 0), Node<Ridge>(0, 200), Node<Ridge>(1000, 0), Node<Pillar>(6000, 0));
+            Drag(support, 0, 0, new Point2d(0, 200), new Point2d(0, 0));
+            Drag(span, 0, 0, new Point2d(0, 200), new Point2d(0, 0));
+            Assert.Equal(new double[] { 0, 400, 6400, 6800 }, Xs(support));
+            Assert.Equal(new double[] { 0, 6000, 6400 }, Xs(span));
+        }
+
+        [Fact]
+        public void AFirstVertexBehindANeighbourDraggedInLineKeepsItsSpansAndSupportsTexts()
+        {
+            // A span bent at (3000,0) behind its support; a support bent at (200,0) behind its span.
+            RooGarvoria span = Chain(new Point2d(6400, 0), Node<Pillar>(0, 0), Node<Ridge>(400, -300), Node<Ridge>(3000, 0), Node<Pillar>(6000, 0));
+            RooGarvoria support = Chain(new Point2d(6800, 0), Node<Ridge>(-6000, 0), Node<Pillar>(0, -300), Node<Pillar>(200, 0), Node<Ridge>(400, 0), Node<Pillar>(6400, 0));
+            ((Ridge)span.head.RightObject).SetBottomMainText("4C22");
+            ((Pillar)support.head.RightObject).ZhouHao = "A";
+            Drag(span, 1, 0, new Point2d(400, -300), new Point2d(400, 0));
+            Drag(support, 1, 0, new Point2d(0, -300), new Point2d(0, 0));
+            Assert.Equal(new double[] { 0, 400, 6000, 6400 }, Xs(span));
+            Assert.Equal(new double[] { -6000, 0, 400, 6400, 6800 }, Xs(support));
+            Assert.Equal("4C22", ((Ridge)span.head.RightObject).GetBottomMainText());
+            Assert.Equal("A", ((Pillar)support.head.RightObject).ZhouHao);
+        }
+
+        [Fact]
+        public void AFreeEndDraggedOntoTheVertexBeforeItDropsTheLastSegment()
+        {
+            // A span bent at (3000,0) and a support bent at (400,0), each up to a free end.
+            RooGarvoria span = Chain(new Point2d(6000, 1000), Node<Pillar>(0, 0), Node<Ridge>(400, 0), Node<Ridge>(3000, 0));
+            RooGarvoria support = Chain(new Point2d(1000, 1000), Node<Ridge>(-6000, 0), Node<Pillar>(0, 0), Node<Pillar>(400, 0), Node<Pillar>(600, 300));
+            Drag(span, 1, 2, new Point2d(6000, 1000), new Point2d(3002, 0));
+            Drag(support, 1, 3, new Point2d(1000, 1000), new Point2d(602, 300));
+            Assert.Equal(new double[] { 0, 400, 3002 }, Xs(span));
+            Assert.Equal(new double[] { -6000, 0, 400, 602 }, Xs(support));
         }
 
         [Fact]

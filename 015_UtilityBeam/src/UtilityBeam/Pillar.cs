@@ -1113,7 +1113,7 @@ namespace UtilityBeam
                         if (GeometryHelpers.IsNear2d(sp, g.Point, 5))
                         {
                             r = (RooBase)r.LeftObject;
-                            r.RightObject = startPoint;
+                            r.RightObject = ((RooBase)r.RightObject).mEnd;
                         }
                         else if (r.LeftObject is Pillar)
                         {
@@ -1143,7 +1143,11 @@ namespace UtilityBeam
                             {
                                 var L = (Pillar)r.RightObject;
                                 if (Math.Abs(L.GetNormal() * (g.Point - ep).Normal()) > 0.996)
-                                    L.RightObject = r.startPoint;
+                                {
+                                    r.RightObject = L.RightObject;
+                                    if (L.RightObject is RooBase)
+                                        ((RooBase)L.RightObject).LeftObject = r;
+                                }
                             }
 
                         }
@@ -1166,9 +1170,9 @@ namespace UtilityBeam
                             else if (r.RightObject is Pillar && Math.Abs(((RooBase)r.RightObject).GetNormal() * r.GetNormal()) > 0.996)
                             {
                                 RooBase r_n = (RooBase)r.RightObject;
-                                r_n.startPoint = r.startPoint;
-                                rb.RightObject = r_n;
-                                r_n.LeftObject = rb;
+                                r.RightObject = r_n.RightObject;
+                                if (r_n.RightObject is RooBase)
+                                    ((RooBase)r_n.RightObject).LeftObject = r;
                             }
 
                         }

@@ -1563,7 +1563,7 @@ namespace UtilityBeam
                                 if (GeometryHelpers.IsNear2d(zStart, g.Point, 5))
                                 {
                                     first = (RooBase)first.LeftObject;
-                                    first.RightObject = this.startPoint;
+                                    first.RightObject = ((RooBase)first.RightObject).mEnd;
                                 }
                                 if (first.LeftObject is Ridge && first is Ridge)
                                 {
@@ -1603,7 +1603,11 @@ namespace UtilityBeam
                                     {
                                         var r1 = (Ridge)first.RightObject;
                                         if (Math.Abs(r1.GetNormal() * (g.Point - fEnd).Normal()) > 0.996)
-                                            r1.RightObject = first.startPoint;
+                                        {
+                                            first.RightObject = r1.RightObject;
+                                            if (r1.RightObject is RooBase)
+                                                ((RooBase)r1.RightObject).LeftObject = first;
+                                        }
                                     }
                                 }
                                 else
@@ -1626,9 +1630,9 @@ namespace UtilityBeam
                                     else if (first.RightObject is Ridge && Math.Abs(((RooBase)first.RightObject).GetNormal() * first.GetNormal()) > 0.996)
                                     {
                                         var t = (RooBase)first.RightObject;
-                                        t.startPoint = first.startPoint;
-                                        temp.RightObject = t;
-                                        t.LeftObject = temp;
+                                        first.RightObject = t.RightObject;
+                                        if (t.RightObject is RooBase)
+                                            ((RooBase)t.RightObject).LeftObject = first;
                                     }
                                 }
                             }

@@ -101,15 +101,15 @@ namespace UtilityBeam
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return ridge.GetBottomSizeText(); }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { ridge.BottomText = value; }
+            set { ridge.SetBottomSizeText(value); }
         }
         [DisplayNameAttribute("拉钩"), Category("下中原位"), EntityAttribute(Matching = true)]
         public string sRachel
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return JB.Replace(ridge.BottomText, true); }
+            get { return JB.Replace(ridge.GetBottomRachelText(), true); }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { ridge.BottomText = value; }
+            set { ridge.SetBottomRachelText(value); }
         }
         [DisplayNameAttribute("箍筋"), Category("下中原位"), EntityAttribute(Matching = true)]
         public string sRing

@@ -77,7 +77,7 @@ namespace UtilityBeam
         public string sSize
         {
             get { return beam.GetBottomSizeText(); }
-            set { beam.BottomText = value; }
+            set { beam.SetBottomSizeText(value); }
         }
         [DisplayName("拉钩"), EntityAttribute(Matching = true), Category("下中原位")]
         public string sRachel
