@@ -202,10 +202,10 @@ namespace UtilityBeamTests
             return window;
         }
 
-        static RooGarvoria RoofBeam()
+        static RooGarvoria RoofBeam(RooGarvoria beam = null)
         {
             Rules();
-            var beam = Beam("KL3(2) 300x600 C8@100/200(2) 2C25;4C22");
+            beam = beam ?? Beam("KL3(2) 300x600 C8@100/200(2) 2C25;4C22");
             beam.CreateGarvoria(new List<UtilityRooFing> {
                 new UtilityRooFing(new List<Point3d> { new Point3d(-1000, -2000, 3000), new Point3d(6600, -2000, 5000), new Point3d(6600, 2000, 5000), new Point3d(-1000, 2000, 3000) }),
                 new UtilityRooFing(new List<Point3d> { new Point3d(6600, -2000, 5000), new Point3d(14200, -2000, 3000), new Point3d(14200, 2000, 3000), new Point3d(6600, 2000, 5000) }) });
@@ -221,6 +221,18 @@ namespace UtilityBeamTests
             double z;
             canvas.SetShowMatrax(ScreenGeometry.FitView(new Bound2d(new Point2d(at.X - 3400, at.Y - 1000), new Point2d(at.X + 3400, at.Y + 1000)), canvas.Width, canvas.Height, out z));
             return at;
+        }
+
+        [Fact]
+        public void ARoofFoldedSpanWithoutSupportsIsCalculated()
+        {
+            var beam = new RooGarvoria { FouceTag = "KL3 300x600 C8@100/200(2) 2C25;4C22", LTypeString = "KL" };
+            beam.BuildFromLines(SegmentModel.Segment.FromPoints(new[] { new Point2d(400, 0), new Point2d(6400, 0) }), SbEnum.Kua, false);
+            RoofBeam(beam).GetEditEntitys(IGarvoriaType.屋面折梁);
+            GarvoriaRooForm.CurrentData = beam;
+            VerClass.CurrentSelection = new App.Logging.Reporting.LogReporter();
+            BeamCalc.RecalculateRoofFoldBeam(beam);
+            Assert.Equal(4, beam.editor.GetEntities().OfType<RooGangJinGroupView>().Single(g => g.rebarType == BeamGangJinType.下部筋).BarCount);
         }
 
         [Fact]

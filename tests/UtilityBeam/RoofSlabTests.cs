@@ -42,6 +42,22 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void TwoAreasMergedKeepTheCountTypedOnOneAndAddTheOthersBars()
+        {
+            var layout = new PlateRebarLayout
+            {
+                IsSolved = true,
+                Strips = new[] { new BeamRouter { BaseOffset = 150, Beams = new[] { Bar(0), Bar(150), Bar(2000), Bar(2150) } } }
+            };
+            int counter = 1;
+            List<RooPlateGangJinArea> areas = layout.CreateAreas("C10", 0, ref counter);
+            SL_JB_ZJ typed = areas[1].QuantitySpec;
+            areas[1].QuantitySpec = new SL_JB_ZJ(5, typed.JB, typed.ZJ);
+            Assert.True(areas[0].TryMerge(areas[1]));
+            Assert.Equal(2 + 5, areas[0].QuantitySpec.SL);
+        }
+
+        [Fact]
         public void ALengthTextKeepsEveryDigit()
         {
             // The text as SLongLength writes it: the main length, then the end length after its marker.

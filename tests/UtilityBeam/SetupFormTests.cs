@@ -59,6 +59,23 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void SaveWithEmptyNumberBoxesStillWritesTheStore()
+        {
+            using (var form = new SetupForm())
+            {
+                form.Show();
+                form.textBox_zhujin_zhizuo.Text = "";
+                foreach (string box in new[] { "MjHeightBottomBox", "MjSuoJinBox", "GuJinDingCengLlJjBox", "QtFuShiFangDaBox" })
+                    ((Control)typeof(SetupForm).GetField(box, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text = "";
+                DeleteStore();
+                form.button_ok.PerformClick();
+                Assert.True(File.Exists(StoreFile("ScratchTextTwo")));
+            }
+            DeleteStore();
+            RooFingSetup.ResetCachedSetup(); // the zeros saved reach no other test
+        }
+
+        [Fact]
         public void BoxesPutBackTextTheirValidatorRefuses()
         {
             using (var form = new SetupForm())

@@ -1297,14 +1297,14 @@ namespace UtilityBeam
                 if (Math.Abs(Math.Abs((lastLine[0] - otherFirst[0]).To2d() * axis.Rotate90()) - spacing) > 5) return false;
             }
 
+            // The override is kept only when either side had one. It is evaluated before the bars
+            // are appended, while each side still counts its own.
+            if (countOverride + other.countOverride != 0) countOverride = Convert.ToUInt32(QuantitySpec.SL + other.QuantitySpec.SL);
+
             Lines.AddRange(other.Lines);
             // The other area gives up its bars and is left with null Lines. It must not be drawn
             // or measured after a successful merge.
             other.Lines = null;
-
-            // The override is kept only when either side had one. It is evaluated after the bars
-            // have been appended.
-            if (countOverride + other.countOverride != 0) countOverride = Convert.ToUInt32(QuantitySpec.SL + other.QuantitySpec.SL);
 
             return true;
         }

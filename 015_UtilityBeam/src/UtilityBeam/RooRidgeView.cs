@@ -589,7 +589,7 @@ namespace UtilityBeam
                         }
                     }
                 }
-                if (!done)
+                if (!done && columPillar != null)
                 {
                     text = columPillar.GetText(BeamText.支座左侧);
                     if (!string.IsNullOrEmpty(text))

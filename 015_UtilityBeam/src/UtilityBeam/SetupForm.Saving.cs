@@ -46,7 +46,7 @@ namespace UtilityBeam
 			GeometryHelpers.Setup.CY_180WGLen = SettingBox13.Text;
 			GeometryHelpers.Setup.CY_ZhiMaoOver = checkBox_iszhimaoOver5.Checked;
 			GeometryHelpers.Setup.CY_MianJinTongDuan = MianJinTongDuanBox.Text;
-			GeometryHelpers.Setup.CY_ZhiZuoLen = int.Parse(textBox_zhujin_zhizuo.Text);
+			GeometryHelpers.Setup.CY_ZhiZuoLen = GeometryHelpers.ParseFirstInt(textBox_zhujin_zhizuo.Text);
 			GeometryHelpers.Setup.CY_ZhiZuoBaoHuCeng1 = SettingBox10.Text;
 			GeometryHelpers.Setup.CY_ZhiZuoBaoHuCeng2 = SettingBox09.Text;
 			num = GeometryHelpers.ParseFirstInt(SettingBox11.Text);
@@ -57,8 +57,8 @@ namespace UtilityBeam
 			GeometryHelpers.Setup.TopBarSupportFormula = MjWgKzlBox.Text;
 			GeometryHelpers.Setup.TopBarSideFormula = MjWgXtlBox.Text;
 			GeometryHelpers.Setup.MJ_0_Height = MjHeightBox.Text;
-			GeometryHelpers.Setup.MJ_0_Height_Bottom = int.Parse(MjHeightBottomBox.Text);
-			GeometryHelpers.Setup.ContractionAllowance = int.Parse(MjSuoJinBox.Text);
+			GeometryHelpers.Setup.MJ_0_Height_Bottom = GeometryHelpers.ParseFirstInt(MjHeightBottomBox.Text);
+			GeometryHelpers.Setup.ContractionAllowance = GeometryHelpers.ParseFirstInt(MjSuoJinBox.Text);
 			GeometryHelpers.Setup.AnchorageFormula = MjXtlMaoGuBox.Text;
 			GeometryHelpers.Setup.MJ_XTL_Type = int.Parse(comboBox_tiaoliang_type.Text);
 			GeometryHelpers.Setup.XtlMatched = checkBox_isTiaoGarvoriaPeiJin.Checked;
@@ -178,7 +178,7 @@ namespace UtilityBeam
 			GeometryHelpers.Setup.GJ_AddDiaoGu = GuJinAddDiaoGuCheck.Checked;
 			GeometryHelpers.Setup.AutoBottomAngle = AdvancedCheck.Checked;
 			GeometryHelpers.Setup.AutoBottomAngleText = GuJinZdDiJiaoStrBox.Text;
-			GeometryHelpers.Setup.GJ_DingCengLL_JJ = int.Parse(GuJinDingCengLlJjBox.Text);
+			GeometryHelpers.Setup.GJ_DingCengLL_JJ = GeometryHelpers.ParseFirstInt(GuJinDingCengLlJjBox.Text);
 			GeometryHelpers.Setup.GJ_DingCengLL = checkBox_GuJin_TLL.Checked;
 			List<string> list2 = new List<string>();
 			string text2 = StringResources.StringTable.GetString2(66708);
@@ -233,8 +233,8 @@ namespace UtilityBeam
 			GeometryHelpers.Setup.QT_BookMianJin_AnPai = MergeCheck.Checked;
 			GeometryHelpers.Setup.QT_CeShiJianJun = GeometryHelpers.ParseFirstInt(QtCeShiJianJunBox.Text);
 			GeometryHelpers.Setup.QT_FuShiJianJun = GeometryHelpers.ParseFirstInt(QtFuShiJianJunBox.Text);
-			// double.Parse uses the current culture's decimal separator.
-			GeometryHelpers.Setup.QT_FuShiFangDa = double.Parse(QtFuShiFangDaBox.Text);
+			// Utility.Val reads the leading number with '.' as the decimal point, and 0 without one.
+			GeometryHelpers.Setup.QT_FuShiFangDa = Utility.Val(QtFuShiFangDaBox.Text);
 			num = GeometryHelpers.ParseFirstInt(QtWgAngleBox.Text);
 			GeometryHelpers.Setup.QT_WG_Angle = num;
 			GeometryHelpers.Setup.QT_WG_Len = (QtWgLenBox.Text ?? "");
