@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Grand;
 using PointProximity;
@@ -40,6 +41,30 @@ namespace Tests.ZhuangGouJian
             string[] r = rows[0];
             Assert.Equal(new[] { "C12", "2000 1500", "10", "2", "20", "点到边(距离：X、单立柱柱心到边(距离：Y、" }, new[] { r[1], r[3], r[4], r[5], r[6], r[7] });
             Assert.Equal(new[] { "C10", "900 900", "5" }, new[] { rows[1][1], rows[1][3], rows[1][4] });
+        }
+
+        [Fact]
+        public void ASingleCapWithHorizontalBarsInsideKeepsItsXBarsAtTheCover()
+        {
+            var cap = new ObservatoryEntity { RebarHorizontal = "C12@150" };
+            cap.HorizontalBarInside = "在内";
+            var book = new BookOutputF();
+            ObservatoryEntity.OutBook(null, book, new List<object> { cap });
+            var rows = book.ToList().OfType<string[]>().Where(r => r.Length > 1).ToList();
+            // 1000 less the 40 cover at each end; the horizontal bars go inside the X and Y ones.
+            Assert.Equal("920 860", rows[0][3]);
+        }
+
+        [Fact]
+        public void ARectangularCapWithoutShorteningHasOneFullLengthRowEachWay()
+        {
+            var cap = new RectangleEntiy();
+            cap.SuoJian = "PNG";
+            var book = new BookOutputF();
+            RectangleEntiy.OutBook(null, book, new List<object> { cap });
+            var rows = book.ToList().OfType<string[]>().Where(r => r.Length > 1).ToList();
+            // 3000 less the 50 cover at each end, 15 bars each way.
+            Assert.Equal(new[] { "2900", "2900" }, rows.Select(r => r[3]));
         }
 
         [Fact]

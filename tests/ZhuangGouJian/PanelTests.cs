@@ -102,7 +102,8 @@ namespace Tests.ZhuangGouJian
             using (var d = new Canvas())
             {
                 Press(panel, "btnChengTai_Click", d);
-                d.Type("拾取线(L)");   // the two-corner mode
+                d.Type("拾取线(L)");   // the line-picking mode,
+                d.Type("快速输入(Q)");   // and from it the two-corner mode
                 d.Click(10, 190);
                 d.Click(60, 160);
                 d.Escape();
@@ -123,7 +124,8 @@ namespace Tests.ZhuangGouJian
             {
                 d.AddEntityS(Outline(100, 100, 900, 100, 900, 400, 500, 400, 500, 800, 100, 800));
                 Press(panel, "btnChengTai_Click", d);
-                d.Type("快速输入(Q)");   // the line-picking mode
+                d.Type("快速输入(Q)");   // the two-corner mode,
+                d.Type("拾取线(L)");   // and from it the line-picking mode
                 d.Select(2, 198, 98, 100);
                 d.Escape();
                 d.Idle();

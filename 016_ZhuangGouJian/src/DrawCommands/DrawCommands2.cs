@@ -74,11 +74,11 @@ namespace DrawCommands
                     {
                         if (data1.StringResult == "快速输入(Q)")
                         {
-                            mode = 2;
+                            mode = 3;
                         }
                         else if (data1.StringResult == "拾取线(L)")
                         {
-                            mode = 3;
+                            mode = 2;
                         }
                         continue;
                     }
@@ -102,11 +102,11 @@ namespace DrawCommands
                     {
                         if (data.StringResult == "快速输入(Q)")
                         {
-                            mode = 1;
+                            mode = 3;
                         }
                         else if (data.StringResult == "拾取线(L)")
                         {
-                            mode = 3;
+                            mode = 1;
                         }
                         continue;
                     }

@@ -281,7 +281,7 @@ namespace GeometryExtensions
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]
-      internal static void RemoveRedundantVertices(Point2d[] pts)
+      internal static void RemoveRedundantVertices(ref Point2d[] pts)
       {
          for (int i = 0; i < pts.Length; i++)
          {

@@ -117,8 +117,8 @@ namespace Routing {
 		/// </summary>
 		private void TryMarkSymmetric(string[] a)
 		{
-			// Compares SegmentLengths[0] with itself, so this check never returns.
-			if ( Math.Abs(this.SegmentLengths[0] - this.SegmentLengths[0]) > 3 ) return;
+			// The first and last legs must differ by at most 3.
+			if ( Math.Abs(this.SegmentLengths[0] - this.SegmentLengths[5]) > 3 ) return;
 			Vector2d vector2d = (this.Vertices[0] - this.Vertices[1]).Normal();
 			Vector2d vector2d1 = (this.Vertices[2] - this.Vertices[1]).Normal();
 			// Each dot product of unit directions must stay within 0.01 of zero, so consecutive

@@ -101,7 +101,9 @@ namespace ZhuangGouJian
         private void AirNode_Load(object sender, EventArgs e)
         {
             numeric_Rebar.Text = Properties.Settings.Default.ScaleDivisions.ToString();
-            XlhID.Text = Properties.Settings.Default.AngleSetting;
+            // An existing component keeps the serial code the internal constructor gave it.
+            if (CurrentFigureSet == null)
+                XlhID.Text = Properties.Settings.Default.AngleSetting;
             // int.MaxValue in either coordinate means no position has been stored, so the
             // designer's CenterScreen placement is kept.
             if (Properties.Settings.Default.PositionX != int.MaxValue

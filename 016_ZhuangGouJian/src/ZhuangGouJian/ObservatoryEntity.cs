@@ -35,7 +35,7 @@ namespace ZhuangGouJian
         internal ZGJClass xRebar = new ZGJClass(100, "11@150", 1000);//承台筋
         internal ZGJClass yRebar = new ZGJClass(100, "11@150", 1000);//承台筋
         internal ZGJClass horizontalRebar = new ZGJClass(150, "11@150", 1000);//承台筋
-        internal bool bearInside = true;//水平筋在外 
+        internal bool bearInside = true;//水平筋在内 
         internal UInt16 cover = 40;//保护层厚度
 
         public ObservatoryEntity()
@@ -113,18 +113,18 @@ namespace ZhuangGouJian
         {
             get
             {
-                if (bearInside) return "水平筋在外"; else return "水平筋在内";
+                if (bearInside) return "水平筋在内"; else return "水平筋在外";
             }
             set
             {
                 value = value.ToLower();
 
                 if (value == "水平筋在内" || value == "在内" || value == "内" || value == "内侧")
-                    bearInside = false;
+                    bearInside = true;
 
                 else if (
                      value == "水平筋在外" || value == "在外" || value == "外" || value == "外侧")
-                    bearInside = true;
+                    bearInside = false;
             }
         }
         [Category("单桩承台")]

@@ -286,12 +286,13 @@ namespace ZhuangGouJian
 
 		private void WriteData(FStream a)
 		{
-			((ArrayStream)a).WriteByte((byte)1);
+			((ArrayStream)a).WriteByte((byte)2);
 			figureList.WriteFile(a);
 			a.WritePoint2dArray(Points);
 			a.WriteText(name, DrawingSettings.TextEncoding);
 			a.WriteBool(GetDrawProjection());
 			a.WritePoint3d(labelPosition);
+			a.WriteInt32(RebarCount);
 		}
 
 		private void ReadData(FStream a)
@@ -308,6 +309,9 @@ namespace ZhuangGouJian
 			// from the first segment instead.
 			if (num > 0)
 				labelPosition = a.ReadPoint3d();
+			// Older files keep the default of 1.
+			if (num > 1)
+				RebarCount = a.ReadInt32();
 			if (num == 0)
 			{
 				Vector2d vector = Points[1] - Points[0];

@@ -140,14 +140,14 @@ namespace ZhuangGouJian
                     value == "0" ||
                     value == "true" ||
                     value == "t")
-                    suoJinOrPng = false;
+                    suoJinOrPng = true;
                 else if (value == "png" ||
                     value == "p" ||
                     value == "pn" ||
                     value == "1" ||
                     value == "false" ||
                     value == "f")
-                    suoJinOrPng = true;
+                    suoJinOrPng = false;
             }
         }
         public override void Draw(Snow.Geometry g)
