@@ -445,7 +445,11 @@ namespace PillarProject
             t.StartRecord();
             var jig = new CopyEntityJig(pr.Value, ss, 1);
             PromptPointResult re = t.GetPoint("选取镜像轴的第二个点", jig); //旋转之后获取一个点改变的点
-            if (re.Status != PromptStatus.OK) return;
+            if (re.Status != PromptStatus.OK)
+            {
+                t.EndRecord();
+                return;
+            }
 
             var matrax = jig.Mirror(re.Value);
 
@@ -481,7 +485,11 @@ namespace PillarProject
             t.StartRecord();
             var jig = new CopyEntityJig(pr.Value, ss, 1);
             PromptPointResult re = t.GetPoint("选取镜像轴的第二个点", jig); //旋转之后获取一个点改变的点
-            if (re.Status != PromptStatus.OK) return;
+            if (re.Status != PromptStatus.OK)
+            {
+                t.EndRecord();
+                return;
+            }
 
             var matrax = jig.Mirror(re.Value);
 

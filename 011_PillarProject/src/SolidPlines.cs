@@ -105,11 +105,16 @@ namespace PillarProject
 				{
 					solid = JiChu.SolidKernel.BooleanOp(intPtr2, s, 1);
 				}
-				// On the last item the result handle becomes mPtr and the first created solid is
-				// released.
+				if (intPtr2 != intPtr)
+				{
+					JiChu.SolidKernel.ReleaseSolid(intPtr2);
+				}
+				// On the last item the result handle becomes mPtr and the first created solid and
+				// the last item's solid are released.
 				if (j == datas.Count - 1)
 				{
 					JiChu.SolidKernel.ReleaseSolid(intPtr);
+					JiChu.SolidKernel.ReleaseSolid(s);
 					this.mPtr = solid;
 					return;
 				}

@@ -257,12 +257,14 @@ namespace PillarProject
                 {
                     r = JiChu.SolidKernel.BooleanOp(ptr1, pb, 1);//布尔差
                 }
+                if (ptr1 != ptr0) JiChu.SolidKernel.ReleaseSolid(ptr1); // a copy made below on the step before
 
                 // The last result is returned as it is, so its polylines stay alive for the caller
                 // to read.
                 if (i == datas.Length - 1)
                 {
                     JiChu.SolidKernel.ReleaseSolid(ptr0);
+                    JiChu.SolidKernel.ReleaseSolid(pb);
                     return r;
                 }
 

@@ -249,7 +249,11 @@ namespace PillarProjectTests
             StickEntity c = Column(f, 1250, -250);
             Open(f);
             VertSteel bar = c.Shape.mVerts[0];
+            // The solids merged for the terrain are all released again: the kernel holds no more of them than before.
+            var kernel = (System.Collections.IDictionary)typeof(JiChu.SolidKernel).Assembly.GetType("JiChu.KernelHandles").GetField("items", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            int live = kernel.Count;
             Run("延伸到地形ToolStripMenuItem", c);
+            Assert.Equal(live, kernel.Count);
             Assert.Equal(-850, b.GetPointAt(bar.MovePoint).Value.Z, 6);
             Assert.InRange(f.Level + c.mDisFloor + bar.DisBot - bar.GetChaJin(f) - -850, 50, 100);
         }
