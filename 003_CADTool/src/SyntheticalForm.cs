@@ -929,7 +929,7 @@ namespace CADTool
                         dt.Rows.Add(dr);
                     }
                 }
-                dt.DefaultView.Sort = "所属图层";
+                dt.DefaultView.Sort = "表达式";
                 DataTable dt1 = dt.DefaultView.ToTable();
                 // Walking upward, each equal neighbour passes its count plus one to the row above
                 // before being removed. A run of three identical expressions ends as one row with

@@ -159,6 +159,8 @@ namespace CADDrawTests
         public void EndEditsRenameTheEndsInTheWindowAndAtThePick()
         {
             var host = Start();
+            // A plain line (no XData) inside the window is passed over.
+            Add(host, new Line(new Point3d(-50, 50, 0), new Point3d(50, 50, 0)));
             Bar(host, 3000);
             try
             {
@@ -166,13 +168,13 @@ namespace CADDrawTests
                 ETreeView.DBwz = "90 300";
                 host.Answer("-100,-100", "100,100");
                 Assert.True(host.Run("XGDBWG"));
-                Assert.Equal(("90 300", "200"), (Read(All<Line>(host)[0]).Zwz, Read(All<Line>(host)[0]).Ywz));
+                Assert.Equal(("90 300", "200"), (Read(All<Line>(host)[1]).Zwz, Read(All<Line>(host)[1]).Ywz));
 
                 ETreeView.changeOption = 2;
                 ETreeView.JTWG = "90";
                 host.Answer("2800,0");
                 Assert.True(host.Run("ModifyDBJT"));
-                Assert.Equal(("Z", "90"), (Read(All<Line>(host)[0]).LDbJT, Read(All<Line>(host)[0]).RDbJT));
+                Assert.Equal(("Z", "90"), (Read(All<Line>(host)[1]).LDbJT, Read(All<Line>(host)[1]).RDbJT));
             }
             finally
             {

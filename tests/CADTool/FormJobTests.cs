@@ -123,6 +123,19 @@ namespace CADToolTests
         }
 
         [Fact]
+        public void QuantityCountMergesEqualExpressionsWhereverTheyStand()
+        {
+            Cad.NewDrawing("all", "0,-5000");
+            Cad.Add(Text("2C20", 0, 0), Text("3C20", 0, 1000), Text("2C20", 0, 2000));
+            using (var f = new SyntheticalForm())
+            {
+                Cad.Click(f, "数量统计_Click");
+                var rows = Cad.ModelSpace().OfType<DBText>().Skip(3).Select(t => t.TextString);
+                Assert.Equal(new[] { "统计结果：", "2C20数量：2", "3C20数量：1", "总数量：3" }, rows);
+            }
+        }
+
+        [Fact]
         public void CapPickFillsMarkSpecsAndSummedSize()
         {
             Cad.NewDrawing("c -10,-10 10,1010", "c 9990,-10 11010,10", "c 5000,5000 6000,6000");

@@ -1635,7 +1635,7 @@ namespace CADDraw.Control {
 						Entity dbl = oid.GetObject(OpenMode.ForWrite) as Entity;
 						ResultBuffer tvs = dbl.GetXDataForApplication(AutoDraw.AppName);
 						if(tvs == null) {
-							XGDBWG();
+							continue;
 						}
 						TypedValue[] xarr = tvs.AsArray();
 						short _xdnu = (short)xarr[1].Value;
