@@ -111,6 +111,19 @@ namespace CADDrawTests
         }
 
         [Fact]
+        public void SecondaryBeamTakesTheNumberOfItsLAndDigitLabel()
+        {
+            var host = Start("TEXT 0,500 300 L3");
+            host.Answer("all", "0,0", "5000,0");
+            var saved = MuBan.Current;
+            MuBan.Current = new MuBan { HZGJXX = GJOption.次梁, BH = "9", L_JM = "250*400" };
+            try { Assert.False(host.Run("EJMBHZGJ")); }
+            finally { MuBan.Current = saved; }
+            var beam = All<Polyline>(host).Single();
+            Assert.Equal(("原-次梁平面图", "3-1 250*400"), (beam.Layer, (string)beam.XData.AsArray()[5].Value));
+        }
+
+        [Fact]
         public void OpeningIsCutOutOfTheWallSolidAndStaysAsItsCutter()
         {
             var host = Start();

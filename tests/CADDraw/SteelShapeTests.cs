@@ -59,6 +59,20 @@ namespace CADDrawTests
         }
 
         [Fact]
+        public void ScheduleRowRangesEachVaryingSegmentOnce()
+        {
+            var host = new Host();
+            var pts = new Point3dCollection { new Point3d(0, 0, 0), new Point3d(3000, 0, 0), new Point3d(3000, 2000, 0) };
+            var p = new PolyLineShape(pts, new System.Collections.Generic.List<double> { 0, 0, 0 }) { JbZj = new GangJinS("C10@200"), SL = 1 };
+            p.SetSuoChi(new System.Collections.Generic.List<int> { 0, 50, 50 });    // the last vertex carries one too, as read from XData
+            var a = new System.Collections.ArrayList();
+            p.CollectData(a);
+            var lengths = ((System.Collections.Hashtable)a[0]).Values.OfType<string[]>().Single(v => v.FirstOrDefault() == "3000");
+            Assert.Equal(2, lengths.Length);
+            Assert.Matches("^1950.+2050$", lengths[1]);                              // the second leg as a range, once
+        }
+
+        [Fact]
         public void PanelEndsMoveByTheCoverOrItsMultipleOfTheDiameter()
         {
             var saved = (EBan.Current.BH_PB, EBan.Current.BHC_DJ);

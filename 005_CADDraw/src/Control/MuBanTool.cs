@@ -315,7 +315,7 @@ namespace CADDraw.Control
                     if (dimText is DBText)
                     {
                         //编号
-                        if (num.Length == 0 && Regex.IsMatch(((DBText)dimText).TextString, @"KL|XL|KZL|XZL|LL|L[\\dA-Za-z]|QL|\d\\|\d/"))
+                        if (num.Length == 0 && Regex.IsMatch(((DBText)dimText).TextString, @"KL|XL|KZL|XZL|LL|L[\dA-Za-z]|QL|\d\\|\d/"))
                         {
                             num = Regex.Match(((DBText)dimText).TextString, 
                                 @"[\d]+([a-zA-Z]+|/[0-9]+|/[a-zA-Z]|[a-zA-Z]/)*|(KZL|XZL)").Value;

@@ -1043,7 +1043,7 @@ namespace CADDraw.Shape
 
 
                     // 划线
-                    if (this.vectors[i].SuoChi != 0)
+                    if (i < this.vectors.Count - 1 && this.vectors[i].SuoChi != 0)
                     {
 
                         ls[ls.Count - 1] = ceiling(int.Parse(ls[ls.Count - 1]) - this.vectors[i].SuoChi, 5).ToString() + Menu.OwB5N7S9Ch("29案") + ceiling(int.Parse(ls[ls.Count - 1]) + this.vectors[i].SuoChi, 5).ToString();
