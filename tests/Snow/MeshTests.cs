@@ -35,5 +35,26 @@ namespace Tests.Snow
             Assert.Equal(6, tris.Sum(Area), 9);
             Assert.Null(MeshSub.Subdivision(pts.Take(2).ToList()));
         }
+
+        [Fact]
+        public void StlFacesOfAnOutlineStartingAtAReflexOrStraightCornerKeepTheConvexCornersNormal()
+        {
+            // An L starting at its reflex corner (1, 1), and a square starting halfway along an edge;
+            // both run counter-clockwise, as a square from (0, 0) does, whose normal is -Z.
+            var exporter = new Export.Mesh.MeshExporter();
+            exporter.FillPolyline(new[] { new Point3d(1, 1, 0), new Point3d(1, 2, 0), new Point3d(0, 2, 0), new Point3d(0, 0, 0), new Point3d(2, 0, 0), new Point3d(2, 1, 0) });
+            exporter.FillPolyline(new[] { new Point3d(1, 0, 0), new Point3d(2, 0, 0), new Point3d(2, 2, 0), new Point3d(0, 2, 0), new Point3d(0, 0, 0) });
+            string file = System.IO.Path.GetTempFileName();
+            try
+            {
+                Assert.True(exporter.SaveToFile(file));
+                byte[] stl = System.IO.File.ReadAllBytes(file);
+                int count = BitConverter.ToInt32(stl, 80);
+                Assert.Equal(7, count);
+                for (int i = 0; i < count; i++)
+                    Assert.Equal(new[] { 0f, 0f, -1f }, Enumerable.Range(0, 3).Select(k => BitConverter.ToSingle(stl, 84 + 50 * i + 4 * k)));
+            }
+            finally { System.IO.File.Delete(file); }
+        }
     }
 }

@@ -68,16 +68,21 @@ namespace Tessellation
             {
                 return;
             }
-            // A single face normal is taken from the corner at the first point, so the outline
-            // must be planar and that corner convex for the sign to match.
+            // A single face normal is taken for the whole outline, so the outline must be planar;
+            // it points as the cross product at a convex corner does, whatever the first corner.
             Vector3d n = Vector3d.ZERO;
             if (calculateNormals)
             {
-                Vector3d edgePrev = ring.Prev.Point - ring.Point;
                 Vector3d edgeNext = ring.Next.Point - ring.Point;
-                // Cross product of the two edges at the first point; rounding to three decimals
-                // before normalising damps tiny components, e.g. 0.0004 becomes 0.
-                n = edgePrev % edgeNext;
+                // Cross products of the fan of triangles from the first point, summed, so a
+                // straight or reflex corner there gives the same normal as a convex one; rounding
+                // to three decimals before normalising damps tiny components, e.g. 0.0004 becomes 0.
+                for (RingNode3d node = ring.Next.Next; !node.Equals(ring); node = node.Next)
+                {
+                    Vector3d edgePrev = edgeNext;
+                    edgeNext = node.Point - ring.Point;
+                    n = n + edgeNext % edgePrev;
+                }
                 n.X = Math.Round(n.X, 3);
                 n.Y = Math.Round(n.Y, 3);
                 n.Z = Math.Round(n.Z, 3);
