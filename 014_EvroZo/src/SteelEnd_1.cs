@@ -485,10 +485,11 @@ namespace EvroZo
             }
             int yanshen = 0; int h3 = 0;
             SteelEnd.FormatA(ref txt, ref yanshen, ref h3, false);
-            // A further length pair produces a new end instead of changing this one.
+            // A further length pair produces a new end instead of changing this one: a type-2 end
+            // whose second leg is the further pair.
             if (yanshen > 0)
             {
-                return NewEnd(string.Format("1,{0},{1},{2},{3},{4}", isUP ? 1 : 0, Angle, h, h2, yanshen, h3));
+                return NewEnd(string.Format("2,{0},{1},{2},{3},{4},{5}", isUP ? 1 : 0, Angle, h, h2, yanshen, h3));
             }
             // A negative first length flips the side, unless the input began with a minus.
             if (h < 0 && !have) isUP = !isUP;

@@ -388,9 +388,9 @@ namespace EvroZo
             }
             else
             {
-                // A zero second length builds an end from the type-2 string holding only the
-                // direction, angle and first-leg values.
-                if (a == 0) return NewEnd(string.Format("2,{0},{1},{2}",
+                // A zero second length builds a type-1 end from the direction, angle and
+                // first-leg values.
+                if (a == 0) return NewEnd(string.Format("1,{0},{1},{2},{3}",
             isUP ? 1 : 0,angle, lenA,lenA2));
 
                 // A leading "2" takes the signed value as given, while other input toggles the

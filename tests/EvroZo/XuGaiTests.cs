@@ -105,5 +105,15 @@ namespace EvroZoTests
             Assert.True(s.ReceiveInput("1500", new System.Tuple<int, int, object>(4, 1, s)));
             Assert.Equal(1500, System.Math.Round(s.Vector.Length()));
         }
+
+        [Fact]
+        public void HookTexts_ZeroSecondLegOfATwoLegHook_LeavesItsFirstLeg()
+        {
+            SteelLine s = Bar(500, 3000);
+            s.LEnd = SteelEnd.NewEnd("2,0,90,500,0,200,0");
+            // The second leg's text (2,1), as the hook tags it when drawn.
+            Assert.True(s.ReceiveInput("0", new System.Tuple<int, int, object>(2, 1, s)));
+            Assert.Equal("1,0,90,500,0,0", s.LEnd.GetString());
+        }
     }
 }
