@@ -280,6 +280,37 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void AnOpeningAtTheStartOfTheChainIsMarkedFromTheFirstSpansStart()
+        {
+            Ridge first = ((Pillar)Beam(Mark).head).RightRidge;
+            Func<int, Point3d> grip = at =>
+            {
+                var kou = new BeamKou { dibaTheta = at, Id = 300, Slide = 200 };
+                kou.SetRestraint(true);
+                var grips = new List<Grip>();
+                new BeamKouList { kou }.AddGrips(grips, first, 0);
+                return grips.Single().Point;
+            };
+            // An opening at 0 stands on the first span's start, 10 short of one at 10.
+            Assert.Equal(grip(10).X - 10, grip(0).X, 6);
+        }
+
+        [Fact]
+        public void AOneZoneRingsStartGripDraggedPastItsEndLeavesOneSpacingThere()
+        {
+            Rules();
+            var beam = Beam("KL4(1) 300x600 C8@200(2) 2C25;4C22", new[] { 0, 400, 6400, 6800 }.Select(x => new Point2d(x, 0)).ToArray());
+            RunOnPlan(BeamCommands.CreateBeams, beam);
+            GarvoriaFrom.CurrentView = beam; // as in the beam's editor
+            RingJinView ring = beam.editor.GetEntities().OfType<RingJinView>().Single();
+            int end = ring.RingData.TotalLength;
+            var grips = new List<Grip>();
+            ring.GetGripPoints(grips);
+            ring.MoveGripPoints(grips[0], new Vector3d(end - grips[0].Point.X + 500, 0, 0));
+            Assert.Equal(new[] { 200, end }, new[] { (int)ring.RingData.Single().Length, ring.RingData.TotalLength });
+        }
+
+        [Fact]
         public void ALockedBeamIsSkipped()
         {
             Rules();

@@ -270,9 +270,10 @@ namespace UtilityBeamTests
         public void ACoverBarRunsAlongTheLinePickedAcrossTwoPoints()
         {
             var line = new AcPolyline2D(new[] { new Point2d(3000, 0), new Point2d(3000, 3000) }, 0, false);
-            draw.AddEntity(line);
+            var spec = new DbText(new Point3d(3100, 1500, 0), "C10@150", 200, 0, Math.PI / 2, 1);
+            draw.AddEntityS(new Entity[] { line, spec });
             Press("CoverBarButton_Click");
-            Select(line);
+            Select(line, spec);
             Point(1000, 1500);
             Point(5000, 1500);
             Prompt();
@@ -280,6 +281,8 @@ namespace UtilityBeamTests
             Done();
             CoverBar bar = draw.OfType<CoverBar>().Single();
             Assert.Equal(new[] { new Point2d(3000, 0), new Point2d(3000, 3000) }, new[] { bar.StartPoint, bar.EndPoint });
+            // Across the roof from x 1000 to 5000: 4000 less 50 at each end is 26 spacings of the label's 150, 27 bars.
+            Assert.Equal(27u, bar.Count);
         }
 
         /// <summary>The trim button's command on the slab area with a roof beam (supports 400, span 5200, 300 wide) across it at y 1500.</summary>

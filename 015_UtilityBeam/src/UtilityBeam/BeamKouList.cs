@@ -42,7 +42,7 @@ namespace UtilityBeam
 				// opening starts at the last ridge's end.
 				double remaining = kou.dibaTheta;
 				Point2d start = default(Point2d);
-				while (remaining > 0 && ridge != null)
+				while (remaining >= 0 && ridge != null)
 				{
 					if (remaining - ridge.Length <= 0)
 					{
@@ -196,7 +196,7 @@ namespace UtilityBeam
 				Ridge ridge = firstRidge;
 				double remaining = kou.dibaTheta;
 				Point2d start = default(Point2d);
-				while (remaining > 0 && ridge != null)
+				while (remaining >= 0 && ridge != null)
 				{
 					if (remaining - ridge.Length <= 0)
 					{

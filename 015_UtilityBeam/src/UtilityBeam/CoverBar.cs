@@ -359,11 +359,12 @@ namespace UtilityBeam
                 }
                 int itval = result.spec.JJ;
                 // Bar count is (rounded totLen minus SlabStartOffset at both ends) / JJ + 1 in
-                // integer division, plus one more when totLen leaves a remainder of at least half
-                // a spacing. Example: totLen 3000, offset 50, JJ 200 gives 2900/200 = 14, plus 1
-                // is 15; the remainder 0 adds nothing.
-                int num = (BeamSettings.GeometryHelpers.RoundToTenth(totLen)-int.Parse(RooBuJinData.SlabStartOffset)*2) / itval + 1;
-                if (totLen % itval >= itval / 2) num += 1;
+                // integer division, plus one more when that length leaves a remainder of at least
+                // half a spacing. Example: totLen 3000, offset 50, JJ 150 gives 2900/150 = 19, plus
+                // 1 is 20; the remainder 50 adds nothing.
+                int laidLen = BeamSettings.GeometryHelpers.RoundToTenth(totLen)-int.Parse(RooBuJinData.SlabStartOffset)*2;
+                int num = laidLen / itval + 1;
+                if (laidLen % itval >= itval / 2) num += 1;
                 result.Count = (uint)num;
             }
 

@@ -244,6 +244,9 @@ namespace UtilityBeam
                         // exactly on xiangdui.
                         if (ggip.Point.X + ggip.DragOffset < xiangdui) ggip.DragOffset = xiangdui - GeometryHelpers.RoundToTenth(ggip.Point.X);
                     }
+                    // A lone node has no second node to pass to; it keeps one spacing at its end,
+                    // as the second node does below.
+                    if (RingData.Count == 1 && ggip.DragOffset >= changji.Length) ggip.DragOffset = (int)changji.Length - (int)changji.Spacing;
 
                     // The base offset moves by the full drag before the lengths change, so the
                     // right end stays put. A drag of -200 lengthens the first node by 200, and a
