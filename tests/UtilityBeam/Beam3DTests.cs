@@ -117,6 +117,11 @@ namespace UtilityBeamTests
                 Click(form, "toolStripButton5");
                 Click(form, "toolStripButton6");
                 Assert.Equal(all, Bars(beam));
+                // The roof faces' fill (flag 2) sets its drawing mode back once drawn.
+                Click(form, "toolStripButton4");
+                var g = new Recording.GeometryRecorder();
+                Shown(form).OfType<UtilityRooFing3D>().Single().Draw(g);
+                Assert.Equal(GMode.None, g.Mode);
                 Click(form, "toolStripButton14");
                 Assert.Equal(0, Bars(beam));
 

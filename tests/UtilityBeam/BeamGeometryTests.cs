@@ -183,6 +183,23 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void BoxesAFewUnitsApartShareNoBox()
+        {
+            var box = new RooBound2d(new[] { new Point2d(0, 0), new Point2d(10, 10) });
+            Assert.True(box.CommonBox(new RooBound2d(new[] { new Point2d(13, 0), new Point2d(20, 10) })).IsError);
+            Assert.Equal(new Point2d(5, 5), box.CommonBox(new RooBound2d(new[] { new Point2d(5, 5), new Point2d(20, 20) })).NPt);
+        }
+
+        [Fact]
+        public void AMiddleSegmentOfASlabBarTypedShorterKeepsTheOtherSegmentsInLine()
+        {
+            var bar = new RooPlateGangJinArea();
+            bar.Lines.Add(new[] { new Point3d(0, 0, 0), new Point3d(1000, 0, 0), new Point3d(1000, 1000, 0), new Point3d(2000, 1000, 0) });
+            Assert.True(bar.ReceiveInput("800", 111));
+            Assert.Equal(new[] { new Point3d(0, 100, 0), new Point3d(1000, 100, 0), new Point3d(1000, 900, 0), new Point3d(2000, 900, 0) }, bar.Lines[0]);
+        }
+
+        [Fact]
         public void AnArcSegmentsCentreComesFromItsEndsAndBulge()
         {
             Point2d half = new ArcGeometry.ArcSegment(new Point2d(0, 0), new Point2d(1000, 0), 1, 0).GetCenter();

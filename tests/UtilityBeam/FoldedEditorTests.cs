@@ -456,6 +456,19 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void TheFoldedWindowsSendOnButtonsWithoutABeamSayThereIsNone()
+        {
+            GarvoriaZheForm.CurrentView = null;
+            GarvoriaRooForm.CurrentData = null;
+            using (var zhe = new GarvoriaZheForm())
+            using (var roo = new GarvoriaRooForm())
+            {
+                Assert.Equal(new[] { Key(47508) }, ClosingBoxes(() => Click(zhe, "结果输出ToolStripMenuItem_Click")));
+                Assert.Equal(new[] { "当前没有数据请先选择数据!" }, ClosingBoxes(() => Click(roo, "ConvertFromRooGarvoria_Click")));
+            }
+        }
+
+        [Fact]
         public void RooFixButtonReopensTheWindowDockedOnTheSameBeam()
         {
             var docked = new List<object>();

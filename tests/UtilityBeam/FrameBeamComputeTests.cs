@@ -77,6 +77,16 @@ namespace UtilityBeamTests
             var points = (List<GangJinPoint>)Get(lBar, "Points");
             Assert.Equal(12000, points[points.Count - 1].X);
             Assert.Same(right, Get(lBar, "ChildNode"));
+
+            // Of two bars, the one within 50 of the other set is dropped and the one 1000 away stays.
+            object far = Bar("C25", 0, left, middle, 0, 6000, 1000), near = Bar("C25", 0, left, middle, 0, 6000, 20);
+            object mon = New(group), rset = New(group);
+            ((IList)mon).Add(far);
+            ((IList)mon).Add(near);
+            ((IList)rset).Add(Bar("C25", 0, middle, right, 0, 6000, 0));
+            ((IList)rset).Add(Bar("C25", 0, middle, right, 0, 6000, -1000));
+            Run(group, "FilterByMinDistance", mon, rset, true, 50, 50, BeamGangJinType.上部筋);
+            Assert.Same(far, Assert.Single((IList)mon));
         }
 
         [Fact]

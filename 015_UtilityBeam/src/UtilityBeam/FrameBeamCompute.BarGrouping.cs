@@ -263,13 +263,13 @@ namespace UtilityBeam
                 Func<BeamBar, bool> isInValid = (F) => {
                      var ppp = rset.FirstOrDefault(D => Math.Abs(BeamGeometry.GetDistance(F.Points, D.Points)) < minJu);
                     if (ppp == null)
-                        return true;
+                        return false;
                     if (gjType == BeamGangJinType.Beam)
                     {
-                        if (Math.Abs(F.Points[F.Points.Count-1].Z- ppp.Points[ppp.Points.Count - 1].Z) < minZjJu)
-                            return true;
+                        if (Math.Abs(F.Points[F.Points.Count-1].Z- ppp.Points[ppp.Points.Count - 1].Z) >= minZjJu)
+                            return false;
                     }
-                    return false;
+                    return true;
                 };
                 if (isHorizontal)
                 {

@@ -411,7 +411,7 @@ namespace UtilityBeam
                     g.SetColor(Color.Cyan);
                     g.SetMode(GMode.XOR);
                     g.FillPolyline(kj);
-                    g.SetMode(GMode.XOR);
+                    g.SetMode(GMode.None);
                     g.PopMatrix();
                 }
             }

@@ -692,6 +692,11 @@ namespace UtilityBeam
         /// <param name="b"></param>
         private void ConvertFromRooGarvoria_Click(object a, EventArgs b)
         {
+            if (CurrentData == null)
+            {
+                MessageBox.Show("当前没有数据请先选择数据!");
+                return;
+            }
             // Locked data cannot be converted. The user is told to hide the roof beam first, and
             // the current selection is cleared.
             if (CurrentData.IsLocked())

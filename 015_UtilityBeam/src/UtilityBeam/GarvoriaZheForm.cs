@@ -157,6 +157,11 @@ namespace UtilityBeam
         }
         void 结果输出ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (CurrentView == null)
+            {
+                MessageBox.Show(StringResources.StringTable.GetString2(47508));
+                return;
+            }
             // A locked beam cannot be sent on. The shared selection is cleared before returning.
             if (CurrentView.IsLocked())
             {

@@ -136,6 +136,8 @@ namespace UtilityBeam
 
             re.MaxX = Math.Min(this.MaxX, box.MaxX);
             re.MaxY = Math.Min(this.MaxY, box.MaxY);
+            // Boxes apart by a gap that IntersectBound still counts as touching share nothing.
+            if (re.MinX > re.MaxX || re.MinY > re.MaxY) return new RooBound2d();
 
             return re;
         }

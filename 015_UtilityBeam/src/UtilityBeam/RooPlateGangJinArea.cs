@@ -782,8 +782,8 @@ namespace UtilityBeam
                     Vector3d backwardOffset = backward * length;
                     Vector3d forwardOffset = forward * length;
 
-                    for (int j = 0; j < index; j++) Lines[i][j] += backward * (halfLength - length);
-                    for (int j = index + 2; j < pointCount; j++) Lines[i][j] += forward * (halfLength - length);
+                    for (int j = 0; j < index; j++) Lines[i][j] += backward * (length - halfLength);
+                    for (int j = index + 2; j < pointCount; j++) Lines[i][j] += forward * (length - halfLength);
 
                     Lines[i][index] = middle + backwardOffset;
                     Lines[i][index + 1] = middle + forwardOffset;
