@@ -81,6 +81,25 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void JoiningTwoCopiedBarsKeepsTheExtraBarsOfEitherOne()
+        {
+            foreach (var counts in new[] { new[] { 4, 2, 0, 5000 }, new[] { 2, 4, 4000, 9000 } })
+            {
+                var left = new ChangGangJinView(new[] { new GangJinPoint(0, 0), new GangJinPoint(5000, 0) }, new HookModel[2], new LayerKey(3, 20, 0), BeamGangJinType.上部筋, 0);
+                var right = new ChangGangJinView(new[] { new GangJinPoint(4000, 0), new GangJinPoint(9000, 0) }, new HookModel[2], new LayerKey(3, 20, 0), BeamGangJinType.上部筋, 0);
+                left.DetachFromSupport();
+                right.DetachFromSupport();
+                left.SL = counts[0];
+                right.SL = counts[1];
+                BaseGangJinView rest = left.CopyAlignedTo(right, BeamType.未知, true);
+                // Two bars run through; the two extra ones stay where they were, and the right bar is used up.
+                Assert.Equal(new[] { 2, 0, 9000 }, new[] { left.SL, left.StartPoint.X, left.EndPoint.X });
+                Assert.Equal(new[] { 2, counts[2], counts[3] }, new[] { rest.SL, rest.StartPoint.X, rest.EndPoint.X });
+                Assert.True(right.IsTooShort());
+            }
+        }
+
+        [Fact]
         public void RemovingTheFirstJointOfAHookedBarKeepsTheBarsSpec()
         {
             var bar = Bar(BeamGangJinType.上部筋, Bend());

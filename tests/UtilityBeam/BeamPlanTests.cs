@@ -190,6 +190,19 @@ namespace UtilityBeamTests
             Assert.Empty(plan);
         }
 
+        [Fact]
+        public void RebuildingRoofBeamsOnABeamWithoutSpansEndsAndLeavesTheBars()
+        {
+            RooGarvoria support = Beam(0, 0, 400); // a single support: no span to cut the bars with
+            var bars = new RooPlateGangJin { axisPoints = new List<Point2d> { new Point2d(1000, -2000), new Point2d(5000, -2000) } };
+            plan.AddEntityS(new Entity[] { support, bars });
+            Run(RoofPlanning.Commands.PlateCommands.RebuildRoofBeams).Click(200, 0);
+            Prompt();
+            plan.AddSelection(new List<Entity> { bars }, false);
+            Right().Done();
+            Assert.Contains(bars, plan);
+        }
+
         /// <summary>The nodes of the six-point KL1: supports 0-400, 6400-6800, 12800-13200 and the spans between.</summary>
         internal static readonly double[][] SixPointNodes = { new[] { 0.0, 400 }, new[] { 400.0, 6400 }, new[] { 6400.0, 6800 }, new[] { 6800.0, 12800 }, new[] { 12800.0, 13200 } };
 

@@ -236,6 +236,51 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void ARoofBeamWithTopBarsOnlyAtItsMiddleSupportIsCalculated()
+        {
+            // Without through top bars, the first span has top text only at its right support and the second only at its
+            // left; the bars reach a third of the span from the support (the store's first-row extension).
+            var beam = RoofBeam(Beam("KL3(2) 300x600 C8@100/200(2)"));
+            Rules(58172, "-(KuaLen/3,100)");
+            beam.GetEditEntitys(IGarvoriaType.屋面折梁);
+            ((Pillar)((RooBase)beam.head.RightObject).RightObject).LeftTxt = "3C25";
+            GarvoriaRooForm.CurrentData = beam;
+            VerClass.CurrentSelection = new App.Logging.Reporting.LogReporter();
+            BeamCalc.RecalculateRoofFoldBeam(beam);
+            Assert.Equal(new[] { 3, 3 }, beam.editor.GetEntities().OfType<RooGangJinGroupView>().Where(g => g.rebarType == BeamGangJinType.上部筋).Select(g => g.BarCount));
+        }
+
+        [Fact]
+        public void AFoldedBeamWithTopBarsOnlyAtItsMiddleSupportIsCalculated()
+        {
+            // As the roof beam's case, on the horizontally folded beam.
+            Rules(58172, "-(KuaLen/3,100)");
+            var beam = Beam("KL2(2) 300x600 C8@100/200(2)", new Point2d(0, 0), new Point2d(400, 0), new Point2d(6400, 0),
+                new Point2d(6800, 0), new Point2d(12709, 1042), new Point2d(13103, 1111));
+            ((Pillar)((RooBase)beam.head.RightObject).RightObject).LeftTxt = "3C25";
+            beam.GetEditEntitys(beam.CreateGarvoria(null));
+            GarvoriaZheForm.CurrentView = beam;
+            VerClass.CurrentSelection = new App.Logging.Reporting.LogReporter();
+            BeamCalc.RecalculateHorizontalFoldBeam(beam);
+            Assert.Equal(6, beam.editor.GetEntities().OfType<PingGangJinView>().Count(b => b.GetBarKind() == BeamGangJinType.上部筋));
+        }
+
+        [Fact]
+        public void ARoofBeamsInnerStirrupsOfModeFourAreLookedUpByTheFirstRowThroughBars()
+        {
+            // Four legs under six first-row through bars: the table's row {6, 6, 2, 1} gives an inner stirrup over one of
+            // five gaps, (210 / 5) + 2 x 20 = 82, rounded to 75; the even split over the legs would give 110, rounded to 100.
+            var beam = RoofBeam(Beam("KL3(2) 300x600 C8@100/200(4) 6C25;4C22"));
+            Rules(59494, 4); // InnerBoneDivision, under its getter's key
+            beam.GetEditEntitys(IGarvoriaType.屋面折梁);
+            GarvoriaRooForm.CurrentData = beam;
+            VerClass.CurrentSelection = new App.Logging.Reporting.LogReporter();
+            BeamCalc.RecalculateRoofFoldBeam(beam);
+            RooRingJinStruct ring = beam.editor.GetEntities().OfType<RooRingJinView>().First().Data.First.Value;
+            Assert.Equal(new[] { 250, 75 }, new[] { ring.mainSize.Width, ring.secondarySize.Width });
+        }
+
+        [Fact]
         public void RooSectionCutsSplitAGroupAndMergeItBack()
         {
             SnowDraw canvas;

@@ -90,6 +90,15 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void ASupportRowLeftEmptyCountsNoBars()
+        {
+            // "2C25//4C25": three rows at the support, the middle one empty.
+            object support = Node("BarHolder", 3);
+            Set(support, "EndLayers", new BeamLayerSet("2C25//4C25"));
+            Assert.Equal(new[] { 0, 0, 0 }, (int[])Run(support, "CountBarsAt", 1, (JB_ZJ)"C25", false));
+        }
+
+        [Fact]
         public void MatchersPickUnlaidBarsOfOneRowAndBarsOfOneKeyAndEndSides()
         {
             Type calc = Nested("BeamFrameBarCalc");

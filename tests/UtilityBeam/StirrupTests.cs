@@ -75,6 +75,18 @@ namespace UtilityBeamTests
         }
 
         [Fact]
+        public void ARoofStirrupsSizeLineTakesTheEndLengthsCountAndTieBarTyped()
+        {
+            // The end lengths (sign, G, length, C and the second length, sign, then || and the count), then a tie bar.
+            var data = new RooRingJinData();
+            data.AddLast(new RooRingJinStruct { Spacing = 200, gauge = 2 });
+            var view = new RooRingJinView { Data = data };
+            Assert.True(view.ReceiveInput("-G500C100-||2 -NC8@300", new object[] { 1, 0 }));
+            RooRingJinStruct span = data.First.Value;
+            Assert.Equal(new[] { 500, 100, 2, 300 }, new int[] { span.endLength, span.extraLength, span.style, data.stirrupLength });
+        }
+
+        [Fact]
         public void HangerBarsReadBackAndTakeTypedText()
         {
             var kou = new BeamKou { dibaTheta = 2500, Id = 300, pangId = 550, Slide = 200, Length = new SL_JB_ZJ(2, 3, 18), Tesuri = 6, Repellent = new JB_ZJ(3, 8) };

@@ -157,12 +157,14 @@ namespace UtilityBeam
             {
                 // Result: [bars in zone, those longer than 5 units, how many of the layer's first
                 // and last entries use this zone (0 to 2)]. All zeros when the index is out of
-                // range.
+                // range or its layer is missing or empty.
                 var array = new int[3];
                 var layers = left ? LeftLayers : EndLayers;
                 if (index >= layers.Count)
                     return array;
                 var layer = layers.FindLayer(index);
+                if (layer == null || layer.Count == 0)
+                    return array;
                 var list = (left ? LeftBars : RightBars).Where((bar) => (bar.FrameIndex == index) && (bar.Anchor == zone)).ToList();
                 array[0] = list.Count;
                 array[1] = list.Count(bar => bar.EndX() - bar.StartX > 5);

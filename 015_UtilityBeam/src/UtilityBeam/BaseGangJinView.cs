@@ -1892,20 +1892,21 @@ namespace UtilityBeam
 
             TrimTail(distX);
             this.EndHook = other.EndHook;
+            // Taken before SL is overwritten: above 0 other has the extra bars, below 0 this had them.
+            int wumannei = other.barCount - barCount;
             this.SL = minCount;
-            int wumannei = barCount - minCount;
             if (wumannei == 0) baceGangJinView = null;
             else if (wumannei > 0)
             {
                 baceGangJinView = (BaseGangJinView)other.Copy();
                 baceGangJinView.SL = wumannei;
 
-                other.SL = minCount;
+                other.barCount = 0;
             }
             else
             {
                 other.barCount = 0;
-                baceGangJinView.SL = wumannei;
+                baceGangJinView.SL = -wumannei;
                 other.barCount = 0;
             }
 

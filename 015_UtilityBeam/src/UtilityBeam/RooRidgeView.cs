@@ -654,10 +654,10 @@ namespace UtilityBeam
                             // The span less 5 serves as a tolerance when comparing extensions.
                             var footlenght = KuaMidLenght - 5;
                             var aaa = lf ? KuaMidLenght / 5 : GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(
-                                1, fr1, footlenght + 5, Width, Height, set[0][0].Key.Pair);
+                                1, fr1, footlenght + 5, Width, Height, set.Count > 0 ? set[0][0].Key.Pair : new Grand.JB_ZJ());
 
                             var bbb = rt ? KuaMidLenght / 5 : GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(
-                             1, fr2, footlenght + 5, Width, Height, set2[0][0].Key.Pair);
+                             1, fr2, footlenght + 5, Width, Height, set2.Count > 0 ? set2[0][0].Key.Pair : new Grand.JB_ZJ());
 
                             // When the two extensions together reach the span, each layer is
                             // rewritten. An extension that covers the span alone carries its layer
@@ -1050,7 +1050,7 @@ namespace UtilityBeam
                     if (TryApplyTable(ref ap, count)) return ap;
                     break;
                 case 4:
-                    if (TryApplyTable(ref ap, Math.Max(secondRowCount, ap.gauge))) return ap;
+                    if (TryApplyTable(ref ap, Math.Max(thirdRowCount, ap.gauge))) return ap;
                     break;
             }
             return CalcRingWidths(ap);

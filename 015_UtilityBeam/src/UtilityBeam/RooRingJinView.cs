@@ -330,17 +330,17 @@ namespace UtilityBeam
                 if (Ex1.IsMatch(txt))
                 {
                     var mm = Ex1.Match(txt);
-                    ff.endLength = ushort.Parse(mm.Groups[1].Value);
+                    ff.endLength = ushort.Parse(mm.Groups["d1"].Value);
                     ff.extraLength = 0;
 
-                    if (!string.IsNullOrEmpty(mm.Groups[3].Value))
-                        ff.extraLength = ushort.Parse(mm.Groups[3].Value);
+                    if (!string.IsNullOrEmpty(mm.Groups["d2"].Value))
+                        ff.extraLength = ushort.Parse(mm.Groups["d2"].Value);
                     txt = Ex1.Replace(txt, "", 1);
                     // An empty count or "1" stores 1, matching Draw, which shows "||" only for
                     // counts above 1.
-                    if (!string.IsNullOrEmpty(mm.Groups[5].Value) && mm.Groups[5].Value != "1")
+                    if (!string.IsNullOrEmpty(mm.Groups["n"].Value) && mm.Groups["n"].Value != "1")
                     {
-                        ff.style = byte.Parse(mm.Groups[5].Value);
+                        ff.style = byte.Parse(mm.Groups["n"].Value);
                     }
                     else { ff.style = 1; }
 

@@ -553,11 +553,11 @@ namespace UtilityBeam
 
                 int L长度;
                 if (KSuoJin) L长度 = KuaMidLenght / 5;
-                else L长度 = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(1, 切筋Panduan_L, _MaxLen + 5, W, H, FF_L[0][0].Key.Pair);
+                else L长度 = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(1, 切筋Panduan_L, _MaxLen + 5, W, H, FF_L.Count <= 0 ? default(JB_ZJ) : FF_L[0][0].Key.Pair);
 
                 int R长度;
                 if (KSuoJin2) R长度 = KuaMidLenght / 5;
-                else R长度 = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(1, 切筋Panduan_R, _MaxLen + 5, W, H, FF_R[0][0].Key.Pair);
+                else R长度 = BeamSettings.GeometryHelpers.Setup.GetGarvoriaYanShenChangDu(1, 切筋Panduan_R, _MaxLen + 5, W, H, FF_R.Count <= 0 ? default(JB_ZJ) : FF_R[0][0].Key.Pair);
 
                 //平法满足条件
                 if (!(L长度 + R长度 < _MaxLen))
@@ -1812,7 +1812,7 @@ namespace UtilityBeam
                     break;
                 case 4:
                     // Mode 4 never looks up with fewer bars than the stirrup has legs.
-                    if (TryMatchInnerStirrup(ref Struct, Math.Max(topLegCount, Struct.Pitch))) return Struct;
+                    if (TryMatchInnerStirrup(ref Struct, Math.Max(mainLegCount, Struct.Pitch))) return Struct;
                     break;
             }
             Struct = ComputeEvenInnerStirrup(Struct);

@@ -336,6 +336,8 @@ namespace RoofPlanning.Commands
 				}
 				var ridges = ((UtilityViewBase) picked.Value).CollectRidgeTuples();
 				var beams = ridges.Select(K => new RooBeam(K.Item1[0], K.Item1[1], K.Item2)).ToList();
+				// A view without spans has no beams to cut with, so the command ends as on an empty pick.
+				if (beams.Count == 0) break;
 				var current = beams[0];
 				// Only beams that follow each other in the list are merged. RemoveAt(i--) keeps i
 				// on the beam that slid into the freed slot, so that beam is tested against the
