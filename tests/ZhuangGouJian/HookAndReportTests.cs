@@ -77,6 +77,25 @@ namespace Tests.ZhuangGouJian
         }
 
         [Fact]
+        public void ABarWhoseOffsetReversesTheShortSideOfAULineProfileSkipsThatSide()
+        {
+            // The figure list made without its constructor, which reads a setting; one bar 200 in.
+            var list = (CiviFigureList)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(CiviFigureList));
+            list.Id = "U";
+            list.liJins = new List<LiJinFigure> { new LiJinFigure(new[] { new Pointf(200, 50) }) };
+            list.guJins = new List<GuJinFigure>();
+            list.liJinJJs = new List<LiJinJJFigure>();
+            list.KuangFigure = new KuangFigure { Geometry = new PolygonOffset.OutlinePolygon { Points = new KPoint[0] } };
+            // A U 1000 long and 100 wide: 200 in, the short side's offset runs backwards.
+            var line = new ProLineEntity(new[] { new Point2d(0, 0), new Point2d(1000, 0), new Point2d(1000, 100), new Point2d(0, 100) }, list);
+            var book = new BookOutputF();
+            ProLineEntity.OutBook(null, book, new List<object> { line });
+            var rows = book.ToList().OfType<string[]>().Where(r => r.Length > 1).ToList();
+            // Only the two long sides are laid: one row of two bars 1000 long.
+            Assert.Equal(new[] { "1000", "2" }, new[] { rows.Single()[3], rows.Single()[4] });
+        }
+
+        [Fact]
         public void AClockwiseOutlineIsTurnedAndItsCoverCornersLieInside()
         {
             var outline = new PolygonOffset.OutlinePolygon

@@ -470,7 +470,9 @@ namespace ZhuangGouJian
 						int skip = first.IsParallelTo(segments[0]) ? 0 : 1;
 						for (int k = skip; k < segments.Count; k++)
 						{
-							OffsetSegment clipped = segments[k].ClipTo(offset[k - skip], offset[k + 1 - skip]).Extend(startExtension, endExtension);
+							OffsetSegment clipped = segments[k].ClipTo(offset[k - skip], offset[k + 1 - skip])?.Extend(startExtension, endExtension);
+							if (clipped == null)
+								continue;
 							label.Paths.Add(new Point3d[] { GeometryUtils.GeometryHelpers.AddZ(clipped.Start, dz), GeometryUtils.GeometryHelpers.AddZ(clipped.End, dz) });
 						}
 					}
@@ -521,7 +523,9 @@ namespace ZhuangGouJian
 						int skip = first.IsParallelTo(segments[0]) ? 0 : 1;
 						for (int k = skip; k < segments.Count; k++)
 						{
-							OffsetSegment clipped = segments[k].ClipTo(offset[k - skip], offset[k + 1 - skip]).Extend(startExtension, endExtension);
+							OffsetSegment clipped = segments[k].ClipTo(offset[k - skip], offset[k + 1 - skip])?.Extend(startExtension, endExtension);
+							if (clipped == null)
+								continue;
 							label.Paths.Add(new Point3d[] { GeometryUtils.GeometryHelpers.AddZ(clipped.Start, dz), GeometryUtils.GeometryHelpers.AddZ(clipped.End, dz) });
 						}
 					}
