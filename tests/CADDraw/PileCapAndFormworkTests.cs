@@ -84,6 +84,16 @@ namespace CADDrawTests
         }
 
         [Fact]
+        public void RampReadsSignedDecimalElevationTexts()
+        {
+            var host = Start("PLINE 0,0 10000,0", "PLINE 0,3000 10000,3000", "TEXT 0,-500 300 -1.5", "TEXT 10000,-500 300 2");
+            host.Answer("all");
+            Assert.False(Run(host, GJOption.坡道));
+            // From -1.5 m to 2 m: rising 3.5 m over 10 m, 3 m × √112.25 m ≈ 31.78 m².
+            Assert.Equal("C25 坡道31.78（板厚：6.356m³）", (string)All<Solid3d>(host).Single().XData.AsArray()[8].Value);
+        }
+
+        [Fact]
         public void RampWithOneEdgeStopsAndAddsNothing()
         {
             var host = Start("PLINE 0,0 10000,0", "TEXT 0,-500 300 10", "TEXT 10000,-500 300 11", "TEXT 0,3500 300 12");

@@ -116,6 +116,16 @@ namespace CADDrawTests
         }
 
         [Fact]
+        public void LineToGJKeepsATwoPointPolylineItDidNotTakeIntoTheBar()
+        {
+            var host = Start("LINE 0,0 3000,0", "PLINE 0,500 0,3500");
+            host.Answer("all");
+            Assert.True(host.Run("LineToGJ"));
+            Assert.Equal(3000.0, Read(All<Line>(host).Single()).Length);
+            Assert.Equal(3000.0, All<Polyline>(host).Single().Length);
+        }
+
+        [Fact]
         public void CopyMoveMakesTheCopiesItsSpacingGivesOnThePickedSide()
         {
             var host = Start("LINE 0,0 3000,0");

@@ -623,8 +623,8 @@ namespace CADDraw.Control {
 								PolyLineShape pLShape = new PolyLineShape(p3s,bs);
 								pLShape.ApplyMenuSettings(false);
 								Tools.AddEntity(tran,pLShape.getEntity(true),AutoDraw.LayerName);
+								isAddXd = true;
 							}
-                            isAddXd = true;
 						}
 
 						if(EMenu.Current.IsDel == isDel.是 & isAddXd) {

@@ -203,8 +203,8 @@ namespace CADDraw.Control
                             var entity = dimResult.Value[i].ObjectId.GetObject(OpenMode.ForRead) as Entity;
                             if (entity is DBText)
                             {
-                                string value = Regex.Match(((DBText)entity).TextString, @"\d+").Value;
-                                if (value.Length > 1)
+                                string value = Regex.Match(((DBText)entity).TextString, @"-?\d+(\.\d+)?").Value;
+                                if (value.Length > 0)
                                     values.Add((int)((double.Parse(value) + MuBan.Current.XDBG) * 1000 - MuBan.Current.PDBH / 2));
                             }
                             else if (entity is Polyline)
