@@ -146,12 +146,21 @@ namespace PillarProject
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private Vector3d GetFaceNormal(Point3d[] pts)
+		internal static Vector3d GetFaceNormal(Point3d[] pts)
 		{
-			// Cross product of the first two edges; this needs at least three points, with the
-			// first three not on one line.
-			Vector3d left = pts[1] - pts[0];
-			Vector3d right = pts[2] - pts[1];
+			// Cross product of the two edges at the vertex with the smallest X, which lies on the
+			// outline's convex hull, so it follows the winding even for a concave outline; this
+			// needs at least three points, with non-collinear neighbours there.
+			int k = 0;
+			for (int i = 1; i < pts.Length; i++)
+			{
+				if (pts[i].X < pts[k].X)
+				{
+					k = i;
+				}
+			}
+			Vector3d left = pts[k] - pts[(k == 0) ? (pts.Length - 1) : (k - 1)];
+			Vector3d right = pts[(k == pts.Length - 1) ? 0 : (k + 1)] - pts[k];
 			return (left % right).Normal();
 		}
 
@@ -162,7 +171,7 @@ namespace PillarProject
 			{
 				if (this.dataCount == 1)
 				{
-					return new Loop(this.faces[index], this.GetFaceNormal(this.faces[index]));
+					return new Loop(this.faces[index], GetFaceNormal(this.faces[index]));
 				}
 				// Each vertex is fetched by its shared index, and the normal comes from the engine
 				// rather than being computed.

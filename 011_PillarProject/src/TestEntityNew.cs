@@ -383,11 +383,11 @@ namespace PillarProject
                     Loop loop = new Loop(pt, n);
                     loops.Add(loop);
                 }
-                Vector3d v = ((tops[1] - tops[0]) % (tops[2] - tops[1]));
+                Vector3d v = SolidPlines.GetFaceNormal(tops);
                 Vector3d z = v.Normal();
                 loops.Add(new Loop(tops, z));
                 Point3d[] bots2 = Enumerable.Reverse(bots).ToArray();
-                z = ((bots2[1] - bots2[0]) % (bots2[2] - bots2[1])).Normal();
+                z = SolidPlines.GetFaceNormal(bots2);
                 loops.Add(new Loop(bots2, z));
 
                 return loops;

@@ -127,6 +127,19 @@ namespace Tests.JiChu
         }
 
         [Fact]
+        public void PolygonPadWithASlopeLengthBelowItsDepthTakes45Degrees()
+        {
+            Box(page, "txtHd").Text = "1500";
+            Box(page, "txtCcj").Text = "1000";
+            Press("BtnPolygon_Click");
+            foreach (Point2d p in new[] { new Point2d(2000, 2000), new Point2d(6000, 2000), new Point2d(6000, 5000), new Point2d(2000, 5000) }) d.Click(p.X, p.Y);
+            d.Right();
+            d.Done();
+            Entity e = d.Single();
+            Assert.Equal(1500, (double)e.GetType().GetField("mOffset", Any).GetValue(e), 6);
+        }
+
+        [Fact]
         public void DirectionOfAPadRunsAlongTwoPoints()
         {
             Frustum f = Pad(1000, 1000, 4000, 3000);

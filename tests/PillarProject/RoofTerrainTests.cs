@@ -239,6 +239,17 @@ namespace PillarProjectTests
         }
 
         [Fact]
+        public void AnLShapedStumpConcaveAtItsSecondCornerIsReadAtItsFloor()
+        {
+            PillarFloor f = Building(3000)[0];
+            f.Ents.Add(new PolygonStum(new[] { new Point2d(2000, 1000), new Point2d(1000, 1000), new Point2d(1000, 2000), new Point2d(0, 2000), new Point2d(0, 0), new Point2d(2000, 0) }, 800, 500, 0, 0, 200, 0));
+            StickEntity c = Column(f, 500, 500);
+            Open(f);
+            // The floor is at 800 - 500; the top (800) faces up and is passed over.
+            Assert.Equal(300, f.GetDiXing(c, false).GetPointAt(c.Shape.mVerts[0].MovePoint).Value.Z, 6);
+        }
+
+        [Fact]
         public void OverTwoPitsMergedByTheSolidKernelTheStarterEndsOnTheLowerSlope()
         {
             PillarFloor f = Building(3000)[0];

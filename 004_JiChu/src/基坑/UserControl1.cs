@@ -547,8 +547,10 @@ namespace JiChu.基坑
             var roundC1 = (int)Grand.Text.Val(txtCcj.Text);
             double anch1 = 0;
             // Same right-triangle leg as in DrawFrustum; roundC1 = 2500 and open1 = 1500 give
-            // 2000. At 90 or below anch1 stays 0, and 0 selects the PolygonFrame constructor
-            // that takes roundC1 instead of anch1.
+            // 2000. Below open1 the fixed angle 45 is used, as in DrawFrustum. At 90 or below
+            // anch1 stays 0, and 0 selects the PolygonFrame constructor that takes roundC1
+            // instead of anch1.
+            if (roundC1 > 90 && roundC1 < open1) roundC1 = 45;
             if (roundC1 > 90)
                 anch1 = Math.Sqrt(Math.Pow(roundC1, 2) - Math.Pow(open1, 2));
 
