@@ -58,5 +58,14 @@ namespace Tests.GalriLio
             shape.ShiftBoundaryPoints(300, 100, true, new Vectorf(-50, 0));   // left of 300: opening overlaps
             Assert.Equal(new float[] { 150, 150, 300, 400, -50 }, new[] { 0, 1, 2, 5, 8 }.Select(i => shape.BoundaryPoints[i].Position.X));
         }
+
+        [Fact]
+        public void SimplifyPolygonHandsBackTheOutlineWithoutItsStraightAndNearPoints()
+        {
+            // (2,3) lies within 5 of the first corner and (500,0) on a straight edge.
+            var pts = new[] { new Point2d(0, 0), new Point2d(2, 3), new Point2d(500, 0), new Point2d(1000, 0), new Point2d(1000, 1000), new Point2d(0, 1000) };
+            App.Geometry.Extensions.GeometryHelpers.SimplifyPolygon(ref pts);
+            Assert.Equal(new[] { "0,0", "1000,0", "1000,1000", "0,1000" }, pts.Select(p => p.X + "," + p.Y));
+        }
     }
 }

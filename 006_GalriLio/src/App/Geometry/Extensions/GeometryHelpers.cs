@@ -425,7 +425,7 @@ namespace App.Geometry.Extensions
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static void SimplifyPolygon(Point2d[] ptList)
+        internal static void SimplifyPolygon(ref Point2d[] ptList)
         {
             for (int i = 0; i < ptList.Length; i++)
             {
