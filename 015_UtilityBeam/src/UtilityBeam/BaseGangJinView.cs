@@ -1910,12 +1910,9 @@ namespace UtilityBeam
                 other.barCount = 0;
             }
 
-            // other's paths are cleared once its bars are taken over.
-            if (other.barCount == 0 || baceGangJinView == null)
-            {
-                other.pData = null;
-                other.bars = null;
-            }
+            // other's bars are taken over on every branch, so its paths are cleared.
+            other.pData = null;
+            other.bars = null;
             return baceGangJinView;
         }
 
